@@ -1,0 +1,111 @@
+using System;
+using UnityEngine;
+
+public static class AIEventTriggerTradersManager
+{
+	public struct TraderSpawnInfo
+	{
+		public int AIEventID;
+
+		public int AIPlayerID;
+	}
+
+	/// <summary>
+	/// Ranges in seconds: 11520 to 13824 normally, and 2880 to 5760 when retrying after too few
+	/// colonists.
+	/// </summary>
+	public static Vector2 SPAWNRATE_TRADEREVENT = new Vector2(11520f, 13824f);
+
+	public static Vector2 SPAWNRATE_TRADEREVENT_RETRY = new Vector2(2880f, 5760f);
+
+	public static float MAX_PERCENT_WHEN_REACH_LIMIT = 0.15f;
+
+	public static int MAX_DIPLOMACYPOINT_DIFF = 100;
+
+	public static float CalculateTraderTime(AIPlayer aiPlayer, AIETAIPlayerController.EXECUTE_RETURN executeReturn)
+	{
+		if (executeReturn == AIETAIPlayerController.EXECUTE_RETURN.TOO_LESS_COLONISTS)
+		{
+			float result = TRandom.Range(SPAWNRATE_TRADEREVENT_RETRY);
+			return result;
+		}
+		float result2 = TRandom.Range(SPAWNRATE_TRADEREVENT);
+		return result2;
+	}
+
+	/// <summary>
+	/// Player 105 is picked with the probability from GetProbability, otherwise 106.
+	/// </summary>
+	public static TraderSpawnInfo GetTraderSpawnInfo(AIPlayer aiPlayer)
+	{
+		int totalDiplomacyValueAIPlayerFrom = AIFactionManager.GetAIFactionControllerByAIPlayerID(105).AIFactionRelationController.GetTotalDiplomacyValueAIPlayerFrom(aiPlayer.OwnerID);
+		int totalDiplomacyValueAIPlayerFrom2 = AIFactionManager.GetAIFactionControllerByAIPlayerID(106).AIFactionRelationController.GetTotalDiplomacyValueAIPlayerFrom(aiPlayer.OwnerID);
+		float probability = GetProbability(totalDiplomacyValueAIPlayerFrom, totalDiplomacyValueAIPlayerFrom2);
+		if (TRandom.GetRandomCheck01(probability))
+		{
+			return new TraderSpawnInfo
+			{
+				AIEventID = 44,
+				AIPlayerID = 105
+			};
+		}
+		return new TraderSpawnInfo
+		{
+			AIEventID = 65,
+			AIPlayerID = 106
+		};
+	}
+
+	/// <summary>
+	/// The chance of the first side ranges from 0.35 to 0.65, because the point difference is
+	/// capped at 100. For example, points 150 vs 100 give a difference of 50, so 0.5 + 0.5 * 0.15 =
+	/// 0.575. Equal points give 0.5.
+	/// </summary>
+	public static float GetProbability(int diplomacyPoints0, int diplomacyPoints1)
+	{
+		int num = Mathf.Abs(diplomacyPoints0 - diplomacyPoints1);
+		if (num > MAX_DIPLOMACYPOINT_DIFF)
+		{
+			num = MAX_DIPLOMACYPOINT_DIFF;
+		}
+		float num2 = (float)num / (float)MAX_DIPLOMACYPOINT_DIFF * MAX_PERCENT_WHEN_REACH_LIMIT;
+		if (diplomacyPoints0 > diplomacyPoints1)
+		{
+			return 0.5f + num2;
+		}
+		return 0.5f - num2;
+	}
+
+	/// <summary>
+	/// Any faction other than 105 yields the 106 trader.
+	/// </summary>
+	public static TraderSpawnInfo GetTraderSpawnInfoRadioCall(AIRadioMessageManager.AIPlayerRadioMessageInfo aiRM)
+	{
+		AIFactionController aIFactionController = aiRM.GetAIFactionController();
+		if (aIFactionController.AIPlayer.OwnerID == 105)
+		{
+			return new TraderSpawnInfo
+			{
+				AIEventID = 44,
+				AIPlayerID = 105
+			};
+		}
+		return new TraderSpawnInfo
+		{
+			AIEventID = 65,
+			AIPlayerID = 106
+		};
+	}
+
+	public static bool TryUpdateByRadioMessageServer(int aiPlayerID, float newTime, long timeStamp)
+	{
+		AIETUpcomingEventInfo colonistRequestEventOfPlayer = AIEventTriggerBaseManager.GetColonistRequestEventOfPlayer(aiPlayerID, AIETAIPlayerController.EVENT_TYPE.TRADER);
+		if (colonistRequestEventOfPlayer == null)
+		{
+			return false;
+		}
+		colonistRequestEventOfPlayer.TimeStampStart = NTTimeManager.NTTimeGame + (long)(newTime * 1000f);
+		AIEventTriggerBaseManager.SortUpcomingEvents(aiPlayerID);
+		return true;
+	}
+}

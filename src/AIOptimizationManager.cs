@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using PoolManager;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using System.Runtime.Serialization.Formatters.Binary;
+
+public class AIOptimizationManager : MonoBehaviour {
+
+}

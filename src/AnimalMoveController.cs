@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to MoveController.
+/// </summary>
+public class AnimalMoveController : MoveController
+{
+}

@@ -1,0 +1,829 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Audio;
+
+public partial class AudioManager : MonoBehaviour
+{
+	[SerializeField]
+	private TAudioClip TAUdioClipBackGroundMusic;
+	[SerializeField]
+	private GameObject mAudioSourcePrefab;
+	[SerializeField]
+	private int maxAudioSources = 55;
+	[SerializeField]
+	private AudioMixerGroup amgNull;
+	[SerializeField]
+	private AudioMixerGroup amgComponents;
+	[SerializeField]
+	private AudioMixerGroup amgSingleEffects;
+	public static Dictionary<string, TAudioClip> TAudioClips = new Dictionary<string, TAudioClip>();
+	public static Dictionary<string, TSfxInfo> TSfxInfos = new Dictionary<string, TSfxInfo>();
+	public static Dictionary<string, TBgmInfo> TBgmInfos = new Dictionary<string, TBgmInfo>();
+	private static List<AudioManager.AudioClipSpacer> audioClipSpacers = new List<AudioManager.AudioClipSpacer>();
+	[SerializeField]
+	private AnimationCurve tSasAC;
+	private static List<TAudioSource> tAudioSources = new List<TAudioSource>();
+	private static List<TAudioSource> tAudioSourcesR = new List<TAudioSource>();
+	private static List<TAudioSource> tAudioSourcesS = new List<TAudioSource>();
+	public static TAudioSource TAudioSourceBackGround;
+	public static TAudioSource TAudioSourceAmbient0;
+	public static TAudioSource TAudioSourceAmbient1;
+	public static TAudioSource TAudioSourceIngameMusic0;
+	public static TAudioSource TAudioSourceIngameMusic1;
+	private static List<TSas> tSass = new List<TSas>();
+	public static float TAUDIOSPACER_LIMIT = 0.075f;
+	public static float TAUDIOSPACER_TRESHOLD = 10.5f;
+	private static bool IS_TAUDIOSPACER_MODE = false;
+	/// <summary>
+	/// Maps a key such as "single_effect" to an AMG value by upper-casing it; any key that fails to
+	/// parse, including null, falls back to NULL instead of throwing.
+	/// </summary>
+	public static AudioManager.AMG GetAMGTypeOfKey(string key)
+	{
+		AudioManager.AMG result;
+		try
+		{
+			result = (AudioManager.AMG)Enum.Parse(typeof(AudioManager.AMG), key.ToUpper());
+		}
+		catch
+		{
+			result = AudioManager.AMG.NULL;
+		}
+		return result;
+	}
+	/// <summary>
+	/// Only SINGLE_EFFECT gets its own mixer group; every other AMG value is routed to the NULL
+	/// group, so amgComponents is never chosen here.
+	/// </summary>
+	private static AudioMixerGroup GetAMG(AudioManager.AMG amg)
+	{
+		AudioMixerGroup result;
+		if (amg == AudioManager.AMG.SINGLE_EFFECT)
+		{
+			result = MainManager.AudioManager.amgSingleEffects;
+		}
+		else
+		{
+			result = MainManager.AudioManager.amgNull;
+		}
+		return result;
+	}
+	/// <summary>
+	/// Returns a fresh list ordered by Index ascending, so callers can show tracks in a fixed order
+	/// whatever the dictionary order is.
+	/// </summary>
+	public static List<TBgmInfo> GetTBgmInfosIndexSorted()
+	{
+		List<TBgmInfo> list = new List<TBgmInfo>();
+		using (Dictionary<string, TBgmInfo>.Enumerator enumerator = AudioManager.TBgmInfos.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				KeyValuePair<string, TBgmInfo> keyValuePair = enumerator.Current;
+				list.Add(keyValuePair.Value);
+			}
+		}
+		list.Sort((TBgmInfo x, TBgmInfo y) => x.Index.CompareTo(y.Index));
+		return list;
+	}
+	/// <summary>
+	/// Dictionary.Add throws on a duplicate key, so each clip key may be loaded only once until the
+	/// dictionary is emptied.
+	/// </summary>
+	public static void LoadTAudioClip(TAudioClip t)
+	{
+		AudioManager.TAudioClips.Add(t.Key, t);
+	}
+	public static void LoadTSfxInfo(TSfxInfo t)
+	{
+		AudioManager.TSfxInfos.Add(t.Key, t);
+	}
+	public static void LoadTBgmInfo(TBgmInfo t)
+	{
+		AudioManager.TBgmInfos.Add(t.Key, t);
+	}
+	/// <summary>
+	/// Every TSas must be loaded before Init runs, because Init creates one looping source per
+	/// entry only in the list at that time.
+	/// </summary>
+	public static void LoadTSas(TSas t)
+	{
+		AudioManager.tSass.Add(t);
+	}
+	public static TAudioClip GetTAudioClipByKey(string key)
+	{
+		TAudioClip result;
+		if (AudioManager.TAudioClips.ContainsKey(key))
+		{
+			result = AudioManager.TAudioClips[key];
+		}
+		else
+		{
+			result = null;
+		}
+		return result;
+	}
+	/// <summary>
+	/// Builds maxAudioSources pooled sources with IDs 0..n-1, then the looping background source,
+	/// then one silent 2D looping source per TSas.
+	/// </summary>
+	public void Init()
+	{
+		for (int i = 0; i < this.maxAudioSources; i++)
+		{
+			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.mAudioSourcePrefab, Vector3.zero, Quaternion.identity, base.transform);
+			gameObject.GetComponent<TAudioSource>().ID = i;
+			AudioManager.tAudioSources.Add(gameObject.GetComponent<TAudioSource>());
+		}
+		AudioManager.TAudioSourceBackGround = UnityEngine.Object.Instantiate<GameObject>(this.mAudioSourcePrefab, Vector3.zero, Quaternion.identity, base.transform).GetComponent<TAudioSource>();
+		AudioManager.TAudioSourceBackGround.AudioSource.loop = true;
+		using (List<TSas>.Enumerator enumerator = AudioManager.tSass.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				TSas tSas = enumerator.Current;
+				TAudioSource component = UnityEngine.Object.Instantiate<GameObject>(this.mAudioSourcePrefab, Vector3.zero, Quaternion.identity, base.transform).GetComponent<TAudioSource>();
+				component.name = "TSAS_" + tSas.Key;
+				tSas.TAudioSource = component;
+				tSas.TAudioSource.TAudioClip = tSas.TAudioClip;
+				// Throws if the TSas has no TAudioClip, so ambient entries need a clip before
+				// Init.
+				tSas.TAudioSource.AudioSource.clip = tSas.TAudioClip.AudioClip;
+				tSas.TAudioSource.AudioSource.loop = true;
+				tSas.TAudioSource.AudioSource.spatialBlend = 0f;
+				// Volume starts at zero; UpdateTSAS raises it only when a registered emitter is in
+				// range.
+				tSas.TAudioSource.AudioSource.volume = 0f;
+			}
+		}
+	}
+	/// <summary>
+	/// Sources made here live outside the pool, so PlayTAudioClip never hands them out, but they
+	/// still take part in ClearAll and SetAllSpeeds.
+	/// </summary>
+	public TAudioSource CreateStaticTAudioSource(string name)
+	{
+		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.mAudioSourcePrefab, Vector3.zero, Quaternion.identity, base.transform);
+		gameObject.gameObject.name = "TAudioSourceFix" + name;
+		TAudioSource component = gameObject.GetComponent<TAudioSource>();
+		AudioManager.tAudioSourcesS.Add(component);
+		return component;
+	}
+	public static void StartBGMusicMainMenu()
+	{
+		AudioManager.SetBackGroundMusic("aui_ui_mainmenu_music00");
+	}
+	/// <summary>
+	/// The indexer throws if the key is missing, and TAudioClips[0] throws if the info has no
+	/// clips.
+	/// </summary>
+	private static void SetBackGroundMusic(string key)
+	{
+		TSfxInfo tsfxInfo = AudioManager.TSfxInfos[key];
+		AudioManager.PlayTAudioClipOnTAudioSource(AudioManager.TAudioSourceBackGround, tsfxInfo.PSIAudioInfo.TAudioClips[0], tsfxInfo.PSIAudioInfo, Vector3.zero, 0f);
+		AudioManager.TAudioSourceBackGround.Play();
+		// The volume is set after playback starts, because PlayTAudioClipOnTAudioSource applies
+		// the effect volume, not the music volume.
+		AudioManager.TAudioSourceBackGround.AudioSource.volume = AudioManager.TAudioSourceBackGround.PSIAudioInfo.Volume * AudioManager.GetMusicVolume();
+	}
+	public static void RegisterTAudioSource(TAudioSource t)
+	{
+		Log.Writeln(Log.INFO, "REGISTER R AUDIO SOURCE");
+		AudioManager.tAudioSourcesR.Add(t);
+	}
+	public static void UnRegisterTAudioSource(TAudioSource t)
+	{
+		AudioManager.tAudioSourcesR.Remove(t);
+	}
+	/// <summary>
+	/// Only the R list is emptied; pooled and static sources stay registered and are reset in
+	/// place.
+	/// </summary>
+	public static void ClearAll()
+	{
+		using (List<TAudioSource>.Enumerator enumerator = AudioManager.tAudioSources.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				enumerator.Current.Clear();
+			}
+		}
+		using (List<TAudioSource>.Enumerator enumerator2 = AudioManager.tAudioSourcesR.GetEnumerator())
+		{
+			while (enumerator2.MoveNext())
+			{
+				enumerator2.Current.Clear();
+			}
+		}
+		using (List<TAudioSource>.Enumerator enumerator3 = AudioManager.tAudioSourcesS.GetEnumerator())
+		{
+			while (enumerator3.MoveNext())
+			{
+				enumerator3.Current.Clear();
+			}
+		}
+		AudioManager.tAudioSourcesR.Clear();
+		using (List<TSas>.Enumerator enumerator4 = AudioManager.tSass.GetEnumerator())
+		{
+			while (enumerator4.MoveNext())
+			{
+				enumerator4.Current.Clear();
+			}
+		}
+		AudioManager.tAudioSpacers.Clear();
+	}
+	public static void DestroyConstantMAudioSource(TAudioSource tAudioSource)
+	{
+		UnityEngine.Object.Destroy(tAudioSource.gameObject);
+	}
+	/// <summary>
+	/// When isStopPlayChange is false the call does nothing. A speed of exactly 0 pauses sources,
+	/// and any other speed resumes them.
+	/// </summary>
+	public static void SetAllSpeeds(float speed, bool isStopPlayChange)
+	{
+		if (!isStopPlayChange)
+		{
+			return;
+		}
+		using (List<TAudioSource>.Enumerator enumerator = AudioManager.tAudioSources.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				TAudioSource current = enumerator.Current;
+				if (!current.IsFinished() && current.IsReactingToSpeed)
+				{
+					if (speed == 0f)
+					{
+						current.Pause();
+					}
+					else
+					{
+						current.Play();
+					}
+				}
+			}
+		}
+		using (List<TAudioSource>.Enumerator enumerator2 = AudioManager.tAudioSourcesR.GetEnumerator())
+		{
+			while (enumerator2.MoveNext())
+			{
+				TAudioSource current2 = enumerator2.Current;
+				// Registered and static sources that were stopped on purpose are skipped, so
+				// unpausing does not restart them.
+				if (!current2.IsFinished() && current2.IsReactingToSpeed && !current2.IsStopped)
+				{
+					if (speed == 0f)
+					{
+						current2.Pause();
+					}
+					else
+					{
+						current2.Play();
+					}
+				}
+			}
+		}
+		using (List<TAudioSource>.Enumerator enumerator3 = AudioManager.tAudioSourcesS.GetEnumerator())
+		{
+			while (enumerator3.MoveNext())
+			{
+				TAudioSource current3 = enumerator3.Current;
+				if (!current3.IsFinished() && current3.IsReactingToSpeed && !current3.IsStopped)
+				{
+					if (speed == 0f)
+					{
+						current3.Pause();
+					}
+					else
+					{
+						current3.Play();
+					}
+				}
+			}
+		}
+		// Ambient sources are paused and resumed without checks, since they loop for the whole
+		// session.
+		using (List<TSas>.Enumerator enumerator4 = AudioManager.tSass.GetEnumerator())
+		{
+			while (enumerator4.MoveNext())
+			{
+				TSas current4 = enumerator4.Current;
+				if (speed == 0f)
+				{
+					current4.TAudioSource.Pause();
+				}
+				else
+				{
+					current4.TAudioSource.Play();
+				}
+			}
+		}
+	}
+	public static void UpdateAudioManager()
+	{
+		for (int i = 0; i < AudioManager.audioClipSpacers.Count; i++)
+		{
+			AudioManager.AudioClipSpacer value = AudioManager.audioClipSpacers[i];
+			// Decrements DeadTime in place. The i-- after RemoveAt keeps the next element from
+			// being skipped.
+			if ((value.DeadTime = value.DeadTime - Time.deltaTime) < 0f)
+			{
+				AudioManager.audioClipSpacers.RemoveAt(i--);
+			}
+		}
+		foreach (TAudioSource tAudioSource in AudioManager.tAudioSources)
+		{
+			// A source is freed only after UpdateTAudioSource has marked it not in use, so a
+			// paused speed-reacting source keeps its slot.
+			tAudioSource.UpdateTAudioSource();
+			if (tAudioSource.IsFinished())
+			{
+				tAudioSource.Clear();
+			}
+		}
+		AudioManager.UpdateTSAS();
+		AudioManager.UpdateTAudioSpacers();
+	}
+	/// <summary>
+	/// For each ambient group the loudest emitter in range sets the volume. Left and right weights
+	/// then decide stereo pan.
+	/// </summary>
+	public static void UpdateTSAS()
+	{
+		foreach (TSas tSas in AudioManager.tSass)
+		{
+			float num = 0f;
+			float num2 = 0f;
+			float num3 = 0f;
+			foreach (BCMEffectAudioStatic bcmeffectAudioStatic in tSas.BCMs)
+			{
+				if (bcmeffectAudioStatic.IsInUse)
+				{
+					// Range.y is the audible radius. Comparing squared distances avoids a square
+					// root for emitters out of range.
+					float num4 = bcmeffectAudioStatic.Range.y * bcmeffectAudioStatic.Range.y;
+					float num5 = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - bcmeffectAudioStatic.transform.position);
+					if (num5 <= num4)
+					{
+						float num6 = Mathf.Sqrt(num5);
+						// Loudness falls from 1 at Range.x to 0 at Range.y, then passes through
+						// the tSasAC curve.
+						float num7 = 1f - MathFunctions.Map0To1(num6, bcmeffectAudioStatic.Range);
+						num7 = MainManager.AudioManager.tSasAC.Evaluate(num7);
+						if (num7 != 0f)
+						{
+							if (num7 > num)
+							{
+								num = num7;
+							}
+							Vector3 right = MainManager.MainCamera.transform.right;
+							Vector3 vector = -right;
+							Vector3 normalized = (bcmeffectAudioStatic.transform.position - MainManager.MainCamera.transform.position).normalized;
+							// With d = right·dir, an emitter straight to the right gives d = 1, so
+							// the right weight is 0 and the left weight is 1. Each weight is later
+							// the opposite side's level.
+							float num8 = Vector3.Dot(right, normalized);
+							float num9 = Vector3.Dot(vector, normalized);
+							float num10 = (num8 >= 0f) ? (1f - num8) : 1f;
+							float num11 = (num9 >= 0f) ? (1f - num9) : 1f;
+							num10 = MathFunctions.MapVectorBy(new Vector2(0.35f, 1f).normalized, num10);
+							num11 = MathFunctions.MapVectorBy(new Vector2(0.35f, 1f).normalized, num11);
+							if (num10 * num7 > num2)
+							{
+								num2 = num10 * num7;
+							}
+							if (num11 * num7 > num3)
+							{
+								num3 = num11 * num7;
+							}
+						}
+					}
+				}
+			}
+			if (num != 0f)
+			{
+				// Dividing by the loudest level normalises the weights, so pan depends on
+				// direction and not on distance.
+				num2 /= num;
+				num3 /= num;
+				num2 = Mathf.Clamp01(num2);
+				num3 = Mathf.Clamp01(num3);
+				float panStereo = 0f;
+				if (num2 > num3)
+				{
+					// When the weights are equal, pan stays 0 (centred). The clamp keeps some
+					// sound in both ears.
+					panStereo = -(1f - num3);
+				}
+				else if (num3 > num2)
+				{
+					panStereo = 1f - num2;
+				}
+				panStereo = Mathf.Clamp(panStereo, -0.92f, 0.92f);
+				tSas.TAudioSource.AudioSource.panStereo = panStereo;
+			}
+			// Runs even when nothing is in range, so with num = 0 the source is silenced.
+			tSas.TAudioSource.AudioSource.volume = num * tSas.Volume * AudioManager.GetEffectVolume();
+		}
+	}
+	public static void AddTSAS(BCMEffectAudioStatic bcm)
+	{
+		foreach (TSas tSas in AudioManager.tSass)
+		{
+			if (tSas.Key == bcm.Key)
+			{
+				tSas.BCMs.Add(bcm);
+			}
+		}
+	}
+	public static void RemoveTSAS(BCMEffectAudioStatic bcm)
+	{
+		foreach (TSas tSas in AudioManager.tSass)
+		{
+			if (tSas.Key == bcm.Key)
+			{
+				tSas.BCMs.Remove(bcm);
+			}
+		}
+	}
+	/// <summary>
+	/// Spacers are only matched for global sounds, so positional sounds never count as duplicates.
+	/// Whenever no match is found a new spacer is added, which blocks the same global clip for 0.05
+	/// s.
+	/// </summary>
+	private static bool CheckIfAudioClipSpacerIsActive(TAudioClip audioClip, bool isGlobal, Vector3 position)
+	{
+		bool flag = false;
+		foreach (AudioManager.AudioClipSpacer audioClipSpacer in AudioManager.audioClipSpacers)
+		{
+			if (isGlobal)
+			{
+				if (audioClipSpacer.AudioClip == audioClip && audioClipSpacer.IsGlobal)
+				{
+					flag = true;
+					break;
+				}
+			}
+		}
+		if (!flag)
+		{
+			AudioManager.audioClipSpacers.Add(new AudioManager.AudioClipSpacer(audioClip, isGlobal, position));
+		}
+		return flag;
+	}
+	public static void PlayTSfxInfoWithOutRandom(string key, Vector3 position)
+	{
+		if (!AudioManager.TSfxInfos.ContainsKey(key))
+		{
+			return;
+		}
+		TSfxInfo tsfxInfo = AudioManager.TSfxInfos[key];
+		AudioManager.PlayTAudioClipAt(tsfxInfo.PSIAudioInfo.TAudioClips[0], tsfxInfo.PSIAudioInfo, position, false);
+	}
+	public static void PlayTSfxInfo(string key, Vector3 position)
+	{
+		// Ignores null or unknown keys and infos without clips, unlike PlayTSfxInfoWithOutRandom.
+		if (key == null || !AudioManager.TSfxInfos.ContainsKey(key) || AudioManager.TSfxInfos[key].PSIAudioInfo.TAudioClips.Count == 0)
+		{
+			return;
+		}
+		TSfxInfo tsfxInfo = AudioManager.TSfxInfos[key];
+		AudioManager.PlayRandomTAudioClipAt(tsfxInfo.PSIAudioInfo, position, false);
+	}
+	public static TAudioSource PlayRandomTAudioClipAt(PSIAudioInfo psi, Vector3 position, bool isTryAvoidMultiply = false)
+	{
+		TAudioSource result;
+		if (psi.TAudioClips.Count == 0)
+		{
+			result = null;
+		}
+		else
+		{
+			TAudioClip tAudioClip = null;
+			if (psi.TAudioClips.Count == 1)
+			{
+				tAudioClip = psi.TAudioClips[0];
+			}
+			else if (psi.TAudioClips.Count > 1)
+			{
+				tAudioClip = TRandom.GetRandomValueOfList<TAudioClip>(psi.TAudioClips);
+			}
+			result = AudioManager.PlayTAudioClipAt(tAudioClip, psi, position, isTryAvoidMultiply);
+		}
+		return result;
+	}
+	/// <summary>
+	/// Returns null when the clip is missing, the global spacer is active, the avoid-multiply check
+	/// rejects it, or the pool is full.
+	/// </summary>
+	public static TAudioSource PlayTAudioClipAt(TAudioClip tAudioClip, PSIAudioInfo psi, Vector3 position, bool isTryAvoidMultiply = false)
+	{
+		TAudioSource result;
+		if (tAudioClip == null || tAudioClip.AudioClip == null || AudioManager.CheckIfAudioClipSpacerIsActive(tAudioClip, psi.IsGlobal, position))
+		{
+			result = null;
+		}
+		else
+		{
+			if (isTryAvoidMultiply)
+			{
+				bool flag = AudioManager.CheckTAudioSpacers(tAudioClip, psi, position);
+				if (!flag)
+				{
+					return null;
+				}
+			}
+			result = AudioManager.PlayTAudioClip(tAudioClip, psi, position);
+		}
+		return result;
+	}
+	/// <summary>
+	/// Returns true to allow playback. Rejects the request if the same clip, started within
+	/// TAUDIOSPACER_LIMIT, is already at least as close to the camera, and queues it for a retry.
+	/// </summary>
+	private static bool CheckTAudioSpacers(TAudioClip tAudioClip, PSIAudioInfo psi, Vector3 position)
+	{
+		float num = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - position);
+		foreach (TAudioSource tAudioSource in AudioManager.tAudioSources)
+		{
+			bool flag = tAudioSource.IsInUse && tAudioSource.TAudioClip == tAudioClip && tAudioSource.TimeLastUpdated >= Time.time - AudioManager.TAUDIOSPACER_LIMIT;
+			if (flag)
+			{
+				float num2 = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - tAudioSource.transform.position);
+				if (num2 <= num)
+				{
+					if (!AudioManager.IS_TAUDIOSPACER_MODE)
+					{
+						AudioManager.TryAddTAudioSpacer(tAudioClip, psi, position);
+					}
+					return false;
+				}
+			}
+		}
+		TAudioSource tAudioSource2 = null;
+		// Starts at float.MaxValue so the first farther source always becomes the candidate.
+		float num3 = 3.40282347E+38f;
+		foreach (TAudioSource tAudioSource3 in AudioManager.tAudioSources)
+		{
+			bool flag2 = tAudioSource3.IsInUse && tAudioSource3.TAudioClip == tAudioClip && tAudioSource3.TimeLastUpdated >= Time.time - AudioManager.TAUDIOSPACER_LIMIT;
+			if (flag2)
+			{
+				float num4 = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - tAudioSource3.transform.position);
+				if (num4 > num && num4 < num3)
+				{
+					num3 = num4;
+					tAudioSource2 = tAudioSource3;
+				}
+			}
+		}
+		if (tAudioSource2 != null)
+		{
+			float num5 = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - tAudioSource2.transform.position);
+			if (num5 > num)
+			{
+				// The threshold is compared with the difference of squared distances. Below it the
+				// farther copy is moved to the new position instead of playing twice.
+				if (num5 - num < AudioManager.TAUDIOSPACER_TRESHOLD)
+				{
+					tAudioSource2.transform.position = position;
+					return false;
+				}
+				tAudioSource2.ForceStop();
+				return true;
+			}
+			else
+			{
+				if (!AudioManager.IS_TAUDIOSPACER_MODE)
+				{
+					AudioManager.TryAddTAudioSpacer(tAudioClip, psi, position);
+				}
+				return false;
+			}
+		}
+		return true;
+	}
+	/// <summary>
+	/// Retries each queued sound once TAUDIOSPACER_LIMIT has passed. IS_TAUDIOSPACER_MODE stops a
+	/// retry from queueing itself again, and the entry is dropped even when the game is stopped.
+	/// </summary>
+	private static void UpdateTAudioSpacers()
+	{
+		for (int i = 0; i < AudioManager.tAudioSpacers.Count; i++)
+		{
+			AudioManager.TAudioSpacer tAudioSpacer = AudioManager.tAudioSpacers[i];
+			if (tAudioSpacer.Time + AudioManager.TAUDIOSPACER_LIMIT < Time.time)
+			{
+				AudioManager.IS_TAUDIOSPACER_MODE = true;
+				if (NTTimeManager.CurrentSpeedMode != NTTimeManager.SPEEDMODE.STOP)
+				{
+					AudioManager.PlayTAudioClipAt(tAudioSpacer.TAudioClip, tAudioSpacer.PSI, tAudioSpacer.Position, true);
+				}
+				AudioManager.IS_TAUDIOSPACER_MODE = false;
+				AudioManager.tAudioSpacers.RemoveAt(i--);
+			}
+		}
+	}
+	private static void TryAddTAudioSpacer(TAudioClip tAudioClip, PSIAudioInfo psi, Vector3 position)
+	{
+		AudioManager.tAudioSpacers.Add(new AudioManager.TAudioSpacer
+		{
+			TAudioClip = tAudioClip,
+			PSI = psi,
+			Position = position,
+			Time = Time.time
+		});
+	}
+	/// <summary>
+	/// Unlike the positional path, a single clip still goes through TRandom.
+	/// </summary>
+	public static TAudioSource PlayRandomTAudioClipGlobal(PSIAudioInfo psi)
+	{
+		TAudioSource result;
+		if (psi.TAudioClips.Count == 0)
+		{
+			result = null;
+		}
+		else
+		{
+			TAudioClip tAudioClip = TRandom.GetRandomValueOfList<TAudioClip>(psi.TAudioClips);
+			result = AudioManager.PlayTAudioClipGlobal(tAudioClip, psi);
+		}
+		return result;
+	}
+	public static TAudioSource PlayTAudioClipGlobal(TAudioClip tAudioClip, PSIAudioInfo psi)
+	{
+		TAudioSource result;
+		if (tAudioClip == null || tAudioClip.AudioClip == null || AudioManager.CheckIfAudioClipSpacerIsActive(tAudioClip, psi.IsGlobal, Vector3.zero))
+		{
+			result = null;
+		}
+		else
+		{
+			TAudioSource tAudioSource = AudioManager.PlayTAudioClip(tAudioClip, psi, default(Vector3));
+			result = tAudioSource;
+		}
+		return result;
+	}
+	/// <summary>
+	/// Takes the first free source in ID order. Returns null when all maxAudioSources are busy, so
+	/// the sound is dropped.
+	/// </summary>
+	private static TAudioSource PlayTAudioClip(TAudioClip tAudioClip, PSIAudioInfo psi, Vector3 position = default(Vector3))
+	{
+		foreach (TAudioSource tAudioSource in AudioManager.tAudioSources)
+		{
+			if (tAudioSource.IsFinished())
+			{
+				AudioManager.PlayTAudioClipOnTAudioSource(tAudioSource, tAudioClip, psi, position, 0f);
+				return tAudioSource;
+			}
+		}
+		return null;
+	}
+	public static void PlayTAudioClipOnTAudioSource(TAudioSource tAudioSource, TAudioClip tAudioClip, PSIAudioInfo psi, Vector3 position, float time = 0f)
+	{
+		if (DebugSettings.IS_DEBUG_SOUND)
+		{
+			Log.Writeln(Log.INFO, "AUDIO PLAYED: " + tAudioClip.Key);
+		}
+		tAudioSource.IsReactingToSpeed = psi.IsReactingToSpeed;
+		tAudioSource.transform.position = position;
+		tAudioSource.AudioSource.volume = psi.Volume * AudioManager.GetEffectVolume();
+		tAudioSource.AudioSource.minDistance = psi.Range.x;
+		tAudioSource.AudioSource.maxDistance = psi.Range.y;
+		tAudioSource.AudioSource.clip = tAudioClip.AudioClip;
+		tAudioSource.AudioSource.time = time;
+		// 0 makes global sounds 2D; 1 makes positional sounds fully 3D using the Range min/max
+		// distances.
+		tAudioSource.AudioSource.spatialBlend = (float)((!psi.IsGlobal) ? 1 : 0);
+		tAudioSource.AudioSource.loop = psi.IsLoop;
+		tAudioSource.TAudioClip = tAudioClip;
+		tAudioSource.PSIAudioInfo = psi;
+		tAudioSource.AudioSource.outputAudioMixerGroup = AudioManager.GetAMG(psi.AMG);
+		tAudioSource.TimeLastUpdated = Time.time;
+		tAudioSource.ReInitAndPlay();
+		// Sounds started while the game is stopped begin paused, so SetAllSpeeds can resume them.
+		if (NTTimeManager.CurrentSpeedMode == NTTimeManager.SPEEDMODE.STOP && tAudioSource.IsReactingToSpeed)
+		{
+			tAudioSource.Pause();
+		}
+	}
+	public static void StopMAudioSource(TAudioSource tAudioSource)
+	{
+		if (tAudioSource != null)
+		{
+			tAudioSource.AudioSource.Stop();
+		}
+	}
+	public static float GetMusicVolume()
+	{
+		return Settings.AUDIO_MASTER * Settings.AUDIO_MUSIC;
+	}
+	public static float GetEffectVolume()
+	{
+		return Settings.AUDIO_MASTER * Settings.AUDIO_EFFECTS;
+	}
+	public static float GetAmbientVolume()
+	{
+		return Settings.AUDIO_MASTER * Settings.AUDIO_AMBIENT;
+	}
+	public static float GetMusicInGameVolume()
+	{
+		return Settings.AUDIO_MASTER * Settings.AUDIO_MUSIC_INGAME;
+	}
+	public static void SetVolumeMaster(float value)
+	{
+		Settings.AUDIO_MASTER = value;
+		AudioManager.ResetAllVolumes();
+	}
+	public static void SetVolumeMusic(float value)
+	{
+		Settings.AUDIO_MUSIC = value;
+		AudioManager.ResetAllVolumes();
+	}
+	public static void SetVolumeEffects(float value)
+	{
+		Settings.AUDIO_EFFECTS = value;
+		AudioManager.ResetAllVolumes();
+	}
+	public static void SetVolumeAmbient(float value)
+	{
+		Settings.AUDIO_AMBIENT = value;
+		AudioManager.ResetAllVolumes();
+	}
+	public static void SetVolumeMusicInGame(float value)
+	{
+		Settings.AUDIO_MUSIC_INGAME = value;
+		AudioManager.ResetAllVolumes();
+		MainManager.UIManager.UITopMainPanelScript.UITopSettingsPanelScript.UISettingsAudioPanelScript.TryUpdateFromIngameSoundVolume();
+	}
+	/// <summary>
+	/// volume scales on top of music volume. At 0 playback pauses, and a later non-zero value does
+	/// not resume it here.
+	/// </summary>
+	public static void SetBackGroundMusicVolume(float volume)
+	{
+		AudioManager.TAudioSourceBackGround.AudioSource.volume = AudioManager.TAudioSourceBackGround.PSIAudioInfo.Volume * AudioManager.GetMusicVolume() * volume;
+		if (volume == 0f && AudioManager.TAudioSourceBackGround.AudioSource.isPlaying)
+		{
+			AudioManager.TAudioSourceBackGround.Pause();
+		}
+	}
+	/// <summary>
+	/// Reapplies the settings to every source. Ambient sources get their full group volume until
+	/// the next UpdateTSAS scales it by distance.
+	/// </summary>
+	public static void ResetAllVolumes()
+	{
+		foreach (TAudioSource tAudioSource in AudioManager.tAudioSources)
+		{
+			if (tAudioSource.PSIAudioInfo != null)
+			{
+				if (tAudioSource.IsMusic)
+				{
+					tAudioSource.AudioSource.volume = tAudioSource.PSIAudioInfo.Volume * AudioManager.GetMusicVolume();
+				}
+				else
+				{
+					tAudioSource.AudioSource.volume = tAudioSource.PSIAudioInfo.Volume * AudioManager.GetEffectVolume();
+				}
+			}
+		}
+		foreach (TSas tSas in AudioManager.tSass)
+		{
+			if (!(tSas.TAudioSource == null))
+			{
+				tSas.TAudioSource.AudioSource.volume = tSas.Volume * AudioManager.GetEffectVolume();
+			}
+		}
+		if (AudioManager.TAudioSourceBackGround != null)
+		{
+			AudioManager.TAudioSourceBackGround.AudioSource.volume = AudioManager.TAudioSourceBackGround.PSIAudioInfo.Volume * AudioManager.GetMusicVolume();
+		}
+		AmbientAudioManager.ResetFromAudioManager();
+		BackroundMusicManager.ResetFromAudioManager();
+	}
+	public enum AMG
+	{
+		NULL,
+		SINGLE_EFFECT
+	}
+	private partial class AudioClipSpacer
+	{
+		public TAudioClip AudioClip;
+		public bool IsGlobal;
+		public float DeadTime;
+		/// <summary>
+		/// DeadTime 0.05 s is how long the same global clip is suppressed.
+		/// </summary>
+		public AudioClipSpacer(TAudioClip audioClip, bool isGlobal, Vector3 position)
+		{
+			this.DeadTime = 0.05f;
+			this.AudioClip = audioClip;
+			this.IsGlobal = isGlobal;
+			this.Position = position;
+		}
+	}
+}

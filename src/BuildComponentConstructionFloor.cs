@@ -1,0 +1,6 @@
+using UnityEngine;
+public class BuildComponentConstructionFloor : BuildComponent {
+    public BuildComponentConstructionFloor() {
+        this.BuildConstructionInfoSingle = new BuildConstructionInfoSingle();
+    }
+}

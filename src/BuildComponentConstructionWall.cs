@@ -1,0 +1,6 @@
+using UnityEngine;
+public class BuildComponentConstructionWall : BuildComponent {
+    public BuildComponentConstructionWall() {
+        this.BuildWallInfoSingle = new BuildWallInfoSingle();
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+public class BuildComponentConsumer : BuildComponent {
+    public BuildComponentConsumer() {
+    }
+}

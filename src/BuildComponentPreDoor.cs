@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Planned door that adds nothing to BuildComponentPre.
+/// </summary>
+public class BuildComponentPreDoor : BuildComponentPre
+{
+}

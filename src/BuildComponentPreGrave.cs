@@ -1,0 +1,6 @@
+/// <summary>
+/// Planned grave that adds nothing to BuildComponentPre.
+/// </summary>
+public class BuildComponentPreGrave : BuildComponentPre
+{
+}

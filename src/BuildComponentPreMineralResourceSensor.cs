@@ -1,0 +1,6 @@
+/// <summary>
+/// Planned mineral resource sensor that adds nothing to BuildComponentPreConsumer.
+/// </summary>
+public class BuildComponentPreMineralResourceSensor : BuildComponentPreConsumer
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BuildComponentPreVentilation : BuildComponentPreWallSlotComponent
+{
+
+    public BuildComponentPreVentilation()
+    {
+        
+    }
+
+}

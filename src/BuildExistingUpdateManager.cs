@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BuildExistingUpdateManager : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Animal type with no behaviour of its own.
+/// </summary>
+public class Chicken00 : Animal
+{
+
+
+}

@@ -1,0 +1,26 @@
+using Databrain;
+using Databrain.Attributes;
+using UI.Atttibutes;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.CodeDom;
+using Global;
+
+/// <summary>
+/// Bed building.
+/// </summary>
+[Serializable]
+public class ItemBuildComponentBed : ItemBuildComponent
+{
+    #region variable
+
+
+    #region PSIBuilding
+    [SerializeField]
+    public PSIBuildBedInfo PSIBuildBedInfo = new PSIBuildBedInfo();
+
+    #endregion
+    #endregion
+
+}

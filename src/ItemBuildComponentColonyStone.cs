@@ -1,0 +1,21 @@
+using Databrain;
+using Databrain.Attributes;
+using TMPro;
+using UI.Atttibutes;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+/// <summary>
+/// Colony stone building.
+/// </summary>
+[Serializable]
+public class ItemBuildComponentColonyStone : ItemBuildComponent
+{
+    #region variable
+
+    [SerializeField]
+    public PSIBuildComponentColonyStone PSIBuildComponentColonyStone = new PSIBuildComponentColonyStone();
+
+    #endregion
+}

@@ -1,0 +1,12 @@
+using Databrain;
+using Databrain.Attributes;
+using System;
+
+/// <summary>
+/// Cooling system with no settings of its own.
+/// </summary>
+[Serializable]
+public class ItemBuildComponentCoolingSystem : ItemBuildComponent
+{
+
+}

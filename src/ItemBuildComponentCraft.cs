@@ -1,0 +1,22 @@
+using Databrain;
+using Databrain.Attributes;
+using UI.Atttibutes;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.CodeDom;
+
+/// <summary>
+/// Crafting building.
+/// </summary>
+[Serializable]
+public class ItemBuildComponentCraft : ItemBuildComponent
+{
+    #region variable
+
+
+    [SerializeField]
+    public PSIBuildCraftInfo PSIBuildCraftInfo = new PSIBuildCraftInfo();
+
+    #endregion
+}

@@ -1,0 +1,12 @@
+using Databrain;
+using Databrain.Attributes;
+using System;
+
+/// <summary>
+/// Disposal building with its own block.
+/// </summary>
+[Serializable]
+public class ItemBuildComponentDisposal : ItemBuildComponent
+{
+    public PSIBuildComponentDisposal PSIBuildComponentDisposal = new PSIBuildComponentDisposal();
+}

@@ -1,0 +1,10 @@
+using Databrain.Attributes;
+using System;
+
+/// <summary>
+/// Furniture with no settings of its own.
+/// </summary>
+[Serializable]
+public class ItemBuildComponentFurniture : ItemBuildComponent
+{
+}

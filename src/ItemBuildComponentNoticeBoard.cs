@@ -1,0 +1,23 @@
+using Databrain;
+using Databrain.Attributes;
+using UI.Atttibutes;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+/// <summary>
+/// Notice board building.
+/// </summary>
+[Serializable]
+public class ItemBuildComponentNoticeBoard : ItemBuildComponent
+{
+    #region variable
+
+
+    #region PSIBuilding
+    [SerializeField]
+    public PSIBuildNoticeBoardInfo PSIBuildNoticeBoardInfo = new PSIBuildNoticeBoardInfo();
+
+    #endregion
+    #endregion
+}

@@ -1,0 +1,12 @@
+using Databrain;
+using Databrain.Attributes;
+using System;
+
+/// <summary>
+/// Battery with no settings of its own.
+/// </summary>
+[Serializable]
+public class ItemBuildComponentPowerBattery : ItemBuildComponent
+{
+
+}

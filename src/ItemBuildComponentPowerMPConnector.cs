@@ -1,0 +1,13 @@
+using Databrain;
+using Databrain.Attributes;
+using System;
+using System.CodeDom;
+
+/// <summary>
+/// Connector with no settings of its own.
+/// </summary>
+[Serializable]
+public class ItemBuildComponentPowerMPConnector : ItemBuildComponent
+{
+
+}

@@ -1,0 +1,21 @@
+using Databrain;
+using Databrain.Attributes;
+using UI.Atttibutes;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.CodeDom;
+
+/// <summary>
+/// Space program building.
+/// </summary>
+[Serializable]
+public class ItemBuildComponentSpaceProgram : ItemBuildComponent
+{
+    #region variable
+
+    [SerializeField]
+    public PSIBuildSpaceProgramInfo PSIBuildSpaceProgramInfo = new PSIBuildSpaceProgramInfo();
+    #endregion
+
+}

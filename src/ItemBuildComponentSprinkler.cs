@@ -1,0 +1,21 @@
+using Databrain;
+using Databrain.Attributes;
+using TMPro;
+using UI.Atttibutes;
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+/// <summary>
+/// Sprinkler building.
+/// </summary>
+[Serializable]
+public class ItemBuildComponentSprinkler : ItemBuildComponent
+{
+    #region variable
+
+    [SerializeField] public PSIBuildComponentSprinkler PSIBuildComponentSprinkler = new PSIBuildComponentSprinkler();
+
+    #endregion
+
+}

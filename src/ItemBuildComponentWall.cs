@@ -1,0 +1,17 @@
+using Databrain;
+using Databrain.Attributes;
+using System;
+using UnityEngine;
+
+/// <summary>
+/// This struct field has no initializer.
+/// </summary>
+[Serializable]
+public class ItemBuildComponentWall : ItemBuildComponent
+{
+    #region variable
+    
+    [SerializeField]
+    public PropertyStructItemBuildComponentWall PropertyStructItemBuildComponentWall;
+    #endregion
+}

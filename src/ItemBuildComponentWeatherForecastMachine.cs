@@ -1,0 +1,22 @@
+using System;
+using Databrain;
+using Databrain.Attributes;
+using TMPro;
+using UI.Atttibutes;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Building that holds weather forecast settings.
+/// </summary>
+[Serializable]
+public class ItemBuildComponentWeatherForecastMachine : ItemBuildComponent
+{
+    #region variable
+
+
+    [SerializeField] public PSIBuildComponentWeatherForecastMachine
+        PSIBuildComponentWeatherForecastMachine = new PSIBuildComponentWeatherForecastMachine();
+
+    #endregion
+}

@@ -1,0 +1,19 @@
+using System;
+using Databrain;
+using Databrain.Attributes;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+[Serializable]
+public class ItemMedicine : ItemResource
+{
+    
+    #region variable
+
+    
+    public PSIMedicine PSIMedicine = new PSIMedicine();
+
+    
+    #endregion
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ItemNpcJobCommandIcon {
+
+    public Sprite SpriteValid;
+    public Sprite SpriteInvalid;
+
+    public ItemNpcJobCommandIcon() {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ItemSEPoisoningFollowSE
+{
+    public int SEFollow;
+    public ItemSEPoisoningFollowSE() {
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ItemSPA 
+{
+    public string Title;
+    public string ID;
+    public List<ItemSPASection> ItemSPASections = new List<ItemSPASection>();
+
+    public ItemSPA()
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ItemSPASection
+{
+    public string Title;
+    public Color ColorEnabled;
+    public Color ColorDisabled;
+
+    public ItemSPASection() {
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using Databrain;
+using Databrain.Attributes;
+using Global;
+using PlayerStates;
+using Unity.Profiling;
+using UnityEngine;
+using UnityEngine.UI;
+using Random = System.Random;
+
+/// <summary>
+/// Base for range weapons that use ammo items.
+/// </summary>
+[Serializable]
+public class ItemWeaponRangeAmmo : ItemWeaponRange
+{
+    #region variable
+
+    public PSIWeaponAmmoItemsInfo PSIWeaponAmmoItemsInfo = new PSIWeaponAmmoItemsInfo();
+
+    #endregion
+
+}

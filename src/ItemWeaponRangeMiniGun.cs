@@ -1,0 +1,26 @@
+using Unity.Profiling;
+using UnityEngine;
+using Random = UnityEngine.Random;
+using System;
+using Databrain;
+using Databrain.Attributes;
+
+using PlayerStates;
+
+using UnityEngine.UI;
+
+/// <summary>
+/// Minigun repeats the gun and shell blocks because it derives from the ammo weapon, not from the
+/// gun.
+/// </summary>
+[Serializable]
+public class ItemWeaponRangeMiniGun : ItemWeaponRangeAmmo
+{
+    #region variable
+
+    public PSIWeaponGunInfo PSIWeaponGunInfo = new PSIWeaponGunInfo();
+    public PSIWeaponShellInfo PSIWeaponShellInfo = new PSIWeaponShellInfo();
+    public PSIWeaponMiniGunInfo PSIWeaponMiniGunInfo = new PSIWeaponMiniGunInfo();
+    #endregion
+
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Reason is a plain int code. A default struct carries Reason 0.
+/// </summary>
+public struct NTS_BuildComponentCraftJobActionInvalid
+{
+	public int NTIdentityIDBuildComponent;
+
+	public int Reason;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Uses a plain int fire block ID, not a network identity.
+/// </summary>
+public struct NTS_FireBlockExtinguish
+{
+	public long TimeStamp;
+
+	public int FireBlockID;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The array is null when left unset.
+/// </summary>
+public struct NTS_StateUpdateAIPrisonManagerGU
+{
+	public NTS_StateUpdateAIPrisonGuardInfo[] NTS_StateUpdateAIPrisonGuardInfos;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Priority is a plain int.
+/// </summary>
+public struct NTS_StateUpdateBCMPriority
+{
+	public int NTIdentityIDBuildComponent;
+
+	public int Priority;
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Value is a plain int.
+/// </summary>
+public struct NTS_StateUpdateBuildComponentDeepDrilling
+{
+	public int NTIdentityIDBuildComponent;
+
+	public int Value;
+}

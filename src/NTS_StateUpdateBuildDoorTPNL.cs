@@ -1,0 +1,9 @@
+/// <summary>
+/// TPNL is unsigned, matching NTS_BuildComponentDoorTPNL.
+/// </summary>
+public struct NTS_StateUpdateBuildDoorTPNL
+{
+	public int NTIdentityIDBuildComponent;
+
+	public uint TPNL;
+}

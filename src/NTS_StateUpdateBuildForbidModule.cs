@@ -1,0 +1,9 @@
+/// <summary>
+/// IsForbid defaults to false.
+/// </summary>
+public struct NTS_StateUpdateBuildForbidModule
+{
+	public int NTIdentityIDBuildComponent;
+
+	public bool IsForbid;
+}

@@ -1,0 +1,82 @@
+using UnityEngine;
+
+public class POExplosion : PoolObject
+{
+    [SerializeField]
+    protected TParticleSystem TParticleSystem;
+
+    public override void InitPoolObject(PoolObjectManager.ObjectPool linkedObjectPool)
+    {
+        base.InitPoolObject(linkedObjectPool);
+
+        TParticleSystem.Init();
+    }
+
+    public void Load(SavePOExplosion save)
+    {
+        TParticleSystem.Stop();
+        transform.position = save.Position;
+        TParticleSystem.Load(save.TParticleSystem);
+    }
+
+    public SavePOExplosion Save()
+    {
+        return new SavePOExplosion()
+        {
+            Position = transform.position,
+            TParticleSystem = TParticleSystem.Save(false)
+        };
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (!IsActive)
+            return;
+
+        if (TParticleSystem.IsStopped())
+        {
+
+            DeActivateObject();
+            return;
+        }
+    }
+
+    public override void ActivateObject()
+    {
+        IsActive = true;
+        base.ActivateObject();
+
+        TParticleSystem.Stop();
+        TParticleSystem.Play();
+
+        SetVisible(true);
+    }
+
+    public override void ActivateObjectFromLoad()
+    {
+        IsActive = true;
+        base.ActivateObjectFromLoad();
+    }
+
+    public override void DeActivateObject()
+    {
+        IsActive = false;
+        base.DeActivateObject();
+        TParticleSystem.Stop();//should allready stoped but just to be sure
+        transform.position = Vector3.zero;
+
+        SetVisible(false);
+    }
+
+    public override void SetAllSpeeds(float speed)
+    {
+        base.SetAllSpeeds(speed);
+        TParticleSystem.SetSimulationSpeed(speed);
+    }
+
+    private void SetVisible(bool isVisible)
+    {
+        TParticleSystem.SetVisible(isVisible);
+    }
+}

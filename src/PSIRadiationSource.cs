@@ -1,0 +1,17 @@
+using System;
+
+[Serializable]
+public class PSIRadiationSource
+{
+    public float Itensity;
+
+    public float Time;
+
+    /// <summary>
+    /// Only Itensity is checked; a non-zero intensity with a zero Time still counts as valid.
+    /// </summary>
+    public bool IsValid()
+    {
+        return (Itensity != 0);
+    }
+}

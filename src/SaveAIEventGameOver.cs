@@ -1,0 +1,10 @@
+using System;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Carries no data beyond the base event.
+/// </summary>
+[Serializable]
+public class SaveAIEventGameOver : SaveAIEvent
+{
+}

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Saved taming event; it keeps the stage and the creature's id.
+/// </summary>
+[Serializable]
+public class SaveAIEventTameCreature : SaveAIEvent
+{
+    public AIEventTameCreature.TYPE Type;
+    public int SaveCreatureID;
+}

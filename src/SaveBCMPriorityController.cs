@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// Saved work priority, one byte.
+/// </summary>
+[Serializable]
+public class SaveBCMPriorityController
+{
+    public byte Priority;
+}

@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Adds no fields. Uses the consumer base.
+/// </summary>
+[Serializable]
+public class SaveBuildComponentPreCraft : SaveBuildComponentPreConsumer
+{
+}

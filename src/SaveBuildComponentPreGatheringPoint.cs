@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Adds no fields. Everything is stored by the base record.
+/// </summary>
+[Serializable]
+public class SaveBuildComponentPreGatheringPoint : SaveBuildComponentPre
+{
+}

@@ -1,0 +1,15 @@
+using System;
+
+/// <summary>
+/// Current block, start time stamp and distance factor of a move.
+/// </summary>
+[Serializable]
+public class SaveMoveController
+{
+	public int TerrainBlockCurrent;
+	public long TimeStampStart;
+	public float CurrentDistFactor;
+	public uint TPNL;
+	public bool LastReached;
+	public SaveMoveItemInfo SaveMoveItemInfo = new SaveMoveItemInfo();
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class SaveNpcEntertainmentController
+{
+	public SaveNTTimerCoolDown NTTimerEntertainment = new SaveNTTimerCoolDown();
+}

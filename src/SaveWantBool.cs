@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class SaveWantBool
+{
+    public bool CurrentValue;
+    public bool WantValue;
+}

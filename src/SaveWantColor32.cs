@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Has no fields, so it saves as an empty object.
+/// </summary>
+[Serializable]
+public class SaveWantColor32
+{
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class SaveWantFloat
+{
+    public float CurrentValue;
+    public float WantValue;
+}

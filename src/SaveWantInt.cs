@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class SaveWantInt
+{
+    public int CurrentValue;
+    public int WantValue;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class SaveWantItem
+{
+    public int CurrentValue;
+    public int WantValue;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Abstract base with no members.
+/// </summary>
+public abstract class TLinkedListMember {
+
+    protected TLinkedListMember() { }
+}

@@ -1,0 +1,15 @@
+using BMF;
+using UnityEngine;
+
+/// <summary>
+/// Holds the colour and wall type used when a wall is drawn.
+/// </summary>
+public class TerrainBlockVisualizeWall
+{
+    public Color Color;
+    public WALL_TYPE WallType;
+
+    public TerrainBlockVisualizeWall()
+    {
+    }
+}

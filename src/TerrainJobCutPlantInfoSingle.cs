@@ -1,0 +1,9 @@
+public struct TerrainJobCutPlantInfoSingle
+{
+	public TerrainBlock TerrainBlock;
+
+	/// <summary>
+	/// Consumers should check IsValid before they use TerrainBlock.
+	/// </summary>
+	public bool IsValid;
+}

@@ -1,0 +1,268 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Builds, shows and sends the cut-tree jobs for a dragged tile area; X held switches every step
+/// from creating jobs to removing them.
+/// </summary>
+public class TerrainJobCutTreeInfoTotal
+{
+    public MeshFilter MeshFilterBlocksValid;
+
+    public MeshFilter MeshFilterInvalid;
+
+    public List<TerrainBlock> TerrainBlockArea = new List<TerrainBlock>(128);
+
+    public Dictionary<TerrainBlock, TerrainBlockVisualize> TerrainBlocksVisualizeDict = new Dictionary<TerrainBlock, TerrainBlockVisualize>();
+
+    public List<TerrainJobCutTreeInfoSingle> TerrainJobCutTreeInfosSingle = new List<TerrainJobCutTreeInfoSingle>();
+
+    private List<TerrainTree> TerrainTreesFound = new List<TerrainTree>();
+
+    private int lastJobsCount;
+
+    public Vector3Int Area = Vector3Int.zero;
+
+    private Dictionary<Item, int> items = new Dictionary<Item, int>();
+
+    private List<string> infoMsgMsgsFound = new List<string>();
+
+    public void Init()
+    {
+        MeshFilterBlocksValid = MainManager.VisualisationManager.MeshFilterCutTreesValid;
+        MeshFilterInvalid = MainManager.VisualisationManager.MeshFilterCutTreesInvalid;
+        MeshFilterBlocksValid.mesh = new Mesh();
+        MeshFilterInvalid.mesh = new Mesh();
+    }
+
+    public void Execute()
+    {
+        RecalculateSingles();
+        if (TerrainTreesFound.Count != 0)
+        {
+            if (!MainInputManager.IS_X_PRESSED)
+            {
+                TerrainJobManager.NTSendCreateTerrainJobCutTreesClient(TerrainTreesFound);
+            }
+            else
+            {
+                TerrainJobManager.NTSendRemoveTerrainJobCutTreesClient(TerrainTreesFound);
+            }
+            TerrainTreesFound.Clear();
+        }
+    }
+
+    public void RecalculateTerrainBlockArea(TerrainBlock terrainBlockStart, TerrainBlock terrainBlockEnd)
+    {
+        Area = new Vector3Int(1, 0, 1);
+        TerrainBlockArea.Clear();
+        if (!(terrainBlockStart == null))
+        {
+            Area = TF.RecalculateTerrainBlocksZoneArea(TerrainBlockArea, terrainBlockStart, terrainBlockEnd);
+        }
+    }
+
+    public void RecalculateSingles()
+    {
+        TerrainBlocksVisualizeDict.Clear();
+        TerrainJobCutTreeInfosSingle.Clear();
+        TerrainTreesFound.Clear();
+        int terrainJobsCutTreeCount = TerrainJobManager.GetTerrainJobsCutTreeCount(NTSettings.MAIN_OWNER_ID);
+        int num = 0;
+        foreach (TerrainBlock item in TerrainBlockArea)
+        {
+            if (item == null)
+            {
+                continue;
+            }
+            TerrainBlock terrainBlock = TF.TerrainBlockBottomBlock(item);
+            TerrainTree terrainTree = null;
+            if (terrainBlock != null)
+            {
+                terrainTree = terrainBlock.TerrainChunk3Y.GetTerrainTreeAtTerrainBlock(terrainBlock);
+            }
+            // A tile counts only when a tree stands on its bottom block and that block's
+            // CaveTransparentLayer is not -1.
+            bool flag = terrainTree != null && terrainTree.TerrainBlock.CaveTransparentLayer != -1;
+            if (flag)
+            {
+                TerrainJobCutTree terrainJobCutTree = TerrainJobManager.CheckIfTerrainJobsCutTreeAlreadyExists(terrainTree);
+                if (!MainInputManager.IS_X_PRESSED)
+                {
+                    // num counts jobs already accepted in this pass, so the limit check covers
+                    // jobs being added now, not just existing ones; with 3 existing and a limit of
+                    // 5, only two more tiles can turn valid.
+                    if (terrainJobCutTree != null || terrainJobsCutTreeCount + num >= Settings.MAX_JOBS_CUTTREE)
+                    {
+                        flag = false;
+                    }
+                    else
+                    {
+                        // Several tiles can resolve to the same tree, so it is sent once; num
+                        // still grows per tile, so a shared tree uses up more than one slot of the
+                        // limit.
+                        if (!TerrainTreesFound.Contains(terrainTree))
+                        {
+                            TerrainTreesFound.Add(terrainTree);
+                        }
+                        num++;
+                    }
+                }
+                else if (terrainJobCutTree == null || !terrainJobCutTree.NTIdentity.IsMainOwner())
+                {
+                    flag = false;
+                }
+                else if (!TerrainTreesFound.Contains(terrainTree))
+                {
+                    TerrainTreesFound.Add(terrainTree);
+                }
+            }
+            TerrainBlocksVisualizeDict.Add(item, new TerrainBlockVisualize
+            {
+                TerrainBlock = item,
+                IsValid = flag,
+                Color = Color.white
+            });
+            TerrainJobCutTreeInfosSingle.Add(new TerrainJobCutTreeInfoSingle
+            {
+                TerrainBlock = item,
+                IsValid = flag
+            });
+        }
+        // Visibility is recalculated in a second pass because it reads the whole dictionary, which
+        // must first hold every tile of the area.
+        foreach (TerrainBlock item2 in TerrainBlockArea)
+        {
+            if (item2 != null)
+            {
+                TerrainBlockVisualize tbv = TerrainBlocksVisualizeDict[item2];
+                MainManager.TerrainManager.TerrainBlockVisManager.RecalculateVisibility(ref tbv, TerrainBlocksVisualizeDict);
+                TerrainBlocksVisualizeDict[item2] = tbv;
+            }
+        }
+    }
+
+    public void CreateInfoMsg(bool isAlwaysCreating = false)
+    {
+        infoMsgMsgsFound.Clear();
+        infoMsgMsgsFound.Add(TKeySpriteDecoder.X_TO_DELETE);
+        TryCreateMapBorderMsg();
+        // The planned change is signed: held X subtracts the valid tiles from the current total,
+        // otherwise they are added.
+        int num = ((!MainInputManager.IS_X_PRESSED) ? 1 : (-1)) * GetNewJobsCount();
+        int terrainJobsCutTreeCount = TerrainJobManager.GetTerrainJobsCutTreeCount(NTSettings.MAIN_OWNER_ID);
+        int num2 = terrainJobsCutTreeCount + num;
+        // The panel text is rebuilt only when the projected total changes, unless the caller
+        // forces it; otherwise the list keeps only the X hint and border message.
+        if (lastJobsCount != num2 || isAlwaysCreating)
+        {
+            lastJobsCount = num2;
+            // The warning starts above MAX_JOBS_CUTTREE times MAX_JOBS_SHOW_MODIFIER; with 100 and
+            // 0.8 the threshold is 80, and a total of 90 gives a gradient of 0.5.
+            float num3 = (float)Settings.MAX_JOBS_CUTTREE * Settings.MAX_JOBS_SHOW_MODIFIER;
+            if ((float)num2 > num3)
+            {
+                Color color = MainManager.Constants.GETTEXTGRADINVALID(((float)num2 - num3) / ((float)Settings.MAX_JOBS_CUTTREE - num3));
+                infoMsgMsgsFound.Add("<color=#" + ColorUtility.ToHtmlStringRGBA(color) + ">" + LanguageManager.GetEntryAndReplaceValues("ui_main_action_terrainjobs_warn_max_count", num2 + "/" + Settings.MAX_JOBS_CUTTREE) + "</color>");
+            }
+            items.Clear();
+            // Counts the trees to be sent per tree item, one "(xN)" line each.
+            foreach (TerrainTree item in TerrainTreesFound)
+            {
+                if (items.ContainsKey(item.ItemTerrainTree))
+                {
+                    items[item.ItemTerrainTree] = items[item.ItemTerrainTree] + 1;
+                    continue;
+                }
+                items.Add(item.ItemTerrainTree, 1);
+            }
+            foreach (KeyValuePair<Item, int> item2 in items)
+            {
+                infoMsgMsgsFound.Add(item2.Key.PSIItem.Title + " (x" + item2.Value + ")");
+            }
+            MainManager.UIManager.UIContructionInfoPanelScript.ReInitTitle(LanguageManager.GetEntry("ui_main_action_terrainjobs_cuttree_button_title"), UIManager.POSITION_CONSTRUCTION_INFO_ZONES, infoMsgMsgsFound);
+        }
+        else
+        {
+            MainManager.UIManager.UIContructionInfoPanelScript.ReInitTitle(LanguageManager.GetEntry("ui_main_action_terrainjobs_cuttree_button_title"), UIManager.POSITION_CONSTRUCTION_INFO_ZONES, infoMsgMsgsFound);
+        }
+    }
+
+    /// <summary>
+    /// Any null or out-of-border tile adds a MAP_BORDER reason; only the first collected reason is
+    /// shown, at the top of the list.
+    /// </summary>
+    private void TryCreateMapBorderMsg()
+    {
+        foreach (TerrainBlock item in TerrainBlockArea)
+        {
+            if (item == null || TF.IsOutSideBorder(item.TerrainBlockIndex))
+            {
+                BIC.Add(BIC.BUILD_INVALID_REASON.MAP_BORDER);
+            }
+        }
+        if (BIC.BICS.Count != 0)
+        {
+            infoMsgMsgsFound.Insert(0, PlayerBuildController.CreateBuildInvalidMsg(BIC.BICS[0]));
+        }
+    }
+
+    private int GetNewJobsCount()
+    {
+        int num = 0;
+        foreach (TerrainJobCutTreeInfoSingle terrainJobCutTreeInfosSingle in TerrainJobCutTreeInfosSingle)
+        {
+            if (terrainJobCutTreeInfosSingle.IsValid)
+            {
+                num++;
+            }
+        }
+        return num;
+    }
+
+    public void SetCursor()
+    {
+        if (MainInputManager.IS_X_PRESSED)
+        {
+            ModeChangeManager.SetCursor(MainManager.ModeChangeManager.CursorInfoSTerrainJobCutTreeRemove);
+        }
+        else
+        {
+            ModeChangeManager.SetCursor(MainManager.ModeChangeManager.CursorInfoSTerrainJobCutTree);
+        }
+    }
+
+    public void CreateMesh()
+    {
+        TerrainMeshCreator.CreateTerrainBlockVisualizeMesh(this);
+    }
+
+    public void Clear()
+    {
+        TerrainBlockArea.Clear();
+        TerrainBlocksVisualizeDict.Clear();
+        TerrainMeshCreator.CreateTerrainBlockVisualizeMesh(this);
+    }
+
+    public void SetVisible(bool isVisisble)
+    {
+        MeshFilterBlocksValid.gameObject.SetActive(isVisisble);
+        MeshFilterInvalid.gameObject.SetActive(isVisisble);
+    }
+
+    /// <summary>
+    /// True when at least one tile of the last recalculation is valid.
+    /// </summary>
+    public bool IsAnyValid()
+    {
+        foreach (TerrainJobCutTreeInfoSingle terrainJobCutTreeInfosSingle in TerrainJobCutTreeInfosSingle)
+        {
+            if (terrainJobCutTreeInfosSingle.IsValid)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+}

@@ -1,0 +1,27 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class UIIconNTPlayerNamePanelScript : MonoBehaviour
+{
+	[SerializeField]
+	public CanvasGroup CanvasGroup;
+
+	[SerializeField]
+	public TextMeshProUGUI TextName;
+
+	[SerializeField]
+	public RectTransform RectTransform;
+
+	public NTPlayer NTPlayer;
+
+	/// <summary>
+	/// Sets the label once; a later rename of the player only shows after calling this again.
+	/// </summary>
+	public void ReInit(NTPlayer ntPlayer)
+	{
+		NTPlayer = ntPlayer;
+		TextName.text = NTPlayer.Name;
+	}
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Tooltip for one colonist expectation: a description with a list of effect lines below it, sized
+/// to fit its content.
+/// </summary>
+public class UINpcExpectationInfoPanelScript : MonoBehaviour
+{
+	[SerializeField]
+	public RectTransform RectTransform;
+
+	[SerializeField]
+	public CanvasGroup CanvasGroup;
+
+	[SerializeField]
+	public TextMeshProUGUI TextDescription;
+
+	[SerializeField]
+	public RectTransform RectTransformText;
+
+	[SerializeField]
+	private GameObject prefabPoints;
+
+	[SerializeField]
+	private RectTransform parentPoints;
+
+	[SerializeField]
+	private float yOffSet = 25f;
+
+	[SerializeField]
+	private float yOffSetWithList = 22f;
+
+	[SerializeField]
+	private float listSpace = 6f;
+
+	public bool IsActive;
+
+	private int lastCount;
+
+	private List<UIItemInfoMsgSlotPanelScript> uiPoints = new List<UIItemInfoMsgSlotPanelScript>();
+
+	public void ReInit(NpcExpectationInfoContainer n)
+	{
+		this.IsActive = true;
+		this.CanvasGroup.alpha = 1f;
+		string description = n.NpcExpectationInfo.Description;
+		string text = n.NpcExpectationInfo.EffectPoints;
+		this.TextDescription.text = NpcExpectationManager.CreateNpcExpectionInfoDescription(n, null);
+		// The description is laid out now so its height is known for the final size.
+		LayoutRebuilder.ForceRebuildLayoutImmediate(this.RectTransformText);
+		text = NpcExpectationManager.CreateNpcExpectionInfoPoints(text, n);
+		string[] array = new string[0];
+		// An empty points text gives zero rows instead of one empty row.
+		if (!string.IsNullOrEmpty(text))
+		{
+			array = text.Split(new char[]
+			{
+				'\n'
+			});
+		}
+		int num = array.Length;
+		bool flag = true;
+		this.lastCount = num;
+		if (flag)
+		{
+			// Slots are reused between calls; all are hidden first and only the ones needed are
+			// shown again.
+			foreach (UIItemInfoMsgSlotPanelScript uiitemInfoMsgSlotPanelScript in this.uiPoints)
+			{
+				uiitemInfoMsgSlotPanelScript.gameObject.SetActive(false);
+			}
+		}
+		float num2 = 0f;
+		for (int i = 0; i < num; i++)
+		{
+			// New slots are created only when there are more lines than ever before.
+			UIItemInfoMsgSlotPanelScript uiitemInfoMsgSlotPanelScript2 = (i < this.uiPoints.Count) ? this.uiPoints[i] : UITools.CreateAndLinkPanelPrefab<UIItemInfoMsgSlotPanelScript>(this.prefabPoints, this.parentPoints, this.uiPoints);
+			if (flag)
+			{
+				uiitemInfoMsgSlotPanelScript2.gameObject.SetActive(true);
+			}
+			uiitemInfoMsgSlotPanelScript2.ReInit(null, array[i]);
+			LayoutRebuilder.ForceRebuildLayoutImmediate(uiitemInfoMsgSlotPanelScript2.textMsg.rectTransform);
+			float y = uiitemInfoMsgSlotPanelScript2.textMsg.rectTransform.sizeDelta.y;
+			uiitemInfoMsgSlotPanelScript2.RectTransform.sizeDelta = new Vector2(uiitemInfoMsgSlotPanelScript2.RectTransform.sizeDelta.x, y);
+			num2 += y;
+			// The gap goes only between rows, so three rows of 20 with spacing 6 give 72.
+			if (i != num - 1)
+			{
+				num2 += this.listSpace;
+			}
+		}
+		// With no rows only yOffSet is added; otherwise the list height plus yOffSetWithList, e.g.
+		// 72 + 22 = 94 below the text.
+		float num3 = (num2 == 0f) ? this.yOffSet : (num2 + this.yOffSetWithList);
+		this.parentPoints.sizeDelta = new Vector2(this.parentPoints.sizeDelta.x, num2);
+		this.RectTransform.sizeDelta = new Vector2(this.RectTransform.sizeDelta.x, this.RectTransformText.sizeDelta.y + num3);
+		LayoutRebuilder.ForceRebuildLayoutImmediate(this.parentPoints);
+	}
+
+	/// <summary>
+	/// Hidden by alpha only; the object stays active and keeps its slots.
+	/// </summary>
+	public void SetNull()
+	{
+		this.IsActive = false;
+		this.CanvasGroup.alpha = 0f;
+	}
+}

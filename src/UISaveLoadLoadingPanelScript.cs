@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Loading screen panel with no behavior of its own yet.
+/// </summary>
+public class UISaveLoadLoadingPanelScript : MonoBehaviour
+{
+}

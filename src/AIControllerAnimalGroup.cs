@@ -1,10 +1,7 @@
-using com.dalrilia.unityutils;
 using UnityEngine;
 using System.Collections.Generic;
-using com.ootii.Helpers;
 using UnityEngine.Networking;
 using TMPro;
-using GamerWallet;
 
 public class AIControllerAnimalGroup : AIControllerBase
 {

@@ -1,4 +1,3 @@
-using NetworkUtilities;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

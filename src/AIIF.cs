@@ -1,4 +1,3 @@
-using NT;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

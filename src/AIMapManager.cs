@@ -1,7 +1,4 @@
-using BuildingComponents;
 using System.Collections.Generic;
-using TM;
-using TPNKeyValueTypes;
 using UnityEngine;
 
 public static partial class AIMapManager

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using PoolManager;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using System.Runtime.Serialization.Formatters.Binary;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using PoolManager;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using System.Runtime.Serialization.Formatters.Binary;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using PoolManager;
 using UnityEngine.Networking;
 using System.Linq;
 using UnityEngine.SceneManagement;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MainMenu;
-using MapEditor;
 using UnityEngine;
 
 public static partial class AIPrisonManager

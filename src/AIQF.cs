@@ -1,5 +1,3 @@
-using JetBrains.Annotations;
-using Rennerex;
 using UnityEngine;
 
 
@@ -15,7 +13,7 @@ public static class AIQF
     /// Picks a random living, non-static, non-pet, uncaged animal, preferring ones no hunt job
     /// targets yet; returns null if none qualify.
     /// </summary>
-    public static Rennerex.Creature AIQ_SearchCreature()
+    public static Creature AIQ_SearchCreature()
     {
         creaturesSearchCurrent.Clear();
         creaturesSearchFinal.Clear();

@@ -8,7 +8,7 @@ public class AIQuestItemIconLink
     /// Fresh IDs come from the shared identity counter; Load overwrites this with the saved ID so
     /// that item statuses pointing at the old ID still match.
     /// </summary>
-    public int ID = NTIdentityManager.GetNextObjectID();
+    public int ID = NTIdentityManager.CreateNTIdentityIDServer();
 
     public int ItemID;
     public int ItemCount;

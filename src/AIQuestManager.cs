@@ -1,7 +1,5 @@
 using UnityEngine;
-using ProtoBuf;
 using System.Collections.Generic;
-using Type;
 
 public static class AIQuestManager
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using RenmeVia;
-using RenmeVia.PatchWorkUnit;
 /// <summary>
 /// AI Controller Spawn Function
 /// </summary>

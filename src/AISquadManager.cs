@@ -1,4 +1,3 @@
-using NetworkState;
 using System.Collections.Generic;
 using UnityEngine;
 

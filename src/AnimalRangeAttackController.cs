@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityStandardAssets.Characters.ThirdPerson;
 
 /// <summary>
 /// Drives ranged attacks for an animal: gun shots resolved by raycast or pooled projectile, or

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Networking;
-using TF_PhysicsWheel;
 using TMPro;
 using UnityEngine.Rendering;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Networking;
-using TF_PhysicsWheel;
 
 /// <summary>
 /// Build component with no behaviour beyond the base class.

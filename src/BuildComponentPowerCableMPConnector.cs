@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Networking;
-using TF_PhysicsWheel;
 
 /// <summary>
 /// Connector between floors; adding or removing it rebuilds the cable below, which points up into

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Networking;
 using System.Collections.Generic;
-using TF_PhysicsWheel;
 
 /// <summary>
 /// Power generator piece; shows output and overload state on its status view when one exists.

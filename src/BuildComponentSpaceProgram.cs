@@ -1,5 +1,3 @@
-using Badlogic.TextTransfer.src.main.csharp;
-using SimpleJSON;
 using System.Collections.Generic;
 using Unity.Collections;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 //****BEGIN EDIT****// 
-using SaveLoad;
 //****END EDIT****// 
 
 public class BuildComponentWeatherForecastMachine : BuildComponentConsumer

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 //****BEGIN EDIT****//
-using SaveLoad;
 //****END EDIT****//
 
 //****BEGIN EDIT****//

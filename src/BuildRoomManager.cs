@@ -2,7 +2,6 @@
 
 using System.Collections;
 using System.Collections.Generic;
-using TileTypes;
 using TMPro;
 using UnityEngine;
 

@@ -483,7 +483,7 @@ public static class BuildWeatherManager {
         bool isExposedToWeather = false;
 
         foreach (Vector3Int point3D in points3DFound) {
-            TerrainBlock tCheck = point3D.GetTerrainBlockAtIndex();
+            TerrainBlock tCheck = TF.GetTerrainBlockAtIndex(point3D);
             bool blocked = false;
             while (tCheck != null) {
                 object o = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<object>(tCheck);

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Tools;
+using static Tools;
 
 /// <summary>
 /// Holds the wanted and current clothing item plus three tint colours; the current values are

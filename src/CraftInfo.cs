@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using HomeLands.UI;
 using UnityEngine;
 
 public class CraftInfo

@@ -5,6 +5,8 @@ using UnityEngine.Networking;
 
 public partial class NTMS_NpcJobBurningInit : NTMessageBase
 {
+     public NTS_NpcJobBurningInit NTS_NpcJobBurningInit;
+
      /// <summary>
      /// This sequence ID travels as a packed varint, so small values take fewer bytes.
      /// </summary>
@@ -34,6 +36,7 @@ public partial class NTMS_NpcJobBurningInit : NTMessageBase
 }
 public partial class NTMC_CreatureJobGoToTerrainBlockInit : NTMessageBase
 {
+     public NTS_CreatureJobGoToTerrainBlockInit NTS_CreatureJobGoToTerrainBlockInit;
      public bool IsPlayerCommand;
 
      public NTMC_CreatureJobGoToTerrainBlockInit()
@@ -59,6 +62,7 @@ public partial class NTMC_CreatureJobGoToTerrainBlockInit : NTMessageBase
 }
 public partial class NTMC_NpcJobMakeScienceInit : NTMessageBase
 {
+     public NTS_NpcJobMakeScienceInit NTS_NpcJobMakeScienceInit;
      public bool IsPlayerCommand;
 
      public NTMC_NpcJobMakeScienceInit()
@@ -82,6 +86,7 @@ public partial class NTMC_NpcJobMakeScienceInit : NTMessageBase
 }
 public partial class NTMC_NpcJobEquipInit : NTMessageBase
 {
+     public NTS_NpcJobEquipInit NTS_NpcJobEquipInit;
 
      public NTMC_NpcJobEquipInit()
      {
@@ -102,6 +107,7 @@ public partial class NTMC_NpcJobEquipInit : NTMessageBase
 }
 public partial class NTMC_NpcJobTransportItemToZoneInit : NTMessageBase
 {
+     public NTS_NpcJobTransportItemToZoneInit NTS_NpcJobTransportItemToZoneInit;
      public bool IsPlayerCommand;
 
      public NTMC_NpcJobTransportItemToZoneInit()
@@ -125,6 +131,7 @@ public partial class NTMC_NpcJobTransportItemToZoneInit : NTMessageBase
 }
 public partial class NTMC_NpcJobTransportFuelToBuildComponentInit : NTMessageBase
 {
+     public NTS_NpcJobTransportFuelToBuildComponentInit NpcJobTransportFuelToBuildComponentInit;
      public bool IsPlayerCommand;
 
      public NTMC_NpcJobTransportFuelToBuildComponentInit()
@@ -148,6 +155,7 @@ public partial class NTMC_NpcJobTransportFuelToBuildComponentInit : NTMessageBas
 }
 public partial class NTMC_NpcJobTransportItemToBuildComponentInit : NTMessageBase
 {
+     public NTS_NpcJobTransportItemToBuildComponentInit NTS_NpcJobTransportItemToBuildComponentInit;
      public bool IsPlayerCommand;
 
      public NTMC_NpcJobTransportItemToBuildComponentInit()
@@ -171,6 +179,7 @@ public partial class NTMC_NpcJobTransportItemToBuildComponentInit : NTMessageBas
 }
 public partial class NTMC_NpcJobCraftInit : NTMessageBase
 {
+     public NTS_NpcJobBuildComponentActionInit NTS_NpcJobCraftInit;
      public bool IsPlayerCommand;
 
      public NTMC_NpcJobCraftInit()
@@ -196,6 +205,7 @@ public partial class NTMC_NpcJobCraftInit : NTMessageBase
 }
 public partial class NTMC_NpcJobMedicateInit : NTMessageBase
 {
+     public NTS_NpcJobMedicateInit NTS_NpcJobMedicateInit;
 
      public NTMC_NpcJobMedicateInit()
      {
@@ -216,6 +226,7 @@ public partial class NTMC_NpcJobMedicateInit : NTMessageBase
 }
 public partial class NTMC_NpcJobTransportItemFromBuildComponentInit : NTMessageBase
 {
+     public NTS_NpcJobTransportItemFromBuildComponentInit NTS_NpcJobTransportItemFromBuildComponentInit;
      public bool IsPlayerCommand;
 
      public NTMC_NpcJobTransportItemFromBuildComponentInit()
@@ -239,6 +250,7 @@ public partial class NTMC_NpcJobTransportItemFromBuildComponentInit : NTMessageB
 }
 public partial class NTMC_NpcJobTerrainPlantPrepareInit : NTMessageBase
 {
+     public NTS_NpcJobTerrainPlantPrepareInit NTS_NpcJobTerrainPlantPrepareInit;
      public bool IsPlayerCommand;
      
      public NTMC_NpcJobTerrainPlantPrepareInit()
@@ -262,6 +274,7 @@ public partial class NTMC_NpcJobTerrainPlantPrepareInit : NTMessageBase
 }
 public partial class NTMC_NpcJobTerrainPlantHarvestInit : NTMessageBase
 {
+     public NTS_NpcJobTerrainPlantHarvestInit NTS_NpcJobTerrainPlantHarvestInit;
      public bool IsPlayerCommand;
      
      public NTMC_NpcJobTerrainPlantHarvestInit()
@@ -285,6 +298,7 @@ public partial class NTMC_NpcJobTerrainPlantHarvestInit : NTMessageBase
 }
 public partial class NTMC_NpcJobTransportItemToBuildComponentPreInit : NTMessageBase
 {
+     public NTS_NpcJobTransportItemToBuildComponentPreInit NTS_NpcJobTransportItemToBuildComponentPreInit;
      public bool IsPlayerCommand;
      
      public NTMC_NpcJobTransportItemToBuildComponentPreInit()
@@ -308,6 +322,7 @@ public partial class NTMC_NpcJobTransportItemToBuildComponentPreInit : NTMessage
 }
 public partial class NTMC_NpcJobBuildClearItemsInit : NTMessageBase
 {
+     public NTS_NpcJobBuildClearItemsInit NTS_NpcJobBuildClearItemsInit;
      public bool IsPlayerCommand;
      
      public NTMC_NpcJobBuildClearItemsInit()
@@ -331,6 +346,7 @@ public partial class NTMC_NpcJobBuildClearItemsInit : NTMessageBase
 }
 public partial class NTMC_NpcJobBuildBuildComponentPreInit : NTMessageBase
 {
+     public NTS_NpcJobBuildBuildComponentPreInit NTS_NpcJobBuildBuildComponentPreInit;
      public bool IsPlayerCommand;
      
      public NTMC_NpcJobBuildBuildComponentPreInit()
@@ -354,6 +370,7 @@ public partial class NTMC_NpcJobBuildBuildComponentPreInit : NTMessageBase
 }
 public partial class NTMC_NpcJobRepairBuildComponentInit : NTMessageBase
 {
+     public NTS_NpcJobRepairBuildComponentInit NTS_NpcJobRepairBuildComponentInit;
 
      public NTMC_NpcJobRepairBuildComponentInit()
      {
@@ -374,6 +391,8 @@ public partial class NTMC_NpcJobRepairBuildComponentInit : NTMessageBase
 }
 public partial class NTMC_NpcJobUseArtilleryInit : NTMessageBase
 {
+     public NTS_NpcJobUseArtilleryInit NTS_NpcJobUseArtilleryInit;
+
      public NTMC_NpcJobUseArtilleryInit()
      {
      }
@@ -393,6 +412,8 @@ public partial class NTMC_NpcJobUseArtilleryInit : NTMessageBase
 }
 public partial class NTMC_CreatureJobStayInit : NTMessageBase
 {
+     public NTS_CreatureJobStayInit NTS_CreatureJobStayInit;
+
      public NTMC_CreatureJobStayInit()
      {
      }
@@ -412,6 +433,7 @@ public partial class NTMC_CreatureJobStayInit : NTMessageBase
 }
 public partial class NTMC_CreatureJobConsumeInit : NTMessageBase
 {
+     public NTS_CreatureJobConsumeInit NTS_CreatureJobConsumeInit;
      public bool IsPlayerCommand;
      
      public NTMC_CreatureJobConsumeInit()
@@ -435,6 +457,7 @@ public partial class NTMC_CreatureJobConsumeInit : NTMessageBase
 }
 public partial class NTMC_CreatureJobInteractInit : NTMessageBase
 {
+     public NTS_CreatureJobInteractInit NTS_CreatureJobInteractInit;
      public bool IsPlayerCommand;
      
      public NTMC_CreatureJobInteractInit()
@@ -482,6 +505,7 @@ public class NTMC_NpcSetCombatState : NTMessageBase
 }
 public partial class NTMC_NpcJobCombatRangeInit : NTMessageBase
 {
+     public NTS_NpcJobCombatRangeInit NTS_NpcJobCombatRangeInit;
 
      public NTMC_NpcJobCombatRangeInit()
      {
@@ -527,6 +551,7 @@ public class NTMC_NpcJobCombatRangeTargetUpdate : NTMessageBase
 }
 public partial class NTMC_CreatureJobCombatMeleeInit : NTMessageBase
 {
+     public NTS_CreatureJobCombatMeleeInit NTS_CreatureJobCombatMeleeInit;
      public bool IsPlayerCommand;
      
      public NTMC_CreatureJobCombatMeleeInit()
@@ -550,6 +575,7 @@ public partial class NTMC_CreatureJobCombatMeleeInit : NTMessageBase
 }
 public partial class NTMC_NpcJobBurningInit : NTMessageBase
 {
+     public NTS_NpcJobBurningInit NTS_NpcJobBurningInit;
 
      public NTMC_NpcJobBurningInit()
      {

@@ -1,4 +1,3 @@
-using NT.Common;
 using System;
 
 

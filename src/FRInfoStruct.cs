@@ -1,4 +1,3 @@
-using NT.Common;
 using System.Collections.Generic;
 
 public class FRInfoStruct : TPoolMember

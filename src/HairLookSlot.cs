@@ -1,5 +1,5 @@
 using UnityEngine;
-using Tools;
+using static Tools;
 
 /// <summary>
 /// Holds the wanted and current hair set ID and colour; the current pair is what is applied, the

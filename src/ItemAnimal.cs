@@ -1,8 +1,6 @@
 using System;
-using PlayerStates;
 using TMPro;
-using Tools;
-using UI.Atttibutes;
+using static Tools;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = System.Random;

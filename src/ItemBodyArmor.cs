@@ -1,6 +1,4 @@
 using System;
-using Mirror;
-using PlayerStates;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,5 +1,4 @@
 using System;
-using Mirror.RemoteCalls;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,10 +1,6 @@
-using Databrain;
-using Databrain.Attributes;
-using UI.Atttibutes;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Services;
 using TMPro;
 
 /// <summary>

@@ -1,12 +1,7 @@
-using Databrain;
-using Databrain.Attributes;
-using Global;
-using UI.Atttibutes;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.CodeDom;
-using Services;
 using Unity.Profiling;
 
 /// <summary>

@@ -1,11 +1,7 @@
-using Databrain;
-using Databrain.Attributes;
-using UI.Atttibutes;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.CodeDom;
-using Global;
 
 /// <summary>
 /// Bed building.

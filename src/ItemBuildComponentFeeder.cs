@@ -1,12 +1,8 @@
-using Databrain;
-using Databrain.Attributes;
-using UI.Atttibutes;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.CodeDom;
 using System.Security.Policy;
-using Services;
 using TMPro;
 
 /// <summary>

@@ -1,7 +1,4 @@
-using Databrain;
-using Databrain.Attributes;
 using System;
-using Global;
 using UnityEngine;
 
 [Serializable]

@@ -1,4 +1,3 @@
-using Databrain.Attributes;
 using System;
 
 /// <summary>

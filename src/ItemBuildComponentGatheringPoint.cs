@@ -1,11 +1,7 @@
-using Databrain;
-using Databrain.Attributes;
-using UI.Atttibutes;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
 
-using StateMachines.JobSpecs;
 
 /// <summary>
 /// Gathering point building.

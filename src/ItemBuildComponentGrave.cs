@@ -1,12 +1,8 @@
-using Databrain;
-using Databrain.Attributes;
 using TMPro;
-using UI.Atttibutes;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.CodeDom;
-using Services;
 
 /// <summary>
 /// Grave building.

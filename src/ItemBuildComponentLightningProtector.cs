@@ -1,6 +1,3 @@
-using Databrain;
-using Databrain.Attributes;
-using Global;
 using System;
 using UnityEngine;
 

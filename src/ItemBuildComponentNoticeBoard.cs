@@ -1,6 +1,3 @@
-using Databrain;
-using Databrain.Attributes;
-using UI.Atttibutes;
 using UnityEngine;
 using UnityEngine.UI;
 using System;

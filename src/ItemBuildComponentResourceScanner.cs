@@ -1,5 +1,3 @@
-using Databrain;
-using Databrain.Attributes;
 using System;
 using UnityEngine;
 

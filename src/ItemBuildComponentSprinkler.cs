@@ -1,7 +1,4 @@
-using Databrain;
-using Databrain.Attributes;
 using TMPro;
-using UI.Atttibutes;
 using UnityEngine;
 using UnityEngine.UI;
 using System;

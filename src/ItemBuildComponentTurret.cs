@@ -1,9 +1,6 @@
 using System;
-using Databrain;
-using Databrain.Attributes;
 using TMPro;
-using Tools;
-using UI.Atttibutes;
+using static Tools;
 using UnityEngine;
 using UnityEngine.UI;
 

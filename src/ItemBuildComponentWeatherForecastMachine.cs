@@ -1,8 +1,5 @@
 using System;
-using Databrain;
-using Databrain.Attributes;
 using TMPro;
-using UI.Atttibutes;
 using UnityEngine;
 using UnityEngine.UI;
 

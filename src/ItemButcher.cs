@@ -2,9 +2,7 @@ using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Tools;
-using Databrain;
-using Databrain.Attributes;
+using static Tools;
 
 /// <summary>
 /// Resource that holds butchering settings.

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Mirror;
 using TMPro;
-using UI.Atttibutes;
 using UnityEngine;
 using UnityEngine.UI;
 

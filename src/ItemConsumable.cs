@@ -1,10 +1,4 @@
 using System;
-using Databrain;
-using Databrain.Attributes;
-using Global;
-using Mono.Cecil;
-using PlayerStates;
-using Services;
 using TMPro;
 using Unity.Profiling;
 using UnityEngine;

@@ -12,7 +12,7 @@ public class ItemContainerStatusController : StatusController
 
     }
 
-    public void Init(Serialization.ItemContainer itemContainer)
+    public void Init(ItemContainer itemContainer)
     {
         ReferencedObject = itemContainer;
 
@@ -21,10 +21,10 @@ public class ItemContainerStatusController : StatusController
 
     public override TerrainBlock GetTerrainBlockOfStatusController()
     {
-        return ((Serialization.ItemContainer)ReferencedObject).TerrainBlock;
+        return ((ItemContainer)ReferencedObject).TerrainBlock;
     }
 
-    private void TrySetupCombatLayer(Serialization.ItemContainer itemContainer)
+    private void TrySetupCombatLayer(ItemContainer itemContainer)
     {
         // Containers with no slot or an empty item unit keep their default health and stay out of
         // the combat layer.
@@ -90,7 +90,7 @@ public class ItemContainerStatusController : StatusController
 
     public override PSIItemDefenceInfo GetItemDefenceInfo()
     {
-        Serialization.ItemContainer itemContainer = ReferencedObject as Serialization.ItemContainer;
+        ItemContainer itemContainer = ReferencedObject as ItemContainer;
 
         if (itemContainer != null)
         {
@@ -105,7 +105,7 @@ public class ItemContainerStatusController : StatusController
 
     public void BurnItemContainerStatusController(float burnValue)
     {
-        Serialization.ItemContainer itemContainer = ReferencedObject as Serialization.ItemContainer;
+        ItemContainer itemContainer = ReferencedObject as ItemContainer;
 
         if (itemContainer == null || itemContainer.ItemHitListener == null)
         {

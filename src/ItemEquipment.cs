@@ -1,6 +1,5 @@
 using System;
 using TMPro;
-using UI.Atttibutes;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using TechTree;
 using UnityEngine;
 using UnityEngine.UI;
 using System;

@@ -576,7 +576,7 @@ public static partial class ItemLoader
     }
 
     [Serializable]
-    private partial class JsonItems
+    internal partial class JsonItems
     {
         [Serializable]
         public class JsonItemCombinedInfo : JsonItem

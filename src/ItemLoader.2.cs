@@ -1,8 +1,6 @@
-using Pathfinding.Serialization.JsonFx;
 using System;
 using System.Text;
 using UnityEngine;
-using Koenigz.PerfectCasting;
 using System.Linq;
 
 public static partial class ItemLoader

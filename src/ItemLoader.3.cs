@@ -7,7 +7,6 @@ using System.Security.Policy;
 using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine.UI;
-using UnityEngine.SocialPlatforms;
 using TMPro;
 using UnityEngine.EventSystems;
 

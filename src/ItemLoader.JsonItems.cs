@@ -4,8 +4,7 @@ using UnityEngine;
 
 public static partial class ItemLoader
 {
-	[Serializable]
-	private partial class JsonItems
+	internal partial class JsonItems
 	{
 		/// <summary>
 		/// Each public field name is the JSON key its section is read from, so renaming a field

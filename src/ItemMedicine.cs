@@ -1,6 +1,4 @@
 using System;
-using Databrain;
-using Databrain.Attributes;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

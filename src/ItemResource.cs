@@ -1,5 +1,4 @@
 using System;
-using Services;
 using TMPro;
 using Unity.Profiling;
 using UnityEngine;

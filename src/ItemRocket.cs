@@ -1,7 +1,4 @@
 using System;
-using Databrain;
-using Databrain.Attributes;
-using InterfaceRocket;
 using TMPro;
 using Unity.Profiling;
 using UnityEngine;

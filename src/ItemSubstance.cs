@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using Global;
 using Unity.Profiling;
 using UnityEngine;
 using Debug = UnityEngine.Debug;

@@ -1,7 +1,4 @@
-using Mirror;
 using System;
-using Services;
-using UI.Atttibutes;
 using UnityEngine;
 
 using Random = System.Random;

@@ -1,5 +1,4 @@
 using System;
-using UI.Atttibutes;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,4 @@
 using System;
-using Mirror;
-using TriangleNet.Topology;
-using UI.Atttibutes;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,9 +1,5 @@
 using UnityEngine;
 using System;
-using Databrain;
-using Databrain.Attributes;
-using PlayerStates;
-using UI.Atttibutes;
 using Unity.Profiling;
 
 using Random = System.Random;

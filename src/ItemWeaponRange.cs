@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using Databrain;
-using Databrain.Attributes;
-using UI.Atttibutes;
 using Unity.Profiling;
 
 /// <summary>

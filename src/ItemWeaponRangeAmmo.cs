@@ -1,8 +1,4 @@
 using System;
-using Databrain;
-using Databrain.Attributes;
-using Global;
-using PlayerStates;
 using Unity.Profiling;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,11 +1,6 @@
 using UnityEngine;
 using System;
-using Databrain;
-using Databrain.Attributes;
-using Global;
-using PlayerStates;
 using TMPro;
-using UI.Atttibutes;
 using Unity.Profiling;
 
 using UnityEngine.UI;

@@ -1,6 +1,4 @@
 using System;
-using Databrain;
-using Databrain.Attributes;
 
 using Unity.Profiling;
 using UnityEngine;

@@ -2,10 +2,7 @@ using Unity.Profiling;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using System;
-using Databrain;
-using Databrain.Attributes;
 
-using PlayerStates;
 
 using UnityEngine.UI;
 

@@ -9,6 +9,11 @@ public partial class MainCamera : MonoBehaviour
     [SerializeField]
     public PostProcessingProfile PostProcessingProfile;
 
+    // Depth of field ranges (x at setting 0, y at 1): focus distance, aperture, focal length.
+    private Vector2 DOF_FD;
+    private Vector2 DOF_A;
+    private Vector2 DOF_FL;
+
     public MainCamera()
     {
         this.DOF_FD = new Vector2(20f, 50f);

@@ -21,6 +21,7 @@ public class NTClient
         READY_NETWORK = 1,
         READY_CREATE = 2,
         READY_LOAD = 3,
+        UNREADY = 4,
     }
 
     ////////////

@@ -3,6 +3,8 @@ using UnityEngine.Networking;
 
 public partial class NTMC_BuildBuildComponentPresBattlement : NTMessageBase
 {
+    public NTS_BuildBattlementInfoTotal NTS_BuildBattlementInfoTotal;
+
     /// <summary>
     /// Empty constructor lets the message exist before Deserialize fills the battlement record.
     /// </summary>

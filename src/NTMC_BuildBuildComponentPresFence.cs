@@ -3,6 +3,8 @@ using UnityEngine.Networking;
 
 public partial class NTMC_BuildBuildComponentPresFence : NTMessageBase
 {
+    public NTS_BuildFenceInfoTotal NTS_BuildFenceInfoTotal;
+
     /// <summary>
     /// Empty constructor lets the message be created before Deserialize fills the fence record.
     /// </summary>

@@ -3,6 +3,8 @@ using UnityEngine.Networking;
 
 public partial class NTMC_BuildBuildComponentPresPowerCable : NTMessageBase
 {
+    public NTS_BuildPowerCableInfoTotal NTS_BuildPowerCableInfoTotal;
+
     /// <summary>
     /// Empty constructor lets the message be created before Deserialize fills the power cable
     /// record.

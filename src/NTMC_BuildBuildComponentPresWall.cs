@@ -3,6 +3,8 @@ using UnityEngine.Networking;
 
 public partial class NTMC_BuildBuildComponentPresWall : NTMessageBase
 {
+    public NTS_BuildWallInfoTotal NTS_BuildWallInfoTotal;
+
     /// <summary>
     /// Empty constructor needed so the message can be created before Deserialize fills it.
     /// </summary>

@@ -2,6 +2,8 @@ using UnityEngine.Networking;
 
 public partial class NTMC_BuildComponentArtillerySetSettings : NTMessageBase
 {
+    public NTS_BuildComponentArtillerySetSettingsClient NTS_BuildComponentArtillerySetSettingsClient;
+
     /// <summary>
     /// The payload field is declared in another part of this partial class; only its client variant
     /// struct is serialized.

@@ -2,6 +2,8 @@ using UnityEngine.Networking;
 
 public partial class NTMS_BuildBuildComponentPresBattlement : NTMessageBase
 {
+    public NTS_BuildBattlementInfoTotal NTS_BuildBattlementInfoTotal;
+
     /// <summary>
     /// The battlement payload is declared in another part of this partial class, and the sequence
     /// ID precedes it on the wire.

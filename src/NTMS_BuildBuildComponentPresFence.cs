@@ -2,6 +2,8 @@ using UnityEngine.Networking;
 
 public partial class NTMS_BuildBuildComponentPresFence : NTMessageBase
 {
+    public NTS_BuildFenceInfoTotal NTS_BuildFenceInfoTotal;
+
     /// <summary>
     /// The fence payload is declared in another part of this partial class, and the sequence ID
     /// orders execution on clients.

@@ -2,6 +2,8 @@ using UnityEngine.Networking;
 
 public partial class NTMS_BuildBuildComponentPresPowerCable : NTMessageBase
 {
+    public NTS_BuildPowerCableInfoTotal NTS_BuildPowerCableInfoTotal;
+
     /// <summary>
     /// The cable payload also carries power state changes, which the generated writer has to
     /// include.

@@ -2,6 +2,8 @@ using UnityEngine.Networking;
 
 public partial class NTMS_BuildBuildComponentPresWall : NTMessageBase
 {
+    public NTS_BuildWallInfoTotal NTS_BuildWallInfoTotal;
+
     /// <summary>
     /// The payload field is declared in another part of this partial class. The ID orders execution
     /// on clients.

@@ -2,6 +2,7 @@ using UnityEngine.Networking;
 
 public partial class NTMS_CombatPOProjectileStay : NTMessageBase
 {
+    public NTS_CombatPOProjectileStay NTS_CombatPOProjectileStay;
     public int SequenzID;
 
     /// <summary>

@@ -2,6 +2,7 @@ using UnityEngine.Networking;
 
 public partial class NTMS_CombatSpawnArtilleryProjectile : NTMessageBase
 {
+    public NTS_CombatSpawnArtilleryProjectile NTS_CombatSpawnArtilleryProjectile;
     public int SequenzID;
 
     /// <summary>

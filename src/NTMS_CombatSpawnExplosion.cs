@@ -2,6 +2,7 @@ using UnityEngine.Networking;
 
 public partial class NTMS_CombatSpawnExplosion : NTMessageBase
 {
+    public NTS_CombatSpawnExplosion NTS_CombatSpawnExplosion;
     public int SequenzID;
 
     /// <summary>

@@ -2,6 +2,7 @@ using UnityEngine.Networking;
 
 public partial class NTMS_CombatSpawnRocket : NTMessageBase
 {
+    public NTS_CombatSpawnRocket NTS_CombatSpawnRocket;
     public int SequenzID;
 
     /// <summary>

@@ -2,6 +2,7 @@ using UnityEngine.Networking;
 
 public partial class NTMS_CombatSpawnThrow : NTMessageBase
 {
+    public NTS_CombatSpawnThrow NTS_CombatSpawnThrow;
     public int SequenzID;
 
     /// <summary>

@@ -3,6 +3,8 @@ using UnityEngine.Networking;
 
 public partial class NTMS_NTClientUpdateAvatar : NTMessageBase
 {
+    public NTS_Image NTS_Image;
+
     /// <summary>
     /// NTS_Image is declared in another part of this partial class.
     /// </summary>

@@ -19,7 +19,7 @@ public class NTMS_NTPing : NTMessageBase
     public override void Deserialize(NetworkReader reader)
     {
         TimeSpamp = (int)reader.ReadPackedUInt32();
-        ClientIDs = reader.ReadInt32Array();
-        ClientPings = reader.ReadInt32Array();
+        ClientIDs = reader.ReadArrayInt32();
+        ClientPings = reader.ReadArrayInt32();
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using NanoTransfer;
 
 /// <summary>
 /// Pairs a UNET connection with an id and name so a handler can tell which connection a message
@@ -1145,6 +1144,8 @@ public struct NTS_BuildBuildComponentFail
 }
 public struct NTS_BuildComponentActionInValid
 {
+	public const int REASON_ARTILLERY_NO_AMMO = 0;
+
 	public int NTIdentityIDBuildComponent;
 	public int Reason;
 }

@@ -247,7 +247,7 @@ public static class NTTimeManager
             return;
         }
 
-        if (Settings.AUTOSAVE_MODE == Settings.AUTOSAVEMODE.DAY)
+        if (Settings.AUTOSAVE_MODE == Settings.AUTOSAVEMODE.HOURS_24)
         {
             var gameHour = GetHour();
             if (gameHour == 0 && IS_AUTOSAVE_DONE == false)

@@ -68,7 +68,7 @@ public class NTTimerCustonSpeed
 
     public void Update()
     {
-        if (NTTimeManager.CurrentSpeedMode == NTTimeManager.SPEEDMODE.PAUSE || NTTimeManager.CurrentSpeedMode == NTTimeManager.SPEEDMODE.PLAY)
+        if (NTTimeManager.CurrentSpeedMode == NTTimeManager.SPEEDMODE.STOP || NTTimeManager.CurrentSpeedMode == NTTimeManager.SPEEDMODE.PLAY)
         {
             // Pause counts like play here, so this timer advances even while the game is paused.
             CurrentTime += NTTimeManager.DELTAL;

@@ -39,9 +39,11 @@ public class NTMS_Test : NTMessageBase
 ********************/
 public class NTMS_NTPlayerUpdateMovement : NTMessageBase
 {
+    public NTS_NTPlayerMovement NTS_NTPlayerMovement;
+
     public override void Serialize(NetworkWriter writer)
     {
-        // Writes the NTS_NTPlayerMovement field declared in NTMessageBase.
+        // Writes the NTS_NTPlayerMovement field declared above.
         writer.WriteNTS_NTPlayerMovement_None(NTS_NTPlayerMovement);
     }
 
@@ -219,6 +221,8 @@ public class NTMC_Test : NTMessageBase
 //NTMC_NTPlayerUpdateMovement > zu Server: Update des Clienten vom Client aus
 public class NTMC_NTPlayerUpdateMovement : NTMessageBase
 {
+    public NTS_NTPlayerMovement NTS_NTPlayerMovement;
+
     public override void Serialize(NetworkWriter writer)
     {
         writer.WriteNTS_NTPlayerMovement_None(NTS_NTPlayerMovement);

@@ -40,7 +40,7 @@ public static class NetworkItemManager {
 
             // Goes to every client except the main one. The host has already applied the change
             // locally.
-            NetworkMsgManager.SendMsgToAllClientsExceptMain(ntms, Channels.DefaultReliable);
+            NetworkMsgManager.SendMsgToAllClientsExceptMain(ntms, NTSettings.CHANNEL_RELIABLE);
 
         }
     }
@@ -72,7 +72,7 @@ public static class NetworkItemManager {
 
         for (int i = 0; i < splitList.Count; i++) {
             NTMS_ItemContainerDestroy ntms = new NTMS_ItemContainerDestroy() { NTS_ItemContainersDestroy = splitList[i], SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() };
-            NetworkMsgManager.SendMsgToAllClientsExceptMain(ntms, Channels.DefaultReliable);
+            NetworkMsgManager.SendMsgToAllClientsExceptMain(ntms, NTSettings.CHANNEL_RELIABLE);
         }
     }
 
@@ -98,7 +98,7 @@ public static class NetworkItemManager {
 
         for (int i = 0; i < splitList.Count; i++) {
             NTMS_ItemContainerChange ntms = new NTMS_ItemContainerChange() { NTS_ItemContainersCount = splitList[i], SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() };
-            NetworkMsgManager.SendMsgToAllClientsExceptMain(ntms, Channels.DefaultReliable);
+            NetworkMsgManager.SendMsgToAllClientsExceptMain(ntms, NTSettings.CHANNEL_RELIABLE);
         }
     }
 
@@ -128,7 +128,7 @@ public static class NetworkItemManager {
 
         for (int i = 0; i < splitList.Count; i++) {
             NTMS_ItemContainerRemove ntms = new NTMS_ItemContainerRemove() { NTS_ItemContainersCount = splitList[i], SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() };
-            NetworkMsgManager.SendMsgToAllClientsExceptMain(ntms, Channels.DefaultReliable);
+            NetworkMsgManager.SendMsgToAllClientsExceptMain(ntms, NTSettings.CHANNEL_RELIABLE);
         }
     }
 
@@ -154,7 +154,7 @@ public static class NetworkItemManager {
 
         for (int i = 0; i < splitList.Count; i++) {
             NTMS_ItemContainerRespawn ntms = new NTMS_ItemContainerRespawn() { NTS_ItemContainersRespawn = splitList[i], SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() };
-            NetworkMsgManager.SendMsgToAllClientsExceptMain(ntms, Channels.DefaultReliable);
+            NetworkMsgManager.SendMsgToAllClientsExceptMain(ntms, NTSettings.CHANNEL_RELIABLE);
         }
     }
 
@@ -179,7 +179,7 @@ public static class NetworkItemManager {
     /// </summary>
     public static void SendItemContainerOvertakeClient(NTS_ItemContainerOverTake nts) {
         NTMC_ItemContainerOverTake ntmc = new NTMC_ItemContainerOverTake() { NTS_ItemContainerOverTake = nts };
-        NetworkMsgManager.SendMsgToHost(ntmc, Channels.DefaultReliable);
+        NetworkMsgManager.SendMsgToHost(ntmc, NTSettings.CHANNEL_RELIABLE);
     }
 
     /// <summary>
@@ -197,7 +197,7 @@ public static class NetworkItemManager {
     /// </summary>
     public static void SendItemContainerOvertakeServer(NTS_ItemContainerOverTake nts) {
         NTMS_ItemContainerOverTake ntms = new NTMS_ItemContainerOverTake() { NTS_ItemContainerOverTake = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() };
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(ntms, Channels.DefaultReliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(ntms, NTSettings.CHANNEL_RELIABLE);
     }
 
     private static Action<NTMessageBase, NTMsgInfo> OnNTMS_ItemContainerOverTakeAction = (NTMessageBase msg, NTMsgInfo msgInfo) => {

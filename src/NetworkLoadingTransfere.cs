@@ -41,6 +41,8 @@ public class NTMS_LoadSendTerrainMap : NTMessageBase
 /// </summary>
 public class NTMS_LoadSendStartInfos : NTMessageBase
 {
+    public Vector2 StartPosition;
+
     /// <summary>
     /// Used to sort if package missing, if for some reason
     /// </summary>
@@ -233,6 +235,8 @@ public class NTMS_NewGameTerrainMapUpdate : NTMessageBase
 /// </summary>
 public class NTMS_NewGameStartPositionsUpdate : NTMessageBase
 {
+    public NTS_NewGameStartPositionsUpdate NTS_NewGameStartPositionsUpdate;
+
     /// <summary>
     /// Not used, just to make sure the package has arrived
     /// </summary>
@@ -262,6 +266,8 @@ public class NTMS_NewGameStartPositionsUpdate : NTMessageBase
 /// </summary>
 public class NTMC_NewGameStartPositionsUpdate : NTMessageBase
 {
+    public NTS_NewGameStartPositionsUpdate NTS_NewGameStartPositionsUpdate;
+
     public NTMC_NewGameStartPositionsUpdate()
     {
 
@@ -284,6 +290,8 @@ public class NTMC_NewGameStartPositionsUpdate : NTMessageBase
 /// </summary>
 public class NTMC_LoadSendStartInfos : NTMessageBase
 {
+    public Vector2 StartPosition;
+
     /// <summary>
     /// Used to sort if package missing, if for some reason
     /// </summary>

@@ -1,4 +1,3 @@
-using GalnomexLogs;
 using UnityEngine;
 using static NetworkMsgManager;
 using static SaveAndLoadManager;
@@ -534,7 +533,7 @@ public class NetworkMainClient : MonoBehaviour
             Value = value
         };
 
-        NetworkMsgManager.SendMsgToAllClients(msg_out, NTChannel.RELIABLE_AND_SEQUENCED);
+        NetworkMsgManager.SendMsgToAllClients(msg_out, NTSettings.CHANNEL_RELIABLE);
     }
 
     /// <summary>
@@ -545,7 +544,7 @@ public class NetworkMainClient : MonoBehaviour
     {
         NetworkMsgManager.PrintMsgLogClient(msgInfo);
 
-        NTCreatureAttributeController contr = Creature.TryGetCreatureAttributeController(NTIdentityManager.GetObjectAs<Creature>(ntMsg.ID));
+        CreatureAttributeController contr = Creature.TryGetCreatureAttributeController(NTIdentityManager.GetObjectAs<Creature>(ntMsg.ID));
 
         contr.TestClient(ntMsg);
     }
@@ -591,7 +590,7 @@ public class NetworkMainClient : MonoBehaviour
     {
         NetworkMsgManager.SendMsgToHost(
             new NTMC_NTPlayerUpdateMovement() { NTS_NTPlayerMovement = NTS_NTPlayerMovement.ConvertFrom(MainManager.MainPlayer) },
-            NTChannel.UNRELIABLE_AND_UNSEQUENCED
+            NTSettings.CHANNEL_UNRELIABLE
             );
     }
 
@@ -631,7 +630,7 @@ public class NetworkMainClient : MonoBehaviour
         // replies.
         NetworkMsgManager.SendMsgToHost(
             new NTMC_NTClientStatusReadyChange() { StatusReady = statReadyNew },
-            NTChannel.RELIABLE_AND_SEQUENCED);
+            NTSettings.CHANNEL_RELIABLE);
 
         // The panel is shown for the create phase in both toggle directions, before the host has
         // confirmed anything.
@@ -666,7 +665,7 @@ public class NetworkMainClient : MonoBehaviour
 
         NetworkMsgManager.SendMsgToHost(
             new NTMC_NTClientStatusReadyChange() { StatusReady = statReadyNew },
-            NTChannel.RELIABLE_AND_SEQUENCED);
+            NTSettings.CHANNEL_RELIABLE);
 
         MainManager.UIManager.UINetworkReadyInfoPanelScript.SetActive(NTClient.STATUS_READY.READY_LOAD);
     }
@@ -695,7 +694,7 @@ public class NetworkMainClient : MonoBehaviour
 
         NetworkMsgManager.SendMsgToHost(
             new NTMC_NTClientStatusReadyChange() { StatusReady = statReadyNew },
-            NTChannel.RELIABLE_AND_SEQUENCED);
+            NTSettings.CHANNEL_RELIABLE);
 
         MainManager.UIManager.UINetworkReadyInfoPanelScript.SetActive(NTClient.STATUS_READY.READY_NETWORK);
     }
@@ -721,7 +720,7 @@ public class NetworkMainClient : MonoBehaviour
 
         NetworkMsgManager.SendMsgToHost(
             new NTMC_NTMLMClientLoadDataNext() { TestIndex = testIndex },
-            NTChannel.RELIABLE_AND_SEQUENCED);
+            NTSettings.CHANNEL_RELIABLE);
 
         // Incremented after sending. Example: the third call sends 2 and leaves the counter at 3.
         testIndex++;
@@ -754,7 +753,7 @@ public class NetworkMainClient : MonoBehaviour
 
         NetworkMsgManager.SendMsgToHost(
             new NTMC_ChatMsg() { Msg = msg },
-            NTChannel.RELIABLE_AND_SEQUENCED);
+            NTSettings.CHANNEL_RELIABLE);
     }
 
     //Saving and Loading

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Networking.Match;
-using UnityEngine.Networking.Types;
 using System.Text.RegularExpressions;
 using Steamworks;
 

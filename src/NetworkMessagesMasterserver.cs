@@ -109,6 +109,7 @@ public partial class NTS_AnimalInitInfo {
 	public float Age;
 	public Creature.GENDER Gender;
 	public int CreatureOwnerID;
+	public NTS_AnimalColorSetInfo NTS_AnimalColorSetInfo;
 	/// <summary>
 	/// An owner ID of -1 is the value when none is set; the color set starts at its default.
 	/// </summary>
@@ -151,9 +152,15 @@ public partial class NTS_NpcInitInfo {
 	public string 								FirstName;
 	public string 								LastName;
 	public float 								Age;
+	public Vector3 								StartPosition;
+	public Color32 								ColorSkin;
+	public Color32 								ColorSkinDiseased;
+	public Color32 								ColorSkinDead;
+	public Color32 								ColorHeadHair;
 	public int 									NpcAppearanceID;
 	public int 									NpcHairSetID;
 	public int 									NpcFaceSetID;
+	public NTS_NpcClothesSetInfo 				NTS_NpcClothesSetInitInfo;
 	public Creature.GENDER 						Gender;
 	public int[]								MentalValues;
 	public NTS_NpcSkillSetInfo[] 				SkillValues;

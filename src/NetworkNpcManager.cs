@@ -37,7 +37,7 @@ public class NetworkNpcManager : MonoBehaviour
         // Host side: the sequence ID is drawn at send time, so clients apply this change in the
         // order the host created it, interleaved with every other sequenced message, not in
         // arrival order.
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_NpcClothesSetSetState() { NTS_NpcClothesSetSetState = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NetworkMsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_NpcClothesSetSetState() { NTS_NpcClothesSetSetState = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NTSettings.CHANNEL_RELIABLE);
     }
 
     public void OnNTMS_NpcClothesSetSetState(NTMS_NpcClothesSetSetState ntMsg, NTMsgInfo msgInfo)
@@ -65,7 +65,7 @@ public class NetworkNpcManager : MonoBehaviour
 
     public void SendCreatureEquipItemServer(NTS_CreatureEquipItem nts)
     {
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreatureEquipItem() { NTS_CreatureEquipItem = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NetworkMsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreatureEquipItem() { NTS_CreatureEquipItem = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NTSettings.CHANNEL_RELIABLE);
     }
 
     public void OnNTMS_CreatureEquipItem(NTMS_CreatureEquipItem ntMsg, NTMsgInfo msgInfo)
@@ -87,7 +87,7 @@ public class NetworkNpcManager : MonoBehaviour
     {
         // Client-to-host request: sent without a SequenzID and to the host only; the host decides
         // and then broadcasts the sequenced result.
-        NetworkMsgManager.SendMsgToHost(new NTMC_CreatureUnequipItem() { NTS_CreatureUnequipItem = nts }, NetworkMsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToHost(new NTMC_CreatureUnequipItem() { NTS_CreatureUnequipItem = nts }, NTSettings.CHANNEL_RELIABLE);
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ public class NetworkNpcManager : MonoBehaviour
 
     public void SendCreatureUnequipItemServer(NTS_CreatureUnequipItem nts)
     {
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreatureUnequipItem() { NTS_CreatureUnequipItem = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NetworkMsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreatureUnequipItem() { NTS_CreatureUnequipItem = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NTSettings.CHANNEL_RELIABLE);
     }
 
     public void OnNTMS_CreatureUnequipItem(NTMS_CreatureUnequipItem ntMsg, NTMsgInfo msgInfo)
@@ -123,7 +123,7 @@ public class NetworkNpcManager : MonoBehaviour
     /// </summary>
     public void SendCreatureUnequipItemInvalidServer(NTS_CreatureUnequipItemInvalid nts)
     {
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreatureUnequipItemInvalid() { NTS_CreatureUnequipItemInvalid = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NetworkMsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreatureUnequipItemInvalid() { NTS_CreatureUnequipItemInvalid = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NTSettings.CHANNEL_RELIABLE);
     }
 
     public void OnNTMS_CreatureUnequipItemInvalid(NTMS_CreatureUnequipItemInvalid ntMsg, NTMsgInfo msgInfo)
@@ -142,7 +142,7 @@ public class NetworkNpcManager : MonoBehaviour
     {
         // The payload is an ammo update even though the field is named
         // NTS_CreatureUnequipItemInvalid; the field name is only a label.
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreatureAmmoServerSyncUpdate() { NTS_CreatureUnequipItemInvalid = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NetworkMsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreatureAmmoServerSyncUpdate() { NTS_CreatureUnequipItemInvalid = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NTSettings.CHANNEL_RELIABLE);
     }
 
     public void OnNTMS_CreatureAmmoServerSyncUpdate(NTMS_CreatureAmmoServerSyncUpdate ntMsg, NTMsgInfo msgInfo)
@@ -164,7 +164,7 @@ public class NetworkNpcManager : MonoBehaviour
 
     public void SendCreatureMainStatusUpdateServer(NTS_CreatureMainStatusUpdate nts)
     {
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreatureMainStatusUpdate() { NTS_CreatureMainStatusUpdate = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NetworkMsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreatureMainStatusUpdate() { NTS_CreatureMainStatusUpdate = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NTSettings.CHANNEL_RELIABLE);
     }
 
     public void OnNTMS_CreatureMainStatusUpdate(NTMS_CreatureMainStatusUpdate ntMsg, NTMsgInfo msgInfo)
@@ -177,14 +177,14 @@ public class NetworkNpcManager : MonoBehaviour
         NetworkMsgManager.PrintMsgLogClient(msgInfo);
         NTMS_CreatureMainStatusUpdate ntMsg = (NTMS_CreatureMainStatusUpdate)msg;
 
-        MainManager.StatusManager.NTCreatureMainStatusUpdateClient(ntMsg.NTS_CreatureMainStatusUpdate);
+        StatusManager.NTCreatureMainStatusUpdateClient(ntMsg.NTS_CreatureMainStatusUpdate);
     }
 
     public void SendCreaturePickUpItemContainer(NTS_CreaturePickUpItemContainer nts)
     {
         // Pickups are reliable and sequenced, so a pickup is never applied before the equip or
         // unequip that preceded it on the host.
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreaturePickUpItemContainer() { NTS_CreaturePickUpItemContainer = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NetworkMsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreaturePickUpItemContainer() { NTS_CreaturePickUpItemContainer = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NTSettings.CHANNEL_RELIABLE);
     }
 
     public void OnNTMS_CreaturePickUpItemContainer(NTMS_CreaturePickUpItemContainer ntMsg, NTMsgInfo msgInfo)
@@ -203,7 +203,7 @@ public class NetworkNpcManager : MonoBehaviour
 
     public void SendCreaturePickUpItemUnit(NTS_CreaturePickUpItemUnit nts)
     {
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreaturePickUpItemUnit() { NTS_CreaturePickUpItemUnit = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NetworkMsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_CreaturePickUpItemUnit() { NTS_CreaturePickUpItemUnit = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NTSettings.CHANNEL_RELIABLE);
     }
 
     public void OnNTMS_CreaturePickUpItemUnit(NTMS_CreaturePickUpItemUnit ntMsg, NTMsgInfo msgInfo)
@@ -287,6 +287,8 @@ public class NTMS_CreaturePickUpItemUnit : NTMessageBase
 
 public partial class NTMS_NpcClothesSetSetState : NTMessageBase
 {
+    public NTS_NpcClothesSetSetState NTS_NpcClothesSetSetState;
+
     /// <summary>
     /// The payload field is declared in another part of this partial class; Serialize and
     /// Deserialize here still have to read and write it in the same order.
@@ -385,6 +387,8 @@ public class NTMS_CreatureAmmoServerSyncUpdate : NTMessageBase
 
 public partial class NTMS_CreatureMainStatusUpdate : NTMessageBase
 {
+    public NTS_CreatureMainStatusUpdate NTS_CreatureMainStatusUpdate;
+
     /// <summary>
     /// The payload field NTS_CreatureMainStatusUpdate is declared in another part of this partial
     /// class.

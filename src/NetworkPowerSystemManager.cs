@@ -22,7 +22,7 @@ public class NetworkPowerSystemManager : MonoBehaviour
 
     public void SendNTMS_PowerSystemBatteriesUpdate(NTS_PowerSystemBatteriesUpdate nts)
     {
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_PowerSystemBatteriesUpdate() { NTS_PowerSystemBatteriesUpdate = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NetworkMsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_PowerSystemBatteriesUpdate() { NTS_PowerSystemBatteriesUpdate = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NTSettings.CHANNEL_RELIABLE);
     }
 
     public void OnNTMS_PowerSystemBatteriesUpdate(NTMS_PowerSystemBatteriesUpdate ntMsg, NTMsgInfo msgInfo)
@@ -46,7 +46,7 @@ public class NetworkPowerSystemManager : MonoBehaviour
 
     public void SendNTMS_PowerSystemStateChanges(NTS_PowerSystemStateChanges nts)
     {
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_PowerSystemStateChanges() { NTS_PowerSystemStateChanges = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NetworkMsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(new NTMS_PowerSystemStateChanges() { NTS_PowerSystemStateChanges = nts, SequenzID = NTSequenzedControllerGeneral.CreateSequenzID() }, NTSettings.CHANNEL_RELIABLE);
     }
 
     public void OnNTMS_PowerSystemStateChanges(NTMS_PowerSystemStateChanges ntMsg, NTMsgInfo msgInfo)

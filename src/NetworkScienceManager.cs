@@ -1,4 +1,3 @@
-using NetMsg;
 
 /// <summary>
 /// Manages Networking for ScienceManager.

@@ -1,4 +1,3 @@
-using NetMsg;
 
 /// <summary>
 /// Manages Networking for SettingsManager.
@@ -171,6 +170,8 @@ public class NTMS_AISettingsChangePeaceMode : NTMessageBase
 /// </summary>
 public partial class NTMS_AIMPControlPing : NTMessageBase
 {
+	public NTS_AIMPControlPing NTS_AIMPControlPing;
+
 	public NTMS_AIMPControlPing(){}
 	
 	public override void Serialize(UnityEngine.Networking.NetworkWriter writer)
@@ -196,6 +197,8 @@ public partial class NTMS_AIMPControlPing : NTMessageBase
 /// </summary>
 public partial class NTMC_AIMPControlPing : NTMessageBase
 {
+	public NTS_AIMPControlPing NTS_AIMPControlPing;
+
 	public NTMC_AIMPControlPing(){}
 	
 	public override void Serialize(UnityEngine.Networking.NetworkWriter writer)

@@ -320,12 +320,12 @@ public class NTMS_TerrainJobCutTreeCreate : NTMessageBase
         // Packed encoding keeps small IDs short. The int goes through uint and back, so the bit
         // pattern round-trips even for negative values, though those take the longest packed form.
         writer.WritePackedUInt32((uint)SequenzID);
-        NTSerialize(writer, NTS_TerrainJobCutTreeCreate);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobCutTreeCreate_None(writer, NTS_TerrainJobCutTreeCreate);
     }
     public override void Deserialize(NetworkReader reader)
     {
         SequenzID = (int)reader.ReadPackedUInt32();
-        NTS_TerrainJobCutTreeCreate = NTDeserializeNTS_TerrainJobCutTreeCreate(reader);
+        NTS_TerrainJobCutTreeCreate = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobCutTreeCreate_None(reader);
     }
 }
 #endregion
@@ -339,12 +339,12 @@ public class NTMS_TerrainJobCutPlantCreate : NTMessageBase
     public override void Serialize(NetworkWriter writer)
     {
         writer.WritePackedUInt32((uint)SequenzID);
-        NTSerialize(writer, NTS_TerrainJobCutPlantCreate);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobCutPlantCreate_None(writer, NTS_TerrainJobCutPlantCreate);
     }
     public override void Deserialize(NetworkReader reader)
     {
         SequenzID = (int)reader.ReadPackedUInt32();
-        NTS_TerrainJobCutPlantCreate = NTDeserializeNTS_TerrainJobCutPlantCreate(reader);
+        NTS_TerrainJobCutPlantCreate = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobCutPlantCreate_None(reader);
     }
 }
 #endregion
@@ -358,12 +358,12 @@ public class NTMS_TerrainJobHuntAnimalCreate : NTMessageBase
     public override void Serialize(NetworkWriter writer)
     {
         writer.WritePackedUInt32((uint)SequenzID);
-        NTSerialize(writer, NTS_TerrainJobHuntAnimalCreate);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobHuntAnimalCreate_None(writer, NTS_TerrainJobHuntAnimalCreate);
     }
     public override void Deserialize(NetworkReader reader)
     {
         SequenzID = (int)reader.ReadPackedUInt32();
-        NTS_TerrainJobHuntAnimalCreate = NTDeserializeNTS_TerrainJobHuntAnimalCreate(reader);
+        NTS_TerrainJobHuntAnimalCreate = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobHuntAnimalCreate_None(reader);
     }
 }
 #endregion
@@ -377,12 +377,12 @@ public class NTMS_TerrainJobDestroyBCBCreate : NTMessageBase
     public override void Serialize(NetworkWriter writer)
     {
         writer.WritePackedUInt32((uint)SequenzID);
-        NTSerialize(writer, NTS_TerrainJobDestroyBuildComponentCreate);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobDestroyBuildComponentCreate_None(writer, NTS_TerrainJobDestroyBuildComponentCreate);
     }
     public override void Deserialize(NetworkReader reader)
     {
         SequenzID = (int)reader.ReadPackedUInt32();
-        NTS_TerrainJobDestroyBuildComponentCreate = NTDeserializeNTS_TerrainJobDestroyBuildComponentCreate(reader);
+        NTS_TerrainJobDestroyBuildComponentCreate = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobDestroyBuildComponentCreate_None(reader);
     }
 }
 #endregion
@@ -396,12 +396,12 @@ public class NTMS_TerrainJobMineBlocksCreate : NTMessageBase
     public override void Serialize(NetworkWriter writer)
     {
         writer.WritePackedUInt32((uint)SequenzID);
-        NTSerialize(writer, NTS_TerrainJobMineBlocksCreate);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobMineBlocksCreate_None(writer, NTS_TerrainJobMineBlocksCreate);
     }
     public override void Deserialize(NetworkReader reader)
     {
         SequenzID = (int)reader.ReadPackedUInt32();
-        NTS_TerrainJobMineBlocksCreate = NTDeserializeNTS_TerrainJobMineBlocksCreate(reader);
+        NTS_TerrainJobMineBlocksCreate = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobMineBlocksCreate_None(reader);
     }
 }
 #endregion
@@ -419,11 +419,11 @@ public class NTMC_TerrainJobCutTreeCreate : NTMessageBase
 
     public override void Serialize(NetworkWriter writer)
     {
-        NTSerialize(writer, NTS_TerrainJobCutTreeCreate);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobCutTreeCreate_None(writer, NTS_TerrainJobCutTreeCreate);
     }
     public override void Deserialize(NetworkReader reader)
     {
-        NTS_TerrainJobCutTreeCreate = NTDeserializeNTS_TerrainJobCutTreeCreate(reader);
+        NTS_TerrainJobCutTreeCreate = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobCutTreeCreate_None(reader);
     }
 }
 
@@ -434,11 +434,11 @@ public class NTMC_TerrainJobCutTreeRemove : NTMessageBase
 
     public override void Serialize(NetworkWriter writer)
     {
-        NTSerialize(writer, NTS_TerrainJobCutTreeRemove);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobCutTreeRemove_None(writer, NTS_TerrainJobCutTreeRemove);
     }
     public override void Deserialize(NetworkReader reader)
     {
-        NTS_TerrainJobCutTreeRemove = NTDeserializeNTS_TerrainJobCutTreeRemove(reader);
+        NTS_TerrainJobCutTreeRemove = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobCutTreeRemove_None(reader);
     }
 }
 #endregion
@@ -450,11 +450,11 @@ public class NTMC_TerrainJobCutPlantCreate : NTMessageBase
 
     public override void Serialize(NetworkWriter writer)
     {
-        NTSerialize(writer, NTS_TerrainJobCutPlantCreate);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobCutPlantCreate_None(writer, NTS_TerrainJobCutPlantCreate);
     }
     public override void Deserialize(NetworkReader reader)
     {
-        NTS_TerrainJobCutPlantCreate = NTDeserializeNTS_TerrainJobCutPlantCreate(reader);
+        NTS_TerrainJobCutPlantCreate = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobCutPlantCreate_None(reader);
     }
 }
 
@@ -465,11 +465,11 @@ public class NTMC_TerrainJobCutPlantRemove : NTMessageBase
 
     public override void Serialize(NetworkWriter writer)
     {
-        NTSerialize(writer, NTS_TerrainJobCutPlantRemove);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobCutPlantRemove_None(writer, NTS_TerrainJobCutPlantRemove);
     }
     public override void Deserialize(NetworkReader reader)
     {
-        NTS_TerrainJobCutPlantRemove = NTDeserializeNTS_TerrainJobCutPlantRemove(reader);
+        NTS_TerrainJobCutPlantRemove = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobCutPlantRemove_None(reader);
     }
 }
 #endregion
@@ -481,11 +481,11 @@ public class NTMC_TerrainJobHuntAnimalCreate : NTMessageBase
 
     public override void Serialize(NetworkWriter writer)
     {
-        NTSerialize(writer, NTS_TerrainJobHuntAnimalCreate);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobHuntAnimalCreate_None(writer, NTS_TerrainJobHuntAnimalCreate);
     }
     public override void Deserialize(NetworkReader reader)
     {
-        NTS_TerrainJobHuntAnimalCreate = NTDeserializeNTS_TerrainJobHuntAnimalCreate(reader);
+        NTS_TerrainJobHuntAnimalCreate = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobHuntAnimalCreate_None(reader);
     }
 }
 
@@ -496,11 +496,11 @@ public class NTMC_TerrainJobHuntAnimalRemove : NTMessageBase
 
     public override void Serialize(NetworkWriter writer)
     {
-        NTSerialize(writer, NTS_TerrainJobHuntAnimalRemove);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobHuntAnimalRemove_None(writer, NTS_TerrainJobHuntAnimalRemove);
     }
     public override void Deserialize(NetworkReader reader)
     {
-        NTS_TerrainJobHuntAnimalRemove = NTDeserializeNTS_TerrainJobHuntAnimalRemove(reader);
+        NTS_TerrainJobHuntAnimalRemove = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobHuntAnimalRemove_None(reader);
     }
 }
 #endregion
@@ -512,11 +512,11 @@ public class NTMC_TerrainJobDestroyBCBCreate : NTMessageBase
 
     public override void Serialize(NetworkWriter writer)
     {
-        NTSerialize(writer, NTS_TerrainJobDestroyBuildComponentCreate);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobDestroyBuildComponentCreate_None(writer, NTS_TerrainJobDestroyBuildComponentCreate);
     }
     public override void Deserialize(NetworkReader reader)
     {
-        NTS_TerrainJobDestroyBuildComponentCreate = NTDeserializeNTS_TerrainJobDestroyBuildComponentCreate(reader);
+        NTS_TerrainJobDestroyBuildComponentCreate = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobDestroyBuildComponentCreate_None(reader);
     }
 }
 
@@ -527,11 +527,11 @@ public class NTMC_TerrainJobDestroyBCBRemove : NTMessageBase
 
     public override void Serialize(NetworkWriter writer)
     {
-        NTSerialize(writer, NTS_TerrainJobDestroyBuildComponentRemove);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobDestroyBuildComponentRemove_None(writer, NTS_TerrainJobDestroyBuildComponentRemove);
     }
     public override void Deserialize(NetworkReader reader)
     {
-        NTS_TerrainJobDestroyBuildComponentRemove = NTDeserializeNTS_TerrainJobDestroyBuildComponentRemove(reader);
+        NTS_TerrainJobDestroyBuildComponentRemove = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobDestroyBuildComponentRemove_None(reader);
     }
 }
 #endregion
@@ -543,11 +543,11 @@ public class NTMC_TerrainJobMineBlocksCreate : NTMessageBase
 
     public override void Serialize(NetworkWriter writer)
     {
-        NTSerialize(writer, NTS_TerrainJobMineBlocksCreate);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobMineBlocksCreate_None(writer, NTS_TerrainJobMineBlocksCreate);
     }
     public override void Deserialize(NetworkReader reader)
     {
-        NTS_TerrainJobMineBlocksCreate = NTDeserializeNTS_TerrainJobMineBlocksCreate(reader);
+        NTS_TerrainJobMineBlocksCreate = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobMineBlocksCreate_None(reader);
     }
 }
 
@@ -557,11 +557,11 @@ public class NTMC_TerrainJobMineBlocksRemove : NTMessageBase
 
     public override void Serialize(NetworkWriter writer)
     {
-        NTSerialize(writer, NTS_TerrainJobMineBlocksRemove);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainJobMineBlocksRemove_None(writer, NTS_TerrainJobMineBlocksRemove);
     }
     public override void Deserialize(NetworkReader reader)
     {
-        NTS_TerrainJobMineBlocksRemove = NTDeserializeNTS_TerrainJobMineBlocksRemove(reader);
+        NTS_TerrainJobMineBlocksRemove = Unity.GeneratedNetworkCode._ReadNTS_TerrainJobMineBlocksRemove_None(reader);
     }
 }
 #endregion

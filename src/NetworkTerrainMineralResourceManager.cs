@@ -60,12 +60,12 @@ public class NTMS_TerrainMineralResourceChangeCount : NTMessageBase
     public override void Serialize(NetworkWriter writer)
     {
         writer.WritePackedUInt32((uint)SequenzID);
-        NTSerialize(writer, NTS_TerrainMineralResourceChangeCount);
+        Unity.GeneratedNetworkCode._WriteNTS_TerrainMineralResourceChangeCount_None(writer, NTS_TerrainMineralResourceChangeCount);
     }
     public override void Deserialize(NetworkReader reader)
     {
         SequenzID = (int)reader.ReadPackedUInt32();
-        NTS_TerrainMineralResourceChangeCount = NTDeserializeNTS_TerrainMineralResourceChangeCount(reader);
+        NTS_TerrainMineralResourceChangeCount = Unity.GeneratedNetworkCode._ReadNTS_TerrainMineralResourceChangeCount_None(reader);
     }
 }
 #endregion 

@@ -4,6 +4,8 @@ using UnityEngine.Networking;
 
 public partial class NTMS_TerrainPlantSpawn : NTMessageBase
 {
+    public NTS_TerrainPlantSpawn NTS_TerrainPlantSeed;
+
     /// <summary>
     /// Sent first as a packed uint and read back in the same position. Serialize and Deserialize
     /// must keep this field order identical.
@@ -318,6 +320,8 @@ public class NTMS_FireBlockExtinguish : NTMessageBase
 
 public partial class NTMS_EnvironmentSpawnVolcanoChunk : NTMessageBase
 {
+    public NTS_EnvironmentSpawnVolcanoChunk NTS_EnvironmentSpawnVolcanoChunk;
+
     /// <summary>
     /// The payload field is declared in the other part of this partial class.
     /// </summary>

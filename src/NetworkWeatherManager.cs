@@ -32,7 +32,7 @@ public static class NetworkWeatherManager
         };
         // The main client is excluded, so the host applies the change locally and never receives
         // its own message.
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(nTMsg, MsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(nTMsg, NTSettings.CHANNEL_RELIABLE);
     }
 
     ///////////////////
@@ -67,7 +67,7 @@ public static class NetworkWeatherManager
         };
         // Reliable channel: a dropped message would stall the sequenced controller waiting for its
         // id.
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(nTMsg, MsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(nTMsg, NTSettings.CHANNEL_RELIABLE);
     }
 
     ///////////////////
@@ -98,7 +98,7 @@ public static class NetworkWeatherManager
             NTS_WeatherUpdate = nts,
             SequenzID = NTSequenzedControllerGeneral.CreateSequenzID(),
         };
-        NetworkMsgManager.SendMsgToAllClientsExceptMain(nTMsg, MsgChannel.Reliable);
+        NetworkMsgManager.SendMsgToAllClientsExceptMain(nTMsg, NTSettings.CHANNEL_RELIABLE);
     }
 
     ///////////////////

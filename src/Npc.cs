@@ -1,4 +1,3 @@
-using Assets.Scripts.NT;
 using UnityEngine;
 
 public class Npc : Creature

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using Tools;
+using static Tools;
 
 /// <summary>
 /// Two-state blink loop: wait on the To timer with eyes open, then hold the blink texture until the

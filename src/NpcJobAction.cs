@@ -3,49 +3,6 @@ using UnityEngine;
 
 public partial class NpcJobBuildComponentAction : CreatureJob
 {
-    public enum CHECK_TYPE
-    {
-        NORMAL,
-        FROM_COMBAT,
-    }
-
-    public enum PROGESSSTATE
-    {
-        BUILDCOMPONENT_NPCJOB,
-
-        ACTION,
-
-        FINISHED
-    }
-
-    public enum TYPE
-    {
-        CRAFT,
-        GRAVE,
-        REPAIR,
-        CHANGE_CLOTHES,
-        CHANGE_STATE,
-        POWER_ON_OFF,
-        CUT_TREE,
-        MINE_BLOCK,
-        DESTROY_BUILDCOMPONENT,
-        RESOURCE_BURN,
-        LOOT,
-        ENTERTAINMENT,
-        MAKE_RADIOCALL,
-        BUTCHER_STATIC,
-        SPACE_PROGRAM_BUILD,
-        EQUIP,
-        SPACE_PROGRAM_ENTER,
-        CHANGE_CLOTHES_PRISON,
-        LURE_ANIMAL,
-        OPEN_CLOSE_CAGE,
-        REPLACE_BUILDCOMPONENT,
-        CLEAN_GROUND,
-        CLEAN_BUILDCOMPONENT,
-        FIRE_EXTINGUISH
-    }
-
     /// <summary>
     /// Returns the network ID of the first target that is set, checked in this order: build
     /// component, tree, terrain job, animal, then fire block. Fire blocks have no identity of their

@@ -3,47 +3,6 @@ using UnityEngine;
 public partial class NpcJobBuildComponentAction : CreatureJob
 {
 	/// <summary>
-	/// Selects which branch of GetDescriptionFromJob builds the text. The meaning of JobID depends
-	/// on this value: a slot index, a controller index or a mode flag.
-	/// </summary>
-	public enum TYPE
-	{
-		CRAFT,
-		REPAIR,
-		CHANGE_STATE,
-		POWER_ON_OFF,
-		GRAVE,
-		CHANGE_CLOTHES,
-		RESOURCE_BURN,
-		CUT_TREE,
-		DESTROY_BUILDCOMPONENT,
-		REPLACE_BUILDCOMPONENT,
-		LOOT,
-		ENTERTAINMENT,
-		MINE_BLOCK,
-		MAKE_RADIOCALL,
-		LURE_ANIMAL,
-		OPEN_CLOSE_CAGE,
-		BUTCHER_STATIC,
-		SPACE_PROGRAM_BUILD,
-		EQUIP,
-		SPACE_PROGRAM_ENTER,
-		CHANGE_CLOTHES_PRISON,
-		CLEAN_GROUND,
-		CLEAN_BUILDCOMPONENT,
-		FIRE_EXTINGUISH
-	}
-	/// <summary>
-	/// Walking to the target versus performing the work. Most job types have one entry for each
-	/// state.
-	/// </summary>
-	public enum PROGESSSTATE
-	{
-		PATHING_TO,
-		ACTION
-	}
-
-	/// <summary>
 	/// Builds the status line for this job from the localized entry for Type and ProgressState.
 	/// Keys ending in "00" are used while the colonist walks to the target and keys ending in "01"
 	/// while working. Returns null if the client is invalid or no branch matches, so callers must

@@ -1,41 +1,7 @@
-using NetTools;
 using UnityEngine;
 
 public partial class NpcJobBuildComponentAction : CreatureJob
 {
-	public enum TYPE
-	{
-		CRAFT = 0,
-		CUT_TREE = 1,
-		REPAIR = 2,
-		RESOURCE_BURN = 3,
-		CHANGE_CLOTHES = 4,
-		MINE_BLOCK = 5,
-		DESTROY_BUILDCOMPONENT = 6,
-		REPLACE_BUILDCOMPONENT = 7,
-		LOOT = 8,
-		ENTERTAINMENT = 9,
-		GRAVE = 10,
-		CLEAN_GROUND = 11,
-		CLEAN_BUILDCOMPONENT = 12,
-		FIRE_EXTINGUISH = 13,
-		MAKE_RADIOCALL = 14,
-		LURE_ANIMAL = 15,
-		OPEN_CLOSE_CAGE = 16,
-		BUTCHER_STATIC = 17,
-		SPACE_PROGRAM_BUILD = 18,
-		SPACE_PROGRAM_ENTER = 19,
-		CHANGE_STATE = 20,
-		CHANGE_CLOTHES_PRISON = 21
-	}
-
-	public enum PROGESSSTATE
-	{
-		START = 0,
-		ACTION = 1,
-		FINISHED = 2
-	}
-
 	/// <summary>
 	/// Runs the server-side validity checks for the current job type; every failing check ends the
 	/// job with its reason and returns false, and true means the job may go on.

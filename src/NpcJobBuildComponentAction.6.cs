@@ -1,5 +1,4 @@
 using System;
-using NetworkShared;
 using UnityEngine;
 
 public partial class NpcJobBuildComponentAction : CreatureJob

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using NetworkMessages.Structs;
-using NetworkMessages.Init;
-using NetworkMessages.Valid;
 
 public partial class NpcJobBuildComponentAction : CreatureJob {
 

@@ -3,23 +3,6 @@ using System.Collections.Generic;
 
 public partial class NpcJobBuildComponentAction : CreatureJob
 {
-    public enum TYPE
-    {
-        EQUIP,
-        REPLACE_BUILDCOMPONENT,
-        DESTROY_BUILDCOMPONENT,
-        CLEAN_GROUND,
-        CLEAN_BUILDCOMPONENT,
-        FIRE_EXTINGUISH,
-        FIXABLE
-    }
-
-    public enum CHECK_TYPE
-    {
-        NORMAL,
-        IGNORECOM
-    }
-
     #region SearchAI
 
     /// <summary>

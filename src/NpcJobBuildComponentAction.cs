@@ -29,6 +29,10 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		CLEAN_GROUND,
 		FIRE_EXTINGUISH,
 		CLEAN_BUILDCOMPONENT,
+		// values the other pieces and callers name
+		FIXABLE,
+		PREPARE,
+		PUSH_BUILDCOMPONENT,
 		/// <summary>
 		/// LENGTH marks the count of job types and is not a job.
 		/// </summary>
@@ -37,6 +41,11 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 
 	public enum CHECK_TYPE
 	{
+		NORMAL,
+		FROM_COMBAT,
+		// the pieces' other names for a job started from combat
+		IGNORECOM = FROM_COMBAT,
+		COMBAT = FROM_COMBAT,
 		TIME,
 		PACKAGE,
 		AMOUNT
@@ -47,7 +56,13 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		WALK_TO_ACTIONPOINT,
 		ACTION,
 		STANDBY,
-		DONE
+		DONE,
+		// the pieces' other names for the first (walking/setup) and the last state
+		PATHING_TO = WALK_TO_ACTIONPOINT,
+		START = WALK_TO_ACTIONPOINT,
+		INVALID = WALK_TO_ACTIONPOINT,
+		BUILDCOMPONENT_NPCJOB = WALK_TO_ACTIONPOINT,
+		FINISHED = DONE
 	}
 
 	public TYPE Type;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using JetBrains.Annotations;
 
 public class NpcJobEquip : CreatureJob {	
 	/*Static Part*/

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TPM;
 
 public class NpcJobTerrainPlantPrepare : CreatureJob
 {

@@ -573,8 +573,8 @@ public class NpcLookController : CreatureLookController
         // The far portrait is built on the shared portrait model's own materials from the Want
         // values. It shows clothes that are requested but not yet applied, and the NPC's live
         // materials are not touched.
-        Material MatBody = MainManager.PassPortImageCamera.PassPortImageModel.MatBody;
-        Material MatHead = MainManager.PassPortImageCamera.PassPortImageModel.MatHead;
+        Material MatBody = MainManager.PassPortImageCamera.PassPortImageModel.MaterialBody;
+        Material MatHead = MainManager.PassPortImageCamera.PassPortImageModel.MaterialHead;
         //
         MatHead.SetColor("_ColorSkin", ColorSkin);
         MatHead.SetTexture("_TexHair", HairLookSlot.GetNpcHairSetWant().TextureHair);

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Tools;
+using static Tools;
 using UnityEngine;
 
 public class PODestructionObjects : PoolObject

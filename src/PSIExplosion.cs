@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using EffectExplosion;
-using UI.Atttibutes;
+using static EffectExplosion;
 using UnityEngine;
 
 [Serializable]

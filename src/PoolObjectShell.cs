@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SaveLoadCore;
 
 /// <summary>
 /// Pooled shell casing that falls under physics and returns to its pool once its despawn timer

@@ -1,4 +1,3 @@
-using SimpleJSON;
 
 /// <summary>
 /// Adds nothing to SMBase, so its mood value is 0 and it never expires.

@@ -1,4 +1,3 @@
-using NetLib;
 using System;
 using System.Collections.Generic;
 

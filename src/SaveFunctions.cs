@@ -1,5 +1,3 @@
-using Game;
-using NTStatic;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;

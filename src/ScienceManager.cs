@@ -1,5 +1,3 @@
-using SP_BCComponent;
-using SP_Item;
 using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -700,7 +698,7 @@ public class ScienceManager : MonoBehaviour
             // 7 and 2. If every project value is 0, rankValue is 0 and the division gives NaN or
             // infinity before the int cast.
             int value = (int)(itemSP.SkillValue * (nProg.Value.GetProjectValue() / rankValue));
-            nts.NTS_NpcSkillSyncInfos[count++] = NpcAttributeManager.ASV_ScienceServer(nProg.Value.NpcNTIdentityID.GetObjectAs<Npc>(), value);
+            nts.NTS_NpcSkillSyncInfos[count++] = NpcAttributeManager.ASV_ScienceServer(NTIdentityManager.GetObjectAs<Npc>(nProg.Value.NpcNTIdentityID), value);
         }
     }
     #endregion
@@ -891,7 +889,7 @@ public class ScienceManager : MonoBehaviour
         ReInitUI(nts.OwnerID);
 
         // The table can be absent on this peer. The table's in-use flag follows the working state.
-        BuildComponentScience bce = nts.NTIdentityIDTable.GetObjectAs<BuildComponentScience>();
+        BuildComponentScience bce = NTIdentityManager.GetObjectAs<BuildComponentScience>(nts.NTIdentityIDTable);
         if (bce != null)
         {
             bce.SetInUseColonist(nts.IsWorking, nts.TimeStamp);

@@ -265,6 +265,9 @@ public class Settings : MonoBehaviour {
     public enum NPCASSIGNMODE {
         ON,
         OFF,
+        // Other names of ON: bed assignments shown.
+        ASSIGN_ON = ON,
+        HOUSE = ON,
     }
     public static NPCASSIGNMODE NPCASSIGN_MODE = NPCASSIGNMODE.OFF;
 
@@ -283,6 +286,7 @@ public class Settings : MonoBehaviour {
     public enum TECHSPEEDMODE {
         DEFAULT,
         FAST,
+        NORMAL = DEFAULT,
     }
     public static TECHSPEEDMODE TECHSPEED_MODE = TECHSPEEDMODE.DEFAULT;
 
@@ -290,6 +294,8 @@ public class Settings : MonoBehaviour {
     {
         COMBINED,
         OPEN,
+        // The mode without the separate cave layer panel.
+        OFF = COMBINED,
     }
     public static TRANSPARENTMODE TRANSPARENT_MODE = TRANSPARENTMODE.OPEN;
 

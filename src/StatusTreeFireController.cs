@@ -1,4 +1,3 @@
-using NiceTimeSystem;
 using System;
 using UnityEngine;
 

@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
-using UnityEngine.Experimental.PlayerLoop;
-using UnityEngine.Animations;
-using UnityEngine.Assertions.Must;
 using UnityEngine.Networking;
-using UnityEngine.Playables;
 using UnityEngine.Rendering;
 
 /// <summary>

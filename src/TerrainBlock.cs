@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.IO.Compression;
 using System.Collections.Concurrent;
-using Assets.Scripts.Utils;
 
 /// <summary>
 /// One terrain cell: its block type, owning chunk and nav level, grid index, and per-face

@@ -1,4 +1,4 @@
-using BMF;
+using static BMF;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using MEC;
 using UnityEngine;
 using UnityEngine.Rendering;
 

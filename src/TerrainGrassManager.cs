@@ -1,5 +1,4 @@
 using System;
-using MEC;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,13 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using TFTools;
 using System.Linq;
-using TFGamePlay;
-using StatsAndBuffs;
-using MyBox;
 using System.Collections;
-using TFTerrainSystem;
-using TFBuilding.Area;
 
 public class TerrainMineManager : MonoBehaviour
 {

@@ -1,4 +1,4 @@
-using BMF;
+using static BMF;
 using System;
 using System.Collections.Generic;
 using System.Linq;

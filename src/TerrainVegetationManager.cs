@@ -1,10 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Game.ItemLoader.Item;
-using Game.ItemLoader.ItemData.Items.Terrain;
-using Game.NT.NTIdentity;
-using Game.NT.NTIdentity.ObjectNTIDDict;
-using Game.NT.NTUtility.NTTime;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Game.NT.NTIdentity;
-using Game.NT.NTIdentity.ObjectNTIDDict;
-using Game.NT.NTUtility.NTTime;
 using UnityEngine;
 using static MapManager;
 

@@ -576,7 +576,7 @@ public class TerrainZoneManager : MonoBehaviour
 		TerrainZone t = NTIdentityManager.GetObjectAs<TerrainZone>( nts.NTIdentityID );
 		if ( t == null )
 		{
-			nts.NTIdentityID = INT.MINUS_ONE;
+			nts.NTIdentityID = NTIdentityManager.NT_ID_INVALID;
 			return;
 		}
 

@@ -36,6 +36,7 @@ public class NTMS_WeatherChange : NTMessageBase
 }
 public partial class NTMS_WeatherSpawnLightingStrike : NTMessageBase
 {
+	public NTS_WeatherSpawnLightingStrike NTS_WeatherSpawnLightingStrike;
 	public int SequenzID;
 	public NTMS_WeatherSpawnLightingStrike()
 	{

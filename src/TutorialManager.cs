@@ -101,6 +101,7 @@ public static class TutorialManager
 
         public class TutorialSectionArrow
         {
+            public Vector2 Position;
             public float Rotation;
 
             public string Text;

@@ -6,6 +6,12 @@ using UnityEngine.UI;
 public partial class UIAICMarkerPanelScript : MonoBehaviour
 {
     [SerializeField]
+    public List<Color> Colors;
+
+    [SerializeField]
+    private Vector2 offSet;
+
+    [SerializeField]
     private UIShiftHider uiShiftHider;
 
     [SerializeField]

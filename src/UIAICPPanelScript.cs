@@ -5,6 +5,9 @@ using UnityEngine.UI;
 public partial class UIAICPPanelScript : MonoBehaviour
 {
     [SerializeField]
+    private Vector2 offSet;
+
+    [SerializeField]
     private UIShiftHider uiShiftHider;
 
     [SerializeField]

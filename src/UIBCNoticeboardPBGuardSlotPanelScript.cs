@@ -87,11 +87,11 @@ public class UIBCNoticeboardPBGuardSlotPanelScript : MonoBehaviour
             this.Npc.NpcJobController.NTChangeJobSubSectionPrisonGuardPriorityAtIndex(index, value == 0 ? 1 : -1);
             if (value == 0)
             {
-                AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_INGAME_COM_JOBUP);
+                AudioKeys.Play(AudioKeys.AUKEY_INGAME_COM_JOBUP);
             }
             else
             {
-                AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_INGAME_COM_JOBDOWN);
+                AudioKeys.Play(AudioKeys.AUKEY_INGAME_COM_JOBDOWN);
             }
         }
         else if (this.Npc.NpcJobController.JobSelectionType == NpcJobManager.JOB_SELECTION_TYPE.BY_PRIORITY)
@@ -99,11 +99,11 @@ public class UIBCNoticeboardPBGuardSlotPanelScript : MonoBehaviour
             this.Npc.NpcJobController.NTChangeJobSubSectionPrisonGuardPriorityAtIndex(index, value == 0 ? 1 : -1);
             if (value == 0)
             {
-                AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_INGAME_COM_JOBUP);
+                AudioKeys.Play(AudioKeys.AUKEY_INGAME_COM_JOBUP);
             }
             else
             {
-                AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_INGAME_COM_JOBDOWN);
+                AudioKeys.Play(AudioKeys.AUKEY_INGAME_COM_JOBDOWN);
             }
         }
     }
@@ -111,13 +111,13 @@ public class UIBCNoticeboardPBGuardSlotPanelScript : MonoBehaviour
     public void ButtonActionEnabled(UIButtonCheckMark u)
     {
         AIPrisonManager.NT_SetEnabledGuardClient(this.Npc);
-        AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CHECKBOX00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CHECKBOX00);
     }
 
     public void ButtonActionRemove()
     {
         AIPrisonManager.NT_RemoveGuardClient(this.Npc);
-        AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CLICK00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
     }
 
 }

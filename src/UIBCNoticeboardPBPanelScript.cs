@@ -149,7 +149,7 @@ public class UIBCNoticeboardPBPanelScript : MonoBehaviour
     public void ButtonHeaderActionPR()
     {
         SetHeaderPREnabled(!isPROpen);
-        AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CLICK00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
     }
 
     /// <summary>
@@ -168,7 +168,7 @@ public class UIBCNoticeboardPBPanelScript : MonoBehaviour
     public void ButtonHeaderActionGU()
     {
         SetHeaderGUEnabled(!isGUOpen);
-        AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CLICK00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
     }
 
     public void SetHeaderGUEnabled(bool isEnabled)
@@ -191,6 +191,6 @@ public class UIBCNoticeboardPBPanelScript : MonoBehaviour
         // Guards are picked from the main owner's npcs, and the chosen npc is sent through
         // ActionAddGuard.
         MainManager.UIManager.UINpcSelectionPanelScript.ReInit(ActionAddGuard, UIManager.POSITION_BUILDCOMPONENTMENU_NORMAL, UINpcSelectionPanelScript.TYPE.PRISON_GUARD, NTSettings.MAIN_OWNER_ID, null);
-        AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CLICK00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
     }
 }

@@ -118,42 +118,42 @@ public class UIBCNoticeboardPBPrisonerSlotPanelScript : MonoBehaviour
         // The three flags pick which field to switch: medicate, feed, or interaction with the
         // given type.
         AIPrisonManager.NT_SwitchAIPrisonerIsStuffClient(AIPlayerIDOwnerPrisoner, Npc, true, false, false, AIPrisonManager.INTERACT_TYPE.NULL);
-        AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CHECKBOX00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CHECKBOX00);
     }
 
     public void ButtonActionFood(UIButtonCheckMark u)
     {
         AIPrisonManager.NT_SwitchAIPrisonerIsStuffClient(AIPlayerIDOwnerPrisoner, Npc, false, true, false, AIPrisonManager.INTERACT_TYPE.NULL);
-        AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CHECKBOX00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CHECKBOX00);
     }
 
     public void ButtonActionLetFree(UIButtonCheckMark u)
     {
         AIPrisonManager.NT_SwitchAIPrisonerIsStuffClient(AIPlayerIDOwnerPrisoner, Npc, false, false, true, AIPrisonManager.INTERACT_TYPE.LETFREE);
-        AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CHECKBOX00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CHECKBOX00);
     }
 
     public void ButtonActionJoin(UIButtonCheckMark u)
     {
         AIPrisonManager.NT_SwitchAIPrisonerIsStuffClient(AIPlayerIDOwnerPrisoner, Npc, false, false, true, AIPrisonManager.INTERACT_TYPE.JOIN);
-        AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CHECKBOX00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CHECKBOX00);
     }
 
     public void ButtonActionBreakWill(UIButtonCheckMark u)
     {
         AIPrisonManager.NT_SwitchAIPrisonerIsStuffClient(AIPlayerIDOwnerPrisoner, Npc, false, false, true, AIPrisonManager.INTERACT_TYPE.BREAKWILL);
-        AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CHECKBOX00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CHECKBOX00);
     }
 
     public void ButtonActionExecute(UIButtonCheckMark u)
     {
         AIPrisonManager.NT_SwitchAIPrisonerIsStuffClient(AIPlayerIDOwnerPrisoner, Npc, false, false, true, AIPrisonManager.INTERACT_TYPE.EXECUTE);
-        AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CHECKBOX00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CHECKBOX00);
     }
 
     public void ButtonActionInfo()
     {
         MainManager.UIManager.UIPrisonerInfoPanelScript.ReInit(Npc, UIManager.POSITION_BUILDCOMPONENTMENU_PRISON, -1f);
-        AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CLICK00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
     }
 }

@@ -49,7 +49,7 @@ public class UIBCOnWallPictureEntryPanelScript : UIMainSelectButtonPanelScript ,
             {
                 MainManager.MainPlayer.PlayerBuildComponentController.CurrentBuildComponentOnWall.NTStateUpdateClient(PictureInfo);
             }
-            AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CLICK00);
+            AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
         }
         // The right button chooses the same way as the left.
         if (eventData.button == PointerEventData.InputButton.Right)
@@ -58,7 +58,7 @@ public class UIBCOnWallPictureEntryPanelScript : UIMainSelectButtonPanelScript ,
             {
                 MainManager.MainPlayer.PlayerBuildComponentController.CurrentBuildComponentOnWall.NTStateUpdateClient(PictureInfo);
             }
-            AudioKeys.Play(AudioKeys.KEY_NAMES.AUI_UI_CLICK00);
+            AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
         }
         
     }

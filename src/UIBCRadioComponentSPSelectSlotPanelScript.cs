@@ -1,4 +1,3 @@
-using MainManager;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -89,11 +88,11 @@ public class UIBCRadioComponentSPSelectSlotPanelScript : MonoBehaviour, IPointer
         if (eventData.button == PointerEventData.InputButton.Left)
         {
             MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCRadioComponentPanelScript.UIBCRadioComponentSPPanelScript.UIBCRadioComponentSPSelectPanelScript.ButtonActionSlot(aiRadioMessageInfo);
-            AudioKeys.Play(AudioKeys.KEY_UI_CLICK00);
+            AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
         }
         else if (eventData.button == PointerEventData.InputButton.Right)
         {
-            AudioKeys.Play(AudioKeys.KEY_UI_CLICK00_DEEP);
+            AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK_DEEP);
         }
     }
 

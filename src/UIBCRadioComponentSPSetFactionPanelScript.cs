@@ -56,7 +56,7 @@ public class UIBCRadioComponentSPSetFactionPanelScript : MonoBehaviour
     {
         SetNull();
 
-        AudioKeys.Play(AudioKeys.KEY_UI_CLICK00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
     }
 
     public void SetNull()

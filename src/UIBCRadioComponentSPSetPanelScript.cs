@@ -1,4 +1,3 @@
-using MainManager;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -137,7 +136,7 @@ public class UIBCRadioComponentSPSetPanelScript : MonoBehaviour
         UIBCRadioComponentSPSetFactionPanelScript.ReInit(AIFactionManager.GetAllAIFactionControllersByRadioMessage(AIRadioMessageManager.AIPlayerRadioMessageInfoCurrent.AIRadioMessageInfo),
             aiFactionControllerSelected, ActionUIBCRadioComponentSPSetFactionPanelScript);
 
-        AudioKeys.Play(AudioKeys.KEY_UI_CLICK00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
     }
 
     private void ActionUIBCRadioComponentSPSetFactionPanelScript(AIFactionController aiFactionController)
@@ -152,7 +151,7 @@ public class UIBCRadioComponentSPSetPanelScript : MonoBehaviour
         // The popup is closed after the redraw, which reopens only the setup panel.
         UIBCRadioComponentSPSetFactionPanelScript.SetNull();
 
-        AudioKeys.Play(AudioKeys.KEY_UI_CLICK00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
     }
 
     public void ButtonActionSlot(int index)
@@ -187,7 +186,7 @@ public class UIBCRadioComponentSPSetPanelScript : MonoBehaviour
 
         SetNull();
 
-        AudioKeys.Play(AudioKeys.KEY_UI_CLICK00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
     }
 
     public void ButtonActionTimeDown()
@@ -199,7 +198,7 @@ public class UIBCRadioComponentSPSetPanelScript : MonoBehaviour
 
         ReInit(aiInfo);
         
-        AudioKeys.Play(AudioKeys.KEY_UI_CLICK00_DEEP);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK_DEEP);
     }
 
     public void ButtonActionTimeUp()
@@ -209,13 +208,13 @@ public class UIBCRadioComponentSPSetPanelScript : MonoBehaviour
 
         ReInit(aiInfo);
 
-        AudioKeys.Play(AudioKeys.KEY_UI_CLICK00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
     }
 
     public void ButtonActionClose()
     {
         SetNull();
 
-        AudioKeys.Play(AudioKeys.KEY_UI_CLICK00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
     }
 }

@@ -1,4 +1,3 @@
-using MainManager;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -44,7 +43,7 @@ public class UIBCRadioComponentSPSetSlotPanelScript : MonoBehaviour, IPointerCli
     {
         MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCRadioComponentPanelScript.UIBCRadioComponentSPPanelScript.UIBCRadioComponentSPSetPanelScript.ButtonActionSlot(index);
 
-        AudioKeys.Play(AudioKeys.KEY_UI_CHECKBOX00);
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CHECKBOX00);
     }
 
     public void OnPointerClick(PointerEventData eventData)

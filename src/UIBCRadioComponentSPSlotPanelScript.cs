@@ -1,4 +1,3 @@
-using MainManager;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -64,7 +63,7 @@ public class UIBCRadioComponentSPSlotPanelScript : MonoBehaviour, IPointerClickH
             // Only a left click opens the info menu; a right click does nothing.
             MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCRadioComponentPanelScript.UIBCRadioComponentSPPanelScript.ButtonActionInfoMenu(aiInfo);
 
-            AudioKeys.Play(AudioKeys.KEY_UI_CLICK00);
+            AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
         }
         else if (eventData.button == PointerEventData.InputButton.Right)
         {

@@ -5,6 +5,10 @@ using System.Collections.Generic;
 
 public partial class UIBCResourceBurnJobPanelScript : MonoBehaviour
 {
+    // Panel width with (x) and without (y) the scroll bar.
+    [SerializeField]
+    private Vector2 ScrollSizeX;
+
     #region InspectorFields;
     [SerializeField]
     RectTransform rectTransformPanel;

@@ -9,6 +9,10 @@ using TMPro;
 /// </summary>
 public class UIBuildComponentCraftJobPanelScript : MonoBehaviour
 {
+    // Panel width with (x) and without (y) the scroll bar.
+    [SerializeField]
+    private Vector2 ScrollSizeX;
+
     [SerializeField]
     private RectTransform rectTransformPanel;
 

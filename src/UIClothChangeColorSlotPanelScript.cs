@@ -4,6 +4,8 @@ using UnityEngine.UI;
 
 public partial class UIClothChangeColorSlotPanelScript : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler
 {
+    public Color32 Color32;
+
     [SerializeField]
     private Image imageColor;
     

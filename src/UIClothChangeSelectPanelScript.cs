@@ -5,6 +5,8 @@ using UnityEngine;
 
 public partial class UIClothChangeSelectPanelScript : MonoBehaviour
 {
+	private Action<PSIClothesGeneral.CLOTHES_TYPE, Color32, int> actionColor;
+
 	[SerializeField]
 	private GameObject prefabItemSlot;
 

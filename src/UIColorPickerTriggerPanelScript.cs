@@ -2,11 +2,13 @@ using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static UIMessagePanelScript;
 using UnityEngine.EventSystems;
 
 public class UIColorPickerTriggerPanelScript : MonoBehaviour, IPointerDownHandler
 {
+    [SerializeField]
+    Vector2 offSet;
+
     [SerializeField]
     RectTransform rectTransform;
     [SerializeField]

@@ -669,7 +669,7 @@ public class UICreatureGEOverviewPanelScript : MonoBehaviour
     public void ButtonActionChangeOwner()
     {
         MainManager.UIManager.UINpcSelectionPanelScript.ReInit(ActionLinkNpc, UIManager.POSITION_NPCMENU_NORMAL, UINpcSelectionPanelScript.TYPE.PET_OWNER, NTSettings.MAIN_OWNER_ID, creature);
-        AudioKeys.Play(AudioKeys.UIKEY + "click00");
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_CLICK);
     }
 
     /// <summary>

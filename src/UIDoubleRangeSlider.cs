@@ -6,6 +6,9 @@ using UnityEngine.UI;
 
 public partial class UIDoubleRangeSlider : MonoBehaviour
 {
+	private Vector2 onBeginHandleDragPosition;
+	private Vector2 onDragHandleDragPosition;
+
 	[SerializeField]
 	public Color ColorGreen;
 

@@ -3,6 +3,9 @@ using UnityEngine.UI;
 
 public partial class UIIconBuildComonentSelectedPanelScript : MonoBehaviour
 {
+    // World point the icon follows on screen.
+    public Vector3 LinkedPosition;
+
     [SerializeField]
     public CanvasGroup CanvasGroup;
     [SerializeField]

@@ -3,6 +3,9 @@ using UnityEngine.UI;
 
 public class UIIconBuildComponentAimingPanelScript : MonoBehaviour
 {
+    // World point the icon follows on screen.
+    public Vector3 LinkedPosition;
+
     [SerializeField]
     public RectTransform RectTransform;
 

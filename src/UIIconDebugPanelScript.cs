@@ -8,6 +8,9 @@ using UnityEngine.UI;
 /// </summary>
 public class UIIconDebugPanelScript : MonoBehaviour
 {
+    // World point the icon follows on screen.
+    public Vector3 LinkedPosition;
+
     [SerializeField]
     public CanvasGroup CanvasGroup;
     [SerializeField]

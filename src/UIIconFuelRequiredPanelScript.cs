@@ -3,6 +3,9 @@ using UnityEngine;
 
 public partial class UIIconFuelRequiredPanelScript : MonoBehaviour
 {
+    // World point the icon follows on screen.
+    public Vector3 LinkedPosition;
+
     [SerializeField]
     public RectTransform RectTransform;
 

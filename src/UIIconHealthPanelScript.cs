@@ -4,6 +4,9 @@ using UnityEngine.UI;
 
 public partial class UIIconHealthPanelScript : MonoBehaviour
 {
+    // Offset from the creature to the icon.
+    public Vector3 OffSet;
+
     [SerializeField]
     public RectTransform RectTransform;
 

@@ -7,6 +7,9 @@ using UnityEngine.UI;
 /// </summary>
 public class UIIconMineralResourceInfoPanelScript : MonoBehaviour
 {
+	// World point the icon follows on screen.
+	public Vector3 LinkedPosition;
+
 	[SerializeField]
 	public CanvasGroup CanvasGroup;
 

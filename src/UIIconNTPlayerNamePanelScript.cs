@@ -5,6 +5,10 @@ using UnityEngine.UI;
 
 public class UIIconNTPlayerNamePanelScript : MonoBehaviour
 {
+	// Offset from the player to the name panel.
+	[SerializeField]
+	public Vector3 Offset;
+
 	[SerializeField]
 	public CanvasGroup CanvasGroup;
 

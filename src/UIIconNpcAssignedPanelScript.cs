@@ -5,6 +5,9 @@ using UnityEngine.UI;
 
 public partial class UIIconNpcAssignedPanelScript : MonoBehaviour
 {
+	// World point the icon follows on screen.
+	public Vector3 LinkedPosition;
+
 	/// <summary>
 	/// Room values merged over every sleeper in one bed.
 	/// </summary>
@@ -99,7 +102,7 @@ public partial class UIIconNpcAssignedPanelScript : MonoBehaviour
 		else
 		{
 			// Outside AIPLAYER assign mode, or with no sleeper, the panel is left as it is.
-			if (!(NpcBedSlot != null) || !(NpcBedSlot.ReferencedNpc != null) || Settings.NPCASSIGN_MODE != Settings.NPCASSIGN.AIPLAYER)
+			if (!(NpcBedSlot != null) || !(NpcBedSlot.ReferencedNpc != null) || Settings.NPCASSIGN_MODE != Settings.NPCASSIGNMODE.ON)
 			{
 				return;
 			}
@@ -257,7 +260,7 @@ public partial class UIIconNpcAssignedPanelScript : MonoBehaviour
 
 	private void UpdateAsPrisonCell()
 	{
-		if (NpcBedSlot != null && NpcBedSlot.ReferencedNpc != null && Settings.NPCASSIGN_MODE == Settings.NPCASSIGN.AIPLAYER)
+		if (NpcBedSlot != null && NpcBedSlot.ReferencedNpc != null && Settings.NPCASSIGN_MODE == Settings.NPCASSIGNMODE.ON)
 		{
 			TextName.text = NpcBedSlot.ReferencedNpc.CreatureControlInfo.FirstName;
 			AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(NpcBedSlot.BuildComponent.NTIdentity.OwnerID);

@@ -7,7 +7,6 @@ using System;
 
 using System.Collections.Generic;
 
-using NetTools;
 
 
 
@@ -868,7 +867,7 @@ public class UIIconsOverviewPanel : MonoBehaviour
             // Special items (e.g. furniture) are only shown while being transported
             if (u.LinkedItemContainer != null && u.LinkedItemContainer.ItemSlot.ItemUnit.IsSpecialItem() && u.LinkedItemContainer.NTIdentity.OwnerID != -1)
             {
-                if (u.LinkedItemContainer.ItemSlot.ItemUnit.Status.TransportType == NetTools.ItemStatusStruct.TRANSPORT_TYPE.NONE)
+                if (u.LinkedItemContainer.ItemSlot.ItemUnit.Status.TransportType == (byte)ItemFunctions.ITEM_TRANSPORT_TYPE.DEFAULT)
                 {
                     u.canvasGroup.alpha = 0f;
                     continue;
@@ -877,7 +876,7 @@ public class UIIconsOverviewPanel : MonoBehaviour
             // same for npcs carried as items
             else if (u.LinkedItemContainer != null && u.LinkedItemContainer.ItemSlot.ItemUnit.ReferencedObject is Npc)
             {
-                if (u.LinkedItemContainer.ItemSlot.ItemUnit.Status.TransportType == NetTools.ItemStatusStruct.TRANSPORT_TYPE.NONE)
+                if (u.LinkedItemContainer.ItemSlot.ItemUnit.Status.TransportType == (byte)ItemFunctions.ITEM_TRANSPORT_TYPE.DEFAULT)
                 {
                     u.canvasGroup.alpha = 0f  ;
                     continue;
@@ -886,7 +885,7 @@ public class UIIconsOverviewPanel : MonoBehaviour
             // same for living animals carried as items
             else if (u.LinkedItemContainer != null && u.LinkedItemContainer.ItemSlot.ItemUnit.ReferencedObject is Animal && !Creature.TryGetStatusControllerOfCreature(u.LinkedItemContainer.ItemSlot.ItemUnit.ReferencedObject).IsDead())
             {
-                if (u.LinkedItemContainer.ItemSlot.ItemUnit.Status.TransportType == NetTools.ItemStatusStruct.TRANSPORT_TYPE.NONE)
+                if (u.LinkedItemContainer.ItemSlot.ItemUnit.Status.TransportType == (byte)ItemFunctions.ITEM_TRANSPORT_TYPE.DEFAULT)
                 {
                     u.canvasGroup.alpha = 0f;
                     continue;

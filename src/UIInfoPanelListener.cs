@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class UIInfoPanelListener : MonoBehaviour
 {
+    private Vector2 saveMousePos;
+
     [SerializeField]
     private SyncTimerCoolDown syncTimerSpawn;
 

@@ -1,4 +1,3 @@
-using MainManager;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

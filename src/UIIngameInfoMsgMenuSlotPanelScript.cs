@@ -1,4 +1,3 @@
-using MainManager;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -15,6 +15,8 @@ public class UILoadingScreenPanelScript : MonoBehaviour
         ONSTART,
         LOADINIG,
         ONFINISH,
+        // The idle state, also the one after finishing, as the waiting loaders call it.
+        NULL = FINISHED,
     }
 
     public enum EXIT_STATE
@@ -23,6 +25,7 @@ public class UILoadingScreenPanelScript : MonoBehaviour
         ONSTART,
         LOADINIG,
         ONFINISH,
+        NULL = FINISHED,
     }
 
     // Unity Inspector

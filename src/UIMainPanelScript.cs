@@ -21,7 +21,9 @@ public class UIMainPanelScript : MonoBehaviour {
 		LOAD_GAME_NETWORK,
 		LOAD_GAME,
 		SAVE_GAME,
-
+		// A joined client's menu: the network panel of the new or loaded game.
+		MULTIPLAYER_NEW_GAME = NEW_GAME_NETWORK,
+		MULTIPLAYER_LOAD_GAME = LOAD_GAME_NETWORK,
 	}
 
 	[SerializeField]

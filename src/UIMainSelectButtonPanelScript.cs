@@ -1,4 +1,3 @@
-using Soap;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;

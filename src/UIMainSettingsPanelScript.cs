@@ -1,6 +1,5 @@
 using UnityEngine;
 using TMPro;
-using Soap;
 
 public class UIMainSettingsPanelScript : MonoBehaviour
 {

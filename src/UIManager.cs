@@ -105,9 +105,14 @@ public partial class UIManager : MonoBehaviour
 	public UIMODE UIMode;
 	public enum UIMODE
 	{
-		MAIN, GAME, ONLY_BACKGROUND
+		MAIN, GAME, ONLY_BACKGROUND,
+		// Other names the menus use: the main-menu canvas (in game: Escape, F1, the settings' "Main menu") and the game view.
+		NONE = MAIN, MENU = MAIN, DEFAULT = GAME
 	}
 	public static bool IS_UI_VISISBLE = true;
+	// Set by panels that open a selection panel over themselves.
+	public static bool IsClosingPanels;
+	private Vector3 lastMousePosition;
 
 
 	/// <summary>

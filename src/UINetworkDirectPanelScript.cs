@@ -69,7 +69,7 @@ public class UINetworkDirectPanelScript : MonoBehaviour
         // The lock notice shows when Steam is not initialized.
         textLocked.enabled = !SteamManager.Initialized;
 
-        if (NetworkMainManager.ConnectionState == NetworkMainManager.CONNECTION_STATE.DISCONNECTED)
+        if (NetworkMainManager.ConnectionState == NetworkMainManager.CONNECTION_STATE.OFFLINE)
         {
             uiInputFieldIP.SetEnabled(true);
             uiInputFieldPort.SetEnabled(true);

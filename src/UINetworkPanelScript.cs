@@ -93,7 +93,7 @@ public class UINetworkPanelScript : MonoBehaviour
         }
         SelectButtonDirect.SetEnabled(true);
 
-        if (STNetworkManager.ConnectionState != STNetworkManager.CONNECTION_STATE.DISCONNECTED)
+        if (STNetworkManager.ConnectionState != STNetworkManager.CONNECTION_STATE.OFFLINE)
         {
             SelectButtonDirect.SetEnabled(false);
         }

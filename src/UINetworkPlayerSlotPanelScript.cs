@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 
-using Utils;
 
 /// <summary>
 /// One row in the connected-player list, bound to a single NTClient until the next ReInit.

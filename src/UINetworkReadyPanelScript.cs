@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
-using Utils;
 
 /// <summary>
 /// Ready panel for one step (network, create or load); Type picks which NTClient ready status

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Utils;
 
 /// <summary>
 /// Chooses between solo and online co-op for a new or loaded game.

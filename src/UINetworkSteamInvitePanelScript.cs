@@ -3,7 +3,6 @@ using Steamworks;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 
 /// <summary>
 /// Friend list for invites; the local user's own slot is always kept hidden.

@@ -57,7 +57,7 @@ public class UINetworkSteamPanelScript : MonoBehaviour
     public void ReInit()
     {
         this.textStatus.text = STNetworkManager.ConnectionState.ToString().ToLower();
-        if (STNetworkManager.ConnectionState == STNetworkManager.CONNECTION_STATE.OFF)
+        if (STNetworkManager.ConnectionState == STNetworkManager.CONNECTION_STATE.OFFLINE)
         {
             this.uiSelectButtonInvite.SetEnabled(false);
             this.uiSelectButtonCreateLobby.SetEnabled(true);

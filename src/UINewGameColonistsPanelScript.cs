@@ -200,7 +200,7 @@ public class UINewGameColonistsPanelScript : MonoBehaviour
 
         this.SetNpcSelectedAtIndex(this.CurrentNpcIndex);
 
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
 
@@ -211,7 +211,7 @@ public class UINewGameColonistsPanelScript : MonoBehaviour
 
         this.SetPetSelectedAtIndex(this.CurrentPetIndex);
 
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     /// <summary>
@@ -226,7 +226,7 @@ public class UINewGameColonistsPanelScript : MonoBehaviour
         int uiNpcSlotIndex = this.uiNpcSlots.IndexOf(uiNewGameColonistSlotPanelScript);
         this.SetNpcSelectedAtIndex(uiNpcSlotIndex);
         MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.SetAllSecondMenusNull();
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void ButtonActionSelectPet(UINewGameColonistPetSlotPanelScript uiNewGameColonistPetSlotPanelScript)
@@ -235,7 +235,7 @@ public class UINewGameColonistsPanelScript : MonoBehaviour
         int uiPetSlotIndex = this.uiPetSlots.IndexOf(uiNewGameColonistPetSlotPanelScript);
         this.SetPetSelectedAtIndex(uiPetSlotIndex);
         MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.SetAllSecondMenusNull();
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     /// <summary>
@@ -284,55 +284,55 @@ public class UINewGameColonistsPanelScript : MonoBehaviour
     {
         MainManager.UIManager.UIMainSavePatternPanelScript.ReInit(
             UIMainSavePatternPanelScript.MODE.SAVE, UIMainSavePatternPanelScript.TYPE.COLONISTS);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void ButtonActionLoadColonistPattern()
     {
         MainManager.UIManager.UIMainSavePatternPanelScript.ReInit(
             UIMainSavePatternPanelScript.MODE.LOAD, UIMainSavePatternPanelScript.TYPE.COLONISTS);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void ButtonActionSaveStartItemsPattern()
     {
         MainManager.UIManager.UIMainSavePatternPanelScript.ReInit(
             UIMainSavePatternPanelScript.MODE.SAVE, UIMainSavePatternPanelScript.TYPE.STARTITEMS);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void ButtonActionLoadStartItemsPattern()
     {
         MainManager.UIManager.UIMainSavePatternPanelScript.ReInit(
             UIMainSavePatternPanelScript.MODE.LOAD, UIMainSavePatternPanelScript.TYPE.STARTITEMS);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void ButtonActionSaveColonistSinglePattern()
     {
         MainManager.UIManager.UIMainSavePatternPanelScript.ReInit(
             UIMainSavePatternPanelScript.MODE.SAVE, UIMainSavePatternPanelScript.TYPE.COLONIST_SINGLE);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void ButtonActionLoadColonistSinglePattern()
     {
         MainManager.UIManager.UIMainSavePatternPanelScript.ReInit(
             UIMainSavePatternPanelScript.MODE.LOAD, UIMainSavePatternPanelScript.TYPE.COLONIST_SINGLE);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void ButtonActionSaveAnimalSinglePattern()
     {
         MainManager.UIManager.UIMainSavePatternPanelScript.ReInit(
             UIMainSavePatternPanelScript.MODE.SAVE, UIMainSavePatternPanelScript.TYPE.ANIMAL_SINGLE);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void ButtonActionLoadAnimalSinglePattern()
     {
         MainManager.UIManager.UIMainSavePatternPanelScript.ReInit(
             UIMainSavePatternPanelScript.MODE.LOAD, UIMainSavePatternPanelScript.TYPE.ANIMAL_SINGLE);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 }

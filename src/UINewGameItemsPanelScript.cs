@@ -100,13 +100,13 @@ public class UINewGameItemsPanelScript : MonoBehaviour
         int index = uiNewGameItemsSlotPanelScripts.IndexOf(uiNewGameItemsSlotPanelScript);
         MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.SetAllSecondMenusNull();
         this.UIMainNewGameItemSelectPanelScript.SetActive(index);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void ButtonActionSetItem(int index, ItemResource item)
     {
         NpcMainManager.ChangeStartItemItemAtIndex(index, item);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ public class UINewGameItemsPanelScript : MonoBehaviour
         t.verticalNormalizedPosition = 0;
 
         MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.SetAllSecondMenusNull();
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
 }

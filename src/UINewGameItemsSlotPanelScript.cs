@@ -44,7 +44,7 @@ public class UINewGameItemsSlotPanelScript : MonoBehaviour
 
         MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameItemsPanelScript.SetCountOfItemUnit(this, value);
         SetNewGameValue();
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_inputfield00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINACTIONMENU_INPUTFIELD00);
     }
 
     /// <summary>
@@ -109,7 +109,7 @@ public class UINewGameItemsSlotPanelScript : MonoBehaviour
 
         MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameItemsPanelScript.SetCountOfItemUnit(this, count);
         SetNewGameValue();
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     void SetNewGameValue()
@@ -122,12 +122,12 @@ public class UINewGameItemsSlotPanelScript : MonoBehaviour
     public void ButtonEditItem()
     {
         MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameItemsPanelScript.ButtonActionEditItem(this);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void ButtonActionDelete()
     {
         MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameItemsPanelScript.DeleteStartItem(this);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 }

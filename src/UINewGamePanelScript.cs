@@ -98,19 +98,19 @@ public class UINewGamePanelScript : MonoBehaviour
     public void ButtonActionScenario()
     {
         MainManager.UIManager.UIMainPanelScript.SetMainMenuMode(UIMainPanelScript.MAIN_MENU_MODE.NEW_GAME_SCENARIO);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void ButtonActionWorld()
     {
         MainManager.UIManager.UIMainPanelScript.SetMainMenuMode(UIMainPanelScript.MAIN_MENU_MODE.NEW_GAME_WORLD);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void ButtonActionColonists()
     {
         MainManager.UIManager.UIMainPanelScript.SetMainMenuMode(UIMainPanelScript.MAIN_MENU_MODE.NEW_GAME_COLONISTS);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ public class UINewGamePanelScript : MonoBehaviour
     public void ButtonActionItems()
     {
         MainManager.UIManager.UIMainPanelScript.SetMainMenuMode(UIMainPanelScript.MAIN_MENU_MODE.NEW_GAME_COLONISTS);
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void SetAllButtonsSelectedFalse()
@@ -145,7 +145,7 @@ public class UINewGamePanelScript : MonoBehaviour
     public void ButtonActionExit()
     {
         MainManager.UIManager.UIMainPanelScript.ExitAllPanelsNetworkQuestion();
-        AudioKeys.Play(AudioKeys.KEY.aui_ui_click00.ToString());
+        AudioKeys.Play(AudioKeys.AUKEY_UIMAINMENU_CLICK);
     }
 
     public void ButtonActionSavePattern()

@@ -6,6 +6,9 @@ using TMPro;
 public partial class UINewGameSkillInfoPanelScript: MonoBehaviour
 {
     [SerializeField]
+    private Vector2 posOffSet;
+
+    [SerializeField]
     private RectTransform rectTransform = null;
     [SerializeField]
     private Image imageSkill = null;

@@ -29,6 +29,7 @@ public class UINpcSelectionPanelScript : MonoBehaviour
         PET_OWNER,
         SELECT_ANIMALS_BUILDCOMPONENT_CAGE,
         SELECT_PREFER_NPC_CAGE,
+        PLINTH,
     }
 
     //Object

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
-using NetTools;
 
 /// <summary>
 /// Floating detail panel for one skill of one npc: level, progress toward the next step, talent

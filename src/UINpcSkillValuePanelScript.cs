@@ -2,7 +2,6 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using NetTools;
 
 /// <summary>
 /// One skill row. In the in-game npc menu a click opens the skill info panel; with IS_MAINMENU set

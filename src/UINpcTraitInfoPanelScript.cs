@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
-using NetTools;
 
 /// <summary>
 /// Hover tooltip for a trait: description, a status line and one pooled row per effect point, with

@@ -1,4 +1,3 @@
-using NiceTimeNamespace;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,3 @@
-using NETWORK_ENGINE;
-using SimpleFileBrowser;
 using Steamworks;
 using System;
 using System.Collections.Generic;

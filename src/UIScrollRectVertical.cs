@@ -5,6 +5,9 @@ using UnityEngine.UI;
 
 public partial class UIScrollRectVertical : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
+    // Scroll speed from the mouse wheel, slowing down each frame.
+    protected Vector2 Speed;
+
     [SerializeField]
     protected RectTransform RectTransformView;
 

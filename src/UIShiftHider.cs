@@ -4,6 +4,11 @@ using UnityEngine.UI;
 
 public partial class UIShiftHider : MonoBehaviour
 {
+    // Anchored position while shown and while hidden.
+    [SerializeField]
+    private Vector2 PosIn;
+    private Vector2 PosOut;
+
     [SerializeField]
     private RectTransform rectTransform;
 

@@ -4,6 +4,12 @@ using UnityEngine.UI;
 
 public partial class UIShiftOutObject : MonoBehaviour
 {
+    // Anchored position while shown and while hidden.
+    [SerializeField]
+    private Vector2 PositionIn;
+    [SerializeField]
+    private Vector2 PositionOut;
+
     [SerializeField]
     private RectTransform rectTransform;
 

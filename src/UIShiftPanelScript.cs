@@ -18,6 +18,10 @@ public class UIShiftPanelScript : MonoBehaviour
 [Serializable]
 public partial class UIShiftInfo
 {
+    public Vector2 PositionShiftIn;
+    public Vector2 PositionShiftOut;
+    public Vector2 CurrentShiftPosition;
+
     public RectTransform RectTransformShift;
 
     /// <summary>

@@ -87,6 +87,8 @@ public partial class UIShiftSliderJobPanelScript : MonoBehaviour
 
     public partial class SliderStruct
     {
+        public Vector2 CurrentPosition;
+
         public RectTransform RectTransform;
     }
 }

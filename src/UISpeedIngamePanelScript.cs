@@ -196,7 +196,7 @@ public class UISpeedIngamePanelScript : MonoBehaviour
         canvasGroupInfoMsg.alpha = 1.0f;
         imageFastModeBlocked.enabled = true;
         float timeLeft = interrupt.nTTimerCoolDownShown.GetTimeLeftFloat();
-        if (interrupt.Type == NTSpeedInterruptController.TYPE.DEBUG_TEST)
+        if (interrupt.Type == NTSpeedInterruptController.TYPE.TEST)
         {
             // Entry types not matched below leave the previous message text in place.
             textInfoMsg.text = "test (" + NTTimeManager.ConvertToCoolMappedValue(timeLeft) + ")";

@@ -4,6 +4,9 @@ using TMPro;
 
 public partial class UISpeedIngameSlotPanelScript : MonoBehaviour
 {
+    // Lowest (x) and highest (y) position of the marker.
+    [SerializeField] private Vector2 posYRange;
+
     /// <summary>
     /// Marker for one player's wanted speed; TriggerAction makes it rise and fall along posYRange.
     /// </summary>

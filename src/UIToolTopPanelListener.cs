@@ -7,6 +7,8 @@ using UnityEngine.UI;
 
 public partial class UIToolTopPanelListener : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler
 {
+    [SerializeField] private Vector2 offsetLink;
+
     /// <summary>
     /// Chooses where the text of one tooltip column comes from. NULL on the right side selects the
     /// single-column panel layout.

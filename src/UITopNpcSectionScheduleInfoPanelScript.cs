@@ -5,6 +5,9 @@ using UnityEngine.UI;
 public partial class UITopNpcSectionScheduleInfoPanelScript : MonoBehaviour
 {
 	[SerializeField]
+	private Vector2 offSet;
+
+	[SerializeField]
 	private RectTransform rectTransform;
 
 	[SerializeField]

@@ -328,7 +328,7 @@ public class UITopPetPanelScript : MonoBehaviour
 
     private void ResetPanelVisible()
     {
-        if (Settings.PET_C_OVERVIEW_MODE == Settings.PET_C_CHANGE_OVERVIEW.OFF || NpcManager.AnimalsMainPlayer.Count == 0)
+        if (Settings.PET_C_OVERVIEW_MODE == Settings.PET_OVERVIEW_MODE.OFF || NpcManager.AnimalsMainPlayer.Count == 0)
         {
             // Hides the panel by pushing it 500 to the right rather than deactivating it.
             RectTransformPanelThis.anchoredPosition = new Vector2(500, this.RectTransformPanelThis.anchoredPosition.y);

@@ -1,4 +1,3 @@
-using DatabaseSystem;
 using System;
 using TMPro;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using rho.FSM;
+using Databrain.Attributes;
 
 /// <summary>
 /// Settings window shared by the in-game menu and the main menu; InitAtIngameParent moves it

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using static AIF;
+using Databrain.Attributes;
 
 public class UITopSlotColonistInfoPanel : UIHoverPanel
 {

@@ -2,6 +2,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
+using Databrain.Attributes;
 
 public class UITopSlotTemperaturePanelScript : MonoBehaviour
 {

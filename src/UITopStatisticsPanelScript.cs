@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using rho.FSM;
+using Databrain.Attributes;
 
 public class UITopStatisticsPanelScript : MonoBehaviour
 {

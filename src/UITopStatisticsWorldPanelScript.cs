@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
 using TMPro;
-using EvvoZa;
 
 /// <summary>
 /// Fills the statistics panel. Each list section keeps one summary row (index 0, IsMain) whose two
@@ -126,7 +125,7 @@ public class UITopStatisticsWorldPanelScript : MonoBehaviour
 
         AIPlayers.Insert(0, NTSettings.MAIN_OWNER_ID);
 
-        List<UISwitchIconButton> linkedButtons = uiSwitchButtonsPlayers.linkedButtons;
+        List<UIMainSelectButtonPanelScript> linkedButtons = uiSwitchButtonsPlayers.linkedButtons;
 
         // Tabs beyond the number of players are hidden. With two players, for example, tabs 2 and
         // 3 are switched off.

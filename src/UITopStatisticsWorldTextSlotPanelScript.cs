@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using EvvoZa;
 
 /// <summary>
 /// One row of a statistics section. Texts is read by index: 0 is the name, and 1 and 2 are the two

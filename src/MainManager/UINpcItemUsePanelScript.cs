@@ -1,11 +1,8 @@
-using MainManager;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using TMPro;
 
-namespace MainManager
-{
 	/// <summary>
 	/// Shows an NPC's three equipment slots: slot 0 weapon, slot 1 shield, ammunition or the ranged
 	/// weapon's second-slot sprite, slot 2 body armour, plus one trait hint icon.
@@ -328,4 +325,3 @@ namespace MainManager
 			}
 		}
 	}
-}

@@ -1,10 +1,7 @@
-using MainManager;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using TMPro;
-namespace MainManager
-{
 	/// <summary>
 	/// Detail panel for one skill attribute, with a button to set it. isActive tracks visibility so
 	/// that SetActive is called only on a real change.
@@ -137,4 +134,3 @@ namespace MainManager
 		}
 	}
 
-}

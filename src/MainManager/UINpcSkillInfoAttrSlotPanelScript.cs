@@ -1,11 +1,8 @@
-using MainManager;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using TMPro;
  using UnityEngine.EventSystems;
-namespace MainManager
-{
 	/// <summary>
 	/// One node in the skill tree grid. Clicking opens the shared detail panel for this attribute.
 	/// </summary>
@@ -116,4 +113,3 @@ namespace MainManager
 	
 	}
 
-}

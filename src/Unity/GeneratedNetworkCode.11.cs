@@ -2,7 +2,6 @@
 
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.Networking.Types;
 
 namespace Unity
 {
@@ -591,25 +590,6 @@ public partial class GeneratedNetworkCode
         var value = new NTS_AISettingsChangePeaceMode();
         value.IsInPeaceMode = reader.ReadBoolean();
         return value;
-    }
-
-    /// <summary>
-    /// Int arrays use a ushort count and then packed elements, so each element's cost depends on
-    /// its bit pattern. For example, 5 takes one byte, while -1 takes five.
-    /// </summary>
-    public static void _WriteArrayInt32_None(NetworkWriter writer, int[] value) 
-    {
-        if (value == null)
-        {
-            writer.Write((ushort)0);
-            return;
-        }
-        ushort num = (ushort)value.Length;
-        writer.Write(num);
-        for (ushort i = 0; i < value.Length; i++)
-    	{
-    	    writer.WritePackedUInt32((uint)value[i]);
-    	}
     }
 
     public static void _WriteNTS_AIMPControlPing_None(NetworkWriter writer, NTS_AIMPControlPing value)

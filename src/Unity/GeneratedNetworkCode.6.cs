@@ -439,21 +439,6 @@ namespace Unity
             value.HitPosition = reader.ReadVector3();
             return value;
         }
-        public static void _WriteArrayInt32_None(NetworkWriter writer, Int32[] value)
-        {
-            if (value == null)
-            {
-                writer.Write((UInt16)0);
-                return;
-            }
-            writer.Write((UInt16)value.Length);
-            for (UInt16 i = 0; i < value.Length; i++)
-            {
-                // Each element is packed separately, so arrays of small non-negative values stay
-                // short on the wire.
-                writer.WritePackedUInt32((UInt32)value[i]);
-            }
-        }
         public static void _WriteNTS_BuildFloorInfoTotal_None(NetworkWriter writer, NTS_BuildFloorInfoTotal value)
         {
             writer.WritePackedUInt64((UInt64)value.TimeStamp);

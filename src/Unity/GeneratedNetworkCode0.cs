@@ -33,32 +33,6 @@ namespace Unity
         }
         
         /// <summary>
-        /// Writes a ushort count followed by each element. This is the same shape used by the other
-        /// array writers in this class.
-        /// </summary>
-        public static void WritePlayerTradeItemCountInfos(UnityEngine.Networking.NetworkWriter writer, NTS_ItemCountInfoQuality[] value)
-        {
-            // A null array is written as a count of zero, so the reader cannot tell null from
-            // empty and gives back whatever it builds for zero elements.
-            if (value == null)
-            {
-                writer.Write((ushort)0);
-                return;
-            }
-            // The count is cast to ushort, so an array longer than 65535 elements sends a wrapped
-            // count while the loop below still writes every element, and the reader then goes out
-            // of step. Example: 65536 elements are sent with a count of 0.
-            ushort count = (ushort)value.Length;
-            writer.Write(count);
-            // The loop bound is value.Length and not count, so a length above 65535 writes more
-            // elements than the count says.
-            for (ushort i = 0; i < value.Length; ++i)
-            {
-                _WriteNTS_ItemCountInfoQuality_None(writer, value[i]);
-            }
-        }
-
-        /// <summary>
         /// The item array goes last, after the currency fields. Its reader is
         /// _ReadArrayNTS_ItemCountInfoQuality_None, so the count prefix must match that reader.
         /// </summary>

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct NTS_BuildComponentArtillerySetSettingsClient
+{
+	public int NTIdentityIDBuildComponent;
+	public Vector3 HitPosition;
+}

@@ -1,0 +1,5 @@
+public partial struct NTS_CreatureJobGoToTerrainBlockAnimalTotalInit
+{
+	public NTS_CreatureJobGoToTerrainBlockAnimalPartInit[] NTS_CreatureJobGoToTerrainBlockAnimalPartInit;
+	public byte[] NewGroupIndices;
+}

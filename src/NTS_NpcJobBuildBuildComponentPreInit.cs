@@ -1,0 +1,7 @@
+public struct NTS_NpcJobBuildBuildComponentPreInit
+{
+	public NTS_CreatureJobNpcInit NTS_NpcJobNpcInit;
+	public int[] NTIdentitysIDBuildComponent;
+	public byte CheckType;
+	public byte Type;
+}

@@ -1,0 +1,4 @@
+public struct NTS_NpcJobBurningInit
+{
+	public NTS_CreatureJobNpcInit NTS_NpcJobNpcInit;
+}

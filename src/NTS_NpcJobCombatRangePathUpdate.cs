@@ -1,0 +1,4 @@
+public struct NTS_NpcJobCombatRangePathUpdate
+{
+	public NTS_CreatureJobNpcInit NTS_CreatureJobNpcInit;
+}

@@ -1,0 +1,7 @@
+public struct NTS_NpcJobTransportItemToBuildComponentPreInit
+{
+	public byte CheckType;
+	public NTS_CreatureJobNpcInit NTS_NpcJobNpcInit;
+	public NTS_ItemContainerCollector NTS_ItemContainerCollector;
+	public NTS_BuildComponentsPreNpcTargets NTS_BuildComponentsPreNpcTargets;
+}

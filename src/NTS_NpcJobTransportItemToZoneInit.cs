@@ -1,0 +1,6 @@
+public struct NTS_NpcJobTransportItemToZoneInit
+{
+	public NTS_CreatureJobNpcInit NTS_NpcJobNpcInit;
+	public NTS_ItemContainerCollector NTS_ItemContainerCollector;
+	public NTS_ItemContainerTerrainZoneTarget NTS_ItemContainerTerrainZoneTarget;
+}

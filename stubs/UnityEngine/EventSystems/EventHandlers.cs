@@ -1,0 +1,48 @@
+// Stand-in for the UnityEngine.EventSystems handler interfaces that the game's panels implement.
+// Nothing calls them by itself headless (no pointer); a caller may invoke them directly.
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler
+	{
+	}
+
+	public interface IPointerClickHandler : IEventSystemHandler
+	{
+		void OnPointerClick(PointerEventData eventData);
+	}
+
+	public interface IPointerEnterHandler : IEventSystemHandler
+	{
+		void OnPointerEnter(PointerEventData eventData);
+	}
+
+	public interface IPointerExitHandler : IEventSystemHandler
+	{
+		void OnPointerExit(PointerEventData eventData);
+	}
+
+	public interface IPointerDownHandler : IEventSystemHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+
+	public interface IPointerUpHandler : IEventSystemHandler
+	{
+		void OnPointerUp(PointerEventData eventData);
+	}
+
+	public interface IBeginDragHandler : IEventSystemHandler
+	{
+		void OnBeginDrag(PointerEventData eventData);
+	}
+
+	public interface IDragHandler : IEventSystemHandler
+	{
+		void OnDrag(PointerEventData eventData);
+	}
+
+	public interface IEndDragHandler : IEventSystemHandler
+	{
+		void OnEndDrag(PointerEventData eventData);
+	}
+}

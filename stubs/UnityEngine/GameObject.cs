@@ -1,0 +1,318 @@
+// Stand-in for Unity's GameObject, Component and Behaviour: component lists, activation (Awake/OnEnable/
+// OnDisable fired as in Unity), tags, layers, lookups and destruction; no scene files, no editor.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal static readonly List<GameObject> s_All = new List<GameObject>();
+		internal readonly List<Component> m_Components = new List<Component>();
+		internal Transform m_Transform;
+		internal bool m_ActiveSelf = true;
+		internal bool m_DontDestroyOnLoad;
+		internal bool m_IsAsset;
+		internal SceneManagement.Scene m_Scene;
+		string m_Tag = "Untagged";
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, null) { }
+		public GameObject(string name, params Type[] components)
+		{
+			this.name = name;
+			m_Scene = SceneManagement.SceneManager.GetActiveScene();
+			bool rect = components != null && Array.IndexOf(components, typeof(RectTransform)) >= 0;
+			m_Transform = (Transform)CreateComponent(rect ? typeof(RectTransform) : typeof(Transform));
+			m_Components.Add(m_Transform);
+			s_All.Add(this);
+			if (components != null) foreach (var t in components) if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
+		}
+
+		// a prefab-like object outside every scene: it gets no messages, its copies are live
+		internal static GameObject CreateAsset(string name)
+		{
+			var go = new GameObject(name);
+			s_All.Remove(go);
+			go.m_IsAsset = true;
+			return go;
+		}
+
+		public GameObject gameObject => this;
+		public Transform transform => m_Transform;
+		public bool activeSelf => m_ActiveSelf;
+		public bool activeInHierarchy => !m_Destroyed && !m_IsAsset && m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
+		public bool isStatic { get; set; }
+		public int layer { get; set; }
+		public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
+		public SceneManagement.Scene scene => m_Transform.root.gameObject.m_Scene;
+		public bool CompareTag(string tag) => m_Tag == tag;
+
+		public void SetActive(bool value)
+		{
+			if (m_ActiveSelf == value) return;
+			m_ActiveSelf = value;
+			RefreshActivation(this);
+		}
+
+		// Fires Awake/OnEnable or OnDisable on the components whose active state now differs.
+		internal static void RefreshActivation(GameObject go)
+		{
+			if (go.m_Destroyed || MonoBehaviour.s_SuppressMessages > 0) return;
+			bool active = go.activeInHierarchy;
+			foreach (var c in go.m_Components.ToArray()) UpdateComponent(c, active);
+			if (!active) MonoBehaviour.StopCoroutinesOf(go);
+			foreach (var child in go.m_Transform.m_Children.ToArray()) if (child.gameObject.m_ActiveSelf) RefreshActivation(child.gameObject);
+		}
+
+		static void UpdateComponent(Component c, bool active)
+		{
+			GameObject go = c.m_GameObject;
+			if (c.m_Destroyed || go == null) return;
+			if (active)
+			{
+				if (!go.activeInHierarchy) return;
+				if (!c.m_Awoken) { c.m_Awoken = true; (c as MonoBehaviour)?.SendAwake(); }
+				if (c is Behaviour b && b.m_Enabled && !c.m_EnableCalled && go.activeInHierarchy && !c.m_Destroyed) { c.m_EnableCalled = true; (c as MonoBehaviour)?.SendMessageNamed(MonoBehaviour.Msg.OnEnable); }
+			}
+			else if (c.m_EnableCalled)
+			{
+				c.m_EnableCalled = false;
+				(c as MonoBehaviour)?.SendMessageNamed(MonoBehaviour.Msg.OnDisable);
+			}
+		}
+
+		internal static Component CreateComponent(Type type)
+		{
+			var prev = Component.s_Constructing;
+			Component.s_Constructing = null;
+			try { return (Component)Activator.CreateInstance(type, true); }
+			catch (System.Reflection.TargetInvocationException e) when (e.InnerException != null) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+			finally { Component.s_Constructing = prev; }
+		}
+
+		Component NewComponent(Type type)
+		{
+			var prev = Component.s_Constructing;
+			Component.s_Constructing = this;
+			try { return (Component)Activator.CreateInstance(type, true); }
+			catch (System.Reflection.TargetInvocationException e) when (e.InnerException != null) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+			finally { Component.s_Constructing = prev; }
+		}
+
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+		public Component AddComponent(Type componentType)
+		{
+			if (m_Destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+			if (componentType == typeof(RectTransform) || componentType == typeof(Transform))
+			{
+				if (componentType == typeof(RectTransform) && !(m_Transform is RectTransform)) ReplaceTransform((RectTransform)NewComponent(typeof(RectTransform)));
+				return m_Transform;
+			}
+			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+					if (req != null && GetComponent(req) == null) AddComponent(req);
+			Component c = NewComponent(componentType);
+			c.m_GameObject = this;
+			m_Components.Add(c);
+			if (MonoBehaviour.s_SuppressMessages == 0 && activeInHierarchy) UpdateComponent(c, true);
+			return c;
+		}
+
+		void ReplaceTransform(RectTransform rt)
+		{
+			Transform old = m_Transform;
+			rt.m_GameObject = this;
+			rt.CopyLocalFrom(old);
+			rt.m_Parent = old.m_Parent;
+			if (old.m_Parent != null) old.m_Parent.m_Children[old.m_Parent.m_Children.IndexOf(old)] = rt;
+			rt.m_Children.AddRange(old.m_Children);
+			foreach (var ch in rt.m_Children) ch.m_Parent = rt;
+			old.m_Children.Clear();
+			m_Components[m_Components.IndexOf(old)] = rt;
+			m_Transform = rt;
+			old.m_Destroyed = true;
+		}
+
+		public T GetComponent<T>() { foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) return t; return default; }
+		public Component GetComponent(Type type) { foreach (var c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c; return null; }
+		public Component GetComponent(string type) { foreach (var c in m_Components) if (c.GetType().Name == type && !c.m_Destroyed) return c; return null; }
+		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+		public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) l.Add(t); return l.ToArray(); }
+		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
+		public Component[] GetComponents(Type type) { var l = new List<Component>(); foreach (var c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) l.Add(c); return l.ToArray(); }
+		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy) return default;
+			T own = GetComponent<T>();
+			if (own != null) return own;
+			foreach (var ch in m_Transform.m_Children) { T r = ch.gameObject.GetComponentInChildren<T>(includeInactive); if (r != null) return r; }
+			return default;
+		}
+		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); CollectInChildren(l, includeInactive); return l.ToArray(); }
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); CollectInChildren(result, includeInactive); }
+		public void GetComponentsInChildren<T>(List<T> result) => GetComponentsInChildren(false, result);
+		void CollectInChildren<T>(List<T> l, bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy) return;
+			foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) l.Add(t);
+			foreach (var ch in m_Transform.m_Children) ch.gameObject.CollectInChildren(l, includeInactive);
+		}
+		public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
+		public T GetComponentInParent<T>(bool includeInactive)
+		{
+			for (Transform t = m_Transform; t != null; t = t.m_Parent)
+				if (includeInactive || t.gameObject.activeInHierarchy) { T r = t.gameObject.GetComponent<T>(); if (r != null) return r; }
+			return default;
+		}
+		public T[] GetComponentsInParent<T>(bool includeInactive = false)
+		{
+			var l = new List<T>();
+			for (Transform t = m_Transform; t != null; t = t.m_Parent)
+				if (includeInactive || t.gameObject.activeInHierarchy) l.AddRange(t.gameObject.GetComponents<T>());
+			return l.ToArray();
+		}
+
+		public static GameObject Find(string name)
+		{
+			if (name.Contains('/'))
+			{
+				string[] parts = name.TrimStart('/').Split('/', 2);
+				foreach (var go in s_All) if (go.activeInHierarchy && go.m_Transform.m_Parent == null && go.name == parts[0]) { var t = go.m_Transform.Find(parts[1]); if (t != null && t.gameObject.activeInHierarchy) return t.gameObject; }
+				return null;
+			}
+			foreach (var go in s_All) if (go.name == name && go.activeInHierarchy) return go;
+			return null;
+		}
+		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+		public static GameObject FindGameObjectWithTag(string tag) { foreach (var go in s_All) if (go.m_Tag == tag && go.activeInHierarchy) return go; return null; }
+		public static GameObject[] FindGameObjectsWithTag(string tag) => s_All.FindAll(go => go.m_Tag == tag && go.activeInHierarchy).ToArray();
+
+		internal override void DestroyNow()
+		{
+			if (m_Destroyed) return;
+			foreach (var ch in m_Transform.m_Children.ToArray()) ch.gameObject.DestroyNow();
+			foreach (var c in m_Components.ToArray())
+			{
+				if (c.m_EnableCalled) { c.m_EnableCalled = false; (c as MonoBehaviour)?.SendMessageNamed(MonoBehaviour.Msg.OnDisable); }
+			}
+			MonoBehaviour.StopCoroutinesOf(this);
+			foreach (var c in m_Components.ToArray())
+			{
+				if (c.m_Awoken && c is MonoBehaviour mb) mb.SendMessageNamed(MonoBehaviour.Msg.OnDestroy);
+				c.m_Destroyed = true;
+			}
+			if (m_Transform.m_Parent != null) m_Transform.m_Parent.m_Children.Remove(m_Transform);
+			m_Transform.m_Parent = null;
+			s_All.Remove(this);
+			m_Destroyed = true;
+		}
+
+		// Instantiate: copies the hierarchy (no messages yet); map holds original -> copy for every object.
+		internal static GameObject CloneHierarchy(GameObject src, Dictionary<Object, Object> map)
+		{
+			MonoBehaviour.s_SuppressMessages++;
+			try { return CloneNode(src, map); }
+			finally { MonoBehaviour.s_SuppressMessages--; }
+		}
+		static GameObject CloneNode(GameObject src, Dictionary<Object, Object> map)
+		{
+			var go = new GameObject(src.name, src.m_Transform is RectTransform ? new[] { typeof(RectTransform) } : null);
+			go.m_ActiveSelf = src.m_ActiveSelf;
+			go.layer = src.layer;
+			go.m_Tag = src.m_Tag;
+			go.isStatic = src.isStatic;
+			map[src] = go;
+			map[src.m_Transform] = go.m_Transform;
+			go.m_Transform.CopyLocalFrom(src.m_Transform);
+			foreach (var c in src.m_Components)
+			{
+				if (c is Transform || c.m_Destroyed) continue;
+				Component nc = go.NewComponent(c.GetType());
+				nc.m_GameObject = go;
+				if (c is Behaviour b) ((Behaviour)nc).m_Enabled = b.m_Enabled;
+				go.m_Components.Add(nc);
+				map[c] = nc;
+			}
+			foreach (var ch in src.m_Transform.m_Children)
+			{
+				if (ch.gameObject.m_Destroyed) continue;
+				GameObject cc = CloneNode(ch.gameObject, map);
+				cc.m_Transform.m_Parent = go.m_Transform;
+				go.m_Transform.m_Children.Add(cc.m_Transform);
+			}
+			return go;
+		}
+		internal void AfterClone(Dictionary<Object, Object> map)
+		{
+			foreach (var pair in map) if (pair.Value is Component c) c.AfterCopy();
+			if (activeInHierarchy) RefreshActivation(this);
+		}
+	}
+
+	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
+
+	public class Component : Object
+	{
+		[ThreadStatic] internal static GameObject s_Constructing;
+		internal GameObject m_GameObject;
+		internal bool m_Awoken, m_EnableCalled, m_Started;
+
+		public Component() { m_GameObject = s_Constructing; }
+
+		public GameObject gameObject => m_GameObject;
+		public Transform transform => m_GameObject?.m_Transform;
+		public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
+		public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
+		public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
+
+		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
+		public Component GetComponent(string type) => m_GameObject.GetComponent(type);
+		public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
+		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
+		public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
+		public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
+		public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
+		public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
+		public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
+		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => m_GameObject.GetComponentsInChildren(includeInactive, result);
+		public void GetComponentsInChildren<T>(List<T> result) => m_GameObject.GetComponentsInChildren(false, result);
+		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
+		public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
+		public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentsInParent<T>(includeInactive);
+		// called on each copy once Instantiate has set every field
+		internal virtual void AfterCopy() { }
+
+		internal override void DestroyNow()
+		{
+			if (m_Destroyed) return;
+			if (this is Transform) { Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
+			if (m_EnableCalled) { m_EnableCalled = false; (this as MonoBehaviour)?.SendMessageNamed(MonoBehaviour.Msg.OnDisable); }
+			if (this is MonoBehaviour mb) { mb.StopAllCoroutines(); if (m_Awoken) mb.SendMessageNamed(MonoBehaviour.Msg.OnDestroy); }
+			m_GameObject?.m_Components.Remove(this);
+			m_Destroyed = true;
+		}
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool m_Enabled = true;
+		public bool enabled
+		{
+			get => m_Enabled;
+			set
+			{
+				if (m_Enabled == value) return;
+				m_Enabled = value;
+				if (m_GameObject == null || m_Destroyed || !m_Awoken || !m_GameObject.activeInHierarchy) return;
+				if (value && !m_EnableCalled) { m_EnableCalled = true; (this as MonoBehaviour)?.SendMessageNamed(MonoBehaviour.Msg.OnEnable); }
+				else if (!value && m_EnableCalled) { m_EnableCalled = false; (this as MonoBehaviour)?.SendMessageNamed(MonoBehaviour.Msg.OnDisable); }
+			}
+		}
+		public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
+	}
+}

@@ -1,0 +1,62 @@
+// Stand-in for Unity's Resources: Load<TextAsset> reads <Application.dataPath>/Resources/<path> with a
+// text extension (.json, .txt, ...); art (Sprite, Texture2D, Material, Mesh, AudioClip, a prefab
+// GameObject) is a blank placeholder named after the path, the same object for the same path.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		const int PlaceholderSize = 512;
+		static readonly string[] s_TextExtensions = { ".json", ".txt", ".bytes", ".csv", ".xml", ".html", ".htm", ".yaml", ".fnt" };
+		static readonly Dictionary<(string, Type), Object> s_Placeholders = new Dictionary<(string, Type), Object>();
+
+		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+		public static Object Load(string path) => Load(path, typeof(Object));
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (path == null) return null;
+			if (systemTypeInstance == typeof(TextAsset) || systemTypeInstance == typeof(Object)) return LoadText(path);
+			lock (s_Placeholders)
+			{
+				if (s_Placeholders.TryGetValue((path, systemTypeInstance), out var o) && o) return o;
+				o = Placeholder(systemTypeInstance, Path.GetFileName(path));
+				if (o != null) s_Placeholders[(path, systemTypeInstance)] = o;
+				return o;
+			}
+		}
+
+		static TextAsset LoadText(string path)
+		{
+			string baseName = Path.Combine(Application.dataPath, "Resources", path);
+			foreach (string ext in s_TextExtensions)
+			{
+				string file = baseName + ext;
+				if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+			}
+			return null;
+		}
+
+		static Object Placeholder(Type type, string name)
+		{
+			Object o;
+			if (type == typeof(Sprite))
+			{
+				var tex = new Texture2D(PlaceholderSize, PlaceholderSize) { name = name };
+				o = Sprite.Create(tex, new Rect(0f, 0f, PlaceholderSize, PlaceholderSize), new Vector2(0.5f, 0.5f));
+			}
+			else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(PlaceholderSize, PlaceholderSize);
+			else if (type == typeof(Material)) o = new Material();
+			else if (type == typeof(Mesh)) o = new Mesh();
+			else if (type == typeof(AudioClip)) o = new AudioClip();
+			else if (type == typeof(GameObject)) o = GameObject.CreateAsset(name);
+			else if (type == typeof(Font)) o = new Font();
+			else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) o = ScriptableObject.CreateInstance(type);
+			else return null;
+			o.name = name;
+			return o;
+		}
+	}
+}

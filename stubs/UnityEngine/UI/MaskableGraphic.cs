@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.UI.MaskableGraphic: a Graphic that masks may clip.
+// No clipping is computed.
+namespace UnityEngine.UI
+{
+	public abstract class MaskableGraphic : Graphic
+	{
+	}
+}

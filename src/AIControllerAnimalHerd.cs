@@ -1295,7 +1295,7 @@ public class AIControllerAnimalHerd : AIControllerBase
             JobSelectInfo js = CreatureJobCombatMelee.CreateJobSelectInfoAI(creature, newTarget, false, -1f);
             if (!js.IsInvalid())
             {
-                MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobCombatMeleeInit((js.NTS as NTS_CreatureJobCombatMeleeInit), false);
+                MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobCombatMeleeInit((NTS_CreatureJobCombatMeleeInit)js.NTS, false);
             }
             else
             {

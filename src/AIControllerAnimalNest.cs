@@ -407,7 +407,7 @@ public class AIControllerAnimalNest : AIControllerBase
             Log.Writeln(Log.ATTSTS, "BuildComponent removed from nest: " + buildComponent.ItemBuildComponent.PSIItem.Title);
             // The destroy check runs on every peer. The reward spawns only on the server, so it is
             // not duplicated on clients.
-            AIAnimalManager.CheckDestroyAIController(this, timeStamp, AINpcManager.DESPAWN_TYPE.NULL, TerrainFunctions.GetTerrainBlockGlobalTopMiddlePosition(buildComponent.TerrainBlock));
+            AIAnimalManager.CheckDestroyAIController(this, timeStamp, AINpcManager.DESPAWN_TYPE.NULL, TF.GetTerrainBlockGlobalTopMiddlePosition(buildComponent.TerrainBlock));
             if (NTSettings.IsServer())
             {
                 AINpcCreateManager.CalculateAndSpawnAIAnimalNestReward(this.GetAIInfo().AIAnimalNestRewardInfo, buildComponent);

@@ -96,6 +96,10 @@ public partial class ItemAIEvent
 
         public float CreatureLightingBurningDamage;
 
+        public Vector2 BuildComponentDamageValue;
+        public Vector2 BuildComponentLoadValue;
+        public Vector2 BuildComponentOverPoweredValue;
+
         public AIEventLightningStrikeInfoX()
         {
             // Each Vector2 holds a pair of values, for example 6 and 10 for the overpowered value.

@@ -3371,7 +3371,7 @@ public static class AIEventManager
                 }
 
                 CombatManager.DamageBuildComponent(bTarget, ntsAEBCEDI.CurrentHealth, ntsAEBCEDI.FireDamage, nts.TimeStamp);
-                bTarget.BCM.NTSetOverPoweredFromLightingStrike(nts.TimeStamp, ntsAEBCEDI.OverpoweredTime, type == AIEventLightingStrike.TYPE.SHORT_CIRCUIT ? BCMOverPoweredController.TYPE.SHORT_CIRCUIT : BCMOverPoweredController.TYPE.LIGHTINGSTRIKE);
+                bTarget.BCM.NTSetOverPoweredFromLightingStrike(nts.TimeStamp, ntsAEBCEDI.OverpoweredTime, type == AIEventLightingStrike.TYPE.SHORT_CIRCUIT ? BCMOverPoweredController.TYPE.SC : BCMOverPoweredController.TYPE.LS);
             }
 
             MainManager.BuildingManager.BuildPowerManager.NTSetPowerSystemsStateFromNTS(nts.NTS_PowerSystemStateChanges);
@@ -3785,7 +3785,7 @@ public static class AIEventManager
             }
             
             CombatManager.DamageBuildComponent(bcss[i].BuildComponent, currentHealthDiff, fireDamage, NTTimeManager.NTTimeGame);
-            bTarget.BCM.NTSetOverPoweredFromLightingStrike(NTTimeManager.NTTimeGame, overpoweredValue, nts_type == AIEventLightingStrike.TYPE.SHORT_CIRCUIT ? BCMOverPoweredController.TYPE.SHORT_CIRCUIT : BCMOverPoweredController.TYPE.LIGHTINGSTRIKE);
+            bTarget.BCM.NTSetOverPoweredFromLightingStrike(NTTimeManager.NTTimeGame, overpoweredValue, nts_type == AIEventLightingStrike.TYPE.SHORT_CIRCUIT ? BCMOverPoweredController.TYPE.SC : BCMOverPoweredController.TYPE.LS);
 
 
             // A health of exactly 0 is the destroyed marker. Clients check the same value in

@@ -8,6 +8,8 @@ public partial class AIPlayerMaterialContainer
 
 	public int OwnerIndex;
 
+	public AIPlayerGeneralColorContainer MCs;
+
 	//Zones
 	public BuildComponentPreMaterialInfo BuildComponentPreMaterialInfo;
 	public TerrainZoneMaterialInfo TerrainZoneMaterialInfoItems;

@@ -2905,7 +2905,7 @@ public static partial class AIRelationShipManager {
             JobSelectInfo jobSelectInfo = CreatureJobInteract.CreateJobSelectInfoRelationShipBreakUp(npc, npcRelationShipInfo.Npc.NpcStatusController);
             if (!jobSelectInfo.IsInvalid())
             {
-                MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit(jobSelectInfo.NTS as NTS_CreatureJobInteractInit);
+                MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo.NTS);
             }
         }
 
@@ -2965,7 +2965,7 @@ public static partial class AIRelationShipManager {
                 JobSelectInfo jobSelectInfo2 = CreatureJobInteract.CreateJobSelectInfoRelationShipMarriage(npc2, partnerInfo.Npc.NpcStatusController);
                 if (!jobSelectInfo2.IsInvalid())
                 {
-                    MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit(jobSelectInfo2.NTS as NTS_CreatureJobInteractInit);
+                    MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo2.NTS);
                 }
 
                 // An NPC already in a relationship only ever tries marriage, never a new partner.
@@ -2998,7 +2998,7 @@ public static partial class AIRelationShipManager {
                 JobSelectInfo jobSelectInfo3 = CreatureJobInteract.CreateJobSelectInfoRelationShipPartner(npc2, item.Npc.NpcStatusController);
                 if (!jobSelectInfo3.IsInvalid())
                 {
-                    MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit(jobSelectInfo3.NTS as NTS_CreatureJobInteractInit);
+                    MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo3.NTS);
                 }
             }
         }

@@ -1055,7 +1055,7 @@ public static class AISF
                 foreach (var tree in treeList.Value.TerrainTrees)
                 {
                     TerrainTree tt = tree.Value;
-                    if (tt.Type == TerrainTree.TREE_TYPE.STAND)
+                    if (tt.Type == TerrainTree.TREE_TYPE.NORMAL)
                     {
                         allTerrainTrees.Add(tt);
                         cnt++;

@@ -28,6 +28,10 @@ public class BCMEffectAudio : BCMEffectBase
     public PSIAudioInfo PSIAudioInfo;
     [SerializeField]
     public TAudioSource TAudioSource;
+    [SerializeField]
+    public Vector2 pitches;
+    [SerializeField]
+    public Vector2 volumes;
 
 
     public BCMEffectAudio() : base()

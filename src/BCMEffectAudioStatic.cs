@@ -17,6 +17,8 @@ public class BCMEffectAudioStatic : BCMEffectBase
 
     [SerializeField]
     public string Key;
+    [SerializeField]
+    public Vector2 Range;
 
     public BCMEffectAudioStatic() : base()
     {

@@ -30,6 +30,12 @@ public class BCMEffectTransformUpdater : BCMEffectBase
 	private float shiftValue;
 	[SerializeField]
 	private bool isShiftUp = true;
+	[SerializeField]
+	private Vector3 axies;
+	[SerializeField]
+	private Vector3 positionStart;
+	[SerializeField]
+	private Vector3 positionEnd;
 	private float rot;
 	private float lastSpeedFactor;
 

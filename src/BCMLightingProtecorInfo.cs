@@ -2,10 +2,12 @@ using System.Xml.Serialization;
 using UnityEngine;
 
 /// <summary>
-/// Has no state and nothing to save.
+/// The point where a lightning strike hits the component; set on init, not saved.
 /// </summary>
 public class BCMLightingProtecorInfo
 {
+    public Vector3 Position;
+
     public BCMLightingProtecorInfo()
     {
     }

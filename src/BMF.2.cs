@@ -17,18 +17,18 @@ public static partial class BMF
 		BuildComponentPrePowerCable bcd = null;
 		// Neighbours are looked up twice, once among planned cables (bc*) and once among placed
 		// cables (bm*). The same side can yield one of each.
-		GetRightBuildComponentsPrePowerCableInDirection(buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, out bcf, out bcr, out bcb, out bcl);
+		GetRightBuildComponentsPrePowerCableInDirection(buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, ref bcf, ref bcr, ref bcb, ref bcl);
 		// Up and down neighbours are searched only through the planned-cable lookup passed in
 		// here, and whether this cable is WALLUP changes where they are looked for.
-		GetRightTerrainBlockPowerCableDataInDirectionWallUp(new System.Func<TerrainBlock, BuildingManager.DIRECTION_TYPE, BuildComponentPrePowerCable>(MainManager.BuildingManager.BuildPreManager.GetBuildComponentPrePowerCableAtTerrainBlock), buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.Type == BuildComponentPowerCable.TYPE.WALLUP, out bcu, out bcd);
+		GetRightTerrainBlockPowerCableDataInDirectionWallUp(new System.Func<TerrainBlock, BuildingManager.DIRECTION_TYPE, BuildComponentPrePowerCable>(MainManager.BuildingManager.BuildPreManager.GetBuildComponentPrePowerCableAtTerrainBlock), buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.Type == BuildComponentPowerCable.TYPE.WALLUP, ref bcu, ref bcd);
 		BuildComponentPowerCable bmf = null;
 		BuildComponentPowerCable bmr = null;
 		BuildComponentPowerCable bmb = null;
 		BuildComponentPowerCable bml = null;
 		BuildComponentPowerCable bmu = null;
 		BuildComponentPowerCable bmd = null;
-		GetRightBuildComponentsPowerCableInDirection(buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, out bmf, out bmr, out bmb, out bml);
-		GetRightBuildComponentsPowerCableInDirectionWallUp(buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.Type == BuildComponentPowerCable.TYPE.WALLUP, out bmu, out bmd);
+		GetRightBuildComponentsPowerCableInDirection(buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, ref bmf, ref bmr, ref bmb, ref bml);
+		GetRightBuildComponentsPowerCableInDirectionWallUp(buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.Type == BuildComponentPowerCable.TYPE.WALLUP, ref bmu, ref bmd);
 		// A multiplayer connector on the block above a floor cable switches the ownership
 		// filtering into the connector mode further down.
 		BuildComponentPowerCableMPConnector mpConnector = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentPowerCableMPConnector>(TF.TerrainBlockTopBlock(buildPowerCableInfoSingle.TerrainBlock));
@@ -434,16 +434,16 @@ public static partial class BMF
 		BuildComponentPrePowerCable bcl = null;
 		BuildComponentPrePowerCable bcu = null;
 		BuildComponentPrePowerCable bcd = null;
-		GetRightBuildComponentsPrePowerCableInDirection(buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, out bcf, out bcr, out bcb, out bcl);
-		GetRightTerrainBlockPowerCableDataInDirectionWallUp(new System.Func<TerrainBlock, BuildingManager.DIRECTION_TYPE, BuildComponentPrePowerCable>(MainManager.BuildingManager.BuildPreManager.GetBuildComponentPrePowerCableAtTerrainBlock), buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.Type == BuildComponentPowerCable.TYPE.WALLUP, out bcu, out bcd);
+		GetRightBuildComponentsPrePowerCableInDirection(buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, ref bcf, ref bcr, ref bcb, ref bcl);
+		GetRightTerrainBlockPowerCableDataInDirectionWallUp(new System.Func<TerrainBlock, BuildingManager.DIRECTION_TYPE, BuildComponentPrePowerCable>(MainManager.BuildingManager.BuildPreManager.GetBuildComponentPrePowerCableAtTerrainBlock), buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.Type == BuildComponentPowerCable.TYPE.WALLUP, ref bcu, ref bcd);
 		BuildComponentPowerCable bmf = null;
 		BuildComponentPowerCable bmr = null;
 		BuildComponentPowerCable bmb = null;
 		BuildComponentPowerCable bml = null;
 		BuildComponentPowerCable bmu = null;
 		BuildComponentPowerCable bmd = null;
-		GetRightBuildComponentsPowerCableInDirection(buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, out bmf, out bmr, out bmb, out bml);
-		GetRightBuildComponentsPowerCableInDirectionWallUp(buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.Type == BuildComponentPowerCable.TYPE.WALLUP, out bmu, out bmd);
+		GetRightBuildComponentsPowerCableInDirection(buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, ref bmf, ref bmr, ref bmb, ref bml);
+		GetRightBuildComponentsPowerCableInDirectionWallUp(buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.Type == BuildComponentPowerCable.TYPE.WALLUP, ref bmu, ref bmd);
 		// Neighbours are gathered without owner filtering. Each one redoes its own filtering when
 		// recalculated.
 		if (bcf != null)

@@ -380,8 +380,8 @@ public static partial class BMF
 			// The neighbour's material is picked by a rotation that combines this wall's rotation,
 			// a fixed offset for the edge that touches, and the inverse of the neighbour's
 			// rotation. This expresses the neighbour's matching edge in this wall's frame.
-			var otherFinalCornerMatFront = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle, rotationType.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_180.GetRotatedRotationType(otherBuildModeInfoWallSingle.RotationType.InvertRotationTpye())));
-			var otherFinalCornerMatLeft = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle,rotationType.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_90.GetRotatedRotationType(otherBuildModeInfoWallSingle.RotationType.InvertRotationTpye())));
+			var otherFinalCornerMatFront = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle, BuildingManager.GetRotatedRotationType(rotationType, BuildingManager.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_180, BuildingManager.InvertRotationTpye(otherBuildModeInfoWallSingle.RotationType))));
+			var otherFinalCornerMatLeft = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle,BuildingManager.GetRotatedRotationType(rotationType, BuildingManager.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_90, BuildingManager.InvertRotationTpye(otherBuildModeInfoWallSingle.RotationType))));
 			// A mismatch on the shared corner marks the adjacent face's edge rather than the front
 			// face. Left.Index0 and Right.Index1 sit at the two front corners.
 			if (myFinalCornerMatLeft != otherFinalCornerMatFront)
@@ -396,8 +396,8 @@ public static partial class BMF
 		if (right != null)
 		{
 			var otherBuildModeInfoWallSingle = TryGetBuildWallInfoSingle(right);
-			var otherFinalCornerMatFront = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle, rotationType.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_270.GetRotatedRotationType(otherBuildModeInfoWallSingle.RotationType.InvertRotationTpye())));
-			var otherFinalCornerMatRight = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle,rotationType.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_180.GetRotatedRotationType(otherBuildModeInfoWallSingle.RotationType.InvertRotationTpye())));
+			var otherFinalCornerMatFront = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle, BuildingManager.GetRotatedRotationType(rotationType, BuildingManager.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_270, BuildingManager.InvertRotationTpye(otherBuildModeInfoWallSingle.RotationType))));
+			var otherFinalCornerMatRight = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle,BuildingManager.GetRotatedRotationType(rotationType, BuildingManager.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_180, BuildingManager.InvertRotationTpye(otherBuildModeInfoWallSingle.RotationType))));
 			// For the right neighbour, the front corner edge is Front.Index0 and the back corner
 			// edge is Back.Index1.
 			if (myFinalCornerMatFront != otherFinalCornerMatFront)
@@ -414,8 +414,8 @@ public static partial class BMF
 		if (back != null)
 		{
 			var otherBuildModeInfoWallSingle = TryGetBuildWallInfoSingle(back);
-			var otherFinalCornerMatBack = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle, rotationType.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_0.GetRotatedRotationType(otherBuildModeInfoWallSingle.RotationType.InvertRotationTpye())));
-			var otherFinalCornerMatLeft = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle,rotationType.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_270.GetRotatedRotationType(otherBuildModeInfoWallSingle.RotationType.InvertRotationTpye())));
+			var otherFinalCornerMatBack = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle, BuildingManager.GetRotatedRotationType(rotationType, BuildingManager.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_0, BuildingManager.InvertRotationTpye(otherBuildModeInfoWallSingle.RotationType))));
+			var otherFinalCornerMatLeft = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle,BuildingManager.GetRotatedRotationType(rotationType, BuildingManager.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_270, BuildingManager.InvertRotationTpye(otherBuildModeInfoWallSingle.RotationType))));
 			// For the back neighbour, the marked edges are Left.Index1 and Right.Index0.
 			if (myFinalCornerMatBack != otherFinalCornerMatLeft)
 			{
@@ -430,8 +430,8 @@ public static partial class BMF
 		if (left != null)
 		{
 			var otherBuildModeInfoWallSingle = TryGetBuildWallInfoSingle(left);
-			var otherFinalCornerMatFront = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle, rotationType.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_0.GetRotatedRotationType(otherBuildModeInfoWallSingle.RotationType.InvertRotationTpye())));
-			var otherFinalCornerMatRight = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle,rotationType.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_90.GetRotatedRotationType(otherBuildModeInfoWallSingle.RotationType.InvertRotationTpye())));
+			var otherFinalCornerMatFront = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle, BuildingManager.GetRotatedRotationType(rotationType, BuildingManager.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_0, BuildingManager.InvertRotationTpye(otherBuildModeInfoWallSingle.RotationType))));
+			var otherFinalCornerMatRight = GetBuildModeInfoWallSingleCornerMat(otherBuildModeInfoWallSingle,BuildingManager.GetRotatedRotationType(rotationType, BuildingManager.GetRotatedRotationType(BuildComponentBase.ROATATION_TYPE.DEG_90, BuildingManager.InvertRotationTpye(otherBuildModeInfoWallSingle.RotationType))));
 			// For the left neighbour, the marked edges are Front.Index1 and Back.Index0.
 			if (myFinalCornerMatLeft != otherFinalCornerMatFront)
 			{

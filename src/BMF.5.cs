@@ -654,4 +654,15 @@ public static partial class BMF
 		// IsFoundation copies the block's IsActive flag.
 		buildRoofInfoSingle.IsFoundation = buildComponent.TerrainBlock.IsActive;
 	}
+
+	/// <summary>
+	/// A side piece takes its block, rotation and offset from its component, as walls and fences do.
+	/// </summary>
+	public static void SetUpBuildModeInfoConstructionSide(ref BuildConstructionInfoSingle buildConstructionInfoSide, BuildComponentBase buildComponent)
+	{
+		buildConstructionInfoSide.TerrainBlock = buildComponent.TerrainBlock;
+		buildConstructionInfoSide.RotationType = buildComponent.RotationType;
+		buildConstructionInfoSide.OffSet = buildComponent.ItemBuildComponent.PSIBuildGeneral.OffSet;
+		buildConstructionInfoSide.IsPre = buildComponent as BuildComponentPre;
+	}
 }

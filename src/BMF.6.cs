@@ -399,7 +399,7 @@ public static partial class BMF {
 		BuildComponentPrePowerCable buildComponentPrePowerCable = (BuildComponentPrePowerCable) buildComponentPre;
 		// Normal cables need an active block or a foundation under them; SPECIAL0 cables need a
 		// built wall on their block; every other direction needs only an active block.
-		if (buildComponentPrePowerCable.BuildPowerCableInfoSingle.DirectionType == BuildingManager.DIRECTION_TYPE.NORMAL) {
+		if (buildComponentPrePowerCable.BuildPowerCableInfoSingle.DirectionType == BuildingManager.DIRECTION_TYPE.TOP) {
 			BuildComponentFoundation buildComponentFoundation = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentFoundation>(buildComponentPre.TerrainBlock);
 			return (buildComponentPrePowerCable.TerrainBlock.IsActive || buildComponentFoundation != null);
 		} else if (buildComponentPrePowerCable.BuildPowerCableInfoSingle.DirectionType == BuildingManager.DIRECTION_TYPE.SPECIAL0) {

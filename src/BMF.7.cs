@@ -361,7 +361,7 @@ public static partial class BMF
         return t.IsActive || bBase is BuildComponentFoundation || bBase is BuildComponentPreFoundation;
     }
 
-    public static void ReAssignBuildComponent(BuildComponent buildComponent, int ownerID)
+    public static void ReAssignBuildComponent(BuildComponent buildComponent, int ownerID = -1)
     {
         // Removing before the owner reset and adding back afterwards lets the structure manager
         // re-file the component under its new owner. The ownerID argument is not used; the owner
@@ -373,4 +373,8 @@ public static partial class BMF
     }
 
     public static Dictionary<string, BuildPowerCableInfoSingle> dictBuildPowerCableInfoSingle = new Dictionary<string, BuildPowerCableInfoSingle>();
+    /// <summary>
+    /// Construction tiles planned in the current pass, by block, so neighbours planned together can see each other.
+    /// </summary>
+    public static Dictionary<TerrainBlock, BuildConstructionInfoSingle> BUILD_CONSTRUCTION_INFOS = new Dictionary<TerrainBlock, BuildConstructionInfoSingle>();
 }

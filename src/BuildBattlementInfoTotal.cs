@@ -20,6 +20,8 @@ public partial class BuildBattlementInfoTotal
 
   public List<TerrainBlock> TerrainBlockArea;
   public Vector3Int Area;
+  public Vector3 OffSet;
+  public List<BuildBattlementInfoSingle> BuildBattlementInfosSingle;
 
   //=================================================================================================================    
   public BuildBattlementInfoTotal()

@@ -4,6 +4,10 @@ using UnityEngine;
 
 public abstract class BuildComponent : BuildComponentBase
 {
+    /// <summary>
+    /// Kind of a build message (sent as a byte): a new component placed, or an existing one replaced.
+    /// </summary>
+    public enum TYPE { BUILDING, REPLACE }
     public enum BC_EFFECT_TYPE { NULL, CRAFTSPEED, COOKSPEED, RESEARCHSPEED, POWERGENERATION, BATTERYCAPACITY, SHORTCIRCUITRISK, NON_FUNCTIONAL, NOT_USABLE }
     /// <summary>
     /// Key matching ignores case because the key is upper-cased first; an unknown key, or a null
@@ -466,11 +470,11 @@ public abstract class BuildComponent : BuildComponentBase
     {
         return GetValidTerrainBlockForNpcJobActionBuild(Creature.TryGetMoveControllerOfCreature(creature), ref endRotation, tfValidFunction);
     }
-    public virtual TerrainBlock GetValidTerrainBlockForNpcJobActionBuild(Npc npc, ref Vector3 endRotation, Func<TerrainBlock, bool> tfValidFunction)
+    public virtual TerrainBlock GetValidTerrainBlockForNpcJobActionBuild(Npc npc, ref Vector3 endRotation, Func<TerrainBlock, bool> tfValidFunction = null)
     {
         return GetValidTerrainBlockForNpcJobActionBuild(npc.NpcMoveController, ref endRotation, tfValidFunction);
     }
-    public virtual TerrainBlock GetValidTerrainBlockForNpcJobActionBuild(MoveController moveController, ref float endRotation, Func<TerrainBlock, bool> tfValidFunction)
+    public virtual TerrainBlock GetValidTerrainBlockForNpcJobActionBuild(MoveController moveController, ref float endRotation, Func<TerrainBlock, bool> tfValidFunction = null)
     {
         Vector3 endRotationVector = Vector3.zero;
         TerrainBlock tb = GetValidTerrainBlockForNpcJobActionBuild(moveController, ref endRotationVector, tfValidFunction);
@@ -487,7 +491,7 @@ public abstract class BuildComponent : BuildComponentBase
     /// path ends on, tiles already claimed for a squad job, and tiles rejected by the optional
     /// filter. A null filter accepts every tile.
     /// </summary>
-    public virtual TerrainBlock GetValidTerrainBlockForNpcJobActionBuild(MoveController moveController, ref Vector3 endRotation, Func<TerrainBlock, bool> tfValidFunction)
+    public virtual TerrainBlock GetValidTerrainBlockForNpcJobActionBuild(MoveController moveController, ref Vector3 endRotation, Func<TerrainBlock, bool> tfValidFunction = null)
     {
         endRotation = Vector3.zero;
         TDistanceSearch.Clear();

@@ -16,7 +16,7 @@ public class BuildComponentAnimalCage : BuildComponent {
 	public List<TerrainBlock> TerrainBlocksDoor = new List<TerrainBlock> ();
 
 	public uint TPNL = uint.MaxValue;
-	public Tools.WantBool WantBoolTenseMechanism = new Tools.WantBool (isWantValue: true);
+	public Tools.WantBool WantBoolTenseMechanism = new Tools.WantBool (true);
 	[NonSerialized]
 	public ItemAnimal ItemAnimalLure;
 	[NonSerialized]

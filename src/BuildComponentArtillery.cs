@@ -59,6 +59,13 @@ public class BuildComponentArtillery : BuildComponent {
   [SerializeField]
   private long offset = 20;
 
+  public Vector2 MaxShootAngles;
+  public Vector2 MaxShootRange;
+  public Vector2 MaxShootSpeed;
+
+  public TFlightPath FlightPathCurrent;
+  public TFlightPath FlightPathTarget;
+
   public BuildComponentArtillery() {
     this.MaxShootAngles = new Vector2(25, 45);
     this.MaxShootRange = new Vector2(10, 80);
@@ -92,7 +99,8 @@ public class BuildComponentArtillery : BuildComponent {
   public enum FLIGHT_PATH_VALID {
     VALID = 0,
     NOT_REACHABLE = 1,
-    INVALID = 2
+    INVALID = 2,
+    VALID_NONADJUSTED = 3
   }
 
   public bool DB_INF_AMMO;
@@ -224,7 +232,7 @@ public class BuildComponentArtillery : BuildComponent {
     this.FlightPathCurrent.Rotation = Quaternion.Euler(0f, this.aoController.CurrentYRotation, 0f);
 
     if (MainManager.MainPlayer != null && MainManager.MainPlayer.PlayerBuildComponentController.CurrentBuildComponentArtillery != null) {
-      if ((Settings.ARTILLERY_VISS == Settings.ARTILLERY_VIS.NEAR && MainManager.MainPlayer.PlayerBuildComponentController.CurrentBuildComponentArtillery == this) ||
+      if ((Settings.ARTILLERY_VISS == Settings.ARTILLERY_VIS.THIS && MainManager.MainPlayer.PlayerBuildComponentController.CurrentBuildComponentArtillery == this) ||
           Settings.ARTILLERY_VISS == Settings.ARTILLERY_VIS.ALL) {
         VisTarget();
       }
@@ -375,7 +383,7 @@ public class BuildComponentArtillery : BuildComponent {
     } else if (Settings.ARTILLERY_VISS == Settings.ARTILLERY_VIS.ALL) {
       this.visualizerFlightPath.SetActive();
       this.visualizerPathTarget.SetActive();
-    } else if (Settings.ARTILLERY_VISS == Settings.ARTILLERY_VIS.NEAR && MainManager.MainPlayer.PlayerBuildComponentController.CurrentBuildComponentArtillery == this) {
+    } else if (Settings.ARTILLERY_VISS == Settings.ARTILLERY_VIS.THIS && MainManager.MainPlayer.PlayerBuildComponentController.CurrentBuildComponentArtillery == this) {
       this.visualizerFlightPath.SetActive();
       this.visualizerPathTarget.SetActive();
     } else {

@@ -158,7 +158,7 @@ public class BuildComponentBase : MonoBehaviour
     /// Convenience overload that starts the search from the creature's current block and its nav
     /// level mask.
     /// </summary>
-    public virtual TerrainBlock GetValidTerrainBlockForNpcBuild(Creature creature, ref float endRotation, Func<TerrainBlock, bool> tfValidFunction, HashSet<TerrainNavLevel> invalidTerrainNavLevels = null)
+    public virtual TerrainBlock GetValidTerrainBlockForNpcBuild(Creature creature, ref float endRotation, Func<TerrainBlock, bool> tfValidFunction = null, HashSet<TerrainNavLevel> invalidTerrainNavLevels = null)
     {
         MoveController mc = Creature.TryGetMoveControllerOfCreature(creature);
         return GetValidTerrainBlockForNpcBuild(mc.GetCurrentTerrainBlock(), mc.TPNL, ref endRotation, tfValidFunction, invalidTerrainNavLevels);

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 public class BuildComponentBattlement : BuildComponent
 {
+    public BuildBattlementInfoSingle BuildBattlementInfoSingle;
     public enum BATTLEMENT_CONNECTOR_TYPE
     {
         STRAIGHT_OPEN,
@@ -9,7 +10,16 @@ public class BuildComponentBattlement : BuildComponent
         CORNER_OUT_OPEN,
         CORNER_OUT_CLOSED,
         CORNER_IN_OPEN,
-        CORNER_IN_CLOSED
+        CORNER_IN_CLOSED,
+        NONE,
+        STRAIGHT_OPEN_W_WALL_P,
+        STRAIGHT_CLOSED_W_WALL_P,
+        STRAIGHT_OPEN_CONNECTOR,
+        STRAIGHT_CLOSED_CONNECTOR,
+        CONNECTOR_OPEN,
+        CONNECTOR_CLOSED,
+        STAIR_OPEN,
+        STAIR_CLOSED
     }
 
     [SerializeField]
@@ -90,7 +100,7 @@ public class BuildComponentBattlement : BuildComponent
 
     public void RecalculateMesh()
     {
-        BMF.RecalculateBattlementMesh(ref BuildBattlementInfoSingle);
+        BMF.RecalculateBattlementMesh(ref BuildBattlementInfoSingle, ItemBuildComponent);
     }
 
     /// <summary>

@@ -79,11 +79,11 @@ public class BuildComponentChimney : BuildComponentConstructionFloor {
         return BMF.TryGetTerrainBlockBuildConstructionFloor(terrainBlockStart, this.TerrainBlock, tpnl, ref endRotation, tfValidFunction, invalidTerrainNavLevels);
     }
 
-    public override TerrainBlock GetValidTerrainBlockForNpcBuild(Creature creature, ref float endRotation, Func<TerrainBlock, bool> tfValidFunction, HashSet<TerrainNavLevel> invalidTerrainNavLevels = null) {
+    public override TerrainBlock GetValidTerrainBlockForNpcBuild(Creature creature, ref float endRotation, Func<TerrainBlock, bool> tfValidFunction = null, HashSet<TerrainNavLevel> invalidTerrainNavLevels = null) {
         return GetValidTerrainBlockForNpcJobActionBuild(Creature.TryGetMoveControllerOfCreature(creature), ref endRotation, tfValidFunction);
     }
 
-    public override TerrainBlock GetValidTerrainBlockForNpcJobActionBuild(MoveController moveController, ref Vector3 endRotation, Func<TerrainBlock, bool> tfValidFunction) {
+    public override TerrainBlock GetValidTerrainBlockForNpcJobActionBuild(MoveController moveController, ref Vector3 endRotation, Func<TerrainBlock, bool> tfValidFunction = null) {
         return BMF.TryGetTerrainBlockBuildConstructionFloor(moveController.GetCurrentTerrainBlock(), this.TerrainBlock, moveController.TPNL, ref endRotation, tfValidFunction, null);
     }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 public class BuildComponentConstructionFloor : BuildComponent {
+    public BuildConstructionInfoSingle BuildConstructionInfoSingle;
     public BuildComponentConstructionFloor() {
         this.BuildConstructionInfoSingle = new BuildConstructionInfoSingle();
     }

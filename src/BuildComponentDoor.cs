@@ -6,6 +6,12 @@ public class BuildComponentDoor : BuildComponent
 	[UnityEngine.SerializeField]
 	public float SlideSpeed = 1f;
 
+	[UnityEngine.SerializeField]
+	public UnityEngine.Vector3 LocalPositionClosed;
+
+	[UnityEngine.SerializeField]
+	public UnityEngine.Vector3 LocalPositionOpen;
+
 	private float currentFactor;
 
 	private float currentWantFactor;

@@ -1,5 +1,6 @@
 public class BuildComponentDoorFrame : BuildComponent
 {
+	public BuildWallInfoSingle BuildWallInfoSingle;
 	[UnityEngine.SerializeField]
 	public UnityEngine.Collider Collider;
 

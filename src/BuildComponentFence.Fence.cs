@@ -7,6 +7,7 @@ using UnityEngine;
 /// </summary>
 public class BuildComponentFence : BuildComponent
 {
+    public BuildFenceInfoSingle BuildFenceInfoSingle;
     #region Instance
 
     [SerializeField] public Material MaterialN;

@@ -182,7 +182,7 @@ public class BuildComponentFoundation : BuildComponentConstructionFloor {
     /// Converts the direction returned by the search into a yaw angle in degrees for the worker.
     /// The result is null when no block to stand on is found.
     /// </summary>
-    public override TerrainBlock GetValidTerrainBlockForNpcJobActionBuild(MoveController moveController, ref float endRotation, Func<TerrainBlock, bool> tfValidFunction) {
+    public override TerrainBlock GetValidTerrainBlockForNpcJobActionBuild(MoveController moveController, ref float endRotation, Func<TerrainBlock, bool> tfValidFunction = null) {
         Vector3 targetPosition = Vector3.zero;
         TerrainBlock terrainBlockToWorkAt = BMF.TryGetTerrainBlockBuildConstructionFloor(moveController.GetCurrentTerrainBlock(), this.TerrainBlock, moveController.TPNL, ref targetPosition, tfValidFunction, null);
         if (terrainBlockToWorkAt != null) {

@@ -4,6 +4,8 @@ public class BuildComponentLightningProtector : BuildComponent
 {
     [SerializeField]
     private VisualizerCircleLP visLP;
+    public Vector3 ProtectionPoint;
+    public Vector3 ImpactPoint;
     public float ProtectionRange;
     public bool IsValid;
     public Tools.WantBool WantBoolConnectWithPowerSystem = new Tools.WantBool(false);

@@ -8,6 +8,7 @@ using System;
 /// </summary>
 public class BuildComponentPowerCable : BuildComponent
 {
+	public BuildPowerCableInfoSingle BuildPowerCableInfoSingle;
 	public enum TYPE
 	{
 		NORMAL,
@@ -361,7 +362,7 @@ public class BuildComponentPowerCable : BuildComponent
 		}
 
 		// Only Normal and SPECIAL0 cables fall back to the component on the block above.
-		if (BuildPowerCableInfoSingle.DirectionType == BuildingManager.DIRECTION_TYPE.Normal || BuildPowerCableInfoSingle.DirectionType == BuildingManager.DIRECTION_TYPE.SPECIAL0)
+		if (BuildPowerCableInfoSingle.DirectionType == BuildingManager.DIRECTION_TYPE.TOP || BuildPowerCableInfoSingle.DirectionType == BuildingManager.DIRECTION_TYPE.SPECIAL0)
 		{
 			BuildComponent buildComponent = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(TF.TerrainBlockTopBlock(TerrainBlock));
 			if (buildComponent != null)

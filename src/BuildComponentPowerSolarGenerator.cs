@@ -166,7 +166,7 @@ public class BuildComponentPowerSolarGenerator : BuildComponentPowerGenerator
 	private void UpdateValues(bool isInit = false)
 	{
 		//Sun Intensity
-		this.LightItensity = this.MainManager.WeatherManager.SunManager.CurrentSolarGeneratorIntensity;
+		this.LightItensity = MainManager.WeatherManager.SunManager.CurrentSolarGeneratorIntensity;
 
 		//Shadow
 		float totalSolarPanelShadowFactor = 0f;
@@ -198,7 +198,7 @@ public class BuildComponentPowerSolarGenerator : BuildComponentPowerGenerator
 	{
 		// The light's forward vector points away from the sun, so it is negated to get the
 		// direction toward the sun.
-		Vector3 sunDirection = -this.MainManager.WeatherManager.SunManager.SunLight.transform.forward;
+		Vector3 sunDirection = -MainManager.WeatherManager.SunManager.SunLight.transform.forward;
 		// Only the Z/Y plane counts, because the panel tilts about a single axis.
 		Vector2 sunDirection2D = new Vector2(sunDirection.z, sunDirection.y);
 		float angle = Vector2.Angle(sunDirection2D, Vector2.up);

@@ -28,6 +28,16 @@ public class BuildComponentPowerSwitch : BuildComponent
     private float rotationSwitch;
     [SerializeField]
     private float rotationSpeed;
+    [SerializeField]
+    private Vector2 rotationBorders;
+
+    // Values of WantIntState: switched on, switched off, or run by the time schedule.
+    public enum STATE
+    {
+        ON,
+        OFF,
+        TIMER
+    }
 
     public Tools.WantTimeSchedule WantTimeSchedule;
     public Tools.WantInt WantIntState;
@@ -74,8 +84,8 @@ public class BuildComponentPowerSwitch : BuildComponent
         this.WantIntState.Init(this.Type == TYPE.TIMER ? 2 : 0);
         this.IsSwitchOn = this.IsSwitchOnByType(timeStamp);
 
-        this.MainManager.BuildingManager.BuildPowerManager.AddPowerSwitch(this);
-        this.viszualizerSwitch = this.MainManager.BuildingManager.BuildPowerManager.TryCreatePowerSwitchConntector(this);
+        MainManager.BuildingManager.BuildPowerManager.AddPowerSwitch(this);
+        this.viszualizerSwitch = MainManager.BuildingManager.BuildPowerManager.TryCreatePowerSwitchConntector(this);
 
         this.UpdateCurrentState();
         this.SetSwitchRotation();
@@ -103,8 +113,8 @@ public class BuildComponentPowerSwitch : BuildComponent
 
         this.SetSwitchRotation();
 
-        this.MainManager.BuildingManager.BuildPowerManager.AddPowerSwitch(this);
-        viszualizerSwitch = this.MainManager.BuildingManager.BuildPowerManager.TryCreatePowerSwitchConntector(this);
+        MainManager.BuildingManager.BuildPowerManager.AddPowerSwitch(this);
+        viszualizerSwitch = MainManager.BuildingManager.BuildPowerManager.TryCreatePowerSwitchConntector(this);
 
         this.UpdateCurrentState();
         this.ResetVisualizer();
@@ -133,8 +143,8 @@ public class BuildComponentPowerSwitch : BuildComponent
     {
         base.DestroyBuildComponent(timeStamp);
 
-        this.MainManager.BuildingManager.BuildPowerManager.RemovePowerSwitch(this);
-        this.MainManager.BuildingManager.BuildPowerManager.TryRemovePowerSwitchConntector(this);
+        MainManager.BuildingManager.BuildPowerManager.RemovePowerSwitch(this);
+        MainManager.BuildingManager.BuildPowerManager.TryRemovePowerSwitchConntector(this);
         this.viszualizerSwitch = null;
     }
 
@@ -250,7 +260,7 @@ public class BuildComponentPowerSwitch : BuildComponent
 
         // Only the wanted values are queued to the network. The visible on/off state changes only
         // when the server confirms it.
-        this.MainManager.NetworkMainManager.NetworkStateUpdateManager.NTStateUpdateContollerBuildComponentPowerSwitch.AddStateUpdate(this.NTIdentity.ID, new NTS_StateUpdateBuildComponentPowerSwitch()
+        MainManager.NetworkMainManager.NetworkStateUpdateManager.NTStateUpdateContollerBuildComponentPowerSwitch.AddStateUpdate(this.NTIdentity.ID, new NTS_StateUpdateBuildComponentPowerSwitch()
         {
             NTIdentityIDBuildComponent = this.NTIdentity.ID,
             State = this.WantIntState.WantValue,
@@ -272,7 +282,7 @@ public class BuildComponentPowerSwitch : BuildComponent
     {
         this.WantIntState.WantValue = state;
 
-        this.MainManager.NetworkMainManager.NetworkStateUpdateManager.NTStateUpdateContollerBuildComponentPowerSwitch.AddStateUpdate(this.NTIdentity.ID, new NTS_StateUpdateBuildComponentPowerSwitch()
+        MainManager.NetworkMainManager.NetworkStateUpdateManager.NTStateUpdateContollerBuildComponentPowerSwitch.AddStateUpdate(this.NTIdentity.ID, new NTS_StateUpdateBuildComponentPowerSwitch()
         {
             NTIdentityIDBuildComponent = this.NTIdentity.ID,
             State = state,
@@ -316,16 +326,16 @@ public class BuildComponentPowerSwitch : BuildComponent
         this.BCM.SetSwitchState(this.IsStateUpdateRequired());
         PlayerBuildComponentController.TryReInitBuildComponent(this);
 
-        this.MainManager.NetworkMainManager.NetworkBuildComponentManager.SendBuildComponentPowerSwitchSetUpdateState(new NTS_BuildComponentPowerSwitchSetUpdateState()
+        MainManager.NetworkMainManager.NetworkBuildComponentManager.SendBuildComponentPowerSwitchSetUpdateState(new NTS_BuildComponentPowerSwitchSetUpdateState()
         {
             TimeStamp = NTTimeManager.NTTimeGame,
             NTIdentityIDBuildComponent = this.NTIdentity.ID,
             State = this.WantIntState.CurrentValue,
             TimeSchedule = this.WantTimeSchedule.ConvertToIntCurrentList(),
-            NTS_PowerSystemStateChanges = this.MainManager.BuildingManager.BuildPowerManager.NTSRecheckPowerSystemsServer(true),
+            NTS_PowerSystemStateChanges = MainManager.BuildingManager.BuildPowerManager.NTSRecheckPowerSystemsServer(true),
         });
 
-        this.MainManager.BuildingManager.BuildPowerManager.ExectueJobUpdate();
+        MainManager.BuildingManager.BuildPowerManager.ExectueJobUpdate();
     }
 
 
@@ -338,7 +348,7 @@ public class BuildComponentPowerSwitch : BuildComponent
         this.IsSwitchOn = this.IsSwitchOnByType(nts.TimeStamp);
 
         this.UpdateCurrentState();
-        this.MainManager.BuildingManager.BuildPowerManager.NTSetPowerSystemsStateFromNTS(nts.NTS_PowerSystemStateChanges);
+        MainManager.BuildingManager.BuildPowerManager.NTSetPowerSystemsStateFromNTS(nts.NTS_PowerSystemStateChanges);
         this.BCM.SetSwitchState(this.IsStateUpdateRequired());
         PlayerBuildComponentController.TryReInitBuildComponent(this);
     }
@@ -358,7 +368,7 @@ public class BuildComponentPowerSwitch : BuildComponent
         this.meshRendererImageOn.enabled = this.IsSwitchOn && this.BuildComponentTransparentConroller.IsVisible;
         this.meshRendererImageOff.enabled = this.IsSwitchOn == false && this.BuildComponentTransparentConroller.IsVisible;
 
-        this.MainManager.BuildingManager.BuildPowerManager.ChangePowerSwitchState(this, this.IsSwitchOn);
+        MainManager.BuildingManager.BuildPowerManager.ChangePowerSwitchState(this, this.IsSwitchOn);
 
         this.BCM.SetSwitchState(this.IsStateUpdateRequired());
         PlayerBuildComponentController.TryReInitBuildComponent(this);

@@ -35,14 +35,14 @@ public class BuildComponentPowerWindTurbine : BuildComponentPowerGenerator
     public void InitBuildComponentPowerWindTurbine()
     {
         this.InitTurbineZoneBlocks();
-        this.MainManager.BuildingManager.BuildWindTurbineManager.AddWindTurbine(this.terrainBlocksTurbineZone, this);
+        MainManager.BuildingManager.BuildWindTurbineManager.AddWindTurbine(this.terrainBlocksTurbineZone, this);
     }
 
     public void Load(SaveBuildComponentWindTurbine save)
     {
         this.RotorRotation = save.RotorRotation;
         this.InitTurbineZoneBlocks();
-        this.MainManager.BuildingManager.BuildWindTurbineManager.AddWindTurbine(this.terrainBlocksTurbineZone, this);
+        MainManager.BuildingManager.BuildWindTurbineManager.AddWindTurbine(this.terrainBlocksTurbineZone, this);
     }
 
     private void InitTurbineZoneBlocks()
@@ -54,12 +54,12 @@ public class BuildComponentPowerWindTurbine : BuildComponentPowerGenerator
         Vector3Int tb000 = new Vector3Int(this.TerrainBlock.TerrainBlockIndex.x, fey, this.TerrainBlock.TerrainBlockIndex.z);
         
         // Rotation
-        this.terrainBlocksTurbineZone.Add(this.TF.GetTerrainBlockAtIndex(tb000 + BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(0, 0, 0), this.RotationType)));
+        this.terrainBlocksTurbineZone.Add(TF.GetTerrainBlockAtIndex(tb000 + BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(0, 0, 0), this.RotationType)));
         // The core is a 2x2 block footprint. Offsets are rotated with the building, so the zone
         // turns with it.
-        this.terrainBlocksTurbineZone.Add(this.TF.GetTerrainBlockAtIndex(tb000 + BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(1, 0, 0), this.RotationType)));
-        this.terrainBlocksTurbineZone.Add(this.TF.GetTerrainBlockAtIndex(tb000 + BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(0, 0, -1), this.RotationType)));
-        this.terrainBlocksTurbineZone.Add(this.TF.GetTerrainBlockAtIndex(tb000 + BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(1, 0, -1), this.RotationType)));
+        this.terrainBlocksTurbineZone.Add(TF.GetTerrainBlockAtIndex(tb000 + BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(1, 0, 0), this.RotationType)));
+        this.terrainBlocksTurbineZone.Add(TF.GetTerrainBlockAtIndex(tb000 + BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(0, 0, -1), this.RotationType)));
+        this.terrainBlocksTurbineZone.Add(TF.GetTerrainBlockAtIndex(tb000 + BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(1, 0, -1), this.RotationType)));
         
         // Two 5x4 wings sit on either side of the core. With the core that makes 4 + 20 + 20 = 44
         // blocks.
@@ -69,7 +69,7 @@ public class BuildComponentPowerWindTurbine : BuildComponentPowerGenerator
             {
                 // GetTerrainBlockAtIndex can return null here. Any null entry is still added and
                 // passed to the manager.
-                this.terrainBlocksTurbineZone.Add(this.TF.GetTerrainBlockAtIndex(tb000 + BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(-1 - i, 0, 1 - j), this.RotationType)));
+                this.terrainBlocksTurbineZone.Add(TF.GetTerrainBlockAtIndex(tb000 + BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(-1 - i, 0, 1 - j), this.RotationType)));
             }
         }
 
@@ -77,7 +77,7 @@ public class BuildComponentPowerWindTurbine : BuildComponentPowerGenerator
         {
             for (int j = 0; j < 4; j++)
             {
-                this.terrainBlocksTurbineZone.Add(this.TF.GetTerrainBlockAtIndex(tb000 + BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(2 + i, 0, 1 - j), this.RotationType)));
+                this.terrainBlocksTurbineZone.Add(TF.GetTerrainBlockAtIndex(tb000 + BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(2 + i, 0, 1 - j), this.RotationType)));
             }
         }
     }
@@ -91,7 +91,7 @@ public class BuildComponentPowerWindTurbine : BuildComponentPowerGenerator
         base.DestroyBuildComponent(timeStamp);
         // Unregisters the same block list that was registered, so it must not be changed between
         // add and remove.
-        this.MainManager.BuildingManager.BuildWindTurbineManager.RemoveWindTurbine(this.terrainBlocksTurbineZone, this);
+        MainManager.BuildingManager.BuildWindTurbineManager.RemoveWindTurbine(this.terrainBlocksTurbineZone, this);
     }
 
     public override void Update()

@@ -161,7 +161,7 @@ public class BuildComponentPre : BuildComponentBase
         NTS_BuildComponentBCIBAddItems ntss = new NTS_BuildComponentBCIBAddItems();
         ntss.Type = (byte)type;
 
-        if (type == BuildComponentsPreNpcTargets.TYPE.BCPRE)
+        if (type == BuildComponentsPreNpcTargets.TYPE.BUILD)
         {
             ntss.NTS_BuildComponentBCIBAddItem = new NTS_BuildComponentBCIBAddItem[bmi.BuildComponentsPre.Count];
             for (int i = 0; i < bmi.BuildComponentsPre.Count; i++)
@@ -189,7 +189,7 @@ public class BuildComponentPre : BuildComponentBase
     {
         BuildComponentsPreNpcTargets.TYPE type = (BuildComponentsPreNpcTargets.TYPE)ntss.Type;
 
-        if (type == BuildComponentsPreNpcTargets.TYPE.BCPRE)
+        if (type == BuildComponentsPreNpcTargets.TYPE.BUILD)
         {
             for (int i = 0; i < ntss.NTS_BuildComponentBCIBAddItem.Length; i++)
             {

@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class BuildComponentPreBattlement : BuildComponentPre
 {
+    public BuildBattlementInfoSingle BuildBattlementInfoSingle;
     [SerializeField]
     public Material MaterialN;
 

@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class BuildComponentPreDoorFrame : BuildComponentPre
 {
+	public BuildWallInfoSingle BuildWallInfoSingle;
 	[SerializeField]
 	public Collider Collider;
 

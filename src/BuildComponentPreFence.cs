@@ -7,6 +7,7 @@ using UnityEngine;
 /// </summary>
 public class BuildComponentPreFence : BuildComponentPre
 {
+	public BuildFenceInfoSingle BuildFenceInfoSingle;
 	[SerializeField]
 	public Material MaterialN;
 

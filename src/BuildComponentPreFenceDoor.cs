@@ -64,9 +64,9 @@ public class BuildComponentPreFenceDoor : BuildComponentPre
 
 	private void SetMeshes()
 	{
-		// NONE hides a side, while OPEN and CLOSED both show it. The second renderers are optional
+		// NULL hides a side, while OPEN and CLOSED both show it. The second renderers are optional
 		// and may be unassigned.
-		if (BuildFenceDoorInfoSingle.ConnectorL == BuildComponentFenceDoor.F_CONNECTOR_TYPE.NONE)
+		if (BuildFenceDoorInfoSingle.ConnectorL == BuildComponentFenceDoor.F_CONNECTOR_TYPE.NULL)
 		{
 			meshRendererLeft.enabled = false;
 			if (meshRendererLeft2 != null)
@@ -93,7 +93,7 @@ public class BuildComponentPreFenceDoor : BuildComponentPre
 			}
 			meshColliderLeft.enabled = true;
 		}
-		if (BuildFenceDoorInfoSingle.ConnectorR == BuildComponentFenceDoor.F_CONNECTOR_TYPE.NONE)
+		if (BuildFenceDoorInfoSingle.ConnectorR == BuildComponentFenceDoor.F_CONNECTOR_TYPE.NULL)
 		{
 			meshRendererRight.enabled = false;
 			if (meshRendererRight2 != null)

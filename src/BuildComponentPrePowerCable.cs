@@ -7,6 +7,7 @@ using UnityEngine;
 /// </summary>
 public class BuildComponentPrePowerCable : BuildComponentPre
 {
+    public BuildPowerCableInfoSingle BuildPowerCableInfoSingle;
     [SerializeField] public Material MaterialN;
     [SerializeField] public MeshCollider MeshCollider;
     [SerializeField] public MeshFilter MeshFilterHighLight;

@@ -70,7 +70,7 @@ public class BuildComponentPreWindowFrame : BuildComponentPreConstructionWall
         return BMF.TryGetTerrainBlockSouroundingWall
         (
             terrainBlockStart: terrainBlockStart,
-            terrainBlockStop: this.TerrainBlock,
+            terrainBlockBC: this.TerrainBlock,
             tpnl: tpnl,
             endRotation: ref endRotation,
             tfValidFunction: tfValidFunction,

@@ -98,8 +98,8 @@ public class BuildComponentRadioComponent : BuildComponentConsumer
 
 		NpcJobManager.GetAllNpcsAffectedByFuelEmpty
 		(
-			job: this,
-			npcJobToFinish: finController
+			this,
+			finController
 		);
 
 		NpcJobManager.ExecuteNpcJobFinishController(finController);
@@ -128,8 +128,8 @@ public class BuildComponentRadioComponent : BuildComponentConsumer
 
         NpcJobManager.GetAllNpcsAffectedByPowerEmpty
         (
-            job: this,
-            npcJobToFinish: finController
+            this,
+            finController
         );
 
         base.OnBCMPowerChangeAction(timeStamp);
@@ -169,7 +169,7 @@ public class BuildComponentRadioComponent : BuildComponentConsumer
         {
             this.BCM.UIIconFuelRequiredPanelScript.SetIsMakeRadioCall
             (
-                state: AIRadioMessageManager.IsMakeRadioCall(this.NTIdentity.OwnerID)
+                AIRadioMessageManager.IsMakeRadioCall(this.NTIdentity.OwnerID)
             );
         }
     }

@@ -10,7 +10,7 @@ public class BuildComponentRoofSide : BuildComponentConstructionSide
     public void InitBuildComponentRC()
     {
         BMF.SetUpBuildModeInfoConstructionSide(ref BuildConstructionInfoSide, this);
-        BCR.ReInit(ItemBuildComponent);
+        BCR.ReInitReplaceItem(ItemBuildComponent.PSIBuildRepairInfo.RepairInvalidTime, NTTimeManager.NTTimeGame);
         TerrainMeshChunkRecreator.TryAddMeshChunkToRecreate((BuildComponentBase)this);
     }
 

@@ -3,12 +3,13 @@ using UnityEngine;
 public class BuildComponentStatusController : StatusController
 {
 	public BuildComponent BuildComponent;
+	private Vector3 aimMiddlePosition;
 	/// <summary>
 	/// Default aim point one unit up until Init computes the real one.
 	/// </summary>
 	public BuildComponentStatusController()
     {
-		AimMiddlePositionBC = new Vector3(0, 1f, 0);
+		aimMiddlePosition = new Vector3(0, 1f, 0);
     }
 
     public override void Init(object referencedObject, long timeSpamp)

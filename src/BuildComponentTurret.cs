@@ -79,6 +79,9 @@ public class BuildComponentTurret : BuildComponentConsumer
     /// </summary>
     private float add = -90f;
 
+    private Vector2 MaxXAngles;
+    private Vector2 MaxYAngles;
+
     #endregion Private Variables Runtime
 
     /// <summary>

@@ -109,12 +109,12 @@ public class BuildComponentsPreNpcTargets
     }
 
     /// <summary>
-    /// Null-safe count of paired entries: a null info or null array gives 0, otherwise the shorter
+    /// Null-safe count of paired entries: a null array gives 0, otherwise the shorter
     /// length, e.g. 3 IDs and 2 slots give 2.
     /// </summary>
     private static int GetEntryCount(NTS_BuildComponentsPreNpcTargets.NTS_BCMultiInfo info)
     {
-        if (info == null || info.NTIdentidyIDs == null || info.SlotIndices == null)
+        if (info.NTIdentidyIDs == null || info.SlotIndices == null)
             return 0;
 
         return Math.Min(info.NTIdentidyIDs.Length, info.SlotIndices.Length);

@@ -10,10 +10,14 @@ public partial class BuildConstructionManager : MonoBehaviour
 {
     [SerializeField]
     public MeshPlanesInfoZoneTile MeshPlanesInfoZoneTile;
+    static Vector3 CONSTRUCTIONZONETILE_OFFSET;
     static BuildConstructionManager()
     {
         CONSTRUCTIONZONETILE_OFFSET = new Vector3(0f, 0.68f, 0f);
     }
+    // The tile being checked in the current build pass; Null() when none.
+    BuildConstructionInfoSingle BuildConstructionInfoSingleBuild = BuildConstructionInfoSingle.Null();
+    BuildWallInfoSingle BuildWallInfoSingleBuild = BuildWallInfoSingle.Null();
     [SerializeField]
     public Material MaterialConstructionZone;
 
@@ -125,8 +129,8 @@ public partial class BuildConstructionManager : MonoBehaviour
                     if (build is BuildComponentPreFoundation && ((BuildComponentPreFoundation)build).IsFoundation)
                     {
                         c.IsFoundation = true;
-                        c.ConstructionBASEDepthPre = Settings.CONSTRUCTION_POTENTIAL_DEPTH;
-                        IterateConstructionZoneTiles(c, Settings.CONSTRUCTION_POTENTIAL_DEPTH, true, AddConstructionZoneTileFunc);
+                        c.ConstructionBASEDepthPre = Settings.CONSTRUCTION_RANGE_DEPTH;
+                        IterateConstructionZoneTiles(c, Settings.CONSTRUCTION_RANGE_DEPTH, true, AddConstructionZoneTileFunc);
                     }
                 }
                 if (build is BuildComponentConstructionFloor)
@@ -137,9 +141,9 @@ public partial class BuildConstructionManager : MonoBehaviour
                     if (build is BuildComponentFoundation && ((BuildComponentFoundation)build).IsFoundation)
                     {
                         c.IsFoundation = true;
-                        c.ConstructionBASEDepthPre = Settings.CONSTRUCTION_POTENTIAL_DEPTH;
-                        c.ConstructionBASEDepth = Settings.CONSTRUCTION_POTENTIAL_DEPTH;
-                        IterateConstructionZoneTiles(c, Settings.CONSTRUCTION_POTENTIAL_DEPTH, true, AddConstructionZoneTileFunc);
+                        c.ConstructionBASEDepthPre = Settings.CONSTRUCTION_RANGE_DEPTH;
+                        c.ConstructionBASEDepth = Settings.CONSTRUCTION_RANGE_DEPTH;
+                        IterateConstructionZoneTiles(c, Settings.CONSTRUCTION_RANGE_DEPTH, true, AddConstructionZoneTileFunc);
                     }
                 }
                 if (tLoadCheck.Check())
@@ -329,8 +333,8 @@ public partial class BuildConstructionManager : MonoBehaviour
             // base depth a wall below may have given it.
             if (c.IsFoundation)
             {
-                c.ConstructionBASEDepth = Settings.CONSTRUCTION_POTENTIAL_DEPTH;
-                c.ConstructionBASEDepthPre = Settings.CONSTRUCTION_POTENTIAL_DEPTH;
+                c.ConstructionBASEDepth = Settings.CONSTRUCTION_RANGE_DEPTH;
+                c.ConstructionBASEDepthPre = Settings.CONSTRUCTION_RANGE_DEPTH;
             }
         }
         if (buildComponentBase is BuildComponentPreConstructionFloor)
@@ -339,7 +343,7 @@ public partial class BuildConstructionManager : MonoBehaviour
             c.BuildComponentPreConstructionFloor = (BuildComponentPreConstructionFloor)buildComponentBase;
             if (c.IsFoundation)
             {
-                c.ConstructionBASEDepthPre = Settings.CONSTRUCTION_POTENTIAL_DEPTH;
+                c.ConstructionBASEDepthPre = Settings.CONSTRUCTION_RANGE_DEPTH;
             }
         }
         RecalcualteAddConstructionZoneTile(c);
@@ -1204,7 +1208,7 @@ public partial class BuildConstructionManager : MonoBehaviour
     bool ICZGetAllAffected(ConstructionZoneTile c, ConstructionZoneTile cF, ConstructionZoneTile cL)
     {
         int depth = GetDepth(c.TerrainBlock, cL.TerrainBlock);
-        if (depth > Settings.CONSTRUCTION_POTENTIAL_DEPTH)
+        if (depth > Settings.CONSTRUCTION_RANGE_DEPTH)
         {
             return false;
         }
@@ -1223,7 +1227,7 @@ public partial class BuildConstructionManager : MonoBehaviour
             return false;
         }
         int depth = GetDepth(c.TerrainBlock, cL.TerrainBlock);
-        if (depth > Settings.CONSTRUCTION_POTENTIAL_DEPTH)
+        if (depth > Settings.CONSTRUCTION_RANGE_DEPTH)
         {
             return false;
         }
@@ -1239,7 +1243,7 @@ public partial class BuildConstructionManager : MonoBehaviour
     bool ICZCalculateValidPre(ConstructionZoneTile c, ConstructionZoneTile cF, ConstructionZoneTile cL)
     {
         int depth = GetDepth(c.TerrainBlock, cL.TerrainBlock);
-        if (depth > Settings.CONSTRUCTION_POTENTIAL_DEPTH)
+        if (depth > Settings.CONSTRUCTION_RANGE_DEPTH)
         {
             return false;
         }
@@ -1259,7 +1263,7 @@ public partial class BuildConstructionManager : MonoBehaviour
     bool ICZCalculateValidExist(ConstructionZoneTile c, ConstructionZoneTile cF, ConstructionZoneTile cL)
     {
         int depth = GetDepth(c.TerrainBlock, cL.TerrainBlock);
-        if (depth > Settings.CONSTRUCTION_POTENTIAL_DEPTH)
+        if (depth > Settings.CONSTRUCTION_RANGE_DEPTH)
         {
             return false;
         }
@@ -1289,7 +1293,7 @@ public partial class BuildConstructionManager : MonoBehaviour
     bool ICZCalculateValidBuild(ConstructionZoneTile c, ConstructionZoneTile cF, ConstructionZoneTile cL)
     {
         int depth = GetDepth(c.TerrainBlock, cL.TerrainBlock);
-        if (depth > Settings.CONSTRUCTION_POTENTIAL_DEPTH)
+        if (depth > Settings.CONSTRUCTION_RANGE_DEPTH)
         {
             return false;
         }
@@ -1307,7 +1311,7 @@ public partial class BuildConstructionManager : MonoBehaviour
     bool ICZCalculateValidPreWall(ConstructionZoneTile c, ConstructionZoneTile cF, ConstructionZoneTile cL)
     {
         int depth = GetDepth(c.TerrainBlock, cL.TerrainBlock);
-        if (depth > Settings.CONSTRUCTION_POTENTIAL_DEPTH)
+        if (depth > Settings.CONSTRUCTION_RANGE_DEPTH)
         {
             return false;
         }
@@ -1321,7 +1325,7 @@ public partial class BuildConstructionManager : MonoBehaviour
     bool ICZCalculateValidExistWall(ConstructionZoneTile c, ConstructionZoneTile cF, ConstructionZoneTile cL)
     {
         int depth = GetDepth(c.TerrainBlock, cL.TerrainBlock);
-        if (depth > Settings.CONSTRUCTION_POTENTIAL_DEPTH)
+        if (depth > Settings.CONSTRUCTION_RANGE_DEPTH)
         {
             return false;
         }
@@ -1345,7 +1349,7 @@ public partial class BuildConstructionManager : MonoBehaviour
             ConstructionZoneTile cAdd = cZTAdd[i];
             cAdd.ConstructionZoneDepthPre = -1;
             cAdd.ConstructionZoneDepth = -1;
-            IterateConstructionZoneTiles(cAdd, Settings.CONSTRUCTION_POTENTIAL_DEPTH, false, RecalculateDepthConstructionZoneTileFunc);
+            IterateConstructionZoneTiles(cAdd, Settings.CONSTRUCTION_RANGE_DEPTH, false, RecalculateDepthConstructionZoneTileFunc);
             if (!constructionZoneTileChunksToUpdate.Contains(cAdd.TerrainBlock.TerrainChunk3Y))
             {
                 constructionZoneTileChunksToUpdate.Add(cAdd.TerrainBlock.TerrainChunk3Y);
@@ -1361,13 +1365,13 @@ public partial class BuildConstructionManager : MonoBehaviour
     {
         cZTAdd.Clear();
         cZTRemove.Clear();
-        IterateConstructionZoneTiles(c, Settings.CONSTRUCTION_POTENTIAL_DEPTH, false, AddConstructionZoneTileFunc);
+        IterateConstructionZoneTiles(c, Settings.CONSTRUCTION_RANGE_DEPTH, false, AddConstructionZoneTileFunc);
         for (int i = 0; i < cZTAdd.Count; i++)
         {
             ConstructionZoneTile cAdd = cZTAdd[i];
             cAdd.ConstructionZoneDepthPre = -1;
             cAdd.ConstructionZoneDepth = -1;
-            IterateConstructionZoneTiles(cAdd, Settings.CONSTRUCTION_POTENTIAL_DEPTH, false, RecalculateDepthConstructionZoneTileFunc);
+            IterateConstructionZoneTiles(cAdd, Settings.CONSTRUCTION_RANGE_DEPTH, false, RecalculateDepthConstructionZoneTileFunc);
             if (cAdd.ConstructionZoneDepthPre == -1 && cAdd.ConstructionZoneDepth == -1)
             {
                 cZTRemove.Add(cAdd);
@@ -1967,12 +1971,12 @@ public partial class BuildConstructionManager : MonoBehaviour
                     OffSet = CONSTRUCTIONZONETILE_OFFSET,
                     IsHelper = true
                 };
-                cZT.ConstructionBCDepthPre = Settings.CONSTRUCTION_POTENTIAL_DEPTH;
-                cZT.ConstructionBCDepth = Settings.CONSTRUCTION_POTENTIAL_DEPTH;
-                cZT.ConstructionBCWallDepthPre = Settings.CONSTRUCTION_POTENTIAL_DEPTH;
-                cZT.ConstructionBCWallDepth = Settings.CONSTRUCTION_POTENTIAL_DEPTH;
-                cZT.ConstructionBASEDepth = Settings.CONSTRUCTION_POTENTIAL_DEPTH;
-                cZT.ConstructionBASEDepthPre = Settings.CONSTRUCTION_POTENTIAL_DEPTH;
+                cZT.ConstructionBCDepthPre = Settings.CONSTRUCTION_RANGE_DEPTH;
+                cZT.ConstructionBCDepth = Settings.CONSTRUCTION_RANGE_DEPTH;
+                cZT.ConstructionBCWallDepthPre = Settings.CONSTRUCTION_RANGE_DEPTH;
+                cZT.ConstructionBCWallDepth = Settings.CONSTRUCTION_RANGE_DEPTH;
+                cZT.ConstructionBASEDepth = Settings.CONSTRUCTION_RANGE_DEPTH;
+                cZT.ConstructionBASEDepthPre = Settings.CONSTRUCTION_RANGE_DEPTH;
                 ConstructionZoneTilesDictHelper.Add(tB, cZT);
             }
         }

@@ -18,6 +18,8 @@ public partial class BuildFenceInfoTotal
 
     public List<TerrainBlock> TerrainBlockArea;
     public Vector3Int Area;
+    public Vector3 OffSet;
+    public List<BuildFenceInfoSingle> BuildFenceInfosSingle;
 
     /// <summary>
     /// Capacity 128 covers a drag of up to 128 fence tiles without list growth.

@@ -18,6 +18,8 @@ public partial class BuildFloorInfoTotal
 
     public List<TerrainBlock> TerrainBlockArea;
     public Vector3Int Area;
+    public Vector3 OffSet;
+    public List<BuildConstructionInfoSingle> BuildConstructionInfosSingle;
 
     public BuildRoofManager.RoofModeAreaInfo RoofModeAreaInfo = new BuildRoofManager.RoofModeAreaInfo();
     public byte[] NTIdentityIdIndices = new byte[0];

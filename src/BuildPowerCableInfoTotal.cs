@@ -16,6 +16,9 @@ public partial class BuildPowerCableInfoTotal
   // Gabarity
   public List<TerrainBlock> TerrainBlockArea;
   public Vector3Int Area;
+  public Vector3 OffSet;
+  public List<BuildPowerCableInfoSingle> BuildPowerCableInfosSingle;
+  public List<BuildPowerCableInfoSingle> BuildPowerCableInfosSingleFake;
 
   // Ostatone
   public BuildComponentPowerCable.TYPE Type;

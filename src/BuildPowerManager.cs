@@ -718,7 +718,7 @@ public class BuildPowerManager : MonoBehaviour
             }
 
             //Foundation Block
-            if (tbTop != null && bi.Type == BuildComponentPowerCable.TYPE.ON_GROUND)
+            if (tbTop != null && bi.Type == BuildComponentPowerCable.TYPE.NORMAL)
             {
                 bool f0 = bcF != null || bcpreF != null;
                 if (f0)

@@ -36,6 +36,7 @@ public partial class BuildRoofInfoTotal
 
     public List<TerrainBlock> TerrainBlockArea;
     public Vector3Int Area;
+    public List<BuildConstructionInfoSingle> BuildRoofInfosSingle;
     public BuildRoofManager.ROOFBUILDMODE RoofBuildMode;
 
     public BuildRoofManager.RoofModeAreaInfo RoofModeAreaInfo = new BuildRoofManager.RoofModeAreaInfo();

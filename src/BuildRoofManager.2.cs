@@ -43,6 +43,7 @@ public class BuildRoofManager : MonoBehaviour
         BOTTOM04,
         BOTTOM05,
         BOTTOM06,
+        FULL,
     }
 
     [SerializeField]

@@ -122,7 +122,7 @@ public static class BuildStructureManager
         AIPathManager.SearchNewTargetTerrainPath(moveController.GetCurrentTerrainBlock(), ref targetTB, moveController.TPNL, 5);
         if (targetTB == null || targetTB == moveController.GetCurrentTerrainBlock())
         {
-            Log.Write((object)"Cannot send NpcAway");
+            Log.Writeln("Cannot send NpcAway");
         }
         JobSelectInfo jobSelect = CreatureJobGoToTerrainBlock.CreateJobSelectInfo(creature, targetTB, combatController.IsInCombatState ? CreatureJobGoToTerrainBlock.COMMAND_TYPE.GO_TO_TB_CONTROL : CreatureJobGoToTerrainBlock.COMMAND_TYPE.GO_TO_TB_FORCE, CreatureJobGoToTerrainBlock.REASON_NONE, CreatureJobGoToTerrainBlock.WAITTIME_DONOTHING);
         if (!jobSelect.IsInvalid())

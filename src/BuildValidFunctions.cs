@@ -270,7 +270,7 @@ public static class BuildValidFunctions
             if ((onFloor == BuildComponentBase.CONNECTOR_TYPE.FOUNDATION
                 && underBlockOwnerValid == true
                 ) ||
-                (onFloor == BuildComponentBase.CONNECTOR_TYPE.NONE
+                (onFloor == BuildComponentBase.CONNECTOR_TYPE.NULL
                 && floorTerrainBlock.IsWalkable == true
                 ))
             {
@@ -303,7 +303,7 @@ public static class BuildValidFunctions
             if ((onFloor == BuildComponentBase.CONNECTOR_TYPE.FOUNDATION
                 && underBlockOwnerValid == true
                 ) ||
-                (onFloor == BuildComponentBase.CONNECTOR_TYPE.NONE
+                (onFloor == BuildComponentBase.CONNECTOR_TYPE.NULL
                 && floorTerrainBlock.IsWalkable == true
                 ))
             {
@@ -321,7 +321,7 @@ public static class BuildValidFunctions
             if ((onFloor == BuildComponentBase.CONNECTOR_TYPE.FOUNDATION
                 && underBlockOwnerValid == true
                 ) ||
-                (onFloor == BuildComponentBase.CONNECTOR_TYPE.NONE
+                (onFloor == BuildComponentBase.CONNECTOR_TYPE.NULL
                 && floorTerrainBlock.IsWalkable == true
                 ))
             {
@@ -361,8 +361,8 @@ public static class BuildValidFunctions
                 // Because terrainBlock was replaced at the start, onCurrentBlock and onRoof
                 // describe the replaced block and the block above it. Both must hold no connector,
                 // so the door frame needs two free positions.
-                if (onCurrentBlock == BuildComponentBase.CONNECTOR_TYPE.NONE &&
-                    onRoof == BuildComponentBase.CONNECTOR_TYPE.NONE)
+                if (onCurrentBlock == BuildComponentBase.CONNECTOR_TYPE.NULL &&
+                    onRoof == BuildComponentBase.CONNECTOR_TYPE.NULL)
                 {
                     return true;
                 }
@@ -399,7 +399,7 @@ public static class BuildValidFunctions
                 if (onFloor == BuildComponentBase.CONNECTOR_TYPE.FOUNDATION
                     && underBlockOwnerValid == true
                     ||
-                    onFloor == BuildComponentBase.CONNECTOR_TYPE.NONE
+                    onFloor == BuildComponentBase.CONNECTOR_TYPE.NULL
                     && floorTerrainBlock.IsWalkable == true
                     )
                 {
@@ -422,7 +422,7 @@ public static class BuildValidFunctions
             if ((onFloor == BuildComponentBase.CONNECTOR_TYPE.FOUNDATION
                  && underBlockOwnerValid == true
                  ) ||
-                (onFloor == BuildComponentBase.CONNECTOR_TYPE.NONE
+                (onFloor == BuildComponentBase.CONNECTOR_TYPE.NULL
                  && floorTerrainBlock.IsWalkable == true
                 ))
             {
@@ -480,7 +480,7 @@ public static class BuildValidFunctions
             if ((onFloor == BuildComponentBase.CONNECTOR_TYPE.FOUNDATION
                  && underBlockOwnerValid == true
                  ) ||
-                (onFloor == BuildComponentBase.CONNECTOR_TYPE.NONE
+                (onFloor == BuildComponentBase.CONNECTOR_TYPE.NULL
                  && floorTerrainBlock.IsWalkable == true
                 ))
             {
@@ -498,7 +498,7 @@ public static class BuildValidFunctions
             if ((onFloor == BuildComponentBase.CONNECTOR_TYPE.FOUNDATION
                  && underBlockOwnerValid == true
                  ) ||
-                (onFloor == BuildComponentBase.CONNECTOR_TYPE.NONE
+                (onFloor == BuildComponentBase.CONNECTOR_TYPE.NULL
                  && floorTerrainBlock.IsWalkable == true
                 ))
             {
@@ -527,7 +527,7 @@ public static class BuildValidFunctions
     /// <param name="ModifiedTerrainBlocksBlocked"></param>
     /// <param name="ModifiedTerrainBlocksConnector"></param>
     /// <param name="ownerID"></param>
-    public static void CheckBuildValidNull(ref bool buildValid, BuildComponentBase.ROATATION_TYPE rotationType, List<TerrainBlock> ModifiedTerrainBlocksBlocked, List<TerrainBlockConnector> ModifiedTerrainBlocksConnector, List<TerrainBlock> ModifiedTerrainBlocksNpcJob, int ownerID, bool isNeedTerrainUnder, bool isCheckOutSideBorder)
+    public static void CheckBuildValidNull(ref bool buildValid, BuildComponentBase.ROATATION_TYPE rotationType, List<TerrainBlock> ModifiedTerrainBlocksBlocked, List<TerrainBlockConnector> ModifiedTerrainBlocksConnector, List<TerrainBlock> ModifiedTerrainBlocksNpcJob, int ownerID, bool isNeedTerrainUnder, bool isCheckOutSideBorder = true)
     {
         // Check additional logic
         CheckIfTerrainBlocksAreBlocked(ref buildValid, ModifiedTerrainBlocksBlocked, ModifiedTerrainBlocksConnector, ownerID, isNeedTerrainUnder);
@@ -595,7 +595,7 @@ public static class BuildValidFunctions
                 // owner, or a deep drilling pipe.
                 if (tb.IsActive == true || //Wenn Fully-Npc Böck vorhanden
                     MainManager.TerrainBlockInfoDataBase.IsBlockedTerrainBlockAndPre(tb) || //Blockcheck - auch auf preFoundation
-                    MainManager.TerrainBlockInfoDataBase.IsConnectorTerrainBlock(tb) != BuildComponentBase.CONNECTOR_TYPE.NONE || //Wen auf dieser Position schon das richtige Parent ist, also der gleiche Blockyp am Haus-Block vorhanden ist
+                    MainManager.TerrainBlockInfoDataBase.IsConnectorTerrainBlock(tb) != BuildComponentBase.CONNECTOR_TYPE.NULL || //Wen auf dieser Position schon das richtige Parent ist, also der gleiche Blockyp am Haus-Block vorhanden ist
                     MainManager.BuildingManager.BuildPowerManager.CheckBuildComponentValid(tb, ownerID) == false || //Prüft, ob die Powerkammpone valid ist, also ob diese nicht auf einer PreFoundation stehen oder ob es kein PowerConnector ist, oder ob dieser Ownwerwchanged
                     MainManager.BuildingManager.BuildDeepDrillingManager.IsBlockedByDeepDrillingPipe(tb) == true
                     )
@@ -615,7 +615,7 @@ public static class BuildValidFunctions
                 // are run for blocked blocks only.
                 if(tb.IsActive == true || //Wenn Fully-Npc Böck vorhanden
                     MainManager.TerrainBlockInfoDataBase.IsBlockedTerrainBlockAndPre(tb) == true || //Blockcheck - auch auf preFoundation
-                    MainManager.TerrainBlockInfoDataBase.IsConnectorTerrainBlock(tb) != BuildComponentBase.CONNECTOR_TYPE.NONE) //Wen auf dieser Position schon das richtige Parent ist, also der gleiche Blockyp am Haus-Block
+                    MainManager.TerrainBlockInfoDataBase.IsConnectorTerrainBlock(tb) != BuildComponentBase.CONNECTOR_TYPE.NULL) //Wen auf dieser Position schon das richtige Parent ist, also der gleiche Blockyp am Haus-Block
                 {
                     buildValid = false;
                 }

@@ -19,6 +19,8 @@ public partial class BuildWallInfoTotal
 
     public List<TerrainBlock> TerrainBlockArea;
     public Vector3Int Area;
+    public Vector3 OffSet;
+    public List<BuildWallInfoSingle> BuildWallInfosSingle;
 
     /// <summary>
     /// Capacity 128 means dragging up to 128 wall tiles needs no reallocation.
@@ -70,7 +72,7 @@ public partial class BuildWallInfoTotal
     }
 
     /// <summary>
-    /// Only NORMAL walls can be dragged; every other type uses limits of 1 and 1 in place of 25.
+    /// Only WALL type walls can be dragged; every other type uses limits of 1 and 1 in place of 25.
     /// </summary>
     public void RecalculateTerrainBlockArea(TerrainBlock terrainBlockStart, TerrainBlock terrainBlockEnd)
     {
@@ -83,7 +85,7 @@ public partial class BuildWallInfoTotal
         }
 
         // Normal walls span a line with limits 25 and 25, the same as fences.
-        if (ItemBuildComponent.PropertyStructItemBuildComponentWall.WallType == BuildingManager.WALL_TYPE.NORMAL)
+        if (ItemBuildComponent.PropertyStructItemBuildComponentWall.WallType == BuildingManager.WALL_TYPE.WALL)
         {
             Area = TF.RecalculateTerrainBlocksZoneLine(TerrainBlockArea, terrainBlockStart, terrainBlockEnd, 25, 25, BuildingManager.DIRECTION_TYPE.TOP);
         }
@@ -149,7 +151,7 @@ public partial class BuildWallInfoTotal
     /// </summary>
     public void CreateMesh()
     {
-        if (ItemBuildComponent.PropertyStructItemBuildComponentWall.WallType == BuildingManager.WALL_TYPE.NORMAL)
+        if (ItemBuildComponent.PropertyStructItemBuildComponentWall.WallType == BuildingManager.WALL_TYPE.WALL)
         {
             TerrainMeshCreator.CreateBuildComponentWallMeshesBuildMode(this, MainManager.BuildingManager.BuildMeshManager.MeshPlanesInfoWall);
         }

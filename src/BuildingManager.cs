@@ -97,7 +97,8 @@ public class BuildingManager : MonoBehaviour
         FENCES,
         CHIMNEYS,
         REPLACE,
-        BATTLEMENTS
+        BATTLEMENTS,
+        NORMAL
     }
 
     public enum BUILD_TYPE_TYPE
@@ -1525,7 +1526,7 @@ public class BuildingManager : MonoBehaviour
         var v1 = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentRoof>(v0);
         if (v1 != null)
         {
-            if (v1.BuildConstructionInfoSingle.RoofTileType != BuildConstructionInfoSingle.ROOF_TILE_TYPE.FULL || v1.RotationType != buildFurnitureInfoTotal.RotationType)
+            if (v1.BuildConstructionInfoSingle.RoofTileType != BuildRoofManager.ROOFTILETYPE.FULL || v1.RotationType != buildFurnitureInfoTotal.RotationType)
             {
                 buildValid = false;
             }
@@ -1536,7 +1537,7 @@ public class BuildingManager : MonoBehaviour
             var v2 = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentPreRoof>(v0);
             if (v2 != null)
             {
-                if (v2.BuildConstructionInfoSingle.RoofTileType != BuildConstructionInfoSingle.ROOF_TILE_TYPE.FULL || v2.RotationType != buildFurnitureInfoTotal.RotationType)
+                if (v2.BuildConstructionInfoSingle.RoofTileType != BuildRoofManager.ROOFTILETYPE.FULL || v2.RotationType != buildFurnitureInfoTotal.RotationType)
                 {
                     buildValid = false;
                 }
@@ -1619,9 +1620,9 @@ public class BuildingManager : MonoBehaviour
         {
             ItemBuildComponentLightningProtector ibclp = (ItemBuildComponentLightningProtector)itemBuildComponent;
 
-            // Only the DEFENCE type is a free standing protector; every other type is placed on a
+            // Only the GROUND type is a free standing protector; every other type is placed on a
             // roof.
-            if (ibclp.PSIBuildComponentLightingProtector.Type == LightningProtectorMode.TYPE.DEFENCE)
+            if (ibclp.PSIBuildComponentLightingProtector.Type == BuildComponentLightningProtector.TYPE.GROUND)
             {
                 return BuildFurnitureInfoTotal.MODE.LIGHTING_PROTECTOR;
             }

@@ -19,6 +19,7 @@ public class ConstructionZoneTile
 
     public bool IsFoundation;
     public bool IsMarkedSearch;
+    public Vector3 OffSet;
 
     [System.NonSerialized]
     public ConstructionWallTile ConstructionWallTileTop;

@@ -735,10 +735,10 @@ public struct NTS_BuildComponentsPreNpcTargets
 
      public static void LockNTS(NTS_BuildComponentsPreNpcTargets nts, object referencedObject, bool isLock, int ownerID)
      {
-          // The byte is cast to the enum without a range check. Only DEFAULT and REPLACE take an
+          // The byte is cast to the enum without a range check. Only BUILD and REPLACE take an
           // action; any other value locks nothing.
           BuildComponentsPreNpcTargets.TYPE type = (BuildComponentsPreNpcTargets.TYPE)nts.Type;
-          if (type == BuildComponentsPreNpcTargets.TYPE.DEFAULT)
+          if (type == BuildComponentsPreNpcTargets.TYPE.BUILD)
           {
                for (int i = 0, iLen = nts.NTS_BCMultiInfos.Length; i < iLen; i++)
                {

@@ -132,6 +132,7 @@ public class EVEventVolcano : EVEvent {
 
 public class EVEventWildFireInfo {
     public string KeyThis;
+    public UnityEngine.Vector2 FirePower;
 }
 
 public class EVEventVolcanoInfo {

@@ -251,7 +251,7 @@ public class DestroyBuildComponentsInfoTotal
                 {
                     // Block and repaint modes work on the block above the hit surface, where built
                     // parts stand.
-                    tb = tb.TopBlock();
+                    tb = tb.TerrainBlockTopBlock();
                 }
 
                 if (bcb != null)
@@ -260,23 +260,23 @@ public class DestroyBuildComponentsInfoTotal
                     // to the block above their own block; all other parts use their own block.
                     if (bcb.GetType() == typeof(BuildComponentPrePowerCable) || bcb.GetType() == typeof(BuildComponentPowerCable))
                     {
-                        tb = bcb.TerrainBlock.TopBlock();
+                        tb = bcb.TerrainBlock.TerrainBlockTopBlock();
                     }
                     else if (bcb.GetType() == typeof(BuildComponentDoorFrame) || bcb.GetType() == typeof(BuildComponentPreDoorFrame))
                     {
-                        tb = bcb.TerrainBlock.TopBlock();
+                        tb = bcb.TerrainBlock.TerrainBlockTopBlock();
                     }
                     else if (bcb.GetType() == typeof(BuildComponentOnWall) || bcb.GetType() == typeof(BuildComponentPreOnWall))
                     {
-                        tb = bcb.TerrainBlock.TopBlock();
+                        tb = bcb.TerrainBlock.TerrainBlockTopBlock();
                     }
                     else if (bcb.GetType() == typeof(BuildComponentWindow) || bcb.GetType() == typeof(BuildComponentPreWindow))
                     {
-                        tb = bcb.TerrainBlock.TopBlock();
+                        tb = bcb.TerrainBlock.TerrainBlockTopBlock();
                     }
                     else if (bcb as BuildComponentWallSlotComponent || bcb as BuildComponentPreWallSlotComponent)
                     {
-                        tb = bcb.TerrainBlock.TopBlock();
+                        tb = bcb.TerrainBlock.TerrainBlockTopBlock();
                     }
                     else
                     {
@@ -310,30 +310,30 @@ public class DestroyBuildComponentsInfoTotal
         {
             if (tb != null)
             {
-                tb = tb.TopBlock();
+                tb = tb.TerrainBlockTopBlock();
             }
 
             if (bcb != null)
             {
                 if (bcb.GetType() == typeof(BuildComponentPrePowerCable) || bcb.GetType() == typeof(BuildComponentPowerCable))
                 {
-                    tb = bcb.TerrainBlock.TopBlock();
+                    tb = bcb.TerrainBlock.TerrainBlockTopBlock();
                 }
                 else if (bcb.GetType() == typeof(BuildComponentDoorFrame) || bcb.GetType() == typeof(BuildComponentPreDoorFrame))
                 {
-                    tb = bcb.TerrainBlock.TopBlock();
+                    tb = bcb.TerrainBlock.TerrainBlockTopBlock();
                 }
                 else if (bcb.GetType() == typeof(BuildComponentOnWall) || bcb.GetType() == typeof(BuildComponentPreOnWall))
                 {
-                    tb = bcb.TerrainBlock.TopBlock();
+                    tb = bcb.TerrainBlock.TerrainBlockTopBlock();
                 }
                 else if (bcb.GetType() == typeof(BuildComponentWindow) || bcb.GetType() == typeof(BuildComponentPreWindow))
                 {
-                    tb = bcb.TerrainBlock.TopBlock();
+                    tb = bcb.TerrainBlock.TerrainBlockTopBlock();
                 }
                 else if (bcb as BuildComponentWallSlotComponent || bcb as BuildComponentPreWallSlotComponent)
                 {
-                    tb = bcb.TerrainBlock.TopBlock();
+                    tb = bcb.TerrainBlock.TerrainBlockTopBlock();
                 }
                 else
                 {
@@ -913,7 +913,7 @@ public class DestroyBuildComponentsInfoTotal
 
             BuildComponentBase bc = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentBase>(nTb);
 
-            TerrainBlock topTB = nTb.TopBlock();
+            TerrainBlock topTB = nTb.TerrainBlockTopBlock();
             BuildComponentBase bcTop = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentBase>(topTB);
 
             // A door frame standing on the block above takes priority over whatever occupies this

@@ -374,7 +374,7 @@ public class EnvironmentEventManager : MonoBehaviour
                             }
 
                             TerrainPlant terrainPlant = TerrainPlantManager.GetTerrainPlantOnTerrainBlock(block);
-                            if (terrainPlant != null) { BuildStructureManager.DestroyTerrainPlantsServer(terrainPlant); }
+                            if (terrainPlant != null) { BuildStructureManager.DestroyTerrainPlantsServer(terrainPlant, BuildStructureManager.TYPENORMAL.DEFAULT); }
 
                             TerrainRockManager.NTSpawnTerrainRockServer(ItemDataBase.GetItemByID<ItemTerrainRock>(rockSpawn.ItemRockID), block, rockSpawn.PSIItemUnits);
                             if (NTSettings.IsServer())

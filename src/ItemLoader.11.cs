@@ -193,6 +193,7 @@ public static partial class ItemLoader
         [Serializable]
         public partial class JsonSettings
         {
+            public Vector2 PLAYER_ROTATION_X_BORDER;
             public float AUDIO_MASTER;
             public float AUDIO_MUSIC;
             public float AUDIO_EFFECTS;
@@ -413,7 +414,7 @@ public static partial class ItemLoader
     }
 
     [Serializable]
-    public class JsonAIPlayers
+    public partial class JsonAIPlayers
     {
 
         /// <summary>

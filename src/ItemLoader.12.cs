@@ -26,6 +26,7 @@ public static partial class ItemLoader
     [Serializable]
     public partial class JsonAIHerdSpawnInfoContainer
     {
+        public Vector2 StartBCMProductionsFactor;
         public JsonAIHerdSpawnInfoContainer()
         {
             // Default of 15 for every herd container kind, since all three derive from this one.
@@ -60,6 +61,12 @@ public static partial class ItemLoader
     [Serializable]
     public partial class JsonAIHerdSpawnInfo
     {
+        public Vector2 RespawnTime;
+        public Vector2 WaitTimeJobAttack;
+        public Vector2 WaitTimeJobDefend;
+        public Vector2 WaitTimeJobJump;
+        public Vector2 WaitTimeJobJumpDefend;
+        public Vector2 WaitTimeJobJumpAttack;
         /// <summary>
         /// This runs before the Predator, Default and Nest constructor bodies. None of them
         /// reassigns these fields, so all three herd kinds share these defaults.
@@ -108,6 +115,9 @@ public static partial class ItemLoader
     [Serializable]
     public partial class JsonAIHerdSpawnInfoPredator : JsonAIHerdSpawnInfo
     {
+        public Vector2 PredatorInModeTime;
+        public Vector2 PredatorAttackTime;
+        public Vector2 PredatorAttackRetryTime;
         public JsonAIHerdSpawnInfoPredator()
         {
             this.SpawnRangeStart = new Vector2Int(4, 6);
@@ -160,6 +170,7 @@ public static partial class ItemLoader
     [Serializable]
     public partial class JsonAIHerdSpawnInfoNest : JsonAIHerdSpawnInfo
     {
+        public Vector2 StartSpawnFactor;
         public JsonAIHerdSpawnInfoNest()
         {
             // Nest herds use StartSpawnFactor instead of SpawnRangeStart. The (0.7, 0.9) value
@@ -215,6 +226,9 @@ public static partial class ItemLoader
     [Serializable]
     public partial class JsonAIEvolveInfo
     {
+        public Vector2 TimeEvolveNext;
+        public Vector2 TimeEvolveCheck;
+        public Vector2 TimeEvolveAfterAttack;
         public JsonAIEvolveInfo()
         {
             // Each pair keeps x below y. The wait after an attack, 60 to 120, is longer than both
@@ -282,6 +296,14 @@ public static partial class ItemLoader
     [Serializable]
     public partial class JsonAIAnimalAttackCreateInfo
     {
+        public Vector2 StartSpawnFactor;
+        public Vector2 JobWaitTimeStart;
+        public Vector2 JobWaitTimeNormal;
+        public Vector2 JobWaitTimeAttack;
+        public Vector2 JobWaitTimeDefend;
+        public Vector2 JobWaitTimeLeaveMap;
+        public Vector2 JobWaitTimeJobJumpDefend;
+        public Vector2 JobWaitTimeJobJumpAttack;
         /// <summary>
         /// Group, carrion and attack containers all hold lists of this one type. Changing a field
         /// or default here changes all three data sets at once.
@@ -413,6 +435,13 @@ public static partial class ItemLoader
     [Serializable]
     public partial class JsonAIAnimalDefendCreateInfo
     {
+        public Vector2 StartSpawnFactor;
+        public Vector2 JobWaitTimeStart;
+        public Vector2 JobWaitTimeAttack;
+        public Vector2 JobWaitTimeDefend;
+        public Vector2 JobWaitTimeLeaveMap;
+        public Vector2 JobWaitTimeJobJumpDefend;
+        public Vector2 JobWaitTimeJobJumpAttack;
         /// <summary>
         /// This shares its start, attack, defend, leave-map and jump defaults with the attack
         /// create info. It has no Normal job, no equipment limits and no corpse settings, and it
@@ -526,6 +555,12 @@ public static partial class ItemLoader
     [Serializable]
     public partial class JsonAIAnimalQuestCreateInfo
     {
+        public Vector2 JobWaitTimeStart;
+        public Vector2 JobWaitTimeAttack;
+        public Vector2 JobWaitTimeDefend;
+        public Vector2 JobWaitTimeLeaveMap;
+        public Vector2 JobWaitTimeJobJumpDefend;
+        public Vector2 JobWaitTimeJobJumpAttack;
         public JsonAIAnimalQuestCreateInfo()
         {
             this.AITechKey = "start";
@@ -618,6 +653,11 @@ public static partial class ItemLoader
     [Serializable]
     public partial class JsonAIAnimalNestCreateInfo
     {
+        public Vector2 StartSpawnFactor;
+        public Vector2 JobWaitTimeStart;
+        public Vector2 JobWaitTimeNest;
+        public Vector2 JobWaitTimeAttack;
+        public Vector2 JobWaitTimeDefend;
         public JsonAIAnimalNestCreateInfo()
         {
             this.AITechKey = "start";
@@ -729,6 +769,8 @@ public static partial class ItemLoader
     [Serializable]
     public partial class JsonAIAnimalNestAttackEventInfo
     {
+        public Vector2 TimeRespawn;
+        public Vector2 ProbabilityAttackDefaultTarget;
         public JsonAIAnimalNestAttackEventInfo()
         {
             // FirstRespawnFactor starts at 1. RequiredUnitsFactor 0.7 is higher than
@@ -956,6 +998,8 @@ public static partial class ItemLoader
     [Serializable]
     public partial class JsonAINpcGroupCreateInfo
     {
+        public Vector2 WaitTimes;
+        public Vector2 WaitTimesCaptive;
         public string AITechKey;
 
         public JsonAINpcGroupSpawnInfoKS AINpcGroupSpawnInfoKS;

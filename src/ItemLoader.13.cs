@@ -438,6 +438,9 @@ public static partial class ItemLoader
     [System.Serializable]
     public partial class JsonAINpcCreateEquipInfo
     {
+        public Vector2 MeleeToRangeProbability;
+        public Vector2 MeleeHasShieldProbability;
+        public Vector2 BodyArmorProbability;
         public JsonAINpcCreateEquipInfo()
         {
             KeyThis = "default";
@@ -586,6 +589,7 @@ public static partial class ItemLoader
     [System.Serializable]
     public partial class JsonAINpcGroupAttackInfo
     {
+        public Vector2 PrepareColonistWaitTime;
         public JsonAINpcGroupAttackInfo()
         {
             KeyThis = "default";

@@ -468,6 +468,9 @@ public static partial class ItemLoader
             [Serializable]
             public partial class JsonAIEventLightningStrikeInfoX
             {
+                public Vector2 BuildComponentDamageValue;
+                public Vector2 BuildComponentLoadValue;
+                public Vector2 BuildComponentOverPoweredValue;
                 public int MaxBuildComponnts;
                 public float FuelExplodeProbability;
                 public float CreatureLightingStrikeDamage;
@@ -639,6 +642,7 @@ public static partial class ItemLoader
         [Serializable]
         public class JsonWeather
         {
+            public Vector2 TimeSpan;
             public int ID;
             public string Title;
             public string Sprite;

@@ -133,6 +133,7 @@ public static partial class ItemLoader
         [Serializable]
         public class JsonItemSEPoisoning : JsonItemSE
         {
+            public Vector2 ImmobilizedRange;
             public string Type;
             /// <summary>
             /// Defaults to 0.1. Whatever tick interval this drives is set by the consumer.
@@ -161,6 +162,9 @@ public static partial class ItemLoader
         [Serializable]
         public partial class JsonItemSEPoisoningFollowSE
         {
+            public Vector2 PeakRange;
+            public Vector2 PeakProbability;
+            public Vector2 PeakValue;
             /// <summary>
             /// Holds the ID of another status effect, so it must match an ID defined in the
             /// catalogue.
@@ -181,6 +185,7 @@ public static partial class ItemLoader
         [Serializable]
         public partial class JsonItemSEMoodInfluenceInfo
         {
+            public Vector2 Range;
             /// <summary>
             /// Integer IDs. The constructor sets this to an empty list so a missing key yields no
             /// IDs rather than null.
@@ -200,6 +205,7 @@ public static partial class ItemLoader
         [Serializable]
         public partial class JsonItemSEFaceInfluenceInfo
         {
+            public Vector2 Range;
             /// <summary>
             /// FaceSet stays a string key here and is resolved to a runtime type only in Convert.
             /// </summary>
@@ -317,6 +323,9 @@ public static partial class ItemLoader
         [Serializable]
         public partial class JsonItemSEBurning : JsonItemSE
         {
+            public Vector2 ShockTime;
+            public Vector2 ImmobilizedTime;
+            public float ReactionUnconsciousFactor;
             /// <summary>
             /// Set up in the constructor rather than with field initializers, alongside fields
             /// declared in the other part of this partial class.

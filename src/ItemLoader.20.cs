@@ -185,6 +185,12 @@ public static partial class ItemLoader
         [System.Serializable]
         public partial class JsonPSIExplosion
         {
+            public Vector2 ImmobilizedTime;
+            public Vector2 ExplosionDamage;
+            public Vector2 FireDamage;
+            public Vector2 IngniteDamage;
+            public Vector2 AcidDamage;
+            public Vector2 FirePower;
             public bool IsDestroyTreeOnHit = true;
             public int ExplosionEffectID;
             public float ImmobolizedRange;
@@ -220,6 +226,10 @@ public static partial class ItemLoader
         [System.Serializable]
         public class JsonPSIExplosionSE
         {
+            public Vector2 Value;
+            public Vector2 ComponentShockRange;
+            public Vector2 ComponentShockDamage;
+            public Vector2 ComponentShockOverPoweredValue;
             public int SEID;
             /// <summary>
             /// A value of -1 means no direct-creature value is set for this status effect, matching
@@ -232,6 +242,9 @@ public static partial class ItemLoader
         [System.Serializable]
         public class JsonPSIRadiationSource
         {
+            public Vector2 Range;
+            public Vector2 RangeSound;
+            public Vector3 Position;
             public float Itensity;
             public float Time;
         }
@@ -239,6 +252,10 @@ public static partial class ItemLoader
         [System.Serializable]
         public class JsonPSIRadiationExplosion
         {
+            public Vector2 Range;
+            public Vector2 ComponentShockRange;
+            public Vector2 ComponentShockDamage;
+            public Vector2 ComponentShockOverPoweredValue;
             public float Itensity;
         }
 
@@ -389,6 +406,7 @@ public static partial class ItemLoader
         [System.Serializable]
         public class JsonPSIWeaponShellInfo
         {
+            public Vector2 ShellSpreadFactor;
             public string ShellType;
             public float ShellSpeed;
             public float ShellAngularVelocity;
@@ -632,6 +650,8 @@ public static partial class ItemLoader
         [System.Serializable]
         public class JsonPSIBuildStatus
         {
+            public Vector3 AimPosition;
+            public Vector3 LightningStrikePosition;
             /// <summary>
             /// Default building health is 300.
             /// </summary>
@@ -682,6 +702,7 @@ public static partial class ItemLoader
         [System.Serializable]
         public class JsonPSIBuildExplosionInfo
         {
+            public Vector3 Position;
             public bool IsActive;
             public float PropabilityByLightingStrike;
             public JsonPSIExplosion JsonPSIExplosion = new JsonPSIExplosion();
@@ -761,6 +782,7 @@ public static partial class ItemLoader
         [System.Serializable]
         public class JsonPSIBuildComponentSprinkler
         {
+            public Vector3 SprinklePoint;
             /// <summary>
             /// Sprinklers water within 3 units, run 3 rounds and activate at day time 14. Each
             /// watering cuts grow time by 144.
@@ -800,6 +822,8 @@ public static partial class ItemLoader
         [System.Serializable]
         public class JsonPSIBuildComponentLightningProtector
         {
+            public Vector3 ProtectionPoint;
+            public Vector3 ImpactPoint;
             //IMPORTANT AS DATABASE TAG: "ELightningProtectorType"
             public string Type;
             public float ProtectionHeight;

@@ -102,6 +102,8 @@ public static partial class ItemLoader
         [Serializable]
         public partial class JsonPSIPetInfo
         {
+            public Vector2 JobTimeRangeDefault;
+            public Vector2 JobTimeRangeDefend;
             public int JobDistanceDefault;
             public int JobDistanceDefend;
 
@@ -239,6 +241,7 @@ public static partial class ItemLoader
     {
         public string Title;
         public string ID;
+        public Vector2 Dimension;
         public List<JsonTechnologyPanelSection> TechnologyPanelSections = new List<JsonTechnologyPanelSection>();
     }
 
@@ -246,6 +249,7 @@ public static partial class ItemLoader
     private class JsonTechnologyPanelSection
     {
         public string Title;
+        public Vector2 Dimension;
         public string ColorEnabled;
         public string ColorDisabled;
     }

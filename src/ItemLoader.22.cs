@@ -282,6 +282,7 @@ public static partial class ItemLoader {
     [System.Serializable]
     public class JsonEVEventWildFireInfo
     {
+        public Vector2 FirePower;
         public string KeyThis;
     }
 
@@ -555,6 +556,7 @@ public static partial class ItemLoader {
         [System.Serializable]
         public class JsonTutorialSectionArrow
         {
+            public Vector2 Position;
             public float Rotation;
             public string Text;
 

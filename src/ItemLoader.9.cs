@@ -2,11 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static AnimalFoodInfo.Food;
-using static ItemConsumable.Consumables;
-using static ItemEffect.Effect;
-using static ItemQuest.QuestInfo;
-using static ItemQuestSetting;
 using static ItemSF.ItemScienceItemLockInfo;
 using static NpcAttributeManager;
 using static ItemLoader.JsonItems;
@@ -135,22 +130,22 @@ public static partial class ItemLoader
     }
     private static void LoadJsonItem(Item i, JsonItem j)
     {
-        i.PSIItem = Convert(j.JsonPSIItem);
-        i.PSISortInfo = Convert(j.JsonPSISortInfo);
+        i.PSIItem = JsonPSI.Convert(j.JsonPSIItem);
+        i.PSISortInfo = JsonPSI.Convert(j.JsonPSISortInfo);
     }
     private static void LoadJsonItemResource(ItemResource i, JsonItemResource j)
     {
-        i.PSIResource = Convert(j.JsonPSIResource);
-        i.PSIResourceSecond = Convert(j.JsonPSIResourceSecond);
-        i.PSIDecay = Convert(j.JsonPSIDecay);
-        i.PSICraft = Convert(j.JsonPSICraft);
-        i.PSIUpgrade = Convert(j.JsonPSIUpgrade);
-        i.PSIDismantle = Convert(j.JsonPSIDismantle);
-        i.PSIResourceBurn = Convert(j.JsonPSIResourceBurn);
-        i.PSIRadiationSource = Convert(j.JsonPSIRadiationSource);
-        i.PSIResourceStatus = Convert(j.JsonPSIResourceStatus);
-        i.PSIItemDefenceInfo = Convert(j.JsonPSIItemDefenceInfo);
-        i.PSIFireBurnInfo = Convert(j.JsonPSIFireBurnInfo);
+        i.PSIResource = JsonPSI.Convert(j.JsonPSIResource);
+        i.PSIResourceSecond = JsonPSI.Convert(j.JsonPSIResourceSecond);
+        i.PSIDecay = JsonPSI.Convert(j.JsonPSIDecay);
+        i.PSICraft = JsonPSI.Convert(j.JsonPSICraft);
+        i.PSIUpgrade = JsonPSI.Convert(j.JsonPSIUpgrade);
+        i.PSIDismantle = JsonPSI.Convert(j.JsonPSIDismantle);
+        i.PSIResourceBurn = JsonPSI.Convert(j.JsonPSIResourceBurn);
+        i.PSIRadiationSource = JsonPSI.Convert(j.JsonPSIRadiationSource);
+        i.PSIResourceStatus = JsonPSI.Convert(j.JsonPSIResourceStatus);
+        i.PSIItemDefenceInfo = JsonPSI.Convert(j.JsonPSIItemDefenceInfo);
+        i.PSIFireBurnInfo = JsonPSI.Convert(j.JsonPSIFireBurnInfo);
 
         // The upgrade data is checked on the JSON source after conversion, and the error names the
         // item ID. An invalid upgrade stops loading before TryLoadEICMIs sees the item.
@@ -162,120 +157,120 @@ public static partial class ItemLoader
     }
     private static void LoadJsonItemCurrency(ItemCurrency i, JsonItemCurrency j)
     {
-        i.PSICurrency = Convert(j.JsonPSICurrency);
+        i.PSICurrency = JsonPSI.Convert(j.JsonPSICurrency);
     }
     private static void LoadJsonItemQuestObject(ItemQuestObject i, JsonItemQuestObject j)
     {
-        i.PSIQuestObject = Convert(j.JsonPSIQuestObject);
+        i.PSIQuestObject = JsonPSI.Convert(j.JsonPSIQuestObject);
     }
     private static void LoadJsonItemSpecial(ItemSpecial i, JsonItemSpecial j)
     {
-        i.PSIItemSpecial = Convert(j.JsonPSIItemSpecial);
+        i.PSIItemSpecial = JsonPSI.Convert(j.JsonPSIItemSpecial);
     }
     private static void LoadJsonItemMedicine(ItemMedicine i, JsonItemMedicine j)
     {
-        i.PSIMedicine = Convert(j.JsonPSIMedicine);
+        i.PSIMedicine = JsonPSI.Convert(j.JsonPSIMedicine);
     }
     private static void LoadJsonItemRocket(ItemRocket i, JsonItemRocket j)
     {
-        i.PSIRocket = Convert(j.JsonPSIRocket);
-        i.PSIExplosion = Convert(j.JsonPSIExplosion);
-        i.AmmoPSIRadiationSource = Convert(j.AmmoPSIRadiationSource);
-        i.AmmoPSIRadiationExplosion = Convert(j.AmmoPSIRadiationExplosion);
+        i.PSIRocket = JsonPSI.Convert(j.JsonPSIRocket);
+        i.PSIExplosion = JsonPSI.Convert(j.JsonPSIExplosion);
+        i.AmmoPSIRadiationSource = JsonPSI.Convert(j.AmmoPSIRadiationSource);
+        i.AmmoPSIRadiationExplosion = JsonPSI.Convert(j.AmmoPSIRadiationExplosion);
 
         i.KeyRadiationObject = j.KeyRadiationObject;
     }
     private static void LoadJsonItemEquipment(ItemEquipment i, JsonItemEquipment j)
     {
-        i.PSIEquipment = Convert(j.JsonPSIEquipment);
-        i.PSIAIPlayerEquipment = Convert(j.JsonPSIAIPlayerEquipment);
+        i.PSIEquipment = JsonPSI.Convert(j.JsonPSIEquipment);
+        i.PSIAIPlayerEquipment = JsonPSI.Convert(j.JsonPSIAIPlayerEquipment);
     }
     private static void LoadJsonItemBodyArmor(ItemBodyArmor i, JsonItemBodyArmor j)
     {
-        i.PSICombatInfoDefence = Convert(j.JsonPSICombatInfoDefence);
-        i.PSIWeaponShieldInfo = Convert(j.JsonPSIWeaponShieldInfo);
+        i.PSICombatInfoDefence = JsonPSI.Convert(j.JsonPSICombatInfoDefence);
+        i.PSIWeaponShieldInfo = JsonPSI.Convert(j.JsonPSIWeaponShieldInfo);
     }
     private static void LoadJsonItemWeaponMelee(ItemWeaponMelee i, JsonItemWeaponMeele j)
     {
-        i.PSICombatInfoDefence = Convert(j.JsonPSICombatInfoDefence);
-        i.PSICombatInfoMelee = Convert(j.JsonPSICombatInfoMelee);
+        i.PSICombatInfoDefence = JsonPSI.Convert(j.JsonPSICombatInfoDefence);
+        i.PSICombatInfoMelee = JsonPSI.Convert(j.JsonPSICombatInfoMelee);
     }
     private static void LoadJsonItemWeaponBlock(ItemWeaponBlock i, JsonItemWeaponBlock j)
     {
-        i.PSICombatInfoDefence = Convert(j.JsonPSICombatInfoDefence);
-        i.PSIWeaponShieldInfo = Convert(j.JsonPSIWeaponShieldInfo);
+        i.PSICombatInfoDefence = JsonPSI.Convert(j.JsonPSICombatInfoDefence);
+        i.PSIWeaponShieldInfo = JsonPSI.Convert(j.JsonPSIWeaponShieldInfo);
     }
     private static void LoadJsonItemWeaponRange(ItemWeaponRange i, JsonItemWeaponRange j)
     {
-        i.PSICombatInfoDefence = Convert(j.JsonPSICombatInfoDefence);
-        i.PSICombatInfoMelee = Convert(j.JsonPSICombatInfoMelee);
-        i.PSICombatInfoRange = Convert(j.JsonPSICombatInfoRange);
+        i.PSICombatInfoDefence = JsonPSI.Convert(j.JsonPSICombatInfoDefence);
+        i.PSICombatInfoMelee = JsonPSI.Convert(j.JsonPSICombatInfoMelee);
+        i.PSICombatInfoRange = JsonPSI.Convert(j.JsonPSICombatInfoRange);
     }
     private static void LoadJsonItemWeaponRangeBow(ItemWeaponRangeBow i, JsonItemWeaponRangeBow j)
     {
-        i.PSIWeaponBowInfo = Convert(j.JsonPSIWeaponBowInfo);
+        i.PSIWeaponBowInfo = JsonPSI.Convert(j.JsonPSIWeaponBowInfo);
     }
     private static void LoadJsonItemWeaponRangeGun(ItemWeaponRangeGun i, JsonItemWeaponRangeGun j)
     {
-        i.PSIWeaponGunInfo = Convert(j.JsonPSIWeaponGunInfo);
-        i.PSIWeaponShellInfo = Convert(j.JsonPSIWeaponShellInfo);
+        i.PSIWeaponGunInfo = JsonPSI.Convert(j.JsonPSIWeaponGunInfo);
+        i.PSIWeaponShellInfo = JsonPSI.Convert(j.JsonPSIWeaponShellInfo);
     }
     private static void LoadJsonItemWeaponRangeRPG(ItemWeaponRangeRPG i, JsonItemWeaponRangeRPG j)
     {
-        i.PSIWeaponRPGInfo = Convert(j.JsonPSIWeaponRPGInfo);
-        i.PSIWeaponAmmoItemsInfo = Convert(j.JsonPSIWeaponAmmoItemsInfo);
+        i.PSIWeaponRPGInfo = JsonPSI.Convert(j.JsonPSIWeaponRPGInfo);
+        i.PSIWeaponAmmoItemsInfo = JsonPSI.Convert(j.JsonPSIWeaponAmmoItemsInfo);
     }
     private static void LoadJsonItemWeaponRangeFlamethrower(ItemWeaponRangeFlamethrower i, JsonItemWeaponRangeFlamethrower j)
     {
-        i.PSICombatInfoFlame = Convert(j.JsonPSICombatInfoFlame);
-        i.PSIWeaponFlamethrowerInfo = Convert(j.JsonPSIWeaponFlamethrowerInfo);
-        i.PSIWeaponAmmoItemsInfo = Convert(j.JsonPSIWeaponAmmoItemsInfo);
+        i.PSICombatInfoFlame = JsonPSI.Convert(j.JsonPSICombatInfoFlame);
+        i.PSIWeaponFlamethrowerInfo = JsonPSI.Convert(j.JsonPSIWeaponFlamethrowerInfo);
+        i.PSIWeaponAmmoItemsInfo = JsonPSI.Convert(j.JsonPSIWeaponAmmoItemsInfo);
     }
     private static void LoadJsonItemWeaponRangeMiniGun(ItemWeaponRangeMiniGun i, JsonItemWeaponRangeMiniGun j)
     {
-        i.PSIWeaponGunInfo = Convert(j.JsonPSIWeaponGunInfo);
-        i.PSIWeaponShellInfo = Convert(j.JsonPSIWeaponShellInfo);
-        i.PSIWeaponMiniGunInfo = Convert(j.JsonPSIWeaponMiniGunInfo);
-        i.PSIWeaponAmmoItemsInfo = Convert(j.JsonPSIWeaponAmmoItemsInfo);
+        i.PSIWeaponGunInfo = JsonPSI.Convert(j.JsonPSIWeaponGunInfo);
+        i.PSIWeaponShellInfo = JsonPSI.Convert(j.JsonPSIWeaponShellInfo);
+        i.PSIWeaponMiniGunInfo = JsonPSI.Convert(j.JsonPSIWeaponMiniGunInfo);
+        i.PSIWeaponAmmoItemsInfo = JsonPSI.Convert(j.JsonPSIWeaponAmmoItemsInfo);
     }
     private static void LoadJsonItemWeaponRangeThrow(ItemWeaponRangeThrow i, JsonItemWeaponRangeThrow j)
     {
-        i.PSIWeaponThrowInfo = Convert(j.JsonPSIWeaponThrowInfo);
-        i.PSIExplosion = Convert(j.JsonPSIExplosion);
+        i.PSIWeaponThrowInfo = JsonPSI.Convert(j.JsonPSIWeaponThrowInfo);
+        i.PSIExplosion = JsonPSI.Convert(j.JsonPSIExplosion);
     }
     private static void LoadJsonItemConsumable(ItemConsumable i, JsonItemConsumable j)
     {
-        i.PSIConsume = Convert(j.JsonPSIConsume);
-        i.PSIJobIconInfo = Convert(j.JsonPSIJobIconInfo);
+        i.PSIConsume = JsonPSI.Convert(j.JsonPSIConsume);
+        i.PSIJobIconInfo = JsonPSI.Convert(j.JsonPSIJobIconInfo);
     }
     private static void LoadJsonItemFood(ItemFood i, JsonItemFood j)
     {
-        i.PSIFood = Convert(j.JsonPSIFood);
+        i.PSIFood = JsonPSI.Convert(j.JsonPSIFood);
     }
     private static void LoadJsonItemSubstance(ItemSubstance i, JsonItemSubstance j)
     {
-        i.PSISubstance = Convert(j.JsonPSISubstance);
-        i.PSIToolEffectInfo = Convert(j.JsonPSIToolEffectInfo);
+        i.PSISubstance = JsonPSI.Convert(j.JsonPSISubstance);
+        i.PSIToolEffectInfo = JsonPSI.Convert(j.JsonPSIToolEffectInfo);
     }
     private static void LoadJsonItemButcher(ItemButcher i, JsonItemButcher j)
     {
-        i.PSIButcher = Convert(j.JsonPSIButcher);
+        i.PSIButcher = JsonPSI.Convert(j.JsonPSIButcher);
     }
     private static void LoadJsonItemClothes(ItemClothes i, JsonItemClothes j)
     {
-        i.PSIClothesGeneral = Convert(j.JsonPSIClothesGeneral);
+        i.PSIClothesGeneral = JsonPSI.Convert(j.JsonPSIClothesGeneral);
     }
     private static void LoadJsonItemTerrainPlant(ItemTerrainPlant i, JsonItemTerrainPlant j)
     {
-        i.PSITerrainPlant = Convert(j.JsonPSITerrainPlant);
-        i.PSITerrainPlantStatusInfo = Convert(j.JsonPSITerrainPlantStatusInfo);
-        i.PSILikeTemperature = Convert(j.JsonPSILikeTemperature);
-        i.PSITerrainPlantFireInfo = Convert(j.JsonPSITerrainPlantFireInfo);
-        i.PSIFireBurnInfo = Convert(j.JsonPSIFireBurnInfo);
+        i.PSITerrainPlant = JsonPSI.Convert(j.JsonPSITerrainPlant);
+        i.PSITerrainPlantStatusInfo = JsonPSI.Convert(j.JsonPSITerrainPlantStatusInfo);
+        i.PSILikeTemperature = JsonPSI.Convert(j.JsonPSILikeTemperature);
+        i.PSITerrainPlantFireInfo = JsonPSI.Convert(j.JsonPSITerrainPlantFireInfo);
+        i.PSIFireBurnInfo = JsonPSI.Convert(j.JsonPSIFireBurnInfo);
     }
     private static void LoadJsonItemTerrainRock(ItemTerrainRock i, JsonItemTerrainRock j)
     {
-        i.PSITerrainRock = Convert(j.JsonPSITerrainRock);
+        i.PSITerrainRock = JsonPSI.Convert(j.JsonPSITerrainRock);
     }
     private static void LoadJsonItemMineralResource(ItemMineralResource i, JsonItemMineralResource j)
     {
@@ -294,56 +289,56 @@ public static partial class ItemLoader
     }
     private static void LoadJsonItemTerrainPlantGrass(ItemTerrainGrass i, JsonItemTerrainGrass j)
     {
-        i.PSITerrainGrass = Convert(j.JsonPSITerrainGrass);
+        i.PSITerrainGrass = JsonPSI.Convert(j.JsonPSITerrainGrass);
     }
     private static void LoadJsonItemTerrainTree(ItemTerrainTree i, JsonItemTerrainTree j)
     {
-        i.PSITerrainTree = Convert(j.JsonPSITerrainTree);
-        i.PSILikeTemperature = Convert(j.JsonPSILikeTemperature);
-        i.PSITerrainTreeFireInfo = Convert(j.JsonPSITerrainTreeFireInfo);
-        i.PSITerrainTreeBurnInfo = Convert(j.JsonPSITerrainTreeBurnInfo);
-        i.PSIFireBurnInfo = Convert(j.JsonPSIFireBurnInfo);
+        i.PSITerrainTree = JsonPSI.Convert(j.JsonPSITerrainTree);
+        i.PSILikeTemperature = JsonPSI.Convert(j.JsonPSILikeTemperature);
+        i.PSITerrainTreeFireInfo = JsonPSI.Convert(j.JsonPSITerrainTreeFireInfo);
+        i.PSITerrainTreeBurnInfo = JsonPSI.Convert(j.JsonPSITerrainTreeBurnInfo);
+        i.PSIFireBurnInfo = JsonPSI.Convert(j.JsonPSIFireBurnInfo);
     }
     private static void LoadJsonItemCreature(ItemCreature i, JsonItemCreature j)
     {
-        i.PSICreatureGenralInfo = Convert(j.JsonPSICreatureGenralInfo);
-        i.PSICreatureLookInfo = Convert(j.JsonPSICreatureLookInfo);
-        i.PSICreatureLockInfo = Convert(j.JsonPSICreatureLockInfo);
-        i.PSICreatureMoveInfo = Convert(j.JsonPSICreatureMoveInfo);
-        i.PSICreatureStatusInfo = Convert(j.JsonPSICreatureStatusInfo);
-        i.PSICreatureFireInfo = Convert(j.JsonPSICreatureFireInfo);
-        i.PSICreatureCombatInfo = Convert(j.JsonPSICreatureCombatInfo);
-        i.PSICreatureSpawnInfo = Convert(j.JsonPSICreatureSpawnInfo);
-        i.PSICreatureGroupInfo = Convert(j.JsonPSICreatureGroupInfo);
-        i.PSICreatureAsItemInfo = Convert(j.JsonPSICreatureAsItemInfo);
-        i.PSICreatureCorspeInfo = Convert(j.JsonPSICreatureCorpseInfo);
+        i.PSICreatureGenralInfo = JsonPSI.Convert(j.JsonPSICreatureGenralInfo);
+        i.PSICreatureLookInfo = JsonPSI.Convert(j.JsonPSICreatureLookInfo);
+        i.PSICreatureLockInfo = JsonPSI.Convert(j.JsonPSICreatureLockInfo);
+        i.PSICreatureMoveInfo = JsonPSI.Convert(j.JsonPSICreatureMoveInfo);
+        i.PSICreatureStatusInfo = JsonPSI.Convert(j.JsonPSICreatureStatusInfo);
+        i.PSICreatureFireInfo = JsonPSI.Convert(j.JsonPSICreatureFireInfo);
+        i.PSICreatureCombatInfo = JsonPSI.Convert(j.JsonPSICreatureCombatInfo);
+        i.PSICreatureSpawnInfo = JsonPSI.Convert(j.JsonPSICreatureSpawnInfo);
+        i.PSICreatureGroupInfo = JsonPSI.Convert(j.JsonPSICreatureGroupInfo);
+        i.PSICreatureAsItemInfo = JsonPSI.Convert(j.JsonPSICreatureAsItemInfo);
+        i.PSICreatureCorspeInfo = JsonPSI.Convert(j.JsonPSICreatureCorpseInfo);
 
-        i.PSIButcher = Convert(j.JsonPSIButcher);
+        i.PSIButcher = JsonPSI.Convert(j.JsonPSIButcher);
     }
     private static void LoadJsonItemAnimal(ItemAnimal i, JsonItemAnimal j)
     {
-        i.PSIAnimalAnimationInfo = Convert(j.JsonPSIAnimalAnimationInfo);
-        i.PSIAnimalFoodInfo = Convert(j.JsonPSIAnimalFoodInfo);
-        i.PSIAnimalLookInfo = Convert(j.JsonPSIAnimalLookInfo);
-        i.PSITameInfo = Convert(j.JsonPSITameInfo);
-        i.PSIPetInfo = Convert(j.JsonPSIPetInfo);
-        i.PSICreatureStaticPositionInfo = Convert(j.JsonPSICreatureStaticPositionInfo);
+        i.PSIAnimalAnimationInfo = JsonPSI.Convert(j.JsonPSIAnimalAnimationInfo);
+        i.PSIAnimalFoodInfo = JsonPSI.Convert(j.JsonPSIAnimalFoodInfo);
+        i.PSIAnimalLookInfo = JsonPSI.Convert(j.JsonPSIAnimalLookInfo);
+        i.PSITameInfo = JsonPSI.Convert(j.JsonPSITameInfo);
+        i.PSIPetInfo = JsonPSI.Convert(j.JsonPSIPetInfo);
+        i.PSICreatureStaticPositionInfo = JsonPSI.Convert(j.JsonPSICreatureStaticPositionInfo);
     }
     private static void LoadJsonItemColonist(ItemColonist i, JsonItemColonist j)
     {
         i.SkillValueJoin = j.SkillValueJoin;
-        i.PSIToolEffectInfoCutTree = Convert(j.JsonPSIToolEffectInfoCutTree);
-        i.PSIToolEffectInfoButcherStatic = Convert(j.JsonPSIToolEffectInfoButcherStatic);
-        i.PSIToolEffectInfoMineBlock = Convert(j.JsonPSIToolEffectInfoMineBlock);
-        i.PSIToolEffectInfoSeedPlant = Convert(j.JsonPSIToolEffectInfoSeedPlant);
-        i.PSIToolEffectInfoHarvestPlant = Convert(j.JsonPSIToolEffectInfoHarvestPlant);
-        i.PSIToolEffectInfoSupplyBag = Convert(j.JsonPSIToolEffectInfoSupplyBag);
-        i.PSIToolEffectInfoDrink = Convert(j.JsonPSIToolEffectInfoDrink);
+        i.PSIToolEffectInfoCutTree = JsonPSI.Convert(j.JsonPSIToolEffectInfoCutTree);
+        i.PSIToolEffectInfoButcherStatic = JsonPSI.Convert(j.JsonPSIToolEffectInfoButcherStatic);
+        i.PSIToolEffectInfoMineBlock = JsonPSI.Convert(j.JsonPSIToolEffectInfoMineBlock);
+        i.PSIToolEffectInfoSeedPlant = JsonPSI.Convert(j.JsonPSIToolEffectInfoSeedPlant);
+        i.PSIToolEffectInfoHarvestPlant = JsonPSI.Convert(j.JsonPSIToolEffectInfoHarvestPlant);
+        i.PSIToolEffectInfoSupplyBag = JsonPSI.Convert(j.JsonPSIToolEffectInfoSupplyBag);
+        i.PSIToolEffectInfoDrink = JsonPSI.Convert(j.JsonPSIToolEffectInfoDrink);
 
         foreach (JsonPSIToolEffectInfo f in j.JsonPSIToolEffectInfos)
         {
             // Converted tool effects are appended to the list the new ItemColonist already holds.
-            i.PSIToolEffectInfos.Add(Convert(f));
+            i.PSIToolEffectInfos.Add(JsonPSI.Convert(f));
         }
 
     }

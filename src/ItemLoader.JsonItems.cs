@@ -513,6 +513,7 @@ public static partial class ItemLoader
 		[Serializable]
 		public class JsonItemMineralResource : JsonItem
 		{
+			public Vector2 DespositModifier;
 			public string Title;
 			
 			public string Sprite;

@@ -8,7 +8,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Audio;
-using static ItemLoader.JsonTechnologies;
 using static ItemLoader.JsonInit;
 
 /// <summary>
@@ -939,7 +938,7 @@ public static partial class ItemLoader
 
         // Tech keys and colour containers are registered before players, so players added below
         // can refer to them.
-        foreach (JsonItems.JsonAIPlayers.JsonAIPlayerTechKey jsonAIPlayerTechKey in jsonAIPlayerContainer.JsonAIPlayerTechKeys)
+        foreach (JsonAIPlayers.JsonAIPlayerTechKey jsonAIPlayerTechKey in jsonAIPlayerContainer.JsonAIPlayerTechKeys)
         {
             var aIPlayerTechKey = new AIPlayerTechKey()
             {
@@ -949,16 +948,16 @@ public static partial class ItemLoader
             AIPlayerManager.LoadAIPlayerTechKey(aIPlayerTechKey);
         }
 
-        foreach (JsonItems.JsonAIPlayers.JsonAIPlayerGeneralColorContainer jsonAIPlayerGeneralColorContainer
+        foreach (JsonAIPlayers.JsonAIPlayerGeneralColorContainer jsonAIPlayerGeneralColorContainer
             in jsonAIPlayerContainer.JsonAIPlayerGeneralColorContainers)
         {
-            var aIPlayerGeneralColorContainer = JsonItems.JsonAIPlayers.Convert(jsonAIPlayerGeneralColorContainer);
+            var aIPlayerGeneralColorContainer = JsonAIPlayers.Convert(jsonAIPlayerGeneralColorContainer);
             AIPlayerManager.AddAIPlayerGeneralColorContainerFromItemLoader(aIPlayerGeneralColorContainer);
 
             Log.Writeln("Loaded AIPlayer MC: " + aIPlayerGeneralColorContainer.Title + " | " + aIPlayerGeneralColorContainer.Key);
         }
 
-        foreach (JsonItems.JsonAIPlayers.JsonAIPlayer jsonAIPlayer in jsonAIPlayerContainer.JsonAIPlayers)
+        foreach (JsonAIPlayers.JsonAIPlayer jsonAIPlayer in jsonAIPlayerContainer.JsonAIPlayers)
         {
             AIPlayer aIPlayer = new AIPlayer();
 
@@ -968,12 +967,12 @@ public static partial class ItemLoader
             aIPlayer.IsPlayer = jsonAIPlayer.IsPlayer;
             aIPlayer.IsNpcPlayer = jsonAIPlayer.IsNpcsPlayer;
             aIPlayer.DefaultColonyName = jsonAIPlayer.DefaultColonyName;
-            aIPlayer.AIPlayerClothesColors = JsonItems.JsonAIPlayers.Convert(jsonAIPlayer.JsonAIPlayerClothesColors);
-            aIPlayer.AIPlayerMaterialContainer = JsonItems.JsonAIPlayers.Convert(jsonAIPlayer.JsonAIPlayerMaterialContainer);
+            aIPlayer.AIPlayerClothesColors = JsonAIPlayers.Convert(jsonAIPlayer.JsonAIPlayerClothesColors);
+            aIPlayer.AIPlayerMaterialContainer = JsonAIPlayers.Convert(jsonAIPlayer.JsonAIPlayerMaterialContainer);
             // Diplomacy info is built from the connection list in the same file as the players.
             aIPlayer.AIPlayerDiplomacyInfo.AddDiplomacyInfo(aIPlayer, jsonAIPlayerContainer.JsonAIPlayerDiplomacyConnections);
             aIPlayer.AIPlayerMentalBreakDownInfoKS = Convert(jsonAIPlayer.AIPlayerMentalBreakDownInfoKS);
-            aIPlayer.AIPlayerFactionInfo = JsonItems.JsonAIPlayers.Convert(jsonAIPlayer.AIPlayerFactionInfo);
+            aIPlayer.AIPlayerFactionInfo = JsonAIPlayers.Convert(jsonAIPlayer.AIPlayerFactionInfo);
 
             // The breakdown info key must already be registered; an unknown key aborts loading
             // with an exception.

@@ -383,6 +383,7 @@ public static partial class ItemLoader
 		[Serializable]
 		public partial class JsonPSIAudioInfo
 		{
+			public Vector2 Range;
 			// Token: 0x06004A6A RID: 19050 RVA: 0x0026EC32 File Offset: 0x0026D032
 			public JsonPSIAudioInfo()
 			{
@@ -710,6 +711,7 @@ public static partial class ItemLoader
 		[Serializable]
 		public partial class JsonPSITerrainPlant
 		{
+			public Vector3 MeshMultiplier;
 			// Token: 0x06004A6B RID: 19051 RVA: 0x0026EC6C File Offset: 0x0026D06C
 			public JsonPSITerrainPlant()
 			{
@@ -873,6 +875,8 @@ public static partial class ItemLoader
 		[Serializable]
 		public partial class JsonPSITerrainTreeObjectObjectGrowStage
 		{
+			public Vector3 AimPosition;
+			public Vector3 LightningStrikePosition;
 			// Token: 0x06004A6C RID: 19052 RVA: 0x0026ED1E File Offset: 0x0026D11E
 			public JsonPSITerrainTreeObjectObjectGrowStage()
 			{
@@ -950,6 +954,7 @@ public static partial class ItemLoader
 		[Serializable]
 		public partial class JsonPSICreatureAgeSpanProbability
 		{
+			public Vector2 AgeSpan;
 			// Token: 0x06004A6D RID: 19053 RVA: 0x0026ED53 File Offset: 0x0026D153
 			public JsonPSICreatureAgeSpanProbability()
 			{
@@ -1079,6 +1084,7 @@ public static partial class ItemLoader
 		[Serializable]
 		public class JsonPSICreatureStatusInfo
 		{
+			public Vector3 PositionHealthPanel;
 			// Token: 0x04003DF8 RID: 15864
 			public float MaxAge = 100f;
 
@@ -1140,6 +1146,7 @@ public static partial class ItemLoader
 		[Serializable]
 		public partial class JsonPSITerrainTreeFireInfo
 		{
+			public Vector2 BurnTime;
 			// Token: 0x06004A6F RID: 19055 RVA: 0x0026EE11 File Offset: 0x0026D211
 			public JsonPSITerrainTreeFireInfo()
 			{
@@ -1157,6 +1164,9 @@ public static partial class ItemLoader
 		[Serializable]
 		public partial class JsonPSITerrainTreeBurnInfo
 		{
+			public Vector2 ToBurnedOffset;
+			public Vector2 ToBurnedTime;
+			public Vector2 ToDissolveTime;
 			// Token: 0x06004A70 RID: 19056 RVA: 0x0026EE2E File Offset: 0x0026D22E
 			public JsonPSITerrainTreeBurnInfo()
 			{
@@ -1329,6 +1339,7 @@ public static partial class ItemLoader
 		[Serializable]
 		public partial class JsonPSIAnimalFoodInfo
 		{
+			public Vector2 TimeRangeNextAnimalFeed;
 			// Token: 0x06004A71 RID: 19057 RVA: 0x0026EE80 File Offset: 0x0026D280
 			public JsonPSIAnimalFoodInfo()
 			{

@@ -12,6 +12,7 @@ public partial class ItemMineralResource {
     public int ItemCountPickUpInit;
 
     public float ItemTimeGet;
+    public Vector2 DespositModifier;
 
     public ItemMineralResource() {
         // The constructor defaults the deposit modifier to 1 on both axes.

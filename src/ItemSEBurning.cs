@@ -10,6 +10,10 @@ public partial class ItemSEBurning : ItemSE {
     public float ImmobilizedWhenUnder;
     [SerializeField]
     public float RecoverFactor;
+    [SerializeField]
+    public Vector2 ShockTime;
+    [SerializeField]
+    public Vector2 ImmobilizedTime;
 
     public ItemSEBurning() {
         Titles = new List<string>();

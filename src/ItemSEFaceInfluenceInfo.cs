@@ -4,6 +4,7 @@ using UnityEngine;
 public partial class ItemSEFaceInfluenceInfo
 {
     public PSIFaceExpression PSIFaceExpression;
+    public Vector2 Range;
 
     public ItemSEFaceInfluenceInfo() {
         // Defaults the range to 0..1. The expression starts with FaceSet NULL and priority 0.

@@ -4,6 +4,7 @@ using UnityEngine;
 [System.Serializable]
 public partial class ItemSEMoodInfluenceInfo  {
     public List<int> SMIDs ;
+    public Vector2 Range;
 
     public ItemSEMoodInfluenceInfo()
     {

@@ -8,6 +8,7 @@ public class ItemSEPoisoning : ItemSE {
     public float MaxRecoverTime;
     public float StatusDamage;
     public float StatusDamageFactor;
+    public Vector2 ImmobilizedRange;
     public float UIPriority;
     /// <summary>
     /// Defaults to an update rate of 0.1.

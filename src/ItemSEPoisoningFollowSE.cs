@@ -4,6 +4,9 @@ using UnityEngine;
 public class ItemSEPoisoningFollowSE
 {
     public int SEFollow;
+    public Vector2 PeakRange;
+    public Vector2 PeakProbability;
+    public Vector2 PeakValue;
     public ItemSEPoisoningFollowSE() {
     }
 }

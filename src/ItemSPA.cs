@@ -5,6 +5,7 @@ public class ItemSPA
 {
     public string Title;
     public string ID;
+    public Vector2 Dimension;
     public List<ItemSPASection> ItemSPASections = new List<ItemSPASection>();
 
     public ItemSPA()

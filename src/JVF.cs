@@ -1418,11 +1418,11 @@ public static class JVF
     {
       for (int j = 0; j < nts.NTS_BCMultiInfos[i].NTIdentidyIDs.Length; j++)
       {
-        // Starts as a null resource; if nts.Type is neither WALL nor REPLACE it stays null and the
+        // Starts as a null resource; if nts.Type is neither BUILD nor REPLACE it stays null and the
         // request fails as REQUIRED_NULL below.
         ItemUnitResource itemUnitResource = ItemUnitResource.Null();
         int slotIndex = 0;
-        if (type == BuildComponentsPreNpcTargets.TYPE.WALL)
+        if (type == BuildComponentsPreNpcTargets.TYPE.BUILD)
         {
           BuildComponentPre bc = NTIdentityManager.GetObjectAs<BuildComponentPre>(nts.NTS_BCMultiInfos[i].NTIdentidyIDs[j]);
           slotIndex = nts.NTS_BCMultiInfos[i].SlotIndices[j];

@@ -53,7 +53,7 @@ public class LightningStrike : MonoBehaviour
 
         // The seeded state makes the random choices repeat for the same seed. The previous random
         // state is restored afterwards.
-        TRandom.SaveStateAndInit(seed);
+        TRandom.InitState(seed);
         int index = UnityEngine.Random.Range(0, LightingPlaneInfosEnd.Count);
 
         // Avoids choosing the same end segment twice in a row by stepping back one, wrapping from

@@ -130,9 +130,14 @@ public partial class LightningStrikeManager : MonoBehaviour
     {
         private int currentSeed;
         private long timeTrigger;
+        /// <summary>
+        /// Seconds between sky flashes (min, max); (0, 0) switches them off.
+        /// </summary>
+        private Vector2 spawnTime;
 
         public void ReInit(int seed, long timeStampStart, Vector2 spawnTime)
         {
+            currentSeed = seed;
             this.spawnTime = spawnTime;
             timeTrigger = timeStampStart + (long)(TRandom.Range(spawnTime.x, spawnTime.y) * 1000);
         }
@@ -179,6 +184,11 @@ public partial class LightningStrikeWeatherInfo
 {
     [SerializeField]
     public Vector2Int LightningStrikeSkySpawnTime;
+    /// <summary>
+    /// Seconds between ground strikes (min, max); x of 0 means the weather has none.
+    /// </summary>
+    [SerializeField]
+    public Vector2 LightningStrikeSpawnTime;
     [SerializeField]
     public PSIAudioInfo PSIAudioInfoSky = new PSIAudioInfo();
     [SerializeField]

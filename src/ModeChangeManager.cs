@@ -215,7 +215,7 @@ public class ModeChangeManager : MonoBehaviour {
             MainManager.UIManager.UIContructionInfoPanelScript.ReInitDestroyButtons();
             // The destroy cursor follows the destroy sub-mode stored on the build controller. Any
             // other sub-mode leaves CursorInfoNull.
-            if (MainManager.MainPlayer.PlayerBuildController.DestroyBuildComponentsInfoTotal.Mode == DestroyBuildComponentsInfoTotal.MODE.BUILD)
+            if (MainManager.MainPlayer.PlayerBuildController.DestroyBuildComponentsInfoTotal.Mode == DestroyBuildComponentsInfoTotal.MODE.BLOCK)
             {
                 ModeChangeManager.SetCursor(this.CursorInfoTerrainJobDestroyBuildComponent);
             }

@@ -472,8 +472,8 @@ public partial class MoveController : MonoBehaviour
 		terrainPathNavigator.Clear();
 		TerrainBlock terrainBlockCurrent = NTIdentityManager.GetObjectAs<TerrainBlock>(ntsPath.TerrainBlockStart);
 		List<TerrainBlock> targets = NTS_PathNavigatorInit.ConvertToTerrainBlocksTarget(ntsPath);
-		// Only Npc creatures use the NPC search type.
-		TerrainPathManager.TryGetTerrainPathInstant(terrainBlockCurrent, targets, terrainPathNavigator, TPNL, (Creature is Npc) ? TerrainNavigationManager.TERRAINPATHSEARCHTYPE.NPC : TerrainNavigationManager.TERRAINPATHSEARCHTYPE.NULL);
+		// Only Npc creatures use the smart search type.
+		TerrainPathManager.TryGetTerrainPathInstant(terrainBlockCurrent, targets, terrainPathNavigator, TPNL, (Creature is Npc) ? TerrainNavigationManager.TERRAINPATHSEARCHTYPE.SMART0 : TerrainNavigationManager.TERRAINPATHSEARCHTYPE.DEFAULT);
 		if (terrainPathNavigator.ProgressState == TerrainPathNavigator.PROGRESSSTATE.INVALID)
 		{
 			return;

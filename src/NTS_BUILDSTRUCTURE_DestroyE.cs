@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A structure destruction by an explosion: the destroyed ids, the damaged components and the
-/// explosion clients spawn.
+/// A structure destruction by an explosion: destroyed ids, damaged components and the explosion to spawn.
 /// </summary>
 public struct NTS_BUILDSTRUCTURE_DestroyE
 {

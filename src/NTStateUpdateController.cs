@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Queue of one kind of state update. AddStateUpdate keeps only the newest state per key, so many
-/// changes of the same object within one frame go to the host as a single message, in the order the
-/// keys were first queued.
+/// Queue of one kind of state update: only the newest state per key is sent, in first-queued order.
 /// </summary>
 public class NTStateUpdateController<T> : NTStateUpdateControllerBase where T : struct
 {
@@ -27,8 +25,7 @@ public class NTStateUpdateController<T> : NTStateUpdateControllerBase where T : 
     }
 
     /// <summary>
-    /// Empties the queue before sending: on the host the message is handled at once, and a handler may
-    /// queue a new update.
+    /// Empties the queue before sending, because on the host a handler runs at once and may queue again.
     /// </summary>
     public override void SendStateUpdates(NetworkMsgManager networkMsgManager)
     {

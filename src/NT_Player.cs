@@ -402,7 +402,7 @@ public static class NTSpeedInterruptManager
         {
 
             // Only reactor cores can melt down; other reactor parts are skipped.
-            if (c.ItemBuildComponentReactorComponent.PSIBuildComponentReactorComponent.ComponentType != BuildComponentReactorComponent.ComponentType.Core)
+            if (c.ItemBuildComponentReactorComponent.PSIBuildComponentReactorComponent.ComponentType != BuildReactorManager.COMPONENT_TYPE.REACTOR)
             {
                 continue;
             }

@@ -50,7 +50,7 @@ using UnityEngine.Networking;
     public void OnNTMS_BuildBuildComponentAction(NTMessageBase ntMsg, NTMsgInfo msgInfo)
     {
         NetworkMsgManager.PrintMsgLogClient(msgInfo);
-        if (((NTMS_BuildBuildComponent)ntMsg).NTS_BuildBuildComponent.Type == BuildComponent.TYPE.BUILDING)
+        if ((BuildComponent.TYPE)((NTMS_BuildBuildComponent)ntMsg).NTS_BuildBuildComponent.Type == BuildComponent.TYPE.BUILDING)
         {
             BuildStructureManager.BuildBuildComponentClient(((NTMS_BuildBuildComponent)ntMsg).NTS_BuildBuildComponent);
         }
@@ -79,7 +79,7 @@ using UnityEngine.Networking;
     public void OnNTMS_BuildBuildComponentFailAction(NTMessageBase ntMsg, NTMsgInfo msgInfo)
     {
         NetworkMsgManager.PrintMsgLogClient(msgInfo);
-        if(((NTMS_BuildBuildComponentFail)ntMsg).NTS_BuildBuildComponentFail.Type == BuildComponent.TYPE.BUILDING)
+        if((BuildComponent.TYPE)((NTMS_BuildBuildComponentFail)ntMsg).NTS_BuildBuildComponentFail.Type == BuildComponent.TYPE.BUILDING)
         {
             BuildStructureManager.BuildBuildComponentFailClient(((NTMS_BuildBuildComponentFail)ntMsg).NTS_BuildBuildComponentFail);
         }
@@ -161,7 +161,7 @@ using UnityEngine.Networking;
         BCIB.TYPE type = (BCIB.TYPE)ntMsg.NTS_BuildComponentBCIBAddItem.Type;
 
         // For a prefab target this path only writes log lines and never adds the item to it.
-        if (type == BCIB.TYPE.BCPREFAB)
+        if (type == BCIB.TYPE.PRE)
         {
             BuildComponentPre buildComponentPre = NTIdentityManager.GetObjectAs<BuildComponentPre>(ntMsg.NTS_BuildComponentBCIBAddItem.NTIdentityID);
             if (buildComponentPre == null)

@@ -305,11 +305,6 @@ public class NetworkClientManager : MonoBehaviour
     {
         NetworkMsgManager.PrintMsgLogServer(msgInfo);
 
-        if (ntMsg.NTS_NTClientInfo == null)
-        {
-            return;
-        }
-
         //identity fields are taken from the record of the sending connection
         NTClient ntClientRegistered = NetworkMainServer.NTClientPool.GetClientByID(msgInfo.ID);
         if (ntClientRegistered == null)

@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 /// <summary>
-/// Destroys objects on every client by their NTIdentity. The host destroys first and sends what it
-/// destroyed (structure destructions with the identity counter and time they used, or plain id
-/// lists); clients replay each message in sequence order.
+/// Destroys objects on every client by NTIdentity: the host sends what it destroyed, clients replay it in order.
 /// </summary>
 public class NetworkDestroyManager : MonoBehaviour
 {
@@ -44,8 +42,7 @@ public class NetworkDestroyManager : MonoBehaviour
         NetworkMainClient.NTSequenzedControllerGeneral.Execute(ntMsg.SequenzID, ntMsg, msgInfo, OnNTMS_BUILDSTRUCTURE_DestroyByNTIdentidyIDsWithSkillAction);
     }
     /// <summary>
-    /// The statistics look at the first destroyed object, so they are counted before the destruction;
-    /// the colonist's skill gain is added after it.
+    /// Statistics read the first object, so they are counted before the destruction, the skill gain after.
     /// </summary>
     public void OnNTMS_BUILDSTRUCTURE_DestroyByNTIdentidyIDsWithSkillAction(NTMessageBase msg, NTMsgInfo msgInfo)
     {
@@ -65,8 +62,7 @@ public class NetworkDestroyManager : MonoBehaviour
         NetworkMainClient.NTSequenzedControllerGeneral.Execute(ntMsg.SequenzID, ntMsg, msgInfo, OnNTMS_BUILDSTRUCTURE_DestroyEAction);
     }
     /// <summary>
-    /// CombatManager sets the damage of the explosion around the replayed destruction and spawns the
-    /// explosion itself.
+    /// CombatManager applies the explosion's damage around the replayed destruction and spawns it.
     /// </summary>
     public void OnNTMS_BUILDSTRUCTURE_DestroyEAction(NTMessageBase msg, NTMsgInfo msgInfo)
     {
@@ -107,8 +103,7 @@ public class NetworkDestroyManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A zone is removed with all its slots at the host's time. An id this client does not know is
-    /// logged and skipped, so the rest of the list is still destroyed.
+    /// Zones are removed at the host's time; an id without a destroyable object is logged and skipped.
     /// </summary>
     private void DestroyByNTIdentityIDsClient(int[] ntIdentityIDs, long timeStamp)
     {

@@ -4,11 +4,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 /// <summary>
-/// Hub through which a player's change of a setting reaches the host and every client. The object
-/// applies the change locally and queues it on one of the NTStateUpdateContoller* queues; once a
-/// frame the queues go to the host as NTMC_StateUpdate* messages. The host applies each update to
-/// the object found by its NTIdentity and relays it as NTMS_StateUpdate* (with the sender as
-/// OwnerID) to every client except the main one; clients apply it in sequence order.
+/// Settings hub: queued changes go to the host each frame (NTMC), the host applies and relays them (NTMS).
 /// </summary>
 public class NetworkStateUpdateManager : MonoBehaviour
 {
@@ -183,8 +179,7 @@ public class NetworkStateUpdateManager : MonoBehaviour
         ExecuteInOrder(ntMsg.SequenzID, ntMsg, msgInfo, () => ApplyChangeName(ntMsg.NTS_StateUpdateChangeName, ntMsg.OwnerID));
     }
     /// <summary>
-    /// Type COLONYNAME renames the owner's colony; any other type renames the zone or creature with
-    /// that identity (each setter ignores identities of other kinds).
+    /// COLONYNAME renames the owner's colony; else the zone or creature with that identity is renamed.
     /// </summary>
     private void ApplyChangeName(NTS_StateUpdateChangeName nts, int ownerID)
     {
@@ -215,7 +210,7 @@ public class NetworkStateUpdateManager : MonoBehaviour
     {
         Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NpcID);
         if (npc == null) return;
-        npc.NTSetMarker(nts);
+        npc.NpcOverviewInfo.NTSetMarker(nts);
     }
 
     public void OnNTMC_StateUpdateNpcJobSections(NTMC_StateUpdateNpcJobSections ntMsg, NTMsgInfo msgInfo)
@@ -392,26 +387,11 @@ public class NetworkStateUpdateManager : MonoBehaviour
     {
         ExecuteInOrder(ntMsg.SequenzID, ntMsg, msgInfo, () => ApplyTerrainZoneItemsAllowed(ntMsg.NTS_StateUpdateTerrainZoneItemsAllowed));
     }
-    /// <summary>
-    /// Sets the weapon quality range and, per entry, the allowed and special flags of that item's
-    /// allow type. Items the zone does not list are skipped.
-    /// </summary>
     private void ApplyTerrainZoneItemsAllowed(NTS_StateUpdateTerrainZoneItemsAllowed nts)
     {
         TerrainZoneItems terrainZoneItems = NTIdentityManager.GetObjectAs<TerrainZoneItems>(nts.NTIdentityID);
         if (terrainZoneItems == null) return;
-
-        terrainZoneItems.QualityRangeWeapons = nts.QualiltyRangeWeapons;
-        if (nts.NTS_StateUpdateTerrainZoneItemAllowed != null)
-        {
-            foreach (NTS_StateUpdateTerrainZoneItemAllowed entry in nts.NTS_StateUpdateTerrainZoneItemAllowed)
-            {
-                Item item = ItemDataBase.GetItemByID<Item>(entry.ItemID);
-                if (item == null || !terrainZoneItems.ItemsAllowedDict.ContainsKey(item)) continue;
-                terrainZoneItems.ItemsAllowedDict[item].SetValues(entry.IsAllowed, entry.IsSpecial, entry.Type);
-            }
-        }
-        MainManager.MainPlayer.PlayerZoneController.TryResetUI(terrainZoneItems);
+        terrainZoneItems.NTStateUpdateFromNTS(nts);
     }
 
     public void OnNTMC_StateUpdateTerrainZonePlants(NTMC_StateUpdateTerrainZonePlants ntMsg, NTMsgInfo msgInfo)
@@ -521,8 +501,7 @@ public class NetworkStateUpdateManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A bed type request takes the checked path of the bed itself: the host validates and relays
-    /// the change through NetworkBuildComponentManager, so nothing is relayed here.
+    /// Goes through the bed's own checked type change, which NetworkBuildComponentManager relays.
     /// </summary>
     public void OnNTMC_StateUpdateBuildComponentBed(NTMC_StateUpdateBuildComponentBed ntMsg, NTMsgInfo msgInfo)
     {
@@ -831,8 +810,7 @@ public class NetworkStateUpdateManager : MonoBehaviour
         ExecuteInOrder(ntMsg.SequenzID, ntMsg, msgInfo, () => ApplyBCMPriority(ntMsg.NTS_StateUpdateBCMPriority));
     }
     /// <summary>
-    /// The priority belongs to a build component, a pre-build, a zone or a replace job; each keeps its
-    /// own BCMPriorityController.
+    /// Build components, pre-builds, zones and replace jobs each keep their own BCMPriorityController.
     /// </summary>
     private void ApplyBCMPriority(NTS_StateUpdateBCMPriority nts)
     {
@@ -924,8 +902,7 @@ public class NetworkStateUpdateManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The host keeps each player's view settings (camera, explorer and transparency modes) on that
-    /// player's AIPlayer; they are not relayed.
+    /// The host keeps each player's view settings on that player's AIPlayer; they are not relayed.
     /// </summary>
     public void OnNTMC_PlayerSettingsUpdate(NTMC_PlayerSettingsUpdate ntMsg, NTMsgInfo msgInfo)
     {

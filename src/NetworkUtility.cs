@@ -29,7 +29,7 @@ public partial struct NTS_MoveControllerInit
         return new NTS_MoveControllerInit
         {
             TerrainBlock = NTIdentityManager.GetTerrainBlockNTID(terrainBlock),
-            CurrentPosition = WorldME.GetTerrainBlockGlobalTopMiddlePosition(terrainBlock),
+            CurrentPosition = TF.GetTerrainBlockGlobalTopMiddlePosition(terrainBlock),
 
         };
     }
@@ -445,6 +445,13 @@ public partial struct TFlightPath
 
     public partial struct NTS_FlightPath
     {
+        public UnityEngine.Vector3 Position;
+        public UnityEngine.Quaternion Rotation;
+        public UnityEngine.Vector2 FTargetPoint;
+        public float Angle;
+        public float Gravity;
+        public float Speed;
+
         /// <summary>
         /// Only the fields needed to replay the flight are sent. PositionTarget and IsNull are
         /// dropped.

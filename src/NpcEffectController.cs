@@ -269,7 +269,7 @@ public class NpcEffectController : CreatureEffectController
 		this.SfxInfoKey = psi.SfxInfoKey;
 
 		// Any face type other than the default counts as angry.
-		this.IsFaceAngry = (psi.FaceType != default(PSIToolEffectInfo.EffectFace))?true:false;
+		this.IsFaceAngry = (psi.FaceType != 0)?true:false;
 	}
 
 	public void Stop()

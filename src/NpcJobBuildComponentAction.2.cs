@@ -22,7 +22,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 			BuildComponentCraft.CRAFT_TYPE craftType = BuildComponentCraft.GetCraftType();
 			if (ProgressState == PROGESSSTATE.PATHING_TO)
 			{
-				if (craftType == BuildComponentCraft.CRAFT_TYPE.NORMAL)
+				if (craftType == BuildComponentCraft.CRAFT_TYPE.CRAFT)
 				{
 					// Walking text names both the workstation and the item. The working text drops
 					// the workstation.
@@ -80,7 +80,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 				}
 			else if (ProgressState == PROGESSSTATE.ACTION)
 			{
-				if (craftType == BuildComponentCraft.CRAFT_TYPE.NORMAL)
+				if (craftType == BuildComponentCraft.CRAFT_TYPE.CRAFT)
 				{
 					return LanguageManager.ReplaceValuesJob(LanguageManager.GetEntry("colonist_doing_crafting_craft_item01"), new string[] {
 						BuildComponentCraft.CraftInfo.CurrentCraftJob.CraftItem.ItemUnit.GetMsgStringWithOutCount() }

@@ -6,7 +6,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 	/// <summary>
 	/// Client-side builder for a radio-call job. RetNull hides the option entirely,
 	/// RetInvalidWithMsg shows it greyed out with a reason, and RetValidWithMsg offers it. Only a
-	/// MASTER radio with a pending call for its owner produces anything visible.
+	/// STATION radio with a pending call for its owner produces anything visible.
 	/// </summary>
 	public static JobSelectInfo CreateJobSelectInfoRadioComponent(Creature creature, BuildComponent buildComponent, NpcJobBuildComponentAction.CHECK_TYPE checkType = NpcJobBuildComponentAction.CHECK_TYPE.NORMAL, bool isPlayerCommand = false)
 	{
@@ -16,7 +16,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		{
 			return jobSelectInfo.RetNull();
 		}
-		if (buildComponentRadioComponent.Type != BuildComponentRadioComponent.TYPE.MASTER)
+		if (buildComponentRadioComponent.Type != BuildComponentRadioComponent.TYPE.STATION)
 		{
 			return jobSelectInfo.RetNull();
 		}

@@ -361,9 +361,9 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		}
 		string cmdText;
 		BuildComponentCraft.CRAFT_TYPE craftType = buildComponentCraft.GetCraftType();
-		// NONE and DISMANTLE map to the craft job info; any type not listed keeps the info made
+		// CRAFT and DISMANTLE map to the craft job info; any type not listed keeps the info made
 		// above.
-		if ( craftType == BuildComponentCraft.CRAFT_TYPE.NONE ||
+		if ( craftType == BuildComponentCraft.CRAFT_TYPE.CRAFT ||
 			craftType == BuildComponentCraft.CRAFT_TYPE.DISMANTLE ){
 			jobSelectInfo = new JobSelectInfo(NpcJobInfoCraft);
         }

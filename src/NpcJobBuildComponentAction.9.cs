@@ -280,9 +280,9 @@ public partial class NpcJobBuildComponentAction : CreatureJob
         {
             return false;
         }
-        // Only blocks in the normal or fire state can be extinguished; a block in the recover
+        // Only blocks in the ignite or fire state can be extinguished; a block in the recover
         // state belongs to the clean-ground job.
-        if(fireBlock.State != FireBlock.STATE.NORMAL && fireBlock.State != FireBlock.STATE.FIRE)
+        if(fireBlock.State != FireBlock.STATE.IGNITE && fireBlock.State != FireBlock.STATE.FIRE)
         {
             return false;
         }
@@ -318,7 +318,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
             return jobSelectInfo.RetNull();
         }
 
-        if (fireBlock.State != FireBlock.STATE.NORMAL && fireBlock.State != FireBlock.STATE.FIRE)
+        if (fireBlock.State != FireBlock.STATE.IGNITE && fireBlock.State != FireBlock.STATE.FIRE)
         {
             return jobSelectInfo.RetNull();
         }

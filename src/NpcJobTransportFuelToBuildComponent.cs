@@ -1782,7 +1782,7 @@ public class NpcJobTransportFuelToBuildComponent : CreatureJob
         TerrainBlock terrainBlock = buildComponent.GetValidTerrainBlockForNpcBuild
             (
             npc,
-            out endRotation
+            ref endRotation
             );
         if (terrainBlock == null)
         {
@@ -1929,7 +1929,7 @@ public class NpcJobTransportFuelToBuildComponent : CreatureJob
             return JobSelectInfo.Null();
         }
         BuildComponentReactorComponent buildComponentReactor = (BuildComponentReactorComponent)buildComponent;
-        if (buildComponentReactor.ItemBuildComponentReactorComponent.PSIBuildComponentReactorComponent.ComponentType != BCTBase.TYPE.DEFAULT)
+        if (buildComponentReactor.ItemBuildComponentReactorComponent.PSIBuildComponentReactorComponent.ComponentType != BuildReactorManager.COMPONENT_TYPE.REACTOR)
         {
             return JobSelectInfo.Null();
         }
@@ -2027,7 +2027,7 @@ public class NpcJobTransportFuelToBuildComponent : CreatureJob
         TerrainBlock terrainBlock = buildComponent.GetValidTerrainBlockForNpcBuild
             (
             npc,
-            out endRotation
+            ref endRotation
             );
         if (terrainBlock == null)
         {
@@ -2067,7 +2067,7 @@ public class NpcJobTransportFuelToBuildComponent : CreatureJob
             return JobSelectInfo.Null();
         }
         BuildComponentReactorComponent buildComponentReactor = (BuildComponentReactorComponent)buildComponent;
-        if (buildComponentReactor.ItemBuildComponentReactorComponent.PSIBuildComponentReactorComponent.ComponentType != BCTBase.TYPE.DEFAULT)
+        if (buildComponentReactor.ItemBuildComponentReactorComponent.PSIBuildComponentReactorComponent.ComponentType != BuildReactorManager.COMPONENT_TYPE.REACTOR)
         {
             return JobSelectInfo.Null();
         }
@@ -2184,7 +2184,7 @@ public class NpcJobTransportFuelToBuildComponent : CreatureJob
         TerrainBlock terrainBlock = buildComponent.GetValidTerrainBlockForNpcBuild
             (
             npc,
-            out endRotation
+            ref endRotation
             );
         if (terrainBlock == null)
         {
@@ -2263,7 +2263,7 @@ public class NpcJobTransportFuelToBuildComponent : CreatureJob
             return JobSelectInfo.Null();
         }
         BuildComponentReactorComponent buildComponentReactor = (BuildComponentReactorComponent)buildComponent;
-        if (buildComponentReactor.ItemBuildComponentReactorComponent.PSIBuildComponentReactorComponent.ComponentType != BCTBase.TYPE.DEFAULT)
+        if (buildComponentReactor.ItemBuildComponentReactorComponent.PSIBuildComponentReactorComponent.ComponentType != BuildReactorManager.COMPONENT_TYPE.REACTOR)
         {
             return JobSelectInfo.Null();
         }
@@ -2329,7 +2329,7 @@ public class NpcJobTransportFuelToBuildComponent : CreatureJob
         TerrainBlock terrainBlock = buildComponent.GetValidTerrainBlockForNpcBuild
             (
             npc,
-            out endRotation
+            ref endRotation
             );
         if (terrainBlock == null)
         {

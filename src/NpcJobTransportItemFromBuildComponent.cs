@@ -1065,7 +1065,7 @@ public class NpcJobTransportItemFromBuildComponent : CreatureJob
         // unit are not used, and the request keeps the client's target and unit.
         var retValue = buildComponent.GetRequiredItemContainerTerrainZoneTarget(npc, nts.SlotIndex,
             ref itemContainerTerrainZoneTarget, ref removeUnit);
-        if (retValue == BuildComponentCraft.ITEMTARGET_RETURN_TYPE.TABLE_SLOT_EMPTY)
+        if (retValue == BuildComponentCraft.ITEMTARGET_RETURN_TYPE.NULL)
         {
             invalid = JVF.INVALID.TABLE_SLOT_EMPTY;
             return false;
@@ -1120,7 +1120,7 @@ public class NpcJobTransportItemFromBuildComponent : CreatureJob
         BuildComponentCraft.ITEMTARGET_RETURN_TYPE checkRet =
             buildComponentCraft.GetRequiredItemContainerTerrainZoneTarget(npc, itemIndex, ref itemContainerTerrainZoneTarget, ref removeUnit);
         // An empty slot yields no entry at all rather than an invalid choice.
-        if (checkRet == BuildComponentCraft.ITEMTARGET_RETURN_TYPE.TABLE_SLOT_EMPTY)
+        if (checkRet == BuildComponentCraft.ITEMTARGET_RETURN_TYPE.NULL)
             return JobSelectInfo.Null();
 
         string msgEntry = LanguageManager.ReplaceValues(
@@ -1202,7 +1202,7 @@ public class NpcJobTransportItemFromBuildComponent : CreatureJob
         ItemUnitResource removeUnit = ItemUnitResource.Null();
         var retValue = buildComponent.GetRequiredItemContainerTerrainZoneTarget(npc, nts.SlotIndex,
             ref itemContainerTerrainZoneTarget, ref removeUnit);
-        if (retValue == BuildComponentResourceBurner.ITEMTARGET_RETURN_TYPE.TABLE_SLOT_EMPTY)
+        if (retValue == BuildComponentResourceBurner.ITEMTARGET_RETURN_TYPE.NULL)
         {
             invalid = JVF.INVALID.TABLE_SLOT_EMPTY;
             return false;
@@ -1259,7 +1259,7 @@ public class NpcJobTransportItemFromBuildComponent : CreatureJob
         ItemUnitResource removeUnit = ItemUnitResource.Null();
         BuildComponentResourceBurner.ITEMTARGET_RETURN_TYPE checkRet =
             buildComponentRB.GetRequiredItemContainerTerrainZoneTarget(npc, itemIndex, ref itemContainerTerrainZoneTarget, ref removeUnit);
-        if (checkRet == BuildComponentResourceBurner.ITEMTARGET_RETURN_TYPE.TABLE_SLOT_EMPTY)
+        if (checkRet == BuildComponentResourceBurner.ITEMTARGET_RETURN_TYPE.NULL)
             return JobSelectInfo.Null();
 
         string msgEntry = LanguageManager.ReplaceValues(

@@ -1530,7 +1530,7 @@ public class NpcJobTransportItemToBuildComponent : CreatureJob
         {
             return jobSelectInfo.RetInvalidWithMsg(msgTempInvalid + MSG_NOITEM, INVALID.UNKNOWN);
         }
-        if (type == BCIB.ITEMCONTAINER_RETURN_TYPE.INVALID)
+        if (type == BCIB.ITEMCONTAINER_RETURN_TYPE.NULL)
         {
             return jobSelectInfo.RetInvalidWithMsg(msgTempInvalid + MSG_UNKNOWN, INVALID.UNKNOWN);
         }
@@ -1722,7 +1722,7 @@ public class NpcJobTransportItemToBuildComponent : CreatureJob
         {
             return jobSelectInfo.RetInvalidWithMsg(msgTempInvalid + MSG_NOITEM, INVALID.UNKNOWN);
         }
-        if (type == BCIB.ITEMCONTAINER_RETURN_TYPE.INVALID)
+        if (type == BCIB.ITEMCONTAINER_RETURN_TYPE.NULL)
         {
             return jobSelectInfo.RetInvalidWithMsg(msgTempInvalid + MSG_UNKNOWN, INVALID.UNKNOWN);
         }
@@ -2893,7 +2893,7 @@ public class NpcJobTransportItemToBuildComponent : CreatureJob
         {
             msgTempInvalid = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_transport_item_to_construction_invalid"), new string[] { itemContainerCollectorTemp.GetMsgStrQuality(false), itemCraftBuildComponentName });
         }
-        // A FULL input gives no offer, and neither does INVALID. A missing resource explains
+        // A FULL input gives no offer, and neither does NULL. A missing resource explains
         // itself, except at butchers, where other creature types may still match.
         if (type == BuildComponentCraft.ITEMCONTAINER_RETURN_TYPE.FULL)
         {
@@ -2907,7 +2907,7 @@ public class NpcJobTransportItemToBuildComponent : CreatureJob
             }
             return jobSelectInfo.RetInvalidWithMsg(msgTempInvalid + MSG_NOITEM, INVALID.UNKNOWN);
         }
-        if (type == BuildComponentCraft.ITEMCONTAINER_RETURN_TYPE.INVALID)
+        if (type == BuildComponentCraft.ITEMCONTAINER_RETURN_TYPE.NULL)
         {
             return JobSelectInfo.Null();
         }
@@ -3303,7 +3303,7 @@ public class NpcJobTransportItemToBuildComponent : CreatureJob
         {
             return JobSelectInfo.Null();
         }
-        if (type == BuildComponentResourceBurner.ITEMCONTAINER_RETURN_TYPE.INVALID)
+        if (type == BuildComponentResourceBurner.ITEMCONTAINER_RETURN_TYPE.NULL)
         {
             return jobSelectInfo.RetInvalidWithMsg(msgTempInvalid + MSG_UNKNOWN, INVALID.UNKNOWN);
         }

@@ -212,7 +212,7 @@ public class NpcJobTransportItemToBuildComponentsPre : CreatureJob {
         if (!JVF.CheckNTSItemContainerCollectorValid(npc, nts.NTS_ItemContainerCollector, ref invalid, true)) { return false; }
         // The item type and RemoveCount from the collector are needed to check that the targets
         // can accept that amount of that item.
-        ItemData itemData = ItemDataBase.GetItemByID(nts.NTS_ItemContainerCollector.ItemID);
+        Item itemData = ItemDataBase.GetItemByID(nts.NTS_ItemContainerCollector.ItemID);
         if (!JVF.CheckNTSBuildComponentsPreNpcTargetsValid(npc, nts.NTS_BuildComponentsPreNpcTargets, itemData, nts.NTS_ItemContainerCollector.RemoveCount, ref invalid)) { return false; }
         if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit,
             npc.NpcMoveController.TPNL, ref invalid)) { return false; }
@@ -323,13 +323,13 @@ public class NpcJobTransportItemToBuildComponentsPre : CreatureJob {
                 JVF.INVALID.UNKNOWN);
         }
         
-        if (itemContainerRetValue == BCIB.ITEMCONTAINER_RETURN_TYPE.UNKNOWN) {
+        if (itemContainerRetValue == BCIB.ITEMCONTAINER_RETURN_TYPE.NULL) {
             return jobSelectInfo.RetInvalidWithMsg(masterMsg + JobSelectInfo.MSG_UNKNOWN, JVF.INVALID.UNKNOWN);
         }
         float endRotation = -1;
         // The NPC stands on this block to deliver, and endRotation is the facing it ends with
         // there. A null block means no reachable spot.
-        TerrainBlock terrainBlock = buildComponentPre.GetValidTerrainBlockForNpcBuild(npc, out endRotation);
+        TerrainBlock terrainBlock = buildComponentPre.GetValidTerrainBlockForNpcBuild(npc, ref endRotation);
         if(terrainBlock == null) { return jobSelectInfo.RetInvalidWithMsg(masterMsg + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN) ;}
         BuildComponentsPreNpcTargets buildComponentsPreNpcTargets = new BuildComponentsPreNpcTargets();
         buildComponentsPreNpcTargets.AddBuildComponentPre(buildComponentPre,
@@ -421,11 +421,11 @@ public class NpcJobTransportItemToBuildComponentsPre : CreatureJob {
                 JVF.INVALID.UNKNOWN);
         }
         
-        if (itemContainerRetValue == BCIB.ITEMCONTAINER_RETURN_TYPE.UNKNOWN) {
+        if (itemContainerRetValue == BCIB.ITEMCONTAINER_RETURN_TYPE.NULL) {
             return jobSelectInfo.RetInvalidWithMsg(masterMsg + JobSelectInfo.MSG_UNKNOWN, JVF.INVALID.UNKNOWN);
         }
         float endRotation = -1;
-        TerrainBlock terrainBlock = terrainJob.BuildComponent.GetValidTerrainBlockForNpcBuild(npc, out endRotation);
+        TerrainBlock terrainBlock = terrainJob.BuildComponent.GetValidTerrainBlockForNpcBuild(npc, ref endRotation);
         if (terrainBlock == null) { return jobSelectInfo.RetInvalidWithMsg(masterMsg + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN); }
         // REPLACE marks the targets as replacement work rather than a blueprint.
         BuildComponentsPreNpcTargets buildComponentsPreNpcTargets = new BuildComponentsPreNpcTargets() { Type = BuildComponentsPreNpcTargets.TYPE.REPLACE};

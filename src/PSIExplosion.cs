@@ -24,6 +24,12 @@ public partial class PSIExplosion
 
     public bool IsDestroyTreeOnHit;
     public int ExplosionEffectID;
+    public Vector2 ImmobilizedTime;
+    public Vector2 ExplosionDamage;
+    public Vector2 FireDamage;
+    public Vector2 IngniteDamage;
+    public Vector2 AcidDamage;
+    public Vector2 FirePower;
     public float ImmobilizedTimeDirectCreature;
     public float ImmobolizedRange;
     public float ExplosionDamageDirectCreature;

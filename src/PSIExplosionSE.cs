@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 [Serializable]
 public class PSIExplosionSE
@@ -13,6 +14,12 @@ public class PSIExplosionSE
     public int SEID;
 
     public float Range;
+
+    public Vector2 Value;
+
+    public Vector2 ComponentShockRange;
+    public Vector2 ComponentShockDamage;
+    public Vector2 ComponentShockOverPoweredValue;
 
     public float ValueDirectCreature;
 }

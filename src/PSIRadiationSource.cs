@@ -1,8 +1,13 @@
 using System;
+using UnityEngine;
 
 [Serializable]
 public class PSIRadiationSource
 {
+    public Vector3 Position;
+    public Vector2 Range;
+    public Vector2 RangeSound;
+
     public float Itensity;
 
     public float Time;

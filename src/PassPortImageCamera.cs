@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Renders the portrait model into sprites for the UI (colonist and pet portraits). The camera
-/// renders only on request, into its own render texture.
+/// renders only on request, into this class's render texture; its settings are put back after each picture.
 /// </summary>
 public class PassPortImageCamera : MonoBehaviour
 {
@@ -29,8 +29,6 @@ public class PassPortImageCamera : MonoBehaviour
     public void Init()
     {
         renderTexture = new RenderTexture(imageSize, imageSize, 24);
-        Camera.targetTexture = renderTexture;
-        Camera.enabled = false;
     }
 
     /// <summary>
@@ -39,6 +37,9 @@ public class PassPortImageCamera : MonoBehaviour
     /// </summary>
     public void CreateSprite(ref Sprite sprite, bool isFar)
     {
+        RenderTexture targetBefore = Camera.targetTexture;
+        float fieldOfViewBefore = Camera.fieldOfView;
+        Camera.targetTexture = renderTexture;
         Camera.fieldOfView = isFar ? fieldOfViewFar : fieldOfViewNear;
         Camera.Render();
 
@@ -48,6 +49,9 @@ public class PassPortImageCamera : MonoBehaviour
         texture.ReadPixels(new Rect(0, 0, imageSize, imageSize), 0, 0);
         texture.Apply();
         RenderTexture.active = activeBefore;
+
+        Camera.targetTexture = targetBefore;
+        Camera.fieldOfView = fieldOfViewBefore;
 
         sprite = CreateSprite(texture);
     }

@@ -366,7 +366,7 @@ public class PlayerBuildController : MonoBehaviour
                 ItemBuildComponentStair i = (ItemBuildComponentStair)itemBuildComponent;
                 // Straight stairs take STAIRS_FREE and the three full variants take STAIRS_FULL.
                 // Any other stair type keeps NULL.
-                if (i.PropertyStructItemBuildComponentStair.StairType == BuildingManager.STAIR_TYPE.STRAIGHT)
+                if (i.PropertyStructItemBuildComponentStair.StairType == BuildingManager.STAIR_TYPE.STRAIGHT_FREE)
                 {
                     type = BuildingManager.BUILD_MAT_TYPE.STAIRS_FREE;
                 }

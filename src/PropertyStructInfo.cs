@@ -575,6 +575,7 @@ public class PSIWeaponShellInfo
     public string ShellType;
     public float ShellSpeed;
     public float ShellAngularVelocity;
+    public Vector2 ShellSpreadFactor;
 }
 
 [Serializable]
@@ -698,6 +699,7 @@ public class PSICreatureSpawnInfo
 [Serializable]
 public class PSICreatureAgeSpanProbability
 {
+    public Vector2 AgeSpan;
     public float Probability;
 }
 
@@ -757,6 +759,7 @@ public class PSICreatureMoveInfo
 [Serializable]
 public class PSICreatureStatusInfo
 {
+    public Vector3 PositionHealthPanel;
     public float MaxAge;
     public float MaxHealth;
 
@@ -1056,7 +1059,9 @@ public class PSITameInfo
 [Serializable]
 public class PSIPetInfo
 {
+    public Vector2 JobTimeRangeDefault;
     public int JobDistanceDefault;
+    public Vector2 JobTimeRangeDefend;
     public int JobDistanceDefend;
 }
 

@@ -598,6 +598,7 @@ public class PSIBuildComponentWeatherForecastMachine
 [System.Serializable]
 public class PSIBuildComponentSprinkler
     {
+        public Vector3 SprinklePoint;
         public float VisRange;
         public float VisHeight;
         public int SprinklePlantRange = 3;
@@ -652,6 +653,8 @@ public class PSIBuildComponentArtillery
 public class PSIBuildComponentLightningProtector
     {        
         public BuildComponentLightningProtector.TYPE Type;
+        public Vector3 ProtectionPoint;
+        public Vector3 ImpactPoint;
         public float ProtectionHeight;
         public float ProtectionRange = 15f;
         public float ProtectionProbability = 0.75f;
@@ -906,6 +909,7 @@ public class PSIBuildFunctionInfo
 public class PSIBuildExplosionInfo
 {
     public bool IsActive;
+    public Vector3 Position;
     public float PropabilityByLightingStrike;
     public PSIExplosion PSIExplosion;
 }

@@ -216,6 +216,7 @@ public class SaveWeatherChangeController
         /// The time stamp end
         /// </summary>
         public long TimeStampEnd;
+        public Vector2 Temperature;
     }
     /// <summary>
     /// The save weather change entries
@@ -276,6 +277,7 @@ public class SaveLightingStrikeManager
     /// The time tigger
     /// </summary>
     public long TimeTigger;
+    public Vector2 SpawnTime;
 }
 
 //not used anymore save space

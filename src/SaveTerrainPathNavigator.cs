@@ -11,8 +11,11 @@ public partial class SaveTerrainPathNavigator
 	public TerrainPathNavigator.PROGRESSSTATE ProgressState;
 	public List<SaveTerrainPathNavigatorPoint> SaveTerrainPathNavigatorPoint;
 	public List<int> TerrainBlocksTarget;
+	public Vector3 EndRotation;
 	public float EndRotationY;
+	public Vector3 StartPositionServer;
 	public float StartDistServer;
+	public Vector3 VisPosition;
 	public int CurrentPathIndex;
 	public int VisIndex;
 	public int VisTargets;

@@ -131,6 +131,7 @@ public class SaveTerrainPlant
     /// The y rotation
     /// </summary>
     public float YRotation;
+    public Vector3 ScaleFactor;
     /// <summary>
     /// The item identifier
     /// </summary>
@@ -200,6 +201,7 @@ public class SaveTerrainRock
     /// The y rotation
     /// </summary>
     public float YRotation;
+    public Vector3 ScaleFactor;
     /// <summary>
     /// The object index
     /// </summary>
@@ -230,6 +232,7 @@ public class SaveTerrainTree
     /// The y rotation
     /// </summary>
     public float YRotation;
+    public Vector3 Scale;
     /// <summary>
     /// The item identifier
     /// </summary>

@@ -16,7 +16,7 @@ public class ScienceManager : MonoBehaviour
         SP_VALUE_MODIFIER = value;   
     }
 
-    public static float GetItemSFResearchTime(SP_Item.ItemSP item)
+    public static float GetItemSFResearchTime(ItemSP item)
     {
         return item.Value * SP_VALUE_MODIFIER;
     }
@@ -265,14 +265,14 @@ public class ScienceManager : MonoBehaviour
         return GetCurrentScienceFieldProgressInfo(NTSettings.MAIN_OWNER_ID);
     }
 
-    public SciencePointProgressInfo GetCurrentSciencePointProgressInfo(SP_Item.ItemSP scienceType, int ownerID)
+    public SciencePointProgressInfo GetCurrentSciencePointProgressInfo(ItemSP scienceType, int ownerID)
     {
         // Indexes the point dictionary directly, so a science type missing for a known owner
         // throws.
         return !ScienceFieldProgressInfosTotalsDict.ContainsKey(ownerID) ? null : ScienceFieldProgressInfosTotalsDict[ownerID].SciencePointProgressInfosDict[scienceType];
     }
 
-    public SciencePointProgressInfo GetCurrentSciencePointProgressInfoMain(SP_Item.ItemSP scienceType)
+    public SciencePointProgressInfo GetCurrentSciencePointProgressInfoMain(ItemSP scienceType)
     {
         return GetCurrentSciencePointProgressInfo(scienceType, NTSettings.MAIN_OWNER_ID);
     }

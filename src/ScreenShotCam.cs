@@ -22,6 +22,7 @@ public class ScreenShotCam : MonoBehaviour
         Camera.transform.rotation = transformMain.rotation;
 
         RenderTexture renderTexture = new RenderTexture(width, height, 24);
+        RenderTexture targetBefore = Camera.targetTexture;
         Camera.targetTexture = renderTexture;
         Camera.Render();
 
@@ -32,7 +33,7 @@ public class ScreenShotCam : MonoBehaviour
         texture.Apply();
         RenderTexture.active = activeBefore;
 
-        Camera.targetTexture = null;
+        Camera.targetTexture = targetBefore;
         Destroy(renderTexture);
         return texture;
     }

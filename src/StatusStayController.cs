@@ -18,6 +18,8 @@ public partial class StatusStayController
     public CreatureStatusController StatusController;    
     public TerrainBlock TerrainBlockAfterBedDestroyed;
     public STAY_TYPE StayType;   
+    public Vector3 StayPosition;
+    public Quaternion StayRotation;
 
     public StatusStayController() { }
 

@@ -51,6 +51,13 @@ public class TerrainBlock
     /// -1 means no cave layer has been assigned to this block.
     /// </summary>
     public int CaveTransparentLayer = -1;
+
+    /// <summary>
+    /// Top middle of the block in world space and inside its chunk, set once when the block is
+    /// created (TF.GetTerrainBlockGlobalTopMiddlePositionInstant and its local twin).
+    /// </summary>
+    public Vector3 GlobalTopMiddlePosition;
+    public Vector3 LocalTopMiddlePosition;
     
     
 

@@ -1,10 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds only the colour used when a battlement is drawn.
+/// Holds the piece and the colour used when a battlement is drawn.
 /// </summary>
 public class TerrainBlockVisualizeBattlement
 {
+    public BuildBattlementInfoSingle BuildBattlementInfoSingle;
     public Color Color;
 
     public TerrainBlockVisualizeBattlement()

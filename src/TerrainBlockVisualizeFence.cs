@@ -1,10 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds only the colour used when a fence is drawn.
+/// Holds the piece and the colour used when a fence is drawn.
 /// </summary>
 public class TerrainBlockVisualizeFence
 {
+    public BuildFenceInfoSingle BuildFenceInfoSingle;
     public Color Color;
 
     public TerrainBlockVisualizeFence()

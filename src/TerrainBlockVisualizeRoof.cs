@@ -1,10 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds only the colour used when a roof is drawn.
+/// Holds the piece and the colour used when a roof is drawn.
 /// </summary>
 public class TerrainBlockVisualizeRoof
 {
+    public BuildConstructionInfoSingle BuildConstructionInfoSingle;
     public Color Color;
 
     public TerrainBlockVisualizeRoof()

@@ -2,10 +2,11 @@ using static BMF;
 using UnityEngine;
 
 /// <summary>
-/// Holds the colour and wall type used when a wall is drawn.
+/// Holds the wall piece, its colour and wall type used when a wall is drawn.
 /// </summary>
 public class TerrainBlockVisualizeWall
 {
+    public BuildWallInfoSingle BuildWallInfoSingle;
     public Color Color;
     public WALL_TYPE WallType;
 

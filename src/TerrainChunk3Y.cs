@@ -10,6 +10,7 @@ public partial class TerrainChunk3Y : MonoBehaviour
     public Vector2Int YBounds;
     public Vector2Int ZBounds;
     public Vector3Int TerrainChunkIndex;
+    public Vector3 MiddlePositionGlobal;
 
     public Dictionary<ItemTerrainPlant, TerrainChunkItemTerrainPlants> TerrainChunkPlantsDict = new Dictionary<ItemTerrainPlant, TerrainChunkItemTerrainPlants>();
     public Dictionary<ItemTerrainRock, TerrainChunkItemTerrainRocks> TerrainChunkRocksDict = new Dictionary<ItemTerrainRock, TerrainChunkItemTerrainRocks>();

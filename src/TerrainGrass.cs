@@ -7,6 +7,7 @@ public partial class TerrainGrass
     public ItemTerrainGrass ItemTerrainGrass;
     
     public float YRotation;
+    public Vector3 ScaleFactor;
     public int MeshIndex;
     public int TextureIndex;
 

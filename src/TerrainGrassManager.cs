@@ -387,74 +387,74 @@ public class TerrainGrassManager : MonoBehaviour
             g.MeshIndex = 0;
             g.YRotation = 0;
         }
-        else if (b.PowerCableConnectorInfo.ConnectorTypeB != TypeConnectorType.NONE &&
-            b.PowerCableConnectorInfo.ConnectorTypeF != TypeConnectorType.NONE &&
-            b.PowerCableConnectorInfo.ConnectorTypeR != TypeConnectorType.NONE &&
-            b.PowerCableConnectorInfo.ConnectorTypeL != TypeConnectorType.NONE)
+        else if (b.PowerCableConnectorInfo.ConnectorTypeB != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+            b.PowerCableConnectorInfo.ConnectorTypeF != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+            b.PowerCableConnectorInfo.ConnectorTypeR != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+            b.PowerCableConnectorInfo.ConnectorTypeL != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             g.MeshIndex = MESH_INDEX_PC_CROSS;
             g.YRotation = 0;
         }
-        else if (b.PowerCableConnectorInfo.ConnectorTypeR != TypeConnectorType.NONE &&
-               b.PowerCableConnectorInfo.ConnectorTypeB != TypeConnectorType.NONE &&
-               b.PowerCableConnectorInfo.ConnectorTypeL != TypeConnectorType.NONE)
+        else if (b.PowerCableConnectorInfo.ConnectorTypeR != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+               b.PowerCableConnectorInfo.ConnectorTypeB != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+               b.PowerCableConnectorInfo.ConnectorTypeL != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             g.MeshIndex = MESH_INDEX_PC_T;
             g.YRotation = 270;
         }
-        else if (b.PowerCableConnectorInfo.ConnectorTypeB != TypeConnectorType.NONE &&
-              b.PowerCableConnectorInfo.ConnectorTypeL != TypeConnectorType.NONE &&
-              b.PowerCableConnectorInfo.ConnectorTypeF != TypeConnectorType.NONE)
+        else if (b.PowerCableConnectorInfo.ConnectorTypeB != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+              b.PowerCableConnectorInfo.ConnectorTypeL != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+              b.PowerCableConnectorInfo.ConnectorTypeF != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             g.MeshIndex = MESH_INDEX_PC_T;
             g.YRotation = 0;
         }
-        else if (b.PowerCableConnectorInfo.ConnectorTypeL != TypeConnectorType.NONE &&
-               b.PowerCableConnectorInfo.ConnectorTypeF != TypeConnectorType.NONE &&
-               b.PowerCableConnectorInfo.ConnectorTypeR != TypeConnectorType.NONE)
+        else if (b.PowerCableConnectorInfo.ConnectorTypeL != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+               b.PowerCableConnectorInfo.ConnectorTypeF != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+               b.PowerCableConnectorInfo.ConnectorTypeR != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             g.MeshIndex = MESH_INDEX_PC_T;
             g.YRotation = 90;
         }
-        else if (b.PowerCableConnectorInfo.ConnectorTypeF != TypeConnectorType.NONE &&
-               b.PowerCableConnectorInfo.ConnectorTypeR != TypeConnectorType.NONE &&
-               b.PowerCableConnectorInfo.ConnectorTypeB != TypeConnectorType.NONE)
+        else if (b.PowerCableConnectorInfo.ConnectorTypeF != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+               b.PowerCableConnectorInfo.ConnectorTypeR != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+               b.PowerCableConnectorInfo.ConnectorTypeB != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             g.MeshIndex = MESH_INDEX_PC_T;
             g.YRotation = 180;
         }
-        else if (b.PowerCableConnectorInfo.ConnectorTypeR != TypeConnectorType.NONE &&
-          b.PowerCableConnectorInfo.ConnectorTypeB != TypeConnectorType.NONE)
+        else if (b.PowerCableConnectorInfo.ConnectorTypeR != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+          b.PowerCableConnectorInfo.ConnectorTypeB != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             g.MeshIndex = MESH_INDEX_PC_CORNER;
             g.YRotation = 180;
         }
-        else if (b.PowerCableConnectorInfo.ConnectorTypeB != TypeConnectorType.NONE &&
-            b.PowerCableConnectorInfo.ConnectorTypeL != TypeConnectorType.NONE)
+        else if (b.PowerCableConnectorInfo.ConnectorTypeB != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+            b.PowerCableConnectorInfo.ConnectorTypeL != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             g.MeshIndex = MESH_INDEX_PC_CORNER;
             g.YRotation = 270;
         }
-        else if (b.PowerCableConnectorInfo.ConnectorTypeL != TypeConnectorType.NONE &&
-               b.PowerCableConnectorInfo.ConnectorTypeF != TypeConnectorType.NONE)
+        else if (b.PowerCableConnectorInfo.ConnectorTypeL != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+               b.PowerCableConnectorInfo.ConnectorTypeF != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             g.MeshIndex = MESH_INDEX_PC_CORNER;
             g.YRotation = 0;
         }
-        else if (b.PowerCableConnectorInfo.ConnectorTypeF != TypeConnectorType.NONE &&
-               b.PowerCableConnectorInfo.ConnectorTypeR != TypeConnectorType.NONE)
+        else if (b.PowerCableConnectorInfo.ConnectorTypeF != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+               b.PowerCableConnectorInfo.ConnectorTypeR != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             g.MeshIndex = MESH_INDEX_PC_CORNER;
             g.YRotation = 90;
         }
-        else if (b.PowerCableConnectorInfo.ConnectorTypeB != TypeConnectorType.NONE &&
-          b.PowerCableConnectorInfo.ConnectorTypeF != TypeConnectorType.NONE)
+        else if (b.PowerCableConnectorInfo.ConnectorTypeB != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+          b.PowerCableConnectorInfo.ConnectorTypeF != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             g.MeshIndex = MESH_INDEX_PC_STRAIGHT;
             g.YRotation = 90;
         }
-        else if (b.PowerCableConnectorInfo.ConnectorTypeR != TypeConnectorType.NONE &&
-          b.PowerCableConnectorInfo.ConnectorTypeL != TypeConnectorType.NONE)
+        else if (b.PowerCableConnectorInfo.ConnectorTypeR != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL &&
+          b.PowerCableConnectorInfo.ConnectorTypeL != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             g.MeshIndex = MESH_INDEX_PC_STRAIGHT;
             g.YRotation = 0;

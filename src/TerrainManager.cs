@@ -11,6 +11,10 @@ public class TerrainManager : MonoBehaviour
     public const int CHUNK_SIZE = 16;
     public const int CHUNK_SIZE3Y = 3; 
     public const int BLOCK_SIZE = 1;
+    /// <summary>
+    /// World units across one chunk in x and z.
+    /// </summary>
+    public const int TERRAIN_UNIT_CHUNK_SCALE = CHUNK_SIZE * BLOCK_SIZE;
     public const int YHEIGHT = 64; 
     public const int VIS_BLOCK_HEIGHT = 48;
     /// <summary>

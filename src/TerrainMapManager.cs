@@ -60,6 +60,11 @@ public partial class TerrainMapManager : MonoBehaviour
     public static int RANDOMSEED_RES0 = 0;
 
 
+    /// <summary>
+    /// The main player's start point as a fraction of the map size (0.5, 0.5 is the centre).
+    /// </summary>
+    public static Vector2 START_POSITION_MAINPLAYER = new Vector2(0.5f, 0.5f);
+
     public static int STANDARD_HILL_TYPE = 0;
     public static int STANDARD_CLIFF_TYPE = 1;
     public static int STANDARD_RESOURCE_TYPE = 1;
@@ -185,8 +190,11 @@ public partial class TerrainMapManager : MonoBehaviour
         public Vector2Int HillDensityBorder;
         public Vector2Int HillRangeBorder;
         public Vector2Int HillThicknessIterationsBorder;
+        public Vector2 HillThicknessFactorBorder;
         public Vector2Int HillHeightBorder;
+        public Vector2 HillHeightFactorBorder;
         public Vector2Int HillFragmentIterationsBorder;
+        public Vector2 HillFragmentFactorBorder;
         public Vector2Int HillEdgeSmoothIterationsBorder;
         public Vector2Int HillSmoothIterationsBorder;
 

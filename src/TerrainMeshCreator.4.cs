@@ -492,19 +492,19 @@ public static partial class TerrainMeshCreator
         RoofTileBaseInfo.RoofTileBase roofTileBase = RoofTileBaseInfo.GetRightRoofTileBase(buildRoofInfoSingle.RoofTileInfo.RoofTileBaseInfo, buildRoofInfoSingle.RoofHeightType);
         MeshPlanesInfoRoofBase meshPlanesInfoRoofBase = MainManager.BuildingManager.BuildMeshManager.MeshPlanesInfoRoofBase00;
 
-        if (buildRoofInfoSingle.RoofTileBaseVisibleInfo.IsVisibleF && roofTileBase.RoofTileBasePartF.BaseTileType != RoofTileBasePart.BASETILETYPE.BASE0)
+        if (buildRoofInfoSingle.RoofTileBaseVisibleInfo.IsVisibleF && roofTileBase.RoofTileBasePartF.BaseTileType != RoofTileBaseInfo.BASETILETYPE.NULL)
         {
             AddRoofBaseFace(RoofTileBaseInfo.GetRightMeshPlane(meshPlanesInfoRoofBase, roofTileBase.RoofTileBasePartF), buildRoofInfoSingle.TerrainBlock, rotationType, roofTileBase.RoofTileBasePartF.RotationType, buildRoofInfoSingle.RoofHeightType, offSet, ref vertexCounter, color);
         }
-        if (buildRoofInfoSingle.RoofTileBaseVisibleInfo.IsVisibleB && roofTileBase.RoofTileBasePartB.BaseTileType != RoofTileBasePart.BASETILETYPE.BASE0)
+        if (buildRoofInfoSingle.RoofTileBaseVisibleInfo.IsVisibleB && roofTileBase.RoofTileBasePartB.BaseTileType != RoofTileBaseInfo.BASETILETYPE.NULL)
         {
             AddRoofBaseFace(RoofTileBaseInfo.GetRightMeshPlane(meshPlanesInfoRoofBase, roofTileBase.RoofTileBasePartB), buildRoofInfoSingle.TerrainBlock, rotationType, roofTileBase.RoofTileBasePartB.RotationType, buildRoofInfoSingle.RoofHeightType, offSet, ref vertexCounter, color);
         }
-        if (buildRoofInfoSingle.RoofTileBaseVisibleInfo.IsVisibleR && roofTileBase.RoofTileBasePartR.BaseTileType != RoofTileBasePart.BASETILETYPE.BASE0)
+        if (buildRoofInfoSingle.RoofTileBaseVisibleInfo.IsVisibleR && roofTileBase.RoofTileBasePartR.BaseTileType != RoofTileBaseInfo.BASETILETYPE.NULL)
         {
             AddRoofBaseFace(RoofTileBaseInfo.GetRightMeshPlane(meshPlanesInfoRoofBase, roofTileBase.RoofTileBasePartR), buildRoofInfoSingle.TerrainBlock, rotationType, roofTileBase.RoofTileBasePartR.RotationType, buildRoofInfoSingle.RoofHeightType, offSet, ref vertexCounter, color);
         }
-        if (buildRoofInfoSingle.RoofTileBaseVisibleInfo.IsVisibleL && roofTileBase.RoofTileBasePartL.BaseTileType != RoofTileBasePart.BASETILETYPE.BASE0)
+        if (buildRoofInfoSingle.RoofTileBaseVisibleInfo.IsVisibleL && roofTileBase.RoofTileBasePartL.BaseTileType != RoofTileBaseInfo.BASETILETYPE.NULL)
         {
             AddRoofBaseFace(RoofTileBaseInfo.GetRightMeshPlane(meshPlanesInfoRoofBase, roofTileBase.RoofTileBasePartL), buildRoofInfoSingle.TerrainBlock, rotationType, roofTileBase.RoofTileBasePartL.RotationType, buildRoofInfoSingle.RoofHeightType, offSet, ref vertexCounter, color);
         }

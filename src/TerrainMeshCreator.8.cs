@@ -169,23 +169,23 @@ public static partial class TerrainMeshCreator
     {
         PowerCableConnectorInfo connectorInfo = buildPowerCableInfoSingle.PowerCableConnectorInfo;
         // The middle piece uses its own rotation type; the other connectors use fixed rotations.
-        if (connectorInfo.MidType != BuildComponentPowerCable.CONNECTION_MID_TYPE.none)
+        if (connectorInfo.MidType != BuildComponentPowerCable.PC_MID_TYPE.NULL)
         {
             AddPowerCableFace(BuildComponentPowerCable.GetRightMeshPlaneFromMidType(meshPlaneInfoPowerCable, connectorInfo.MidType), buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, connectorInfo.MidRotationType, buildPowerCableInfoSingle.OffSet + addOffset, id, ownerId, ref vertexCounter, color);
         }
-        if (connectorInfo.ConnectorTypeF != BuildComponentPowerCable.CONNECTION_TYPE.none)
+        if (connectorInfo.ConnectorTypeF != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             AddPowerCableFace(BuildComponentPowerCable.GetRightMeshPlaneFromConnectorType(meshPlaneInfoPowerCable, connectorInfo.ConnectorTypeF), buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, BuildComponentBase.ROATATION_TYPE.DEG_0, buildPowerCableInfoSingle.OffSet + addOffset, id, ownerId, ref vertexCounter, color);
         }
-        if (connectorInfo.ConnectorTypeL != BuildComponentPowerCable.CONNECTION_TYPE.none)
+        if (connectorInfo.ConnectorTypeL != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             AddPowerCableFace(BuildComponentPowerCable.GetRightMeshPlaneFromConnectorType(meshPlaneInfoPowerCable, connectorInfo.ConnectorTypeL), buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, BuildComponentBase.ROATATION_TYPE.DEG_270, buildPowerCableInfoSingle.OffSet + addOffset, id, ownerId, ref vertexCounter, color);
         }
-        if (connectorInfo.ConnectorTypeB != BuildComponentPowerCable.CONNECTION_TYPE.none)
+        if (connectorInfo.ConnectorTypeB != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             AddPowerCableFace(BuildComponentPowerCable.GetRightMeshPlaneFromConnectorType(meshPlaneInfoPowerCable, connectorInfo.ConnectorTypeB), buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, BuildComponentBase.ROATATION_TYPE.DEG_180, buildPowerCableInfoSingle.OffSet + addOffset, id, ownerId, ref vertexCounter, color);
         }
-        if (connectorInfo.ConnectorTypeR != BuildComponentPowerCable.CONNECTION_TYPE.none)
+        if (connectorInfo.ConnectorTypeR != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
         {
             AddPowerCableFace(BuildComponentPowerCable.GetRightMeshPlaneFromConnectorType(meshPlaneInfoPowerCable, connectorInfo.ConnectorTypeR), buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, BuildComponentBase.ROATATION_TYPE.DEG_90, buildPowerCableInfoSingle.OffSet + addOffset, id, ownerId, ref vertexCounter, color);
         }
@@ -193,22 +193,22 @@ public static partial class TerrainMeshCreator
         // types.
         if (buildPowerCableInfoSingle.Type == BuildComponentPowerCable.TYPE.WALLUP)
         {
-            if (connectorInfo.ConnectorTypeU != BuildComponentPowerCable.CONNECTION_TYPE.none)
+            if (connectorInfo.ConnectorTypeU != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
             {
                 AddPowerCableFace(BuildComponentPowerCable.GetRightMeshPlaneFromConnectorType(meshPlaneInfoPowerCable, connectorInfo.ConnectorTypeU), buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, BuildComponentBase.ROATATION_TYPE.DEG_90, buildPowerCableInfoSingle.OffSet + addOffset + new Vector3(0, -1, 0), id, ownerId, ref vertexCounter, color);
             }
-            if (connectorInfo.ConnectorTypeD != BuildComponentPowerCable.CONNECTION_TYPE.none)
+            if (connectorInfo.ConnectorTypeD != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
             {
                 AddPowerCableFace(BuildComponentPowerCable.GetRightMeshPlaneFromConnectorType(meshPlaneInfoPowerCable, connectorInfo.ConnectorTypeD), buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, BuildComponentBase.ROATATION_TYPE.DEG_90, buildPowerCableInfoSingle.OffSet + addOffset + new Vector3(0, -1, 0), id, ownerId, ref vertexCounter, color);
             }
         }
         else
         {
-            if (connectorInfo.ConnectorTypeU != BuildComponentPowerCable.CONNECTION_TYPE.none)
+            if (connectorInfo.ConnectorTypeU != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
             {
                 AddPowerCableFace(BuildComponentPowerCable.GetRightMeshPlaneFromConnectorType(meshPlaneInfoPowerCable, connectorInfo.ConnectorTypeU), buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, BuildComponentBase.ROATATION_TYPE.DEG_90, buildPowerCableInfoSingle.OffSet + addOffset, id, ownerId, ref vertexCounter, color);
             }
-            if (connectorInfo.ConnectorTypeD != BuildComponentPowerCable.CONNECTION_TYPE.none)
+            if (connectorInfo.ConnectorTypeD != BuildComponentPowerCable.PC_CONNECTOR_TYPE.NULL)
             {
                 AddPowerCableFace(BuildComponentPowerCable.GetRightMeshPlaneFromConnectorType(meshPlaneInfoPowerCable, connectorInfo.ConnectorTypeD), buildPowerCableInfoSingle.TerrainBlock, buildPowerCableInfoSingle.DirectionType, BuildComponentBase.ROATATION_TYPE.DEG_90, buildPowerCableInfoSingle.OffSet + addOffset, id, ownerId, ref vertexCounter, color);
             }
@@ -399,7 +399,7 @@ public static partial class TerrainMeshCreator
     /// Triangles are set last, after vertices, because Unity checks indices against the current
     /// vertex count.
     /// </summary>
-    private static void CopyToMesh(Mesh mesh,  byte uvChannels, bool clearMesh = true)
+    private static void CopyToMesh(Mesh mesh, byte uvChannels = 1, bool clearMesh = true)
     {
         if (clearMesh)
         {
@@ -414,7 +414,7 @@ public static partial class TerrainMeshCreator
         mesh.SetTriangles(Indices, 0);
     }
 
-    private static void CopyToMeshWithColors(Mesh mesh, byte uvChannels, bool clearMesh = true)
+    private static void CopyToMeshWithColors(Mesh mesh, byte uvChannels = 1, bool clearMesh = true)
     {
         if (clearMesh)
         {

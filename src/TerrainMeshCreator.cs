@@ -177,7 +177,7 @@ public static partial class TerrainMeshCreator
         ItemTerrainTree tree = terrainChunkTrees.ItemTerrainTree;
         // Only the tree type gets the second UV channel with packed bend and block data. Other
         // types get positions, normals and first UVs only.
-        CreateTerrainTreeFaces(terrainChunkTrees, tree.PSITerrainTree.Type == ItemTerrainTreeType.Tree ? (byte)2 : (byte)1, layer);
+        CreateTerrainTreeFaces(terrainChunkTrees, tree.PSITerrainTree.Type == TerrainTree.TREE_TYPE.NORMAL ? (byte)2 : (byte)1, layer);
         CopyToMesh(terrainMeshInfo.MeshFilter.sharedMesh, 2, true);
         terrainMeshInfo.MeshRenderer.sharedMaterial = tree.PSITerrainTree.MatTree;
         ClearReadLists();

@@ -14,6 +14,10 @@ public partial class TerrainNavLevel : TPoolMember
     public bool IsTPNL;
     public bool IsMarkedPathSearch;
     public Vector3Int TerrainNavIndex;
+    /// <summary>
+    /// Top middle of the block for level 0, the mean of the children's MidPoints above it.
+    /// </summary>
+    public Vector3 MidPoint;
     public TerrainBlock TerrainBlock;
     public TerrainNavLevel TerrainNavLevelParent;
     public List<TerrainNavLevel> TerrainNavLevelLinks = new List<TerrainNavLevel>();

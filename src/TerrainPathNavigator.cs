@@ -15,7 +15,10 @@ public partial class TerrainPathNavigator : TPoolMember
     }
 
     public PROGRESSSTATE ProgressState;
+    public Vector3 EndRotation;
     public float EndRotationY;
+    public Vector3 StartPositionServer;
+    public Vector3 VisPosition;
     public List<TerrainPathPoint> TerrainPathPoints;
     public List<TerrainBlock> TerrainBlocksTarget;
     public float StartDistServer;

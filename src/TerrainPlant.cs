@@ -18,6 +18,7 @@ public partial class TerrainPlant : MonoBehaviour
     public int PlantObjectIndex;
 
     public float YRotation;
+    public Vector3 ScaleFactor;
 
     public NTProgressController NTProgressController;
     public NTTimerExpire NTTimerExpire;

@@ -21,6 +21,7 @@ public partial class TerrainRock : MonoBehaviour
     public int ObjectIndex = 0;
 
     public float YRotation = 0;
+    public Vector3 ScaleFactor;
 
     [SerializeField]
     public TerrainRockStatusController TerrainRockStatusController;

@@ -22,6 +22,7 @@ public partial class TerrainTree : MonoBehaviour {
 	public				int						CurrentMeshIndex{ get; private set; }
 	public				int						CurrentGrowStageIndex{ get; private set; }
 	public				float					YRotation;
+	public				Vector3					ScaleFactor;
 	public				int						TreeObjectIndex;
 	public				bool					IsBurnInVisible;
 	public				TREE_TYPE				Type;

@@ -8,6 +8,9 @@ public partial class TerrainTreeBorderMesh : MonoBehaviour {
 	}
 	public partial class FakeTree {
 	  public int		Index;
+	  public Vector3	Position;
+	  public Quaternion	Rotation;
+	  public Vector3	Scale;
 	}
 	
 	[SerializeField]	public List <Mesh>	Meshes;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using static MapManager;
 
 /// <summary>
 /// Remembers blocks where trees or wild plants stood, keyed by block so each block holds at most
@@ -275,7 +274,7 @@ public class TerrainVegetationPlacer
             {
                 return false;
             }
-            currentTerrainBlock = MapManager.TF.TerrainBlockTopBlock(currentTerrainBlock);
+            currentTerrainBlock = TF.TerrainBlockTopBlock(currentTerrainBlock);
         }
 
         
@@ -352,7 +351,7 @@ public class TerrainVegetationPlacer
             {
                 return false;
             }
-            currentTerrainBlock = MapManager.TF.TerrainBlockTopBlock(currentTerrainBlock);
+            currentTerrainBlock = TF.TerrainBlockTopBlock(currentTerrainBlock);
         }
 
         return true;

@@ -27,6 +27,15 @@ public static partial class TerrainZoneBorderCreator
     }
 
     /// <summary>
+    /// One corner of a border loop as handed to the mesh creator: grid point and the inward normal.
+    /// </summary>
+    public class TerrainZoneBorderCorner
+    {
+        public Vector3Int PositionIndex;
+        public Vector3 Normal;
+    }
+
+    /// <summary>
     /// Static scratch lists shared by every call, so rebuilding is not reentrant and both lists
     /// must be empty on entry.
     /// </summary>

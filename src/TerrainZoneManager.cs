@@ -72,7 +72,7 @@ public class TerrainZoneManager : MonoBehaviour
 		{
 			BuildTerrainZoneInfoSingle single = buildTerrainZoneInfoTotal.BuildTerrainZoneInfosSingle[i];
 			TerrainZoneItemSlot slot = GetTerrainZoneItemSlotOnTerrainBlock( single.TerrainBlock );
-			if ( slot != null && slot.TerrainZoneItem.NTIdentity.OwnerID == buildTerrainZoneInfoTotal.OwnerID && slot.TerrainZoneItem.Type == TerrainZone.TYPE.ITEM )
+			if ( slot != null && slot.TerrainZoneItem.NTIdentity.OwnerID == buildTerrainZoneInfoTotal.OwnerID && slot.TerrainZoneItem.Type == TerrainZone.TYPE.ITEMS )
 			{
 				single.IsValid = true;
 			}
@@ -147,7 +147,7 @@ public class TerrainZoneManager : MonoBehaviour
 
 	public void CheckBuildTerrainZoneInfoTotal( BuildTerrainZoneInfoTotal b )
 	{
-		if ( b.Type == TerrainZone.TYPE.ITEM )
+		if ( b.Type == TerrainZone.TYPE.ITEMS )
 		{
 			if ( b.CreateMode == PlayerTerrainZoneController.CREATE_MODE.CREATE ) 
 			{
@@ -275,7 +275,7 @@ public class TerrainZoneManager : MonoBehaviour
 
 	void ExecuteNTSTerrainZone( ref NTS_TerrainZoneInfoTotal nts )
 	{
-		if ( nts.Type == TerrainZone.TYPE.ITEM )
+		if ( nts.Type == TerrainZone.TYPE.ITEMS )
 		{
 			if ( nts.CreateMode == PlayerTerrainZoneController.CREATE_MODE.CREATE )
 			{
@@ -336,7 +336,7 @@ public class TerrainZoneManager : MonoBehaviour
 		}
 
 		// Get terrainzone and check
-		if ( nts.Type == TerrainZone.TYPE.ITEM )
+		if ( nts.Type == TerrainZone.TYPE.ITEMS )
 		{
 			TerrainZoneItems terrainZone = NTIdentityManager.GetObjectAs<TerrainZoneItems>( nts.NTIdentidyID );
 			if ( terrainZone == null )
@@ -478,7 +478,7 @@ public class TerrainZoneManager : MonoBehaviour
 		}
 
 		// Create
-		if ( nts.Type == TerrainZone.TYPE.ITEM )
+		if ( nts.Type == TerrainZone.TYPE.ITEMS )
 		{
 			GameObject terrainZoneObj = GameObject.Instantiate( PrefabTerrainZoneItems, this.transform );
 			TerrainZoneItems terrainZone = terrainZoneObj.GetComponent<TerrainZoneItems>();
@@ -525,7 +525,7 @@ public class TerrainZoneManager : MonoBehaviour
 
 	public TerrainZoneItems LoadTerrainZoneItem( SaveTerrainZoneItem save )
 	{
-		if ( save.Type == TerrainZone.TYPE.ITEM )
+		if ( save.Type == TerrainZone.TYPE.ITEMS )
 		{
 			GameObject terrainZoneObj = GameObject.Instantiate( PrefabTerrainZoneItems, this.transform );
 			TerrainZoneItems terrainZone = terrainZoneObj.GetComponent<TerrainZoneItems>();

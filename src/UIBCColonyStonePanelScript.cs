@@ -67,7 +67,7 @@ public class UIBCColonyStonePanelScript : MonoBehaviour
         UpdateDemoButton();
 
         // Any other type leaves both views as they were.
-        if (BuildComponentColonyStone.Type == BuildComponentColonyStone.TYPE.COLONYSTONE)
+        if (BuildComponentColonyStone.Type == BuildComponentColonyStone.TYPE.COLONY_STONE)
         {
             goColonyStone.gameObject.SetActive(true);
             goDemoMonument.gameObject.SetActive(false);

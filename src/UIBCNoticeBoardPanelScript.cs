@@ -28,7 +28,7 @@ public class UIBCNoticeBoardPanelScript : UnityEngine.MonoBehaviour
         this.UIBCNoticeboardMBPanelScript.gameObject.SetActive(false);
         this.UIBCNoticeboardPBPanelScript.gameObject.SetActive(false);
 
-        if (b.DefineType == BuildComponentNoticeBoard.DEFINE_TYPE.NULL_PIECE)
+        if (b.DefineType == BuildComponentNoticeBoard.DEFINE_TYPE.COMMUNITY_ROOM)
         {
             this.UIBCNoticeboardNBPanelScript.gameObject.SetActive(true);
             this.UIBCNoticeboardNBPanelScript.ReInit(this.BuildComponent);

@@ -19,7 +19,7 @@ public class UIBCOnWallPanelScript : MonoBehaviour
     public void ReInit(BuildComponentOnWall b)
     {
         // The picture panel is never hidden here, so it stays active after being shown once.
-        if (b.Type == BuildComponentOnWall.ON_WALL_TYPES.PICTURE)
+        if (b.Type == BuildComponentOnWall.ONWALL_TYPE.PICTURE)
         {
             this.UIBCOnWallPicturePanelScript.gameObject.SetActive(true);
             this.UIBCOnWallPicturePanelScript.ReInit(b);

@@ -32,7 +32,7 @@ public class UIBCRadioComponentPanelScript : MonoBehaviour
         if (!(BuildComponentRadioComponent == null))
         {
             // A type outside these three leaves all sub-panels as they were.
-            if (BuildComponentRadioComponent.Type == BuildComponentRadioComponent.TYPE.STANDARD)
+            if (BuildComponentRadioComponent.Type == BuildComponentRadioComponent.TYPE.STATION)
             {
                 UIBCRadioComponentAPPanelScript.gameObject.SetActive(value: false);
                 UIBCRadioComponentLDCSPanelScript.gameObject.SetActive(value: false);

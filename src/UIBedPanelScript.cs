@@ -92,8 +92,8 @@ public class UIBedPanelScript : MonoBehaviour
         uiDropDownMenuType.ReInit(buildComponentBed.GetIndexOfBedType(buildComponentBed.Type), new System.Action<int>(DropDownActionType), UIDropDownMenu.CreateList(names.ToArray()));
         uiDropDownMenuType.SetEnabled(buildComponentBed.NTIdentity.IsMainOwner() && !buildComponentBed.IsWFSV());
 
-        // Camper beds use the guest colors and guest beds use the colonist colors.
-        if (buildComponentBed.Type == BuildComponentBed.BED_TYPE.CAMPER)
+        // Normal beds use the guest colors and guest beds use the colonist colors.
+        if (buildComponentBed.Type == BuildComponentBed.BED_TYPE.NORMAL)
         {
             uiDropDownMenuType.SetCustomColors(true, colorGuest, colorGuestH);
         }else if (buildComponentBed.Type == BuildComponentBed.BED_TYPE.GUEST)
@@ -171,9 +171,9 @@ public class UIBedPanelScript : MonoBehaviour
                 us.transform.SetAsFirstSibling();
             }
 
-            // Camper and prison beds show the directly referenced resident. Other types show
+            // Normal and prison beds show the directly referenced resident. Other types show
             // whoever holds the progress lock, or nothing if it is not an Npc.
-            if (buildComponentBed.Type == BuildComponentBed.BED_TYPE.CAMPER)
+            if (buildComponentBed.Type == BuildComponentBed.BED_TYPE.NORMAL)
             {
                 us.ReInit(buildComponentBed, buildComponentBed.BedSlots[i].ReferencedNpc);
             }else if(buildComponentBed.Type == BuildComponentBed.BED_TYPE.PRISON)

@@ -33,7 +33,7 @@ public class UIBedSlotPanelScript : MonoBehaviour
 
         // b is dereferenced here, so the later null checks on b never see null; a null bed throws
         // before reaching them.
-        if (b.Type == BuildComponentBed.BED_TYPE.DEFAULT)
+        if (b.Type == BuildComponentBed.BED_TYPE.NORMAL)
         {
             UISelectButtonRemove.gameObject.SetActive(true);
             UISelectButtonSelect.gameObject.SetActive(true);

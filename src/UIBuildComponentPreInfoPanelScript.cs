@@ -93,7 +93,7 @@ public class UIBuildComponentPreInfoPanelScript : MonoBehaviour
 
         ReInitProgress(buildComponentPre);
 
-        MaterialController materialController = AIPlayerManager.GetGeneralMaterials(buildComponentPre.NTIdentity.OwnerID);
+        AIPlayerMaterialContainer materialController = AIPlayerManager.GetGeneralMaterials(buildComponentPre.NTIdentity.OwnerID);
         imageFade.color = materialController.MCs.ColorMenuNamePanels;
 
         // Priority and delete are enabled only for the main owner's constructions; others can view
@@ -150,7 +150,7 @@ public class UIBuildComponentPreInfoPanelScript : MonoBehaviour
 
         ReInitProgress(terrainJob);
 
-        MaterialController materialController = AIPlayerManager.GetGeneralMaterials(terrainJob.NTIdentity.OwnerID);
+        AIPlayerMaterialContainer materialController = AIPlayerManager.GetGeneralMaterials(terrainJob.NTIdentity.OwnerID);
         imageFade.color = materialController.MCs.ColorMenuNamePanels;
 
         uiPriorityButton.SetEnabled(terrainJob.NTIdentity.IsMainOwner());

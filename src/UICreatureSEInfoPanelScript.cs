@@ -636,7 +636,7 @@ public class UICreatureSEInfoPanelScript : MonoBehaviour {
 		// Flat damage plus the health-factor damage at the current timestamp. When the sum is
 		// exactly 0, the damage row is left out.
 		float fullValue = (val + valFactor);
-		if(item.Type == ItemSEPoisoning.TYPE.POISON) {
+		if(item.Type == ItemSEPoisoning.TYPE.POISONING) {
 			if(fullValue == 0) {
 				ReCreateUISlots(2);
 

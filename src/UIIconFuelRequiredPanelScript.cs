@@ -454,7 +454,7 @@ public partial class UIIconFuelRequiredPanelScript : MonoBehaviour
         // Only the four listed types get an icon; any other type with the flag set shows nothing.
         if (isOverPowered)
         {
-            if (lastType == BCMOverPoweredController.TYPE.HV)
+            if (lastType == BCMOverPoweredController.TYPE.LS)
             {
                 iconListItems.Add(new IconListItem(spriteOverPowered, true));
             }

@@ -358,7 +358,7 @@ public partial class UIIconNpcAssignedPanelScript : MonoBehaviour
 			// current counts, and a new type is appended in first-seen order.
 			foreach (NpcExpectationInfoContainer npcExpectationInfo in npc.NpcAttributeController.NpcExpectationInfos)
 			{
-				if (npcExpectationInfo.FurnitureType == BuildingManager.FURNITURE_TYPE.NONE)
+				if (npcExpectationInfo.FurnitureType == BuildingManager.FURNITURE_TYPE.NULL)
 				{
 					continue;
 				}

@@ -34,6 +34,27 @@ public partial class VisualizerFlightPath : MonoBehaviour
     public float Scale = 1.0f;
 
     public static int[] INDICES = new int[] { 0, 1, 2, 0, 2, 3 };
+    /// <summary>
+    /// One quad per path segment, set in the static constructor; UVSA is the arrow head of the last
+    /// segment.
+    /// </summary>
+    public static Vector3[] VERTICES;
+    public static Vector3[] NORMALS;
+    public static Vector2[] UVS;
+    public static Vector2[] UVSA;
+
+    public TFlightPath FlightPath;
+    /// <summary>
+    /// The path sampled in its own plane (x forward, y up), as TFlightPath.GetPointAtTime gives it.
+    /// </summary>
+    public List<Vector2> Points;
+    public Vector3 HitPoint;
+
+    /// <summary>
+    /// Lifts the target circle off the surface it marks.
+    /// </summary>
+    [SerializeField]
+    private Vector3 offsetCircle = new Vector3(0, 0.05f, 0);
 
     static VisualizerFlightPath()
     {

@@ -373,12 +373,15 @@ public class WeatherManager : MonoBehaviour
 
         for (int i = 0; i < nts.NTS_WeatherChangeEntries.Length; i++)
         {
+            ItemWeather itemWeather = WeatherManager.ItemsWeather[nts.NTS_WeatherChangeEntries[i].WeatherItemID];
             WeatherChangeController.WeatherChangeEntrys.Add(
                 new WeatherChangeController.WeatherChangeEntry()
                 {
-                    ItemWeather = WeatherManager.ItemsWeather[nts.NTS_WeatherChangeEntries[i].WeatherItemID],
+                    ItemWeather = itemWeather,
                     TimeStampStart = nts.NTS_WeatherChangeEntries[i].TimeStampStart,
-                    TimeStampEnd = nts.NTS_WeatherChangeEntries[i].TimeStampEnd
+                    TimeStampEnd = nts.NTS_WeatherChangeEntries[i].TimeStampEnd,
+                    // Not sent: the range follows from the weather, as on the host.
+                    Temperature = new Vector2(itemWeather.Weather.TemperatureInfo.MinTemperature, itemWeather.Weather.TemperatureInfo.MaxTemperature)
                 });
         }
     }
@@ -402,6 +405,10 @@ public class WeatherChangeController
         public ItemWeather ItemWeather;
         public long TimeStampStart;
         public long TimeStampEnd;
+        /// <summary>
+        /// Forecast temperature range (min, max) of the entry's weather.
+        /// </summary>
+        public Vector2 Temperature;
 
 
         public void Load(SaveWeatherChangeController.SaveWeatherChangeEntry save)
@@ -644,4 +651,5 @@ public class ItemWeather
     [SerializeField] public GameObject PrefabWeather;
     [SerializeField] public Weather Weather;
     [SerializeField] public Color ColorPanel;
+    [SerializeField] public Vector2 TimeSpan;
 }

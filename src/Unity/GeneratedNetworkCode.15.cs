@@ -4,8 +4,7 @@ using UnityEngine.Networking;
 namespace Unity
 {
 	/// <summary>
-	/// Writers and readers of the state update payloads that no other piece declares. Arrays go out
-	/// as a ushort count and their elements; null is sent as count 0 and read back as an empty array.
+	/// State update payloads no other piece declares; arrays are a ushort count (null as 0) and elements.
 	/// </summary>
 	public partial class GeneratedNetworkCode
 	{

@@ -21,7 +21,7 @@ namespace Unity
 			// Type is a byte sent as a packed uint, and the reader casts it back to byte.
 			writer.WritePackedUInt32((uint)value.Type);
 			writer.WritePackedUInt32((uint)value.AIControllerID);
-			ctx(writer, value.OwnerIDs);
+			WriteEnemyAttackOwnerIDs(writer, value.OwnerIDs);
 			// Time is a raw 4-byte float, not a packed value.
 			writer.Write(value.Time);
 		}

@@ -22,7 +22,7 @@ namespace Unity
             writer.Write(value.IsInfinity);
             writer.WritePackedUInt32((uint) value.CraftType);
             _WriteVector2Byte_None(writer, value.QualityRange);
-            WriteCraftItemInfoArray(writer, value.ItemInfos);
+            WriteCraftItemInfoArrayForEdit(writer, value.ItemInfos);
         }
 
         /// <summary>

@@ -15,10 +15,10 @@ namespace Unity
             writer.WritePackedUInt32((uint)value.NTIdentityIDNpcTrader);
             writer.Write(value.IsNpcTrader);
             writer.Write(value.IsAnimalTrader);
-            // cwz is called here, and the matching reader uses
-            // _ReadArrayNTS_ItemCountInfoQuality_None, so whatever cwz writes must match what that
+            // The matching reader uses
+            // _ReadArrayNTS_ItemCountInfoQuality_None, so this writer must match what that
             // reader expects.
-            cwz(writer, value.NTS_ItemCountInfos);
+            _WriteArrayNTS_ItemCountInfoQuality_None(writer, value.NTS_ItemCountInfos);
         }
         public static NTS_AIEventTradeActionFromClient _ReadNTS_AIEventTradeActionFromClient_None(UnityEngine.Networking.NetworkReader reader)
         {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-	public abstract class TMP_Text : MaskableGraphic
+	public class TMP_Text : MaskableGraphic
 	{
 		[SerializeField] private string m_text = "";
 

@@ -42,7 +42,6 @@ namespace UnityEngine
 		public Transform transform => m_Transform;
 		public bool activeSelf => m_ActiveSelf;
 		public bool activeInHierarchy => !m_Destroyed && !m_IsAsset && m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
-		public bool isStatic { get; set; }
 		public int layer { get; set; }
 		public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
 		public SceneManagement.Scene scene => m_Transform.root.gameObject.m_Scene;
@@ -136,11 +135,8 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) return t; return default; }
 		public Component GetComponent(Type type) { foreach (var c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c; return null; }
-		public Component GetComponent(string type) { foreach (var c in m_Components) if (c.GetType().Name == type && !c.m_Destroyed) return c; return null; }
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 		public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) l.Add(t); return l.ToArray(); }
 		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
-		public Component[] GetComponents(Type type) { var l = new List<Component>(); foreach (var c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) l.Add(c); return l.ToArray(); }
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
@@ -167,29 +163,6 @@ namespace UnityEngine
 				if (includeInactive || t.gameObject.activeInHierarchy) { T r = t.gameObject.GetComponent<T>(); if (r != null) return r; }
 			return default;
 		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var l = new List<T>();
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) l.AddRange(t.gameObject.GetComponents<T>());
-			return l.ToArray();
-		}
-
-		public static GameObject Find(string name)
-		{
-			if (name.Contains('/'))
-			{
-				string[] parts = name.TrimStart('/').Split('/', 2);
-				foreach (var go in s_All) if (go.activeInHierarchy && go.m_Transform.m_Parent == null && go.name == parts[0]) { var t = go.m_Transform.Find(parts[1]); if (t != null && t.gameObject.activeInHierarchy) return t.gameObject; }
-				return null;
-			}
-			foreach (var go in s_All) if (go.name == name && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject FindGameObjectWithTag(string tag) { foreach (var go in s_All) if (go.m_Tag == tag && go.activeInHierarchy) return go; return null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag) => s_All.FindAll(go => go.m_Tag == tag && go.activeInHierarchy).ToArray();
-
 		internal override void DestroyNow()
 		{
 			if (m_Destroyed) return;
@@ -223,7 +196,6 @@ namespace UnityEngine
 			go.m_ActiveSelf = src.m_ActiveSelf;
 			go.layer = src.layer;
 			go.m_Tag = src.m_Tag;
-			go.isStatic = src.isStatic;
 			map[src] = go;
 			map[src.m_Transform] = go.m_Transform;
 			go.m_Transform.CopyLocalFrom(src.m_Transform);
@@ -270,11 +242,8 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-		public Component GetComponent(string type) => m_GameObject.GetComponent(type);
-		public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
 		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 		public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
-		public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
 		public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
@@ -283,7 +252,6 @@ namespace UnityEngine
 		public void GetComponentsInChildren<T>(List<T> result) => m_GameObject.GetComponentsInChildren(false, result);
 		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
 		public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentsInParent<T>(includeInactive);
 		// called on each copy once Instantiate has set every field
 		internal virtual void AfterCopy() { }
 

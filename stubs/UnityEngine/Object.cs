@@ -8,7 +8,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -19,7 +18,6 @@ namespace UnityEngine
 		string m_Name = "";
 
 		public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
-		public HideFlags hideFlags { get; set; }
 		public int GetInstanceID() => m_InstanceID;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
@@ -199,22 +197,6 @@ namespace UnityEngine
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.m_DontDestroyOnLoad = true;
-		}
-
-		// ---- Find ----
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (var go in GameObject.s_All.ToArray())
-				if (go.activeInHierarchy) foreach (var c in go.m_Components) if (type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			var res = new List<T>();
-			foreach (var go in GameObject.s_All.ToArray())
-				if (go.activeInHierarchy) foreach (var c in go.m_Components) if (c is T tc) res.Add(tc);
-			return res.ToArray();
 		}
 	}
 }

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
 	[RequireComponent(typeof(RectTransform))]
-	public abstract class Graphic : UIBehaviour
+	public class Graphic : UIBehaviour
 	{
 		private Color m_Color = Color.white;
 		private Material m_Material;

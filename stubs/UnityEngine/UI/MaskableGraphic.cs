@@ -2,7 +2,7 @@
 // No clipping is computed.
 namespace UnityEngine.UI
 {
-	public abstract class MaskableGraphic : Graphic
+	public class MaskableGraphic : Graphic
 	{
 	}
 }

@@ -2086,7 +2086,7 @@ public static class AIAT
 	{
 		if (creature.IsStatic())
 		{
-			return AIF.AIC_AnimalHerd_CreateStaticCreatureJobDefaultNest(aiController, creature, waitTime);
+			return CreatureJobGoToTerrainBlock.AIC_AnimalHerd_CreateStaticCreatureJobDefaultNest(aiController, creature, waitTime);
 		}
 		TerrainBlock terrainBlock = aiController.TryGetTerrainBlockAroundNest();
 		// The watch point prefers the nest surroundings, then the alpha's block, then anywhere in
@@ -2272,7 +2272,7 @@ public static class AIAT
 	/// static-position manager. Unless isIgnoreJumpTarget is set, no jumping animal may already
 	/// have it as its jump target. Without break-through, it must also hold no build component.
 	/// </summary>
-	public static bool CheckTerrainBlockValidForJump(TerrainBlock terrainBlock, bool isBreakThrough, bool isIgnoreJumpTarget = false)
+	public static bool CheckTerrainBlockValidForJump(TerrainBlock terrainBlock, bool isBreakThrough = false, bool isIgnoreJumpTarget = false)
 	{
 		if (terrainBlock == null)
 		{
@@ -3869,7 +3869,7 @@ public static class AIAT
 		{
 			return false;
 		}
-		JobSelectInfo jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoAnimalFrom(creatureThis, creatureTarget.LinkedMoveController.GetCurrentTerrainBlock(), AIF.GetCreatureNormalCommandType(creatureThis), AIAnimalManager.GetAnimationGoingAroundOfAnimal(creatureThis), aiController.GetJobWaitTime(creatureThis), aiController.GetAIInfoAny().RangePredators, null);
+		JobSelectInfo jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoAnimalFrom(creatureThis, creatureTarget.LinkedMoveController.GetCurrentTerrainBlock(), Creature.GetCommandType(creatureThis), AIAnimalManager.GetAnimationGoingAroundOfAnimal(creatureThis), aiController.GetJobWaitTime(creatureThis), aiController.GetAIInfoAny().RangePredators, null);
 		if (jobSelectInfo.IsValid)
 		{
 			MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo.NTS, false);

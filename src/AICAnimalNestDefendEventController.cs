@@ -17,6 +17,7 @@ public partial class AICAnimalNestDefendEventController
 	/// </summary>
 	public bool IS_CHECK_FOR_ATTACK;
 	public bool IsInActiveDefend;
+	public Vector3 NestPosition;
 
 	public AIEventTrigger EventTrigger = new AIEventTrigger();
 	public List<DamageDealerTarget> DamageDealerTargets = new List<DamageDealerTarget>(); 

@@ -1524,7 +1524,7 @@ public static class AICF
     public static void UpdateCombatSearchServer(AIControllerNpcGroup aiController) {
         // In DEFAULT mode, the first NPC that sees a live target switches the whole group to
         // defend. In any other mode, defend ends only when no NPC sees a live target.
-        if (aiController.AttackType == AIControllerNpcGroup.AttackSearchType.DEFAULT) {
+        if (aiController.AttackType == AIControllerNpcGroup.ATTACK_TYPE.NONE) {
             aiController.AICCombatSearchController.ntTimerCDDefault.Update();
             // The search only runs when the cooldown timer fires, which keeps the view updates
             // rate-limited.
@@ -1560,7 +1560,7 @@ public static class AICF
 
     public static bool TrySetDefendModeOnHit(AIControllerNpcGroup aiController) {
         // A hit only forces defend mode in DEFAULT attack mode.
-        if (aiController.AttackType == AIControllerNpcGroup.AttackSearchType.DEFAULT) {
+        if (aiController.AttackType == AIControllerNpcGroup.ATTACK_TYPE.NONE) {
             aiController.STATESET_Defend(true);
             return true;
         }
@@ -1574,7 +1574,7 @@ public static class AICF
     public static void UpdateCombatSearchServer(AIControllerAnimalPet aiController) {
         // An idle pet enters defend when it sees a live target, and a non-idle pet leaves defend
         // when it sees none.
-        if (aiController.State == AIControllerAnimalPet.StateType.IDLE) {
+        if (aiController.State == AIControllerAnimalPet.STATE.DEFAULT) {
             aiController.AICCombatSearchController.ntTimerCDDefault.Update();
             if (!aiController.AICCombatSearchController.ntTimerCDDefault.CheckWithResetNoOverFlow()) {
                 return;

@@ -4,6 +4,8 @@ using UnityEngine;
 public partial class AICLocationController
 {
     public TerrainBlock TerrainBlockTarget;
+    public Vector2 WaitTimes;
+    public Vector2 WaitTimesCaptive;
 
     public void Load(SaveAICLocationController save)
     {

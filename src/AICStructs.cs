@@ -200,7 +200,7 @@ public class AINpcCreateEquipInfoKS
 
 public class AINpcCreateEquipChance
 {
-    public EquipmentBase.AIEQUIPMENTTYPE AIEquipmentType = EquipmentBase.AIEQUIPMENTTYPE.NONE;
+    public EquipmentBase.AIEQUIPMENTTYPE AIEquipmentType = EquipmentBase.AIEQUIPMENTTYPE.NULL;
     public int EquipmentValue;
     /// <summary>
     /// -1 means there is no cap on units and no ammo override.

@@ -8,6 +8,7 @@ public class AIControllerAnimalPet : AIControllerBase
 
     public NTTimerExpire NTTimerCheckFollowOwner = new NTTimerExpire(1000);
 
+    public Vector2 CHECKTIME_FOLLOWOWNER;
     public float CHECKNEAR_FOLLOWOWNER = 8f;
     public int STAYNEAR_FOLLOWOWNER = 5;
     public float STAYNEAR_FOLLOWOWNER_TIME = 15f;
@@ -72,7 +73,7 @@ public class AIControllerAnimalPet : AIControllerBase
     public void UpdateServer()
     {
         this.CheckFollowOwner();
-        this.AICF.UpdateCombatSearchServer(this);
+        AICF.UpdateCombatSearchServer(this);
     }
 
     public void UpdateClient()
@@ -124,7 +125,7 @@ public class AIControllerAnimalPet : AIControllerBase
 
         if (this.Animal.CreatureCombatController.IsInAnyCombat()) return false;
 
-        if (!this.AICF.AICF_IsJobSearchValid(Animal))
+        if (!AICF.AICF_IsJobSearchValid(Animal))
             return false;
 
         if (this.Animal.AnimalStatusController.IsSleeping())
@@ -148,7 +149,7 @@ public class AIControllerAnimalPet : AIControllerBase
         // STAYNEAR_FOLLOWOWNER is the range around the owner's block and STAYNEAR_FOLLOWOWNER_TIME
         // is the wait time in seconds.
         if (searchBlock != null)
-            return this.AICF.AICF_CreateDefaultJobAroundBlockAuto(this.Animal, searchBlock, this.STAYNEAR_FOLLOWOWNER, this.STAYNEAR_FOLLOWOWNER_TIME, Vector2.zero, beCareful: false);
+            return AICF.AICF_CreateDefaultJobAroundBlockAuto(this.Animal, searchBlock, this.STAYNEAR_FOLLOWOWNER, this.STAYNEAR_FOLLOWOWNER_TIME, Vector2.zero, isCheckPath: false);
         return false;
     }
 
@@ -200,7 +201,7 @@ public class AIControllerAnimalPet : AIControllerBase
 
         Creature creature = (Creature)referencedObject;
 
-        if (!this.AICF.AICF_IsJobSearchValid(creature))
+        if (!AICF.AICF_IsJobSearchValid(creature))
             return;
 
         //state default
@@ -210,8 +211,8 @@ public class AIControllerAnimalPet : AIControllerBase
             // first one that succeeds ends the search.
             if (!creature.LinkedCreatureCombatController.IsInCombatState)
             {
-                if (this.AIAT.AIC_GENERAL_TryUpdateAnimalFeed(creature)) return;
-                if (this.AIAT.AIC_GENERAL_TryUpdateWantPet(creature, Creature.TryGetMoveControllerOfCreature(creature).GetCurrentTerrainBlock())) return;
+                if (AIAT.AIC_GENERAL_TryUpdateAnimalFeed(creature)) return;
+                if (AIAT.AIC_GENERAL_TryUpdateWantPet(creature, Creature.TryGetMoveControllerOfCreature(creature).GetCurrentTerrainBlock())) return;
                 if (this.TryCreateJobFollowOwner()) return;
             }
         }
@@ -224,17 +225,17 @@ public class AIControllerAnimalPet : AIControllerBase
             if (haveCombatSearchJob)
             {
                 if (this.TrySearchCombatJob(creature)) return;
-                if (this.AICF.AICF_CreateDefaultJobAuto(creature, this.GetJobRange(creature), this.GetJobWaitTime(creature), Vector2.zero)) return;
+                if (AICF.AICF_CreateDefaultJobAuto(creature, this.GetJobRange(creature), this.GetJobWaitTime(creature), Vector2.zero)) return;
 
             }
-            else if (this.AICF.AICF_CreateDefaultJobFleeFromAllEnemiesInNear(creature))
+            else if (AICF.AICF_CreateDefaultJobFleeFromAllEnemiesInNear(creature))
             {
                 return;
             }
         }
 
         //default
-        this.AICF.AICF_CreateDefaultJobAuto(creature, this.GetJobRange(creature), this.GetJobWaitTime(creature), Vector2.zero);
+        AICF.AICF_CreateDefaultJobAuto(creature, this.GetJobRange(creature), this.GetJobWaitTime(creature), Vector2.zero);
     }
 
 
@@ -244,17 +245,17 @@ public class AIControllerAnimalPet : AIControllerBase
         // hunt targets instead.
         if (creature.LinkedCreatureCombatController.IsInCombatState)
         {
-            if (this.AIAT.AIC_GENERAL_TrySearchMeleeAOEAttack(creature)) return true;
+            if (AIAT.AIC_GENERAL_TrySearchMeleeAOEAttack(creature)) return true;
 
-            if (this.AIAT.TrySearchRangeJobFromWatchServer(creature)) return true;
-            if (this.AIAT.TrySearchMeleeJobFromWatchServer(creature)) return true;
+            if (AIAT.TrySearchRangeJobFromWatchServer(creature)) return true;
+            if (AIAT.TrySearchMeleeJobFromWatchServer(creature)) return true;
         }
         else
         {
-            if (this.AIAT.AIC_GENERAL_TrySearchMeleeAOEAttack(creature)) return true;
+            if (AIAT.AIC_GENERAL_TrySearchMeleeAOEAttack(creature)) return true;
 
-            if (this.AIAT.TrySearchRangeJobHuntFromWatchServer(creature)) return true;
-            if (this.AIAT.TrySearchMeleeJobHuntFromWatchServer(creature)) return true;
+            if (AIAT.TrySearchRangeJobHuntFromWatchServer(creature)) return true;
+            if (AIAT.TrySearchMeleeJobHuntFromWatchServer(creature)) return true;
         }
 
         return false;

@@ -27,7 +27,7 @@ public class AIControllerNpcPrisoner : AIControllerBase
 	/// <summary>
 	/// Range of 20 to 40, presumably seconds, for lying around.
 	/// </summary>
-	private static Vector2 TIME_LAYAROUND = new Vector2(20f, 40f);
+	public static Vector2 TIME_LAYAROUND = new Vector2(20f, 40f);
 	public const float CHANCE_LAYAROUND_JOB = 0.1f;
 
 	public AIPlayer AIPlayerPrisonerOwner;

@@ -115,7 +115,7 @@ public abstract class AIEvent
             AIEventAnimalAttack e = this as AIEventAnimalAttack;
             if (e.Type == AIEventAnimalAttack.TYPE.ANIMAL_HERD)
             {
-                AIController_Animal_Herd ai = e.GetAIControllerAnimalHerd();
+                AIControllerAnimalHerd ai = e.GetAIControllerAnimalHerd();
                 if (ai != null)
                 {
                     if (ai.GetAIPlayerIDTarget() != NTSettings.MAIN_OWNER_ID)
@@ -126,7 +126,7 @@ public abstract class AIEvent
             }
             else if (e.Type == AIEventAnimalAttack.TYPE.ANIMAL_CARRION)
             {
-                AIController_Animal_Carrion ai = e.GetAIControllerAnimalCarrion();
+                AIControllerAnimalCarrion ai = e.GetAIControllerAnimalCarrion();
                 if (ai != null)
                 {
                     if (ai.GetAIPlayerIDTarget() != NTSettings.MAIN_OWNER_ID)

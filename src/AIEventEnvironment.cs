@@ -21,6 +21,8 @@ public class AIEventEnvironment : AIEvent
 
     public TYPE Type;
 
+    public Vector3 Position;
+
     public int EVEventID;
 
     public AIEventEnvironment()

@@ -26,6 +26,8 @@ public class AIEventLightingStrike : AIEvent
 
     public TYPE Type;
 
+    public Vector3 Position;
+
     public AIEventEffectInfos AIEventBCEffectInfos = new AIEventEffectInfos();
 
     private BuildComponent buildComponentLastFound;

@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class AIEvolveInfo
 {
+	public Vector2 TimeEvolveNext;
+	public Vector2 TimeEvolveCheck;
+	public Vector2 TimeEvolveAfterAttack;
+
 	public AIEvolveInfo ()
 	{
 		// Each Vector2 holds a pair of times, here 10 and 60.

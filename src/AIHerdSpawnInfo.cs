@@ -17,6 +17,8 @@ public abstract partial class AIHerdSpawnInfoContainer
 
     public bool IsAnimalAttackPlantsEventMemeber;
 
+    public Vector2 StartBCMProductionsFactor;
+
     protected AIHerdSpawnInfoContainer()
     {
         // Nested settings objects are built in the constructors, so a new instance has none of
@@ -31,11 +33,23 @@ public abstract partial class AIHerdSpawnInfo
 {
     public string AITechKey;
 
+    public Vector2 RespawnTime;
+
     public Vector2Int RangeAlpha;
 
     public Vector2Int RangeBetas;
 
     public Vector2Int RangePredators;
+
+    public Vector2 WaitTimeJobAttack;
+
+    public Vector2 WaitTimeJobDefend;
+
+    public Vector2 WaitTimeJobJump;
+
+    public Vector2 WaitTimeJobJumpDefend;
+
+    public Vector2 WaitTimeJobJumpAttack;
 
     public AIAnimalHerdAttackEventInfo AIAnimalHerdAttackEventInfo;
 
@@ -64,6 +78,12 @@ public partial class AIHerdSpawnInfoPredator :
 
     public int MaxUnits;
 
+    public Vector2 PredatorAttackTime;
+
+    public Vector2 PredatorAttackRetryTime;
+
+    public Vector2 PredatorInModeTime;
+
     public AIHerdSpawnInfoPredator()
     {
         this.SpawnRangeStart = new Vector2Int(4, 6);
@@ -89,6 +109,8 @@ public partial class AIHerdSpawnInfoNest :
     public AIAnimalNestDefenseEventInfo AIAnimalNestDefenseEventInfo;
 
     public List<AIAnimalNestUnitSlot> AIAnimalNestUnitSlots;
+
+    public Vector2 StartSpawnFactor;
 
     public AIHerdSpawnInfoNest()
     {

@@ -7,6 +7,7 @@ public static partial class AIMapManager
     {
         int StepCounter;
         bool IsAddHighestDangerValueFirst;
+        Vector2 RelationPoint;
 
         public AIMapComparer(int stepCounter, Vector2 relationPoint, bool isAddHighestDangerValueFirst)
         {
@@ -42,6 +43,7 @@ public static partial class AIMapManager
     public partial class AIMapSection
     {      
         public Vector2Int Index;
+        public Vector2 PositionXZ;
         public int BuildComponentsCountR0;
         public int BuildComponentsCountR1;
         public int BuildComponentsCountR2;

@@ -26,6 +26,8 @@ public partial class AIMapPoint
 
 	public int AIC_NeighbourValue;
 
+	public Vector3 LookDirection;
+
 	/// <summary>
 	/// Per-owner totals, keyed by owner ID.
 	/// </summary>

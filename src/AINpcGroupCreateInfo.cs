@@ -3,6 +3,8 @@ using UnityEngine;
 public partial class AINpcGroupCreateInfo
 {
 	public string AITechKey = "start";
+	public Vector2 WaitTimes;
+	public Vector2 WaitTimesCaptive;
 
 	//Spawn
 	public AINpcGroupSpawnInfoKS AINpcGroupSpawnInfoKS;

@@ -95,6 +95,8 @@ public class AIPlayerDiplomacyInfo
 
 public partial class AIPlayerSettings
 {
+    public Vector3 Position;
+    public Quaternion Rotation;
     public Settings.EXPLORERMODE ExplorerMode;
     public BUILD_TRANSPARENT_MODE BuildTransparentMode = BUILD_TRANSPARENT_MODE.WALLS;
     public int BuildTransparentLayer;

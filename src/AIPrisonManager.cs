@@ -4,6 +4,10 @@ using UnityEngine;
 
 public static partial class AIPrisonManager
 {
+    public static readonly Vector2 TIME_CHECK_WEAPONFOUND;
+    public static readonly Vector2 TIME_CHECK_BREAKOUT;
+    public static readonly Vector2 TIME_CHECK_RUNAWAY;
+    public static readonly Vector2 TIME_NEXT_INTERACTION;
     private static readonly float BOP_START;
     private static readonly float BOP_MOD_MORALE_NEGATIV;
     private static readonly float BOP_MOD_MORALE_POSITIVE;
@@ -195,7 +199,7 @@ public static partial class AIPrisonManager
         {
             foreach (AIPlayerPrisonInfo.AIPrisonerInfo aIPrisonerInfo in aiPlayerPrisonInfo.Value.AIPrisonerInfos)
             {
-                Npc prisoner = NTIdentityManager.GetObjectAs<Npc>(aIPrisonerInfo.NpcID, true, false, true);
+                Npc prisoner = NTIdentityManager.GetObjectAs<Npc>(aIPrisonerInfo.NpcID);
                 if (prisoner == null)
                 {
                     continue;
@@ -276,7 +280,7 @@ public static partial class AIPrisonManager
         {
             foreach (AIPlayerPrisonInfo.AIPrisonerInfo aIPrisonerInfo in aiPlayerPrisonInfo.Value.AIPrisonerInfos)
             {
-                Npc prisoner = NTIdentityManager.GetObjectAs<Npc>(aIPrisonerInfo.NpcID, true, false, true);
+                Npc prisoner = NTIdentityManager.GetObjectAs<Npc>(aIPrisonerInfo.NpcID);
                 if (prisoner == null)
                 {
                     continue;
@@ -399,7 +403,7 @@ public static partial class AIPrisonManager
         {
             foreach (AIPlayerPrisonInfo.AIPrisonerInfo aIPrisonerInfo in aiPlayerPrisonInfo.Value.AIPrisonerInfos)
             {
-                Npc prisoner = NTIdentityManager.GetObjectAs<Npc>(aIPrisonerInfo.NpcID, true, false, true);
+                Npc prisoner = NTIdentityManager.GetObjectAs<Npc>(aIPrisonerInfo.NpcID);
                 if (prisoner == null)
                 {
                     continue;
@@ -997,7 +1001,7 @@ public static partial class AIPrisonManager
             return;
         }
         int index = 0;
-        npc.NpcAttributeController.NpcExpectationController.RemoveAllSMsOfType(NpcExpectationController.TYPE.ROOMINFO, index, false);
+        npc.NpcAttributeController.NpcExpectationController.RemoveAllSMsOfType(NpcExpectationController.TYPE.ROOMINFO, index);
         AIRelationShipManager.RemoveAllCellMateEffects(npc, timeStamp);
         foreach (Npc inmate in npcs)
         {
@@ -1077,7 +1081,7 @@ public static partial class AIPrisonManager
             return;
         }
         int index = 0;
-        npc.NpcAttributeController.NpcExpectationController.RemoveAllSMsOfType(NpcExpectationController.TYPE.ROOMINFO, index, false);
+        npc.NpcAttributeController.NpcExpectationController.RemoveAllSMsOfType(NpcExpectationController.TYPE.ROOMINFO, index);
         AIRelationShipManager.RemoveAllCellMateEffects(npc, timeStamp);
         if (npc.NpcStatusController.BedNpcSlotLinked == null)
         {
@@ -1100,7 +1104,7 @@ public static partial class AIPrisonManager
             ItemSMTemporary itemSM = ItemDataBase.GetItemSMByID<ItemSMTemporary>(543);
             float mapped = MathFunctions.Map0To1(roomSize, AIPrisonManager.MIN_MPD_ROOMSIZE_UP_LIMIT, AIPrisonManager.MAX_MPD_ROOMSIZE_UP_LIMIT);
             int moodValue = MathFunctions.MapIntsBy(itemSM.MoodValues[0], itemSM.MoodValues[1], mapped);
-            npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, index, 543, timeStamp, moodValue, true);
+            npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, index, 543, timeStamp, moodValue);
         }
         else if (roomSize < AIPrisonManager.MIN_MPD_ROOMSIZEY_DOWN_LIMIT)
         {
@@ -1109,7 +1113,7 @@ public static partial class AIPrisonManager
             // the room gets smaller.
             float mapped = 1f - MathFunctions.Map0To1(roomSize, AIPrisonManager.MAX_MPD_ROOMSIZE_DOWN_LIMIT, AIPrisonManager.MIN_MPD_ROOMSIZEY_DOWN_LIMIT);
             int moodValue = MathFunctions.MapIntsBy(itemSM.MoodValues[0], itemSM.MoodValues[1], mapped);
-            npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, index, 542, timeStamp, moodValue, true);
+            npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, index, 542, timeStamp, moodValue);
         }
         float roomBeauty = AIPrisonManager.GetRoomBeauty(npc);
         if (roomBeauty >= AIPrisonManager.MIN_MPD_ROOMBEAUTY_UP_LIMIT)
@@ -1117,14 +1121,14 @@ public static partial class AIPrisonManager
             ItemSMTemporary itemSM = ItemDataBase.GetItemSMByID<ItemSMTemporary>(545);
             float mapped = MathFunctions.Map0To1(roomBeauty, AIPrisonManager.MIN_MPD_ROOMBEAUTY_UP_LIMIT, AIPrisonManager.MAX_MPD_ROOMBEAUTY_UP_LIMIT);
             int moodValue = MathFunctions.MapIntsBy(itemSM.MoodValues[0], itemSM.MoodValues[1], mapped);
-            npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, index, 545, timeStamp, moodValue, true);
+            npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, index, 545, timeStamp, moodValue);
         }
         else if (roomBeauty < AIPrisonManager.MIN_MPD_ROOMBEAUTY_DOWN_LIMIT)
         {
             ItemSMTemporary itemSM = ItemDataBase.GetItemSMByID<ItemSMTemporary>(544);
             float mapped = 1f - MathFunctions.Map0To1(roomBeauty, AIPrisonManager.MAX_MPD_ROOMBEAUTY_DOWN_LIMIT, AIPrisonManager.MIN_MPD_ROOMBEAUTY_DOWN_LIMIT);
             int moodValue = MathFunctions.MapIntsBy(itemSM.MoodValues[0], itemSM.MoodValues[1], mapped);
-            npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, index, 544, timeStamp, moodValue, true);
+            npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, index, 544, timeStamp, moodValue);
         }
         float roomDemoralization = AIPrisonManager.GetRoomDemoralization(npc);
         if (roomDemoralization > AIPrisonManager.MIN_MPD_ROOMDEMORALIZATION_DOWN_LIMIT)
@@ -1132,7 +1136,7 @@ public static partial class AIPrisonManager
             ItemSMTemporary itemSM = ItemDataBase.GetItemSMByID<ItemSMTemporary>(546);
             float mapped = MathFunctions.Map0To1(roomDemoralization, AIPrisonManager.MIN_MPD_ROOMDEMORALIZATION_DOWN_LIMIT, AIPrisonManager.MAX_MPD_ROOMDEMORALIZATION_DOWN_LIMIT);
             int moodValue = MathFunctions.MapIntsBy(itemSM.MoodValues[0], itemSM.MoodValues[1], mapped);
-            npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, index, 546, timeStamp, moodValue, true);
+            npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, index, 546, timeStamp, moodValue);
         }
         if (referencedRoom.TotalRoomInfo.LinkedRooms != null)
         {
@@ -1153,7 +1157,7 @@ public static partial class AIPrisonManager
                         }
                         // One entry is added for each other imprisoned inmate found in a bed of a
                         // linked room, along with a cellmate relationship effect.
-                        npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, index, 547, timeStamp, cellMateItemSM.MoodValue, true);
+                        npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, index, 547, timeStamp, cellMateItemSM.MoodValue);
                         AIRelationShipManager.AddCellMateEffect(npc, bedSlot.ReferencedNpc, timeStamp);
                     }
                 }
@@ -1521,13 +1525,13 @@ public static partial class AIPrisonManager
         // NPCs.
         for (int i = 0; i < nts.NTIdentityIdsNpcsInvolvedTeam0.Length; i++)
         {
-            Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIdsNpcsInvolvedTeam0[i], true, false, true);
+            Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIdsNpcsInvolvedTeam0[i]);
             aIPrisonerEvent.NpcsInvolvedTeam0.Add(npc);
             aIPrisonerEvent.NpcsInvolved.Add(npc);
         }
         for (int j = 0; j < nts.NTIdentityIdsNpcsInvolvedTeam1.Length; j++)
         {
-            Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIdsNpcsInvolvedTeam1[j], true, false, true);
+            Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIdsNpcsInvolvedTeam1[j]);
             aIPrisonerEvent.NpcsInvolvedTeam1.Add(npc);
             aIPrisonerEvent.NpcsInvolved.Add(npc);
         }
@@ -1596,11 +1600,11 @@ public static partial class AIPrisonManager
         MoodManager.TryRemoveSMSelfByItemID(npc1.NpcStatusController, 548);
         if (npc0.NpcPrisonerController.IsNpcImprisoned())
         {
-            MoodManager.NTAddSMTemporarySelfWithOwnID(npc1.NpcStatusController, 548, timeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648, 3.40282347E+38f);
+            MoodManager.NTAddSMTemporarySelfWithOwnID(npc1.NpcStatusController, 548, timeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648);
         }
         if (npc1.NpcPrisonerController.IsNpcImprisoned())
         {
-            MoodManager.NTAddSMTemporarySelfWithOwnID(npc0.NpcStatusController, 548, timeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648, 3.40282347E+38f);
+            MoodManager.NTAddSMTemporarySelfWithOwnID(npc0.NpcStatusController, 548, timeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648);
         }
     }
 
@@ -1614,11 +1618,11 @@ public static partial class AIPrisonManager
         MoodManager.TryRemoveSMSelfByItemID(npc1.NpcStatusController, 548);
         if (npc0.NpcPrisonerController.IsNpcImprisoned())
         {
-            MoodManager.NTAddSMTemporarySelfWithOwnID(npc1.NpcStatusController, 548, timeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648, 3.40282347E+38f);
+            MoodManager.NTAddSMTemporarySelfWithOwnID(npc1.NpcStatusController, 548, timeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648);
         }
         if (npc1.NpcPrisonerController.IsNpcImprisoned())
         {
-            MoodManager.NTAddSMTemporarySelfWithOwnID(npc0.NpcStatusController, 548, timeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648, 3.40282347E+38f);
+            MoodManager.NTAddSMTemporarySelfWithOwnID(npc0.NpcStatusController, 548, timeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648);
         }
     }
 
@@ -1688,8 +1692,8 @@ public static partial class AIPrisonManager
         AIPrisonManager.AIInteractionPrisoner aIInteractionPrisoner = new AIPrisonManager.AIInteractionPrisoner()
         {
             ID = nts.ID,
-            Npc0 = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc0, true, false, true),
-            Npc1 = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc1, true, false, true),
+            Npc0 = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc0),
+            Npc1 = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc1),
             NTTimerFinished = new NTTimerExpire(nts.NTTime),
             Type = (AIPrisonManager.NTS_PRISONER_TYPE)nts.Type
         };
@@ -1967,7 +1971,7 @@ public static partial class AIPrisonManager
     public static void NT_AINpcPrisonWeaponFound(NTS_AIPrisonNpc nts)
     {
         AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(nts.AIPlayerID);
-        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc, true, false, true);
+        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc);
         AIPrisonManager.RemovePrisoner(npc, aIPlayer, nts.TimeStamp, true);
         // The prisoner is switched to a hostile team marker so other NPCs treat it as an enemy
         // while it is loose.
@@ -2021,7 +2025,7 @@ public static partial class AIPrisonManager
     public static void NT_AINpcPrisonRunAway(NTS_AIPrisonNpc nts)
     {
         AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(nts.AIPlayerID);
-        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc, true, false, true);
+        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc);
         AIPrisonManager.RemovePrisoner(npc, aIPlayer, nts.TimeStamp, true);
         npc.NpcMoveController.ResetTPNL(AIPlayerManager.GetTPNLAlwaysHostile());
         AIControllerNpcPrisoner aIControllerNpcPrisoner = npc.AIController as AIControllerNpcPrisoner;
@@ -2074,7 +2078,7 @@ public static partial class AIPrisonManager
     public static void NT_AINpcPrisonBreakOut(NTS_AIPrisonNpc nts)
     {
         AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(nts.AIPlayerID);
-        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc, true, false, true);
+        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc);
         AIPrisonManager.RemovePrisoner(npc, aIPlayer, nts.TimeStamp, true);
         ItemUnitResource itemUnitResource = ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(AIPrisonManager.ITEM_ID_SHARPENED_TOOTHBRUH), 1, null, new ItemUnitResource.StatusX());
         npc.NpcItemUseController.EquipWeapon(itemUnitResource, nts.TimeStamp);
@@ -2142,7 +2146,7 @@ public static partial class AIPrisonManager
     public static void NT_AINpcPrisonDie(NTS_AIPrisonNpc nts)
     {
         AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(nts.AIPlayerID);
-        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc, true, false, true);
+        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc);
         AIPrisonManager.RemovePrisoner(npc, aIPlayer, nts.TimeStamp, true);
         npc.UpdateUIReInit();
         npc.UpdateUI();
@@ -2190,7 +2194,7 @@ public static partial class AIPrisonManager
     private static void NT_AINpcPrisonSell(NTS_AIPrisonNpc nts)
     {
         AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(nts.AIPlayerID);
-        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc, true, false, true);
+        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc);
         if (aIPlayer.OwnerID == NTSettings.MAIN_OWNER_ID)
         {
             AIFactionManager.LogMsgNegativeInfluenceMulti(AIFactionManager.GetPrisonerManagerSoldAllAIPlayerIDs(npc.NTIdentity.OwnerID, nts.AIPlayerID), nts.AIPlayerID);
@@ -2199,8 +2203,8 @@ public static partial class AIPrisonManager
         // passes straight to the trader's group as a captive member.
         AIPrisonManager.RemovePrisoner(npc, aIPlayer, nts.TimeStamp, false);
         MoodManager.NTAddSMExpireSelf(npc.NpcStatusController, 134, nts.TimeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648, -3.40282347E+38f);
-        MoodManager.NTAddSMTemporarySelfWithOwnID(npc.NpcStatusController, 532, nts.TimeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648, 3.40282347E+38f);
-        AIControllerNpcGroup aIControllerAs = AINpcManager.GetAIControllerAs<AIControllerNpcGroup>(nts.AIControllerID, false);
+        MoodManager.NTAddSMTemporarySelfWithOwnID(npc.NpcStatusController, 532, nts.TimeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648);
+        AIControllerNpcGroup aIControllerAs = AINpcManager.GetAIControllerAs<AIControllerNpcGroup>(nts.AIControllerID);
         npc.AIController = aIControllerAs;
         // ReAssignNpcOwner returns the NPC to use from here on. All later calls go to that
         // returned instance.
@@ -2285,15 +2289,15 @@ public static partial class AIPrisonManager
     private static void NT_AINpcPrisonAdd(NTS_AIPrisonNpc nts)
     {
         AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(nts.AIPlayerID);
-        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc, true, false, true);
+        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc);
         // A new prison controller is created and the prisoner info is registered before the bed is
         // linked. RemovePrisoner depends on both existing.
         AIControllerNpcPrisoner aIControllerNpcPrisoner = AINpcManager.CreateAIControllerPrison(AIMainManager.GetNextAICONTROLLERID(), aIPlayer, npc, nts.TimeStamp);
         AIPrisonManager.AIPlayerPrisonInfos[aIPlayer.OwnerID].AddAIPrisonerInfo(npc.NTIdentity.ID);
-        BuildComponentBed buildComponentBed = NTIdentityManager.GetObjectAs<BuildComponentBed>(nts.BuildComponentBedID, true, false, true);
+        BuildComponentBed buildComponentBed = NTIdentityManager.GetObjectAs<BuildComponentBed>(nts.BuildComponentBedID);
         buildComponentBed.LinkAIPrisoner(npc, nts.TimeStamp);
         npc.NpcStatusController.SetCaptive(true, nts.TimeStamp);
-        MoodManager.NTAddSMTemporarySelfWithOwnID(npc.NpcStatusController, 541, nts.TimeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648, 3.40282347E+38f);
+        MoodManager.NTAddSMTemporarySelfWithOwnID(npc.NpcStatusController, 541, nts.TimeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648);
         npc.NpcItemUseController.SupplyBagController.SetNull();
         // Morale and imprisonment timestamps are set before the imprisoned flag. The three check
         // timers are then armed from the packet time, so the first escape checks wait a full
@@ -2306,7 +2310,7 @@ public static partial class AIPrisonManager
         NpcCreator.CreateSchedulesForNpcFromTrait(npc, "prisoner");
         if (npc.NpcRelationShipController.NpcRelationShipPartnerController.IsInLoveReleationShip())
         {
-            MoodManager.NTAddSMTemporarySelfWithOwnID(npc.NpcRelationShipController.NpcRelationShipPartnerController.GetLoveReleationShipInfo().Npc.NpcStatusController, 548, nts.TimeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648, 3.40282347E+38f);
+            MoodManager.NTAddSMTemporarySelfWithOwnID(npc.NpcRelationShipController.NpcRelationShipPartnerController.GetLoveReleationShipInfo().Npc.NpcStatusController, 548, nts.TimeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648);
         }
         AIRelationShipManager.SetNpcRelationPrisonerAdd(npc, nts.TimeStamp, aIPlayer.OwnerID);
         // Recalculating here adds the cellmate effects in both directions for the new prisoner and
@@ -2369,7 +2373,7 @@ public static partial class AIPrisonManager
     private static void NT_AINpcPrisonLetFree(NTS_AIPrisonNpc nts)
     {
         AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(nts.AIPlayerID);
-        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc, true, false, true);
+        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc);
         AIPrisonManager.AIPlayerPrisonInfos[aIPlayer.OwnerID].RemoveAIPrisonerInfo(npc.NTIdentity.ID);
         AIPrisonManager.RemovePrisoner(npc, aIPlayer, nts.TimeStamp, true);
         npc.NpcPrisonerController.ReInitInteractionTimer(nts.TimeStamp, nts.TimeNextInteraction);
@@ -2435,7 +2439,7 @@ public static partial class AIPrisonManager
         if (nts.IsInteractionFailed)
         {
             AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(nts.AIPlayerID);
-            Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc, true, false, true);
+            Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc);
             npc.NpcPrisonerController.ReInitInteractionTimer(nts.TimeStamp, nts.TimeNextInteraction);
             if (aIPlayer.OwnerID == NTSettings.MAIN_OWNER_ID)
             {
@@ -2449,7 +2453,7 @@ public static partial class AIPrisonManager
             // for the new owner.
             NpcAttributeManager.NTAddSkillToNpcCheckServerToClient(nts.NTS_NpcSkillSyncInfo);
             AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(nts.AIPlayerID);
-            Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc, true, false, true);
+            Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc);
             AIPrisonManager.RemovePrisoner(npc, aIPlayer, nts.TimeStamp, true);
             npc.NpcPrisonerController.ReInitInteractionTimer(nts.TimeStamp, nts.TimeNextInteraction);
             npc.NpcStatusController.StatusMoodController.SetValue(AIPrisonManager.MOOD_WHEN_JOIN);
@@ -2502,7 +2506,7 @@ public static partial class AIPrisonManager
         if (nts.IsInteractionFailed)
         {
             AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(nts.AIPlayerID);
-            Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc, true, false, true);
+            Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc);
             npc.NpcPrisonerController.ReInitInteractionTimer(nts.TimeStamp, nts.TimeNextInteraction);
             if (aIPlayer.OwnerID == NTSettings.MAIN_OWNER_ID)
             {
@@ -2512,8 +2516,8 @@ public static partial class AIPrisonManager
         else
         {
             AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(nts.AIPlayerID);
-            Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc, true, false, true);
-            MoodManager.TryADDSMSelf(npc.NpcStatusController, 133, nts.TimeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648, 3.40282347E+38f);
+            Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc);
+            MoodManager.TryADDSMSelf(npc.NpcStatusController, 133, nts.TimeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, -2147483648);
             npc.NpcPrisonerController.ReInitInteractionTimer(nts.TimeStamp, nts.TimeNextInteraction);
             // A broken will blocks break-out, weapon-found and fights. Run-away then depends only
             // on being able to reach a map exit.
@@ -2557,7 +2561,7 @@ public static partial class AIPrisonManager
     /// </summary>
     private static void NT_AINpcPrisonBreakWillOver(NTS_AIPrisonNpc nts)
     {
-        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc, true, false, true);
+        Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc);
         MoodManager.TryRemoveSMSelfByItemID(npc.NpcStatusController, 133);
         npc.NpcPrisonerController.SetWillBroken(false, nts.TimeStamp);
         npc.UpdateUIReInit();
@@ -2706,7 +2710,7 @@ public static partial class AIPrisonManager
         AIPlayerPrisonInfo prisonInfo = AIPrisonManager.AIPlayerPrisonInfos[aiPlayerIDPrisonerOwner];
         foreach (AIPlayerPrisonInfo.AIPrisonerInfo aIPrisonerInfo in prisonInfo.AIPrisonerInfos)
         {
-            Npc npc = NTIdentityManager.GetObjectAs<Npc>(aIPrisonerInfo.NpcID, true, false, true);
+            Npc npc = NTIdentityManager.GetObjectAs<Npc>(aIPrisonerInfo.NpcID);
             if (npc == null)
             {
                 continue;
@@ -2941,7 +2945,7 @@ public static partial class AIPrisonManager
 
     private static void NT_AIPrisonNpcPrisonerControllerUpdate(NTS_AIPrisonNpcPrisonerControllerUpdate nts)
     {
-        NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc, true, false, true);
+        NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDNpc);
     }
 
     static AIPrisonManager()
@@ -3031,8 +3035,8 @@ public static partial class AIPrisonManager
         public void Load(SaveAIInteractionPrisoner save)
         {
             this.ID = save.ID;
-            this.Npc0 = NTIdentityManager.GetObjectAs<Npc>(save.Npc0, true, false, true);
-            this.Npc1 = NTIdentityManager.GetObjectAs<Npc>(save.Npc1, true, false, true);
+            this.Npc0 = NTIdentityManager.GetObjectAs<Npc>(save.Npc0);
+            this.Npc1 = NTIdentityManager.GetObjectAs<Npc>(save.Npc1);
             this.NTTimerFinished.Load(save.NTTimerFinished);
             this.Type = save.Type;
         }
@@ -3081,7 +3085,7 @@ public static partial class AIPrisonManager
             // shorter than when they were saved.
             foreach (int npcID in save.NpcsInvolved)
             {
-                Npc npc = NTIdentityManager.GetObjectAs<Npc>(npcID, true, false, true);
+                Npc npc = NTIdentityManager.GetObjectAs<Npc>(npcID);
                 if (npc == null)
                 {
                     continue;
@@ -3090,7 +3094,7 @@ public static partial class AIPrisonManager
             }
             foreach (int npcID in save.NpcsInvolvedTeam0)
             {
-                Npc npc = NTIdentityManager.GetObjectAs<Npc>(npcID, true, false, true);
+                Npc npc = NTIdentityManager.GetObjectAs<Npc>(npcID);
                 if (npc == null)
                 {
                     continue;
@@ -3099,7 +3103,7 @@ public static partial class AIPrisonManager
             }
             foreach (int npcID in save.NpcsInvolvedTeam1)
             {
-                Npc npc = NTIdentityManager.GetObjectAs<Npc>(npcID, true, false, true);
+                Npc npc = NTIdentityManager.GetObjectAs<Npc>(npcID);
                 if (npc == null)
                 {
                     continue;

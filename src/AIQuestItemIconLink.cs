@@ -86,7 +86,7 @@ public class AIQuestItemIconLink
     }
 
     private bool IsItemUnitRelated(ItemUnitResource itemUnit) {
-        return( itemUnit.Status.RelatedControllerType == ItemUnitResourceStatus.CONTROLLER_TYPE.QUEST && itemUnit.Status.RelatedControllerTypeID == ID);
+        return( itemUnit.Status.RelatedControllerType == (byte)ItemFunctions.ITEM_RELATEDCONTROLLER_TYPE.AIQUEST_ITEM && itemUnit.Status.RelatedControllerTypeID == ID);
     }
 
     public void SetQuestIconColor(bool isMain){

@@ -110,7 +110,17 @@ public static partial class AIRelationShipManager {
 
     public static float[] CONV_COMPLIMENT_PROBABILITY;
 
+    public static readonly Vector2Int CONV_TIMER_TALKED_SELF;
+
+    public static readonly Vector2Int CONV_TIMER_TALKED_SELF_AGAIN;
+
+    public static readonly Vector2Int CONV_TIMER_TALKED_BY_OTHER;
+
+    public static readonly Vector2Int CONV_TIMER_OTHER;
+
     public static readonly float TIME_RS_FIGHT;
+
+    public static readonly Vector2Int RS_FIGHT_TIMER;
 
     public static float[] RS_FIGHT_RANGE;
 
@@ -130,6 +140,12 @@ public static partial class AIRelationShipManager {
 
     public static float[] RS_PARTNER_PROBABILITY;
 
+    public static readonly Vector2Int RS_PARTNER_TIMER_ASK_PC;
+
+    public static readonly Vector2Int RS_PARTNER_TIMER_ASK;
+
+    public static readonly Vector2Int RS_PARTNER_TIMER_ASK_AGAIN;
+
     public static readonly float RS_MARRIAGE_AFTER_PARTNER_ALLOWED;
 
     public static readonly float RS_MARRIAGE_MINVALUE_REQUEST_PC;
@@ -140,6 +156,12 @@ public static partial class AIRelationShipManager {
 
     public static float[] RS_MARRIAGE_PROBABILITY;
 
+    public static readonly Vector2Int RS_MARRIAGE_TIMER_ASK_PC;
+
+    public static readonly Vector2Int RS_MARRIAGE_TIMER_ASK;
+
+    public static readonly Vector2Int RS_MARRIAGE_TIMER_ASK_AGAIN;
+
     public static readonly float RS_BREAKUP_MINVALUE_REQUEST_PC;
 
     public static readonly float RS_BREAKUP_MINVALUE_REQUEST;
@@ -148,7 +170,21 @@ public static partial class AIRelationShipManager {
 
     public static float[] RS_BREAKUP_PROBABILITY;
 
+    public static readonly Vector2Int RS_BREAKUP_TIMER_ASK_PC;
+
+    public static readonly Vector2Int RS_BREAKUP_TIMER_ASK;
+
+    public static readonly Vector2Int RS_BREAKUP_TIMER_ASK_AGAIN;
+
     public static readonly float RS_BREAKUP_WAIT_TIME;
+
+    public static readonly Vector2 AGE_INTERAVAL_0;
+
+    public static readonly Vector2 AGE_INTERAVAL_1;
+
+    public static readonly Vector2 AGE_INTERAVAL_2;
+
+    public static readonly Vector2 AGE_INTERAVAL_3;
 
     private static NTTimerCoolDown ntTimerCheckConversations;
 

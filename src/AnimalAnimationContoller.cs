@@ -43,6 +43,7 @@ public class AnimalAnimationContoller : CreatureAnimationController
     public const float MAX_HEAD_X_SHIFT = 0;
     public const float MAX_RECOIL_Y_HEAD = 0;
     public const float MAX_RECAIL_Y_BODY = 1.5f;
+    private Vector2 MAX_HEAD_X_ROTATION;
     [SerializeField]
     private Transform transformHead = null;
     [SerializeField]

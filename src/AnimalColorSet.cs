@@ -6,6 +6,7 @@ using UnityEngine.UI;
 public partial class AnimalColorSet
 {
     public string KeyThis;
+    public List<Color32> Colors;
     public List<bool> Valids;
     public List<float> SpawnC;
 

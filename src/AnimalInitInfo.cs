@@ -10,6 +10,7 @@ public partial class AnimalInitInfo
 	public float Age;
 	[SerializeField]
 	public Creature.GENDER Gender;
+	public AnimalColorSetInitInfo AnimalColorSetInitInfo;
     public bool IsNone;
 
     /// <summary>

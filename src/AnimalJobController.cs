@@ -71,7 +71,7 @@ public class AnimalJobController : CreatureJobController
         // range passed in.
         if (CurrentJob == null)
         {
-            var commandType = AIF.GetCreatureNormalCommandType(Animal);
+            var commandType = Creature.GetCommandType(Animal);
             var jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoAnimal(Animal, commandType, 0, CreatureJobGoToTerrainBlock.WAITTIME_DONOTHING, new Vector2Int(8, 12), null);
             if (jobSelectInfo.IsValid)
             {

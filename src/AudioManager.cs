@@ -21,6 +21,7 @@ public partial class AudioManager : MonoBehaviour
 	public static Dictionary<string, TSfxInfo> TSfxInfos = new Dictionary<string, TSfxInfo>();
 	public static Dictionary<string, TBgmInfo> TBgmInfos = new Dictionary<string, TBgmInfo>();
 	private static List<AudioManager.AudioClipSpacer> audioClipSpacers = new List<AudioManager.AudioClipSpacer>();
+	private static List<AudioManager.TAudioSpacer> tAudioSpacers = new List<AudioManager.TAudioSpacer>();
 	[SerializeField]
 	private AnimationCurve tSasAC;
 	private static List<TAudioSource> tAudioSources = new List<TAudioSource>();
@@ -492,6 +493,17 @@ public partial class AudioManager : MonoBehaviour
 		TSfxInfo tsfxInfo = AudioManager.TSfxInfos[key];
 		AudioManager.PlayRandomTAudioClipAt(tsfxInfo.PSIAudioInfo, position, false);
 	}
+	/// <summary>
+	/// The overload without a position plays the cue globally (UI sounds); the same keys are ignored.
+	/// </summary>
+	public static void PlayTSfxInfo(string key)
+	{
+		if (key == null || !AudioManager.TSfxInfos.ContainsKey(key) || AudioManager.TSfxInfos[key].PSIAudioInfo.TAudioClips.Count == 0)
+		{
+			return;
+		}
+		AudioManager.PlayRandomTAudioClipGlobal(AudioManager.TSfxInfos[key].PSIAudioInfo);
+	}
 	public static TAudioSource PlayRandomTAudioClipAt(PSIAudioInfo psi, Vector3 position, bool isTryAvoidMultiply = false)
 	{
 		TAudioSource result;
@@ -810,11 +822,22 @@ public partial class AudioManager : MonoBehaviour
 		NULL,
 		SINGLE_EFFECT
 	}
+	/// <summary>
+	/// A positional sound held back by CheckTAudioSpacers, played again once TAUDIOSPACER_LIMIT has passed since Time.
+	/// </summary>
+	private class TAudioSpacer
+	{
+		public TAudioClip TAudioClip;
+		public PSIAudioInfo PSI;
+		public Vector3 Position;
+		public float Time;
+	}
 	private partial class AudioClipSpacer
 	{
 		public TAudioClip AudioClip;
 		public bool IsGlobal;
 		public float DeadTime;
+		public Vector3 Position;
 		/// <summary>
 		/// DeadTime 0.05 s is how long the same global clip is suppressed.
 		/// </summary>

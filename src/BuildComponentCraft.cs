@@ -307,7 +307,7 @@ public class BuildComponentCraft : BuildComponentConsumer
                     return false;
                 }
             }
-            else if (itemButcher.PSIButcher.ButcherType == ItemFoodManager.BUTCHER_TYPE.HUMAN)
+            else if (itemButcher.PSIButcher.ButcherType == ItemFoodManager.BUTCHER_TYPE.COLONIST)
             {
                 // Human butchering requires the colonist item itself rather than a butcher item
                 // list.

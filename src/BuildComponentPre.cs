@@ -446,7 +446,7 @@ public class BCIB
 
         foreach (PSIItemUnit ppiu in requiredItemUnits)
         {
-            BCIBSlots.Add(new BCIBSlot { ItemUnitResource = ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(ppiu.IDItem), 0, null, ItemUnitResource.StatusX.Normal), RequiredCount = ppiu.Count });
+            BCIBSlots.Add(new BCIBSlot { ItemUnitResource = ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(ppiu.IDItem), 0, null, default(ItemUnitResource.StatusX)), RequiredCount = ppiu.Count });
         }
 
         RecalculateItemProgress();
@@ -474,7 +474,7 @@ public class BCIB
 
         foreach (PSIItemUnit ppiu in requiredItemUnits)
         {
-            BCIBSlots.Add(new BCIBSlot { ItemUnitResource = ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(ppiu.IDItem), 0, null, ItemUnitResource.StatusX.Normal), RequiredCount = ppiu.Count });
+            BCIBSlots.Add(new BCIBSlot { ItemUnitResource = ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(ppiu.IDItem), 0, null, default(ItemUnitResource.StatusX)), RequiredCount = ppiu.Count });
         }
 
         foreach(BCIBSlot bcibS in BCIBSlots)
@@ -617,14 +617,14 @@ public class BCIB
 
             if (!bciBSd.IsMax() && !bciBSd.ProgressLockInNpcProgress.IsLocked()) ///// LOCK
             {
-                itemUnits.Add(new BuildComponentPreItemUnitInfo { ItemUnit = ItemUnitResource.NewItemUnitResource(bciBSd.ItemUnitResource.Item, bciBSd.GetRequiredCount(), null, ItemUnitResource.StatusX.Normal), SlotIndex = i });
+                itemUnits.Add(new BuildComponentPreItemUnitInfo { ItemUnit = ItemUnitResource.NewItemUnitResource(bciBSd.ItemUnitResource.Item, bciBSd.GetRequiredCount(), null, default(ItemUnitResource.StatusX)), SlotIndex = i });
             } 
         }
     }
 
     public ItemUnitResource GetRequiredItemUnit(int slotIndex)
     {
-        return ItemUnitResource.NewItemUnitResource(BCIBSlots[slotIndex].ItemUnitResource.Item, BCIBSlots[slotIndex].GetRequiredCount(), null, ItemUnitResource.StatusX.Normal);
+        return ItemUnitResource.NewItemUnitResource(BCIBSlots[slotIndex].ItemUnitResource.Item, BCIBSlots[slotIndex].GetRequiredCount(), null, default(ItemUnitResource.StatusX));
     }
 
     /// <summary>

@@ -124,7 +124,7 @@ public static class BuildStructureManager
         {
             Log.Writeln("Cannot send NpcAway");
         }
-        JobSelectInfo jobSelect = CreatureJobGoToTerrainBlock.CreateJobSelectInfo(creature, targetTB, combatController.IsInCombatState ? CreatureJobGoToTerrainBlock.COMMAND_TYPE.GO_TO_TB_CONTROL : CreatureJobGoToTerrainBlock.COMMAND_TYPE.GO_TO_TB_FORCE, CreatureJobGoToTerrainBlock.REASON_NONE, CreatureJobGoToTerrainBlock.WAITTIME_DONOTHING);
+        JobSelectInfo jobSelect = CreatureJobGoToTerrainBlock.CreateJobSelectInfo(creature, targetTB, combatController.IsInCombatState ? CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH : CreatureJobGoToTerrainBlock.COMMAND_TYPE.NORMAL, (byte)CreatureJobGoToTerrainBlock.JOBTYPE_NPC.DEFAULT, CreatureJobGoToTerrainBlock.WAITTIME_DONOTHING);
         if (!jobSelect.IsInvalid())
         {
             MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelect.NTS, false);
@@ -1873,7 +1873,7 @@ public static class BuildStructureManager
 
     private static void CheckTerrainJobReplaceBuildComponentItemSpawn(TerrainJobBase t)
     {
-        if (!(t as TerrainJobReplaceBuildComponent))
+        if (!(t is TerrainJobReplaceBuildComponent))
         {
             return;
         }
@@ -1951,7 +1951,7 @@ public static class BuildStructureManager
                 }
 
                 int ownerID = bc.NTIdentity.OwnerID;
-                if (itemUnit.Status.RelatedControllerType == (byte)ItemUnitResource.StatusX.RELATEDCONTROLLER_TYPE.AI_QUEST)
+                if (itemUnit.Status.RelatedControllerType == (byte)ItemFunctions.ITEM_RELATEDCONTROLLER_TYPE.AIQUEST_CONTROLLER)
                 {
                     AIQuestController aqc = AIQuestManager.GetAIQuestControllerByID(itemUnit.Status.RelatedControllerTypeID);
                     if (aqc != null)

@@ -57,8 +57,24 @@ public static partial class CombatManager
         public bool IsExploded;
     }
 
+    public struct CombatExplosionSpawnInfo
+    {
+        public Vector3 Position;
+        public Collider HitCollider;
+        public object DamageDealer;
+        public float DamageFactor;
+        public PSIExplosion PSIExplosion;
+        public NTS_ExplosionInfo NtsEI;
+    }
+
+    private static List<CombatExplosionSpawnInfo> combatExplosionSpawnInfos = new List<CombatExplosionSpawnInfo>();
     private static List<BuildComponentDamageInfo> buildComponentDamageInfos = new List<BuildComponentDamageInfo>();
+    private static Vector3 explosionPosition;
     private static int explosionID;
+
+    // Where and along which normal the last rocket hit, read by the projectiles after TryHitFromRocket.
+    public static Vector3 LastRocketHitPoint;
+    public static Vector3 LastRocketHitDirection;
 
     #endregion CombatExplosion
 
@@ -148,6 +164,7 @@ public static partial class CombatManager
     public partial class CombatHitCoverInfo
     {
         public BuildComponent BuildComponent;
+        public Vector3 Position;
         public float Distance;
         public float ChanceOfThrough;
     }
@@ -1761,7 +1778,7 @@ public static partial class CombatManager
         }
 
         AIAT.AGCheckCreatureActionAfterSEServer(statusControllerTarget.ReferencedObject, damageDealer);
-        StatusManager.NTSendAddSEInjuryServer(statusControllerTarget, itemSE, tempDamage, tempDirectBleedingDamage, pSEInfo.BleedingDamagePerMinute, pSEInfo.BleedingTime, pSEInfo.RecoverTime, pSEInfo.MedicateValue, sbpHit.ID, isMelee ? StatusManager.KILLTYPE.KILLED_GENERAL_HIT_MELEE : StatusManager.KILLTYPE.KILLED_GENERAL_HIT_RANGE, nts, damageDealer, isIgnoreDefence);
+        StatusManager.NTSendAddSEInjuryServer(statusControllerTarget, itemSE, tempDamage, tempDirectBleedingDamage, pSEInfo.BleedingDamagePerMinute, pSEInfo.BleedingTime, pSEInfo.RecoverTime, pSEInfo.MedicateValue, sbpHit.ID, isMelee ? StatusManager.KILLTYPE.MELEE : StatusManager.KILLTYPE.SHOT, nts, damageDealer, isIgnoreDefence);
 
         AddCombatStatusInjuryPoisoning(statusControllerTarget, combatInfo);
         AIF.CheckNpcBreakDownFightBackActionSEServer(statusControllerTarget.ReferencedObject, damageDealer);

@@ -70,7 +70,7 @@ public class CombatMeeleController
             isAttackTriggered = true;
 
             // Without an item the attack animation uses equipment type None.
-            Creature.TryGetCreatureAnimationController(creature).TriggerAttack(item == null ? EquipmentBase.EQUIPMENTTYPE.None : item.PSIEquipment.EquipmentType, 0);
+            Creature.TryGetCreatureAnimationController(creature).TriggerAttack(item == null ? EquipmentBase.EQUIPMENTTYPE.NULL : item.PSIEquipment.EquipmentType, 0);
         }
 
         // The hit happens when the timer expires, after the animation started; the flag is cleared

@@ -12,6 +12,9 @@ public class Creature : MonoBehaviour
         FEMALE
     }
 
+    // Range in blocks of the short walk an idle creature takes when no job is found.
+    public const int MAX_ADDITIONAL_VOLUME_DIF = 4;
+
     public NTIdentity NTIdentity =  new NTIdentity();
     /// <summary>
     /// -1 means no controller ID is set for after death.
@@ -417,7 +420,7 @@ public class Creature : MonoBehaviour
         {
             return CreatureJobGoToTerrainBlock.COMMAND_TYPE.NORMAL;
         }
-        return creatureCombatController.IsInCombatState ? CreatureJobGoToTerrainBlock.COMMAND_TYPE.COMBAT : CreatureJobGoToTerrainBlock.COMMAND_TYPE.NORMAL;
+        return creatureCombatController.IsInCombatState ? CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH : CreatureJobGoToTerrainBlock.COMMAND_TYPE.NORMAL;
     }
 
     public class AICVARS

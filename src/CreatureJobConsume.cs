@@ -34,6 +34,7 @@ public class CreatureJobConsume : CreatureJob
         ANIMAL_FOOD_DIRECT,
         ANIMAL_CAGE,
         ANIMAL_FOOD_TAME,
+        FORCE_DIRECT_EAT,
 
     }
 

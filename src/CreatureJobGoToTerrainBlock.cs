@@ -980,7 +980,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
         CreatureJobStay cjs = (CreatureJobStay)cjc.CurrentJob;
         cjc.SetNewNpcJob(null, JOB_FINISHREASON_FINISHED);
         CreatureJobGoToTerrainBlock cjg2b = new CreatureJobGoToTerrainBlock();
-        cjg2b.ReInitDirectAnimalConvert(creature, cjs.ProgressState == CreatureJobStay.PROGRESSSTATE.GOING_TO_TERRAINBLOCK ? PROGESSSTATE.GOINGTO_TERRAINBLOCK : PROGESSSTATE.WAIT, jobType, timeStamp);
+        cjg2b.ReInitDirectAnimalConvert(creature, cjs.ProgressState == CreatureJobStay.PROGESSSTATE.GO_TO_LOCATION ? PROGESSSTATE.GOINGTO_TERRAINBLOCK : PROGESSSTATE.WAIT, jobType, timeStamp);
         cjc.SetNewNpcJob(cjg2b, null);
         JobBase.USE_PATH_FOR_NEXT_JOB = false;
     }

@@ -1812,7 +1812,7 @@ public class CreatureJobInteract : CreatureJob {
 
 		JobSelectInfo jobSelectInfo = new JobSelectInfo(CreatureJobInteract.NpcJobInfoTrader);
 		BuildComponentInteraction bcInteraction = buildComponent as BuildComponentInteraction;
-		if (bcInteraction == null || bcInteraction.TableType != Constants.BC_INTERACTION_TABLETYPE.TRADER) {
+		if (bcInteraction == null || bcInteraction.TableType != BuildComponentInteraction.TABLE_TYPE.MARKET) {
 			return jobSelectInfo.RetNull();
 		}
 
@@ -1850,7 +1850,7 @@ public class CreatureJobInteract : CreatureJob {
 		JobSelectInfo jobSelectInfo = new JobSelectInfo(CreatureJobInteract.NpcJobInfoTrader);
 		BuildComponentInteraction bcInteraction = buildComponent as BuildComponentInteraction;
 		
-		if (bcInteraction == null || bcInteraction.TableType != Constants.BC_INTERACTION_TABLETYPE.TRADER) {
+		if (bcInteraction == null || bcInteraction.TableType != BuildComponentInteraction.TABLE_TYPE.MARKET) {
 			return jobSelectInfo.RetNull();
 		}
 

@@ -258,7 +258,7 @@ public class CreatureJobOffState : CreatureJob
         MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobOffStateInitServer(jobInit);
     }
 
-    public static void SendCreateJobServer(Creature creature, BuildComponent buildComponent, int slotIndex, CreatureJobOffState.TYPE type, float layAroundTime, bool recheckPos = false)
+    public static void SendCreateJobServer(Creature creature, BuildComponent buildComponent, int slotIndex, CreatureJobOffState.TYPE type, float layAroundTime = 0, bool recheckPos = false)
     {
         NTS_CreatureJobOffStateInit jobInit = new NTS_CreatureJobOffStateInit
         {

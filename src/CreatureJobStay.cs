@@ -561,7 +561,7 @@ public class CreatureJobStay : CreatureJob
         jController.SetNewNpcJob(null, JOB_FINISHREASON_FINISHED);
 
         CreatureJobStay friendJob = new CreatureJobStay();
-        friendJob.ReInitDirectAnimalConvert(creature, (currentJob.ProgressState == CreatureJobGoToTerrainBlock.PROGESSSTATE.GO_TO_LOCATION) ? PROGESSSTATE.GO_TO_LOCATION : PROGESSSTATE.STAY);
+        friendJob.ReInitDirectAnimalConvert(creature, (currentJob.ProgressState == CreatureJobGoToTerrainBlock.PROGESSSTATE.GOINGTO_TERRAINBLOCK) ? PROGESSSTATE.GO_TO_LOCATION : PROGESSSTATE.STAY);
 
         jController.SetNewNpcJob(friendJob);
 
@@ -582,7 +582,7 @@ public class CreatureJobStay : CreatureJob
             jController.SetNewNpcJob(null, JOB_FINISHREASON_FINISHED);
 
             CreatureJobStay friendJob = new CreatureJobStay();
-            friendJob.ReInitDirectAnimalConvert(creature, (currentJob.ProgressState == CreatureJobGoToTerrainBlock.PROGESSSTATE.GO_TO_LOCATION) ? PROGESSSTATE.GO_TO_LOCATION : PROGESSSTATE.STAY);
+            friendJob.ReInitDirectAnimalConvert(creature, (currentJob.ProgressState == CreatureJobGoToTerrainBlock.PROGESSSTATE.GOINGTO_TERRAINBLOCK) ? PROGESSSTATE.GO_TO_LOCATION : PROGESSSTATE.STAY);
 
             jController.SetNewNpcJob(friendJob);
 

@@ -99,6 +99,9 @@ public partial class CreatureStaticPositionController : MonoBehaviour
         [SerializeField]
         private long offSetToUnderGround = 400;
 
+        // The hole mesh's own scale, taken in Init; its height is scaled while digging.
+        private Vector3 meshScale;
+
         [SerializeField]
         public NTTimerCoolDown NTTimerTerrainGrassRemove = new NTTimerCoolDown(600);
         [SerializeField]
@@ -796,7 +799,7 @@ public partial class CreatureStaticPositionController : MonoBehaviour
         NTS_JobGoToTerrainBlockJumpFinish nts = new NTS_JobGoToTerrainBlockJumpFinish()
         {
             NTIdentityIDCreature = Animal.NTIdentity.ID,
-            CommandType = Animal.CreatureCombatController.IsInCombatState ? (byte)CreatureJobGoToTerrainBlock.COMMAND_TYPE.ATTACK : (byte)CreatureJobGoToTerrainBlock.COMMAND_TYPE.NPC,
+            CommandType = Animal.CreatureCombatController.IsInCombatState ? (byte)CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH : (byte)CreatureJobGoToTerrainBlock.COMMAND_TYPE.NORMAL,
             JobType = 0,
             TerrainBlockJumpTarget = NTIdentityManager.GetTerrainBlockNTID(TerrainBlockJumpTarget),
             TimeStamp = NTTimeManager.NTTimeGame,
@@ -1250,7 +1253,7 @@ public partial class CreatureStaticPositionController : MonoBehaviour
         NTS_JobGoToTerrainBlockJumpStart nts = new NTS_JobGoToTerrainBlockJumpStart()
         {
             NTIdentityIDCreature = Animal.NTIdentity.ID,
-            CommandType = Animal.CreatureCombatController.IsInCombatState ? (byte)CreatureJobGoToTerrainBlock.COMMAND_TYPE.ATTACK : (byte)CreatureJobGoToTerrainBlock.COMMAND_TYPE.NPC,
+            CommandType = Animal.CreatureCombatController.IsInCombatState ? (byte)CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH : (byte)CreatureJobGoToTerrainBlock.COMMAND_TYPE.NORMAL,
 
             TerrainBlockJobCurrent = NTIdentityManager.GetTerrainBlockNTID(Creature.TryGetMoveControllerOfCreature(Creature).GetCurrentTerrainBlock()),
             TerrainBlockJumpTarget = NTIdentityManager.GetTerrainBlockNTID(terrainBlock),

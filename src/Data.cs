@@ -82,7 +82,8 @@ public class EVEventVolcano : EVEvent {
         public enum TYPE {
             DEFAULT,
             ROCK_SPAWN,
-            VISUAL
+            VISUAL,
+            BLAST
         }
 
         /// <summary>
@@ -143,6 +144,8 @@ public class EVEventVolcanoInfo {
         public float SpawnOffsetEnd;
         public float SpawnTime;
         public float SpawnRateMapped;
+        // Flight speed range (min, max) of a chunk; the spawn point lies speed x 10 back from its target.
+        public UnityEngine.Vector2 Speed;
         public PSIExplosion PSIExplosion;
 
         public List<VolcanoRockSpawnInfo> VolcanoRockSpawnInfos = new List<VolcanoRockSpawnInfo>();

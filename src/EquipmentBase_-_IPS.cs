@@ -74,6 +74,19 @@ public partial class EquipmentBase : MonoBehaviour
 	{
 		NTTimerUpDown ntTimerAim;
 
+		// Rotation axes for pitch (x) and yaw (y), their angle limits (min, max) in degrees, and the
+		// aim position shift at full up or down pitch.
+		[SerializeField] Vector3 axiesX;
+		[SerializeField] Vector3 axiesY;
+		[SerializeField] Vector2 borderX;
+		[SerializeField] Vector2 borderY;
+		[SerializeField] Vector3 YUpOffSet;
+		[SerializeField] Vector3 YDownOffSet;
+
+		// The full-aim pose the aim transform blends towards.
+		Quaternion aimRotation;
+		Vector3 aimPosition;
+
 		public WeaponAimControllerI()
 		{
 			axiesX = new Vector3(-1, 0, 0);

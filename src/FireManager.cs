@@ -863,7 +863,7 @@ public class FireManager : MonoBehaviour
         }
         if (itemContainer != null)
         {
-            Item item = itemContainer.ItemSlot.ItemUnit.Item;
+            ItemResource item = itemContainer.ItemSlot.ItemUnit.Item;
             newPower += item.PSIFireBurnInfo.BurnValue;
         }
         if (buildComponent != null && buildComponent is BuildComponentConstructionFloor)

@@ -27,7 +27,7 @@ public static class ImpactManager {
 
     public static void SpawnRightShieldBlockImpactStatusController(StatusController statusController, RaycastHit hit,
         Vector3 direction, PoolObjectProjectile.PROJECTILE_TYPE projectileType, string material, 
-        string type, string key) {
+        string type, string key = null) {
         if (material == null) {
             return;
         }
@@ -102,7 +102,7 @@ public static class ImpactManager {
 
     }
 
-    public static void SpawnRightImpactStatusControllerMelee(StatusController statusController, RaycastHit hit, Vector3 direction, string key) {
+    public static void SpawnRightImpactStatusControllerMelee(StatusController statusController, RaycastHit hit, Vector3 direction, string key = null) {
 
         if (statusController == null) {
             return;

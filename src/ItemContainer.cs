@@ -453,11 +453,11 @@ public class ItemContainer : MonoBehaviour
 		}
 		if (ItemContainerMultiLock.References.Count == 0 && !isLocked)
 		{
-			ProgressLockInNpcProgress.SetLockedNT(ItemContainerMultiLock, isLocked: false, ownerID);
+			ProgressLockInNpcProgress.SetLockedNT(ItemContainerMultiLock, false, ownerID);
 		}
 		else if (ItemContainerMultiLock.References.Count == 1 && isLocked)
 		{
-			ProgressLockInNpcProgress.SetLockedNT(ItemContainerMultiLock, isLocked: true, ownerID);
+			ProgressLockInNpcProgress.SetLockedNT(ItemContainerMultiLock, true, ownerID);
 		}
 	}
 

@@ -27,7 +27,7 @@ public class ItemContainerDecayController {
         if (currentDecayInfo == null)
             return;
 
-        if (currentDecayInfo.DecayPlaceType == ItemContainerManager.DECAY_PLACE_TYPE.NOT_DEFINED)
+        if (currentDecayInfo.DecayPlaceType == ItemContainerManager.DECAY_PLACE_TYPE.NULL)
             return;
 
         if (currentDecayInfo.DecayPlaceType == ItemContainerManager.DECAY_PLACE_TYPE.ALWAYS) {

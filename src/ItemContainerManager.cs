@@ -57,7 +57,8 @@ public class ItemContainerManager : MonoBehaviour {
 	};
 	public enum DECAY_STATUS {
 		OK,
-		ROTTING
+		ROTTING,
+		STATIC
 	}
 
 	private List<ItemContainer> itemContainersSortedIC = new List<ItemContainer>();
@@ -369,7 +370,7 @@ public class ItemContainerManager : MonoBehaviour {
 		// the same value in the transport unit.
 		npc.NpcItemUseController.ItemUnitTransport.Status.StatusDecay = itemContainer.GetDecayValueAtTimeStamp(nts.TimeStamp);
 		npc.NpcItemUseController.ItemUnitTransport.Status.Status2 = itemContainer.ItemSlot.ItemUnit.Status.Status2;
-		npc.NpcItemUseController.ItemUnitTransport.Status.TransportType = ItemFunctions.ITEM_TRANSPORT_TYPE.DEFAULT;
+		npc.NpcItemUseController.ItemUnitTransport.Status.TransportType = (byte)ItemFunctions.ITEM_TRANSPORT_TYPE.DEFAULT;
 		npc.NpcItemUseController.ItemUnitTransport.Status.Quality = itemContainer.ItemSlot.ItemUnit.Status.Quality;
 		npc.NpcItemUseController.ItemUnitTransport.Status.RelatedControllerType = itemContainer.ItemSlot.ItemUnit.Status.RelatedControllerType;
 		npc.NpcItemUseController.ItemUnitTransport.Status.RelatedControllerTypeID = itemContainer.ItemSlot.ItemUnit.Status.RelatedControllerTypeID;
@@ -963,7 +964,7 @@ public class ItemContainerManager : MonoBehaviour {
 		SortedItemContainers.Clear();
 		TDistanceSearch.Clear();
 		foreach (KeyValuePair<TerrainBlock, ItemContainer> pair in itemContainers) {
-			if (pair.Value.ItemSlot.ItemUnit.Status.TransportType != ItemFunctions.ITEM_TRANSPORT_TYPE.QUEST_MARKED) continue;
+			if (pair.Value.ItemSlot.ItemUnit.Status.TransportType != (byte)ItemFunctions.ITEM_TRANSPORT_TYPE.QUESTMARKED) continue;
 			//Basic Check
 			if (ICValidFunctionAll(pair.Value, item, ownerID) == false) continue;
 			bool ok = TerrainPathManager.IsTerrainPathValidOnly(terrainBlock, pair.Value.TerrainBlock, tpnl);
@@ -993,7 +994,7 @@ public class ItemContainerManager : MonoBehaviour {
 		SortedItemContainers.Clear();
 		TDistanceSearch.Clear();
 		foreach (KeyValuePair<TerrainBlock, ItemContainer> pair in itemContainers) {
-			if (pair.Value.ItemSlot.ItemUnit.Status.TransportType != ItemFunctions.ITEM_TRANSPORT_TYPE.QUEST_MARKED) continue;
+			if (pair.Value.ItemSlot.ItemUnit.Status.TransportType != (byte)ItemFunctions.ITEM_TRANSPORT_TYPE.QUESTMARKED) continue;
 
 			// RANGE and ALL both accept any weapon type as judged by IsItemTypeWeapon. MELEE and
 			// BLOCK narrow the match.

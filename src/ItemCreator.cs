@@ -882,7 +882,7 @@ public class ItemCreator : MonoBehaviour
                 return null;
             }
             Creature specialCreature = (Creature)itemUnit.ReferencedObject;
-            CreatureMoveController creatureMoveController = Creature.TryGetMoveControllerOfCreature(specialCreature);
+            MoveController creatureMoveController = Creature.TryGetMoveControllerOfCreature(specialCreature);
             creatureMoveController.SetMoveControllerAsItem(transformTransportHolder, creatureTransport);
         }
         else
@@ -1010,7 +1010,7 @@ public class ItemCreator : MonoBehaviour
             }
             foreach (TerrainNavLevel tnl in tempTNL.TerrainNavLevelLinks)
             {
-                if (!tnl.IsMarkedPathSearch && TerrainNavigationManager.IsTerrainNavLevelCrossingValid(tnl))
+                if (!tnl.IsMarkedPathSearch && TerrainNavigationManager.IsTerrainNavLevelCrossingValid(tnl, AIPlayerManager.GetAIPlayer(ownerID).GetTPNL()))
                 {
                     tnl.IsMarkedPathSearch = true;
                     openTerrainNavLevels.Add(tnl);

@@ -23,7 +23,9 @@ public static class ItemFunctions
 		AMMO,
 		SPECIAL,
 		CORPSE,
-		QUEST
+		QUEST,
+		RESOURCE_UP,
+		RESOURCE_DOWN
 	}
 
 	public enum ITEM_TRANSPORT_TYPE
@@ -39,7 +41,8 @@ public static class ItemFunctions
 	{
 		ALL,
 		MELEE,
-		BLOCK
+		BLOCK,
+		RANGE
 	}
 
 	private static Dictionary<ITEM_RESOURCE_TYPE, Sprite> ItemResourceTypeIconsBack = new Dictionary<ITEM_RESOURCE_TYPE, Sprite>();

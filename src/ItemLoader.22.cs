@@ -304,6 +304,7 @@ public static partial class ItemLoader {
             public float SpawnOffsetEnd;
             public float SpawnTime;
             public float SpawnRateMapped;
+            public Vector2 Speed;
 
             public JsonPSI.JsonPSIExplosion PSIExplosion;
 
@@ -348,6 +349,7 @@ public static partial class ItemLoader {
             ret.SpawnOffsetEnd = j.SpawnOffsetEnd;
             ret.SpawnTime = j.SpawnTime;
             ret.SpawnRateMapped = j.SpawnRateMapped;
+            ret.Speed = j.Speed;
             ret.PSIExplosion = JsonPSI.Convert(j.PSIExplosion);
 
             foreach (var jr in j.VolcanoRockSpawnInfos)

@@ -479,7 +479,7 @@ public struct JobSelectInfo
 	/// negative attribute colour. Without it, the plain bracketed text is returned. Both forms
 	/// start with a space.
 	/// </summary>
-	public static string MSG_SKILL_LOW_RED(NpcAttributeManager.SKILL_TYPE skillType, bool isColor)
+	public static string MSG_SKILL_LOW_RED(NpcAttributeManager.SKILL_TYPE skillType, bool isColor = true)
 	{
 		if (isColor)
 		{
@@ -543,7 +543,7 @@ public struct JobSelectInfo
 	/// The value is a fraction rounded to a whole percent: 0.456 gives "46%". The coloured form has
 	/// no leading space or brackets, unlike the plain form.
 	/// </summary>
-	public static string MSG_MEDICINEVALUE_RED(float value, bool isColor)
+	public static string MSG_MEDICINEVALUE_RED(float value, bool isColor = true)
 	{
 		if (isColor)
 		{
@@ -778,7 +778,7 @@ public struct JobSelectInfo
 	/// Only positive values get a "+": 5 gives "+5%", while 0 and -5 give "0%" and "-5%". Neither
 	/// form wraps the text in brackets.
 	/// </summary>
-	public static string MSG_PLUS_PERCENTVALUE(int value, bool isColor)
+	public static string MSG_PLUS_PERCENTVALUE(int value, bool isColor = true)
 	{
 		string text = ((value <= 0) ? string.Empty : "+") + value + "%";
 		if (isColor)
@@ -799,7 +799,7 @@ public struct JobSelectInfo
 	/// Same text as MSG_PLUS_PERCENTVALUE, but the coloured form uses the negative attribute colour
 	/// instead of the key text colour.
 	/// </summary>
-	public static string MSG_PLUS_PERCENTVALUE_RED(int value, bool isColor)
+	public static string MSG_PLUS_PERCENTVALUE_RED(int value, bool isColor = true)
 	{
 		string text = ((value <= 0) ? string.Empty : "+") + value + "%";
 		if (isColor)
@@ -820,7 +820,7 @@ public struct JobSelectInfo
 	/// With isColor set, only the two numbers are coloured, and the surrounding translated text
 	/// stays plain.
 	/// </summary>
-	public static string MSG_PLUS_TRUSTVALUE(float value0, float value1, bool isColor)
+	public static string MSG_PLUS_TRUSTVALUE(float value0, float value1, bool isColor = true)
 	{
 		if (isColor)
 		{
@@ -840,7 +840,7 @@ public struct JobSelectInfo
 		}) + ")";
 	}
 
-	public static string MSG_PLUS_TRUSTVALUE_RED(float value0, float value1, bool isColor)
+	public static string MSG_PLUS_TRUSTVALUE_RED(float value0, float value1, bool isColor = true)
 	{
 		if (isColor)
 		{

@@ -216,6 +216,7 @@ public static partial class LogInfo
         public Item Item;
         public int Count;
         public int Type;
+        public Vector3 LastPosition;
 
         public LIRotten()
         {
@@ -230,6 +231,8 @@ public static partial class LogInfo
 
     public partial class LIPosition : LIBase
     {
+        public Vector3 Position;
+
         public LIPosition()
         {
 
@@ -260,6 +263,7 @@ public static partial class LogInfo
     {
         public Item Item;
         public int Count;
+        public Vector3 LastPosition;
 
         public LIBuildFailed()
         {

@@ -6,6 +6,8 @@ public abstract partial class MAudioClip
 {
 	[SerializeField]
 	public float Volume;
+	[SerializeField]
+	public Vector2 Range;
 	/// <summary>
 	/// New clips default to full volume and a 10 to 20 unit range.
 	/// </summary>

@@ -75,6 +75,10 @@ public class MeshPlanesInfoBattlement
 public partial class MeshPlane
 {
     public List<int> Indices;
+    public List<Vector3> Vertices;
+    public List<Vector3> Normals;
+    public List<Vector2> UVs;
+    public List<Vector2> UV2s;
 
     /// <summary>
     /// All lists start empty rather than null, so a plane whose mesh was never added can still be

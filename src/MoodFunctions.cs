@@ -311,7 +311,7 @@ public static class MoodFunctions
         float factor = MathFunctions.Map0To1(overSleepValue, 0.2f, 1f);
         
         ItemSMExpire item = (ItemSMExpire)ItemDataBase.GetItemSMByID(106);
-        MoodManager.NTAddSMExpireSelf(statusController, item, timeStamp, moodValue:(int)Mathf.Lerp(1,item.MoodValue,factor), lastForTime:item.TimeExpire * factor);
+        MoodManager.NTAddSMExpireSelf(statusController, item, timeStamp, moodValue:(int)Mathf.Lerp(1,item.MoodValue,factor), time:item.TimeExpire * factor);
     }
     
     public static void CheckSleptNotInBed(CreatureStatusController statusController, long timeStamp)

@@ -737,7 +737,7 @@ public static class MoodManager
         NTAddSMExpireSelf(statusController, item, timeStamp, causeType, causeObjectID, moodValue, time);
     }
 
-    public static void NTAddSMExpireSelf(CreatureStatusController statusController, ItemSMExpire itemSE, long timeStamp, SMBase.CAUSEOBJECTTYPE causeType, int causeObjectID, int moodValue = int.MinValue, float time = float.MinValue)
+    public static void NTAddSMExpireSelf(CreatureStatusController statusController, ItemSMExpire itemSE, long timeStamp, SMBase.CAUSEOBJECTTYPE causeType = SMBase.CAUSEOBJECTTYPE.NULL, int causeObjectID = -1, int moodValue = int.MinValue, float time = float.MinValue)
     {
         NTS_SMExpire nts = new NTS_SMExpire()
         {

@@ -21,6 +21,12 @@ public partial class MoveController : MonoBehaviour
 		[System.Serializable]
 		public partial class MoveTransform
 		{
+			// Offset from the parent, and the rotation as Euler angles.
+			[SerializeField]
+			public Vector3 LocalPosition;
+
+			[SerializeField]
+			public Vector3 LocalRotation;
 		}
 
 		[SerializeField]
@@ -46,6 +52,9 @@ public partial class MoveController : MonoBehaviour
 		public BuildComponent LinkedBuildComponent;
 
 		public Creature LinkedCreature;
+
+		// Euler rotation relative to the parent while lying in an item container.
+		public Vector3 ItemContainerRotation;
 
 		public SaveMoveItemInfo Save()
 		{
@@ -154,6 +163,16 @@ public partial class MoveController : MonoBehaviour
 		public float StartTransitionTime;
 
 		public float TransitionTime;
+
+		public Vector3 StartPointClient;
+
+		public Vector3 EndPointClient;
+
+		public Vector3 StartPosition;
+
+		public Vector3 CurrentPosition;
+
+		public Vector3 Direction;
 
 		/// <summary>
 		/// startDistServer and terrainBlockStart only feed the client endpoint; the server distance

@@ -250,6 +250,14 @@ public partial struct BuildConstructionInnerInfoSingle
 /// </summary>
 public partial struct TFlightPath
 {
+    public UnityEngine.Vector3 Position;
+    public UnityEngine.Quaternion Rotation;
+    // The target in the flight plane: x the horizontal distance, y the height relative to Position.
+    public UnityEngine.Vector2 FTargetPoint;
+    public UnityEngine.Vector3 PositionTarget;
+    public float Angle;
+    public float Speed;
+    public bool IsNull;
 
     /// <summary>
     /// PositionTarget and IsNull are kept here, unlike the network conversion.

@@ -1853,7 +1853,7 @@ public class NpcCreator : MonoBehaviour {
       npc.NpcItemUseController.EquipWeapon(itemWeaponUnit, timeStamp);
     }
     if (itemBlock != null) {
-      ItemUnitResource itemBlockUnit = ItemUnitResource.NewItemUnitResource(itemBlock);
+      ItemUnitResource itemBlockUnit = ItemUnitResource.NewItemUnitResource(itemBlock, 1);
       ItemFunctions.LinkReleationType(ref itemBlockUnit, ItemFunctions.ITEM_RELATEDCONTROLLER_TYPE.CREATURE, npc);
       npc.NpcItemUseController.EquipWeapon(itemBlockUnit, timeStamp);
     }
@@ -1865,7 +1865,7 @@ public class NpcCreator : MonoBehaviour {
         npc.NpcItemUseController.EquipAmmo(itemAmmoUnit, timeStamp);
     }
     if (itemBodyArmor != null) {
-      ItemUnitResource itemBodyArmorUnit = ItemUnitResource.NewItemUnitResource(itemBodyArmor);
+      ItemUnitResource itemBodyArmorUnit = ItemUnitResource.NewItemUnitResource(itemBodyArmor, 1);
       npc.NpcItemUseController.EquipWeapon(itemBodyArmorUnit, timeStamp);
     }
   }

@@ -32,6 +32,9 @@ public class NpcAppearanceSet
 public class NpcSkinColorSet
 {
     [SerializeField] public int ID;
+    [SerializeField] public Color ColorSkin;
+    [SerializeField] public Color ColorSkinDiseased;
+    [SerializeField] public Color ColorSkinDead;
 
 }
 [System.Serializable]
@@ -126,6 +129,7 @@ public class NpcHairSet
 public partial class NpcColorSet
 {
     public string Key;
+    public List<Color32> Colors;
     /// <summary>
     /// Colors starts as an empty list so partial-class users never see null; the object
     /// initializers in Init replace it with a shared list.

@@ -75,6 +75,15 @@ public partial class NpcCustomizationManager : MonoBehaviour
     [SerializeField] private List<NpcSkinColorSet> NpcSkinColorSets;
 
     [SerializeField] public List<Texture2D> TexturesFaceBlood;
+
+    // The palettes behind the default colour sets that Init registers.
+    [SerializeField] public List<Color32> HairColorsDefault;
+    [SerializeField] public List<Color32> HairColors;
+    [SerializeField] public List<Color32> ClothColors;
+    [SerializeField] public List<Color32> ClothColorsChain;
+    [SerializeField] public List<Color32> ClothColorsWhiteSimple;
+    [SerializeField] public List<Color32> ClothColorsWhiteMore;
+    [SerializeField] public List<Color32> ClothColorsWhiteOnly;
     private static Dictionary<ItemAnimal, AnimalMaterialColorInfo> AnimalMaterialColorInfos = new Dictionary<ItemAnimal, AnimalMaterialColorInfo>();
 
     private class AnimalMaterialColorInfo

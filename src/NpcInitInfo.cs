@@ -7,6 +7,8 @@ using System.Text;
 public partial class NpcInitInfo
 {
     [SerializeField]
+    public Vector3 StartPosition;
+    [SerializeField]
     public int NpcSkinColorSetID;
     [SerializeField]
     public Color ColorSkin;
@@ -22,6 +24,8 @@ public partial class NpcInitInfo
     public int NpcHairSetID;
     [SerializeField]
     public int NpcFaceSetID;
+    [SerializeField]
+    public NpcClothesSetInitInfo NpcClothesSetInitInfo;
     [SerializeField]
     public string FirstName;
     [SerializeField]

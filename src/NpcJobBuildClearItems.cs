@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using static JVF;
 using UnityEngine;
 
 public class NpcJobBuildClearItems : CreatureJob {
@@ -226,7 +227,7 @@ public class NpcJobBuildClearItems : CreatureJob {
     /// </summary>
     public static NpcJobBuildClearItems CreateFromNTS(NTS_NpcJobBuildClearItemsInit nts) {
         Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
-        npc.NpcJobController.SetNewNpcJob(null, JOB_FINISHREASON_GOT_JOB,
+        npc.NpcJobController.SetNewNpcJob(null,
                                           GetJobFinishReasonOfIndex(nts.NTS_NpcJobNpcInit.LastFinishReason));
         NpcJobBuildClearItems newJob = new NpcJobBuildClearItems();
         newJob.ReInit(npc, nts);

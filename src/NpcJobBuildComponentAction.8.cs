@@ -222,15 +222,15 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		// for everything else.
 		if (buildComponent.ItemBuildComponent.PSIBuildModules.IsTurnOnOffOnBuildAccessPointsAllowed)
 		{
-			terrainBlock = buildComponent.GetValidTerrainBlockForNpcJobActionBuild(npc.NpcMoveController, out num, null);
+			terrainBlock = buildComponent.GetValidTerrainBlockForNpcJobActionBuild(npc.NpcMoveController, ref num, null);
 		}
 		else if (buildComponent is BuildComponentAnimalCage)
 		{
-			terrainBlock = buildComponent.GetValidTerrainBlockForNpcJobActionDoAtIndex(npc.NpcMoveController, (buildComponent as BuildComponentAnimalCage).TERRAINBLOCK_DO_INDEX_CONTROL, out num);
+			terrainBlock = buildComponent.GetValidTerrainBlockForNpcJobActionDoAtIndex(npc.NpcMoveController, (buildComponent as BuildComponentAnimalCage).TERRAINBLOCK_DO_INDEX_CONTROL, ref num);
 		}
 		else
 		{
-			terrainBlock = buildComponent.GetValidTerrainBlockForNpcJobActionDo(npc.NpcMoveController, out num);
+			terrainBlock = buildComponent.GetValidTerrainBlockForNpcJobActionDo(npc.NpcMoveController, ref num);
 		}
 		if (terrainBlock == null)
 		{
@@ -320,7 +320,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 			return jobSelectInfo.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_TOO_DIRTY, JVF.INVALID.TOO_DIRTY);
 		}
 		float num = -1f;
-		TerrainBlock validTerrainBlockForNpcJobActionDo = buildComponent.GetValidTerrainBlockForNpcJobActionDo(npc.NpcMoveController, out num);
+		TerrainBlock validTerrainBlockForNpcJobActionDo = buildComponent.GetValidTerrainBlockForNpcJobActionDo(npc.NpcMoveController, ref num);
 		if (validTerrainBlockForNpcJobActionDo == null)
 		{
 			return jobSelectInfo.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);
@@ -387,7 +387,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 			return result.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_TOO_DIRTY, JVF.INVALID.TOO_DIRTY);
 		}
 		float num = -1f;
-		TerrainBlock validTerrainBlockForNpcJobActionDo = buildComponent.GetValidTerrainBlockForNpcJobActionDo(npc.NpcMoveController, out num);
+		TerrainBlock validTerrainBlockForNpcJobActionDo = buildComponent.GetValidTerrainBlockForNpcJobActionDo(npc.NpcMoveController, ref num);
 		if (validTerrainBlockForNpcJobActionDo == null)
 		{
 			return result.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);

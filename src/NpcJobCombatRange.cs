@@ -187,7 +187,7 @@ public class NpcJobCombatRange : CreatureJob
 		}
 
 		JobSelectInfo jsi = CreatureJobGoToTerrainBlock.CreateJobSelectInfo(creature, terrainBlockTargetFound,
-			ccc.IsInCombatState ? CreatureJobGoToTerrainBlock.COMMAND_TYPE.DEFEND_TARGETTEDCHANGE : CreatureJobGoToTerrainBlock.COMMAND_TYPE.DEFAULT, 0,
+			ccc.IsInCombatState ? CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH : CreatureJobGoToTerrainBlock.COMMAND_TYPE.NORMAL, 0,
 			CreatureJobGoToTerrainBlock.WAITTIME_DONOTHING, -1, false);
 		if (!jsi.IsInvalid())
 		{

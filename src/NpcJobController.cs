@@ -205,7 +205,7 @@ public class NpcJobController : CreatureJobController
     public void NTChangeJobSelectionType()
     {
         NTS_StateUpdateNpcJobSectionType nts =
-            new NTS_StateUpdateNpcJobSectionType() { Value = JobSelectionType == NpcJobManager.JOB_SELECTION_TYPE.BY_IS_ON ? (byte)NpcJobManager.JOB_SELECTION_TYPE.BY_PERCENT : (byte)NpcJobManager.JOB_SELECTION_TYPE.BY_IS_ON };
+            new NTS_StateUpdateNpcJobSectionType() { Value = JobSelectionType == NpcJobManager.JOB_SELECTION_TYPE.BY_IS_ON ? (byte)NpcJobManager.JOB_SELECTION_TYPE.BY_PRIORITY : (byte)NpcJobManager.JOB_SELECTION_TYPE.BY_IS_ON };
 
         NTChangeJobSelectionTypeStateUpdate(nts, Npc.NTIdentity.OwnerID);
 
@@ -706,7 +706,7 @@ public class NpcJobController : CreatureJobController
         CreatureJobConsume creatureJobConsume = Npc.NpcJobController.CurrentJob as CreatureJobConsume;
         // Only eating counts as consuming here, so drinking or other consume types can still be
         // replaced by a food job.
-        bool isEating = creatureJobConsume == null ? false : (creatureJobConsume.Type == CreatureJobConsume.TYPE.EAT_FOOD || creatureJobConsume.Type == CreatureJobConsume.TYPE.EAT_TABLE);
+        bool isEating = creatureJobConsume == null ? false : (creatureJobConsume.Type == CreatureJobConsume.TYPE.EAT_STANDING || creatureJobConsume.Type == CreatureJobConsume.TYPE.EAT_TABLE);
         bool wantFood = Npc.NpcStatusController.StatusWantController.IsWantFood();
         if (!isEating && wantFood)
         {

@@ -170,7 +170,7 @@ public class NpcJobEquip : CreatureJob {
     
     public static NpcJobEquip CreateFromNTS(NTS_NpcJobEquipInit nts) {
         Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
-        npc.NpcJobController.SetNewNpcJob(null, JOB_FINISHREASON_GETGIVEN);
+        npc.NpcJobController.SetNewNpcJob(null, GetJobFinishReasonOfIndex(nts.NTS_NpcJobNpcInit.LastFinishReason));
         NpcJobEquip jobEquip = new NpcJobEquip();
         jobEquip.ReInit(npc, nts);
         npc.NpcJobController.SetNewNpcJob(jobEquip, null);

@@ -81,7 +81,7 @@ public class NpcJobFinishController
     /// NewPath is the lowest level and is added only when the creature is not recorded under any
     /// other reason.
     /// </summary>
-    public void TryAddNewPath(Creature n, JobFinishReason j)
+    public void TryAddNewPath(Creature n, JobFinishReason j = null)
     {
         if (this.NpcFallBedStructs.ContainsKey(n))
         {

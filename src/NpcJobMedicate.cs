@@ -441,7 +441,7 @@ public class NpcJobMedicate : CreatureJob
 
         if (ProgressState == PROGESSSTATE.MEDICATE)
         {
-            bool result = CurrentNpc.NpcAttributeController.NpcAttributeSpeedModuleMedicate.UpdateProgressClient(StatusControllerMedicate.NTProgressControllerMedicate, NTTimeManager.NTTimeGame);
+            CurrentNpc.NpcAttributeController.NpcAttributeSpeedModuleMedicate.UpdateProgressClient(StatusControllerMedicate.NTProgressControllerMedicate, NTTimeManager.NTTimeGame);
 
                 CurrentNpc.UIIconWorkProgressPanelScript.SetFillAmount(StatusControllerMedicate.NTProgressControllerMedicate.GetProgressValue01());
         }

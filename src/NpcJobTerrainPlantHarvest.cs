@@ -251,7 +251,7 @@ public class NpcJobTerrainPlantHarvest : CreatureJob
         Npc n = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
         // The current job is cleared first, with the finish reason that was sent over the network.
         // Its locks and progress are released before the new job locks the same plant.
-        n.NpcJobController.SetNewNpcJob(null, JOB_FINISHREASONS[nts.NTS_NpcJobNpcInit.LastFinishReason]);
+        n.NpcJobController.SetNewNpcJob(null, GetJobFinishReasonOfIndex(nts.NTS_NpcJobNpcInit.LastFinishReason));
         NpcJobTerrainPlantHarvest ts = new NpcJobTerrainPlantHarvest();
         ts.ReInit(n, nts);
         n.NpcJobController.SetNewNpcJob(ts, null);
@@ -293,7 +293,7 @@ public class NpcJobTerrainPlantHarvest : CreatureJob
    
         // The block above is checked first. The plant's own block is checked only when the block
         // above has no blueprint.
-        BuildComponentPre bPre = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentPre>(TerrainBlockTopBlock(terrainPlant.TerrainBlock));
+        BuildComponentPre bPre = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentPre>(TF.TerrainBlockTopBlock(terrainPlant.TerrainBlock));
         if (bPre == null)
         {
             bPre = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentPre>(terrainPlant.TerrainBlock);
@@ -314,7 +314,7 @@ public class NpcJobTerrainPlantHarvest : CreatureJob
     {
         if (terrainZonePlantSlot == null) return false;
        
-        BuildComponentPre bPre = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentPre>(TerrainBlockTopBlock(terrainZonePlantSlot.TerrainBlock));
+        BuildComponentPre bPre = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentPre>(TF.TerrainBlockTopBlock(terrainZonePlantSlot.TerrainBlock));
         if (bPre == null)
         {
             bPre = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentPre>(terrainZonePlantSlot.TerrainBlock);

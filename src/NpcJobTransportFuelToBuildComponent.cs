@@ -1054,7 +1054,7 @@ public class NpcJobTransportFuelToBuildComponent : CreatureJob
         TerrainBlock terrainBlock = buildComponentFeeder.GetValidTerrainBlockForNpcJobActionDo
             (
             npc.NpcMoveController,
-            out endRotation
+            ref endRotation
             );
         if (terrainBlock == null)
         {
@@ -1277,7 +1277,7 @@ public class NpcJobTransportFuelToBuildComponent : CreatureJob
             (
             npc.NpcMoveController,
             buildComponentAnimalCage.TERRAINBLOCK_DO_INDEX_ANIMALFEED,
-            out endRotation
+            ref endRotation
             );
         if (terrainBlock == null)
         {
@@ -1499,7 +1499,7 @@ public class NpcJobTransportFuelToBuildComponent : CreatureJob
         TerrainBlock terrainBlock = buildComponent.GetValidTerrainBlockForNpcJobActionDo
             (
             npc.NpcMoveController,
-            out endRotation
+            ref endRotation
             );
         if (terrainBlock == null)
         {

@@ -100,13 +100,13 @@ public class NpcJobTransportItemFromBuildComponent : CreatureJob
         {
             return LanguageManager.ReplaceValuesJob(
                 LanguageManager.GetEntry("colonist_doing_tranport_item_from_construction00"),
-                new string[] { ItemUnit.GetMsgStringQuality(), BuildComponent.ItemBuildComponent.PSIItem.Title });
+                new string[] { ItemUnit.GetMsgStringQuality(true), BuildComponent.ItemBuildComponent.PSIItem.Title });
         }
         else if (ProgressState == PROGESSSTATE.ITEMCONTAINER_TERRAINZONETARGET)
         {
             return LanguageManager.ReplaceValuesJob(
                 LanguageManager.GetEntry("colonist_doing_tranport_item_from_construction01"),
-                new string[] { ItemUnit.GetMsgStringQuality(), ItemContainerTerrainZoneTarget.GetMsgString() });
+                new string[] { ItemUnit.GetMsgStringQuality(true), ItemContainerTerrainZoneTarget.GetMsgString() });
         }
         return null;
     }
@@ -1151,7 +1151,7 @@ public class NpcJobTransportItemFromBuildComponent : CreatureJob
 
         var msgSuccess = LanguageManager.ReplaceValues(
             LanguageManager.GetEntry("colonist_job_transport_item_from_construction"),
-            new string[] { removeUnit.GetMsgStringQuality(), itemContainerTerrainZoneTarget.GetMsgString() });
+            new string[] { removeUnit.GetMsgStringQuality(true), itemContainerTerrainZoneTarget.GetMsgString() });
         return info.RetValidWithMsg(msgSuccess);
     }
 
@@ -1284,7 +1284,7 @@ public class NpcJobTransportItemFromBuildComponent : CreatureJob
 
         var msgSuccess = LanguageManager.ReplaceValues(
             LanguageManager.GetEntry("colonist_job_transport_item_from_construction"),
-            new string[] { removeUnit.GetMsgStringQuality(), itemContainerTerrainZoneTarget.GetMsgString() });
+            new string[] { removeUnit.GetMsgStringQuality(true), itemContainerTerrainZoneTarget.GetMsgString() });
         return info.RetValidWithMsg(msgSuccess);
     }
 

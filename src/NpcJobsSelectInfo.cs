@@ -1466,7 +1466,7 @@ public class NpcJobsSelectInfo
     /// Sends one job for a single NPC. A null NPC, or one for which IsWFSV() is true, is ignored
     /// without a message and the panel stays open.
     /// </summary>
-    public void SelectJobNpc(Npc npc, JobSelectInfo jobSelectInfo, bool isClose)
+    public void SelectJobNpc(Npc npc, JobSelectInfo jobSelectInfo, bool isClose = false)
     {
         if (npc == null)
         {

@@ -28,7 +28,7 @@ public class NpcManager : MonoBehaviour {
         foreach (ItemAnimal item in items) {
             foreach (int itemID in item.PSICreatureLockInfo.ItemIDsLocked) {
                 ItemExplorationManager.AddItemLockedByScience(ItemDataBase.GetItemByID(itemID), 
-                    ItemExplorationManager.ITEM_LOCK_TYPE.DEFAULT);
+                    ItemExplorationManager.ITEM_LOCK_TYPE.DEFAULT, itemID);
             }
         }
     }

@@ -14,6 +14,9 @@ public class POFire : PoolObject
     [SerializeField]
     protected float CurrentScaleFactor;
 
+    // The pool instance's own scale, which the fire size factor is applied to.
+    protected Vector3 StartScale;
+
     [SerializeField]
     public POFireControllerTree POFireControllerTree;
 

@@ -10,6 +10,10 @@ public class POFlame : PoolObject
     private object damageDealer;
     private int seed;
     private ProjectileAimHitInfo pahi;
+    private Vector3 direction;
+    private Vector3 nextPosition;
+    private Vector3 startPosition;
+    private Vector3 firstoffSet;
 
     public CombatInfoFlame CombatInfoFlame = new CombatInfoFlame();
 

@@ -22,6 +22,9 @@ public class PORocket : PoolObject
     int seed;
 
     ProjectileAimHitInfo pahi;
+    Vector3 direction;
+    Vector3 nextPosition;
+    Vector3 firstoffSet;
 
     public override void InitPoolObject(PoolObjectManager.ObjectPool linkedObjectPool)
     {

@@ -14,6 +14,10 @@ public class POStickImpact : PoolObject
     /// </summary>
     public Transform StickTransform;
 
+    // Pose relative to StickTransform, kept while following it.
+    public Vector3 LocalStickPosition;
+    public Quaternion LocalStickRoattion;
+
     public POStickImpact()
     {
         LocalStickPosition = Vector3.zero;

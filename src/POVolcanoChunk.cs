@@ -27,6 +27,9 @@ public class POVolcanoChunk : PoolObject
     int seed;
     EVEventVolcano.VolcanoChunkSpawnController.TYPE type;
     bool hasHit;
+    Vector3 direction;
+    Vector3 nextPosition;
+    Vector3 firstoffSet;
 
     public override void InitPoolObject(PoolObjectManager.ObjectPool linkedObjectPool)
     {

@@ -16,6 +16,10 @@ public partial class PlayerMoveController : MonoBehaviour
 
     public float ZoomFactor;
 
+    // The pose the camera eases towards each update.
+    public Vector3 PlayerWantPosition;
+    public Quaternion PlayerWantRotation;
+
     public Player Player { get; private set; }
 
     private PlayerJumpController playerJumpController = new PlayerJumpController();

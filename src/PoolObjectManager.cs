@@ -78,61 +78,61 @@ public class PoolObjectManager : MonoBehaviour
 	{
 		foreach (SavePOProjectile savePOProjectilesBullet in save.SavePOProjectilesBullet)
 		{
-			PoolObjectProjectile poolObjectBullet = ProjectileManager.GetPoolObjectBullet(savePOProjectilesBullet.Key);
+			PoolObjectProjectile poolObjectBullet = (PoolObjectProjectile)ProjectileManager.GetPoolObjectBullet(savePOProjectilesBullet.Key);
 			poolObjectBullet.ActivateObject();
 			poolObjectBullet.Load(savePOProjectilesBullet);
 		}
 		foreach (SavePOProjectile savePOProjectilesArrow in save.SavePOProjectilesArrow)
 		{
-			PoolObjectProjectile poolObjectArrow = ProjectileManager.GetPoolObjectArrow(savePOProjectilesArrow.Key, EffectProjectileArrow.TYPE.PROJECTILE);
+			PoolObjectProjectile poolObjectArrow = (PoolObjectProjectile)ProjectileManager.GetPoolObjectArrow(savePOProjectilesArrow.Key, EffectProjectileArrow.TYPE.PROJECTILE);
 			poolObjectArrow.ActivateObject();
 			poolObjectArrow.Load(savePOProjectilesArrow);
 		}
 		foreach (SavePOProjectileStay savePOProjectilesStay in save.SavePOProjectilesStay)
 		{
-			POProjectileStay poolObjectStay = ProjectileManager.GetPoolObjectStay(savePOProjectilesStay.Key);
+			POProjectileStay poolObjectStay = (POProjectileStay)ProjectileManager.GetPoolObjectStay(savePOProjectilesStay.Key);
 			poolObjectStay.ActivateObject();
 			poolObjectStay.Load(savePOProjectilesStay);
 		}
 		foreach (SavePORocket savePORocket in save.SavePORockets)
 		{
-			PORocket poolObjectRocket = ProjectileManager.GetPoolObjectRocket(savePORocket.Key);
+			PORocket poolObjectRocket = (PORocket)ProjectileManager.GetPoolObjectRocket(savePORocket.Key);
 			poolObjectRocket.ActivateObject();
 			poolObjectRocket.Load(savePORocket);
 		}
 		foreach (SavePOArtilleryProjectile savePOArtilleryProjectile in save.SavePOArtilleryProjectiles)
 		{
-			PoolObjectProjectileCurve poolObjectArtilleryProjectile = ProjectileManager.GetPoolObjectArtilleryProjectile(savePOArtilleryProjectile.Key);
+			PoolObjectProjectileCurve poolObjectArtilleryProjectile = (PoolObjectProjectileCurve)ProjectileManager.GetPoolObjectArtilleryProjectile(savePOArtilleryProjectile.Key);
 			poolObjectArtilleryProjectile.ActivateObject();
 			poolObjectArtilleryProjectile.Load(savePOArtilleryProjectile);
 		}
 		foreach (SavePOFlame savePOFlame in save.SavePOFlames)
 		{
-			POFlame poolObjectFlame = ProjectileManager.GetPoolObjectFlame(savePOFlame.Key);
+			POFlame poolObjectFlame = (POFlame)ProjectileManager.GetPoolObjectFlame(savePOFlame.Key);
 			poolObjectFlame.ActivateObject();
 			poolObjectFlame.Load(savePOFlame);
 		}
 		foreach (SavePOFire savePOFire in save.SavePOFires)
 		{
-			POFire poolObjectFire = ProjectileManager.GetPoolObjectFire(savePOFire.Key);
+			POFire poolObjectFire = (POFire)ProjectileManager.GetPoolObjectFire(savePOFire.Key);
 			poolObjectFire.ActivateObject();
 			poolObjectFire.Load(savePOFire);
 		}
 		foreach (SavePOTreeBurning savePOTreeBurning in save.SavePOTreeBurnings)
 		{
-			POTreeBurning poolObjectTreeBurning = ProjectileManager.GetPoolObjectTreeBurning(savePOTreeBurning.Key);
+			POTreeBurning poolObjectTreeBurning = (POTreeBurning)ProjectileManager.GetPoolObjectTreeBurning(savePOTreeBurning.Key);
 			poolObjectTreeBurning.ActivateObject();
 			poolObjectTreeBurning.Load(savePOTreeBurning);
 		}
 		foreach (SavePOShell savePOShell in save.SavePOShells)
 		{
-			PoolObjectShell poolObjectShell = ProjectileManager.GetPoolObjectShell(savePOShell.Key);
+			PoolObjectShell poolObjectShell = (PoolObjectShell)ProjectileManager.GetPoolObjectShell(savePOShell.Key);
 			poolObjectShell.ActivateObject();
 			poolObjectShell.Load(savePOShell);
 		}
 		foreach (SavePOExplosion savePOExplosion in save.SavePOExplosions)
 		{
-			POExplosion poolObjectExplosionFromLoad = ProjectileManager.GetPoolObjectExplosionFromLoad(savePOExplosion.Key);
+			POExplosion poolObjectExplosionFromLoad = (POExplosion)ProjectileManager.GetPoolObjectExplosionFromLoad(savePOExplosion.Key);
 			// Explosions use the load-specific activation so the start-up work of a live explosion
 			// is not repeated for a restored one.
 			poolObjectExplosionFromLoad.ActivateObjectFromLoad();
@@ -140,7 +140,7 @@ public class PoolObjectManager : MonoBehaviour
 		}
 		foreach (SavePOVolcanoChunk savePOVolcanoChunk in save.SavePOVolcanoChunks)
 		{
-			POVolcanoChunk poolObjectVolcanoChunk = ProjectileManager.GetPoolObjectVolcanoChunk(savePOVolcanoChunk.Key);
+			POVolcanoChunk poolObjectVolcanoChunk = (POVolcanoChunk)ProjectileManager.GetPoolObjectVolcanoChunk(savePOVolcanoChunk.Key);
 			poolObjectVolcanoChunk.ActivateObject();
 			poolObjectVolcanoChunk.Load(savePOVolcanoChunk);
 		}

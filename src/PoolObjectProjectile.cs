@@ -56,6 +56,13 @@ public partial class PoolObjectProjectile : PoolObject
 
 	private ProjectileAimHitInfo pahi;
 
+	private Vector3 direction;
+
+	private Vector3 nextPosition;
+
+	// Catch-up for the time between the shot and its arrival here, added on the first step only.
+	private Vector3 firstoffSet;
+
 	[SerializeField]
 	public List<Renderer> Renderers;
 

@@ -54,6 +54,13 @@ public partial class PoolObjectProjectileCurve : PoolObject
 
 	private List<Collider> collidersToIgnore;
 
+	private TFlightPath FlightPath;
+
+	private Vector3 nextPosition;
+
+	// Accumulated spin in Euler angles for MODE.ROTATE.
+	private Vector3 currentRotation;
+
 	public override void InitPoolObject(PoolObjectManager.ObjectPool linkedObjectPool)
 	{
 		base.InitPoolObject(linkedObjectPool);

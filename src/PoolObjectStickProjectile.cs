@@ -18,6 +18,10 @@ public class PoolObjectStickProjectile : PoolObject
     /// </summary>
     public Transform StickTransform;
 
+    // Pose relative to StickTransform, kept while following it.
+    public Vector3 LocalStickPosition;
+    public Quaternion LocalStickRoattion;
+
     public PoolObjectStickProjectile()
     {
         // 15000 is the despawn time handed to the timer, longer than the 5000 used by shells.

@@ -9,6 +9,13 @@ public partial class ProjectileAimHitInfo
 
 	public float DamageReductionCover;
 
+	public Vector3 StartPosition;
+
+	public Vector3 Direction;
+
+	// Last cover hit point, so that a cover met twice along the same line is counted once.
+	public Vector3 PositionLastCoverPoint;
+
 	public object StatusControllerTarget;
 
 	public static ProjectileAimHitInfo Create(BuildComponentTurret buildComponent)

@@ -620,6 +620,13 @@ public static partial class RadiationManager
 
 		public int ID;
 
+		public Vector3 Position;
+
+		// Distance range (start, end) over which intensity and sound volume fall from full to none.
+		public Vector2 Range;
+
+		public Vector2 RangeSound;
+
 		public float Itensity;
 
 		public Transform LinkedTransform;

@@ -583,6 +583,12 @@ public partial class RainController : MonoBehaviour
         public bool IsDead;
         public bool IsSplash;
 
+        public Vector3 Position;
+        /// <summary>
+        /// Euler angles of the hit surface, for the splash wave's rotation.
+        /// </summary>
+        public Vector3 Normal;
+
         public float Size;
         public float Time;
         public Color Color;
@@ -619,6 +625,13 @@ public partial class RainController : MonoBehaviour
         /// particles refill that area.
         /// </summary>
         public float CircleMaskPercentageArea;
+
+        public Vector3 CurrentPosition;
+        /// <summary>
+        /// Yaw of the circle's last step, applied to the mask points.
+        /// </summary>
+        public Quaternion Rotation;
+        public Vector3[] CircleMaskRandomPoints;
 
         public RainModuleSpawnCircle()
         {

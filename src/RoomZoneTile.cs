@@ -103,7 +103,7 @@ public class RoomZoneTile
         {
             _Color = MainManager.BuildingManager.BuildRoomManager.ColorVisRoomOutDoor;
         }
-        else if (Room.TotalRoomInfo.RoomType == Room.ROOM_TYPE.NONE)
+        else if (Room.TotalRoomInfo.RoomType == Room.ROOM_TYPE.DEFAULT)
         {
 			_Color = MainManager.BuildingManager.BuildRoomManager.ColorVisRoomDefault;
         }

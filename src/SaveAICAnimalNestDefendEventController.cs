@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Saved state of a defend event. It is reused by herd, nest and quest controllers.
@@ -8,6 +9,7 @@ using System.Collections.Generic;
 [Serializable]
 public class SaveAICAnimalNestDefendEventController
 {
+    public Vector3 NestPosition;
     public bool IsActive;
     public bool IsAttacking;
     public int LinkedEventID;

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// The saved target terrain block.
@@ -6,5 +7,7 @@ using System;
 [Serializable]
 public class SaveAICLocationController
 {
+    public Vector2 WaitTimes;
+    public Vector2 WaitTimesCaptive;
     public int TerrainBlockTargetID;
 }

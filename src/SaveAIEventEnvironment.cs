@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using UnityEngine;
 
 /// <summary>
 /// Links to an environment event through EVEventID.
@@ -7,6 +8,7 @@ using System.Runtime.CompilerServices;
 [Serializable]
 public class SaveAIEventEnvironment : SaveAIEvent
 {
+    public Vector3 Position;
     public AIEventEnvironment.TYPE Type;
     public int EVEventID;
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using UnityEngine;
 
 /// <summary>
 /// Holds the per-build-component effect data for the strike.
@@ -7,6 +8,7 @@ using System.Runtime.CompilerServices;
 [Serializable]
 public class SaveAIEventLightingStrike : SaveAIEvent
 {
+    public Vector3 Position;
     public AIEventLightingStrike.TYPE Type;
     public SaveAIEventEffectInfos SaveAIEventBCEffectInfos = new SaveAIEventEffectInfos();
 }

@@ -4,6 +4,7 @@ using UnityEngine;
 [System.Serializable]
 public class SaveAIMapPoint
 {
+    public Vector3 LookDirection;
     public int TerrainBlock;
     public AIMapPoint.TYPE Type;
     /// <summary>

@@ -1,9 +1,13 @@
 using System;
+using UnityEngine;
 
 /// <summary>
-/// Has no fields yet, but it is still created and saved with each animal record.
+/// The three colours of AnimalColorSetInitInfo, saved with each animal record.
 /// </summary>
 [Serializable]
 public class SaveAnimalColorSetInitInfo
 {
+	public Color32 ColorR;
+	public Color32 ColorG;
+	public Color32 ColorB;
 }

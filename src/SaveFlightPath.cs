@@ -1,8 +1,13 @@
 using System;
+using UnityEngine;
 
 [Serializable]
 public class SaveFlightPath
 {
+    public Vector3 Position;
+    public Quaternion Rotation;
+    public Vector2 FTargetPoint;
+    public Vector3 PositionTarget;
     public float Angle;
     public float Speed;
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// Current block, start time stamp and distance factor of a move.
@@ -6,6 +7,9 @@ using System;
 [Serializable]
 public class SaveMoveController
 {
+	public Vector3 Position;
+	public Quaternion Rotation;
+	public Vector3 CurrentPosition;
 	public int TerrainBlockCurrent;
 	public long TimeStampStart;
 	public float CurrentDistFactor;

@@ -9,6 +9,7 @@ using UnityEngine;
 [Serializable]
 public class SaveNpcInitInfo
 {
+	public Vector3 StartPosition;
 	/// <summary>
 	/// The name fields are created with the record, so they are never null on a new instance.
 	/// </summary>

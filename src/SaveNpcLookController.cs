@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// NPC hair, face and cloth slots, plus the timer for changing clothes.
@@ -6,6 +7,10 @@ using System;
 [Serializable]
 public class SaveNpcLookController : SaveLookController
 {
+	public Color ColorSkin;
+	public Color ColorSkinDead;
+	public Color ColorSkinDiseased;
+	public Color ColorHeadHair;
 	public int HairSetID;
 	public int FaceSetID;
 	public SaveHairLookSlot SaveHairLookSlot = new SaveHairLookSlot();

@@ -9,6 +9,9 @@ using UnityEngine;
 [Serializable]
 public class SavePlayerContainer
 {
+    public Vector3 Position;
+    public Quaternion Rotation;
+
     /// <summary>
     /// The owner identifier. PlayerITInterface.OwnerID
     /// </summary>

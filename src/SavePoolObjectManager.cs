@@ -72,6 +72,11 @@ public class SavePoolObjectManager
 [Serializable]
 public class SavePOProjectile
 {
+    public Vector3 Direction;
+    public Vector3 Position;
+    public Quaternion Rotation;
+    public Vector3 NextPosition;
+    public Vector3 HitPosition;
     /// <summary>
     /// The key
     /// </summary>
@@ -115,6 +120,11 @@ public class SavePOProjectile
 [Serializable]
 public class SavePOFlame
 {
+    public Vector3 Direction;
+    public Vector3 Position;
+    public Quaternion Rotation;
+    public Vector3 NextPosition;
+    public Vector3 StartPosition;
     /// <summary>
     /// The key
     /// </summary>
@@ -154,6 +164,10 @@ public class SavePOFlame
 [Serializable]
 public class SavePOFire
 {
+    public Vector3 StartScale;
+    public Vector3 Position;
+    public Quaternion Rotation;
+    public Vector3 Scale;
     /// <summary>
     /// The key
     /// </summary>
@@ -203,6 +217,8 @@ public class SavePOTreeBurning
 [Serializable]
 public class SavePOProjectileStay
 {
+    public Vector3 Position;
+    public Quaternion Rotation;
     /// <summary>
     /// The key
     /// </summary>
@@ -226,6 +242,10 @@ public class SavePOProjectileStay
 [Serializable]
 public class SavePORocket
 {
+    public Vector3 Direction;
+    public Vector3 Position;
+    public Quaternion Rotation;
+    public Vector3 NextPosition;
     /// <summary>
     /// The key
     /// </summary>
@@ -249,6 +269,9 @@ public class SavePORocket
 [Serializable]
 public class SavePOArtilleryProjectile
 {
+    public Vector3 Position;
+    public Quaternion Rotation;
+    public Vector3 NextPosition;
     /// <summary>
     /// The key
     /// </summary>
@@ -280,6 +303,10 @@ public class SavePOArtilleryProjectile
 [Serializable]
 public class SavePOVolcanoChunk
 {
+    public Vector3 Direction;
+    public Vector3 Position;
+    public Quaternion Rotation;
+    public Vector3 NextPosition;
     /// <summary>
     /// The key
     /// </summary>
@@ -321,6 +348,10 @@ public class SavePOVolcanoChunk
 [Serializable]
 public class SavePOShell
 {
+    public Vector3 Position;
+    public Quaternion Rotation;
+    public Vector3 RBVelocity;
+    public Vector3 RBAngularVelocity;
     /// <summary>
     /// The key
     /// </summary>
@@ -336,6 +367,7 @@ public class SavePOShell
 [Serializable]
 public class SavePOExplosion
 {
+    public Vector3 Position;
     /// <summary>
     /// The key
     /// </summary>

@@ -104,6 +104,8 @@ public class SaveRadiationManager
     [Serializable]
     public class SaveRadiationSource
     {
+        public Vector3 Position;
+        public Vector2 Range;
         /// <summary>
         /// The identifier
         /// </summary>

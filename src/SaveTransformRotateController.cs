@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// The rotate timer is created up front.
@@ -6,6 +7,8 @@ using System;
 [Serializable]
 public class SaveTransformRotateController
 {
+	public Quaternion LocalRotation;
+
 	public SaveNTTimerLoop NTTimerRotate = new SaveNTTimerLoop();
 
 	public bool IsActiveConstant;

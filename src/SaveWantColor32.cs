@@ -1,9 +1,12 @@
 using System;
+using UnityEngine;
 
 /// <summary>
-/// Has no fields, so it saves as an empty object.
+/// Current and wanted colour of a Tools.WantColor32.
 /// </summary>
 [Serializable]
 public class SaveWantColor32
 {
+    public Color32 CurrentValue;
+    public Color32 WantValue;
 }

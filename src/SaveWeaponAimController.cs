@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// Timer has no initializer and may be null.
@@ -6,5 +7,7 @@ using System;
 [Serializable]
 public class SaveWeaponAimController
 {
+	public Quaternion AimRotation;
+	public Vector3 AimPosition;
 	public SaveNTTimerUpDown NTTimerAim;
 }

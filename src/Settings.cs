@@ -286,6 +286,7 @@ public class Settings : MonoBehaviour {
     public enum TECHSPEEDMODE {
         DEFAULT,
         FAST,
+        EXTREMEFAST,
         NORMAL = DEFAULT,
     }
     public static TECHSPEEDMODE TECHSPEED_MODE = TECHSPEEDMODE.DEFAULT;

@@ -922,7 +922,7 @@ public static class StatusManager
     }
 
     //player calls this when creature is recovering
-    public static void NTSendSEREstControllerUpdateServer(CreatureStatusController statusController, SE_STAY_CONTROLLER_UPDATE_TYPE type, int type2, bool isBurned, float healingFactor)
+    public static void NTSendSEREstControllerUpdateServer(CreatureStatusController statusController, SE_STAY_CONTROLLER_UPDATE_TYPE type, int type2 = 0, bool isBurned = false, float healingFactor = 0f)
     {
         if (!NTSettings.IsServer()) { return; }
         // While grouping is on, IDs are only collected here. They are sent later as one animal
@@ -3025,7 +3025,7 @@ public static class StatusManager
     /// Both medicate values are raised by the doctor quality attribute before use. An attribute of
     /// 0.5 turns 10 into 15.
     /// </summary>
-    public static void NTSendMedicateServer(Npc npc, CreatureStatusController statusController, float medicateValue, float medicatePoisoningValue, int sePoisoningID)
+    public static void NTSendMedicateServer(Npc npc, CreatureStatusController statusController, float medicateValue, float medicatePoisoningValue = 0f, int sePoisoningID = -1)
     {
         medicateValue *= 1 + NpcAttributeManager.GetFinalNpcAttributeInfosValue(npc, NpcAttributeManager.ATT_MOD.DOCTOR_MEDICATE_QUALITY);
         medicatePoisoningValue *= 1 + NpcAttributeManager.GetFinalNpcAttributeInfosValue(npc, NpcAttributeManager.ATT_MOD.DOCTOR_MEDICATE_QUALITY);

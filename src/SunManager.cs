@@ -88,6 +88,12 @@ public partial class SunManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Axis of the sun's daily turn; around x, 90 degrees points the light straight down at noon.
+    /// </summary>
+    [SerializeField]
+    private Vector3 sunRotationVector = Vector3.right;
+
     private void CalculateSunRotation(float time)
     {
         time = this.dsSunRoation.Evaluate(time);

@@ -15,6 +15,8 @@ public static partial class TDistanceSearch {
         LOWEST, HIGHEST
     }
 
+    public static List<TDistanceMember> TDistanceMembers;
+
     /// <summary>
     /// Every search and sort shares one static member list, so callers must Clear before filling it
     /// and must not nest searches.

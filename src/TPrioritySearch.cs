@@ -146,4 +146,5 @@ public partial class TPriorityMember
 {
     public object ReferencedObject;
     public int Priority;
+    public Vector3 Position;
 }

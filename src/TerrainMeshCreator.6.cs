@@ -110,7 +110,7 @@ public static partial class TerrainMeshCreator
 		AddFenceFace(BuildComponentFence.GetRightMeshPlane(meshPlaneFenceInfo, buildFenceInfoSingle.FenceConnectorInfo.ConnectorB), BuildComponentBase.ROATATION_TYPE.DEG_0, buildFenceInfoSingle, addOffset, ref vertexCounter, color);
 		AddFenceFace(BuildComponentFence.GetRightMeshPlane(meshPlaneFenceInfo, buildFenceInfoSingle.FenceConnectorInfo.ConnectorL), BuildComponentBase.ROATATION_TYPE.DEG_90, buildFenceInfoSingle, addOffset, ref vertexCounter, color);
 		//Add single
-		if (buildFenceInfoSingle.FenceConnectorInfo.ConnectorF == BuildComponentBase.CONNECTOR_TYPE.NULL && buildFenceInfoSingle.FenceConnectorInfo.ConnectorR == BuildComponentBase.CONNECTOR_TYPE.NULL && buildFenceInfoSingle.FenceConnectorInfo.ConnectorB == BuildComponentBase.CONNECTOR_TYPE.NULL && buildFenceInfoSingle.FenceConnectorInfo.ConnectorL == BuildComponentBase.CONNECTOR_TYPE.NULL)
+		if (buildFenceInfoSingle.FenceConnectorInfo.ConnectorF == BuildComponentFence.F_CONNECTOR_TYPE.NULL && buildFenceInfoSingle.FenceConnectorInfo.ConnectorR == BuildComponentFence.F_CONNECTOR_TYPE.NULL && buildFenceInfoSingle.FenceConnectorInfo.ConnectorB == BuildComponentFence.F_CONNECTOR_TYPE.NULL && buildFenceInfoSingle.FenceConnectorInfo.ConnectorL == BuildComponentFence.F_CONNECTOR_TYPE.NULL)
 		{
 			AddFenceFace(meshPlaneFenceInfo.MeshPlaneBattlementSingle, BuildComponentBase.ROATATION_TYPE.DEG_90, buildFenceInfoSingle, addOffset, ref vertexCounter, color);
 		}

@@ -521,7 +521,7 @@ public class TerrainZoneItems : TerrainZone
     /// <summary>
     /// Sum of count times supply value over the owner's stored items of the given item class.
     /// </summary>
-    public static int GetCountOfItemTypeSupplyValuesTotal(Type itemType, int ownerID)
+    public static int GetCountOfItemTypeSupplyValuesTotal(System.Type itemType, int ownerID)
     {
         if (!TerrainZoneItemCountInfosDict.ContainsKey(ownerID)) return 0;
 

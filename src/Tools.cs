@@ -428,6 +428,10 @@ public static partial class Tools
     // Structures //
     public partial class TransformSave
     {
+        public Vector3 Position;
+        public Quaternion Rotation;
+        public Vector3 Scale;
+
         public TransformSave()
         {
         }
@@ -608,6 +612,9 @@ public static partial class Tools
 
     public partial class WantColor32
     {
+        public Color32 CurrentValue;
+        public Color32 WantValue;
+
         public WantColor32()
         {
             CurrentValue = new Color32(0, 0, 0, 0);

@@ -24,6 +24,13 @@ public partial class TransformRotateController : MonoBehaviour
     [SerializeField]
     float speedWhenFF = 1f;
 
+    // Euler angles of TransformRotate at the start and end of a turn; the timer's 0-to-1 value blends between them.
+    [SerializeField]
+    public Vector3 RotatePisitionStart;
+
+    [SerializeField]
+    public Vector3 RotatePisitionEnd;
+
     /// <summary>
     /// Only the constant-mode timer and rotation are restored; SyncTimerUpDown is not part of the
     /// save.

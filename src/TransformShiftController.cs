@@ -10,6 +10,19 @@ public partial class TransformShiftController : MonoBehaviour
     [SerializeField]
     public bool IsRotate;
 
+    // Local position and Euler rotation of TransformShift at the start and end of the move.
+    [SerializeField]
+    public Vector3 ShiftPisitionStart;
+
+    [SerializeField]
+    public Vector3 ShiftPisitionEnd;
+
+    [SerializeField]
+    public Vector3 ShiftRotationStart;
+
+    [SerializeField]
+    public Vector3 ShiftRotationEnd;
+
     private bool isTriggered;
 
     [SerializeField]

@@ -178,7 +178,7 @@ public static class TransparentLayerManager
         }
 
         // In this mode the cave layer follows the building section index.
-        if (Settings.TRANSPARENT_MODE == TRANSPARENT_MODE.BUILD_TRANSPARENT_WALLS_ROOFS)
+        if (Settings.TRANSPARENT_MODE == Settings.TRANSPARENTMODE.COMBINED)
         {
             CAVE_TRANSPARENT_LAYER = CurrentTransparentModeSection.Index;
             // SetCaveTransparentLayer must run before ResetAllTransparentLayers so every system
@@ -219,7 +219,7 @@ public static class TransparentLayerManager
     {
         // In the walls-and-roofs mode the cave layer is driven by building sections, so manual
         // changes are ignored.
-        if (Settings.TRANSPARENT_MODE == TRANSPARENT_MODE.BUILD_TRANSPARENT_WALLS_ROOFS)
+        if (Settings.TRANSPARENT_MODE == Settings.TRANSPARENTMODE.COMBINED)
         {
             return;
         }
@@ -255,7 +255,7 @@ public static class TransparentLayerManager
     public static void SetCaveTransparentLayer(int caveTransparentLayer)
     {
         CAVE_TRANSPARENT_LAYER = caveTransparentLayer;
-        MainManager.TerrainManager.SetCaveTransparentLayer(caveTransparentLayer: CAVE_TRANSPARENT_LAYER);
+        MainManager.TerrainManager.SetCaveTransparentLayer(layer: CAVE_TRANSPARENT_LAYER);
         MainManager.UIManager.UITopMainPanelScript.UITopActionsPanelScript.ResetFromTransparentMode();
     }
 

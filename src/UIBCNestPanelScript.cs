@@ -107,7 +107,7 @@ public class UIBCNestPanelScript : MonoBehaviour
         {
             AIControllerAnimalQuest aiController = (AIControllerAnimalQuest)BuildComponent.LinkedAIController;
                 int maxCreatures = BuildComponent.GetMaxMembersCount();
-            int readyCreatures = AIF.GetNotImmobilizedCreatures(aiController.Creatures).Count;
+            int readyCreatures = aiController.GetNotImmobilizedCreatures().Count;
                 
             textMembersTotal.text = aiController.Creatures.Count + "/" + maxCreatures;
             textMembersCombatReady.text = readyCreatures + "/" + maxCreatures;

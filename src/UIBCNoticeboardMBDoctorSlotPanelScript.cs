@@ -79,7 +79,7 @@ public class UIBCNoticeboardMBDoctorSlotPanelScript : MonoBehaviour
 
         // Both selection modes send the same change: value 0 raises priority by 1, any other value
         // lowers it by 1. Other modes do nothing.
-        if (this.Npc.NpcJobController.JobSelectionType == NpcJobManager.JOB_SELECTION_TYPE.BY_NEED)
+        if (this.Npc.NpcJobController.JobSelectionType == NpcJobManager.JOB_SELECTION_TYPE.BY_IS_ON)
         {
             this.Npc.NpcJobController.NTChangeJobSubSectionDoctorPriorityAtIndex(index, value == 0 ? 1 : -1);
 

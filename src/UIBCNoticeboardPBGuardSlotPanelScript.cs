@@ -82,7 +82,7 @@ public class UIBCNoticeboardPBGuardSlotPanelScript : MonoBehaviour
         int index = this.uiSlots.IndexOf(u);
         // Both selection types send the same change; any other selection type ignores the click
         // and plays no sound.
-        if (this.Npc.NpcJobController.JobSelectionType == NpcJobManager.JOB_SELECTION_TYPE.BY_ARRANGEMENT)
+        if (this.Npc.NpcJobController.JobSelectionType == NpcJobManager.JOB_SELECTION_TYPE.BY_IS_ON)
         {
             this.Npc.NpcJobController.NTChangeJobSubSectionPrisonGuardPriorityAtIndex(index, value == 0 ? 1 : -1);
             if (value == 0)

@@ -86,8 +86,8 @@ public class UIBuildComponentTurretPanelScript : MonoBehaviour
 
         if (this.BuildComponentTurret == null) { return; }
 
-        textValueDamage.text = this.BuildComponentTurret.ItemBuildComponent.PSICombatInfoRange.PSICombatSEinjuryInfo.Damage.ToString("0.0");
-        textValueForce.text = this.BuildComponentTurret.ItemBuildComponent.PSICombatInfoRange.WeaponRangeForce.ToString("0.0");
+        textValueDamage.text = ((ItemBuildComponentTurret)this.BuildComponentTurret.ItemBuildComponent).PSICombatInfoRange.PSICombatSEinjuryInfo.Damage.ToString("0.0");
+        textValueForce.text = ((ItemBuildComponentTurret)this.BuildComponentTurret.ItemBuildComponent).PSICombatInfoRange.WeaponRangeForce.ToString("0.0");
         // The "#.#" format prints an empty string for a range of zero, unlike the "0.0" used for
         // the other stats.
         textValueShootRange.text = this.BuildComponentTurret.CombatInfoRange.RangeMax.ToString("#.#");

@@ -65,7 +65,7 @@ public class UIItemTransportTypePanelScript : MonoBehaviour
             this.uiToolTopPanelListenerForbid.ResetMsgLeftKey("tooltip_itemcontainers_forbid");
         }
 
-        if (itemTransportType == ItemFunctions.ITEM_TRANSPORT_TYPE.COMMON)
+        if (itemTransportType == ItemFunctions.ITEM_TRANSPORT_TYPE.DEFAULT)
         {
             this.UIButtonForbid.SwitchObjectImage(false);
             this.UIButtonPriority.SwitchObjectImage(false);

@@ -40,9 +40,9 @@ public class UILightningProtectorPanelScript : MonoBehaviour
         if (MainManager.MainPlayer.PlayerBuildComponentController.CurrentBuildComponentLightningProtector == null) { return; }
         buildComponent = MainManager.MainPlayer.PlayerBuildComponentController.CurrentBuildComponentLightningProtector;
 
-        // The power-system button is only visible for the STANDARD type. Its alpha is set to 0 for
+        // The power-system button is only visible for the GROUND (standard) type. Its alpha is set to 0 for
         // other types, but it is not disabled.
-        canvasGroupButton.alpha = buildComponent.ItemBuildComponent.PSIBuildComponentLightingProtector.Type == ItemBuildComponentLightningProtector.BuildComponentLightningProtectorType.STANDARD ? 1.0f : 0f;
+        canvasGroupButton.alpha = ((ItemBuildComponentLightningProtector)buildComponent.ItemBuildComponent).PSIBuildComponentLightingProtector.Type == BuildComponentLightningProtector.TYPE.GROUND ? 1.0f : 0f;
 
         uiButtonCheckMarkPowerSystem.SetActionClick(SwitchIsPowerSystem);
 

@@ -65,7 +65,7 @@ public class UITopNpcSectionJobsSlotPanelScript : MonoBehaviour, IPointerDownHan
 
     // In SIMPLE mode the On/Off-based visibility is overwritten by the priority-based lines that
     // follow. The bar shows the value and the number stays hidden.
-    if (type == NpcJobManager.JOB_SELECTION_TYPE.SIMPLE)
+    if (type == NpcJobManager.JOB_SELECTION_TYPE.BY_IS_ON)
     {
       imageOn.enabled = n.IsOn;
       imageOff.enabled = !n.IsOn;
@@ -128,7 +128,7 @@ public class UITopNpcSectionJobsSlotPanelScript : MonoBehaviour, IPointerDownHan
       return;
     }
 
-    if (type == NpcJobManager.JOB_SELECTION_TYPE.SIMPLE)
+    if (type == NpcJobManager.JOB_SELECTION_TYPE.BY_IS_ON)
     {
       imageOn.enabled = !(n.Priority == 0);
       imageOff.enabled = n.Priority == 0;
@@ -174,7 +174,7 @@ public class UITopNpcSectionJobsSlotPanelScript : MonoBehaviour, IPointerDownHan
       textPriority.fontSize = 18f;
       imageBar.fillAmount = 1;
 
-      if (type == NpcJobManager.JOB_SELECTION_TYPE.SIMPLE)
+      if (type == NpcJobManager.JOB_SELECTION_TYPE.BY_IS_ON)
       {
         imageBar.enabled = true;
       }

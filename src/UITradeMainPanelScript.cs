@@ -354,7 +354,7 @@ public class UITradeMainPanelScript : MonoBehaviour
 		// have no event.
 		if (this.AIEvent != null)
 		{
-			AIEventManager.UIAIEventOwnerTypeActionClient(this.AIEvent, AIEventOwnerType.INTERACTION);
+			AIEventManager.UIAIEventOwnerTypeActionClient(this.AIEvent, (byte)AIEventInteraction.TYPE.INTERACTION);
 		}
 		this.SetNull();
 	}

@@ -49,7 +49,7 @@ public class UIWSPowerSlotPanelScript : MonoBehaviour
                 textRPD.text = V(CaluclateResourcesPerDay(item.PSIBuildModules.PSIBuildFuelInfos[0].MaxCount, item.PSIBuildModules.PSIBuildFuelInfos[0].FullConsumeTime));
                 imageR.enabled = true;
             }
-            else if (item is ItemBuildComponentReactorComponent && ((ItemBuildComponentReactorComponent)item).PSIBuildComponentReactorComponent.ComponentType == ItemFunctions.ITEM_BUILD_COMPONENTREACTORCOMPONENT_TYPE.FUELROD)
+            else if (item is ItemBuildComponentReactorComponent && ((ItemBuildComponentReactorComponent)item).PSIBuildComponentReactorComponent.ComponentType == BuildReactorManager.COMPONENT_TYPE.REACTOR)
             {
                 imageR.sprite = ItemDataBase.GetItemByID(((ItemBuildComponentReactorComponent)item).PSIBuildComponentReactorComponent.PSIFuelRodInfo.ItemIDDefault).PSIItem.ItemSprite;
                 textR.text = V(1);

@@ -139,6 +139,9 @@ public partial class WeaponControllerBow : EquipmentBase
 	public partial class BowStringInfo
 	{
 		[SerializeField] public Transform TransformString;
+		// Local position of the string at rest and fully drawn.
+		[SerializeField] public Vector3 StringPositionNormal;
+		[SerializeField] public Vector3 StringPositionBended;
 
 		public void BendWithFactor(float factor)
 		{

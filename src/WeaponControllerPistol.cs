@@ -48,7 +48,7 @@ public class WeaponControllerPistol : EquipmentBase
     /// </summary>
     public void Load(SaveWeaponGunController save)
     {
-        Load((SaveWeaponBase)save);
+        Load((SaveEquipmentBase)save);
         //
         WeaponAimController.Load(save.WeaponAimController);
         //
@@ -93,7 +93,7 @@ public class WeaponControllerPistol : EquipmentBase
             save.TParticleSystems.Add(TParticleSystemMuzzleFlashOnShot.Save());
         }
         //
-        Save((SaveWeaponBase)save);
+        Save((SaveEquipmentBase)save);
         return save;
     }
 
@@ -172,7 +172,7 @@ public class WeaponControllerPistol : EquipmentBase
                         psi.ShootAccuracy * Npc.NpcAttributeController.AttributeRangeWeaponAccuracy);
                     // Range is the weapon's maximum plus 10, so a bullet aimed at a target right
                     // at max range still reaches it.
-                    poBullet.ReInit(Npc, ItemEquipment, position, direction, TRandom.RandomMaxInt(), range: ((ItemWeaponRangeGun)ItemEquipment).PSICombatInfoRange.RangeMax + 10, timeStampOriginal, psi.ProjectileType, projectileAimHitInfo);
+                    poBullet.ReInit(Npc, ItemEquipment, position, direction, TRandom.RandomMaxInt(), maxDistance: ((ItemWeaponRangeGun)ItemEquipment).PSICombatInfoRange.RangeMax + 10, timeStampOriginal, psi.ProjectileType, projectileAimHitInfo);
                     poBullet.CombatInfo = combatInfoRange;
                     poBullet.ActivateObject();
                 }

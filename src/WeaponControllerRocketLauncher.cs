@@ -30,7 +30,7 @@ public class WeaponControllerRocketLauncher : EquipmentBase
 
     public void Load(SaveWeaponRPGController save)
     {
-        Load((SaveWeaponBase)save);
+        Load((SaveEquipmentBase)save);
         WeaponAimController.Load(save.WeaponAimController);
         // The aim pose is applied at once so the loaded weapon doesn't show its default pose for a
         // frame.
@@ -66,7 +66,7 @@ public class WeaponControllerRocketLauncher : EquipmentBase
             TParticleSystem = TParticleSystemBurst.Save(),
         };
         //
-        Save((SaveWeaponBase)save);
+        Save((SaveEquipmentBase)save);
         return save;
     }
 

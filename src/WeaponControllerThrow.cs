@@ -21,6 +21,11 @@ public class WeaponControllerThrow : EquipmentBase {
     [SerializeField]
     public TAudioController TAudioController = new TAudioController();
 
+    public Vector2 MaxShootAngles;
+    public Vector2 MaxShootRange;
+    // Throw speed = x + distance * y + height above the thrower * z.
+    public Vector3 ShootSpeedValues;
+
     public WeaponControllerThrow() {
         MaxShootAngles = new Vector2(25, 45);
        MaxShootRange = new Vector2(10, 80);
@@ -45,7 +50,7 @@ public class WeaponControllerThrow : EquipmentBase {
     }
 
     public void Load(SaveWeaponThrowController save) {
-        Load((SaveEquipment)save);
+        Load((SaveEquipmentBase)save);
         WeaponAimController.Load(save.WeaponAimController);
 
         // The particle system is set up again before its saved state is applied, so Load works

@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio (AudioClip, AudioSource, AudioListener, AudioMixerGroup): sources keep their
+// Stand-in for Unity's audio (AudioClip, AudioSource, AudioMixerGroup): sources keep their
 // settings and a play clock (a clip "plays" for its length); no sound is made.
 using System;
 
@@ -7,12 +7,7 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		public float length { get; internal set; }
-		public int samples { get; internal set; }
-		public int channels { get; internal set; } = 1;
-		public int frequency { get; internal set; } = 44100;
 		internal AudioClip() { }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-			=> new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / Math.Max(1, frequency) };
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -23,13 +18,10 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public float spatialBlend { get; set; }
 		public float panStereo { get; set; }
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
-		public int priority { get; set; } = 128;
 		public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 
 		float Length => clip != null ? clip.length : 0f;
@@ -41,18 +33,8 @@ namespace UnityEngine
 			set { float p = Mathf.Abs(pitch) > 0f ? value / Mathf.Abs(pitch) : value; if (m_PausedAt >= 0f) m_PausedAt = p; else m_StartTime = Time.time - p; }
 		}
 		public void Play() { m_Playing = true; m_PausedAt = -1f; m_StartTime = Time.time; }
-		public void Play(ulong delay) => Play();
 		public void Pause() { if (m_Playing && m_PausedAt < 0f) m_PausedAt = Time.time - m_StartTime; }
-		public void UnPause() { if (m_PausedAt >= 0f) { m_StartTime = Time.time - m_PausedAt; m_PausedAt = -1f; } }
 		public void Stop() { m_Playing = false; m_PausedAt = -1f; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
-	}
-
-	public sealed class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }
 

@@ -18,8 +18,6 @@ namespace UnityEngine
 		public static Color green => new Color(0f, 1f, 0f, 1f);
 		public static Color blue => new Color(0f, 0f, 1f, 1f);
 		public static Color yellow => new Color(1f, 0.921568632f, 0.0156862754f, 1f);
-		public static Color cyan => new Color(0f, 1f, 1f, 1f);
-		public static Color magenta => new Color(1f, 0f, 1f, 1f);
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
 		public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
 		public static Color clear => new Color(0f, 0f, 0f, 0f);
@@ -28,38 +26,8 @@ namespace UnityEngine
 			get { switch (i) { case 0: return r; case 1: return g; case 2: return b; case 3: return a; default: throw new IndexOutOfRangeException(); } }
 			set { switch (i) { case 0: r = value; break; case 1: g = value; break; case 2: b = value; break; case 3: a = value; break; default: throw new IndexOutOfRangeException(); } }
 		}
-		public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
-		public float maxColorComponent => Mathf.Max(Mathf.Max(r, g), b);
 		public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return LerpUnclamped(x, y, t); }
 		public static Color LerpUnclamped(Color x, Color y, float t) => new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-		public static void RGBToHSV(Color c, out float H, out float S, out float V)
-		{
-			float max = Mathf.Max(c.r, Mathf.Max(c.g, c.b)), min = Mathf.Min(c.r, Mathf.Min(c.g, c.b)), d = max - min;
-			V = max;
-			S = max > 0f ? d / max : 0f;
-			if (d <= 0f) { H = 0f; return; }
-			float h = max == c.r ? (c.g - c.b) / d : max == c.g ? 2f + (c.b - c.r) / d : 4f + (c.r - c.g) / d;
-			h /= 6f;
-			if (h < 0f) h += 1f;
-			H = h;
-		}
-		public static Color HSVToRGB(float H, float S, float V) => HSVToRGB(H, S, V, true);
-		public static Color HSVToRGB(float H, float S, float V, bool hdr)
-		{
-			if (S == 0f) return new Color(V, V, V, 1f);
-			float h = (H - Mathf.Floor(H)) * 6f;
-			int i = (int)h;
-			float f = h - i, p = V * (1f - S), q = V * (1f - S * f), t = V * (1f - S * (1f - f));
-			switch (i)
-			{
-				case 0: return new Color(V, t, p);
-				case 1: return new Color(q, V, p);
-				case 2: return new Color(p, V, t);
-				case 3: return new Color(p, q, V);
-				case 4: return new Color(t, p, V);
-				default: return new Color(V, p, q);
-			}
-		}
 		public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
 		public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
 		public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
@@ -137,7 +105,6 @@ namespace UnityEngine
 		public static string ToHtmlStringRGBA(Color color) { Color32 c = color; return c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2") + c.a.ToString("X2"); }
 	}
 
-	public enum GradientMode { Blend, Fixed }
 
 	[Serializable]
 	public struct GradientColorKey
@@ -160,10 +127,7 @@ namespace UnityEngine
 	{
 		[SerializeField] GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
 		[SerializeField] GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-		public GradientMode mode { get; set; }
-		public GradientColorKey[] colorKeys { get => (GradientColorKey[])m_ColorKeys.Clone(); set => m_ColorKeys = Sorted(value); }
-		public GradientAlphaKey[] alphaKeys { get => (GradientAlphaKey[])m_AlphaKeys.Clone(); set => m_AlphaKeys = Sorted(value); }
-		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
+		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { m_ColorKeys = Sorted(colorKeys); m_AlphaKeys = Sorted(alphaKeys); }
 		static GradientColorKey[] Sorted(GradientColorKey[] k) { var c = (GradientColorKey[])k.Clone(); Array.Sort(c, (x, y) => x.time.CompareTo(y.time)); return c; }
 		static GradientAlphaKey[] Sorted(GradientAlphaKey[] k) { var c = (GradientAlphaKey[])k.Clone(); Array.Sort(c, (x, y) => x.time.CompareTo(y.time)); return c; }
 
@@ -181,7 +145,6 @@ namespace UnityEngine
 			for (int i = 1; i < k.Length; i++)
 				if (t <= k[i].time)
 				{
-					if (mode == GradientMode.Fixed) return k[i].color;
 					float span = k[i].time - k[i - 1].time;
 					return Color.Lerp(k[i - 1].color, k[i].color, span > 0f ? (t - k[i - 1].time) / span : 1f);
 				}
@@ -195,7 +158,6 @@ namespace UnityEngine
 			for (int i = 1; i < k.Length; i++)
 				if (t <= k[i].time)
 				{
-					if (mode == GradientMode.Fixed) return k[i].alpha;
 					float span = k[i].time - k[i - 1].time;
 					return Mathf.Lerp(k[i - 1].alpha, k[i].alpha, span > 0f ? (t - k[i - 1].time) / span : 1f);
 				}
@@ -218,25 +180,7 @@ namespace UnityEngine
 		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { if (keys != null) { m_Keys.AddRange(keys); Sort(); } }
 		public Keyframe[] keys { get => m_Keys.ToArray(); set { m_Keys = new List<Keyframe>(value ?? new Keyframe[0]); Sort(); } }
-		public int length => m_Keys.Count;
-		public Keyframe this[int index] => m_Keys[index];
 		void Sort() => m_Keys.Sort((x, y) => x.time.CompareTo(y.time));
-		public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-		public int AddKey(Keyframe key)
-		{
-			foreach (var k in m_Keys) if (k.time == key.time) return -1;
-			m_Keys.Add(key);
-			Sort();
-			return m_Keys.IndexOf(key);
-		}
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float tangent = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-		}
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value) => new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
-
 		// cubic Hermite between the two keys around time; clamped outside the keys
 		public float Evaluate(float time)
 		{

@@ -9,24 +9,23 @@ namespace UnityEngine
 	public static class Time
 	{
 		static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
-		public static float time { get; private set; }
+		internal static double s_Time, s_UnscaledTime;
+		public static float time => (float)s_Time;
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
+		public static float unscaledTime => (float)s_UnscaledTime;
 		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime => time;
 		public static int frameCount { get; private set; }
-		public static float timeSinceLevelLoad => time;
 		public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;
 
 		internal static void Advance(float step)
 		{
 			frameCount++;
 			unscaledDeltaTime = step;
-			unscaledTime += step;
+			s_UnscaledTime += step;
 			deltaTime = step * timeScale;
-			time += deltaTime;
+			s_Time += (double)step * timeScale;
 		}
 	}
 
@@ -48,29 +47,25 @@ namespace UnityEngine
 		static string Str(object message) => message == null ? "Null" : message.ToString();
 
 		public static void Log(object message) => Write(LogType.Log, Str(message), null);
-		public static void Log(object message, Object context) => Write(LogType.Log, Str(message), null);
-		public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), null);
 		public static void LogWarning(object message) => Write(LogType.Warning, Str(message), null);
-		public static void LogWarning(object message, Object context) => Write(LogType.Warning, Str(message), null);
-		public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), null);
 		public static void LogError(object message) => Write(LogType.Error, Str(message), null);
-		public static void LogError(object message, Object context) => Write(LogType.Error, Str(message), null);
-		public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), null);
-		public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
+		public static void LogException(Exception exception)
+		{
+			lock (s_Lock) Console.WriteLine("[Exception] " + exception);
+			Application.RaiseLog(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
+		}
 		public static void LogException(Exception exception, Object context) => LogException(exception);
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, LinuxPlayer = 13 }
 
 	public static class Application
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;
-		public static event LogCallback logMessageReceivedThreaded;
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)
 		{
 			logMessageReceived?.Invoke(condition, stackTrace, type);
-			logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
 		}
 
 		// GAME_DATA_PATH points the player at the game's data folder (the one holding Resources/)
@@ -93,20 +88,12 @@ namespace UnityEngine
 				return p.Replace('\\', '/');
 			}
 		}
-		public static string streamingAssetsPath => dataPath + "/StreamingAssets";
-		public static string temporaryCachePath => Path.GetTempPath().Replace('\\', '/');
 		public static string productName { get; set; } = "Game";
 		public static string companyName { get; set; } = "DefaultCompany";
 		public static string version { get; set; } = "1.0";
-		public static string unityVersion => "headless";
 		public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-		public static bool isEditor => false;
-		public static bool isPlaying => true;
-		public static bool isFocused => true;
-		public static bool runInBackground { get; set; } = true;
 		public static int targetFrameRate { get; set; } = -1;
 		public static void Quit() { HeadlessPlayer.QuitRequested = true; }
-		public static void Quit(int exitCode) { HeadlessPlayer.QuitRequested = true; }
 		// no browser on a headless host: the request is logged
 		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 	}

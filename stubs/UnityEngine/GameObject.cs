@@ -1,5 +1,5 @@
 // Stand-in for Unity's GameObject, Component and Behaviour: component lists, activation (Awake/OnEnable/
-// OnDisable fired as in Unity), tags, layers, lookups and destruction; no scene files, no editor.
+// OnDisable fired as in Unity), tag and layer values, lookups and destruction; no scene files, no editor.
 using System;
 using System.Collections.Generic;
 
@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_DontDestroyOnLoad;
 		internal bool m_IsAsset;
-		internal SceneManagement.Scene m_Scene;
 		string m_Tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -21,9 +20,9 @@ namespace UnityEngine
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
-			m_Scene = SceneManagement.SceneManager.GetActiveScene();
 			bool rect = components != null && Array.IndexOf(components, typeof(RectTransform)) >= 0;
-			m_Transform = (Transform)CreateComponent(rect ? typeof(RectTransform) : typeof(Transform));
+			m_Transform = (Transform)NewComponent(rect ? typeof(RectTransform) : typeof(Transform));
+			m_Transform.m_GameObject = this;
 			m_Components.Add(m_Transform);
 			s_All.Add(this);
 			if (components != null) foreach (var t in components) if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
@@ -44,8 +43,6 @@ namespace UnityEngine
 		public bool activeInHierarchy => !m_Destroyed && !m_IsAsset && m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
 		public int layer { get; set; }
 		public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
-		public SceneManagement.Scene scene => m_Transform.root.gameObject.m_Scene;
-		public bool CompareTag(string tag) => m_Tag == tag;
 
 		public void SetActive(bool value)
 		{
@@ -79,15 +76,6 @@ namespace UnityEngine
 				c.m_EnableCalled = false;
 				(c as MonoBehaviour)?.SendMessageNamed(MonoBehaviour.Msg.OnDisable);
 			}
-		}
-
-		internal static Component CreateComponent(Type type)
-		{
-			var prev = Component.s_Constructing;
-			Component.s_Constructing = null;
-			try { return (Component)Activator.CreateInstance(type, true); }
-			catch (System.Reflection.TargetInvocationException e) when (e.InnerException != null) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
-			finally { Component.s_Constructing = prev; }
 		}
 
 		Component NewComponent(Type type)
@@ -136,9 +124,7 @@ namespace UnityEngine
 		public T GetComponent<T>() { foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) return t; return default; }
 		public Component GetComponent(Type type) { foreach (var c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c; return null; }
 		public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) l.Add(t); return l.ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
-		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
 			if (!includeInactive && !activeInHierarchy) return default;
 			T own = GetComponent<T>();
@@ -146,23 +132,20 @@ namespace UnityEngine
 			foreach (var ch in m_Transform.m_Children) { T r = ch.gameObject.GetComponentInChildren<T>(includeInactive); if (r != null) return r; }
 			return default;
 		}
-		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); CollectInChildren(l, includeInactive); return l.ToArray(); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); CollectInChildren(result, includeInactive); }
-		public void GetComponentsInChildren<T>(List<T> result) => GetComponentsInChildren(false, result);
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { var l = new List<T>(); CollectInChildren(l, includeInactive); return l.ToArray(); }
 		void CollectInChildren<T>(List<T> l, bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy) return;
 			foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) l.Add(t);
 			foreach (var ch in m_Transform.m_Children) ch.gameObject.CollectInChildren(l, includeInactive);
 		}
-		public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
-		public T GetComponentInParent<T>(bool includeInactive)
+		public T GetComponentInParent<T>()
 		{
 			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) { T r = t.gameObject.GetComponent<T>(); if (r != null) return r; }
+				if (t.gameObject.activeInHierarchy) { T r = t.gameObject.GetComponent<T>(); if (r != null) return r; }
 			return default;
 		}
+
 		internal override void DestroyNow()
 		{
 			if (m_Destroyed) return;
@@ -237,21 +220,13 @@ namespace UnityEngine
 		public GameObject gameObject => m_GameObject;
 		public Transform transform => m_GameObject?.m_Transform;
 		public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
-		public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-		public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
 
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
 		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-		public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
-		public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => m_GameObject.GetComponentsInChildren(includeInactive, result);
-		public void GetComponentsInChildren<T>(List<T> result) => m_GameObject.GetComponentsInChildren(false, result);
+		public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-		public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
+
 		// called on each copy once Instantiate has set every field
 		internal virtual void AfterCopy() { }
 

@@ -20,10 +20,9 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> s_LateUpdates = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> s_FixedUpdates = new List<MonoBehaviour>();
 		static readonly List<Object> s_DestroyQueue = new List<Object>();
-		static readonly List<(Object obj, float time)> s_DestroyLater = new List<(Object, float)>();
 		static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
 		static readonly List<(string name, AsyncOperation op, SceneManagement.LoadSceneMode mode)> s_PendingLoads = new List<(string, AsyncOperation, SceneManagement.LoadSceneMode)>();
-		static float s_FixedTime;
+		static double s_FixedTime;
 
 		public static void RegisterScene(string name, Action builder) => s_Scenes[name] = builder;
 		internal static bool HasScene(string name) => s_Scenes.ContainsKey(name);
@@ -38,7 +37,6 @@ namespace UnityEngine
 			if (mb.HasMessage(MonoBehaviour.Msg.FixedUpdate)) s_FixedUpdates.Add(mb);
 		}
 		internal static void QueueDestroy(Object obj) => s_DestroyQueue.Add(obj);
-		internal static void DestroyLater(Object obj, float time) => s_DestroyLater.Add((obj, time));
 
 		public static void RunFrame()
 		{
@@ -46,15 +44,13 @@ namespace UnityEngine
 			OnFrame?.Invoke();
 			LoadPendingScenes();
 			RunStarts();
-			while (s_FixedTime + Time.fixedDeltaTime <= Time.time)
+			while (s_FixedTime + Time.fixedDeltaTime <= Time.s_Time + 1E-9)
 			{
 				s_FixedTime += Time.fixedDeltaTime;
 				Call(s_FixedUpdates, MonoBehaviour.Msg.FixedUpdate);
 			}
 			Call(s_Updates, MonoBehaviour.Msg.Update);
 			RunCoroutines(false);
-			for (int i = s_DestroyLater.Count - 1; i >= 0; i--)
-				if (s_DestroyLater[i].time <= Time.time) { var o = s_DestroyLater[i].obj; s_DestroyLater.RemoveAt(i); Object.Destroy(o); }
 			Call(s_LateUpdates, MonoBehaviour.Msg.LateUpdate);
 			RunCoroutines(true);
 			FlushDestroyed();

@@ -30,16 +30,5 @@ namespace UnityEngine
 				return s_NextUser++;
 			}
 		}
-		public static string LayerToName(int layer)
-		{
-			lock (s_Layers) foreach (var p in s_Layers) if (p.Value == layer) return p.Key;
-			return "";
-		}
-		public static int GetMask(params string[] layerNames)
-		{
-			int m = 0;
-			foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-			return m;
-		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's MonoBehaviour and coroutines: message methods (Awake, OnEnable, Start, Update,
 // LateUpdate, FixedUpdate, OnDisable, OnDestroy) found by reflection and driven by HeadlessPlayer's frame
-// loop; coroutines with null, WaitForSeconds(Realtime), WaitForEndOfFrame, WaitUntil/While, nested
+// loop; coroutines with null, WaitForSeconds, WaitForEndOfFrame, WaitUntil/While, nested
 // IEnumerator, Coroutine and AsyncOperation. No physics or input messages.
 using System;
 using System.Collections;
@@ -82,7 +82,7 @@ namespace UnityEngine
 			if (routine == null) throw new NullReferenceException("routine is null");
 			if (m_GameObject == null || !m_GameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
 				return null;
 			}
 			var co = new Coroutine(this, routine);
@@ -90,27 +90,12 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			for (Type t = GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-			{
-				MethodInfo mi = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (mi != null) return StartCoroutine((IEnumerator)mi.Invoke(this, mi.GetParameters().Length == 0 ? null : new[] { value }));
-			}
-			Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-			return null;
-		}
 		public void StopCoroutine(IEnumerator routine)
 		{
 			if (routine == null) return;
 			foreach (var co in HeadlessPlayer.s_Coroutines.ToArray()) if (co.m_Owner == this && co.m_Routine == routine) co.Stop();
 		}
 		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_Owner == this) routine.Stop(); }
-		public void StopCoroutine(string methodName)
-		{
-			foreach (var co in HeadlessPlayer.s_Coroutines.ToArray()) if (co.m_Owner == this && co.m_MethodName == methodName) co.Stop();
-		}
 		public void StopAllCoroutines()
 		{
 			foreach (var co in HeadlessPlayer.s_Coroutines.ToArray()) if (co.m_Owner == this) co.Stop();
@@ -128,7 +113,6 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour m_Owner;
 		internal readonly IEnumerator m_Routine;
-		internal readonly string m_MethodName;
 		internal bool m_Done;
 		internal object m_Wait;
 		internal float m_WaitUntil;
@@ -139,8 +123,6 @@ namespace UnityEngine
 		{
 			m_Owner = owner;
 			m_Routine = routine;
-			string tn = routine.GetType().Name;
-			if (tn.StartsWith("<")) m_MethodName = tn.Substring(1, tn.IndexOf('>') - 1);
 		}
 
 		internal void Stop()
@@ -159,8 +141,7 @@ namespace UnityEngine
 			{
 				case null: return !endOfFrame;
 				case WaitForEndOfFrame _: return endOfFrame;
-				case WaitForSeconds _: return !endOfFrame && Time.time >= m_WaitUntil;
-				case WaitForSecondsRealtime _: return !endOfFrame && Time.unscaledTime >= m_WaitUntil;
+				case WaitForSeconds _: return !endOfFrame && Time.time + 1E-05f >= m_WaitUntil;
 				case Coroutine c: return !endOfFrame && c.m_Done;
 				case CustomYieldInstruction cy: return !endOfFrame && !cy.keepWaiting;
 				case AsyncOperation op: return !endOfFrame && op.isDone;
@@ -182,7 +163,6 @@ namespace UnityEngine
 			switch (y)
 			{
 				case WaitForSeconds w: m_WaitUntil = Time.time + w.m_Seconds; break;
-				case WaitForSecondsRealtime w: m_WaitUntil = Time.unscaledTime + w.waitTime; break;
 				case CustomYieldInstruction _: break;
 				case IEnumerator nested:
 					var child = new Coroutine(m_Owner, nested);
@@ -190,22 +170,23 @@ namespace UnityEngine
 					m_Child = child;
 					m_Wait = child;
 					child.Step();
-					if (child.m_Done) { m_Wait = null; m_YieldFrame = Time.frameCount - 1; Step(); }
 					break;
 				case Coroutine c when c.m_Done: m_YieldFrame = Time.frameCount - 1; Step(); break;
 			}
 		}
 
+		// a coroutine waiting on this one goes on in the same frame, as in Unity
 		void Finish()
 		{
 			m_Done = true;
 			HeadlessPlayer.s_Coroutines.Remove(this);
+			foreach (var co in HeadlessPlayer.s_Coroutines.ToArray())
+				if (!co.m_Done && ReferenceEquals(co.m_Wait, this)) { co.m_YieldFrame = Time.frameCount - 1; co.Step(); }
 		}
 	}
 
 	public sealed class WaitForSeconds : YieldInstruction { internal readonly float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -226,14 +207,6 @@ namespace UnityEngine
 		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
 		public override bool keepWaiting => m_Predicate();
 	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		public float waitTime { get; set; }
-		float m_Until = -1f;
-		public WaitForSecondsRealtime(float time) { waitTime = time; }
-		public override bool keepWaiting { get { if (m_Until < 0f) m_Until = Time.unscaledTime + waitTime; if (Time.unscaledTime < m_Until) return true; m_Until = -1f; return false; } }
-	}
-
 	// A scene load in progress: done once the frame loop has run the scene's builder.
 	public class AsyncOperation : YieldInstruction
 	{
@@ -241,9 +214,6 @@ namespace UnityEngine
 		internal float m_Progress;
 		public bool isDone => m_Done;
 		public float progress => m_Done ? 1f : m_Progress;
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
-		public event Action<AsyncOperation> completed;
-		internal void Complete() { m_Done = true; m_Progress = 1f; completed?.Invoke(this); }
+		internal void Complete() { m_Done = true; m_Progress = 1f; }
 	}
 }

@@ -8,7 +8,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-
 	public class Object
 	{
 		static int s_NextId;
@@ -82,7 +81,7 @@ namespace UnityEngine
 		// Unity's serialization rule: public or [SerializeField], not static/readonly/[NonSerialized].
 		internal static bool IsSerializedField(FieldInfo f)
 		{
-			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
 			return f.IsPublic || f.GetCustomAttribute<SerializeField>() != null;
 		}
 
@@ -106,7 +105,7 @@ namespace UnityEngine
 		}
 
 		// Fields Instantiate copies on an Object: the serialized ones of game classes, and every
-		// writable field the stand-in's own classes keep (their state is what Unity would serialize).
+		// writable field the stand-ins' own classes keep (their state is what Unity would serialize).
 		static FieldInfo[] CopiedFields(Type type)
 		{
 			lock (s_CopyCache)
@@ -115,15 +114,18 @@ namespace UnityEngine
 				var list = new List<FieldInfo>();
 				for (Type t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
 				{
-					bool engine = t.Assembly == typeof(Object).Assembly;
+					bool engine = IsStandIn(t);
 					foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (engine ? !f.IsInitOnly && !f.IsNotSerialized : IsSerializedField(f)) list.Add(f);
+						if (engine ? !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) : IsSerializedField(f)) list.Add(f);
 				}
 				fs = list.ToArray();
 				s_CopyCache[type] = fs;
 				return fs;
 			}
 		}
+
+		static readonly HashSet<string> s_StandIns = new HashSet<string> { "UnityEngine", "TextMeshPro" };
+		static bool IsStandIn(Type t) => s_StandIns.Contains(t.Assembly.GetName().Name);
 
 		internal static void CopySerializedFields(Object src, Object dst, Dictionary<Object, Object> map)
 		{
@@ -178,16 +180,14 @@ namespace UnityEngine
 		}
 
 		// ---- Destroy ----
-		public static void Destroy(Object obj) => Destroy(obj, 0f);
-		public static void Destroy(Object obj, float t)
+		// the object goes at the end of the frame, as in Unity
+		public static void Destroy(Object obj)
 		{
 			if (IsNull(obj) || obj.m_DestroyPending) return;
-			if (t > 0f) { HeadlessPlayer.DestroyLater(obj, Time.time + t); return; }
 			obj.m_DestroyPending = true;
 			HeadlessPlayer.QueueDestroy(obj);
 		}
-		public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+		public static void DestroyImmediate(Object obj)
 		{
 			if (IsNull(obj)) return;
 			obj.DestroyNow();

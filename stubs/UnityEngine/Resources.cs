@@ -52,7 +52,6 @@ namespace UnityEngine
 			else if (type == typeof(Mesh)) o = new Mesh();
 			else if (type == typeof(AudioClip)) o = new AudioClip();
 			else if (type == typeof(GameObject)) o = GameObject.CreateAsset(name);
-			else if (type == typeof(Font)) o = new Font();
 			else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) o = ScriptableObject.CreateInstance(type);
 			else return null;
 			o.name = name;

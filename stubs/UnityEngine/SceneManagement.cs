@@ -16,15 +16,7 @@ namespace UnityEngine.SceneManagement
 		public string name => D?.name;
 		public string path => D?.path;
 		public bool isLoaded => D != null && D.loaded;
-		public int buildIndex => m_Handle - 1;
 		public bool IsValid() => D != null;
-		public int rootCount => GetRootGameObjects().Length;
-		public GameObject[] GetRootGameObjects()
-		{
-			var l = new List<GameObject>();
-			foreach (var go in GameObject.s_All) if (go.transform.parent == null && go.m_Scene.m_Handle == m_Handle) l.Add(go);
-			return l.ToArray();
-		}
 		public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
 		public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
 		public bool Equals(Scene o) => m_Handle == o.m_Handle;
@@ -38,18 +30,11 @@ namespace UnityEngine.SceneManagement
 		internal static readonly List<Data> s_Data = new List<Data> { new Data { name = "Main", path = "Main", loaded = true } };
 		static Scene s_Active = new Scene(1);
 
-		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		public static event Action<Scene> sceneUnloaded;
-		public static event Action<Scene, Scene> activeSceneChanged;
-
-		public static int sceneCount { get { int n = 0; foreach (var d in s_Data) if (d.loaded) n++; return n; } }
 		public static Scene GetActiveScene() => s_Active;
 		public static bool SetActiveScene(Scene scene)
 		{
 			if (!scene.IsValid() || !scene.isLoaded) throw new ArgumentException("SceneManager.SetActiveScene failed; scene '" + scene.name + "' is not loaded and therefore cannot be set active");
-			Scene old = s_Active;
 			s_Active = scene;
-			if (old != scene) activeSceneChanged?.Invoke(old, scene);
 			return true;
 		}
 		// matches the scene's name or its path, as Unity does
@@ -58,16 +43,7 @@ namespace UnityEngine.SceneManagement
 			for (int i = 0; i < s_Data.Count; i++) if (s_Data[i].loaded && (s_Data[i].name == name || s_Data[i].path == name)) return new Scene(i + 1);
 			return new Scene(0);
 		}
-		public static Scene GetSceneAt(int index)
-		{
-			int n = 0;
-			for (int i = 0; i < s_Data.Count; i++) if (s_Data[i].loaded && n++ == index) return new Scene(i + 1);
-			throw new ArgumentException("Invalid scene index " + index);
-		}
-
 		public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-		public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName, mode);
-		public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
 			if (!HeadlessPlayer.HasScene(sceneName))
@@ -87,7 +63,7 @@ namespace UnityEngine.SceneManagement
 			{
 				foreach (var go in GameObject.s_All.ToArray())
 					if (!go.m_Destroyed && go.transform.parent == null && !go.m_DontDestroyOnLoad) go.DestroyNow();
-				foreach (var d in s_Data) if (d.loaded) { d.loaded = false; sceneUnloaded?.Invoke(new Scene(s_Data.IndexOf(d) + 1)); }
+				foreach (var d in s_Data) d.loaded = false;
 			}
 			int slash = path.LastIndexOf('/');
 			var data = new Data { name = slash >= 0 ? path.Substring(slash + 1) : path, path = path, loaded = true };
@@ -97,8 +73,6 @@ namespace UnityEngine.SceneManagement
 			s_Active = scene;
 			try { HeadlessPlayer.BuildScene(path); }
 			finally { if (mode == LoadSceneMode.Additive) s_Active = previous; }
-			if (mode == LoadSceneMode.Single) activeSceneChanged?.Invoke(previous, scene);
-			sceneLoaded?.Invoke(scene, mode);
 		}
 	}
 }

@@ -6,24 +6,12 @@ namespace UnityEngine
 {
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 		public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
-		public static ScriptableObject CreateInstance(string className)
-		{
-			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = asm.GetType(className);
-				if (t != null && typeof(ScriptableObject).IsAssignableFrom(t)) return CreateInstance(t);
-			}
-			return null;
-		}
 	}
 
 	public class TextAsset : Object
 	{
 		readonly byte[] m_Bytes;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { m_Bytes = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public string text
 		{
@@ -34,7 +22,6 @@ namespace UnityEngine
 			}
 		}
 		public byte[] bytes => (byte[])m_Bytes.Clone();
-		public long dataSize => m_Bytes.Length;
 		public override string ToString() => text;
 	}
 }

@@ -7,9 +7,9 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, RHalf = 15, RGHalf = 16, RGBAHalf = 17, RFloat = 18, RGFloat = 19, RGBAFloat = 20, R8 = 63 }
+	public enum FilterMode { Point, Bilinear }
+	public enum TextureWrapMode { Repeat, Clamp }
+	public enum TextureFormat { RGBA32 = 4 }
 
 	public class Texture : Object
 	{
@@ -18,7 +18,6 @@ namespace UnityEngine
 		public virtual int height { get => m_Height; set => m_Height = value; }
 		public TextureWrapMode wrapMode { get; set; }
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public int anisoLevel { get; set; } = 1;
 	}
 
 	public class Texture2D : Texture
@@ -50,69 +49,31 @@ namespace UnityEngine
 		}
 		public Color GetPixel(int x, int y) => m_Width * m_Height == 0 ? Color.clear : (Color)m_Pixels[Index(x, y)];
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) m_Pixels[x + y * m_Width] = color; }
-		public Color GetPixelBilinear(float u, float v)
-		{
-			float fx = u * m_Width - 0.5f, fy = v * m_Height - 0.5f;
-			int x0 = Mathf.FloorToInt(fx), y0 = Mathf.FloorToInt(fy);
-			float tx = fx - x0, ty = fy - y0;
-			Color a = Color.LerpUnclamped(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx), b = Color.LerpUnclamped(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
-			return Color.LerpUnclamped(a, b, ty);
-		}
 		// row-major from the bottom row: x + y * width
-		public Color[] GetPixels() { var p = m_Pixels; var r = new Color[p.Length]; for (int i = 0; i < r.Length; i++) r[i] = p[i]; return r; }
+		// only mip level 0 is kept
 		public Color[] GetPixels(int miplevel) => GetPixels();
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			var r = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) r[i + j * blockWidth] = m_Pixels[x + i + (y + j) * m_Width];
-			return r;
-		}
-		public Color32[] GetPixels32() => (Color32[])m_Pixels.Clone();
+		public Color[] GetPixels() { var p = m_Pixels; var r = new Color[p.Length]; for (int i = 0; i < r.Length; i++) r[i] = p[i]; return r; }
 		public void SetPixels(Color[] colors) { var p = m_Pixels; if (colors.Length < p.Length) throw new ArgumentException("Array size must be at least width*height"); for (int i = 0; i < p.Length; i++) p[i] = colors[i]; }
-		public void SetPixels(Color[] colors, int miplevel) => SetPixels(colors);
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) m_Pixels[x + i + (y + j) * m_Width] = colors[i + j * blockWidth];
-		}
-		public void SetPixels32(Color32[] colors) { for (int i = 0; i < m_Pixels.Length && i < colors.Length; i++) m_Pixels[i] = colors[i]; }
 		// uploads to the GPU in Unity; the pixels here are already the texture's data
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public bool Reinitialize(int width, int height) { m_Width = width; m_Height = height; m_Data = null; return true; }
-		public bool Resize(int width, int height) => Reinitialize(width, height);
 
-		// raw bytes in the texture's format (RGBA32/ARGB32/RGB24/BGRA32/Alpha8/R8), bottom row first
+		// raw RGBA32 bytes, bottom row first
 		public void LoadRawTextureData(byte[] data)
 		{
-			int bpp = format == TextureFormat.RGB24 ? 3 : format == TextureFormat.Alpha8 || format == TextureFormat.R8 ? 1 : 4;
-			if (data.Length < m_Pixels.Length * bpp) throw new UnityException("LoadRawTextureData: not enough data provided (will result in overread).");
-			for (int i = 0; i < m_Pixels.Length; i++)
-			{
-				int o = i * bpp;
-				switch (format)
-				{
-					case TextureFormat.RGB24: m_Pixels[i] = new Color32(data[o], data[o + 1], data[o + 2], 255); break;
-					case TextureFormat.Alpha8: m_Pixels[i] = new Color32(0, 0, 0, data[o]); break;
-					case TextureFormat.R8: m_Pixels[i] = new Color32(data[o], 0, 0, 255); break;
-					case TextureFormat.ARGB32: m_Pixels[i] = new Color32(data[o + 1], data[o + 2], data[o + 3], data[o]); break;
-					case TextureFormat.BGRA32: m_Pixels[i] = new Color32(data[o + 2], data[o + 1], data[o], data[o + 3]); break;
-					default: m_Pixels[i] = new Color32(data[o], data[o + 1], data[o + 2], data[o + 3]); break;
-				}
-			}
+			var p = m_Pixels;
+			if (data.Length < p.Length * 4) throw new UnityException("LoadRawTextureData: not enough data provided (will result in overread).");
+			for (int i = 0; i < p.Length; i++) p[i] = new Color32(data[i * 4], data[i * 4 + 1], data[i * 4 + 2], data[i * 4 + 3]);
 		}
 
 		// the headless screen has nothing drawn on it: the region reads as opaque black
-		public void ReadPixels(Rect source, int destX, int destY) => ReadPixels(source, destX, destY, true);
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			for (int y = 0; y < (int)source.height; y++)
 				for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, Color.black);
 		}
 
 		public byte[] EncodeToPNG() => Png.Encode(m_Width, m_Height, m_Pixels);
-		public bool LoadImage(byte[] data) => LoadImage(data, false);
-		public bool LoadImage(byte[] data, bool markNonReadable)
+		public bool LoadImage(byte[] data)
 		{
 			if (!Png.TryDecode(data, out int w, out int h, out Color32[] px)) return false;
 			m_Width = w; m_Height = h; m_Pixels = px;
@@ -228,13 +189,13 @@ namespace UnityEngine
 	{
 		readonly Color32[][] m_Layers;
 		public int depth { get; }
-		public Texture2DArray(int width, int height, int depth, TextureFormat textureFormat, bool mipChain) : this(width, height, depth, textureFormat, mipChain, false) { }
 		public Texture2DArray(int width, int height, int depth, TextureFormat textureFormat, bool mipChain, bool linear)
 		{
 			m_Width = width; m_Height = height; this.depth = depth;
 			m_Layers = new Color32[depth][];
 		}
 		public void SetPixels(Color[] colors, int arrayElement) => SetPixels(colors, arrayElement, 0);
+		// mip levels are not kept: any level writes the texture itself
 		public void SetPixels(Color[] colors, int arrayElement, int miplevel)
 		{
 			int n = m_Width * m_Height;
@@ -242,35 +203,21 @@ namespace UnityEngine
 			var layer = m_Layers[arrayElement] ??= new Color32[n];
 			for (int i = 0; i < n; i++) layer[i] = colors[i];
 		}
-		public Color[] GetPixels(int arrayElement) { var r = new Color[m_Width * m_Height]; var l = m_Layers[arrayElement]; if (l != null) for (int i = 0; i < r.Length; i++) r[i] = l[i]; return r; }
 		// uploads to the GPU in Unity; nothing to upload here
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 	}
-
-	public enum SpriteMeshType { FullRect, Tight }
 
 	public sealed class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Rect textureRect => rect;
 		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; } = 100f;
-		public Vector4 border { get; private set; }
-		public Bounds bounds => new Bounds(new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit, 0f), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0.2f));
 
 		internal Sprite() { }
 		// pivot is given normalised (0..1) and kept in pixels, as Unity does
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero);
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude) => Create(texture, rect, pivot, pixelsPerUnit, extrude, SpriteMeshType.Tight, Vector4.zero);
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) => Create(texture, rect, pivot, pixelsPerUnit, extrude, meshType, Vector4.zero);
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
-		{
-			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, border = border, name = texture != null ? texture.name : "" };
-		}
-		internal override Object CloneObject() => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, border = border };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+			=> new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture != null ? texture.name : "" };
+		internal override Object CloneObject() => new Sprite { texture = texture, rect = rect, pivot = pivot };
 	}
 }

@@ -1,0 +1,61 @@
+// The start: plays Unity's player headless. It points Application.dataPath at a run folder holding a copy
+// of the game's data, builds the start scene and runs the frame loop until Application.Quit, or for the
+// number of frames given as its one optional argument.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class HeadlessStart
+{
+	public static int Main(string[] args)
+	{
+		int frames = args.Length > 0 ? int.Parse(args[0]) : -1;
+		PrepareRunFolder();
+		StartManager startManager = SceneBuilder.StartGame();
+		for (int i = 0; (frames < 0 || i < frames) && !HeadlessPlayer.QuitRequested; i++)
+		{
+			HeadlessPlayer.RunFrame();
+			if (i == 0) { AnswerLanguagePanel(startManager); }
+		}
+		return 0;
+	}
+
+	// GAME_RUN_DIR (default ./run) gets Assets/Resources copied from the checkout; init.json,
+	// statistics.json and the saves are written there.
+	public static void PrepareRunFolder()
+	{
+		string run = Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_RUN_DIR") ?? "run");
+		string dataPath = Path.Combine(run, "Assets");
+		CopyDirectory(FindResources(), Path.Combine(dataPath, "Resources"));
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+	}
+
+	// The language panel waits for a click: the player answers it with GAME_LANGUAGE (default en).
+	public static void AnswerLanguagePanel(StartManager startManager)
+	{
+		if (!Settings.IS_LANGUAGESELECT_START) { return; }
+		string language = Environment.GetEnvironmentVariable("GAME_LANGUAGE") ?? "en";
+		int index = Array.FindIndex(Enum.GetNames(typeof(LanguageManager.LANGUAGE_TYPE)), n => n.Equals(language, StringComparison.OrdinalIgnoreCase));
+		startManager.SelectLanguage(Math.Max(0, index));
+	}
+
+	static string FindResources()
+	{
+		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+		{
+			for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+			{
+				string candidate = Path.Combine(d.FullName, "Assets", "Resources");
+				if (Directory.Exists(candidate) && File.Exists(Path.Combine(d.FullName, "Game.sln"))) { return candidate; }
+			}
+		}
+		throw new DirectoryNotFoundException("Assets/Resources of the checkout not found");
+	}
+
+	static void CopyDirectory(string from, string to)
+	{
+		Directory.CreateDirectory(to);
+		foreach (string file in Directory.GetFiles(from)) { File.Copy(file, Path.Combine(to, Path.GetFileName(file)), true); }
+		foreach (string dir in Directory.GetDirectories(from)) { CopyDirectory(dir, Path.Combine(to, Path.GetFileName(dir))); }
+	}
+}

@@ -100,12 +100,12 @@ public class AIEventAnimalCage : AIEvent
     }
 
     /// <summary>
-    /// The event ends once every client reports the tame state FINISHED, or when the timer runs
+    /// The event ends once every client has sent REMOVE, or when the timer runs
     /// out. Both cases give the same reason, FINISHED.
     /// </summary>
     public override REMOVE_REASON UpdateAIEventAndCheckDestroy()
     {
-        if (this.AllClientsSameState(StatusControllerTame.TYPE.FINISHED))
+        if (this.AllClientsSameState((byte)COMMAND_TYPE.REMOVE))
         {
             return REMOVE_REASON.FINISHED;
         }
@@ -124,11 +124,11 @@ public class AIEventAnimalCage : AIEvent
     }
 
     /// <summary>
-    /// The countdown is shown only for DEFAULT, DIED and FLEE. Any other type shows "?".
+    /// The countdown is shown only for LOCKED, DIED and FLEE. Any other type shows "?".
     /// </summary>
     public override string TimeLeft()
     {
-        if (this.Type == AIControllerAnimalCage.TYPE.DEFAULT || this.Type == AIControllerAnimalCage.TYPE.DIED || this.Type == AIControllerAnimalCage.TYPE.FLEE)
+        if (this.Type == AIControllerAnimalCage.TYPE.LOCKED || this.Type == AIControllerAnimalCage.TYPE.DIED || this.Type == AIControllerAnimalCage.TYPE.FLEE)
         {
             return NTTimeManager.ConvertToCoolMappedValue(this.NTTimerMinTime.GetTimeLeft());
         }
@@ -144,7 +144,7 @@ public class AIEventAnimalCage : AIEvent
     /// </summary>
     public override bool TryGoToLocation(int ownerID)
     {
-        if (this.Type == AIControllerAnimalCage.TYPE.DEFAULT || this.Type == AIControllerAnimalCage.TYPE.DIED || this.Type == AIControllerAnimalCage.TYPE.FLEE)
+        if (this.Type == AIControllerAnimalCage.TYPE.LOCKED || this.Type == AIControllerAnimalCage.TYPE.DIED || this.Type == AIControllerAnimalCage.TYPE.FLEE)
         {
             LogInfo.TryGoToTargetPositionFromObject(this.Animal);
             return true;

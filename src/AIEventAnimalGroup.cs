@@ -53,12 +53,12 @@ public class AIEventAnimalGroup : AIEvent
     }
 
     /// <summary>
-    /// Only DEFAULT groups are sent off the map when the event ends. Other types leave the
+    /// Only HERD groups are sent off the map when the event ends. Other types leave the
     /// controller as it is.
     /// </summary>
     public override void DestroyBoth(long timeStamp)
     {
-        if (this.Type == AIControllerAnimalGroup.TYPE.DEFAULT)
+        if (this.Type == AIControllerAnimalGroup.TYPE.HERD)
         {
             this.AIControllerAnimalGroup.SetModeLeaveMap();
         }
@@ -135,11 +135,11 @@ public class AIEventAnimalGroup : AIEvent
     }
 
     /// <summary>
-    /// Only DEFAULT groups show a countdown. Any other type shows "?".
+    /// Only HERD groups show a countdown. Any other type shows "?".
     /// </summary>
     public override string TimeLeft()
     {
-        if (this.Type == AIControllerAnimalGroup.TYPE.DEFAULT)
+        if (this.Type == AIControllerAnimalGroup.TYPE.HERD)
         {
             return NTTimeManager.ConvertToCoolMappedValue(this.NTTimerMinTime.GetTimeLeft());
         }
@@ -150,12 +150,12 @@ public class AIEventAnimalGroup : AIEvent
     }
 
     /// <summary>
-    /// Only DEFAULT groups with a resolved controller can move the view. Everything else returns
+    /// Only HERD groups with a resolved controller can move the view. Everything else returns
     /// false without calling base.
     /// </summary>
     public override bool TryGoToLocation(int ownerID)
     {
-        if (this.Type == AIControllerAnimalGroup.TYPE.DEFAULT)
+        if (this.Type == AIControllerAnimalGroup.TYPE.HERD)
         {
             if (this.AIControllerAnimalGroup != null)
             {

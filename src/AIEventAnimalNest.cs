@@ -61,12 +61,12 @@ public class AIEventAnimalNest : AIEvent
         this.Type = type;
         this.AIController = AIAnimalManager.GetAIControllerAs<AIControllerAnimalNest>(aiControllerID);
 
-        // Item ID 39 starts the final attack in RAGE mode and any other ID in NORMAL; the update
+        // Item ID 39 starts the final attack in RAGE mode and any other ID in DEFAULT; the update
         // loop spawns 39 on a rage trigger and 38 on timeout.
         this.AIController.StartFromEventAttackFinal(
             this, 
             aiPlayerTarget, 
-            this.ItemAIEvent.ID == 39 ? AIControllerAnimalNest.MODE.RAGE : AIControllerAnimalNest.MODE.NORMAL, 
+            this.ItemAIEvent.ID == 39 ? AIControllerAnimalNest.MODE.RAGE : AIControllerAnimalNest.MODE.DEFAULT, 
             timeStamp);
     }
 

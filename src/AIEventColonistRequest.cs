@@ -161,8 +161,8 @@ public class AIEventColonistRequest : AIEvent
             return REMOVE_REASON.NULL;
         }
 
-        // Only DEFAULT groups receive the denied-request mood penalty when the timer runs out.
-        if (AIController.Type == AIControllerNpcGroup.TYPE.DEFAULT)
+        // Only COLONIST_REQUEST groups receive the denied-request mood penalty when the timer runs out.
+        if (AIController.Type == AIControllerNpcGroup.TYPE.COLONIST_REQUEST)
         {
             MoodFunctions.AddColonistRequestDeniedMoodServer(AIController.Npcs, MoodFunctions.CR_DENIEDTYPEE.TIMEOUT);
         }

@@ -126,7 +126,7 @@ public class AIEventDefault : AIEvent
     {
         // The event ends early once every client has selected it, otherwise when its minimum timer
         // runs out.
-        if (AllClientsSameState((int)MainManager.OWNER_STATE.SELECTED))
+        if (AllClientsSameState((byte)COMMAND_TYPE.REMOVE))
         {
             return REMOVE_REASON.FINISHED;
         }

@@ -142,4 +142,9 @@ public class AIEventEnemyAttack : AIEvent
         NULL,
         OKAY,
     }
+
+    public enum TYPE
+    {
+        DEFAULT = 0,
+    }
 }

@@ -125,4 +125,9 @@ public class AIEventEnemyAttackPrepare : AIEvent
         NULL,
         OKAY,
     }
+
+    public enum TYPE
+    {
+        DEFAULT = 0,
+    }
 }

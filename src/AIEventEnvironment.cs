@@ -131,7 +131,7 @@ public class AIEventEnvironment : AIEvent
 
     public override REMOVE_REASON UpdateAIEventAndCheckDestroy()
     {
-        if (AllClientsSameState((int)MainManager.OWNER_STATE.SELECTED))
+        if (AllClientsSameState((byte)COMMAND_TYPE.REMOVE))
         {
             return REMOVE_REASON.FINISHED;
         }

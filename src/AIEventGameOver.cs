@@ -11,6 +11,11 @@ public class AIEventGameOver : AIEvent
         OKAY = 1,   // okay with no use
     }
 
+    public enum TYPE
+    {
+        DEFAULT = 0,
+    }
+
     public AIEventGameOver()
         : base()
     {

@@ -91,13 +91,13 @@ public class AIEventLightingStrike : AIEvent
 
     public override bool IsUISlotRemovedStart()
     {
-        return CheckStateMainOwner((int)MainManager.OWNER_STATE.MAIN) || !IsAffectedByMainPlayer();
+        return CheckStateMainOwner((byte)COMMAND_TYPE.REMOVE) || !IsAffectedByMainPlayer();
     }
 
     public override REMOVE_REASON UpdateAIEventAndCheckDestroy()
     {
-        // Ends once every client is in the MAIN state.
-        if (AllClientsSameState((int)MainManager.OWNER_STATE.MAIN))
+        // Ends once every client has sent REMOVE.
+        if (AllClientsSameState((byte)COMMAND_TYPE.REMOVE))
         {
             return REMOVE_REASON.FINISHED;
         }

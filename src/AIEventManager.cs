@@ -1166,7 +1166,7 @@ public static class AIEventManager
 
         // Every TYPE of AIEventDefault travels in the same message. The type picks which builder
         // runs.
-        if (type == AIEventDefault.TYPE.GAMEOVER)
+        if (type == AIEventDefault.TYPE.NPC_AFTERGAMEOVER)
         {
             NT_AIEventGameOverNewColonist(nts);
         }
@@ -1227,7 +1227,7 @@ public static class AIEventManager
         NTS_AIEventDefault nts = new NTS_AIEventDefault();
         nts.EventID = eventID;
         nts.TimeStamp = NTTimeManager.NTTimeGame;
-        nts.Type = (byte)AIEventDefault.TYPE.GAMEOVER;
+        nts.Type = (byte)AIEventDefault.TYPE.NPC_AFTERGAMEOVER;
         nts.OwnerID = ownerID;
         nts.NTIdentityNpc = ntIdentityNpc;
 
@@ -2165,7 +2165,7 @@ public static class AIEventManager
         NTS_AIEventAnimalNest nts = new NTS_AIEventAnimalNest();
         nts.EventID = eventID;
         nts.TimeStamp = NTTimeManager.NTTimeGame;
-        nts.Type = (int)AIEventAnimalNest.TYPE.DEFAULT;
+        nts.Type = (int)AIEventAnimalNest.TYPE.NEST;
         nts.AIControllerID = aiControllerID;
         nts.OwnerIDs = AIPlayerManager.GetAllAIPlayerIDs().ToArray();
         nts.Time = 100f;
@@ -2204,7 +2204,7 @@ public static class AIEventManager
         NTS_AIEventAnimalNestAttack nts = new NTS_AIEventAnimalNestAttack();
         nts.EventID = eventID;
         nts.TimeStamp = NTTimeManager.NTTimeGame;
-        nts.Type = (int)AIEventAnimalNest.TYPE.WITH_NEST;
+        nts.Type = (int)AIEventAnimalNest.TYPE.ATTACK;
         nts.AIControllerID = aiControllerID;
         nts.OwnerID = aiPlayerIDTarget;
         nts.AttackCreatures = new int[creaturesAttack.Count];
@@ -2246,7 +2246,7 @@ public static class AIEventManager
         NTS_AIEventAnimalNestDefend nts = new NTS_AIEventAnimalNestDefend();
         nts.EventID = eventID;
         nts.TimeStamp = NTTimeManager.NTTimeGame;
-        nts.Type = (int)AIEventAnimalNest.TYPE.DEFENDS;
+        nts.Type = (int)AIEventAnimalNest.TYPE.DEFEND;
         nts.AIControllerID = aiControllerID;
         nts.DefendCreatures = new int[creaturesDefend.Count];
         for (int i = 0; i < creaturesDefend.Count; i++)
@@ -2288,7 +2288,7 @@ public static class AIEventManager
         nts.EventID = eventID;
         nts.ItemEventID = itemEventID;
         nts.TimeStamp = NTTimeManager.NTTimeGame;
-        nts.Type = (int)AIEventAnimalNest.TYPE.FINAL_ATTACK;
+        nts.Type = (int)AIEventAnimalNest.TYPE.ATTACK_FINAL;
         nts.AIControllerID = aiControllerID;
         nts.OwnerID = aiPlayerIDTarget;
 

@@ -187,7 +187,7 @@ public static class AIQuestManager
             return;
         // Only items tagged for AI quests count. Losing a nest quest item fails every active quest
         // that links it.
-        if (itemContainer.ItemSlot.ItemUnit.Status.RelatedControllerType != (int)AIControllerBase.RELATED_CONTROLLER_TYPE.AIQUEST)
+        if (itemContainer.ItemSlot.ItemUnit.Status.RelatedControllerType != (int)ItemFunctions.ITEM_RELATEDCONTROLLER_TYPE.AIQUEST_ITEM)
             return;
         AIQuestItemIconLink aiQuestItemIconLink = GetAIQuestItemIconLinkByID(itemContainer.ItemSlot.ItemUnit.Status.RelatedControllerTypeID);
         if (aiQuestItemIconLink == null)
@@ -237,7 +237,7 @@ public static class AIQuestManager
 
                 foreach (Npc npc in NpcManager.Npcs)
                     if (!npc.NpcItemUseController.ItemUnitTransport.IsNullOrZero())
-                        if (npc.NpcItemUseController.ItemUnitTransport.Status.RelatedControllerType == (int)AIControllerBase.RELATED_CONTROLLER_TYPE.AIQUEST)
+                        if (npc.NpcItemUseController.ItemUnitTransport.Status.RelatedControllerType == (int)ItemFunctions.ITEM_RELATEDCONTROLLER_TYPE.AIQUEST_ITEM)
                             if (npc.NpcItemUseController.ItemUnitTransport.Status.RelatedControllerTypeID == aiQuestController.AIQuestIconLinks[0].ID)
                                 return LogInfo.TryGoToTargetPositionFromObject(npc);
             }
@@ -1947,7 +1947,7 @@ public static class AIQuestManager
     /// </summary>
     public static void TryReassignAIQuestItemIconLink(ItemUnitResource itemUnit, object referencedObject)
     {
-        if (itemUnit.Status.RelatedControllerType != (int)AIControllerBase.RELATED_CONTROLLER_TYPE.AIQUEST)
+        if (itemUnit.Status.RelatedControllerType != (int)ItemFunctions.ITEM_RELATEDCONTROLLER_TYPE.AIQUEST_ITEM)
             return;
         AIQuestItemIconLink aiQuestItemIconLink = GetAIQuestItemIconLinkByID(itemUnit.Status.RelatedControllerTypeID);
         if (aiQuestItemIconLink == null)

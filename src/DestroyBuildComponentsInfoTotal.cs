@@ -810,10 +810,10 @@ public class DestroyBuildComponentsInfoTotal
     /// </summary>
     public void RecheckVisibilityWall(ref BuildWallInfoSingle b, BMF.WALL_TYPE wallType)
     {
-        TerrainBlock frontBlock = b.TerrainBlock.FrontBlock();
-        TerrainBlock rightBlock = b.TerrainBlock.RightBlock();
-        TerrainBlock backBlock = b.TerrainBlock.BackBlock();
-        TerrainBlock leftBlock = b.TerrainBlock.LeftBlock();
+        TerrainBlock frontBlock = b.TerrainBlock.TerrainBlockFrontBlock();
+        TerrainBlock rightBlock = b.TerrainBlock.TerrainBlockRightBlock();
+        TerrainBlock backBlock = b.TerrainBlock.TerrainBlockBackBlock();
+        TerrainBlock leftBlock = b.TerrainBlock.TerrainBlockLeftBlock();
 
         // Walls are checked before window frames, so a block found in both lists counts as a wall.
         // Blocks in neither list yield a Null info and leave that side empty.

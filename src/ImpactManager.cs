@@ -236,11 +236,11 @@ public static class ImpactManager {
 
     }
 
-    public static void TrySpawnRightImactTerrainJob(StatusController statusControllerMain, StatusController statusControllerTarget, string key) {
+    public static void TrySpawnRightImactTerrainJob(StatusController statusControllerMain, StatusController statusControllerTarget, string key = null) {
         TrySpawnRightImactTerrainJob(statusControllerMain, statusControllerTarget.GetAimMiddlePosition(), key);
     }
 
-    public static void TrySpawnRightImactTerrainJob(StatusController statusControllerMain, Vector3 targetPositon, string key) {
+    public static void TrySpawnRightImactTerrainJob(StatusController statusControllerMain, Vector3 targetPositon, string key = null) {
         Vector3 direction = targetPositon - statusControllerMain.GetAimMiddlePosition();
         Ray ray = new Ray(statusControllerMain.GetAimMiddlePosition(), direction);
         // The ray reaches one unit past the target so that it still hits the target's surface.

@@ -228,7 +228,7 @@ public static partial class ItemLoader
 		// This check runs only after sprites, corpse types and attributes have been built, so an
 		// unknown key fails late. The exception is not caught here, so it aborts the whole trusts
 		// load rather than skipping one action.
-		if (npcTrustAction.TrustActionType == AITameManager.TRUST_ACTION_TYPE.UNRECOGNIZED)
+		if (npcTrustAction.TrustActionType == AITameManager.TRUST_ACTION_TYPE.NULL)
 		{
 			throw new Exception("TrustActionType Null: " + j.TrustActionType);
 		}

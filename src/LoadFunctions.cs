@@ -1990,22 +1990,22 @@ public static class LoadFunctions
 
         if(buildComponent as BuildComponentTable)
         {
-            ((BuildComponentTable)buildComponent).LoadBuildComponentTable();
+            (buildComponent as BuildComponentTable).LoadBuildComponentTable();
         }
 
         MainManager.BuildingManager.GeneralInitFunctions(buildComponent, NTTimeManager.NTTimeGame);
 
         if (buildComponent as BuildComponentPowerGenerator)
         {
-            ((BuildComponentPowerGenerator)buildComponent).InitBuildComponentPowerGenerator(BuildingManager.ModifiedTerrainBlocksConnector);
+            (buildComponent as BuildComponentPowerGenerator).InitBuildComponentPowerGenerator(BuildingManager.ModifiedTerrainBlocksConnector);
         }
         if (buildComponent as BuildComponentPowerStorage)
         {
-            ((BuildComponentPowerStorage)buildComponent).InitBuildComponentPowerStorage(BuildingManager.ModifiedTerrainBlocksConnector);
+            (buildComponent as BuildComponentPowerStorage).InitBuildComponentPowerStorage(BuildingManager.ModifiedTerrainBlocksConnector);
         }
         if(buildComponent as BuildComponentTurret)
         {
-            ((BuildComponentTurret)buildComponent).LoadBuildComponentTurret((SaveBuildComponentTurret)save);
+            (buildComponent as BuildComponentTurret).LoadBuildComponentTurret((SaveBuildComponentTurret)save);
         }
 
         // The modified block list is cleared so the next component starts with none.

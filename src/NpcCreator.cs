@@ -637,7 +637,7 @@ public class NpcCreator : MonoBehaviour {
 
         // Check random Value
         if (TRandom.Random01() < SkillValueStructs[i].Factor) {
-          npcInitInfo.SkillValues[i].Value = NpcAttributeManager.GetNextSkillValue(npcInitInfo.SkillValues[i].Value);
+          npcInitInfo.SkillValues[i].Value = NpcAttributeManager.GetNextSkillValue(npcInitInfo.SkillValues[i].Value, 1);
           pointsCount++;
           if (pointsCount == maxPoints)
             break;
@@ -735,7 +735,7 @@ public class NpcCreator : MonoBehaviour {
 
       // This uses the reversed probability pick from TProbability. When it returns nothing, a -1
       // entry is stored as a neutral slot, so Traits always ends up with count entries.
-      NpcTraitInfo nti = (NpcTraitInfo)TProbability.GetReveredProbabilityObject();
+      NpcTraitInfo nti = (NpcTraitInfo)TProbability.GetReveredProbabilityObject(1f);
       TProbability.Clear();
 
       // NothingFound = Neutral

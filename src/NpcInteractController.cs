@@ -100,8 +100,8 @@ public class NpcInteractController : CreatureInteractController
     public void DialogActionOnClient(AIDialogController aiDialogController,
         AIDialogManager.ACTION_TYPE actionType, int actionValue, int type)
     {
-        // NONE actions send nothing to the event manager.
-        if (actionType == AIDialogManager.ACTION_TYPE.NONE)
+        // NULL actions send nothing to the event manager.
+        if (actionType == AIDialogManager.ACTION_TYPE.NULL)
         {
             return;
         }

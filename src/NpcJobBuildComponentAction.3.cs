@@ -151,7 +151,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
                 }
                 if (Type == TYPE.ENTERTAINMENT)
                 {
-                    BuildComponentEntertainment.NTBuildComponentEntertainmentLinkNpcServer(CurrentNpc, JobID, true);
+                    BuildComponentEntertainment.NTBuildComponentEntertainmentLinkNpcServer(CurrentNpc, JobID, true, false);
                     // Entertainment shows its factor on the name panel instead of the work
                     // progress panel, and updates it in the ACTION phase.
                     CurrentNpc.UIIconNpcNamePanelScript.SetEntertainmentActive(true, CurrentNpc.NpcAttributeController.NpcEntertainmentController.GetEntertainmentFactor01());
@@ -205,7 +205,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
                 // in the same call.
                 if (Type == TYPE.EQUIP)
                 {
-                    MainManager.ItemContainerManager.EquipItemContainerWeaponServer(CurrentNpc, BuildComponent, JobID, (byte)ITEM_CONTAINER_ALIGN_MODUL_TYPE.CURRENT_EQUIPPED_WEAPON, 1);
+                    MainManager.ItemContainerManager.EquipItemContainerWeaponServer(CurrentNpc, BuildComponent, JobID, (byte)NpcJobEquip.TYPE.EQUIP_WEAPON, 1);
                     ProgressState = PROGESSSTATE.FINISHED;
                 }
             }

@@ -591,7 +591,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 			}
 		}
 
-		if (!JVF.CheckBuildComponentValid(npc, buildComponent, ref invalid, includePath:true)) {
+		if (!JVF.CheckBuildComponentValid(npc, buildComponent, ref invalid)) {
 			return false;
 		}
 

@@ -131,7 +131,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		{
 			flag = true;
 		}
-		if (buildComponent.BCM.IsStateUpdateRequired(out power_ON))
+		if (buildComponent.BCM.IsStateUpdateRequired(ref power_ON))
 		{
 			// A pending power change overrides a plain state change: when both are required the
 			// job becomes POWER_ON_OFF and the reactor console check below is skipped.
@@ -505,7 +505,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 			return jobSelectInfo.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_USED(terrainTree.GetLockedObject()), JVF.INVALID.UNKNOWN);
 		}
 		float num = -1f;
-		TerrainBlock validTerrainBlockForNpcJobActionCut = terrainTree.GetValidTerrainBlockForNpcJobActionCut(npc.NpcMoveController, out num);
+		TerrainBlock validTerrainBlockForNpcJobActionCut = terrainTree.GetValidTerrainBlockForNpcJobActionCut(npc.NpcMoveController, ref num);
 		if (validTerrainBlockForNpcJobActionCut == null)
 		{
 			return jobSelectInfo.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);
@@ -598,7 +598,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		// GetTerrainBlockTarget overwrites the start rotation; -1 only remains on the no-path
 		// branch, which returns first.
 		float startRotation = -1f;
-		TerrainBlock terrainBlockTarget = terrainJobMineBlock.GetTerrainBlockTarget(npc.NpcMoveController, out startRotation);
+		TerrainBlock terrainBlockTarget = terrainJobMineBlock.GetTerrainBlockTarget(npc.NpcMoveController, ref startRotation);
 		if (terrainBlockTarget == null)
 		{
 			return result.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);
@@ -631,7 +631,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 			return result.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_USED(terrainJobMineBlock.GetLockObject()), JVF.INVALID.UNKNOWN);
 		}
 		float startRotation = -1f;
-		TerrainBlock terrainBlockTarget = terrainJobMineBlock.GetTerrainBlockTarget(npc.NpcMoveController, out startRotation);
+		TerrainBlock terrainBlockTarget = terrainJobMineBlock.GetTerrainBlockTarget(npc.NpcMoveController, ref startRotation);
 		if (terrainBlockTarget == null)
 		{
 			return result.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);

@@ -71,7 +71,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
         // Validation order matters: the creature check comes first so that the out parameter
         // invalid holds its reason; the fire-block checks below return false without setting a new
         // reason.
-        if (JVF.CheckCreatureGeneralValid(creature, ownerID, nts.GetType(), out invalid) == false)
+        if (JVF.CheckCreatureGeneralValid(creature, ownerID, nts.GetType(), ref invalid) == false)
         {
             return false;
         }
@@ -107,7 +107,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
             return false;
         }
 
-        if (JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, creature.LinkedMoveController.TPNL, out invalid) == false)
+        if (JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, creature.LinkedMoveController.TPNL, ref invalid) == false)
         {
             return false;
         }
@@ -272,7 +272,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
         Creature creature = NTIdentityManager.GetObjectAs<Creature>(nts.NTS_NpcJobNpcInit.NTIdentityID);
         TerrainBlock terrainBlock = NTIdentityManager.GetObjectAs<TerrainBlock>(nts.NTIdentityIDBuildComponent);
         FireBlock fireBlock = FireManager.GetFireBlockAtIndex(terrainBlock);
-        if (JVF.CheckCreatureGeneralValid(creature, ownerID, nts.GetType(), out invalid) == false)
+        if (JVF.CheckCreatureGeneralValid(creature, ownerID, nts.GetType(), ref invalid) == false)
         {
             return false;
         }
@@ -290,7 +290,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
         {
             return false;
         }
-        if (JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, creature.LinkedMoveController.TPNL, out invalid) == false)
+        if (JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, creature.LinkedMoveController.TPNL, ref invalid) == false)
         {
             return false;
         }
@@ -367,17 +367,17 @@ public partial class NpcJobBuildComponentAction : CreatureJob
         CHECK_TYPE checkType = (CHECK_TYPE)nts.CheckType;
         if (checkType == CHECK_TYPE.NORMAL)
         {
-            if (JVF.CheckCreatureGeneralValid(npc, ownerID, nts.GetType(), out invalid) == false)
+            if (JVF.CheckCreatureGeneralValid(npc, ownerID, nts.GetType(), ref invalid) == false)
             {
                 return false;
             }
         }
-        else if (JVF.CheckCreatureGeneralValidIgnoreCombat(npc, ownerID, nts.GetType(), out invalid) == false)
+        else if (JVF.CheckCreatureGeneralValidIgnoreCombat(npc, ownerID, nts.GetType(), ref invalid) == false)
         {
             return false;
         }
 
-        if (JVF.CheckBuildComponentValid(npc, bC, out invalid, true) == false)
+        if (JVF.CheckBuildComponentValid(npc, bC, ref invalid, true) == false)
         {
             return false;
         }
@@ -397,7 +397,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
             return false;
         }
 
-        if (JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, npc.NpcMoveController.TPNL, out invalid) == false)
+        if (JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, npc.NpcMoveController.TPNL, ref invalid) == false)
         {
             return false;
         }
@@ -469,7 +469,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 
         // The owner check result's invalid reason is thrown away; a failure always reports as
         // unknown.
-        if (!JVF.CheckOwner(npc, buildComponent, out JVF.DEAD_INVALID))
+        if (!JVF.CheckOwner(npc, buildComponent, ref JVF.DEAD_INVALID))
         {
             return jobSelectInfo.RetInvalidWithMsg(entryName + JobSelectInfo.MSG_NOMAIN, JVF.INVALID.UNKNOWN);
         }
@@ -527,17 +527,17 @@ public partial class NpcJobBuildComponentAction : CreatureJob
     {
         Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
         TerrainJobDestroyBuildComponent tjdbc = NTIdentityManager.GetObjectAs<TerrainJobDestroyBuildComponent>(nts.NTIdentityIDBuildComponent);
-        if (JVF.CheckCreatureGeneralValid(npc, ownerID, nts.GetType(), out invalid) == false)
+        if (JVF.CheckCreatureGeneralValid(npc, ownerID, nts.GetType(), ref invalid) == false)
         {
             return false;
         }
 
-        if(JVF.CheckTerrainJobValid(npc, tjdbc, out invalid) == false)
+        if(JVF.CheckTerrainJobValid(npc, tjdbc, ref invalid) == false)
         {
             return false;
         }
 
-        if (JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, npc.NpcMoveController.TPNL, out invalid) == false)
+        if (JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, npc.NpcMoveController.TPNL, ref invalid) == false)
         {
             return false;
         }
@@ -617,17 +617,17 @@ public partial class NpcJobBuildComponentAction : CreatureJob
     {
         Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
         TerrainJobReplaceBuildComponent tjdbc = NTIdentityManager.GetObjectAs<TerrainJobReplaceBuildComponent>(nts.NTIdentityIDBuildComponent);
-        if (JVF.CheckCreatureGeneralValid(npc, ownerID, nts.GetType(), out invalid) == false)
+        if (JVF.CheckCreatureGeneralValid(npc, ownerID, nts.GetType(), ref invalid) == false)
         {
             return false;
         }
 
-        if (JVF.CheckTerrainJobValid(npc, tjdbc, out invalid) == false)
+        if (JVF.CheckTerrainJobValid(npc, tjdbc, ref invalid) == false)
         {
             return false;
         }
 
-        if (JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, npc.NpcMoveController.TPNL, out invalid) == false)
+        if (JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, npc.NpcMoveController.TPNL, ref invalid) == false)
         {
             return false;
         }

@@ -345,7 +345,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 				// Entertainment shows no work bar. It relinks the npc to its table slot and shows
 				// the entertainment factor on the name panel.
 				BuildComponentEntertainment.NTBuildComponentEntertainmentLinkNpcOnLoad(CurrentNpc, JobID);
-				CurrentNpc.UIIconNpcNamePanelScript.SetEntertainmentActive(active: true, CurrentNpc.NpcAttributeController.NpcEntertainmentController.GetEntertainmentFactor01());
+				CurrentNpc.UIIconNpcNamePanelScript.SetEntertainmentActive(isActive: true, CurrentNpc.NpcAttributeController.NpcEntertainmentController.GetEntertainmentFactor01());
 			}
 			if (Type == TYPE.MAKE_RADIOCALL)
 			{

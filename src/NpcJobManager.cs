@@ -1003,7 +1003,7 @@ public class NpcJobManager : MonoBehaviour
 		}
 		Creature creature = (Creature)referencedObject;
 		CreatureCombatController creatureCombatController = Creature.TryGetCombatControllerOfCreature(creature);
-		JobSelectInfo jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(creature, (byte)((!creatureCombatController.IsInCombatState) ? 0 : 2), 0, CreatureJobGoToTerrainBlock.WAITTIME_DONOTHING, 8, null);
+		JobSelectInfo jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(creature, (CreatureJobGoToTerrainBlock.COMMAND_TYPE)((!creatureCombatController.IsInCombatState) ? 0 : 2), 0, CreatureJobGoToTerrainBlock.WAITTIME_DONOTHING, 8, null);
 		if (!jobSelectInfo.IsInvalid())
 		{
 			MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo.NTS, false);
@@ -1856,7 +1856,7 @@ public class NpcJobManager : MonoBehaviour
 	/// </summary>
 	private bool SearchNpcJobBuildServer(Npc npc)
 	{
-		List<BuildComponentPre> buildComponentsPre = MainManager.BuildingManager.BuildPreManager.TryCreateForNpcJobBuildBuildComponentPre(npc.NpcMoveController.GetCurrentTerrainBlock(), npc.NTIdentity.OwnerID);
+		List<BuildComponentPre> buildComponentsPre = MainManager.BuildingManager.BuildPreManager.TryCreateForNpcJobBuildBuildComponentPre(npc.NpcMoveController.GetCurrentTerrainBlock(), npc.NTIdentity.OwnerID, true);
 		return SearchNpcJobBuildServer(npc, buildComponentsPre);
 	}
 
@@ -1891,7 +1891,7 @@ public class NpcJobManager : MonoBehaviour
 			}
 			else
 			{
-				JobSelectInfo jobSelectInfo2 = NpcJobBuildBuildComponentPre.CreateJobSelectInfo(npc, bPre);
+				JobSelectInfo jobSelectInfo2 = NpcJobBuildBuildComponentPre.CreateJobSelectInfo(npc, bPre, true);
 				if (!jobSelectInfo2.IsInvalid())
 				{
 					MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobBuildBuildComponentPreInit((NTS_NpcJobBuildBuildComponentPreInit)jobSelectInfo2.NTS, false);
@@ -2317,7 +2317,7 @@ public class NpcJobManager : MonoBehaviour
 					continue;
 				}
 				BuildComponentAnimalCage buildComponentAnimalCage = (BuildComponentAnimalCage)item.ReferencedObject;
-				JobSelectInfo jobSelectInfo = CreatureJobConsume.CreateJobSelectInfoAnimalFoodTame(npc, buildComponentAnimalCage);
+				JobSelectInfo jobSelectInfo = CreatureJobConsume.CreateJobSelectInfoAnimalFoodTame(npc, buildComponentAnimalCage, false);
 				if (!jobSelectInfo.IsInvalid())
 				{
 					Log.Writeln("AnimalAnimalCage found - tame");
@@ -2411,7 +2411,7 @@ public class NpcJobManager : MonoBehaviour
 						continue;
 					}
 					BuildComponentAnimalCage buildComponentAnimalCage2 = (BuildComponentAnimalCage)item2.ReferencedObject;
-					JobSelectInfo jobSelectInfo2 = CreatureJobConsume.CreateJobSelectInfoAnimalFoodTame(npc, buildComponentAnimalCage2);
+					JobSelectInfo jobSelectInfo2 = CreatureJobConsume.CreateJobSelectInfoAnimalFoodTame(npc, buildComponentAnimalCage2, false);
 					if (!jobSelectInfo2.IsInvalid())
 					{
 						Log.Writeln("AnimalAnimalCage found - tame");
@@ -3456,7 +3456,7 @@ public class NpcJobManager : MonoBehaviour
 				}
 				TerrainBlock terrainBlockFalling = AIF.SearchTerrainBlockFalling(moveController.GetCurrentTerrainBlock());
 				creatureJobController.LastJobFinishReason = npcFallingStruct.Value.JobFinishReason;
-				JobSelectInfo jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoForcedInstant(creature, terrainBlockFalling, NTTimeManager.NTTimeGame);
+				JobSelectInfo jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoForcedInstant(creature, terrainBlockFalling, NTTimeManager.NTTimeGame, CreatureJobGoToTerrainBlock.WAITTIME_DONOTHING);
 				MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo.NTS, false);
 			}
 		}

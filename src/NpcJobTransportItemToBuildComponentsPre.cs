@@ -236,7 +236,7 @@ public class NpcJobTransportItemToBuildComponentsPre : CreatureJob {
         var result = MainManager.BuildingManager.BuildPreManager.TryCreateForNpcJobTransportItemToBuildComponentPre(
            npc.NpcMoveController.GetCurrentTerrainBlock(),
            npc.NpcMoveController.TPNL,
-            out itemContainerCollector, out buildComponentsPreNpcTargets, out endRotation, npc.NTIdentity.OwnerID);
+            ref itemContainerCollector, ref buildComponentsPreNpcTargets, ref endRotation, npc.NTIdentity.OwnerID);
         if (!result) { return JobSelectInfo.Null(); }
         JobSelectInfo jobSelectInfo = new JobSelectInfo(NpcJobInfo);
         jobSelectInfo.NTS = CreateNTS(npc, CHECK_TYPE.FROM_COMBAT, itemContainerCollector, buildComponentsPreNpcTargets, endRotation);
@@ -251,7 +251,7 @@ public class NpcJobTransportItemToBuildComponentsPre : CreatureJob {
         var result = MainManager.BuildingManager.BuildPreManager.TryCreateForNpcJobTransportItemToBuildComponentPre(
            npc.NpcMoveController.GetCurrentTerrainBlock(),
            npc.NpcMoveController.TPNL,
-           out itemContainerCollector, out buildComponentsPreNpcTargets, out endRotation, npc.NTIdentity.OwnerID);
+           ref itemContainerCollector, ref buildComponentsPreNpcTargets, ref endRotation, npc.NTIdentity.OwnerID);
         if (!result) { return JobSelectInfo.Null(); }
         JobSelectInfo jobSelectInfo = new JobSelectInfo(NpcJobInfo);
         jobSelectInfo.NTS = CreateNTS(npc, CHECK_TYPE.NORMAL, itemContainerCollector, buildComponentsPreNpcTargets, endRotation);
@@ -267,7 +267,7 @@ public class NpcJobTransportItemToBuildComponentsPre : CreatureJob {
         var result = MainManager.BuildingManager.BuildPreManager.TryCreateForNpcJobTransportItemToBuildComponentPre(
            npc.NpcMoveController.GetCurrentTerrainBlock(),
            npc.NpcMoveController.TPNL,
-           out itemContainerCollector, out buildComponentsPreNpcTargets, out endRotation, npc.NTIdentity.OwnerID, bPres);
+           ref itemContainerCollector, ref buildComponentsPreNpcTargets, ref endRotation, npc.NTIdentity.OwnerID, bPres);
         if (!result) { return JobSelectInfo.Null(); }
         JobSelectInfo jobSelectInfo = new JobSelectInfo(NpcJobInfo);
         jobSelectInfo.NTS = CreateNTS(npc, CHECK_TYPE.NORMAL, itemContainerCollector, buildComponentsPreNpcTargets, endRotation);
@@ -310,7 +310,7 @@ public class NpcJobTransportItemToBuildComponentsPre : CreatureJob {
             return jobSelectInfo.RetInvalidWithMsg(masterMsg + JobSelectInfo.MSG_USED(buildComponentPre.BCIB.GetLockedObjectAtSlot(slotIndex)), JVF.INVALID.UNKNOWN);
         }
         ItemContainerCollector itemContainerCollector = null;
-        var itemContainerRetValue = buildComponentPre.BCIB.TryGetItemContainerCollector(out itemContainerCollector, 
+        var itemContainerRetValue = buildComponentPre.BCIB.TryGetItemContainerCollector(ref itemContainerCollector, 
             npc.NpcMoveController.GetCurrentTerrainBlock(),
             npc.NpcMoveController.TPNL, npc.NTIdentity.OwnerID, slotIndex);
         // FULL returns Null rather than an invalid entry, so a slot that is already supplied is
@@ -353,7 +353,7 @@ public class NpcJobTransportItemToBuildComponentsPre : CreatureJob {
         var result = MainManager.BuildingManager.BuildPreManager.TryCreateForNpcJobTransportItemToTerrainJobsReplace(
            npc.NpcMoveController.GetCurrentTerrainBlock(),
            npc.NpcMoveController.TPNL,
-           out itemContainerCollector, out buildComponentsPreNpcTargets, out endRotation, npc.NTIdentity.OwnerID);
+           ref itemContainerCollector, ref buildComponentsPreNpcTargets, ref endRotation, npc.NTIdentity.OwnerID);
         if (!result) { return JobSelectInfo.Null(); }
         JobSelectInfo jobSelectInfo = new JobSelectInfo(NpcJobInfo);
         jobSelectInfo.NTS = CreateNTS(npc, CHECK_TYPE.NORMAL, itemContainerCollector, buildComponentsPreNpcTargets, endRotation);
@@ -367,7 +367,7 @@ public class NpcJobTransportItemToBuildComponentsPre : CreatureJob {
         var result = MainManager.BuildingManager.BuildPreManager.TryCreateForNpcJobTransportItemToTerrainJobsReplace(
            npc.NpcMoveController.GetCurrentTerrainBlock(),
            npc.NpcMoveController.TPNL,
-           out itemContainerCollector, out buildComponentsPreNpcTargets, out endRotation, npc.NTIdentity.OwnerID, terrainJobs);
+           ref itemContainerCollector, ref buildComponentsPreNpcTargets, ref endRotation, npc.NTIdentity.OwnerID, terrainJobs);
         if (!result) { return JobSelectInfo.Null(); }
         JobSelectInfo jobSelectInfo = new JobSelectInfo(NpcJobInfo);
         jobSelectInfo.NTS = CreateNTS(npc, CHECK_TYPE.NORMAL, itemContainerCollector, buildComponentsPreNpcTargets, endRotation);
@@ -410,7 +410,7 @@ public class NpcJobTransportItemToBuildComponentsPre : CreatureJob {
             return jobSelectInfo.RetInvalidWithMsg(masterMsg + JobSelectInfo.MSG_USED(terrainJob.BCIB.GetLockedObjectAtSlot(slotIndex)), JVF.INVALID.UNKNOWN);
         }
         ItemContainerCollector itemContainerCollector = null;
-        var itemContainerRetValue = terrainJob.BCIB.TryGetItemContainerCollector(out itemContainerCollector,
+        var itemContainerRetValue = terrainJob.BCIB.TryGetItemContainerCollector(ref itemContainerCollector,
             npc.NpcMoveController.GetCurrentTerrainBlock(),
             npc.NpcMoveController.TPNL, npc.NTIdentity.OwnerID, slotIndex);
         if (itemContainerRetValue == BCIB.ITEMCONTAINER_RETURN_TYPE.FULL) {

@@ -176,7 +176,7 @@ public class NpcPrisonerController : MonoBehaviour
     public FoodTimeSlot FoodTimeSlot1 = new FoodTimeSlot();
     public bool IsToMedicate = true;
     public bool IsToFeed = true;
-    public AIPrisonManager.INTERACT_TYPE InteractType = AIPrisonManager.INTERACT_TYPE.PRISON;
+    public AIPrisonManager.INTERACT_TYPE InteractType = AIPrisonManager.INTERACT_TYPE.NULL;
     /// <summary>
     /// Timer lengths are in milliseconds where the code converts them, as SetWillBroken multiplies
     /// seconds by 1000.

@@ -206,7 +206,7 @@ public class Player : MonoBehaviour
             return true;
         }
 
-        if(Settings.TREE_TRANSPARENTMODE == Settings.SETTING_TREE_TRANSPARENTMODE.NONE)
+        if(Settings.TREE_TRANSPARENTMODE == Settings.TREE_TRANSPARENT_MODE.OFF)
         {
             return false;
         }

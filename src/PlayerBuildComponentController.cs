@@ -49,6 +49,9 @@ public partial class PlayerBuildComponentController : MonoBehaviour {
 
     public BCARTILLERY_MODE BCArtilleryMode;
 
+    // Last aimed point that resolved to a terrain block, sent as the target on confirm.
+    public Vector3 LastArtilleryHitPoint;
+
     public Player Player { get; private set; }
 
     public void Init(Player player) {

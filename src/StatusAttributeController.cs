@@ -438,8 +438,8 @@ public class StatusAttributeController
         NTTimerUpdateDiseaseAtts.Load(save.NTTimerUpdateDiseaseAtts);
 
         // The cause is worked out from the creature's current death state, as it is not saved.
-        NIARunSpeedImmobilized.AttrCause = StatusController.IsDead() ? NpcAttributeManager.ATT_MOD_CAUSE.IMMOBILIZED_BY_DEATH : NpcAttributeManager.ATT_MOD_CAUSE.IMMOBILIZED; ;
-        NIAWorkSpeedImmobilized.AttrCause = StatusController.IsDead() ? NpcAttributeManager.ATT_MOD_CAUSE.IMMOBILIZED_BY_DEATH : NpcAttributeManager.ATT_MOD_CAUSE.IMMOBILIZED; ;
+        NIARunSpeedImmobilized.AttrCause = StatusController.IsDead() ? NpcAttributeManager.ATT_MOD_CAUSE.DEATH : NpcAttributeManager.ATT_MOD_CAUSE.IMMOBILIZED; ;
+        NIAWorkSpeedImmobilized.AttrCause = StatusController.IsDead() ? NpcAttributeManager.ATT_MOD_CAUSE.DEATH : NpcAttributeManager.ATT_MOD_CAUSE.IMMOBILIZED; ;
         NIARunSpeedImmobilized.Value = save.ValueRunSpeedImmobilized;
         NIAWorkSpeedImmobilized.Value = save.ValueWorkSpeedImmobilized;
         NIAHealingaFactor.Value = save.ValueHealingFactor;
@@ -505,8 +505,8 @@ public class StatusAttributeController
 
     public void SetImmobilized(bool isImmobilized, long timeStamp, bool isDead)
     {
-        NIARunSpeedImmobilized.AttrCause = isDead ? NpcAttributeManager.ATT_MOD_CAUSE.IMMOBILIZED_BY_DEATH : NpcAttributeManager.ATT_MOD_CAUSE.IMMOBILIZED;
-        NIAWorkSpeedImmobilized.AttrCause = isDead ? NpcAttributeManager.ATT_MOD_CAUSE.IMMOBILIZED_BY_DEATH : NpcAttributeManager.ATT_MOD_CAUSE.IMMOBILIZED;
+        NIARunSpeedImmobilized.AttrCause = isDead ? NpcAttributeManager.ATT_MOD_CAUSE.DEATH : NpcAttributeManager.ATT_MOD_CAUSE.IMMOBILIZED;
+        NIAWorkSpeedImmobilized.AttrCause = isDead ? NpcAttributeManager.ATT_MOD_CAUSE.DEATH : NpcAttributeManager.ATT_MOD_CAUSE.IMMOBILIZED;
         // -10000 is far beyond any normal modifier, so the summed speed is pushed to its floor
         // while immobilized.
         NIARunSpeedImmobilized.Value = isImmobilized ? -10000 : 0;

@@ -1714,7 +1714,7 @@ public static class StatusManager
         Npc n = NTIdentityManager.GetObjectAs<Npc>(statusController.NTIdentityIDLastHit);
         if (n != null)
         {
-            ntsSkill = statusController.SkillTypeLastHit == NpcAttributeManager.SKILL_TYPE.WEAPONS_MELEE ? 
+            ntsSkill = statusController.SkillTypeLastHit == NpcAttributeManager.SKILL_TYPE.WEAPONS_MEELE ? 
                 NpcAttributeManager.ASV_CombatMelee(n, n.ItemCreature.PSICreatureStatusInfo.SkillValueKill) :
                 NpcAttributeManager.ASV_CombatRange(n, n.ItemCreature.PSICreatureStatusInfo.SkillValueKill);
         }

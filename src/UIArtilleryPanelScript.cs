@@ -198,7 +198,7 @@ public class UIArtilleryPanelScript : MonoBehaviour
                 MainManager.MainPlayer.PlayerBuildComponentController.
                 BCArtilleryMode == 
                     PlayerBuildComponentController.BCARTILLERY_MODE.SET_TARGET ? 
-                        PlayerBuildComponentController.BCARTILLERY_MODE.NORMAL : 
+                        PlayerBuildComponentController.BCARTILLERY_MODE.NULL : 
                         PlayerBuildComponentController.BCARTILLERY_MODE.SET_TARGET);
         UpdatePanel();
         AudioKeys.Play("aui_ui_click00");

@@ -34,7 +34,7 @@ public class UIBCInteractionPanelScript : MonoBehaviour
             return;
         }
 
-        if (this.BuildComponentInteraction.TableType == TradingTableManager.TYPE.MEETING_POINT)
+        if (this.BuildComponentInteraction.TableType == BuildComponentInteraction.TABLE_TYPE.MARKET)
         {
             UIBCInteractionMPPanelScript.gameObject.SetActive(false);
             UIBCInteractionMTPanelScript.gameObject.SetActive(true);

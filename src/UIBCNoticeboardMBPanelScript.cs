@@ -111,8 +111,8 @@ public class UIBCNoticeboardMBPanelScript : MonoBehaviour
         {
             AIPlayerManager.DIPLOMACY_TYPE dt = diInfo.DiplomacyType;
 
-            // Self and hostile relations get no row, so the hostile title below is never picked.
-            if (dt == AIPlayerManager.DIPLOMACY_TYPE.SELF ||
+            // Default and hostile relations get no row, so the hostile title below is never picked.
+            if (dt == AIPlayerManager.DIPLOMACY_TYPE.DEFAULT ||
                 dt == AIPlayerManager.DIPLOMACY_TYPE.HOSTILE)
                 continue;
 

@@ -39,7 +39,7 @@ public class UIBCRadioComponentLDCSSlotPanelScript : MonoBehaviour
     {
         // The title is fixed and not looked up by language key.
         textTitle.text = "ACollo 13";
-        if (AIEndEventSpaceShipInfo.State == AIEndEventManager.AIEndEventSpaceShipInfo.STATE.IS_NOT_LAUNCHED)
+        if (AIEndEventSpaceShipInfo.State == AIEndEventManager.AIEndEventSpaceShipInfo.STATE.NOT_LAUNCHED)
         {
             textStatus.text = LanguageManager.GetEntry("ui_ingame_bc_menu_ldcs_panel_status_notlaunched_title");
             textDistance.text = "0m";

@@ -82,7 +82,7 @@ public class UIBCRadioComponentSPInfoPanelScript : MonoBehaviour
 
     public void ReInit(AIRadioMessageManager.AIPlayerRadioMessageInfo aiInfo, int aiPlayerID, bool isEnabled)
     {
-        uiShiftHider.SetActive(active: true);
+        uiShiftHider.SetActive(isActive: true);
         this.aiInfo = aiInfo;
         imageItem.sprite = aiInfo.AIRadioMessageInfo.Sprite;
         textTitle.text = aiInfo.AIRadioMessageInfo.Title;
@@ -184,7 +184,7 @@ public class UIBCRadioComponentSPInfoPanelScript : MonoBehaviour
 
     public void SetNull()
     {
-        uiShiftHider.SetActive(active: false);
+        uiShiftHider.SetActive(isActive: false);
     }
 
     public void ButtonActionDelete()

@@ -26,7 +26,7 @@ public class UIBCRadioComponentSPSelectPanelScript : MonoBehaviour
 
     public void ReInit()
     {
-        uiShiftHider.SetActive(active: true);
+        uiShiftHider.SetActive(isActive: true);
         ReInitSlots();
     }
 
@@ -64,6 +64,6 @@ public class UIBCRadioComponentSPSelectPanelScript : MonoBehaviour
 
     public void SetNull()
     {
-        uiShiftHider.SetActive(active: false);
+        uiShiftHider.SetActive(isActive: false);
     }
 }

@@ -59,8 +59,8 @@ public class UIBCRadioComponentSPSelectSlotPanelScript : MonoBehaviour, IPointer
             imageLock.enabled = true;
             textInfo.text = NTTimeManager.ConvertToCoolMappedValue(cooldownTime);
 
-            textInfo.color = Constants.COLOR_TEXT_GENERAL_DISABLED;
-            textTitle.color = Constants.COLOR_TEXT_GENERAL_DISABLED;
+            textInfo.color = MainManager.Constants.COLOR_TEXT_GENERAL_DISABLED;
+            textTitle.color = MainManager.Constants.COLOR_TEXT_GENERAL_DISABLED;
 
             // The sprite is swapped every frame while locked, so the normal sprite set in ReInit
             // only lasts until the cooldown ends.
@@ -71,8 +71,8 @@ public class UIBCRadioComponentSPSelectSlotPanelScript : MonoBehaviour, IPointer
             imageLock.enabled = false;
             textInfo.text = string.Empty;
 
-            textInfo.color = Constants.COLOR_TEXT_GENERAL;
-            textTitle.color = Constants.COLOR_TEXT_GENERAL;
+            textInfo.color = MainManager.Constants.COLOR_TEXT_GENERAL;
+            textTitle.color = MainManager.Constants.COLOR_TEXT_GENERAL;
 
             imageItem.sprite = aiRadioMessageInfo.Sprite;
         }
@@ -104,29 +104,29 @@ public class UIBCRadioComponentSPSelectSlotPanelScript : MonoBehaviour, IPointer
     {
         if (isLocked)
         {
-            imagePanel.color = Constants.COLOR_PANEL_DEFAULT_20;
+            imagePanel.color = MainManager.Constants.COLOR_PANEL_DEFAULT_20;
             return;
         }
 
         if (!isEnabled)
         {
-            imagePanel.color = Constants.COLOR_PANEL_DEFAULT_20;
+            imagePanel.color = MainManager.Constants.COLOR_PANEL_DEFAULT_20;
             return;
         }
 
         if (isAlreadyUsed)
         {
-            imagePanel.color = Constants.COLOR_PANEL_DEFAULT_40;
+            imagePanel.color = MainManager.Constants.COLOR_PANEL_DEFAULT_40;
             return;
         }
 
         if (isPointerIn)
         {
-            imagePanel.color = Constants.COLOR_PANEL_DEFAULT_40 + Constants.COLOR_MAINMENU_BUTTON_HIGHLIGHTFAC;
+            imagePanel.color = MainManager.Constants.COLOR_PANEL_DEFAULT_40 + MainManager.Constants.COLOR_MAINMENU_BUTTON_HIGHLIGHTFAC;
         }
         else
         {
-            imagePanel.color = Constants.COLOR_PANEL_DEFAULT_40;
+            imagePanel.color = MainManager.Constants.COLOR_PANEL_DEFAULT_40;
         }
     }
 

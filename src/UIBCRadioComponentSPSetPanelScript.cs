@@ -62,8 +62,8 @@ public class UIBCRadioComponentSPSetPanelScript : MonoBehaviour
         // shows 220 with a "(+10%)" prefix.
         float influenceTimePerMille = AIFactionManager.GetRadioCallPriceInfluencesTime(NTSettings.MAIN_OWNER_ID, AIRadioMessageManager.AIPlayerRadioMessageInfoCurrent.GetAIFactionController().AIPlayer.OwnerID);
         decimal influenceFullPriceValue = decimal.Multiply(AIRadioMessageManager.AIPlayerRadioMessageInfoCurrent.FullPrice, (decimal) (1 + influenceTimePerMille));
-        string colorPositive = ColorUtility.ToHtmlStringRGBA(Constants.COLOR_ATTRIBUTE_POSITIVE);
-        string colorNegative = ColorUtility.ToHtmlStringRGBA(Constants.COLOR_ATTRIBUTE_NEGATIVE);
+        string colorPositive = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE);
+        string colorNegative = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_NEGATIVE);
         string windowViewAppedix = string.Empty;
         // Zero influence adds no prefix; a raise is shown in the negative colour and a discount in
         // the positive colour, where the minus sign comes from the value itself.
@@ -92,9 +92,9 @@ public class UIBCRadioComponentSPSetPanelScript : MonoBehaviour
         TextFactionTitle.text = aiFactionController.GetName();
 
 
-        // Only TRADERS and WANDERERS switch the tooltips; other types keep whichever tooltip was
+        // Only TRADING_CARAVAN and WANDERERS switch the tooltips; other types keep whichever tooltip was
         // last shown.
-        if (aiInfo.MessageType == AIRadioMessageManager.MESSAGE_TYPE.TRADERS)
+        if (aiInfo.MessageType == AIRadioMessageManager.MESSAGE_TYPE.TRADING_CARAVAN)
         {
             goToolTipTraders.SetActive(true);
             goToolTipWanderers.SetActive(false);
@@ -156,7 +156,7 @@ public class UIBCRadioComponentSPSetPanelScript : MonoBehaviour
 
     public void ButtonActionSlot(int index)
     {
-        if (AIRadioMessageManager.AIPlayerRadioMessageInfoCurrent.AIRadioMessageInfo.MessageType == AIRadioMessageManager.MESSAGE_TYPE.TRADERS)
+        if (AIRadioMessageManager.AIPlayerRadioMessageInfoCurrent.AIRadioMessageInfo.MessageType == AIRadioMessageManager.MESSAGE_TYPE.TRADING_CARAVAN)
         {
             // Toggles the option; the third argument is false for traders and true for wanderers.
             AIRadioMessageManager.AIPlayerRadioMessageInfoCurrent.SetSlotSelectedIndex(index, !AIRadioMessageManager.AIPlayerRadioMessageInfoCurrent.ContainsSlotSelectedIndex(index), false);

@@ -64,11 +64,11 @@ public class UIBCRadioComponentSPSetSlotPanelScript : MonoBehaviour, IPointerCli
         // Both branches use the same colour, so hovering shows no change.
         if (isPointerIn)
         {
-            imagePanel.color = Constants.COLOR_PANEL_DEFAULT_25;
+            imagePanel.color = MainManager.Constants.COLOR_PANEL_DEFAULT_25;
         }
         else
         {
-            imagePanel.color = Constants.COLOR_PANEL_DEFAULT_25;
+            imagePanel.color = MainManager.Constants.COLOR_PANEL_DEFAULT_25;
         }
     }
 

@@ -74,11 +74,11 @@ public class UIBCRadioComponentSPSlotPanelScript : MonoBehaviour, IPointerClickH
     {
         if (isPointerIn)
         {
-            imagePanel.color = Constants.COLOR_PANEL_DEFAULT_25 + Constants.COLOR_MAINMENU_BUTTON_HIGHLIGHTFAC;
+            imagePanel.color = MainManager.Constants.COLOR_PANEL_DEFAULT_25 + MainManager.Constants.COLOR_MAINMENU_BUTTON_HIGHLIGHTFAC;
         }
         else
         {
-            imagePanel.color = Constants.COLOR_PANEL_DEFAULT_25;
+            imagePanel.color = MainManager.Constants.COLOR_PANEL_DEFAULT_25;
         }
     }
 

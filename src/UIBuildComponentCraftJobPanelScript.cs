@@ -259,7 +259,7 @@ public class UIBuildComponentCraftJobPanelScript : MonoBehaviour
 
         AIItemProductionManager.PRODUCTION_MODE ePRODUCTION_MODE = AIItemProductionManager.GetProductionMode(aiItemProductionInfo, aiPlayerID);
 
-        if(ePRODUCTION_MODE == AIItemProductionManager.PRODUCTION_MODE.NONE)
+        if(ePRODUCTION_MODE == AIItemProductionManager.PRODUCTION_MODE.INFINITY)
         {
             imageItemProductionDefault.color = MainManager.Constants.COLOR_PRODUCTIONMANAGER_INF;
 

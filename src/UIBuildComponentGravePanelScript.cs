@@ -127,13 +127,13 @@ public class UIBuildComponentGravePanelScript : MonoBehaviour
 	public void ButtonActionSelect0()
 	{
 		CurrentSlotIndex = 0;
-		MainManager.UIManager.UINpcSelectionPanelScript.ReInit(ActionLinkNpc, UIManager.POSITION_BUILDCOMPONENTMENU_NORMAL, UINpcSelectionPanelScript.TYPE.GRAVE);
+		MainManager.UIManager.UINpcSelectionPanelScript.ReInit(ActionLinkNpc, UIManager.POSITION_BUILDCOMPONENTMENU_NORMAL, UINpcSelectionPanelScript.TYPE.GRAVE, NTSettings.MAIN_OWNER_ID, BuildComponentGrave);
 		AudioKeys.Play("aui_ui_click00");
 	}
 	public void ButtonActionSelect1()
 	{
 		CurrentSlotIndex = 1;
-		MainManager.UIManager.UINpcSelectionPanelScript.ReInit(ActionLinkNpc, UIManager.POSITION_BUILDCOMPONENTMENU_NORMAL, UINpcSelectionPanelScript.TYPE.GRAVE);
+		MainManager.UIManager.UINpcSelectionPanelScript.ReInit(ActionLinkNpc, UIManager.POSITION_BUILDCOMPONENTMENU_NORMAL, UINpcSelectionPanelScript.TYPE.GRAVE, NTSettings.MAIN_OWNER_ID, BuildComponentGrave);
 		AudioKeys.Play("aui_ui_click00");
 	}
 	public void ButtonActionRemove0()

@@ -102,22 +102,22 @@ public class UIClothChangeMainPanelScript : MonoBehaviour {
 				new Color32(60,60,60,255),
 				new Color32(60,60,60,255));
 
-			uiClothesSlotH.ReInit (this.Npc.NpcLookController.ClothesLookSlotH.WantItemClothes.WantValue,
+			uiClothesSlotH.ReInit ((ItemClothes)this.Npc.NpcLookController.ClothesLookSlotH.WantItemClothes.WantValue,
 				this.Npc.NpcLookController.ClothesLookSlotH.WantColorR.WantValue,
 				this.Npc.NpcLookController.ClothesLookSlotH.WantColorG.WantValue,
 				this.Npc.NpcLookController.ClothesLookSlotH.WantColorB.WantValue);
 	
-			uiClothesSlotS.ReInit (this.Npc.NpcLookController.ClothesLookSlotS.WantItemClothes.WantValue,
+			uiClothesSlotS.ReInit ((ItemClothes)this.Npc.NpcLookController.ClothesLookSlotS.WantItemClothes.WantValue,
 				this.Npc.NpcLookController.ClothesLookSlotS.WantColorR.WantValue,
 				this.Npc.NpcLookController.ClothesLookSlotS.WantColorG.WantValue,
 				this.Npc.NpcLookController.ClothesLookSlotS.WantColorB.WantValue);
 
-			uiClothesSlot0.ReInit (this.Npc.NpcLookController.ClothesLookSlot0.WantItemClothes.WantValue,
+			uiClothesSlot0.ReInit ((ItemClothes)this.Npc.NpcLookController.ClothesLookSlot0.WantItemClothes.WantValue,
 				this.Npc.NpcLookController.ClothesLookSlot0.WantColorR.WantValue,
 				this.Npc.NpcLookController.ClothesLookSlot0.WantColorG.WantValue,
 				this.Npc.NpcLookController.ClothesLookSlot0.WantColorB.WantValue);
 
-			uiClothesSlot1.ReInit (this.Npc.NpcLookController.ClothesLookSlot1.WantItemClothes.WantValue,
+			uiClothesSlot1.ReInit ((ItemClothes)this.Npc.NpcLookController.ClothesLookSlot1.WantItemClothes.WantValue,
 				this.Npc.NpcLookController.ClothesLookSlot1.WantColorR.WantValue,
 				this.Npc.NpcLookController.ClothesLookSlot1.WantColorG.WantValue,
 				this.Npc.NpcLookController.ClothesLookSlot1.WantColorB.WantValue);
@@ -238,7 +238,7 @@ public class UIClothChangeMainPanelScript : MonoBehaviour {
 		// what gets displayed. Later sync calls send the corrected values too.
 		CheckAllWantColors (this.Npc.NpcLookController.ClothesLookSlotH);
 		this.UIClothChangeSelectPanelScript.SetActions(ActionItemSlot, ActionItemSlotHair, ActionColorSlot);
-		this.UIClothChangeSelectPanelScript.ReInit (this.Npc.NpcLookController.ClothesLookSlotH.WantItemClothes.WantValue,
+		this.UIClothChangeSelectPanelScript.ReInit ((ItemClothes)this.Npc.NpcLookController.ClothesLookSlotH.WantItemClothes.WantValue,
 			PSIClothesGeneral.CLOTHES_TYPE.HEAD,
 			this.Npc.NpcLookController.ClothesLookSlotH.WantColorR.WantValue,
 			this.Npc.NpcLookController.ClothesLookSlotH.WantColorG.WantValue,
@@ -251,7 +251,7 @@ public class UIClothChangeMainPanelScript : MonoBehaviour {
 
 		CheckAllWantColors (this.Npc.NpcLookController.ClothesLookSlotS);
 		this.UIClothChangeSelectPanelScript.SetActions(ActionItemSlot, ActionItemSlotHair, ActionColorSlot);
-		this.UIClothChangeSelectPanelScript.ReInit (this.Npc.NpcLookController.ClothesLookSlotS.WantItemClothes.WantValue,
+		this.UIClothChangeSelectPanelScript.ReInit ((ItemClothes)this.Npc.NpcLookController.ClothesLookSlotS.WantItemClothes.WantValue,
 			PSIClothesGeneral.CLOTHES_TYPE.SPECIAL,
 			this.Npc.NpcLookController.ClothesLookSlotS.WantColorR.WantValue,
 			this.Npc.NpcLookController.ClothesLookSlotS.WantColorG.WantValue,
@@ -264,7 +264,7 @@ public class UIClothChangeMainPanelScript : MonoBehaviour {
 
 		CheckAllWantColors (this.Npc.NpcLookController.ClothesLookSlot0);
 		this.UIClothChangeSelectPanelScript.SetActions(ActionItemSlot, ActionItemSlotHair, ActionColorSlot);
-		this.UIClothChangeSelectPanelScript.ReInit (this.Npc.NpcLookController.ClothesLookSlot0.WantItemClothes.WantValue,
+		this.UIClothChangeSelectPanelScript.ReInit ((ItemClothes)this.Npc.NpcLookController.ClothesLookSlot0.WantItemClothes.WantValue,
 			PSIClothesGeneral.CLOTHES_TYPE.SHIRT,
 			this.Npc.NpcLookController.ClothesLookSlot0.WantColorR.WantValue,
 			this.Npc.NpcLookController.ClothesLookSlot0.WantColorG.WantValue,
@@ -277,7 +277,7 @@ public class UIClothChangeMainPanelScript : MonoBehaviour {
 
 		CheckAllWantColors (this.Npc.NpcLookController.ClothesLookSlot1);
 		this.UIClothChangeSelectPanelScript.SetActions(ActionItemSlot, ActionItemSlotHair, ActionColorSlot);
-		this.UIClothChangeSelectPanelScript.ReInit (this.Npc.NpcLookController.ClothesLookSlot1.WantItemClothes.WantValue,
+		this.UIClothChangeSelectPanelScript.ReInit ((ItemClothes)this.Npc.NpcLookController.ClothesLookSlot1.WantItemClothes.WantValue,
 			PSIClothesGeneral.CLOTHES_TYPE.COAT,
 			this.Npc.NpcLookController.ClothesLookSlot1.WantColorR.WantValue,
 			this.Npc.NpcLookController.ClothesLookSlot1.WantColorG.WantValue,

@@ -336,7 +336,7 @@ private static List<Color> animalColorsValid=new List<Color>();
 	{
 		foreach (UIClothChangeItemSlotPanelScript uiItemSlot in uiItemSlots)
 		{
-			uiItemSlot.SetSelected(selected: false);
+			uiItemSlot.SetSelected(isSelected: false);
 		}
 	}
 
@@ -351,15 +351,15 @@ private static List<Color> animalColorsValid=new List<Color>();
 		{
 			if (ColorType == 0 && Tools.CompColor32(cr, uiColorSlot.Color32))
 			{
-				uiColorSlot.SetSelected(selected: true);
+				uiColorSlot.SetSelected(isSelected: true);
 			}
 			if (ColorType == 1 && Tools.CompColor32(cg, uiColorSlot.Color32))
 			{
-				uiColorSlot.SetSelected(selected: true);
+				uiColorSlot.SetSelected(isSelected: true);
 			}
 			if (ColorType == 2 && Tools.CompColor32(cb, uiColorSlot.Color32))
 			{
-				uiColorSlot.SetSelected(selected: true);
+				uiColorSlot.SetSelected(isSelected: true);
 			}
 		}
 	}
@@ -368,7 +368,7 @@ private static List<Color> animalColorsValid=new List<Color>();
 	{
 		foreach (UIClothChangeColorSlotPanelScript uiColorSlot in uiColorSlots)
 		{
-			uiColorSlot.SetSelected(selected: false);
+			uiColorSlot.SetSelected(isSelected: false);
 		}
 	}
 
@@ -406,9 +406,9 @@ private static List<Color> animalColorsValid=new List<Color>();
 
 	private void SetAllButtonsSelectedFalse()
 	{
-		uiSelectButtonCR.SetSelected(value: false);
-		uiSelectButtonCG.SetSelected(value: false);
-		uiSelectButtonCB.SetSelected(value: false);
+		uiSelectButtonCR.SetSelected(isSelected: false);
+		uiSelectButtonCG.SetSelected(isSelected: false);
+		uiSelectButtonCB.SetSelected(isSelected: false);
 	}
 
 	private void SetCButtonSelected()

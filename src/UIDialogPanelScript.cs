@@ -93,7 +93,7 @@ public class UIDialogPanelScript : MonoBehaviour
                 if (interactorNpc != null && targetNpc != null && interactorNpc.NpcAttributeController.HasTrait(NpcTraitManager.TRAIT_TYPE.PACIFIST) && i > 0)
                 {
                     NpcAttributeManager.SKILL_TYPE skillType = (NpcAttributeManager.SKILL_TYPE)dialogAnswers[i].AIDialogText.ActionValues[0];
-                    if (skillType == NpcAttributeManager.SKILL_TYPE.COMBAT || skillType == NpcAttributeManager.SKILL_TYPE.WEAPONS_RANGE)
+                    if (skillType == NpcAttributeManager.SKILL_TYPE.WEAPONS_MEELE || skillType == NpcAttributeManager.SKILL_TYPE.WEAPONS_RANGE)
                     {
                         answerPanel.gameObject.SetActive(value: false);
                     }

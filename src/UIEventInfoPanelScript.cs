@@ -228,11 +228,11 @@ public class UIEventInfoPanelScript : MonoBehaviour
 
         // The end event takes exactly one of the next two branches: the demo variant when
         // DemoState is set, the normal variant otherwise.
-        if (this.AIEvent is AIEventEndEvent && ((AIEventEndEvent)this.AIEvent).DemoState != AIEventEndEvent.DEMO_STATE.NONE)
+        if (this.AIEvent is AIEventEndEvent && ((AIEventEndEvent)this.AIEvent).DemoState != AIEndEventManager.DEMO_STATE.NULL)
         {
             ReInitDemoEndEvent((AIEventEndEvent)this.AIEvent);
         }
-        if (this.AIEvent is AIEventEndEvent && ((AIEventEndEvent)this.AIEvent).DemoState == AIEventEndEvent.DEMO_STATE.NONE)
+        if (this.AIEvent is AIEventEndEvent && ((AIEventEndEvent)this.AIEvent).DemoState == AIEndEventManager.DEMO_STATE.NULL)
         {
             ReInitEndEvent((AIEventEndEvent)this.AIEvent);
         }
@@ -778,7 +778,7 @@ public class UIEventInfoPanelScript : MonoBehaviour
     }
 
     /// <summary>
-    /// ORIGIN and ATTACK_FINAL count every creature of the nest. ATTACK and DEFEND count only
+    /// NEST and ATTACK_FINAL count every creature of the nest. ATTACK and DEFEND count only
     /// creatures whose job state matches the event type.
     /// </summary>
     private void ReInitAnimalNest(AIEventAnimalNest aiEvent)
@@ -786,7 +786,7 @@ public class UIEventInfoPanelScript : MonoBehaviour
         rectTransformList0.gameObject.SetActive(true);
         SetAllInfoMsgPanelsAvtiveFalse();
 
-        if (aiEvent.Type == AIEventAnimalNest.TYPE.ORIGIN)
+        if (aiEvent.Type == AIEventAnimalNest.TYPE.NEST)
         {
             typeSums.Clear();
             typeSumsSorted.Clear();
@@ -1160,7 +1160,7 @@ public class UIEventInfoPanelScript : MonoBehaviour
     {
         // Every type except FIGHT_INMATES shows the event's single npc. FIGHT_INMATES shows both
         // teams, each with its own text.
-        if (aiEvent.Type == AIEventPrisoner.TYPE.PRISONER_ESCAPE)
+        if (aiEvent.Type == AIEventPrisoner.TYPE.PRISONER_JOINED)
         {
             rectTransformList0.gameObject.SetActive(true);
             SetAllInfoMsgPanelsAvtiveFalse();
@@ -1487,11 +1487,11 @@ public class UIEventInfoPanelScript : MonoBehaviour
         if (aiEvent is AIEventEndEvent)
         {
             int index = 0;
-            if (((AIEventEndEvent)this.AIEvent).DemoState != AIEventEndEvent.DEMO_STATE.NONE)
+            if (((AIEventEndEvent)this.AIEvent).DemoState != AIEndEventManager.DEMO_STATE.NULL)
             {
                 index = (int)((AIEventEndEvent)this.AIEvent).DemoState - 1;
             }
-            if (((AIEventEndEvent)this.AIEvent).DemoState == AIEventEndEvent.DEMO_STATE.NONE)
+            if (((AIEventEndEvent)this.AIEvent).DemoState == AIEndEventManager.DEMO_STATE.NULL)
             {
                 index = (int)((AIEventEndEvent)this.AIEvent).State - 1;
             }

@@ -157,7 +157,7 @@ public class UIItemProductionDictionaryEntryPanelScript : MonoBehaviour {
 		AIItemProductionManager.PRODUCTION_MODE pm = AIItemProductionManager.GetProductionMode(AIItemProductionInfo, NTSettings.MAIN_OWNER_ID);
 		
 		
-		if(pm == AIItemProductionManager.PRODUCTION_MODE.NULL){
+		if(pm == AIItemProductionManager.PRODUCTION_MODE.INFINITY){
 			inputFieldCount.textComponent.color = MainManager.Constants.COLOR_TEXT_GENERAL;
 			inputFieldCount2.textComponent.color = MainManager.Constants.COLOR_TEXT_GENERAL;
 		} else if (pm == AIItemProductionManager.PRODUCTION_MODE.UNDER_MIN){

@@ -59,33 +59,33 @@ public class UINetworkSteamInviteSlotPanelScript : MonoBehaviour
         if(stUser.EPersonaState == Steamworks.EPersonaState.k_EPersonaStateOnline)
         {
             
-            this.textName.color = Constants.COLOR_TEXT_GENERAL;
-            this.uiTextMarkPersona.SetColorBack(Constants.COLOR_MAINMENU_BUTTON_SELECTED);
-            this.uiTextMarkPersona.SetColorText(Constants.COLOR_TEXT_GENERAL);
+            this.textName.color = MainManager.Constants.COLOR_TEXT_GENERAL;
+            this.uiTextMarkPersona.SetColorBack(MainManager.Constants.COLOR_MAINMENU_BUTTON_SELECTED);
+            this.uiTextMarkPersona.SetColorText(MainManager.Constants.COLOR_TEXT_GENERAL);
             this.uiTextMarkPersona.SetText("Online");
             this.uiSelectButtonInvite.SetEnabled(true);
         }
         else if(stUser.EPersonaState == Steamworks.EPersonaState.k_EPersonaStateAway)
         {
-            this.textName.color = Constants.COLOR_TEXT_GENERAL;
-            this.uiTextMarkPersona.SetColorBack(Constants.COLOR_MAINMENU_BUTTON_NORMAL);
-            this.uiTextMarkPersona.SetColorText(Constants.COLOR_TEXT_GENERAL);
+            this.textName.color = MainManager.Constants.COLOR_TEXT_GENERAL;
+            this.uiTextMarkPersona.SetColorBack(MainManager.Constants.COLOR_MAINMENU_BUTTON_NORMAL);
+            this.uiTextMarkPersona.SetColorText(MainManager.Constants.COLOR_TEXT_GENERAL);
             this.uiTextMarkPersona.SetText("Away");
             this.uiSelectButtonInvite.SetEnabled(true);
         }
         else if(stUser.EPersonaState == Steamworks.EPersonaState.k_EPersonaStateOffline)
         {
-            this.textName.color = Constants.COLOR_TEXT_GENERAL;
-            this.uiTextMarkPersona.SetColorBack(Constants.COLOR_MAINMENU_BUTTON_DISABLED);
-            this.uiTextMarkPersona.SetColorText(Constants.COLOR_TEXT_GENERAL_DISABLED);
+            this.textName.color = MainManager.Constants.COLOR_TEXT_GENERAL;
+            this.uiTextMarkPersona.SetColorBack(MainManager.Constants.COLOR_MAINMENU_BUTTON_DISABLED);
+            this.uiTextMarkPersona.SetColorText(MainManager.Constants.COLOR_TEXT_GENERAL_DISABLED);
             this.uiTextMarkPersona.SetText("Offline");
             this.uiSelectButtonInvite.SetEnabled(false);
         }
         else
         {
-            this.textName.color = Constants.COLOR_TEXT_GENERAL;
-            this.uiTextMarkPersona.SetColorBack(Constants.COLOR_MAINMENU_BUTTON_DISABLED);
-            this.uiTextMarkPersona.SetColorText(Constants.COLOR_TEXT_GENERAL_DISABLED);
+            this.textName.color = MainManager.Constants.COLOR_TEXT_GENERAL;
+            this.uiTextMarkPersona.SetColorBack(MainManager.Constants.COLOR_MAINMENU_BUTTON_DISABLED);
+            this.uiTextMarkPersona.SetColorText(MainManager.Constants.COLOR_TEXT_GENERAL_DISABLED);
             this.uiTextMarkPersona.SetText("Unknown");
             this.uiSelectButtonInvite.SetEnabled(false);
         }

@@ -131,10 +131,10 @@ public class UINewGameColonistEditPanelScript : MonoBehaviour
             // Shows the spent skill levels against the cap, for example "7/10", in the invalid
             // colour when the set is rejected.
             this.textSkillsMaxValue.text = this.NpcMainMenuInitInfo.START_COLONIST_CURRENT_SKILL_LEVEL.ToString() + "/" + NpcMainManager.START_COLONIST_MAX_SKILL_LEVELS;
-            textSkillsMaxValue.color = NpcMainManager.IsStartSkillsValid(this.NpcMainMenuInitInfo) ? Constants.COLOR_TEXT_GENERAL : Constants.COLOR_TEXT_GENERAL_INVALID;
+            textSkillsMaxValue.color = NpcMainManager.IsStartSkillsValid(this.NpcMainMenuInitInfo) ? MainManager.Constants.COLOR_TEXT_GENERAL : MainManager.Constants.COLOR_TEXT_GENERAL_INVALID;
         }
 
-        UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameReadyPanelScript.UpdatePanelEnabled();
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameReadyPanelScript.UpdatePanelEnabled();
         this.UINewGameSkillInfoPanelScript.SetNull();
         this.UITraitInfoPanelScript.SetNull();
 
@@ -147,7 +147,7 @@ public class UINewGameColonistEditPanelScript : MonoBehaviour
 
     public void ButtonActionOpenTraitSelectMenu(int index)
     {
-        UIManager.UIMainPanelScript.UINewGamePanelScript.SetAllSecondMenusNull();
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.SetAllSecondMenusNull();
         this.UINpcTraitSelectPanelScript.ReInit(this.NpcMainMenuInitInfo.NpcInitInfo.Traits, index);
         this.UINewGameSkillInfoPanelScript.SetNull();
         this.UITraitInfoPanelScript.SetNull();
@@ -165,14 +165,14 @@ public class UINewGameColonistEditPanelScript : MonoBehaviour
         {
             NpcMainManager.RandomizeSkills(this.NpcMainMenuInitInfo);
         }
-        UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
         AudioKeys.Play("aui_ui_click00");
     }
 
     public void DropDownActionGender(int value)
     {
         NpcMainManager.SetNewGenderNpc(this.NpcMainMenuInitInfo, value == 0 ? GENDER.FEMALE : GENDER.MALE);
-        UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
         AudioKeys.Play("aui_ui_checkbox00");
     }
 
@@ -180,49 +180,49 @@ public class UINewGameColonistEditPanelScript : MonoBehaviour
     {
         // Each step is clamped to MENTAL_VALUE_RANGE, so pressing at a limit changes nothing.
         this.NpcMainMenuInitInfo.NpcInitInfo.MentalValues[type] = Mathf.Clamp(this.NpcMainMenuInitInfo.NpcInitInfo.MentalValues[type] + 1, NpcAttributeManager.MENTAL_VALUE_RANGE.x, NpcAttributeManager.MENTAL_VALUE_RANGE.y);
-        UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
         AudioKeys.Play("aui_ui_click00");
     }
 
     public void ButtonActionMinusMentalValue(int type)
     {
         this.NpcMainMenuInitInfo.NpcInitInfo.MentalValues[type] = Mathf.Clamp(this.NpcMainMenuInitInfo.NpcInitInfo.MentalValues[type] - 1, NpcAttributeManager.MENTAL_VALUE_RANGE.x, NpcAttributeManager.MENTAL_VALUE_RANGE.y);
-        UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
         AudioKeys.Play("aui_ui_click00");
     }
 
     public void ButtonActionPlusSkillValue(int type)
     {
         NpcMainManager.ChangeNpcSkillLevel(this.NpcMainMenuInitInfo, type, 1);
-        UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
         AudioKeys.Play("aui_ui_click00");
     }
 
     public void ButtonActionMinusSkillValue(int type)
     {
         NpcMainManager.ChangeNpcSkillLevel(this.NpcMainMenuInitInfo, type, -1);
-        UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
         AudioKeys.Play("aui_ui_click00");
     }
 
     public void ButtonActionPlusTalentSkillValue(int type)
     {
         NpcMainManager.ChangeNpcSkillTalentLevel(this.NpcMainMenuInitInfo, type, 1);
-        UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
         AudioKeys.Play("aui_ui_click00");
     }
 
     public void ButtonActionMinusTalentSkillValue(int type)
     {
         NpcMainManager.ChangeNpcSkillTalentLevel(this.NpcMainMenuInitInfo, type, -1);
-        UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
         AudioKeys.Play("aui_ui_click00");
     }
 
     public void ButtonActionChangeSkinColor(int value)
     {
         NpcMainManager.ChangeApperanceID(this.NpcMainMenuInitInfo, value);
-        UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
         AudioKeys.Play("aui_ui_click00");
     }
     /// <summary>
@@ -254,7 +254,7 @@ public class UINewGameColonistEditPanelScript : MonoBehaviour
             AudioKeys.Play("aui_ui_inputfield00");
         }
         this.NpcMainMenuInitInfo.NpcInitInfo.FirstName = value;
-        UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
     }
 
     public void InputFieldActionLastNameOnCharChange()
@@ -281,7 +281,7 @@ public class UINewGameColonistEditPanelScript : MonoBehaviour
         }
 
         this.NpcMainMenuInitInfo.NpcInitInfo.LastName = value;
-        UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
     }
 
     public void InputFieldActionAgeOnCharChange()
@@ -310,7 +310,7 @@ public class UINewGameColonistEditPanelScript : MonoBehaviour
         if (valid)
         {
             this.NpcMainMenuInitInfo.NpcInitInfo.Age = this.intAge;
-            UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
+            MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
         }
         else
         {
@@ -323,7 +323,7 @@ public class UINewGameColonistEditPanelScript : MonoBehaviour
     public void ButtonActionRandomize()
     {
         NpcMainManager.RandomizeNpcMainMenuInitInfo(this.NpcMainMenuInitInfo);
-        UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
+        MainManager.UIManager.UIMainPanelScript.UINewGamePanelScript.UINewGameColonistsPanelScript.ReInitSpecificNpcInitInfo(this.NpcMainMenuInitInfo);
         AudioKeys.Play("aui_ui_click00");
     }
 

@@ -310,7 +310,7 @@ public class UINpcFaceSetPanelScript : MonoBehaviour
     /// Mask sprites win over face sprites when both flags are set. Radiation, captive and action
     /// images are left unchanged.
     /// </summary>
-    public void ReInitFromItemAnimal(ItemAnimal item, bool isMenuChoose, Sprite spritePassPortCurrent)
+    public void ReInitFromItemAnimal(ItemAnimal item, bool isMenuChoose, Sprite spritePassPortCurrent = null)
     {
         if (item == null)
         {

@@ -205,7 +205,7 @@ public class UITutorialPanelScript : MonoBehaviour {
         CurrentPageIndex = currentPageIndex;
         // The page switcher is rebuilt for the section's page count before ReInitPage selects the
         // current index.
-        uiTutorialPageSwitchPanelScript.ReInit(TutorialManager.CurrentTutorialSection.Pages);
+        uiTutorialPageSwitchPanelScript.ReInit(TutorialManager.CurrentTutorialSection.Pages, CurrentPageIndex);
 
         ReInitPage();
         ReInitMainButtons();

@@ -110,8 +110,8 @@ namespace UnityEngine
 		{
 			Transform old = m_Transform;
 			rt.m_GameObject = this;
-			rt.CopyLocalFrom(old);
 			rt.m_Parent = old.m_Parent;
+			rt.CopyLocalFrom(old);
 			if (old.m_Parent != null) old.m_Parent.m_Children[old.m_Parent.m_Children.IndexOf(old)] = rt;
 			rt.m_Children.AddRange(old.m_Children);
 			foreach (var ch in rt.m_Children) ch.m_Parent = rt;

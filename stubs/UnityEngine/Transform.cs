@@ -21,10 +21,9 @@ namespace UnityEngine
 			m_LocalPosition = o.m_LocalPosition; m_LocalRotation = o.m_LocalRotation; m_LocalScale = o.m_LocalScale;
 		}
 
-		public bool hasChanged { get; set; }
-		public virtual Vector3 localPosition { get => m_LocalPosition; set { m_LocalPosition = value; hasChanged = true; } }
-		public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = value; hasChanged = true; } }
-		public Vector3 localScale { get => m_LocalScale; set { m_LocalScale = value; hasChanged = true; } }
+		public virtual Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
+		public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
+		public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -46,12 +45,12 @@ namespace UnityEngine
 			get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
 			set => localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 		public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
-		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-		public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-		public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
+		public Vector3 forward => rotation * Vector3.forward;
+		public Vector3 right => rotation * Vector3.right;
+		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
 		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
@@ -86,12 +85,9 @@ namespace UnityEngine
 				if (m_Parent != null) { Vector3 ps = m_Parent.lossyScale; m_LocalScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z)); }
 				else m_LocalScale = ws;
 			}
-			hasChanged = true;
 			if (wasActive != gameObject.activeInHierarchy) GameObject.RefreshActivation(gameObject);
-			OnParentChanged();
 		}
 		static float Div(float a, float b) => b == 0f ? a : a / b;
-		internal virtual void OnParentChanged() { }
 		public int GetSiblingIndex() => m_Parent != null ? m_Parent.m_Children.IndexOf(this) : RootIndex();
 		int RootIndex() { int i = 0; foreach (var go in GameObject.s_All) { if (go.m_Transform == this) return i; if (go.m_Transform.m_Parent == null) i++; } return 0; }
 		public void SetSiblingIndex(int index)
@@ -139,13 +135,13 @@ namespace UnityEngine
 		public override Vector3 localPosition
 		{
 			get { Vector2 r = AnchorReference; return new Vector3(r.x + m_AnchoredPosition.x, r.y + m_AnchoredPosition.y, m_Z); }
-			set { Vector2 r = AnchorReference; m_AnchoredPosition = new Vector2(value.x - r.x, value.y - r.y); m_Z = value.z; m_LocalPosition = value; hasChanged = true; }
+			set { Vector2 r = AnchorReference; m_AnchoredPosition = new Vector2(value.x - r.x, value.y - r.y); m_Z = value.z; m_LocalPosition = value; }
 		}
 		public Vector2 anchoredPosition { get => m_AnchoredPosition; set => m_AnchoredPosition = value; }
 		public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
 		public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
 		public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
-		public Vector2 pivot { get => m_Pivot; set { Vector2 d = value - m_Pivot; Vector2 s = rect.size; m_Pivot = value; m_AnchoredPosition += Vector2.Scale(d, s); } }
+		public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
 		public Rect rect
 		{
 			get

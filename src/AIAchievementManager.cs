@@ -501,7 +501,7 @@ public static class AIAchievementManager
 				continue;
 			}
 			bool flag = false;
-			int[] itemsCombined = itemCombinedInfoByID.ItemsCombined;
+			List<int> itemsCombined = itemCombinedInfoByID.ItemsCombined;
 			foreach (int num2 in itemsCombined)
 			{
 				if (num2 == animal.ItemCreature.PSIItem.ID)

@@ -762,22 +762,22 @@ public class AIControllerAnimalNest : AIControllerBase
         List<int> ownerIDs = AIPlayerManager.GetAllAIPlayerIDs();
         float angryFactor = TRandom.Range(GetAIInfo().AIAnimalNestAttackEventInfo.ProbabilityAttackDefaultTarget);
 
-        TChance<object> tc = new TChance<object>();
+        TChance.Clear();
         foreach (int ownerID in ownerIDs)
         {
             if (ownerID == this.AIPlayerDefaultTarget.OwnerID)
             {
-                tc.AddTProbability(ownerID, angryFactor);
+                TChance.AddTProbability(ownerID, angryFactor);
             }
             else
             {
-                tc.AddTProbability(ownerID, (1f - angryFactor) / (ownerIDs.Count - 1));
+                TChance.AddTProbability(ownerID, (1f - angryFactor) / (ownerIDs.Count - 1));
             }
         }
-        tc.Calculate();
+        TChance.Calculate();
         // This returns an owner ID. The caller resolves it and handles a null player.
-        int result = (int)tc.GetWithProbability();
-        tc.Clear();
+        int result = (int)TChance.GetWithProbability();
+        TChance.Clear();
         return result;
     }
     //REMOVE LOGIK
@@ -1139,7 +1139,7 @@ public class AIControllerAnimalNest : AIControllerBase
         if (AICCreatureStateController.GetState<JOB_STATE>(creature) == JOB_STATE.ATTACK) return;
 
         AICAnimalNestDefendEventController.TryAddDamageDealerInfo(
-            AIPlayerThis.OwnerID, damageDealer, damage, creature.transform.position, IS_BUILDING: false);
+            AIPlayerThis.OwnerID, damageDealer, damage, creature.transform.position, false);
     }
     public static void TryAddDamageDealerInfoBuildComponent(BuildComponent buildComponent, object damageDealer, float damage)
     {
@@ -1158,7 +1158,7 @@ public class AIControllerAnimalNest : AIControllerBase
         if (this != buildComponent.LinkedAIController) return;
 
         AICAnimalNestDefendEventController.TryAddDamageDealerInfo(
-            AIPlayerThis.OwnerID, damageDealer, damage, buildComponent.BuildComponentStatusController.GetAimMiddlePosition(), IS_BUILDING:true);
+            AIPlayerThis.OwnerID, damageDealer, damage, buildComponent.BuildComponentStatusController.GetAimMiddlePosition(), false);
     }
 
     public override string GetName()

@@ -403,7 +403,7 @@ public class AIControllerNpcGroup : AIControllerBase
 
         foreach (AICEventTriggerController.AICEventTriggerInfo info in invokedInfos)
         {
-            if (info.TriggerAction == AICEventTriggerController.TRIGGER_ACTION.REMOVE_EVENT)
+            if (info.TriggerAction == AICEventTriggerController.TRIGGER_ACTION.LEAVE)
             {
                 AIEventManager.NT_TryAIEventRemoveServer(EventID, AIEvent.REMOVE_REASON.FAILED_WA);
             }

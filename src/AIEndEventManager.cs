@@ -432,7 +432,7 @@ public static class AIEndEventManager
 			return;
 		}
 
-		MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.ReInit(aie_, startLoading: false);
+		MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.ReInit(aie_, isFromClick: false);
 	}
 
 	public static bool isWFSA = false;
@@ -921,7 +921,7 @@ public static class AIEndEventManager
 			return;
 		}
 
-		MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.ReInit(aie_, startLoading: false);
+		MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.ReInit(aie_, isFromClick: false);
 	}
 
 	public static void NT_AIEventDemoEndEventUpdateStartTestClient()

@@ -263,7 +263,7 @@ public static class AIMapPointStructureManager
 		// found there, it falls back to the block at index zero.
 		var idx = new Vector3Int(mapKey.x * CHUNK_SIZE_MAP_POINTS + CHUNK_SIZE_MAP_POINTS / 2, (mapKey.y + 1) * 3 - 1, mapKey.z * CHUNK_SIZE_MAP_POINTS + CHUNK_SIZE_MAP_POINTS / 2);
 		var t = TF.GetTerrainBlockAtIndex(idx);
-		return (t) ? t : TF.GetTerrainBlockAtIndex(Vector3Int.zero);
+		return (t != null) ? t : TF.GetTerrainBlockAtIndex(Vector3Int.zero);
 	}
 
 	/// <summary>

@@ -561,7 +561,7 @@ public static class AIMedicalManager
             return false;
         }
 
-        return npcJobSect.Type == NpcJobManager.NpcJobSection.JOB_TYPE.NONE && AIPlayerMedicalInfos[npc.NTIdentity.OwnerID].IsAIDoctorInfoEnabled(npc.NTIdentity.ID);
+        return npcJobSect.Type == NpcJobManager.NPCJOB_SECTION.DOCTOR && AIPlayerMedicalInfos[npc.NTIdentity.OwnerID].IsAIDoctorInfoEnabled(npc.NTIdentity.ID);
     }
 
     public static bool IsNpcDoctorJobForced(Npc npc)

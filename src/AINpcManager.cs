@@ -35,6 +35,7 @@ public static class AINpcManager
         SPACE_SHIP,
         TAMED,
         CAGED,
+        KILLED,
     }
 
     public enum SCHEDULE_TYPE

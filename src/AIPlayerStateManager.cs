@@ -227,9 +227,9 @@ public static class AIPlayerStateManager
 		vizualizer.gameObject.SetActive (true);
 		vizualizer.transform.position = nts.Position;
 		PlayerInteractController.MPCONTROL_TYPE mpControlType = (PlayerInteractController.MPCONTROL_TYPE)nts.Type;
-		// Type values outside MOVE, ATTACK and DEFEND skip ReInit and keep the prefab's materials.
+		// Type values outside DEFAULT, ATTACK and DEFEND skip ReInit and keep the prefab's materials.
 		switch (mpControlType) {
-		case PlayerInteractController.MPCONTROL_TYPE.MOVE:
+		case PlayerInteractController.MPCONTROL_TYPE.DEFAULT:
 			vizualizer.ReInit (
 				aiPlayer.AIPlayerMaterialContainer.BuildComponentVizualizerMaterialInfo.MaterialMPControlBannerValid,
 				aiPlayer.AIPlayerMaterialContainer.BuildComponentVizualizerMaterialInfo.MaterialMPControlCircleValid

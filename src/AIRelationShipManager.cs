@@ -3412,7 +3412,7 @@ public static partial class AIRelationShipManager {
     private static void TryCreateRelationShipPanels(Npc npc, NpcRelationShipInfo n, ItemSRExpire item)
     {
         bool isMain = IsMainPlayerInvolved(npc, n);
-        if (Settings.RELATIONSHIP_ACTION_PENAL_MODE == Settings.RELATIONSHIP_ACTIONPENAL_MODE.NONE)
+        if (Settings.RELATIONSHIP_ACTION_PENAL_MODE == Settings.RELATIONSHIP_ACTIONPENAL_MODE.OFF)
         {
             return;
         }

@@ -888,7 +888,7 @@ public static class AISF
         }
 
         //Case Forest
-        List<AIMapManager.AIMapSection> aIMapSections = AIMapManager.GetAIMapSectionsSorted(0, null, AIMapManager.SORT_MODE.ALL_NO_MAPBORDER);
+        List<AIMapManager.AIMapSection> aIMapSections = AIMapManager.GetAIMapSectionsSorted(0, null, AIMapManager.SORT_MODE.ALL_NO_MAPBORDER, AIMapManager.SORT_MODE2.NULL);
         // With no map sections, fall back to a random standing tree anywhere. That tree skips the
         // density test in CheckTerrainTreeValidWildFire.
         if(aIMapSections.Count == 0)

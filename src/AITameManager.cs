@@ -1712,7 +1712,7 @@ public static class AITameManager
 
             if (npc != null)
             {
-                if (type == MoodFunctions.NPC_DESTROY_TYPE.DESTROYED)
+                if (type == MoodFunctions.NPC_DESTROY_TYPE.BURRIED_CHEAP)
                 {
                     MoodManager.NTAddSMExpireSelf(npc.NpcStatusController, 218, timeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, int.MinValue, float.MinValue);
                 }

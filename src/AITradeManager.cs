@@ -550,7 +550,7 @@ public static class AITradeManager {
         AINpcGroupInteractionInfo aiGroupInfo = AINpcCreateManager.GetAINpcGroupInteractionInfo(aiInfo.AINpcGroupInteractionInfoKS);
         //From RadioMessage
         if (aiInfoRadioMessage != null) {
-            if (aiInfoRadioMessage.AIRadioMessageInfo.MessageType == AIRadioMessageManager.MESSAGE_TYPE.MESSAGE_XYZ) {
+            if (aiInfoRadioMessage.AIRadioMessageInfo.MessageType == AIRadioMessageManager.MESSAGE_TYPE.TRADING_CARAVAN) {
                 foreach (AINpcGroupInteractionInfo.AINpcGroupTraderInfo a in aiGroupInfo.AINpcGroupTraderInfos) {
                     foreach (int B in aiInfoRadioMessage.SlotsSelected) {
                         if (a.TradeIcon == aiInfoRadioMessage.AIRadioMessageInfo.AIRadioMessageOptionControllers[aiInfoRadioMessage.FactionIndex].AIRadioMessageOptions[B].TradeIcon) {

@@ -109,7 +109,7 @@ public class BuildComponentCraft : BuildComponentConsumer
         }
 
         NpcJobBuildComponentAction npcJob = npc.NpcJobController.CurrentJob as NpcJobBuildComponentAction;
-        if (npcJob == null || npcJob.Type != NpcJobBuildComponentAction.JOB_ACTION_TYPE.ADD_ITEM || npcJob.TerrainPathNavigator == null)
+        if (npcJob == null || npcJob.Type != NpcJobBuildComponentAction.TYPE.CRAFT || npcJob.TerrainPathNavigator == null)
         {
             return Vector3.zero;
         }

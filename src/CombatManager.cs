@@ -1410,7 +1410,7 @@ public static partial class CombatManager
         }
     }
 
-    public static void DamageBuildComponent(BuildComponent buildComponent, float currentHealth, float fireDamage, long timeStamp, object damageDealer)
+    public static void DamageBuildComponent(BuildComponent buildComponent, float currentHealth, float fireDamage, long timeStamp, object damageDealer = null)
     {
         buildComponent.BCR.DamageBuildComponent(currentHealth, timeStamp, damageDealer);
         buildComponent.BCM.AddFireDamage(fireDamage);
@@ -3860,7 +3860,7 @@ public static partial class CombatManager
         ExplodeStatusControllerBuildComponentsServer(combatExplosionEffectInfosBuildComponents, damageDealer);
     }
 
-    public static void DamageTerrainTreeFromCombatInfoLightingStrike(TerrainTreeStatusController statusControllerTarget, float fireDamage, float igniteDamage, Vector2 firePower, float fireIgniteTime, object damageDealer)
+    public static void DamageTerrainTreeFromCombatInfoLightingStrike(TerrainTreeStatusController statusControllerTarget, float fireDamage, float igniteDamage, Vector2 firePower, float fireIgniteTime, object damageDealer = null)
     {
         DamageTerrainTreeFromCombatInfoFlame(statusControllerTarget, fireDamage, igniteDamage, firePower, fireIgniteTime, damageDealer);
     }

@@ -1152,7 +1152,7 @@ public class CreatureJobCombatMelee : CreatureJob
 	/// Job choice for AI combat. Plants and containers get a random end facing in the range -180 to
 	/// 180 degrees. An immobilized target turns the job into EXECUTE.
 	/// </summary>
-	public static JobSelectInfo CreateJobSelectInfoAI(Creature creature, StatusController statusControllerTarget, bool isExecute, float endRotation = -1f)
+	public static JobSelectInfo CreateJobSelectInfoAI(Creature creature, StatusController statusControllerTarget, bool isExecute = false, float endRotation = -1f)
 	{
 		JobSelectInfo jobSelectInfo = new JobSelectInfo(NpcJobInfo);
 		if (creature is Animal)
@@ -1564,7 +1564,7 @@ public class CreatureJobCombatMelee : CreatureJob
 		// The command check runs even when terrainBlock is null. Blocked reasons are shown before
 		// the no-path reason.
 		AITameManager.AnimalCommandInfoStruct animalCommandInfoStruct = AITameManager.CheckAnimalCommandInfo(animal, trustActionType, animal.NTIdentity.OwnerID, terrainBlock);
-		if (animalCommandInfoStruct.AnimalCommandInvalid == AITameManager.ANIMAL_COMMAND_INVALID.DONT)
+		if (animalCommandInfoStruct.AnimalCommandInvalid == AITameManager.ANIMAL_COMMAND_INVALID.NULL)
 		{
 			return jobSelectInfo.RetNull();
 		}

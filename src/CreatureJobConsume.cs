@@ -2548,9 +2548,9 @@ public class CreatureJobConsume : CreatureJob
         ItemContainer itemContainerCorpse = creatureToEat.LinkedMoveController.MoveControllerAsItemInfo.LinkedItemContainer;
         string retMsg = LanguageManager.GetEntry("colonist_job_eatcorpse_command");
         AITameManager.AnimalCommandInfoStruct animalCommandInfoStruct = AITameManager.CheckAnimalCommandInfo(animal, trustActionType, animal.NTIdentity.OwnerID, itemContainerCorpse.TerrainBlock);
-        // A dead command state gives a null info, so nothing is offered. Every other failure still
+        // A NULL command state gives no trust action, so nothing is offered. Every other failure still
         // gives a message.
-        if (animalCommandInfoStruct.AnimalCommandInvalid == AITameManager.ANIMAL_COMMAND_INVALID.DEAD)
+        if (animalCommandInfoStruct.AnimalCommandInvalid == AITameManager.ANIMAL_COMMAND_INVALID.NULL)
         {
             return jobSelectInfo.RetNull();
         }

@@ -1079,13 +1079,13 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
         CreateFromNTS(nts);
     }
 
-    public static JobSelectInfo CreateJobSelectInfoNpcTarget(Creature creature, TerrainBlock terrainBlockTarget, byte jobType, float waitTime, List<TerrainBlock> blockedPathBlocks = null)
+    public static JobSelectInfo CreateJobSelectInfoNpcTarget(Creature creature, TerrainBlock terrainBlockTarget, byte jobType = 0, float waitTime = WAITTIME_GOTOCOLONY, List<TerrainBlock> blockedPathBlocks = null)
     {
         JobSelectInfo jsi = new JobSelectInfo(JobInfo);
         return CreateJobSelectInfo(creature, terrainBlockTarget, COMMAND_TYPE.NORMAL, jobType, waitTime);
     }
 
-    public static JobSelectInfo CreateJobSelectInfoNpcTarget(Creature creature, TerrainBlock terrainBlockTarget, COMMAND_TYPE commandType, byte jobType, float waitTime, List<TerrainBlock> blockedPathBlocks = null)
+    public static JobSelectInfo CreateJobSelectInfoNpcTarget(Creature creature, TerrainBlock terrainBlockTarget, COMMAND_TYPE commandType, byte jobType = 0, float waitTime = WAITTIME_GOTOCOLONY, List<TerrainBlock> blockedPathBlocks = null)
     {
         JobSelectInfo jsi = new JobSelectInfo(JobInfo);
         return CreateJobSelectInfo(creature, terrainBlockTarget, commandType, jobType, waitTime);
@@ -1111,7 +1111,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
         return CreateJobSelectInfo(creature, terrainBlock, COMMAND_TYPE.NORMAL, jobType, waitTime);
     }
 
-    public static JobSelectInfo CreateJobSelectInfoNpcWatchCheck(Creature creature, byte jobType, float waitTime, int range, List<TerrainBlock> blockedPathBlocks = null)
+    public static JobSelectInfo CreateJobSelectInfoNpcWatchCheck(Creature creature, byte jobType, float waitTime, int range = Creature.MAX_ADDITIONAL_VOLUME_DIF, List<TerrainBlock> blockedPathBlocks = null)
     {
         JobSelectInfo jsi = new JobSelectInfo(JobInfo);
         TerrainBlock terrainBlock = null;
@@ -1255,7 +1255,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
 
         // Connected with potential commands
         AITameManager.AnimalCommandInfoStruct tecs = AITameManager.CheckAnimalCommandInfo(animal, trustActionType, animal.NTIdentity.OwnerID, terrainBlockTarget);
-        if (tecs.AnimalCommandInvalid == AITameManager.ANIMAL_COMMAND_INVALID.NONE)
+        if (tecs.AnimalCommandInvalid == AITameManager.ANIMAL_COMMAND_INVALID.NULL)
         {
             return jsi.RetNull();
         }
@@ -1346,7 +1346,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
 
         // Connected with potential commands
         AITameManager.AnimalCommandInfoStruct tecs = AITameManager.CheckAnimalCommandInfo(animal, trustActionType, animal.NTIdentity.OwnerID, terrainBlockTarget);
-        if (tecs.AnimalCommandInvalid == AITameManager.ANIMAL_COMMAND_INVALID.NONE)
+        if (tecs.AnimalCommandInvalid == AITameManager.ANIMAL_COMMAND_INVALID.NULL)
         {
             return jsi.RetNull();
         }

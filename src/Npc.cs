@@ -304,7 +304,7 @@ public class Npc : Creature
         }
     }
 
-    public void SetRelationShipTalkImageActive(UIIconNpcNamePanelScript.RS_TYPE rsType, UIIconNpcNamePanelScript.RS_COLOR_TYPE rsColorType, bool isShowMsg)
+    public void SetRelationShipTalkImageActive(UIIconNpcNamePanelScript.RS_TYPE rsType, UIIconNpcNamePanelScript.RS_COLOR_TYPE rsColorType, bool isShowMsg = true)
     {
         if(UIIconNpcNamePanelScript != null)
         {

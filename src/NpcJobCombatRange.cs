@@ -1164,7 +1164,7 @@ public class NpcJobCombatRange : CreatureJob
 	}
 
 	public static JobSelectInfo CreateJobSelectInfoAI(Creature creature, TerrainBlock terrainBlockTargetMine,
-		StatusController statusControllerTarget, bool isExecute, float endRotation = -1, bool isContinueJob = false, bool isAvoidFire = false)
+		StatusController statusControllerTarget, bool isExecute = false, float endRotation = -1, bool isContinueJob = false, bool isAvoidFire = false)
 	{
 		if (creature is Npc)
 		{

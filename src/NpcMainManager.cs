@@ -8,6 +8,9 @@ public static class NpcMainManager
     public static int START_NPC_COUNT = 3;
 
     public static int MAX_START_PETS_COUNT = 3;
+
+    // Squared keep-out radius around client start points, the 10 blocks the terrain creator keeps free.
+    public const float CLIENT_MODULATEFIELDS_HIDE_SQR_DISTANCE = 10f * 10f;
     public static int START_PET_COUNT = 1;
     /// <summary>
     /// The client start info.

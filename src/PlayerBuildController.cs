@@ -305,7 +305,7 @@ public class PlayerBuildController : MonoBehaviour
         {
             // The roof hint shows only while the roof manager has no build mode yet. Otherwise an
             // empty hint line is passed.
-            MainManager.UIManager.UIContructionInfoPanelScript.ReInitBuild(this, itemBuildComponent, contructionInfoPose, BuildingManager.BUILD_MAT_TYPE.ROOFS, BuildingManager.BUILD_MAT_TYPE.NULL, isMoveFurniture, new String[] { MainManager.BuildingManager.BuildRoofManager.CurrentRoofBuildMode == MODE.NULL ? TKeySpriteDecoder.BUILD_ROOF_MSG1 : "" });
+            MainManager.UIManager.UIContructionInfoPanelScript.ReInitBuild(this, itemBuildComponent, contructionInfoPose, BuildingManager.BUILD_MAT_TYPE.ROOFS, BuildingManager.BUILD_MAT_TYPE.NULL, isMoveFurniture, new String[] { MainManager.BuildingManager.BuildRoofManager.CurrentRoofBuildMode == BuildRoofManager.ROOFBUILDMODE.CUSTOM ? TKeySpriteDecoder.BUILD_ROOF_MSG1 : "" });
             BCType = BC_TYPE.ROOF;
         }
 
@@ -1063,7 +1063,7 @@ public class PlayerBuildController : MonoBehaviour
         }
         else
         {
-            if (MainManager.BuildingManager.BuildRoofManager.CurrentRoofBuildMode == MODE.NULL)
+            if (MainManager.BuildingManager.BuildRoofManager.CurrentRoofBuildMode == BuildRoofManager.ROOFBUILDMODE.CUSTOM)
             {
                 infoMsgMsgsFound.Add(TKeySpriteDecoder.BUILD_ROOF_MSG1);
             }

@@ -16,7 +16,7 @@ public static class STClientUpdateManager
 
 	private static SyncTimerCoolDown syncTimerUpdate = new SyncTimerCoolDown(0.15f);
 	private static SyncTimerOneLoop syncTimerLoadingImages = new SyncTimerOneLoop(0.5f);
-	private static Quaternion rotationLoadingImages = new Quaternion();
+	public static Quaternion rotationLoadingImages = new Quaternion();
 	private static List<STClientUpdateInfo> STClientUpdateInfos = new List<STClientUpdateInfo>();
 
 	/// <summary>

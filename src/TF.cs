@@ -779,10 +779,12 @@ public static class TF
 
     /// <summary>
     /// A cave can be mined into an active block inside the border that has an active block above.
+    /// Returns that block when valid, else null.
     /// </summary>
-    public static void IsTerrainBlockValidMineCave(TerrainBlock terrainBlock, ref bool isValid)
+    public static TerrainBlock IsTerrainBlockValidMineCave(TerrainBlock terrainBlock, ref bool isValid)
     {
         isValid = IsMineCaveBlock(terrainBlock) && TerrainBlockTopBlock(terrainBlock) != null && TerrainBlockTopBlock(terrainBlock).IsActive;
+        return isValid ? terrainBlock : null;
     }
 
     /// <summary>

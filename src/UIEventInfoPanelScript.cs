@@ -333,7 +333,7 @@ public class UIEventInfoPanelScript : MonoBehaviour
 
         // Special events always use the normal colour, whatever their ColorType. A ColorType
         // outside the three branches leaves the colour and description from the previous event.
-        if ((this.AIEvent.ItemAIEvent.ColorType == AIEventManager.COLORTYPE.NORMAL || this.AIEvent.IsSpecialEvent()) )
+        if ((this.AIEvent.ItemAIEvent.ColorType == AIEventManager.COLORTYPE.DEFAULT || this.AIEvent.IsSpecialEvent()) )
         {
             textTitle.color = MainManager.Constants.COLOR_AIEVENTINFO_TEXT_TITLE_NORMAL;
             textInfo0.text = LanguageManager.ReplaceColors(this.AIEvent.ItemAIEvent.Description, true, MainManager.Constants.COLOR_AIEVENTINFO_TEXT_TITLE_NORMAL);
@@ -933,9 +933,9 @@ public class UIEventInfoPanelScript : MonoBehaviour
         typeSums.Clear();
         typeSumsSorted.Clear();
 
-        // The target component is shown only for TRIGGER and ATTACK, each with its own title. Any
+        // The target component is shown only for DEFEND and ATTACK, each with its own title. Any
         // other type shows only the creature tally.
-        if (aiEvent.Type == AIEventAnimalDefend.TYPE.TRIGGER)
+        if (aiEvent.Type == AIEventAnimalDefend.TYPE.DEFEND)
         {
             uiShowTargetkComponent.gameObject.SetActive(true);
             uiShowTargetkComponent.ReInit(aiEvent, aiEvent.AIController);

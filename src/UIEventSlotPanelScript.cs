@@ -96,7 +96,7 @@ public class UIEventSlotPanelScript : MonoBehaviour, IPointerEnterHandler, IEven
         {
             AIEventQuest aiEventQuest = this.AIEvent as AIEventQuest;
 
-            if (aiEventQuest.Type == AIEvent.TYPE.AIMP_INV_QUEST)
+            if (aiEventQuest.Type == AIEventQuest.TYPE.MP_INVITE)
             {
                 this.imageMPInvite.enabled = true;
             }
@@ -261,14 +261,14 @@ public class UIEventSlotPanelScript : MonoBehaviour, IPointerEnterHandler, IEven
     }
 
     /// <summary>
-    /// White and special events share the neutral color; any unlisted color type also falls back to
+    /// Default and special events share the neutral color; any unlisted color type also falls back to
     /// neutral.
     /// </summary>
     private Color GetColorNormal()
     {
         if (this.AIEvent != null)
         {
-            if (this.AIEvent.ItemAIEvent.ColorType == AIEventManager.COLORTYPE.WHITE || this.AIEvent.IsSpecialEvent())
+            if (this.AIEvent.ItemAIEvent.ColorType == AIEventManager.COLORTYPE.DEFAULT || this.AIEvent.IsSpecialEvent())
             {
                 return MainManager.Constants.COLOR_AIEVENTINFO_BUTTON_NORMAL;
             }
@@ -289,7 +289,7 @@ public class UIEventSlotPanelScript : MonoBehaviour, IPointerEnterHandler, IEven
     {
         if (this.AIEvent != null)
         {
-            if (this.AIEvent.ItemAIEvent.ColorType == AIEventManager.COLORTYPE.WHITE || this.AIEvent.IsSpecialEvent())
+            if (this.AIEvent.ItemAIEvent.ColorType == AIEventManager.COLORTYPE.DEFAULT || this.AIEvent.IsSpecialEvent())
             {
                 return MainManager.Constants.COLOR_AIEVENTINFO_BUTTON_HIGHLIGHT;
             }
@@ -310,7 +310,7 @@ public class UIEventSlotPanelScript : MonoBehaviour, IPointerEnterHandler, IEven
     {
         if (this.AIEvent != null)
         {
-            if (this.AIEvent.ItemAIEvent.ColorType == AIEventManager.COLORTYPE.WHITE || this.AIEvent.IsSpecialEvent())
+            if (this.AIEvent.ItemAIEvent.ColorType == AIEventManager.COLORTYPE.DEFAULT || this.AIEvent.IsSpecialEvent())
             {
                 return MainManager.Constants.COLOR_AIEVENTINFO_BUTTON_SELECTED;
             }

@@ -289,7 +289,7 @@ public partial class UIIconHealthPanelScript : MonoBehaviour
 
         switch (aiController.State)
         {
-            case AIControllerAnimalCarrion.STATE.WAIT:
+            case AIControllerAnimalCarrion.STATE.DEFAULT:
                 {
                     break;
                 }
@@ -313,7 +313,7 @@ public partial class UIIconHealthPanelScript : MonoBehaviour
 
         switch (aiController.State)
         {
-            case AIControllerAnimalGroup.STATE.WAIT:
+            case AIControllerAnimalGroup.STATE.DEFAULT:
                 {
                     isHerdDefault = true;
 
@@ -360,8 +360,8 @@ public partial class UIIconHealthPanelScript : MonoBehaviour
 
         switch(aiControllerDefend.State)
         {
-            // Only idle defence sets isWarning, which makes the health bar use the warning colour.
-            case AIControllerAnimalDefend.STATE.DEFEND_IDLE:
+            // Only DEFEND sets isWarning, which makes the health bar use the warning colour.
+            case AIControllerAnimalDefend.STATE.DEFEND:
             {
                 isWarning = true;
                 ImageAttackSign.enabled = true;
@@ -391,7 +391,7 @@ public partial class UIIconHealthPanelScript : MonoBehaviour
 
         switch (aiControllerAttack.State)
         {
-            case AIControllerAnimalAttack.STATE.WAIT:
+            case AIControllerAnimalAttack.STATE.PREPARE:
                 {
                     ImageAttackSign.enabled = true;
                     ImageAttackSign.color = colorSignAttack;
@@ -429,7 +429,7 @@ public partial class UIIconHealthPanelScript : MonoBehaviour
         // Nest signs keep whatever colour was last set and change only the sprite.
         AIControllerAnimalNest.JOB_STATE nestJobState = aiControllerNest.AICCreatureStateController.GetState<AIControllerAnimalNest.JOB_STATE>(creature);
         ImageAttackSign.enabled = true;
-        if (nestJobState == AIControllerAnimalNest.JOB_STATE.IDLE)
+        if (nestJobState == AIControllerAnimalNest.JOB_STATE.GUARD)
         {
             ImageAttackSign.sprite = spriteAttackInsects;
         }
@@ -528,7 +528,7 @@ public partial class UIIconHealthPanelScript : MonoBehaviour
         else if (aiController is AIControllerAnimalAttack)
         {
             AIControllerAnimalAttack animalAttack = aiController as AIControllerAnimalAttack;
-            return (animalAttack.State == AIControllerAnimalAttack.STATE.WAIT || animalAttack.State == AIControllerAnimalAttack.STATE.ATTACK);
+            return (animalAttack.State == AIControllerAnimalAttack.STATE.PREPARE || animalAttack.State == AIControllerAnimalAttack.STATE.ATTACK);
         }
         else if (aiController is AIControllerAnimalCarrion)
         {
@@ -547,7 +547,7 @@ public partial class UIIconHealthPanelScript : MonoBehaviour
             AIControllerAnimalGroup aiControllerHerd = (AIControllerAnimalGroup)aiController;
 
             // A waiting group counts as attacking because its herd sign is shown.
-            if (aiControllerHerd.State == AIControllerAnimalGroup.STATE.WAIT)
+            if (aiControllerHerd.State == AIControllerAnimalGroup.STATE.DEFAULT)
             {
                 return true;
             }

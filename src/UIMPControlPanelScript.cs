@@ -172,7 +172,7 @@ public class UIMPControlPanelScript : MonoBehaviour
             return;
         }
 
-        if (type == PlayerInteractController.MPCONTROL_TYPE.NORMAL)
+        if (type == PlayerInteractController.MPCONTROL_TYPE.DEFAULT)
         {
             this.uiSelectButtonMPTypeDefault.SetSelected(true);
         }

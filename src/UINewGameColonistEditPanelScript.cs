@@ -114,7 +114,7 @@ public class UINewGameColonistEditPanelScript : MonoBehaviour
                 npcSkillNew.SetNewValueServer(npcMainMenuInitInfo.NpcInitInfo.SkillValues[i].Value, ref level);
                 npcSkillNew.SetNewLevel(level, 0);
                 npcSkillNew.TalentLevel = npcMainMenuInitInfo.NpcInitInfo.SkillValues[i].TalentLevel;
-                this.uiNpcSkillValuePanelScripts[i].ReInitFromNpcSkill(null, npcSkillNew, datagratedSkill: NpcTraitManager.CheckTraitsDisablingSkills(npcSkillNew.SkillType, npcMainMenuInitInfo.NpcInitInfo.Traits));
+                this.uiNpcSkillValuePanelScripts[i].ReInitFromNpcSkill(null, npcSkillNew, isDisabledByInitInfo: NpcTraitManager.CheckTraitsDisablingSkills(npcSkillNew.SkillType, npcMainMenuInitInfo.NpcInitInfo.Traits));
             }
 
             // The trait count must not exceed the number of trait panels. Leftover panels are not

@@ -171,7 +171,7 @@ public class UINewGamePanelScript : MonoBehaviour
 
         AIDifficultyManager.SetDifficultyNewGameMenu(nts.Difficulty); 
         AIDifficultyManager.ResetPeaceTimeDays(nts.PeaceDays);
-        Settings.SetTechSpeedMode(nts.TechSpeed);
+        Settings.SetTechSpeedMode((Settings.TECHSPEEDMODE)nts.TechSpeed);
       
 
         this.UINewGameScenarioPanelScript.ReInitFromNTS();

@@ -356,7 +356,7 @@ public class UIQuestMainPanelScript : MonoBehaviour
                     string invCountRich = "<b><color=#" + ((invCountT >= info.Count) ? colorStrPos : colorStrNeg) + ">(" + invCountT + "/" + info.Count + ")</color></b>";
     
                     string rawItemCountTitle = LanguageManager.GetEntryAndReplaceValues("aiquest_task_get_items_title", new string[]{"<b>" + info.Count + " " + ItemDataBase.GetItemByID(info.ItemID).PSIItem.Title + "</b>"});
-                    this.taskInfos.Add(new TaskInfo(){Msg = rawItemCountTitle + " " + invCountRich, CompleteState = (invCountT >= info.Count) ? AIQuestController.TASK_COMPLETE_STATE.COMPLETED : AIQuestController.TASK_COMPLETE_STATE.OPEN});
+                    this.taskInfos.Add(new TaskInfo(){Msg = rawItemCountTitle + " " + invCountRich, CompleteState = (invCountT >= info.Count) ? AIQuestController.TASK_COMPLETE_STATE.COMPLETED : AIQuestController.TASK_COMPLETE_STATE.NULL});
                 }
             }
             else

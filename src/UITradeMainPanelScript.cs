@@ -1076,7 +1076,7 @@ public class UITradeMainPanelScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A SEND event opens your own offer for cancelling. RECEIVE and COUNTEROFFER events open it
+	/// An OFFER event opens your own offer for cancelling. RECEIVE and COUNTEROFFER events open it
 	/// for accepting. Other types, or an offer ID that no longer exists, do nothing.
 	/// </summary>
 	public void OpenFromAIEvent(AIEventPlayerTrade aiEvent)
@@ -1086,7 +1086,7 @@ public class UITradeMainPanelScript : MonoBehaviour
 		{
 			return;
 		}
-		if (aiEvent.Type == AIEventPlayerTrade.TYPE.SEND)
+		if (aiEvent.Type == AIEventPlayerTrade.TYPE.OFFER)
 		{
 			this.ReInitAIPlayerCancelOffer(tradeInfo, UITradeMainPanelScript.MODE.AIPLAYER_CANCEL_OFFER);
 			return;

@@ -32,6 +32,7 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
+		internal RenderTexture() : this(Screen.width, Screen.height, 24) { }
 		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; }
 		public static RenderTexture active { get; set; }
 	}

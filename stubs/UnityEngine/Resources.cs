@@ -9,7 +9,6 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		const int PlaceholderSize = 512;
 		static readonly string[] s_TextExtensions = { ".json", ".txt", ".bytes", ".csv", ".xml", ".html", ".htm", ".yaml", ".fnt" };
 		static readonly Dictionary<(string, Type), Object> s_Placeholders = new Dictionary<(string, Type), Object>();
 
@@ -42,12 +41,8 @@ namespace UnityEngine
 		static Object Placeholder(Type type, string name)
 		{
 			Object o;
-			if (type == typeof(Sprite))
-			{
-				var tex = new Texture2D(PlaceholderSize, PlaceholderSize) { name = name };
-				o = Sprite.Create(tex, new Rect(0f, 0f, PlaceholderSize, PlaceholderSize), new Vector2(0.5f, 0.5f));
-			}
-			else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(PlaceholderSize, PlaceholderSize);
+			if (type == typeof(Sprite)) { var sprite = new Sprite(); sprite.texture.name = name; o = sprite; }
+			else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D();
 			else if (type == typeof(Material)) o = new Material();
 			else if (type == typeof(Mesh)) o = new Mesh();
 			else if (type == typeof(AudioClip)) o = new AudioClip();

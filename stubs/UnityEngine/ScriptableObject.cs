@@ -12,6 +12,7 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] m_Bytes;
+		internal TextAsset() : this(new byte[0]) { }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public string text
 		{

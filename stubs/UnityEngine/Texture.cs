@@ -27,6 +27,9 @@ namespace UnityEngine
 		Color32[] m_Pixels { get => m_Data ??= new Color32[Math.Max(0, m_Width * m_Height)]; set => m_Data = value; }
 		public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
 
+		// a blank placeholder (what Resources and the scene builder hand out for art)
+		internal Texture2D() : this(Placeholder, Placeholder) { }
+		internal const int Placeholder = 512;
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true, false) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)
@@ -189,6 +192,7 @@ namespace UnityEngine
 	{
 		readonly Color32[][] m_Layers;
 		public int depth { get; }
+		internal Texture2DArray() : this(Texture2D.Placeholder, Texture2D.Placeholder, 1, TextureFormat.RGBA32, false, false) { }
 		public Texture2DArray(int width, int height, int depth, TextureFormat textureFormat, bool mipChain, bool linear)
 		{
 			m_Width = width; m_Height = height; this.depth = depth;
@@ -213,7 +217,8 @@ namespace UnityEngine
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
 
-		internal Sprite() { }
+		// a blank placeholder over a blank texture; Create sets its own
+		internal Sprite() { texture = new Texture2D(); rect = new Rect(0f, 0f, texture.width, texture.height); pivot = rect.size / 2f; }
 		// pivot is given normalised (0..1) and kept in pixels, as Unity does
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)

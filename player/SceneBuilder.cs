@@ -38,14 +38,23 @@ public static class SceneBuilder
 		return root;
 	}
 
-	static Component GetSceneInstance(Type type)
+	// The root's own fields are the scene's managers, active from the start; the UI panels (the game's UI*
+	// scripts) that those hold start closed, as a scene keeps them until the game opens them.
+	static Component GetSceneInstance(Type type, int level = 0)
 	{
 		if (sceneInstances.TryGetValue(type, out Component existing) && existing != null) { return existing; }
-		GameObject go = NewObject(type.Name);
+		GameObject go = level > 1 && type.Name.StartsWith("UI") ? NewClosedObject(type.Name) : NewObject(type.Name);
 		Component c = go.AddComponent(type);
 		sceneInstances[type] = c;
-		Fill(c, 0);
+		Fill(c, 0, level + 1);
 		return c;
+	}
+
+	static GameObject NewClosedObject(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go;
 	}
 
 	static GameObject NewObject(string name)
@@ -64,7 +73,7 @@ public static class SceneBuilder
 
 	// Gives each serialized field what a scene would: the game's components their one scene instance,
 	// engine components, objects and art a blank placeholder, serializable data a new instance.
-	static void Fill(object target, int depth)
+	static void Fill(object target, int depth, int level)
 	{
 		for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
 		{
@@ -74,10 +83,13 @@ public static class SceneBuilder
 				object current = f.GetValue(target);
 				if (current is UnityEngine.Object uo ? uo != null : current != null)
 				{
-					if (depth < 4 && IsSerializableData(f.FieldType)) { Fill(current, depth + 1); }
+					if (depth < 4 && IsSerializableData(f.FieldType)) { Fill(current, depth + 1, level); }
 					continue;
 				}
-				object value = ValueFor(f.FieldType, depth);
+				// A scene assigns objects only where the script asks for them with [SerializeField]; public
+				// object fields hold the game's runtime state and start empty.
+				if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && !f.IsDefined(typeof(SerializeField))) { continue; }
+				object value = ValueFor(f.FieldType, depth, level);
 				if (value != null) { f.SetValue(target, value); }
 			}
 		}
@@ -89,15 +101,15 @@ public static class SceneBuilder
 			&& !typeof(IList).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false);
 	}
 
-	static object ValueFor(Type type, int depth)
+	static object ValueFor(Type type, int depth, int level)
 	{
 		if (type == typeof(string)) { return ""; }
-		if (type.IsArray) { return Array.CreateInstance(type.GetElementType(), 0); }
+		if (type.IsArray) { return type.GetArrayRank() == 1 ? Array.CreateInstance(type.GetElementType(), 0) : null; }
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) { return Activator.CreateInstance(type); }
 		if (typeof(Component).IsAssignableFrom(type))
 		{
 			if (type.IsAbstract) { return null; }
-			if (type.Assembly == GAME) { return GetSceneInstance(type); }
+			if (type.Assembly == GAME) { return GetSceneInstance(type, level); }
 			GameObject placeholder = NewObject(type.Name);
 			return type == typeof(Transform) ? placeholder.transform : (placeholder.GetComponent(type) ?? placeholder.AddComponent(type));
 		}
@@ -109,7 +121,7 @@ public static class SceneBuilder
 		if (depth < 4 && IsSerializableData(type) && !type.IsAbstract && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
 		{
 			object data = Activator.CreateInstance(type, true);
-			Fill(data, depth + 1);
+			Fill(data, depth + 1, level);
 			return data;
 		}
 		return null;

@@ -77,8 +77,6 @@ public static class LanguageManager
             jsonInit.IsLanguageSelectOnStart = false;
             ItemLoader.SaveInit<ItemLoader.JsonInit>(jsonInit, path);
         }
-
-        Log.Writeln(Log.INFO, "Language: " + CurrentLanguageType);
     }
 
     public static void Init()

@@ -12,12 +12,31 @@ public static class HeadlessStart
 		int frames = args.Length > 0 ? int.Parse(args[0]) : -1;
 		PrepareRunFolder();
 		StartManager startManager = SceneBuilder.StartGame();
+		string shown = MainManager.CURRENT_MAIN_LOAD_MSG;
+		bool menuShown = false;
 		for (int i = 0; (frames < 0 || i < frames) && !HeadlessPlayer.QuitRequested; i++)
 		{
 			HeadlessPlayer.RunFrame();
 			if (i == 0) { AnswerLanguagePanel(startManager); }
+			ShowScreen(ref shown, ref menuShown);
 		}
 		return 0;
+	}
+
+	// The screen: what the loading screen shows (StartManager's text of the load message), then the UI mode
+	// the game opens once loaded.
+	static void ShowScreen(ref string shown, ref bool menuShown)
+	{
+		if (MainManager.CURRENT_MAIN_LOAD_MSG != shown)
+		{
+			shown = MainManager.CURRENT_MAIN_LOAD_MSG;
+			Console.WriteLine("[SCREEN] " + shown + " [" + Mathf.FloorToInt(100f * MainManager.CURRENT_MAIN_LOAD_VALUE) + "%]");
+		}
+		if (!menuShown && MainManager.IS_MAIN_LOADED && MainManager.UIManager != null)
+		{
+			menuShown = true;
+			Console.WriteLine("[SCREEN] UI mode " + MainManager.UIManager.UIMode);
+		}
 	}
 
 	// GAME_RUN_DIR (default ./run) gets Assets/Resources copied from the checkout; init.json,

@@ -14,11 +14,21 @@ public static class SceneBuilder
 	static readonly Assembly GAME = typeof(MainManager).Assembly;
 	static readonly Dictionary<Type, Component> sceneInstances = new Dictionary<Type, Component>();
 	static readonly List<GameObject> created = new List<GameObject>();
+	// the placeholder being filled: the objects its fields get are its children (a prefab holds its parts)
+	static GameObject host;
+	static int assetCount;
+	// the object whose fields are being filled: what they get is made as its child, as a scene holds parts
+	static GameObject owner;
+	static readonly HashSet<Type> building = new HashSet<Type>();
+	// objects that hold a part of the scene (a component and what it is wired with): asked for a game
+	// component they lack, they have none; only a blank prefab (a GameObject field, a loaded one, a copy) takes one
+	static readonly HashSet<GameObject> parts = new HashSet<GameObject>();
 
 	// Builds the start scene and registers the static scene that StartManager loads.
 	public static StartManager StartGame()
 	{
 		HeadlessPlayer.RegisterScene(STATIC_SCENE, BuildStaticScene);
+		HeadlessPlayer.SupplyPlaceholderComponent = SupplyComponent;
 		return (StartManager)BuildScene(typeof(StartManager));
 	}
 
@@ -43,23 +53,74 @@ public static class SceneBuilder
 	static Component GetSceneInstance(Type type, int level = 0)
 	{
 		if (sceneInstances.TryGetValue(type, out Component existing) && existing != null) { return existing; }
+		return NewInstance(type, level);
+	}
+
+	// One more instance (an element of a designer's list is its own object, not the scene's one instance).
+	static Component NewInstance(Type type, int level)
+	{
 		GameObject go = level > 1 && type.Name.StartsWith("UI") ? NewClosedObject(type.Name) : NewObject(type.Name);
+		parts.Add(go);
 		Component c = go.AddComponent(type);
-		sceneInstances[type] = c;
-		Fill(c, 0, level + 1);
+		if (!sceneInstances.ContainsKey(type)) { sceneInstances[type] = c; }
+		FillPart(c, type, level + 1);
 		return c;
+	}
+
+	static void FillPart(Component c, Type type, int level)
+	{
+		GameObject outer = owner;
+		owner = c.gameObject;
+		building.Add(type);
+		try { Fill(c, 0, level); }
+		finally { building.Remove(type); owner = outer; }
+	}
+
+	// A blank placeholder (each object the scene builder makes is one) asked for a component gets it:
+	// an engine one blank, a game one wired the way the scene's are.
+	static Component SupplyComponent(GameObject go, Type type)
+	{
+		if (type.Assembly != GAME) { return type.IsAbstract ? null : go.AddComponent(type); }
+		if (parts.Contains(go)) { return null; }
+		type = KindNamed(type, go.name);
+		if (type == null) { return null; }
+		GameObject outer = host;
+		host = go;
+		try
+		{
+			Component c = go.AddComponent(type);
+			FillPart(c, type, 2);
+			return c;
+		}
+		finally { host = outer; }
+	}
+
+	// A placeholder is named after the field that holds it, and a prefab named after a kind holds that kind
+	// (prefabListComponent holds a UIShowListComponent where the game asks for its base UIShowComponentBase).
+	static Type KindNamed(Type type, string name)
+	{
+		string key = name.Replace("(Clone)", "").Trim();
+		if (key.StartsWith("prefab", StringComparison.OrdinalIgnoreCase)) { key = key.Substring("prefab".Length); }
+		Type named = key.Length < 3 ? null : Array.Find(GAME.GetTypes(), t => type.IsAssignableFrom(t) && !t.IsAbstract && t != type
+			&& t.Name.EndsWith(key, StringComparison.OrdinalIgnoreCase));
+		return named ?? (type.IsAbstract ? null : type);
 	}
 
 	static GameObject NewClosedObject(string name)
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
+		HeadlessPlayer.MarkPlaceholder(go);
+		if (owner != null) { go.transform.SetParent(owner.transform, false); }
 		return go;
 	}
 
 	static GameObject NewObject(string name)
 	{
 		GameObject go = new GameObject(name);
+		HeadlessPlayer.MarkPlaceholder(go);
+		if (owner != null) { go.transform.SetParent(owner.transform, false); }
+		if (host != null) { return go; }
 		go.SetActive(false);
 		created.Add(go);
 		return go;
@@ -81,18 +142,60 @@ public static class SceneBuilder
 			{
 				if (!IsSerialized(f)) { continue; }
 				object current = f.GetValue(target);
-				if (current is UnityEngine.Object uo ? uo != null : current != null)
+				// a component the script made with new has no object (Unity counts it null): the field is one
+				// the scene sets, public or not
+				bool detached = current is Component part && part.gameObject == null;
+				if (!detached && (current is UnityEngine.Object uo ? uo != null : current != null))
 				{
 					if (depth < 4 && IsSerializableData(f.FieldType)) { Fill(current, depth + 1, level); }
-					continue;
+					// the scene's list stands in place of the script's empty initial one
+					if (!(current is IList items) || items.Count > 0) { continue; }
+					current = null;
 				}
-				// A scene assigns objects only where the script asks for them with [SerializeField]; public
-				// object fields hold the game's runtime state and start empty.
-				if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && !f.IsDefined(typeof(SerializeField))) { continue; }
-				object value = ValueFor(f.FieldType, depth, level);
+				// A scene assigns scene objects only where the script asks for them with [SerializeField]; public
+				// component and GameObject fields (and lists of them) hold the game's runtime state and start empty
+				// (an engine control's public fields are its inspector's; a UI script is part of the scene's canvas,
+				// while world objects come from prefabs at run time). Art (a material,
+				// a sprite...) is set by the designer, public or not.
+				if (IsSceneObject(ElementType(f.FieldType)) && !f.IsDefined(typeof(SerializeField)) && f.DeclaringType.Assembly == GAME && !detached && !IsUIScript(f.FieldType) && !(level <= 2 && ElementType(f.FieldType) == f.FieldType)) { continue; }
+				object value = ValueFor(f.FieldType, depth, level, f.Name);
 				if (value != null) { f.SetValue(target, value); }
 			}
 		}
+	}
+
+	// A designer's list in a scene (presets, colours, prefabs, art) is never empty where the game picks from it
+	// by index; its choices come in a few: each such list gets that many blank elements, each its own object.
+	// Lists of plain values are the game's own numbers and start empty.
+	const int DESIGNER_LIST_LENGTH = 12;
+
+	static bool IsDesignerElement(Type t)
+	{
+		if (t.IsPrimitive || t.IsEnum || t == typeof(string) || building.Contains(t)) { return false; }
+		if (typeof(UnityEngine.Object).IsAssignableFrom(t)) { return !t.IsAbstract; }
+		return t.IsValueType ? t.Namespace == "UnityEngine" || t.IsDefined(typeof(SerializableAttribute), false) : IsSerializableData(t);
+	}
+
+	static object ElementFor(Type t, int depth, int level)
+	{
+		if (t.IsValueType) { return Activator.CreateInstance(t); }
+		return ValueFor(t, typeof(Component).IsAssignableFrom(t) ? -1 : depth + 1, level);
+	}
+
+	static bool IsUIScript(Type t)
+	{
+		return t.Assembly == GAME && typeof(Component).IsAssignableFrom(t) && t.Name.StartsWith("UI");
+	}
+
+	static Type ElementType(Type t)
+	{
+		if (t.IsArray) { return t.GetElementType(); }
+		return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : t;
+	}
+
+	static bool IsSceneObject(Type t)
+	{
+		return typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject) || t == typeof(UnityEngine.Object);
 	}
 
 	static bool IsSerializableData(Type t)
@@ -101,22 +204,50 @@ public static class SceneBuilder
 			&& !typeof(IList).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false);
 	}
 
-	static object ValueFor(Type type, int depth, int level)
+	static object ValueFor(Type type, int depth, int level, string name = null)
 	{
 		if (type == typeof(string)) { return ""; }
-		if (type.IsArray) { return type.GetArrayRank() == 1 ? Array.CreateInstance(type.GetElementType(), 0) : null; }
-		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) { return Activator.CreateInstance(type); }
+		if (type.IsArray)
+		{
+			if (type.GetArrayRank() != 1) { return null; }
+			Array array = Array.CreateInstance(type.GetElementType(), IsDesignerElement(type.GetElementType()) ? DESIGNER_LIST_LENGTH : 0);
+			for (int i = 0; i < array.Length; i++) { array.SetValue(ElementFor(type.GetElementType(), depth, level), i); }
+			return array;
+		}
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+		{
+			IList list = (IList)Activator.CreateInstance(type);
+			Type element = type.GetGenericArguments()[0];
+			for (int i = 0; IsDesignerElement(element) && i < DESIGNER_LIST_LENGTH; i++) { list.Add(ElementFor(element, depth, level)); }
+			return list;
+		}
 		if (typeof(Component).IsAssignableFrom(type))
 		{
-			if (type.IsAbstract) { return null; }
-			if (type.Assembly == GAME) { return GetSceneInstance(type, level); }
-			GameObject placeholder = NewObject(type.Name);
-			return type == typeof(Transform) ? placeholder.transform : (placeholder.GetComponent(type) ?? placeholder.AddComponent(type));
+			if (type.Assembly == GAME) { return type.IsAbstract ? null : depth < 0 ? NewInstance(type, level) : GetSceneInstance(type, level); }
+			// an engine control's parts (an input field's text, a graphic) are engine placeholders too; an
+			// abstract engine type gets the first concrete one of its kind
+			Type concrete = type.IsAbstract ? Array.Find(type.Assembly.GetTypes(), t => type.IsAssignableFrom(t) && !t.IsAbstract) : type;
+			if (concrete == null || building.Contains(concrete)) { return null; }
+			GameObject placeholder = NewObject(concrete.Name);
+			parts.Add(placeholder);
+			if (concrete == typeof(Transform)) { return placeholder.transform; }
+			Component part = placeholder.GetComponent(concrete) ?? placeholder.AddComponent(concrete);
+			FillPart(part, concrete, level);
+			return part;
 		}
-		if (type == typeof(GameObject)) { return NewObject("GameObject"); }
+		if (type == typeof(GameObject))
+		{
+			GameObject blank = NewObject(name ?? "GameObject");
+			if (host != null) { parts.Add(blank); }
+			return blank;
+		}
 		if (typeof(UnityEngine.Object).IsAssignableFrom(type))
 		{
-			return type.IsAbstract ? null : Activator.CreateInstance(type, true);
+			// each asset of a scene is its own file with its own name
+			if (type.IsAbstract) { return null; }
+			UnityEngine.Object asset = (UnityEngine.Object)Activator.CreateInstance(type, true);
+			asset.name = (name ?? type.Name) + "_" + (++assetCount);
+			return asset;
 		}
 		if (depth < 4 && IsSerializableData(type) && !type.IsAbstract && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
 		{

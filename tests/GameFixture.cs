@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -11,16 +12,19 @@ public class GameCollection : ICollectionFixture<GameFixture>
 	public const string NAME = "Game";
 }
 
-public class GameFixture
+public class GameFixture : IDisposable
 {
 	const int MAX_BOOT_FRAMES = 5000;
 	const int MAX_HOST_FRAMES = 50;
 
 	public readonly List<string> BootExceptions = new List<string>();
+	readonly string runDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
 	public GameFixture()
 	{
-		Environment.SetEnvironmentVariable("GAME_RUN_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+		// The player finds Assets/Resources above the working folder; the test's output may lie outside the checkout.
+		Directory.SetCurrentDirectory(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())));
+		Environment.SetEnvironmentVariable("GAME_RUN_DIR", runDir);
 		Application.LogCallback collect = (condition, stackTrace, type) =>
 		{
 			if (type == LogType.Exception) { BootExceptions.Add(condition + "\n" + stackTrace); }
@@ -35,6 +39,13 @@ public class GameFixture
 		}
 		Application.logMessageReceived -= collect;
 	}
+
+	public void Dispose()
+	{
+		if (Directory.Exists(runDir)) { Directory.Delete(runDir, true); }
+	}
+
+	static string SourceFile([CallerFilePath] string path = "") => path;
 
 	// Starts a direct host as the network menu's Host button does, once, and runs frames until the
 	// host's own client has been registered on both sides.

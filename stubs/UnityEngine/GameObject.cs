@@ -13,6 +13,7 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_DontDestroyOnLoad;
 		internal bool m_IsAsset;
+		internal bool m_IsPlaceholder;
 		string m_Tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -121,8 +122,21 @@ namespace UnityEngine
 			old.m_Destroyed = true;
 		}
 
-		public T GetComponent<T>() { foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) return t; return default; }
-		public Component GetComponent(Type type) { foreach (var c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c; return null; }
+		public T GetComponent<T>() { foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) return t; return (T)(object)Supply(typeof(T)); }
+		public Component GetComponent(Type type) { foreach (var c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c; return Supply(type); }
+
+		// A blank placeholder (a prefab that Resources or a scene gave without content, or a copy of one) holds
+		// what the game asks of it: the host's hook adds and wires the component, then its messages run.
+		Component Supply(Type type)
+		{
+			if (!m_IsPlaceholder || m_Destroyed || HeadlessPlayer.SupplyPlaceholderComponent == null || !typeof(Component).IsAssignableFrom(type)) return null;
+			Component c;
+			MonoBehaviour.s_SuppressMessages++;
+			try { c = HeadlessPlayer.SupplyPlaceholderComponent(this, type); }
+			finally { MonoBehaviour.s_SuppressMessages--; }
+			if (c != null && activeInHierarchy) RefreshActivation(this);
+			return c;
+		}
 		public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) l.Add(t); return l.ToArray(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
@@ -177,6 +191,7 @@ namespace UnityEngine
 		{
 			var go = new GameObject(src.name, src.m_Transform is RectTransform ? new[] { typeof(RectTransform) } : null);
 			go.m_ActiveSelf = src.m_ActiveSelf;
+			go.m_IsPlaceholder = src.m_IsPlaceholder;
 			go.layer = src.layer;
 			go.m_Tag = src.m_Tag;
 			map[src] = go;
@@ -215,7 +230,9 @@ namespace UnityEngine
 		internal GameObject m_GameObject;
 		internal bool m_Awoken, m_EnableCalled, m_Started;
 
-		public Component() { m_GameObject = s_Constructing; }
+		// only the component AddComponent makes gets the object; one the script makes with new (in a field
+		// initializer, say) has none
+		public Component() { m_GameObject = s_Constructing; s_Constructing = null; }
 
 		public GameObject gameObject => m_GameObject;
 		public Transform transform => m_GameObject?.m_Transform;

@@ -24,6 +24,11 @@ namespace UnityEngine
 		static readonly List<(string name, AsyncOperation op, SceneManagement.LoadSceneMode mode)> s_PendingLoads = new List<(string, AsyncOperation, SceneManagement.LoadSceneMode)>();
 		static double s_FixedTime;
 
+		// The host's answer when the game asks a blank placeholder GameObject for a component it lacks
+		// (null: it has none); MarkPlaceholder makes a host-built object such a placeholder.
+		public static Func<GameObject, Type, Component> SupplyPlaceholderComponent;
+		public static void MarkPlaceholder(GameObject go) => go.m_IsPlaceholder = true;
+
 		public static void RegisterScene(string name, Action builder) => s_Scenes[name] = builder;
 		internal static bool HasScene(string name) => s_Scenes.ContainsKey(name);
 		internal static void BuildScene(string name) => s_Scenes[name]();

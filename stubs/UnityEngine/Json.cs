@@ -1,6 +1,7 @@
 // Stand-in for Unity's JsonUtility, on System.Text.Json: Unity's rules (public and [SerializeField] fields
 // of [Serializable] types, nested classes, arrays and List<T>, enums as numbers; no properties, no
-// dictionaries, no polymorphism; FromJson keeps field initialisers for keys the JSON lacks).
+// dictionaries, no polymorphism; FromJson keeps field initialisers for keys the JSON lacks, and creates
+// a nested [Serializable] class that is left null).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -184,11 +185,23 @@ namespace UnityEngine
 			}
 			foreach (var f in Fields(t))
 			{
-				if (!e.TryGetProperty(f.Name, out var pv)) continue;
+				if (!e.TryGetProperty(f.Name, out var pv)) { CreateMissing(obj, f, depth); continue; }
 				object cur = f.GetValue(obj);
 				if (TryRead(pv, f.FieldType, cur, depth, out object nv)) f.SetValue(obj, nv);
 			}
 			return obj;
+		}
+
+		// Unity's serializer holds no null for a nested [Serializable] class: one the JSON lacks is created
+		// (its own nested classes too, to the depth limit).
+		static void CreateMissing(object obj, FieldInfo f, int depth)
+		{
+			Type ft = f.FieldType;
+			if (depth >= MaxDepth || ft.IsValueType || ft == typeof(string) || ft.IsArray || typeof(IList).IsAssignableFrom(ft) || typeof(Object).IsAssignableFrom(ft) || IsEngineValue(ft)) return;
+			if (f.GetValue(obj) != null) return;
+			object created = New(ft);
+			foreach (var nf in Fields(ft)) CreateMissing(created, nf, depth + 1);
+			f.SetValue(obj, created);
 		}
 
 		static bool TryRead(JsonElement e, Type t, object current, int depth, out object value)

@@ -46,7 +46,7 @@ namespace UnityEngine
 			else if (type == typeof(Material)) o = new Material();
 			else if (type == typeof(Mesh)) o = new Mesh();
 			else if (type == typeof(AudioClip)) o = new AudioClip();
-			else if (type == typeof(GameObject)) o = GameObject.CreateAsset(name);
+			else if (type == typeof(GameObject)) { var go = GameObject.CreateAsset(name); go.m_IsPlaceholder = true; o = go; }
 			else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) o = ScriptableObject.CreateInstance(type);
 			else return null;
 			o.name = name;

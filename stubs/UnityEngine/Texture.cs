@@ -216,9 +216,10 @@ namespace UnityEngine
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
+		internal const int PlaceholderSize = 64;
 
-		// a blank placeholder over a blank texture; Create sets its own
-		internal Sprite() { texture = new Texture2D(); rect = new Rect(0f, 0f, texture.width, texture.height); pivot = rect.size / 2f; }
+		// a blank placeholder over a blank icon-sized texture (64x64, the size of a user's avatar); Create sets its own
+		internal Sprite() { texture = new Texture2D(PlaceholderSize, PlaceholderSize); rect = new Rect(0f, 0f, texture.width, texture.height); pivot = rect.size / 2f; }
 		// pivot is given normalised (0..1) and kept in pixels, as Unity does
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)

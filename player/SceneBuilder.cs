@@ -14,7 +14,7 @@ public static class SceneBuilder
 	static readonly Assembly GAME = typeof(MainManager).Assembly;
 	static readonly Dictionary<Type, Component> sceneInstances = new Dictionary<Type, Component>();
 	static readonly List<GameObject> created = new List<GameObject>();
-	// the placeholder being filled: the objects its fields get are its children (a prefab holds its parts)
+	// the placeholder being given a component: what its fields get comes alive with it, not with the scene
 	static GameObject host;
 	static int assetCount;
 	// the object whose fields are being filled: what they get is made as its child, as a scene holds parts
@@ -152,21 +152,29 @@ public static class SceneBuilder
 					if (!(current is IList items) || items.Count > 0) { continue; }
 					current = null;
 				}
-				// A scene assigns scene objects only where the script asks for them with [SerializeField]; public
-				// component and GameObject fields (and lists of them) hold the game's runtime state and start empty
-				// (an engine control's public fields are its inspector's; a UI script is part of the scene's canvas,
-				// while world objects come from prefabs at run time). Art (a material,
-				// a sprite...) is set by the designer, public or not.
-				if (IsSceneObject(ElementType(f.FieldType)) && !f.IsDefined(typeof(SerializeField)) && f.DeclaringType.Assembly == GAME && !detached && !IsUIScript(f.FieldType) && !(level <= 2 && ElementType(f.FieldType) == f.FieldType)) { continue; }
+				if (!detached && IsRuntimeField(f, level)) { continue; }
 				object value = ValueFor(f.FieldType, depth, level, f.Name);
 				if (value != null) { f.SetValue(target, value); }
 			}
 		}
 	}
 
+	// A public component or GameObject field (or list of them) without [SerializeField] holds the game's runtime
+	// state and starts empty, except: the root's and the managers' own single fields (level 1 and 2: their parts
+	// in the scene), a UI script (part of the scene's canvas, while world objects come from prefabs at run
+	// time) and an engine control's public fields (its inspector's). Art (a material, a sprite...) is the
+	// designer's, public or not.
+	static bool IsRuntimeField(FieldInfo f, int level)
+	{
+		Type element = ElementType(f.FieldType);
+		if (!IsSceneObject(element) || f.IsDefined(typeof(SerializeField)) || f.DeclaringType.Assembly != GAME) { return false; }
+		return !IsUIScript(f.FieldType) && !(level <= 2 && element == f.FieldType);
+	}
+
 	// A designer's list in a scene (presets, colours, prefabs, art) is never empty where the game picks from it
-	// by index; its choices come in a few: each such list gets that many blank elements, each its own object.
-	// Lists of plain values are the game's own numbers and start empty.
+	// by index (presets by choice, one panel per skill type...): each such list gets as many blank elements as
+	// the game's kinds that index them (11 skill types, the most), each its own object. Lists of plain values
+	// are the game's own numbers and start empty.
 	const int DESIGNER_LIST_LENGTH = 12;
 
 	static bool IsDesignerElement(Type t)

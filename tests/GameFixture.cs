@@ -12,7 +12,7 @@ public class GameCollection : ICollectionFixture<GameFixture>
 	public const string NAME = "Game";
 }
 
-public class GameFixture : IDisposable
+public partial class GameFixture : IDisposable
 {
 	const int MAX_BOOT_FRAMES = 5000;
 	const int MAX_HOST_FRAMES = 50;

@@ -421,12 +421,22 @@ public static class TF
     }
 
     /// <summary>
-    /// Walkable blocks within a cube of the given radius (SL).
+    /// Walkable ground around the block: for each column within the radius in x and z, the first
+    /// walkable block from the block's height downward (the start spawn looks down from y 40).
     /// </summary>
     public static List<TerrainBlock> GetWalkableTerrainBlockInRadius(TerrainBlock terrainBlock, int radius)
     {
-        List<TerrainBlock> terrainBlocks = GetTerrainBlocksInCubicVolume(terrainBlock, radius);
-        terrainBlocks.RemoveAll(t => !t.IsWalkable);
+        List<TerrainBlock> terrainBlocks = new List<TerrainBlock>();
+        if (terrainBlock == null) return terrainBlocks;
+        Vector3Int center = terrainBlock.TerrainBlockIndex;
+        for (int x = center.x - radius; x <= center.x + radius; x++)
+        {
+            for (int z = center.z - radius; z <= center.z + radius; z++)
+            {
+                TerrainBlock ground = GetWalkableTerrainBlockInYMinus(GetTerrainBlockAtIndex(new Vector3Int(x, center.y, z)));
+                if (ground != null) terrainBlocks.Add(ground);
+            }
+        }
         return terrainBlocks;
     }
 

@@ -507,12 +507,12 @@ public static partial class TerrainMeshCreator
         terrainMeshInfo.MeshCollider.enabled = true;
         ClearLists();
     }
-    private static List<TerrainCombinedFaceInfo> terrainBlockCombinedFaceInfosTop;
-    private static List<TerrainCombinedFaceInfo> terrainBlockCombinedFaceInfosBottom;
-    private static List<TerrainCombinedFaceInfo> terrainBlockCombinedFaceInfosRight;
-    private static List<TerrainCombinedFaceInfo> terrainBlockCombinedFaceInfosLeft;
-    private static List<TerrainCombinedFaceInfo> terrainBlockCombinedFaceInfosFront;
-    private static List<TerrainCombinedFaceInfo> terrainBlockCombinedFaceInfosBack;
+    private static List<TerrainCombinedFaceInfo> terrainBlockCombinedFaceInfosTop = new List<TerrainCombinedFaceInfo>();
+    private static List<TerrainCombinedFaceInfo> terrainBlockCombinedFaceInfosBottom = new List<TerrainCombinedFaceInfo>();
+    private static List<TerrainCombinedFaceInfo> terrainBlockCombinedFaceInfosRight = new List<TerrainCombinedFaceInfo>();
+    private static List<TerrainCombinedFaceInfo> terrainBlockCombinedFaceInfosLeft = new List<TerrainCombinedFaceInfo>();
+    private static List<TerrainCombinedFaceInfo> terrainBlockCombinedFaceInfosFront = new List<TerrainCombinedFaceInfo>();
+    private static List<TerrainCombinedFaceInfo> terrainBlockCombinedFaceInfosBack = new List<TerrainCombinedFaceInfo>();
 
     private static bool checkRoofZone = false;
     private static void CreateTerrainBlockFaces(Vector2Int xBounds, Vector2Int yBounds, Vector2Int zBounds, int layer)

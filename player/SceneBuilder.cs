@@ -13,9 +13,13 @@ public static class SceneBuilder
 
 	static readonly Assembly GAME = typeof(MainManager).Assembly;
 	static readonly Dictionary<Type, Component> sceneInstances = new Dictionary<Type, Component>();
+	// a prefab's own parts: one instance a type within each prefab, none shared with the scene or other prefabs
+	static Dictionary<Type, Component> prefabInstances;
 	static readonly List<GameObject> created = new List<GameObject>();
 	// the placeholder being given a component: what its fields get comes alive with it, not with the scene
 	static GameObject host;
+	// the placeholder is a world object's prefab (not a UI one)
+	static bool worldPrefab;
 	static int assetCount;
 	// the object whose fields are being filled: what they get is made as its child, as a scene holds parts
 	static GameObject owner;
@@ -52,7 +56,7 @@ public static class SceneBuilder
 	// scripts) that those hold start closed, as a scene keeps them until the game opens them.
 	static Component GetSceneInstance(Type type, int level = 0)
 	{
-		if (sceneInstances.TryGetValue(type, out Component existing) && existing != null) { return existing; }
+		if ((prefabInstances ?? sceneInstances).TryGetValue(type, out Component existing) && existing != null) { return existing; }
 		return NewInstance(type, level);
 	}
 
@@ -62,7 +66,7 @@ public static class SceneBuilder
 		GameObject go = level > 1 && type.Name.StartsWith("UI") ? NewClosedObject(type.Name) : NewObject(type.Name);
 		parts.Add(go);
 		Component c = go.AddComponent(type);
-		if (!sceneInstances.ContainsKey(type)) { sceneInstances[type] = c; }
+		if (!(prefabInstances ?? sceneInstances).ContainsKey(type)) { (prefabInstances ?? sceneInstances)[type] = c; }
 		FillPart(c, type, level + 1);
 		return c;
 	}
@@ -80,19 +84,31 @@ public static class SceneBuilder
 	// an engine one blank, a game one wired the way the scene's are.
 	static Component SupplyComponent(GameObject go, Type type)
 	{
-		if (type.Assembly != GAME) { return type.IsAbstract ? null : go.AddComponent(type); }
+		if (type.Assembly != GAME) { return type.IsAbstract ? null : AsInPrefab(go.AddComponent(type)); }
 		if (parts.Contains(go)) { return null; }
 		type = KindNamed(type, go.name);
 		if (type == null) { return null; }
 		GameObject outer = host;
+		bool outerWorld = worldPrefab;
+		Dictionary<Type, Component> outerParts = prefabInstances;
 		host = go;
+		worldPrefab = !IsUIScript(type);
+		if (outer == null) { prefabInstances = new Dictionary<Type, Component>(); }
 		try
 		{
 			Component c = go.AddComponent(type);
+			if (!prefabInstances.ContainsKey(type)) { prefabInstances[type] = c; }
 			FillPart(c, type, 2);
 			return c;
 		}
-		finally { host = outer; }
+		finally { host = outer; worldPrefab = outerWorld; prefabInstances = outerParts; }
+	}
+
+	// An engine part as a scene or prefab holds it: a renderer has its (blank) material.
+	static Component AsInPrefab(Component c)
+	{
+		if (c is Renderer r && r.sharedMaterial == null) { r.sharedMaterial = (Material)ValueFor(typeof(Material), 0, 0, c.gameObject.name); }
+		return c;
 	}
 
 	// A placeholder is named after the field that holds it, and a prefab named after a kind holds that kind
@@ -162,12 +178,15 @@ public static class SceneBuilder
 	// A public component or GameObject field (or list of them) without [SerializeField] holds the game's runtime
 	// state and starts empty, except: the root's and the managers' own single fields (level 1 and 2: their parts
 	// in the scene), a UI script (part of the scene's canvas, while world objects come from prefabs at run
-	// time) and an engine control's public fields (its inspector's). Art (a material, a sprite...) is the
+	// time) and an engine control's public fields (its inspector's); on a world object's prefab a UI script
+	// too is runtime state. Art (a material, a sprite...) is the
 	// designer's, public or not.
 	static bool IsRuntimeField(FieldInfo f, int level)
 	{
 		Type element = ElementType(f.FieldType);
 		if (!IsSceneObject(element) || f.IsDefined(typeof(SerializeField)) || f.DeclaringType.Assembly != GAME) { return false; }
+		// a world object's prefab holds no part of the scene's canvas: the game links its UI at run time
+		if (worldPrefab && IsUIScript(element)) { return true; }
 		return !IsUIScript(f.FieldType) && !(level <= 2 && element == f.FieldType);
 	}
 
@@ -239,7 +258,7 @@ public static class SceneBuilder
 			GameObject placeholder = NewObject(concrete.Name);
 			parts.Add(placeholder);
 			if (concrete == typeof(Transform)) { return placeholder.transform; }
-			Component part = placeholder.GetComponent(concrete) ?? placeholder.AddComponent(concrete);
+			Component part = placeholder.GetComponent(concrete) ?? AsInPrefab(placeholder.AddComponent(concrete));
 			FillPart(part, concrete, level);
 			return part;
 		}

@@ -1,6 +1,7 @@
 // The start: plays Unity's player headless. It points Application.dataPath at a run folder holding a copy
 // of the game's data, builds the start scene and runs the frame loop until Application.Quit, or for the
-// number of frames given as its one optional argument.
+// number of frames given as its first optional argument; the user's input comes from the input file named
+// by GAME_INPUT or the second argument (see InputScript).
 using System;
 using System.IO;
 using UnityEngine;
@@ -10,16 +11,21 @@ public static class HeadlessStart
 	public static int Main(string[] args)
 	{
 		int frames = args.Length > 0 ? int.Parse(args[0]) : -1;
+		string input = args.Length > 1 ? args[1] : Environment.GetEnvironmentVariable("GAME_INPUT");
 		PrepareRunFolder();
 		StartManager startManager = SceneBuilder.StartGame();
 		string shown = MainManager.CURRENT_MAIN_LOAD_MSG;
 		bool menuShown = false;
-		for (int i = 0; (frames < 0 || i < frames) && !HeadlessPlayer.QuitRequested; i++)
+		int frame = 0;
+		InputScript.RunFrame = () =>
 		{
 			HeadlessPlayer.RunFrame();
-			if (i == 0) { AnswerLanguagePanel(startManager); }
+			if (frame++ == 0) { AnswerLanguagePanel(startManager); }
 			ShowScreen(ref shown, ref menuShown);
-		}
+		};
+		InputScript.IsOver = () => (frames >= 0 && frame >= frames) || HeadlessPlayer.QuitRequested;
+		if (!string.IsNullOrEmpty(input)) { InputScript.Run(input); }
+		while (!InputScript.IsOver()) { InputScript.RunFrame(); }
 		return 0;
 	}
 

@@ -63,7 +63,7 @@ public static class SceneBuilder
 	// One more instance (an element of a designer's list is its own object, not the scene's one instance).
 	static Component NewInstance(Type type, int level)
 	{
-		GameObject go = level > 1 && type.Name.StartsWith("UI") ? NewClosedObject(type.Name) : NewObject(type.Name);
+		GameObject go = level > 2 && type.Name.StartsWith("UI") ? NewClosedObject(type.Name) : NewObject(type.Name);
 		parts.Add(go);
 		Component c = go.AddComponent(type);
 		if (!(prefabInstances ?? sceneInstances).ContainsKey(type)) { (prefabInstances ?? sceneInstances)[type] = c; }
@@ -156,7 +156,7 @@ public static class SceneBuilder
 		{
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (!IsSerialized(f)) { continue; }
+				if (!IsSerialized(f) || IsMadeFromPrefab(t, f)) { continue; }
 				object current = f.GetValue(target);
 				// a component the script made with new has no object (Unity counts it null): the field is one
 				// the scene sets, public or not
@@ -169,10 +169,65 @@ public static class SceneBuilder
 					current = null;
 				}
 				if (!detached && IsRuntimeField(f, level)) { continue; }
-				object value = ValueFor(f.FieldType, depth, level, f.Name);
+				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : ValueFor(f.FieldType, depth, level, f.Name);
 				if (value != null) { f.SetValue(target, value); }
+				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer))
+				{
+					FieldInfo set = panel.GetType().GetField(designer.field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					set.SetValue(panel, Enum.Parse(set.FieldType, designer.value));
+				}
 			}
 		}
+	}
+
+	// The designer's values that the game reads and never sets, by holder and field: each of the three ready
+	// panels is its own object with its own step.
+	static readonly Dictionary<string, (string field, string value)> DESIGNER_VALUES = new Dictionary<string, (string, string)>
+	{
+		{ "UINetworkPanelScript.UINetworkReadyPanelScript", ("Type", "READY_NETWORK") },
+		{ "UINewGamePanelScript.UINewGameReadyPanelScript", ("Type", "READY_CREATE") },
+		{ "UISaveLoadPanelScript.UISaveLoadReadyPanelScript", ("Type", "READY_LOAD") },
+	};
+
+	// A UI panel that a panel holds is that holder's own object, unless a manager (a scene part that is not a
+	// UI script) holds that kind too: then all share the scene's one instance; a panel that holds one of the
+	// panels it is part of holds that one.
+	static HashSet<Type> managerHeldPanels;
+
+	static bool IsOwnPanel(object holder, Type type)
+	{
+		if (!IsUIScript(holder.GetType()) || !IsUIScript(type) || type.IsAbstract || building.Contains(type)) { return false; }
+		if (managerHeldPanels == null)
+		{
+			managerHeldPanels = new HashSet<Type>();
+			HashSet<Type> seen = new HashSet<Type>();
+			Queue<Type> managers = new Queue<Type>(new[] { typeof(MainManager), typeof(StartManager) });
+			while (managers.Count > 0)
+			{
+				Type m = managers.Dequeue();
+				if (!seen.Add(m)) { continue; }
+				for (Type b = m; b != null && b.Assembly == GAME; b = b.BaseType)
+				{
+					foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						Type e = ElementType(f.FieldType);
+						if (IsUIScript(e)) { managerHeldPanels.Add(e); }
+						else if (e.Assembly == GAME && typeof(Component).IsAssignableFrom(e)) { managers.Enqueue(e); }
+					}
+				}
+			}
+		}
+		return !managerHeldPanels.Contains(type);
+	}
+
+	// A list of the game's components that the game makes from its holder's prefab (prefabScienceSlot makes
+	// the UIWSScienceSlotPanelScript elements of its list) is the game's own: the scene leaves it empty.
+	static bool IsMadeFromPrefab(Type holder, FieldInfo list)
+	{
+		Type element = ElementType(list.FieldType);
+		if (element == list.FieldType || element.Assembly != GAME) { return false; }
+		return Array.Exists(holder.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), f => f.FieldType == typeof(GameObject)
+			&& f.Name.StartsWith("prefab", StringComparison.OrdinalIgnoreCase) && f.Name.Length > 6 && element.Name.IndexOf(f.Name.Substring(6), StringComparison.OrdinalIgnoreCase) >= 0);
 	}
 
 	// A public component or GameObject field (or list of them) without [SerializeField] holds the game's runtime

@@ -1139,7 +1139,7 @@ public class AIControllerAnimalNest : AIControllerBase
         if (AICCreatureStateController.GetState<JOB_STATE>(creature) == JOB_STATE.ATTACK) return;
 
         AICAnimalNestDefendEventController.TryAddDamageDealerInfo(
-            AIPlayerThis.OwnerID, damageDealer, damage, creature.transform.position, false);
+            AIPlayerThis.OwnerID, damageDealer, damage, creature.transform.position, isLoot: false);
     }
     public static void TryAddDamageDealerInfoBuildComponent(BuildComponent buildComponent, object damageDealer, float damage)
     {
@@ -1158,7 +1158,7 @@ public class AIControllerAnimalNest : AIControllerBase
         if (this != buildComponent.LinkedAIController) return;
 
         AICAnimalNestDefendEventController.TryAddDamageDealerInfo(
-            AIPlayerThis.OwnerID, damageDealer, damage, buildComponent.BuildComponentStatusController.GetAimMiddlePosition(), false);
+            AIPlayerThis.OwnerID, damageDealer, damage, buildComponent.BuildComponentStatusController.GetAimMiddlePosition(), isLoot: true);
     }
 
     public override string GetName()

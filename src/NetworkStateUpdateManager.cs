@@ -777,7 +777,9 @@ public class NetworkStateUpdateManager : MonoBehaviour
     }
     private void ApplyBuildForbidModule(NTS_StateUpdateBuildForbidModule nts)
     {
-        BuildComponent buildComponent = NTIdentityManager.GetObjectAs<BuildComponent>(nts.NTIdentityIDBuildComponent);
+        object referencedObject = NTIdentityManager.GetObjectAs<object>(nts.NTIdentityIDBuildComponent);
+        if (referencedObject is TerrainZone) { ((TerrainZone)referencedObject).NTUpdateStateBuildForbidModule(nts); return; }
+        BuildComponent buildComponent = referencedObject as BuildComponent;
         if (buildComponent == null) return;
         buildComponent.BCM.NTUpdateStateBuildForbidModule(nts);
     }

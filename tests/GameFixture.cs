@@ -17,17 +17,29 @@ public partial class GameFixture : IDisposable
 	const int MAX_BOOT_FRAMES = 5000;
 	const int MAX_HOST_FRAMES = 50;
 
-	public readonly List<string> BootExceptions = new List<string>();
-	readonly string runDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	// the boot is the process's one: the world's fixture boots through it too when it runs alone
+	static readonly List<string> bootExceptions = new List<string>();
+	static readonly string runDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	static readonly Lazy<bool> booted = new Lazy<bool>(Boot);
+
+	public readonly List<string> BootExceptions = bootExceptions;
 
 	public GameFixture()
+	{
+		_ = booted.Value;
+	}
+
+	public static void EnsureBooted() => _ = booted.Value;
+
+	static bool Boot()
 	{
 		// The player finds Assets/Resources above the working folder; the test's output may lie outside the checkout.
 		Directory.SetCurrentDirectory(Path.GetDirectoryName(Path.GetDirectoryName(SourceFile())));
 		Environment.SetEnvironmentVariable("GAME_RUN_DIR", runDir);
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => { if (Directory.Exists(runDir)) { Directory.Delete(runDir, true); } };
 		Application.LogCallback collect = (condition, stackTrace, type) =>
 		{
-			if (type == LogType.Exception) { BootExceptions.Add(condition + "\n" + stackTrace); }
+			if (type == LogType.Exception) { bootExceptions.Add(condition + "\n" + stackTrace); }
 		};
 		Application.logMessageReceived += collect;
 		HeadlessStart.PrepareRunFolder();
@@ -38,12 +50,10 @@ public partial class GameFixture : IDisposable
 			if (i == 0) { HeadlessStart.AnswerLanguagePanel(startManager); }
 		}
 		Application.logMessageReceived -= collect;
+		return MainManager.IS_MAIN_LOADED;
 	}
 
-	public void Dispose()
-	{
-		if (Directory.Exists(runDir)) { Directory.Delete(runDir, true); }
-	}
+	public void Dispose() { }
 
 	static string SourceFile([CallerFilePath] string path = "") => path;
 

@@ -1,6 +1,9 @@
 // Stand-in for Unity's Camera, Screen, Input and Cursor: a perspective projection over a fixed
-// 1920x1080 screen; no device: no key or button is ever pressed, no axis moves, the mouse stays still.
+// 1920x1080 screen. No device: Input answers what the host sets (the player's input file): buttons and keys
+// go down and up at the start of a frame (one change a button a frame), axes hold the value last set, the
+// mouse stays where it was put (the screen's centre at first). Cursor draws nothing.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -47,13 +50,47 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static Vector3 mousePosition => new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-		public static bool GetKey(KeyCode key) => false;
-		public static bool GetKeyDown(KeyCode key) => false;
-		public static bool GetButton(string buttonName) => false;
-		public static bool GetButtonDown(string buttonName) => false;
-		public static bool GetButtonUp(string buttonName) => false;
-		public static float GetAxisRaw(string axisName) => 0f;
+		static readonly HashSet<string> s_Held = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+		static readonly HashSet<string> s_Down = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+		static readonly HashSet<string> s_Up = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+		static readonly List<(string name, bool down)> s_Pending = new List<(string, bool)>();
+		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+		static Vector3 s_Mouse = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+
+		public static Vector3 mousePosition => s_Mouse;
+		// a key is the button of its KeyCode's name
+		public static bool GetKey(KeyCode key) => GetButton(key.ToString());
+		public static bool GetKeyDown(KeyCode key) => GetButtonDown(key.ToString());
+		public static bool GetButton(string buttonName) => s_Held.Contains(buttonName);
+		public static bool GetButtonDown(string buttonName) => s_Down.Contains(buttonName);
+		public static bool GetButtonUp(string buttonName) => s_Up.Contains(buttonName);
+		public static float GetAxisRaw(string axisName) => s_Axes.TryGetValue(axisName, out float v) ? v : 0f;
+
+		// the host's device: a button or key goes down or up at the start of the next frame
+		public static void SetButton(string name, bool down) => s_Pending.Add((name, down));
+		// down in the next frame, up in the one after
+		public static void PressButton(string name) { SetButton(name, true); SetButton(name, false); }
+		public static void SetAxis(string name, float value) => s_Axes[name] = value;
+		public static void SetMousePosition(Vector3 position) => s_Mouse = position;
+
+		// HeadlessPlayer's frame start: last frame's downs and ups are over; the pending changes happen
+		internal static void NextFrame()
+		{
+			s_Down.Clear();
+			s_Up.Clear();
+			var changed = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+			var later = new List<(string, bool)>();
+			foreach (var (name, down) in s_Pending)
+			{
+				if (changed.Contains(name)) { later.Add((name, down)); continue; }
+				if (down == s_Held.Contains(name)) continue;
+				changed.Add(name);
+				if (down) { s_Held.Add(name); s_Down.Add(name); }
+				else { s_Held.Remove(name); s_Up.Add(name); }
+			}
+			s_Pending.Clear();
+			s_Pending.AddRange(later);
+		}
 	}
 
 	public enum CursorLockMode { None, Locked, Confined }

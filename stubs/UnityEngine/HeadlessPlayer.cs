@@ -1,6 +1,7 @@
 // Not a Unity API: the host's frame loop that stands in for Unity's player. RunFrame advances Time by a
-// fixed step and runs Start, FixedUpdate, Update, coroutines, LateUpdate, end-of-frame coroutines and the
-// deferred Destroy calls; scenes are built by the builders registered by name. No rendering, no vsync wait.
+// fixed step and Input by a frame, and runs Start, FixedUpdate, Update, coroutines, LateUpdate, end-of-frame
+// coroutines and the deferred Destroy calls; scenes are built by the builders registered by name; the host
+// can find a scene's instance of a type. No rendering, no vsync wait.
 using System;
 using System.Collections.Generic;
 
@@ -13,6 +14,8 @@ namespace UnityEngine
 		// fired once at the start of each frame (network delivery hooks in here)
 		public static event Action OnFrame;
 		public static bool QuitRequested { get; internal set; }
+		// a new run (the start, a test's input file) is not quit yet
+		public static void NewRun() => QuitRequested = false;
 
 		internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<MonoBehaviour> s_Starts = new List<MonoBehaviour>();
@@ -43,9 +46,24 @@ namespace UnityEngine
 		}
 		internal static void QueueDestroy(Object obj) => s_DestroyQueue.Add(obj);
 
+		// the scene's live instance of a component type, an active one first (the input file's class names)
+		public static Component FindInstance(Type type)
+		{
+			Component found = null;
+			foreach (var go in GameObject.s_All)
+				foreach (var c in go.m_Components)
+					if (!c.m_Destroyed && type.IsInstanceOfType(c))
+					{
+						if (go.activeInHierarchy) return c;
+						found = found ?? c;
+					}
+			return found;
+		}
+
 		public static void RunFrame()
 		{
 			Time.Advance(FrameSeconds);
+			Input.NextFrame();
 			OnFrame?.Invoke();
 			LoadPendingScenes();
 			RunStarts();

@@ -171,23 +171,41 @@ public static class SceneBuilder
 				if (!detached && IsRuntimeField(f, level)) { continue; }
 				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : ValueFor(f.FieldType, depth, level, f.Name);
 				if (value != null) { f.SetValue(target, value); }
-				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer))
-				{
-					FieldInfo set = panel.GetType().GetField(designer.field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-					set.SetValue(panel, Enum.Parse(set.FieldType, designer.value));
-				}
+				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer)) { SetDesignerValue(panel, designer.field, designer.value); }
 			}
 		}
 	}
 
-	// The designer's values that the game reads and never sets, by holder and field: each of the three ready
-	// panels is its own object with its own step.
+	// The designer's values that the game reads and never sets, by holder and field (and a path below it):
+	// each of the three ready panels is its own object with its own step.
 	static readonly Dictionary<string, (string field, string value)> DESIGNER_VALUES = new Dictionary<string, (string, string)>
 	{
 		{ "UINetworkPanelScript.UINetworkReadyPanelScript", ("Type", "READY_NETWORK") },
 		{ "UINewGamePanelScript.UINewGameReadyPanelScript", ("Type", "READY_CREATE") },
 		{ "UISaveLoadPanelScript.UISaveLoadReadyPanelScript", ("Type", "READY_LOAD") },
+		// the volume sliders run from 0 to 100 (the panel shows Settings.AUDIO_* * 100)
+		{ "UISettingsAudioPanelScript.SliderAudioMaster", ("Slider.maxValue", "100") },
+		{ "UISettingsAudioPanelScript.SliderAudioMusicMainMenu", ("Slider.maxValue", "100") },
+		{ "UISettingsAudioPanelScript.SliderAudioEffects", ("Slider.maxValue", "100") },
+		{ "UISettingsAudioPanelScript.SliderAudioAmbient", ("Slider.maxValue", "100") },
+		{ "UISettingsAudioPanelScript.SliderAudioMusicIngame", ("Slider.maxValue", "100") },
 	};
+
+	// Sets the field or property at a dotted path below the object (an enum by name, a number by value).
+	static void SetDesignerValue(object target, string path, string value)
+	{
+		const BindingFlags ANY = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		string[] names = path.Split('.');
+		for (int i = 0; i < names.Length - 1; i++)
+		{
+			target = target.GetType().GetField(names[i], ANY)?.GetValue(target) ?? target.GetType().GetProperty(names[i], ANY).GetValue(target);
+		}
+		FieldInfo field = target.GetType().GetField(names[names.Length - 1], ANY);
+		PropertyInfo property = field == null ? target.GetType().GetProperty(names[names.Length - 1], ANY) : null;
+		Type type = field?.FieldType ?? property.PropertyType;
+		object converted = type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+		if (field != null) { field.SetValue(target, converted); } else { property.SetValue(target, converted); }
+	}
 
 	// A UI panel that a panel holds is that holder's own object, unless a manager (a scene part that is not a
 	// UI script) holds that kind too: then all share the scene's one instance; a panel that holds one of the

@@ -4,7 +4,8 @@
 //   down BUTTON | up BUTTON | press BUTTON | axis NAME VALUE | point X Y Z | show PATH
 // A PATH starts at a static member of a class of the game or the stand-ins (a class name alone, or followed
 // by instance members, is the scene's instance of it) and goes through fields, properties and [i] indexes;
-// a click's argument is a number, bool, string or enum name, or a PATH where the method takes an object.
+// a click's argument is a number, bool, string or enum name, or a PATH where the method takes an object; an
+// OnPointer* handler's PointerEventData is the mouse at its position (Left, or the button named).
 // A line that cannot be done is printed with the reason, and the run goes on.
 using System;
 using System.Collections;
@@ -15,6 +16,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public static class InputScript
 {
@@ -130,9 +132,9 @@ public static class InputScript
 		foreach (MethodInfo method in type.GetMethods(flags).Where(m => m.Name == name).OrderBy(m => m.GetParameters().Length != args.Length))
 		{
 			ParameterInfo[] ps = method.GetParameters();
-			if (ps.Length < args.Length || !ps.Skip(args.Length).All(p => p.IsOptional)) { continue; }
+			if (ps.Length < args.Length || !ps.Skip(args.Length).All(p => p.IsOptional || p.ParameterType == typeof(PointerEventData))) { continue; }
 			object[] values;
-			try { values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray(); }
+			try { values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.ParameterType == typeof(PointerEventData) ? Pointer("Left") : p.DefaultValue).ToArray(); }
 			catch (Exception e) { reason = (e.InnerException ?? e).Message; continue; }
 			method.Invoke(obj, values);
 			return;
@@ -235,10 +237,17 @@ public static class InputScript
 		if (type == typeof(string)) { return text; }
 		if (type.IsEnum) { return Enum.Parse(type, text, true); }
 		if (type == typeof(bool)) { return bool.Parse(text); }
+		if (type == typeof(PointerEventData)) { return Pointer(text); }
 		if (type.IsPrimitive) { return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture); }
 		object value = Get(text);
 		if (value != null && !type.IsInstanceOfType(value)) { throw new ArgumentException(text + " is no " + type.Name); }
 		return value;
+	}
+
+	// A pointer event (an OnPointer* handler's argument): that mouse button at the mouse's screen position.
+	static PointerEventData Pointer(string button)
+	{
+		return new PointerEventData(null) { button = (PointerEventData.InputButton)Enum.Parse(typeof(PointerEventData.InputButton), button, true), position = Input.mousePosition };
 	}
 
 	static string Format(object value)

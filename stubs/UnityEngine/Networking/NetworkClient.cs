@@ -1,6 +1,7 @@
 // Stand-in for UNET's NetworkClient and ClientScene.ConnectLocalServer: a client with one connection and its handler
-// table. The local client is paired in-process with the server; a client of its own has no socket transport, so
-// Connect to an address fails (Disconnect next frame) unless the connection handed in brings its own transport.
+// table. The local client is paired in-process with the server; Connect(address, port) opens a TCP stream to a server
+// in another process (NetworkTransport): Connect next frame once it is up, Disconnect if refused. A connection handed
+// in keeps its own transport. No reconnect, no scene or player handling.
 using System;
 using System.Collections.Generic;
 
@@ -44,8 +45,8 @@ namespace UnityEngine.Networking
 
 		public void RegisterHandler(short msgType, NetworkMessageDelegate handler) => handlers[msgType] = handler;
 
-		/// <summary>A connection already there (local, or on the game's own transport) is kept; otherwise a new one is
-		/// made, and as no transport reaches serverIp it gets a Disconnect on the next frame.</summary>
+		/// <summary>A connection already there (local, or on the game's own transport) is kept; otherwise a new one
+		/// connects over TCP to serverIp:serverPort and gets Connect, or (refused) Disconnect, on a later frame.</summary>
 		public void Connect(string serverIp, int serverPort)
 		{
 			if (m_Connection != null)
@@ -58,7 +59,7 @@ namespace UnityEngine.Networking
 			m_Connection.Initialize(serverIp, 0, 0, hostTopology);
 			m_Connection.handlers = handlers;
 			m_AsyncConnect = ConnectState.Connecting;
-			NetworkConnection.PostSystemMessage(m_Connection, MsgType.Disconnect);
+			NetworkTransport.Connect(m_Connection, serverIp, serverPort);
 		}
 
 		/// <summary>Joins the in-process server: its end takes slot 0 at once, this end gets Connect next frame.</summary>
@@ -86,7 +87,7 @@ namespace UnityEngine.Networking
 			}
 		}
 
-		/// <summary>Closes and drops the connection; the other end, if in-process, gets Disconnect next frame.</summary>
+		/// <summary>Closes and drops the connection (its socket too); the other end gets Disconnect next frame.</summary>
 		public virtual void Disconnect()
 		{
 			m_AsyncConnect = ConnectState.Disconnected;

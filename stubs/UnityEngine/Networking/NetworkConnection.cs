@@ -1,6 +1,7 @@
 // Stand-in for UNET's NetworkConnection: serializes a message (msgType + its own Serialize) into bytes, hands them to
-// TransportSend, and dispatches received bytes to the handler registered for their msgType. Its own transport only
-// reaches the other end of an in-process pair (host and local client); a subclass brings any other transport.
+// TransportSend, and dispatches received bytes to the handler registered for their msgType. Its own transport reaches
+// the other end of an in-process pair (host and local client) or a remote peer over its TCP stream (NetworkTransport);
+// a subclass brings any other transport.
 using System;
 using System.Collections.Generic;
 
@@ -20,6 +21,8 @@ namespace UnityEngine.Networking
 
 		/// <summary>The other end of an in-process pair, or null.</summary>
 		internal NetworkConnection peer;
+		/// <summary>The TCP stream to a remote peer, or null.</summary>
+		internal SocketLink link;
 		private bool disposed;
 
 		public bool isConnected => hostId != -1;
@@ -49,9 +52,12 @@ namespace UnityEngine.Networking
 			return TransportSend(writer.AsArray(), writer.Position, channelId, out error);
 		}
 
-		/// <summary>Queues the bytes for the in-process other end, which gets them at the start of the next frame.</summary>
+		/// <summary>Queues the bytes for the in-process other end, which gets them at the start of the next frame, or for
+		/// the remote peer's socket.</summary>
 		public virtual bool TransportSend(byte[] bytes, int numBytes, int channelId, out byte error)
 		{
+			if (link != null)
+				return NetworkTransport.Send(this, bytes, numBytes, channelId, out error);
 			if (peer == null)
 			{
 				error = ERROR_NO_PEER;
@@ -91,10 +97,13 @@ namespace UnityEngine.Networking
 			return true;
 		}
 
-		/// <summary>Closes this end; an in-process other end gets a Disconnect message next frame. A connection whose
+		/// <summary>Closes this end; an in-process other end gets a Disconnect message next frame. A remote one sees its
+		/// socket close, and this end too gets Disconnect next frame (as UNET reports a Disconnect call). A connection whose
 		/// hostId is -1 is already detached and is only closed here.</summary>
 		public void Disconnect()
 		{
+			if (link != null && link.Close() && hostId != -1)
+				PostSystemMessage(this, MsgType.Disconnect);
 			NetworkConnection other = peer;
 			peer = null;
 			if (other != null)
@@ -116,6 +125,7 @@ namespace UnityEngine.Networking
 		public void Dispose()
 		{
 			disposed = true;
+			link?.Close();
 			if (peer != null)
 				peer.peer = null;
 			peer = null;

@@ -1,6 +1,6 @@
-// Stand-in for UNET's NetworkManager base: starts/stops a host (server + in-process local client), a client or the
-// server, and calls the On* virtuals from the Connect/Disconnect messages. It spawns no player objects, changes no
-// scene and has no matchmaker or socket transport (a client started here reaches no remote address).
+// Stand-in for UNET's NetworkManager base: starts/stops a host (server listening on networkPort + in-process local
+// client), a client to networkAddress:networkPort over TCP (NetworkTransport) or the server, and calls the On*
+// virtuals from the Connect/Disconnect messages. It spawns no player objects, changes no scene, has no matchmaker.
 using UnityEngine.Networking.Match;
 
 namespace UnityEngine.Networking
@@ -18,7 +18,8 @@ namespace UnityEngine.Networking
 
 		public ConnectionConfig connectionConfig => m_ConnectionConfig;
 
-		/// <summary>Server, then its local client: OnServerConnect runs during this call, OnClientConnect on the next frame.</summary>
+		/// <summary>Server (null if it cannot listen on networkPort), then its local client: OnServerConnect runs during this
+		/// call, OnClientConnect on the next frame; a remote client's OnServerConnect runs at the frame after it connects.</summary>
 		public NetworkClient StartHost(ConnectionConfig config, int maxConnections)
 		{
 			singleton = this;
@@ -37,7 +38,7 @@ namespace UnityEngine.Networking
 			return client;
 		}
 
-		/// <summary>A client to networkAddress:networkPort; with no socket transport it gets OnClientDisconnect next frame.</summary>
+		/// <summary>A client to networkAddress:networkPort: OnClientConnect once connected, OnClientDisconnect if refused or dropped.</summary>
 		public NetworkClient StartClient(MatchInfo info, ConnectionConfig config)
 		{
 			singleton = this;

@@ -1,6 +1,7 @@
 // Stand-in for UNET's NetworkServer: the list of connections (index = connectionId, 0 = the host's local client), the
-// server's handler table shared by those connections, and the in-process local client. Listen opens no socket:
-// remote peers join only as external connections (the game's own transport).
+// server's handler table shared by those connections, and the in-process local client. Listen, unless dontListen,
+// takes TCP connections on 127.0.0.1:port from other processes (NetworkTransport); each gets the next connectionId
+// and runs the Connect handler. The game's own transports join as external connections. No spawning, no scenes.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
@@ -14,7 +15,7 @@ namespace UnityEngine.Networking
 
 		public static bool active { get; private set; }
 
-		/// <summary>True: the server runs without taking connections from the network (this stand-in never does).</summary>
+		/// <summary>True: the server runs without taking connections from the network (Listen opens no socket).</summary>
 		public static bool dontListen;
 
 		/// <summary>Index = connectionId; a slot left by a closed connection is null.</summary>
@@ -29,10 +30,12 @@ namespace UnityEngine.Networking
 			return true;
 		}
 
-		/// <summary>Starts the server; no socket is opened on serverPort, whatever dontListen says.</summary>
+		/// <summary>Starts the server, listening on 127.0.0.1:serverPort unless dontListen; false if the port cannot be had.</summary>
 		public static bool Listen(int serverPort)
 		{
 			NetworkTransport.Init();
+			if (!dontListen && !NetworkTransport.Listen(serverPort))
+				return false;
 			active = true;
 			return true;
 		}
@@ -40,7 +43,9 @@ namespace UnityEngine.Networking
 		public static void RegisterHandler(short msgType, NetworkMessageDelegate handler) => handlers[msgType] = handler;
 
 		/// <summary>Adds a connection on the game's own transport at its connectionId; false if that slot is taken or the cap is reached.</summary>
-		public static bool AddExternalConnection(NetworkConnection conn)
+		public static bool AddExternalConnection(NetworkConnection conn) => RoomForRemote() && Place(conn);
+
+		private static bool RoomForRemote()
 		{
 			int remote = 0;
 			foreach (NetworkConnection c in connectionList)
@@ -48,9 +53,21 @@ namespace UnityEngine.Networking
 				if (c != null && c.peer == null)
 					remote++;
 			}
-			if (remote >= maxConnections)
-				return false;
-			return Place(conn);
+			return remote < maxConnections;
+		}
+
+		/// <summary>A connection accepted on the listening socket (on the main thread): it takes the next connectionId
+		/// (never below 1) and the Connect handler runs at once; past the cap, or with the server stopped, it is closed.</summary>
+		internal static void AddRemoteConnection(NetworkConnection conn, bool listening)
+		{
+			if (!active || !listening || !RoomForRemote())
+			{
+				conn.link.Close();
+				return;
+			}
+			conn.Initialize(conn.address, 0, System.Math.Max(1, connectionList.Count), null);
+			Place(conn);
+			conn.InvokeHandlerNoData(MsgType.Connect);
 		}
 
 		/// <summary>The server's end of the local client: slot 0, then the Connect handler runs at once.</summary>
@@ -82,9 +99,10 @@ namespace UnityEngine.Networking
 				connectionList[id] = null;
 		}
 
-		/// <summary>Disconnects every connection, forgets them and the handlers, and stops.</summary>
+		/// <summary>Stops listening, disconnects every connection (closing remote sockets), forgets them and the handlers, and stops.</summary>
 		public static void Shutdown()
 		{
+			NetworkTransport.StopListening();
 			foreach (NetworkConnection conn in connectionList.ToArray())
 				conn?.Disconnect();
 			connectionList.Clear();

@@ -494,6 +494,7 @@ public class NetworkMainManager : NetworkManager
         // WAIT is shown while the host starts; it becomes CONNECTED only once a client exists.
         ConnectionState = CONNECTION_STATE.WAIT;
         ReInitUI();
+        NetworkServer.dontListen = false;
         inServerWait = true;
         {
             NetworkMainClient.NetworkClient = StartHost(HostTopology.DefaultConfig, 10);

@@ -39,6 +39,8 @@ public static class SceneBuilder
 	public static void BuildStaticScene()
 	{
 		BuildScene(typeof(MainManager));
+		// the game view's panel that tells the pointer is over the world: in the scene, though no field names it
+		BuildScene(typeof(UIGameClickAllowedPanel));
 	}
 
 	// Creates the scene's root object, wires it and everything it holds, then activates them all
@@ -158,6 +160,8 @@ public static class SceneBuilder
 			{
 				if (!IsSerialized(f) || IsMadeFromPrefab(t, f)) { continue; }
 				object current = f.GetValue(target);
+				// a designer's layer mask (the layers a raycast sees) sees every layer: no project settings name them
+				if (current is LayerMask mask && mask.value == 0) { f.SetValue(target, (LayerMask)~0); continue; }
 				// a component the script made with new has no object (Unity counts it null): the field is one
 				// the scene sets, public or not
 				bool detached = current is Component part && part.gameObject == null;

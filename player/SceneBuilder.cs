@@ -244,6 +244,8 @@ public static class SceneBuilder
 	{
 		Type element = ElementType(f.FieldType);
 		if (!IsSceneObject(element) || f.IsDefined(typeof(SerializeField)) || f.DeclaringType.Assembly != GAME) { return false; }
+		// a bone that a prefab's serializable data names (an item holder's Transform) is the designer's
+		if (f.FieldType == typeof(Transform) && !typeof(Component).IsAssignableFrom(f.DeclaringType)) { return false; }
 		// a world object's prefab holds no part of the scene's canvas: the game links its UI at run time
 		if (worldPrefab && IsUIScript(element)) { return true; }
 		return !IsUIScript(f.FieldType) && !(level <= 2 && element == f.FieldType);

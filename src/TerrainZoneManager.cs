@@ -482,6 +482,7 @@ public class TerrainZoneManager : MonoBehaviour
 		{
 			GameObject terrainZoneObj = GameObject.Instantiate( PrefabTerrainZoneItems, this.transform );
 			TerrainZoneItems terrainZone = terrainZoneObj.GetComponent<TerrainZoneItems>();
+			terrainZone.Type = nts.Type;
 			NTIdentityManager.CreateNTId_SC ( ref terrainZone.NTIdentity, terrainZone, nts.OwnerID, ref nts.NTIdentidyID );
 			terrainZone.KeyTitle = "default_title_itemzone";
 			terrainZone.Name = LanguageManager.GetEntry( "default_title_itemzone" ) + TerrainZoneItems.SID_ITEMZONE++;
@@ -496,6 +497,7 @@ public class TerrainZoneManager : MonoBehaviour
 		{
 			GameObject terrainZoneObj = GameObject.Instantiate( PrefabTerrainZonePlants, this.transform );
 			TerrainZonePlants terrainZone = terrainZoneObj.GetComponent<TerrainZonePlants>();
+			terrainZone.Type = nts.Type;
 			NTIdentityManager.CreateNTId_SC ( ref terrainZone.NTIdentity, terrainZone, nts.OwnerID, ref nts.NTIdentidyID );
 			terrainZone.KeyTitle = "default_title_plantzone";
 			terrainZone.Name = LanguageManager.GetEntry( "default_title_plantzone" ) + TerrainZonePlants.SID++;
@@ -510,6 +512,7 @@ public class TerrainZoneManager : MonoBehaviour
 		{
 			GameObject terrainZoneObj = GameObject.Instantiate( PrefabTerrainZoneTrade, this.transform );
 			TerrainZoneItems terrainZone = terrainZoneObj.GetComponent<TerrainZoneItems>();
+			terrainZone.Type = nts.Type;
 			NTIdentityManager.CreateNTId_SC ( ref terrainZone.NTIdentity, terrainZone, nts.OwnerID, ref nts.NTIdentidyID );
 			terrainZone.KeyTitle = "default_title_tradezone";
 			terrainZone.Name = LanguageManager.GetEntry( "default_title_tradezone" ) + TerrainZoneItems.SID_TRADEZONE++;
@@ -603,6 +606,7 @@ public class TerrainZoneManager : MonoBehaviour
 		nts.TerrainBlockIndices = new int[terrainZone.TerrainBlockZoneAreaDict.Count];
 		nts.TimeStamp = timeStamp;
 		nts.CreateMode = PlayerTerrainZoneController.CREATE_MODE.REMOVE;
+		nts.Type = terrainZone.Type;
 
 		int i = 0;
 		foreach ( KeyValuePair<TerrainBlock,TerrainZoneSlot> pair in terrainZone.TerrainBlockZoneAreaDict )

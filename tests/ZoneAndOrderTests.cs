@@ -1,0 +1,101 @@
+// J21-J24: zones, terrain orders, work priorities and direct orders, driven through the tools and panels that
+// the world clicks reach (MainInputManager hands Fire1/Fire2 to the player's controllers).
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection(WorldCollection.NAME)]
+public class ZoneAndOrderTests
+{
+	readonly WorldFixture world;
+
+	public ZoneAndOrderTests(WorldFixture world) { this.world = world; }
+
+	static Player Player => MainManager.MainPlayer;
+	static UIZoneMenuPanelScript ZoneMenu => MainManager.UIManager.UIMainActionMenusPanelScript.UIZoneMenuPanelScript;
+
+	// The ground block (the top solid one) of the column at an offset from the colony's start.
+	static TerrainBlock Ground(int dx, int dz)
+	{
+		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
+		TerrainBlock tb = TF.GetTerrainBlockAtIndex(new Vector3Int(start.x + dx, 40, start.y + dz));
+		while (!tb.IsActive && tb.TerrainBlockIndex.y > 0) { tb = TF.TerrainBlockBottomBlock(tb); }
+		return tb;
+	}
+
+	// A drag of the zone tool from one block to another, as Fire1 down, held and up do.
+	static void DragZone(TerrainBlock from, TerrainBlock to)
+	{
+		Player.PressPlaneController.TerrainBlockStart = from;
+		Player.PressPlaneController.TerrainBlockEnd = to;
+		Player.PressPlaneController.IsPressingValidJobFire1 = true;
+		WorldFixture.RunFrames(1);
+		Player.PlayerZoneController.OnFire1Up();
+		WorldFixture.RunFrames(5);
+	}
+
+	static TerrainZonePlants PlantField(TerrainBlock from, TerrainBlock to, bool forbid)
+	{
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
+		ZoneMenu.ButtonActionTerrainZonePlants();
+		DragZone(from, to);
+		Assert.True(Player.PlayerZoneController.TrySetTerrainZoneSelectedFromTerrainBlock(from));
+		TerrainZonePlants field = Player.PlayerZoneController.CurrentTerrainZonePlants;
+		if (forbid) { ZoneMenu.UIZoneMenuPlantsPanelScript.ButtonActionForbid(); }
+		ZoneMenu.UIZoneMenuPlantsPanelScript.ButtonActionSelect((ItemTerrainPlant)ItemDataBase.dataBase[2160]);
+		ZoneMenu.UIZoneMenuPlantsPanelScript.uiZoneMenuPlantsSetPanelScript.ButtonActionSet();
+		WorldFixture.RunFrames(5);
+		return field;
+	}
+
+	static void Delete(TerrainZone zone)
+	{
+		Assert.True(Player.PlayerZoneController.TrySetTerrainZoneSelectedFromTerrainBlock(zone.TerrainBlockZoneAreaDict.Keys.First()));
+		Player.PlayerZoneController.ButtonDeleteActionYes();
+		WorldFixture.RunFrames(5);
+	}
+
+	[Fact]
+	public void J21_StockpileIsFilledAndFieldSownButForbiddenFieldIsNot()
+	{
+		int zonesBefore = MainManager.TerrainZoneManager.TerrainZonesItems.Count;
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
+		ZoneMenu.ButtonActionTerrainZoneItems();
+		DragZone(Ground(3, -3), Ground(5, -1));
+		Assert.Equal(zonesBefore + 1, MainManager.TerrainZoneManager.TerrainZonesItems.Count);
+		TerrainZoneItems stockpile = MainManager.TerrainZoneManager.TerrainZonesItems.Last();
+		Assert.Equal(TerrainZone.TYPE.ITEMS, stockpile.Type);
+		Assert.Equal(9, stockpile.TerrainBlockZoneAreaDict.Count);
+
+		Assert.True(Player.PlayerZoneController.TrySetTerrainZoneSelectedFromTerrainBlock(Ground(4, -2)));
+		ZoneMenu.UIZoneMenuItemsPanelScript.ButtonActionPriorityUp();
+		Assert.Equal(1, stockpile.BCMPriorityController.Priority);
+
+		TerrainZonePlants field = PlantField(Ground(7, -5), Ground(9, -3), false);
+		TerrainZonePlants forbidden = PlantField(Ground(7, 0), Ground(8, 1), true);
+		// issue 31: the forbid reaches the zone through the host's state update
+		Assert.True(forbidden.BCMForbidController.IsForbid);
+		Assert.False(field.BCMForbidController.IsForbid);
+		Assert.Equal("Berry bush", forbidden.ItemTerrainPlantAllowed.PSIItem.Title);
+		MainManager.ModeChangeManager.SetModeNull();
+		// a block may hold a wild plant already: what counts is what the colonists sow
+		int sownBefore = field.GetPlantCount();
+		int forbiddenBefore = forbidden.GetPlantCount();
+		Assert.True(forbiddenBefore < forbidden.TerrainBlockZoneAreaDict.Count);
+
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		WorldFixture.RunFramesUntil(() => stockpile.TerrainZoneItemCountInfosLocal.TerrainZoneItemCountInfos.Any(c => c.Count > 0)
+			&& field.GetPlantCount() > sownBefore, 4000);
+		Assert.Contains(stockpile.TerrainZoneItemCountInfosLocal.TerrainZoneItemCountInfos, c => c.Count > 0);
+		Assert.True(field.GetPlantCount() > sownBefore);
+		Assert.Equal(forbiddenBefore, forbidden.GetPlantCount());
+
+		Delete(stockpile);
+		Delete(field);
+		Delete(forbidden);
+		Assert.DoesNotContain(stockpile, MainManager.TerrainZoneManager.TerrainZonesItems);
+		Assert.DoesNotContain(field, MainManager.TerrainZoneManager.TerrainZonesPlants);
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+}

@@ -266,9 +266,6 @@ public static class SceneBuilder
 		if (f.FieldType == typeof(Transform) && !typeof(Component).IsAssignableFrom(f.DeclaringType)) { return false; }
 		// a world object's prefab holds no part of the scene's canvas: the game links its UI at run time
 		if (worldPrefab && IsUIScript(element)) { return true; }
-		// a world prefab's Transform held in plain serializable data (an item holder's hand, a bed's sleep point)
-		// is a point of the prefab the designer set
-		if (worldPrefab && f.FieldType == typeof(Transform) && !typeof(Component).IsAssignableFrom(f.DeclaringType)) { return false; }
 		return !IsUIScript(f.FieldType) && !(level <= 2 && element == f.FieldType);
 	}
 

@@ -7,7 +7,10 @@ namespace UnityEngine
 {
 	public sealed class GameObject : Object
 	{
-		internal static readonly List<GameObject> s_All = new List<GameObject>();
+		// every live object in creation order; each knows its node, so a destroy removes it at once
+		internal static readonly LinkedList<GameObject> s_All = new LinkedList<GameObject>();
+		LinkedListNode<GameObject> m_AllNode;
+		bool m_Destroying;
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal Transform m_Transform;
 		internal bool m_ActiveSelf = true;
@@ -25,7 +28,7 @@ namespace UnityEngine
 			m_Transform = (Transform)NewComponent(rect ? typeof(RectTransform) : typeof(Transform));
 			m_Transform.m_GameObject = this;
 			m_Components.Add(m_Transform);
-			s_All.Add(this);
+			m_AllNode = s_All.AddLast(this);
 			if (components != null) foreach (var t in components) if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
 		}
 
@@ -33,7 +36,7 @@ namespace UnityEngine
 		internal static GameObject CreateAsset(string name)
 		{
 			var go = new GameObject(name);
-			s_All.Remove(go);
+			s_All.Remove(go.m_AllNode);
 			go.m_IsAsset = true;
 			return go;
 		}
@@ -163,7 +166,9 @@ namespace UnityEngine
 		internal override void DestroyNow()
 		{
 			if (m_Destroyed) return;
+			m_Destroying = true;
 			foreach (var ch in m_Transform.m_Children.ToArray()) ch.gameObject.DestroyNow();
+			m_Transform.m_Children.Clear();
 			foreach (var c in m_Components.ToArray())
 			{
 				if (c.m_EnableCalled) { c.m_EnableCalled = false; (c as MonoBehaviour)?.SendMessageNamed(MonoBehaviour.Msg.OnDisable); }
@@ -174,9 +179,9 @@ namespace UnityEngine
 				if (c.m_Awoken && c is MonoBehaviour mb) mb.SendMessageNamed(MonoBehaviour.Msg.OnDestroy);
 				c.m_Destroyed = true;
 			}
-			if (m_Transform.m_Parent != null) m_Transform.m_Parent.m_Children.Remove(m_Transform);
+			if (m_Transform.m_Parent != null && !m_Transform.m_Parent.gameObject.m_Destroying) m_Transform.m_Parent.m_Children.Remove(m_Transform);
 			m_Transform.m_Parent = null;
-			s_All.Remove(this);
+			if (m_AllNode.List != null) s_All.Remove(m_AllNode);
 			m_Destroyed = true;
 		}
 

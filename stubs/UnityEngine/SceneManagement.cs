@@ -61,7 +61,7 @@ namespace UnityEngine.SceneManagement
 		{
 			if (mode == LoadSceneMode.Single)
 			{
-				foreach (var go in GameObject.s_All.ToArray())
+				foreach (var go in new List<GameObject>(GameObject.s_All))
 					if (!go.m_Destroyed && go.transform.parent == null && !go.m_DontDestroyOnLoad) go.DestroyNow();
 				foreach (var d in s_Data) d.loaded = false;
 			}

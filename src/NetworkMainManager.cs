@@ -475,6 +475,10 @@ public class NetworkMainManager : NetworkManager
                 // is shown and the session state is left for the panel's flow.
                 ResetToNull();
             }
+            else if (NTSettings.IS_SCENE_LOADED)
+            {
+                UINetworkConnectInfoPanelScript.SetPanelErrorOccuredClientDisconnectInGame();
+            }
             else if (NTSettings.IS_LOADING_GAME_SERVER || NTSettings.IS_LOADING_GAME_CLIENT)
             {
                 UINetworkConnectInfoPanelScript.SetPanelErrorOccuredClientDisconnectLoadingScreen();

@@ -1,9 +1,12 @@
-// J10: a second player process on this machine joins the test's direct host over loopback TCP and readies up.
+// J10, J11: a second player process on this machine joins the test's direct host over loopback TCP, readies up
+// and chats; the host (this test process) sees it through the game's own network handlers.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -13,20 +16,22 @@ public class CoopTests
 {
 	const int MAX_SECONDS = 60;
 	const int CHILD_FRAMES = 20000;
-	const string DIRECT = "MainManager.UIManager.UIMainPanelScript.UINetworkPanelScript.UINetworkDirectPanelScript";
+	const string NETWORK = "MainManager.UIManager.UIMainPanelScript.UINetworkPanelScript";
+	const string DIRECT = NETWORK + ".UINetworkDirectPanelScript";
+	const string LOG = "MainManager.UIManager.UILogPanelScript";
 
 	readonly GameFixture game;
 
 	public CoopTests(GameFixture game) { this.game = game; }
 
 	// The client's network menu as a user drives it: Online co-op -> Direct -> IP, port, name -> Connect,
-	// then the network ready panel's Ready (READY_NETWORK: NTMC_NTClientStatusReadyChange to the host).
-	static string ClientInput(int port) => string.Join("\n",
+	// then what the test wants the client to do once both players are listed.
+	static string ClientInput(int port, params string[] then) => string.Join("\n", new[] {
 		"until MainManager.IS_MAIN_LOADED True 5000",
 		"click MainManager.UIManager.UIMainPanelScript.ButtonActionNewGame",
 		"click MainManager.UIManager.UIMainPanelScript.UINetworkSelectPanelScript.ButtonActionOnlineCoop",
 		"wait 5",
-		"click MainManager.UIManager.UIMainPanelScript.UINetworkPanelScript.ButtonActionSelectDirect",
+		"click " + NETWORK + ".ButtonActionSelectDirect",
 		"type " + DIRECT + ".uiInputFieldIP.InputField 127.0.0.1",
 		"click " + DIRECT + ".InputFieldActionIP",
 		"type " + DIRECT + ".uiInputFieldPort.InputField " + port,
@@ -36,19 +41,19 @@ public class CoopTests
 		"click " + DIRECT + ".ButtonActionConnect",
 		"until NetworkMainManager.ConnectionState CONNECTED 5000",
 		"until MainManager.NetworkMainManager.NetworkMainClient.NTClientPool.NTClients.Count 2 5000",
-		"click MainManager.UIManager.UIMainPanelScript.UINetworkPanelScript.UINetworkReadyPanelScript.ButtonActionReady",
-		"wait " + CHILD_FRAMES) + "\n";
+	}.Concat(then).Concat(new[] { "wait " + CHILD_FRAMES })) + "\n";
 
-	[Fact]
-	public void J10_SecondPlayerConnectsToDirectHostAndReadies()
+	// Starts the second player with that input, runs the host's frames until done() or MAX_SECONDS, checks,
+	// then ends the child and lets the host drop its connection.
+	void WithSecondPlayer(string[] clientLines, Func<bool> done, Action<string> check)
 	{
 		game.EnsureHost();
 		NTClientPool server = MainManager.NetworkMainManager.NetworkMainServer.NTClientPool;
-		int port = MainManager.NetworkMainManager.networkPort;
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests-coop-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		string input = Path.Combine(dir, "client.txt");
-		File.WriteAllText(input, ClientInput(port));
+		// the host's port: the game's default (NetworkManager.networkPort), which EnsureHost listens on
+		File.WriteAllText(input, ClientInput(MainManager.NetworkMainManager.networkPort, clientLines));
 
 		ProcessStartInfo start = new ProcessStartInfo("dotnet")
 		{
@@ -66,7 +71,6 @@ public class CoopTests
 		start.Environment.Remove("GAME_INPUT");
 
 		ConcurrentQueue<string> output = new ConcurrentQueue<string>();
-		NTClient remote = null;
 		Process child = Process.Start(start);
 		try
 		{
@@ -76,21 +80,12 @@ public class CoopTests
 			child.BeginErrorReadLine();
 
 			Stopwatch watch = Stopwatch.StartNew();
-			while (watch.Elapsed.TotalSeconds < MAX_SECONDS && !child.HasExited)
+			while (watch.Elapsed.TotalSeconds < MAX_SECONDS && !child.HasExited && !done())
 			{
 				HeadlessPlayer.RunFrame();
-				remote = server.NTClients.Values.FirstOrDefault(c => c != server.MainNTClient);
-				if (remote?.StatusReady == NTClient.STATUS_READY.READY_NETWORK) { break; }
 				Thread.Sleep(20);
 			}
-
-			string log = string.Join("\n", output.Where(l => l.StartsWith("[INPUT]") || l.Contains("[NTWORK]") || l.Contains("Exception")).TakeLast(30));
-			Assert.True(remote != null, "no second client reached the host on port " + port + ":\n" + log);
-			Assert.Equal(2, server.NTClients.Count);
-			Assert.Equal("CoopTester", remote.Name);
-			Assert.Equal(NTClient.STATUS.CONNECTED, remote.Status);
-			Assert.True(remote.StatusReady == NTClient.STATUS_READY.READY_NETWORK, "the second client is not READY_NETWORK on the host (" + remote.StatusReady + "):\n" + log);
-			Assert.True(MainManager.NetworkMainManager.NetworkMainClient.NTClientPool.NTClients.Count == 2, "the host's own client does not list the second player");
+			check("the second player's run:\n" + string.Join("\n", output.Where(l => l.StartsWith("[INPUT]") || l.Contains("[NTWORK]") || l.Contains("Exception")).TakeLast(30)));
 		}
 		finally
 		{
@@ -102,5 +97,63 @@ public class CoopTests
 			try { Directory.Delete(dir, true); } catch (IOException) { }
 		}
 		Assert.Single(server.NTClients);
+	}
+
+	static NTClient SecondClient()
+	{
+		NTClientPool server = MainManager.NetworkMainManager.NetworkMainServer.NTClientPool;
+		return server.NTClients.Values.FirstOrDefault(c => c != server.MainNTClient);
+	}
+
+	// J10: the client connects to the direct host's port and clicks Ready on the network ready panel;
+	// the host registers it under its typed name and sees it READY_NETWORK.
+	[Fact]
+	public void J10_SecondPlayerConnectsToDirectHostAndReadies()
+	{
+		WithSecondPlayer(
+			new[] { "click " + NETWORK + ".UINetworkReadyPanelScript.ButtonActionReady" },
+			() => SecondClient()?.StatusReady == NTClient.STATUS_READY.READY_NETWORK,
+			log =>
+			{
+				NTClient remote = SecondClient();
+				Assert.True(remote != null, "no second client reached the host on port " + MainManager.NetworkMainManager.networkPort + "\n" + log);
+				Assert.Equal(2, MainManager.NetworkMainManager.NetworkMainServer.NTClientPool.NTClients.Count);
+				Assert.Equal("CoopTester", remote.Name);
+				Assert.Equal(NTClient.STATUS.CONNECTED, remote.Status);
+				Assert.True(remote.StatusReady == NTClient.STATUS_READY.READY_NETWORK, "the second client is not READY_NETWORK on the host (" + remote.StatusReady + ")\n" + log);
+				Assert.Equal(2, MainManager.NetworkMainManager.NetworkMainClient.NTClientPool.NTClients.Count);
+			});
+	}
+
+	// J11 chat: the client types in the log panel's chat and presses Enter (Submit); the host relays
+	// NTMC_ChatMsg and its own client shows the line, whitespace collapsed, under the sender's name.
+	[Fact]
+	public void J11_ChatFromSecondPlayerShowsInHostLogPanel()
+	{
+		UILogPanelScript logPanel = MainManager.UIManager.UILogPanelScript;
+		if (logPanel.Mode != UILogPanelScript.MODE.CHAT) { logPanel.ButtonActionChat(); }
+		UILogMsgPanelScript last = ((List<UILogMsgPanelScript>)typeof(UILogPanelScript).GetField("UILogChatMsgPanelScripts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(logPanel)).Last();
+		try
+		{
+			WithSecondPlayer(
+				new[] {
+					"click " + LOG + ".ButtonActionChat",
+					"type " + LOG + ".inputFieldMsg   Hello   host,  wood is low ",
+					"down Submit",
+					"wait 1",
+					"click " + LOG + ".InputFieldActionMsg",
+					"up Submit",
+				},
+				() => last.textTitle.text == "CoopTester",
+				log =>
+				{
+					Assert.True(last.textTitle.text == "CoopTester", "no chat line from the second player on the host\n" + log);
+					Assert.Equal("Hello host, wood is low", last.textMsg.text);
+				});
+		}
+		finally
+		{
+			if (logPanel.Mode == UILogPanelScript.MODE.CHAT) { logPanel.ButtonActionChat(); }
+		}
 	}
 }

@@ -98,4 +98,49 @@ public class ZoneAndOrderTests
 		MainManager.ModeChangeManager.SetModeNull();
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}
+
+	static PlayerTerrainJobManager JobTool => Player.PlayerTerrainJobController;
+
+	// A drag of the terrain-job tool, as Fire1 down, held and up do: the plant tool takes the blocks above the
+	// ground hit.
+	static void DragJobs(TerrainBlock from, TerrainBlock to)
+	{
+		Player.PressPlaneController.TerrainBlockStart = TF.TerrainBlockTopBlock(from);
+		Player.PressPlaneController.TerrainBlockEnd = TF.TerrainBlockTopBlock(to);
+		Player.PressPlaneController.IsPressingValidJobFire1 = true;
+		WorldFixture.RunFrames(1);
+		JobTool.OnFire1Up();
+		WorldFixture.RunFrames(5);
+	}
+
+	[Fact]
+	public void J22_CutOrdersAreCarriedOutAndXRemovesOrders()
+	{
+		int containersBefore = MainManager.ItemContainerManager.itemContainers.Count;
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
+		MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeCutPlant();
+		Assert.Equal(PlayerTerrainJobManager.MODE.CUT_PLANT, JobTool.Mode);
+		DragJobs(Ground(-9, -9), Ground(0, 0));
+		DragJobs(Ground(1, 1), Ground(10, 10));
+		int ordered = TerrainJobManager.TerrainJobsCutPlant.Count;
+		Assert.True(ordered > 1, "no plants to cut around the start");
+		Assert.All(TerrainJobManager.TerrainJobsCutPlant.Values, job => Assert.NotNull(job.UIIconTerrainJobPanelScript));
+
+		// X held: the same drag removes the orders in its area
+		Input.SetButton("X", true);
+		WorldFixture.RunFrames(2);
+		DragJobs(Ground(-9, -9), Ground(0, 0));
+		Input.SetButton("X", false);
+		WorldFixture.RunFrames(2);
+		int left = TerrainJobManager.TerrainJobsCutPlant.Count;
+		Assert.True(left < ordered);
+		MainManager.ModeChangeManager.SetModeNull();
+
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		WorldFixture.RunFramesUntil(() => TerrainJobManager.TerrainJobsCutPlant.Count == 0, 4000);
+		Assert.Empty(TerrainJobManager.TerrainJobsCutPlant);
+		// what the plants gave lies in the world
+		Assert.True(MainManager.ItemContainerManager.itemContainers.Count > containersBefore);
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
 }

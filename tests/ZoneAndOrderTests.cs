@@ -2,6 +2,7 @@
 // the world clicks reach (MainInputManager hands Fire1/Fire2 to the player's controllers).
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [Collection(WorldCollection.NAME)]
@@ -142,5 +143,59 @@ public class ZoneAndOrderTests
 		// what the plants gave lies in the world
 		Assert.True(MainManager.ItemContainerManager.itemContainers.Count > containersBefore);
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+
+	static UITopNpcSectionMainPanelScript WorkRow(int i) => MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts[i];
+
+	static PointerEventData Click(PointerEventData.InputButton button) => new PointerEventData(null) { button = button };
+
+	[Fact]
+	public void J23_RaisedHaulingPriorityMakesColonistHaulAndZeroKeepsAnotherOff()
+	{
+		const int TRANSPORTER = (int)NpcJobManager.NPCJOB_SECTION.TRANSPORTER;
+		Npc hauler = WorkRow(0).Npc;
+		Npc other = WorkRow(1).Npc;
+		int haulerPriority = hauler.NpcJobController.NpcJobSections[TRANSPORTER].Priority;
+		int otherPriority = other.NpcJobController.NpcJobSections[TRANSPORTER].Priority;
+
+		// left click raises, right click lowers (to 0: the section is off)
+		WorkRow(0).UITopNpcSectionJobsPanelScript.uiSlots[TRANSPORTER].OnPointerDown(Click(PointerEventData.InputButton.Left));
+		WorkRow(0).UITopNpcSectionJobsPanelScript.uiSlots[TRANSPORTER].OnPointerDown(Click(PointerEventData.InputButton.Left));
+		for (int i = 0; i < otherPriority; i++) { WorkRow(1).UITopNpcSectionJobsPanelScript.uiSlots[TRANSPORTER].OnPointerDown(Click(PointerEventData.InputButton.Right)); }
+		WorldFixture.RunFrames(3);
+		Assert.Equal(haulerPriority + 2, hauler.NpcJobController.NpcJobSections[TRANSPORTER].Priority);
+		Assert.Equal(0, other.NpcJobController.NpcJobSections[TRANSPORTER].Priority);
+
+		// on/off mode and back, and a schedule hour stepped on and back
+		WorkRow(0).UITopNpcSectionJobsPanelScript.ButtonSwitch.OnPointerClick(Click(PointerEventData.InputButton.Left));
+		Assert.Equal(NpcJobManager.JOB_SELECTION_TYPE.BY_PRIORITY, hauler.NpcJobController.JobSelectionType);
+		WorkRow(0).UITopNpcSectionJobsPanelScript.ButtonSwitch.OnPointerClick(Click(PointerEventData.InputButton.Left));
+		Assert.Equal(NpcJobManager.JOB_SELECTION_TYPE.BY_IS_ON, hauler.NpcJobController.JobSelectionType);
+		StatusScheduleController.HOUR_TYPE hour = hauler.NpcStatusController.StatusScheduleController.HourTypes[0];
+		WorkRow(0).UITopNpcSectionSchedulePanelScript.UITopNpcSectionScheduleSlotPanelScript.OnPointerDown(Click(PointerEventData.InputButton.Left));
+		Assert.NotEqual(hour, hauler.NpcStatusController.StatusScheduleController.HourTypes[0]);
+		WorkRow(0).UITopNpcSectionSchedulePanelScript.UITopNpcSectionScheduleSlotPanelScript.OnPointerDown(Click(PointerEventData.InputButton.Right));
+		Assert.Equal(hour, hauler.NpcStatusController.StatusScheduleController.HourTypes[0]);
+
+		// a stockpile to haul into: the raised colonist hauls, the one with the section off never does
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
+		ZoneMenu.ButtonActionTerrainZoneItems();
+		DragZone(Ground(-4, 3), Ground(-2, 5));
+		TerrainZoneItems stockpile = MainManager.TerrainZoneManager.TerrainZonesItems.Last();
+		MainManager.ModeChangeManager.SetModeNull();
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		bool otherHauled = false;
+		WorldFixture.RunFramesUntil(() =>
+		{
+			otherHauled |= other.NpcJobController.CurrentJob is NpcJobTransportItemToZone;
+			return hauler.NpcJobController.CurrentJob is NpcJobTransportItemToZone;
+		}, 2000);
+		Assert.IsType<NpcJobTransportItemToZone>(hauler.NpcJobController.CurrentJob);
+		Assert.False(otherHauled);
+
+		Delete(stockpile);
+		MainManager.ModeChangeManager.SetModeNull();
+		hauler.NpcJobController.NpcJobSections[TRANSPORTER].Priority = (byte)haulerPriority;
+		other.NpcJobController.NpcJobSections[TRANSPORTER].Priority = (byte)otherPriority;
 	}
 }

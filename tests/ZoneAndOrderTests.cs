@@ -147,6 +147,9 @@ public class ZoneAndOrderTests
 
 	static UITopNpcSectionMainPanelScript WorkRow(int i) => MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts[i];
 
+	// A panel's part that the scene wires into a private field (the job list's slots, the name field).
+	static T Part<T>(object panel, string field) => (T)panel.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(panel);
+
 	static PointerEventData Click(PointerEventData.InputButton button) => new PointerEventData(null) { button = button };
 
 	[Fact]
@@ -197,5 +200,43 @@ public class ZoneAndOrderTests
 		MainManager.ModeChangeManager.SetModeNull();
 		hauler.NpcJobController.NpcJobSections[TRANSPORTER].Priority = (byte)haulerPriority;
 		other.NpcJobController.NpcJobSections[TRANSPORTER].Priority = (byte)otherPriority;
+	}
+
+	[Fact]
+	public void J24_GoThereOrderWalksColonistToBlockAndRenameKeepsNameOnEmpty()
+	{
+		// the colonist bar selects the colonist
+		WorkRow(2).ButtonActionNpcName();
+		Npc npc = (Npc)Player.PlayerNpcController.CreatureCurrentSelected;
+		Assert.Same(WorkRow(2).Npc, npc);
+
+		// a right click on the ground gives the job list (what OnFire2Down hands on from its raycast)
+		TerrainBlock target = Ground(2, -5);
+		MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, target, null, null, null, null);
+		UINpcActionJobSelectPanelScript list = MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript;
+		UINpcActionJobSelectSlotPanelScript goThere = Part<System.Collections.Generic.List<UINpcActionJobSelectSlotPanelScript>>(list, "uiNpcActionJobSelectSlotPanelScripts").First(slot => slot.gameObject.activeSelf
+			&& slot.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.GO_THERE);
+		Assert.True(goThere.JobSelectInfo.IsValid);
+		list.ButtonActionSelectJob(goThere, 0);
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		Vector3 goal = new Vector3(target.TerrainBlockIndex.x + 0.5f, 0f, target.TerrainBlockIndex.z + 0.5f);
+		System.Func<float> distance = () => Vector2.Distance(new Vector2(npc.NpcMoveController.CurrentPosition.x, npc.NpcMoveController.CurrentPosition.z), new Vector2(goal.x, goal.z));
+		WorldFixture.RunFramesUntil(() => distance() < 0.1f, 1500);
+		Assert.True(distance() < 0.1f, "the colonist stopped " + distance() + " from the ordered block");
+
+		// rename: an empty first name keeps the old one, a typed one is taken
+		string firstName = npc.CreatureControlInfo.FirstName;
+		MainManager.UIManager.UINpcActionPanelScript.ButtonActionEditName();
+		Part<UIInputField>(MainManager.UIManager.UINameChangePanelScript, "inputField0").InputField.text = "";
+		MainManager.UIManager.UINameChangePanelScript.ButtonActionChange();
+		WorldFixture.RunFrames(3);
+		Assert.Equal(firstName, npc.CreatureControlInfo.FirstName);
+		MainManager.UIManager.UINpcActionPanelScript.ButtonActionEditName();
+		Part<UIInputField>(MainManager.UIManager.UINameChangePanelScript, "inputField0").InputField.text = "Mara";
+		MainManager.UIManager.UINameChangePanelScript.ButtonActionChange();
+		WorldFixture.RunFrames(3);
+		Assert.Equal("Mara", npc.CreatureControlInfo.FirstName);
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}
 }

@@ -2,6 +2,7 @@
 // the world clicks reach (MainInputManager hands Fire1/Fire2 to the player's controllers).
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [Collection(WorldCollection.NAME)]
@@ -95,6 +96,146 @@ public class ZoneAndOrderTests
 		Delete(forbidden);
 		Assert.DoesNotContain(stockpile, MainManager.TerrainZoneManager.TerrainZonesItems);
 		Assert.DoesNotContain(field, MainManager.TerrainZoneManager.TerrainZonesPlants);
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+
+	static PlayerTerrainJobManager JobTool => Player.PlayerTerrainJobController;
+
+	// A drag of the terrain-job tool, as Fire1 down, held and up do: the plant tool takes the blocks above the
+	// ground hit.
+	static void DragJobs(TerrainBlock from, TerrainBlock to)
+	{
+		Player.PressPlaneController.TerrainBlockStart = TF.TerrainBlockTopBlock(from);
+		Player.PressPlaneController.TerrainBlockEnd = TF.TerrainBlockTopBlock(to);
+		Player.PressPlaneController.IsPressingValidJobFire1 = true;
+		WorldFixture.RunFrames(1);
+		JobTool.OnFire1Up();
+		WorldFixture.RunFrames(5);
+	}
+
+	[Fact]
+	public void J22_CutOrdersAreCarriedOutAndXRemovesOrders()
+	{
+		int containersBefore = MainManager.ItemContainerManager.itemContainers.Count;
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
+		MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeCutPlant();
+		Assert.Equal(PlayerTerrainJobManager.MODE.CUT_PLANT, JobTool.Mode);
+		DragJobs(Ground(-9, -9), Ground(0, 0));
+		DragJobs(Ground(1, 1), Ground(10, 10));
+		int ordered = TerrainJobManager.TerrainJobsCutPlant.Count;
+		Assert.True(ordered > 1, "no plants to cut around the start");
+		Assert.All(TerrainJobManager.TerrainJobsCutPlant.Values, job => Assert.NotNull(job.UIIconTerrainJobPanelScript));
+
+		// X held: the same drag removes the orders in its area
+		Input.SetButton("X", true);
+		WorldFixture.RunFrames(2);
+		DragJobs(Ground(-9, -9), Ground(0, 0));
+		Input.SetButton("X", false);
+		WorldFixture.RunFrames(2);
+		int left = TerrainJobManager.TerrainJobsCutPlant.Count;
+		Assert.True(left < ordered);
+		MainManager.ModeChangeManager.SetModeNull();
+
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		WorldFixture.RunFramesUntil(() => TerrainJobManager.TerrainJobsCutPlant.Count == 0, 4000);
+		Assert.Empty(TerrainJobManager.TerrainJobsCutPlant);
+		// what the plants gave lies in the world
+		Assert.True(MainManager.ItemContainerManager.itemContainers.Count > containersBefore);
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+
+	static UITopNpcSectionMainPanelScript WorkRow(int i) => MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts[i];
+
+	// A panel's part that the scene wires into a private field (the job list's slots, the name field).
+	static T Part<T>(object panel, string field) => (T)panel.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(panel);
+
+	static PointerEventData Click(PointerEventData.InputButton button) => new PointerEventData(null) { button = button };
+
+	[Fact]
+	public void J23_RaisedHaulingPriorityMakesColonistHaulAndZeroKeepsAnotherOff()
+	{
+		const int TRANSPORTER = (int)NpcJobManager.NPCJOB_SECTION.TRANSPORTER;
+		Npc hauler = WorkRow(0).Npc;
+		Npc other = WorkRow(1).Npc;
+		int haulerPriority = hauler.NpcJobController.NpcJobSections[TRANSPORTER].Priority;
+		int otherPriority = other.NpcJobController.NpcJobSections[TRANSPORTER].Priority;
+
+		// left click raises, right click lowers (to 0: the section is off)
+		WorkRow(0).UITopNpcSectionJobsPanelScript.uiSlots[TRANSPORTER].OnPointerDown(Click(PointerEventData.InputButton.Left));
+		WorkRow(0).UITopNpcSectionJobsPanelScript.uiSlots[TRANSPORTER].OnPointerDown(Click(PointerEventData.InputButton.Left));
+		for (int i = 0; i < otherPriority; i++) { WorkRow(1).UITopNpcSectionJobsPanelScript.uiSlots[TRANSPORTER].OnPointerDown(Click(PointerEventData.InputButton.Right)); }
+		WorldFixture.RunFrames(3);
+		Assert.Equal(haulerPriority + 2, hauler.NpcJobController.NpcJobSections[TRANSPORTER].Priority);
+		Assert.Equal(0, other.NpcJobController.NpcJobSections[TRANSPORTER].Priority);
+
+		// on/off mode and back, and a schedule hour stepped on and back
+		WorkRow(0).UITopNpcSectionJobsPanelScript.ButtonSwitch.OnPointerClick(Click(PointerEventData.InputButton.Left));
+		Assert.Equal(NpcJobManager.JOB_SELECTION_TYPE.BY_PRIORITY, hauler.NpcJobController.JobSelectionType);
+		WorkRow(0).UITopNpcSectionJobsPanelScript.ButtonSwitch.OnPointerClick(Click(PointerEventData.InputButton.Left));
+		Assert.Equal(NpcJobManager.JOB_SELECTION_TYPE.BY_IS_ON, hauler.NpcJobController.JobSelectionType);
+		StatusScheduleController.HOUR_TYPE hour = hauler.NpcStatusController.StatusScheduleController.HourTypes[0];
+		WorkRow(0).UITopNpcSectionSchedulePanelScript.UITopNpcSectionScheduleSlotPanelScript.OnPointerDown(Click(PointerEventData.InputButton.Left));
+		Assert.NotEqual(hour, hauler.NpcStatusController.StatusScheduleController.HourTypes[0]);
+		WorkRow(0).UITopNpcSectionSchedulePanelScript.UITopNpcSectionScheduleSlotPanelScript.OnPointerDown(Click(PointerEventData.InputButton.Right));
+		Assert.Equal(hour, hauler.NpcStatusController.StatusScheduleController.HourTypes[0]);
+
+		// a stockpile to haul into: the raised colonist hauls, the one with the section off never does
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
+		ZoneMenu.ButtonActionTerrainZoneItems();
+		DragZone(Ground(-4, 3), Ground(-2, 5));
+		TerrainZoneItems stockpile = MainManager.TerrainZoneManager.TerrainZonesItems.Last();
+		MainManager.ModeChangeManager.SetModeNull();
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		bool otherHauled = false;
+		WorldFixture.RunFramesUntil(() =>
+		{
+			otherHauled |= other.NpcJobController.CurrentJob is NpcJobTransportItemToZone;
+			return hauler.NpcJobController.CurrentJob is NpcJobTransportItemToZone;
+		}, 2000);
+		Assert.IsType<NpcJobTransportItemToZone>(hauler.NpcJobController.CurrentJob);
+		Assert.False(otherHauled);
+
+		Delete(stockpile);
+		MainManager.ModeChangeManager.SetModeNull();
+		hauler.NpcJobController.NpcJobSections[TRANSPORTER].Priority = (byte)haulerPriority;
+		other.NpcJobController.NpcJobSections[TRANSPORTER].Priority = (byte)otherPriority;
+	}
+
+	[Fact]
+	public void J24_GoThereOrderWalksColonistToBlockAndRenameKeepsNameOnEmpty()
+	{
+		// the colonist bar selects the colonist
+		WorkRow(2).ButtonActionNpcName();
+		Npc npc = (Npc)Player.PlayerNpcController.CreatureCurrentSelected;
+		Assert.Same(WorkRow(2).Npc, npc);
+
+		// a right click on the ground gives the job list (what OnFire2Down hands on from its raycast)
+		TerrainBlock target = Ground(2, -5);
+		MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, target, null, null, null, null);
+		UINpcActionJobSelectPanelScript list = MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript;
+		UINpcActionJobSelectSlotPanelScript goThere = Part<System.Collections.Generic.List<UINpcActionJobSelectSlotPanelScript>>(list, "uiNpcActionJobSelectSlotPanelScripts").First(slot => slot.gameObject.activeSelf
+			&& slot.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.GO_THERE);
+		Assert.True(goThere.JobSelectInfo.IsValid);
+		list.ButtonActionSelectJob(goThere, 0);
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		Vector3 goal = new Vector3(target.TerrainBlockIndex.x + 0.5f, 0f, target.TerrainBlockIndex.z + 0.5f);
+		System.Func<float> distance = () => Vector2.Distance(new Vector2(npc.NpcMoveController.CurrentPosition.x, npc.NpcMoveController.CurrentPosition.z), new Vector2(goal.x, goal.z));
+		WorldFixture.RunFramesUntil(() => distance() < 0.1f, 1500);
+		Assert.True(distance() < 0.1f, "the colonist stopped " + distance() + " from the ordered block");
+
+		// rename: an empty first name keeps the old one, a typed one is taken
+		string firstName = npc.CreatureControlInfo.FirstName;
+		MainManager.UIManager.UINpcActionPanelScript.ButtonActionEditName();
+		Part<UIInputField>(MainManager.UIManager.UINameChangePanelScript, "inputField0").InputField.text = "";
+		MainManager.UIManager.UINameChangePanelScript.ButtonActionChange();
+		WorldFixture.RunFrames(3);
+		Assert.Equal(firstName, npc.CreatureControlInfo.FirstName);
+		MainManager.UIManager.UINpcActionPanelScript.ButtonActionEditName();
+		Part<UIInputField>(MainManager.UIManager.UINameChangePanelScript, "inputField0").InputField.text = "Mara";
+		MainManager.UIManager.UINameChangePanelScript.ButtonActionChange();
+		WorldFixture.RunFrames(3);
+		Assert.Equal("Mara", npc.CreatureControlInfo.FirstName);
 		MainManager.ModeChangeManager.SetModeNull();
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}

@@ -220,7 +220,8 @@ public static class InputScript
 			return dictionary[k];
 		}
 		int i = int.Parse(key);
-		if (value is IList list) { return list[i]; }
+		// a multi-dimensional array is stepped through in its own order, as foreach does
+		if (value is IList list && !(value is Array array && array.Rank > 1)) { return list[i]; }
 		if (value is IEnumerable items) { return items.Cast<object>().ElementAt(i); }
 		throw new ArgumentException(value.GetType().Name + " has no [" + key + "]");
 	}

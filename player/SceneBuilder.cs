@@ -181,12 +181,17 @@ public static class SceneBuilder
 	}
 
 	// The designer's values that the game reads and never sets, by holder and field: each of the three ready
-	// panels is its own object with its own step.
+	// panels is its own object with its own step; each top-bar button its own kind.
 	static readonly Dictionary<string, (string field, string value)> DESIGNER_VALUES = new Dictionary<string, (string, string)>
 	{
 		{ "UINetworkPanelScript.UINetworkReadyPanelScript", ("Type", "READY_NETWORK") },
 		{ "UINewGamePanelScript.UINewGameReadyPanelScript", ("Type", "READY_CREATE") },
 		{ "UISaveLoadPanelScript.UISaveLoadReadyPanelScript", ("Type", "READY_LOAD") },
+		// the top bar's layer and view buttons: one kind each
+		{ "UITopActionsPanelScript.UILayerPanelBuild", ("Mode", "BUILD") },
+		{ "UITopActionsPanelScript.UIViewPanelBuildHelper", ("Mode", "BUILDHELPER") },
+		{ "UITopActionsPanelScript.UIViewPanelNpcAssign", ("Mode", "NPCASSIGN") },
+		{ "UITopActionsPanelScript.UIViewPanelTreeTransparent", ("Mode", "TREE_TRANSPARENT") },
 	};
 
 	// A UI panel that a panel holds is that holder's own object, unless a manager (a scene part that is not a

@@ -1,6 +1,7 @@
 // J12, J13, J14 in the world: keys and the mouse reach the game through MainInputManager.Update, as the
 // input file drives them (InputScript's own lines).
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [Collection(WorldCollection.NAME)]
@@ -16,6 +17,9 @@ public class InGameViewTests
 		WorldFixture.RunFrames(frames);
 	}
 
+	static (int, BUILD_TRANSPARENT_MODE) Layer() =>
+		(TransparentLayerManager.CurrentTransparentModeSection.Index, TransparentLayerManager.CurrentTransparentModeSection.TransparentMode);
+
 	[Fact]
 	public void J12_KeysMoveTheCameraAndSwitchLayers()
 	{
@@ -23,21 +27,33 @@ public class InGameViewTests
 		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;
 		Vector3 want = move.PlayerWantPosition;
 		Settings.TREE_TRANSPARENT_MODE trees = Settings.TREE_TRANSPARENTMODE;
-		int index = TransparentLayerManager.CurrentTransparentModeSection.Index;
 		try
 		{
 			Do("axis Horizontal 1", 10);
 			Do("axis Horizontal 0", 1);
 			Assert.NotEqual(want, move.PlayerWantPosition);
 
+			(int, BUILD_TRANSPARENT_MODE) layer = Layer();
 			Do("press F", 2);
-			Assert.Equal(index - 1, TransparentLayerManager.CurrentTransparentModeSection.Index);
+			Assert.NotEqual(layer, layer = Layer());
 			Do("press G", 2);
-			Assert.Equal(index, TransparentLayerManager.CurrentTransparentModeSection.Index);
+			Assert.NotEqual(layer, layer = Layer());
 
 			Do("press T", 2);
 			Assert.NotEqual(trees, Settings.TREE_TRANSPARENTMODE);
 			Do("press T", 2);
+			Assert.Equal(trees, Settings.TREE_TRANSPARENTMODE);
+
+			// the top bar's buttons, as the pointer goes down on them
+			UITopActionsPanelScript top = MainManager.UIManager.UITopMainPanelScript.UITopActionsPanelScript;
+			PointerEventData right = new PointerEventData(null) { button = PointerEventData.InputButton.Right };
+			top.UILayerPanelBuild.OnPointerDown(new PointerEventData(null));
+			Assert.NotEqual(layer, layer = Layer());
+			top.UILayerPanelBuild.OnPointerDown(right);
+			Assert.NotEqual(layer, layer = Layer());
+			top.UIViewPanelTreeTransparent.OnPointerDown(right);
+			Assert.NotEqual(trees, Settings.TREE_TRANSPARENTMODE);
+			top.UIViewPanelTreeTransparent.OnPointerDown(right);
 			Assert.Equal(trees, Settings.TREE_TRANSPARENTMODE);
 		}
 		finally

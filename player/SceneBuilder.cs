@@ -181,7 +181,7 @@ public static class SceneBuilder
 	}
 
 	// The designer's values that the game reads and never sets, by holder and field (and a path below it):
-	// each of the three ready panels is its own object with its own step.
+	// each of the three ready panels is its own object with its own step; each top-bar button its own kind.
 	static readonly Dictionary<string, (string field, string value)> DESIGNER_VALUES = new Dictionary<string, (string, string)>
 	{
 		{ "UINetworkPanelScript.UINetworkReadyPanelScript", ("Type", "READY_NETWORK") },
@@ -193,6 +193,11 @@ public static class SceneBuilder
 		{ "UISettingsAudioPanelScript.SliderAudioEffects", ("Slider.maxValue", "100") },
 		{ "UISettingsAudioPanelScript.SliderAudioAmbient", ("Slider.maxValue", "100") },
 		{ "UISettingsAudioPanelScript.SliderAudioMusicIngame", ("Slider.maxValue", "100") },
+		// the top bar's layer and view buttons: one kind each
+		{ "UITopActionsPanelScript.UILayerPanelBuild", ("Mode", "BUILD") },
+		{ "UITopActionsPanelScript.UIViewPanelBuildHelper", ("Mode", "BUILDHELPER") },
+		{ "UITopActionsPanelScript.UIViewPanelNpcAssign", ("Mode", "NPCASSIGN") },
+		{ "UITopActionsPanelScript.UIViewPanelTreeTransparent", ("Mode", "TREE_TRANSPARENT") },
 	};
 
 	// Sets the field or property at a dotted path below the object (an enum by name, a number by value).

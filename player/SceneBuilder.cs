@@ -39,6 +39,8 @@ public static class SceneBuilder
 	public static void BuildStaticScene()
 	{
 		BuildScene(typeof(MainManager));
+		// the panel over the game world that the pointer enters (no field holds it; the scene's UI does)
+		BuildScene(typeof(UIGameClickAllowedPanel));
 	}
 
 	// Creates the scene's root object, wires it and everything it holds, then activates them all

@@ -3,37 +3,37 @@ using System;
 
 public static partial class BMF
 {
-    private static List<BuildComponentPowerCable> BuildComponentPowerCablesToUpdate;
-    private static List<BuildComponentPrePowerCable> BuildComponentPrePowerCablesToUpdate;
+    private static List<BuildComponentPowerCable> BuildComponentPowerCablesToUpdate = new List<BuildComponentPowerCable>();
+    private static List<BuildComponentPrePowerCable> BuildComponentPrePowerCablesToUpdate = new List<BuildComponentPrePowerCable>();
 
-    private static HashSet<string> battlementCheckKeys;
-    private static List<object> objects;
-    private static List<object> objects2;
-    private static List<BuildComponentWall> buildComponentWallsToUpdate;
-    private static List<BuildComponentDoorFrame> buildComponentDoorFramesToUpdate;
-    private static List<BuildComponentWindowFrame> buildComponentWindowFramesToUpdate;
-    private static List<BuildComponentPreWall> buildComponentWallsPreToUpdate;
-    private static List<BuildComponentPreDoorFrame> buildComponentDoorFramesPreToUpdate;
-    private static List<BuildComponentPreWindowFrame> buildComponentWindowFramesPreToUpdate;
+    private static HashSet<string> battlementCheckKeys = new HashSet<string>();
+    private static List<object> objects = new List<object>();
+    private static List<object> objects2 = new List<object>();
+    private static List<BuildComponentWall> buildComponentWallsToUpdate = new List<BuildComponentWall>();
+    private static List<BuildComponentDoorFrame> buildComponentDoorFramesToUpdate = new List<BuildComponentDoorFrame>();
+    private static List<BuildComponentWindowFrame> buildComponentWindowFramesToUpdate = new List<BuildComponentWindowFrame>();
+    private static List<BuildComponentPreWall> buildComponentWallsPreToUpdate = new List<BuildComponentPreWall>();
+    private static List<BuildComponentPreDoorFrame> buildComponentDoorFramesPreToUpdate = new List<BuildComponentPreDoorFrame>();
+    private static List<BuildComponentPreWindowFrame> buildComponentWindowFramesPreToUpdate = new List<BuildComponentPreWindowFrame>();
 
-    private static List<BuildComponentFence> BuildComponentFencesToUpdate;
-    private static List<BuildComponentPreFence> BuildComponentPreFencesToUpdate;
-    private static List<BuildComponentFenceDoor> BuildComponentFenceDoorsToUpdate;
-    private static List<BuildComponentPreFenceDoor> BuildComponentPreFenceDoorsToUpdate;
+    private static List<BuildComponentFence> BuildComponentFencesToUpdate = new List<BuildComponentFence>();
+    private static List<BuildComponentPreFence> BuildComponentPreFencesToUpdate = new List<BuildComponentPreFence>();
+    private static List<BuildComponentFenceDoor> BuildComponentFenceDoorsToUpdate = new List<BuildComponentFenceDoor>();
+    private static List<BuildComponentPreFenceDoor> BuildComponentPreFenceDoorsToUpdate = new List<BuildComponentPreFenceDoor>();
 
-    private static HashSet<TerrainBlock> terrainBlocksHashSet;
+    private static HashSet<TerrainBlock> terrainBlocksHashSet = new HashSet<TerrainBlock>();
 
-    private static List<BuildComponentRoof> BuildComponentRoofsToUpdate;
-    private static List<BuildComponentPreRoof> BuildComponentPreRoofsToUpdate;
+    private static List<BuildComponentRoof> BuildComponentRoofsToUpdate = new List<BuildComponentRoof>();
+    private static List<BuildComponentPreRoof> BuildComponentPreRoofsToUpdate = new List<BuildComponentPreRoof>();
 
-    private static List<BuildComponentChimney> BuildComponentChimneysToUpdate;
-    private static List<BuildComponentPreChimney> BuildComponentPreChimneysToUpdate;
+    private static List<BuildComponentChimney> BuildComponentChimneysToUpdate = new List<BuildComponentChimney>();
+    private static List<BuildComponentPreChimney> BuildComponentPreChimneysToUpdate = new List<BuildComponentPreChimney>();
 
-    private static List<BuildComponentFoundation> BuildComponentFoundationsToUpdate;
-    private static List<BuildComponentPreFoundation> BuildComponentPreFoundationsToUpdate;
+    private static List<BuildComponentFoundation> BuildComponentFoundationsToUpdate = new List<BuildComponentFoundation>();
+    private static List<BuildComponentPreFoundation> BuildComponentPreFoundationsToUpdate = new List<BuildComponentPreFoundation>();
 
-    private static List<TerrainBlock> terrainBlocksNpcJob;
-    private static List<TerrainBlock> terrainBlocksWallSearch;
+    private static List<TerrainBlock> terrainBlocksNpcJob = new List<TerrainBlock>();
+    private static List<TerrainBlock> terrainBlocksWallSearch = new List<TerrainBlock>();
 
     public static bool IsBCDestroyed(BuildComponentBase b)
     {

@@ -23,10 +23,9 @@ public class BuildTests
 		WorldFixture.RunFrames(3);
 	}
 
-	[Fact]
-	public void J15_FloorDraggedOverGroundBecomesBlueprintsOnTheHost()
+	// Build menu → Construction → the floor slot, with the pointer over the game world.
+	static UIBuildMenuPanelScript SelectFloor()
 	{
-		Vector3 colonist = NpcManager.NpcsMainPlayer[0].transform.position;
 		UIGameClickAllowedPanel.IS_ON = true;
 		UIBuildMenuPanelScript menu = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildMenuPanelScript;
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
@@ -36,17 +35,43 @@ public class BuildTests
 		floor.PSIBuildGeneral.PrefabBuildComponent.GetComponent<BuildComponentFoundation>();
 		floor.PSIBuildGeneral.PrefabBuildComponentPre.GetComponent<BuildComponentPreFoundation>();
 		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFloors(null);
-		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
-		Assert.Equal(PlayerBuildController.BC_TYPE.FOUNDATION, build.BCType);
+		return menu;
+	}
 
-		int before = MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count;
-		// the ground block under the colonists' feet and two blocks on: a 3x3 floor
-		TerrainBlock start = TF.GetTerrainBlockByGlobalPosition(colonist + new Vector3(3f, -0.5f, -3f));
-		TerrainBlock end = TF.GetTerrainBlockByGlobalPosition(colonist + new Vector3(5f, -0.5f, -1f));
-		Drag(start, end);
-		Assert.Equal(before + 9, MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count);
-
+	static void CloseMenu(UIBuildMenuPanelScript menu)
+	{
 		menu.ButtonActionClose();
 		UIGameClickAllowedPanel.IS_ON = false;
+	}
+
+	// The ground block beside the first colonist, offset by (dx, dz).
+	static TerrainBlock Ground(float dx, float dz)
+	{
+		return TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx, -0.5f, dz));
+	}
+
+	static int Blueprints => MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count;
+
+	[Fact]
+	public void J15_FloorDraggedOverGroundBecomesBlueprintsOnTheHost()
+	{
+		UIBuildMenuPanelScript menu = SelectFloor();
+		Assert.Equal(PlayerBuildController.BC_TYPE.FOUNDATION, MainManager.MainPlayer.PlayerBuildController.BCType);
+		int before = Blueprints;
+		Drag(Ground(3f, -3f), Ground(5f, -1f));
+		Assert.Equal(before + 9, Blueprints);
+		CloseMenu(menu);
+	}
+
+	[Fact]
+	public void J15_DragOverGroundAlreadyTakenIsRefusedByThePreview()
+	{
+		UIBuildMenuPanelScript menu = SelectFloor();
+		int before = Blueprints;
+		Drag(Ground(3f, 1f), Ground(4f, 1f));
+		Assert.Equal(before + 2, Blueprints);
+		Drag(Ground(3f, 1f), Ground(4f, 1f));
+		Assert.Equal(before + 2, Blueprints);
+		CloseMenu(menu);
 	}
 }

@@ -1,0 +1,47 @@
+// J36: the weather follows its plan over game time, and the unlocked console's `weather` sets it at once.
+using Xunit;
+
+[Collection(WorldCollection.NAME)]
+public class ThreatAndWorldTests
+{
+	readonly WorldFixture world;
+
+	public ThreatAndWorldTests(WorldFixture world) { this.world = world; }
+
+	// the console as the log panel's console tab hands it on: unlocked, one command, locked again
+	static void Console(string cmd)
+	{
+		// the host drops commands while it still finishes loading the world
+		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
+		Assert.False(NTSettings.IS_LOADING_GAME_SERVER);
+		MainCommandManager.TryApplyCommand("uc1234");
+		try { MainCommandManager.TryApplyCommand(cmd); }
+		finally { MainCommandManager.TryApplyCommand("lc"); }
+	}
+
+	[Fact]
+	public void WeatherCommandSetsRainThenThePlanReturnsToSunny()
+	{
+		Console("weather 1");
+		Assert.Same(WeatherManager.ItemsWeather[1].Weather, MainManager.WeatherManager.CurrentWeather);
+		WeatherChangeController.WeatherChangeEntry rain = WeatherManager.WeatherChangeController.WeatherChangeEntrys[0];
+		Assert.Equal(1, rain.ItemWeather.ID);
+		Assert.True(rain.TimeStampEnd > NTTimeManager.NTTimeGame);
+
+		// the rain's planned time runs out: the host's weather update starts the next entry, clear weather after rain
+		rain.TimeStampEnd = NTTimeManager.NTTimeGame - 1;
+		WorldFixture.RunFramesUntil(() => MainManager.WeatherManager.CurrentWeather != WeatherManager.ItemsWeather[1].Weather, 200);
+		Assert.Same(WeatherManager.ItemsWeather[0].Weather, MainManager.WeatherManager.CurrentWeather);
+		Assert.Same(WeatherManager.ItemsWeather[1].Weather, MainManager.WeatherManager.PrevWeather);
+		Assert.NotSame(rain, WeatherManager.WeatherChangeController.WeatherChangeEntrys[0]);
+		Assert.True(MainCommandManager.IS_CONSOLE_LOCKED);
+	}
+
+	[Fact]
+	public void WeatherCommandRefusesAnUnknownWeather()
+	{
+		Weather before = MainManager.WeatherManager.CurrentWeather;
+		Console("weather 99");
+		Assert.Same(before, MainManager.WeatherManager.CurrentWeather);
+	}
+}

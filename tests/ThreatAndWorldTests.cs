@@ -1,4 +1,6 @@
 // J36: the weather follows its plan over game time, and the unlocked console's `weather` sets it at once.
+// J30: an AI event (a colonist's breakdown) enters the event list, its slot opens the info panel, OKAY closes it.
+using System.Linq;
 using Xunit;
 
 [Collection(WorldCollection.NAME)]
@@ -43,5 +45,30 @@ public class ThreatAndWorldTests
 		Weather before = MainManager.WeatherManager.CurrentWeather;
 		Console("weather 99");
 		Assert.Same(before, MainManager.WeatherManager.CurrentWeather);
+	}
+
+	[Fact]
+	public void BreakdownEventIsListedOpensOnClickAndOkayClosesIt()
+	{
+		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
+		Npc npc = NpcManager.NpcsMainPlayer.Last();
+		int before = AIEventManager.AIEvents.Count;
+		// what the console's `aievent 6 <npc id>` calls on the host
+		AIEventManager.TrySpawnAIEventColonistBreakDownServerFromCommand(npc, -1, 0f);
+		WorldFixture.RunFrames(20);
+		AIEvent breakdown = AIEventManager.AIEvents.Last();
+		Assert.Equal(before + 1, AIEventManager.AIEvents.Count);
+		Assert.Equal(AIEventManager.EVENTID_COLONISTBREAKDOWN_DEFAULT, breakdown.ItemAIEvent.ID);
+
+		UIEventPanelScript panel = MainManager.UIManager.UIEventPanelScript;
+		UIEventSlotPanelScript slot = panel.UIEventSlotPanelScripts.Single(s => s.AIEvent == breakdown);
+		slot.OnPointerClick(null);
+		WorldFixture.RunFrames(2);
+		Assert.Same(breakdown, panel.UIEventInfoPanelScript.AIEvent);
+		Assert.True(panel.UIEventInfoPanelScript.uiShiftHider.IS_ACTIVE);
+
+		panel.UIEventInfoPanelScript.ButtonActionOptionSlot((byte)AIEventColonistBreakDown.COMMAND_TYPE.OKAY);
+		WorldFixture.RunFrames(2);
+		Assert.False(panel.UIEventInfoPanelScript.uiShiftHider.IS_ACTIVE);
 	}
 }

@@ -521,10 +521,10 @@ public static class AIAnimalManager {
     }
     /// <summary>
     /// Fills in start and target blocks on aiis according to its spawn type and returns false when
-    /// no placement is found. Any other spawn type, including TERRAINBLOCK_START, returns false.
+    /// no placement is found. Any other spawn type returns false.
     /// </summary>
     public static bool CreateStartPoisitonsByAIIS(AIPlayer aiPlayerThis, AIPlayer aiPlayerTarget, AIIS aiis) {
-        if(aiis.SpawnPositionType == AIIS.SPAWN_POSITION_TYPE.DEFAULT) {
+        if(aiis.SpawnPositionType == AIIS.SPAWN_POSITION_TYPE.TERRAINBLOCK_START) {
             AIMF_Info aimfInfo = null;
             aimfInfo = AIMF.AIC_ObjectiveDestruction_GetAIMFInfo(aiPlayerThis.GetTPNL(), aiPlayerTarget.OwnerID);
             if (aimfInfo == null) {
@@ -713,7 +713,7 @@ public static class AIAnimalManager {
         // The Vector2 passed here is a fixed range for the equipment point modifier, where attack
         // and carrion use the difficulty modifier.
         List<AIAnimalAttackSpawnSlot> attackSpawnInfos = NpcCreator.CreateAIAnimalAttackSpawnSlots(aiCreateInfo.AIAnimalAttackSpawnSlots, aiis.EquipmentPoints, seed, new Vector2(0.9f, 1.15f), aiCreateInfo.IsUseCustomEquipmentPoints);
-        if (aiis.SpawnPositionType == AIIS.SPAWN_POSITION_TYPE.DEFAULT) {
+        if (aiis.SpawnPositionType == AIIS.SPAWN_POSITION_TYPE.TERRAINBLOCK_START) {
             for (int i = 0; i < attackSpawnInfos.Count; i++) {
                 AIAnimalAttackSpawnSlot slot = attackSpawnInfos[i];
                 // Slot generation can leave null entries, and these are skipped.
@@ -871,7 +871,7 @@ public static class AIAnimalManager {
         aiControllerAnimalCarrion.Init(aiPlayerThis, aiPlayerTarget, aiInfoContainer, aiInfoIndex, stateType, item, tStart, timeStamp);
         AIDifficultyManager.NTSetDifficultyBoth(difficultyLevel);
         List<AIAnimalAttackSpawnSlot> attackSpawnInfos = NpcCreator.CreateAIAnimalAttackSpawnSlots(aIAnimalAttackCreateInfo.AIAnimalAttackSpawnSlots, aiis.EquipmentPoints, seed, AIDifficultyManager.DIFF_MODIFIER_AIEQUIPMENT_POINTS_ANIMAL_DEFEND, false);
-        if (aiis.SpawnPositionType == AIIS.SPAWN_POSITION_TYPE.DEFAULT) {
+        if (aiis.SpawnPositionType == AIIS.SPAWN_POSITION_TYPE.TERRAINBLOCK_START) {
             for (int i = 0; i < attackSpawnInfos.Count; i++) {
                 AIAnimalAttackSpawnSlot slot = attackSpawnInfos[i];
                 if (slot == null) {
@@ -1113,7 +1113,7 @@ public static class AIAnimalManager {
         }
         AIDifficultyManager.NTSetDifficultyBoth(difficultyLevel);
         List<AIAnimalAttackSpawnSlot> attackSpawnInfos = NpcCreator.CreateAIAnimalAttackSpawnSlots(aiCreateInfo.AIAnimalAttackSpawnSlots, aiis.EquipmentPoints, seed, AIDifficultyManager.DIFF_MODIFIER_AIEQUIPMENT_POINTS_ANIMAL_DEFEND, false);
-        if(aiis.SpawnPositionType == AIIS.SPAWN_POSITION_TYPE.DEFAULT) {
+        if(aiis.SpawnPositionType == AIIS.SPAWN_POSITION_TYPE.TERRAINBLOCK_START) {
             for (int i = 0; i < attackSpawnInfos.Count; i++) {
                 AIAnimalAttackSpawnSlot slot = attackSpawnInfos[i];
                 if (slot == null) {

@@ -1,5 +1,6 @@
 // J36: the weather follows its plan over game time, and the unlocked console's `weather` sets it at once.
 // J30: an AI event (a colonist's breakdown) enters the event list, its slot opens the info panel, OKAY closes it.
+// J34: a wild herd spawns on the map (the console's `aievent 75`) with its event listed.
 using System.Linq;
 using Xunit;
 
@@ -70,5 +71,18 @@ public class ThreatAndWorldTests
 		panel.UIEventInfoPanelScript.ButtonActionOptionSlot((byte)AIEventColonistBreakDown.COMMAND_TYPE.OKAY);
 		WorldFixture.RunFrames(2);
 		Assert.False(panel.UIEventInfoPanelScript.uiShiftHider.IS_ACTIVE);
+	}
+
+	[Fact]
+	public void HerdCommandSpawnsWildGoatsWithTheirEvent()
+	{
+		int animals = NpcManager.Animals.Count;
+		Console("aievent 75 0 0");
+		WorldFixture.RunFrames(5);
+		Animal[] herd = NpcManager.Animals.Skip(animals).ToArray();
+		Assert.NotEmpty(herd);
+		Assert.All(herd, a => Assert.Equal(55, a.ItemCreature.PSIItem.ID));
+		Assert.DoesNotContain(herd, a => NpcManager.AnimalsMainPlayer.Contains(a));
+		Assert.Contains(AIEventManager.AIEvents, e => e.ItemAIEvent.ID == 75);
 	}
 }

@@ -239,7 +239,7 @@ public static class InputScript
 		if (type == typeof(string)) { return text; }
 		if (type.IsEnum) { return Enum.Parse(type, text, true); }
 		if (type == typeof(bool)) { return bool.Parse(text); }
-		if (type == typeof(PointerEventData)) { return Pointer(text); }
+		if (type == typeof(PointerEventData) && Enum.TryParse(text, true, out PointerEventData.InputButton _)) { return Pointer(text); }
 		if (type.IsPrimitive) { return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture); }
 		if (type == typeof(Type)) { return FindType(text) ?? throw new ArgumentException("no class " + text); }
 		object value = Get(text);

@@ -87,7 +87,7 @@ public static class SceneBuilder
 	static Component SupplyComponent(GameObject go, Type type)
 	{
 		if (type.Assembly != GAME) { return type.IsAbstract ? null : AsInPrefab(go.AddComponent(type)); }
-		if (parts.Contains(go)) { return null; }
+		if (parts.Contains(go) || IsOtherKind(go, type)) { return null; }
 		type = KindNamed(type, go.name);
 		if (type == null) { return null; }
 		GameObject outer = host;
@@ -117,11 +117,48 @@ public static class SceneBuilder
 	// (prefabListComponent holds a UIShowListComponent where the game asks for its base UIShowComponentBase).
 	static Type KindNamed(Type type, string name)
 	{
-		string key = name.Replace("(Clone)", "").Trim();
-		if (key.StartsWith("prefab", StringComparison.OrdinalIgnoreCase)) { key = key.Substring("prefab".Length); }
+		string key = PrefabKey(name);
+		if (PREFAB_KINDS.TryGetValue(key, out string kind) && GAME.GetType(kind) is Type k && type.IsAssignableFrom(k)) { return k; }
 		Type named = key.Length < 3 ? null : Array.Find(GAME.GetTypes(), t => type.IsAssignableFrom(t) && !t.IsAbstract && t != type
 			&& t.Name.EndsWith(key, StringComparison.OrdinalIgnoreCase));
 		return named ?? (type.IsAbstract ? null : type);
+	}
+
+	static string PrefabKey(string name)
+	{
+		string key = name.Replace("(Clone)", "").Trim();
+		return key.StartsWith("prefab", StringComparison.OrdinalIgnoreCase) ? key.Substring("prefab".Length) : key;
+	}
+
+	// The kinds of the building prefabs that BuildWallManager's fields hold: the designer's choice, which their
+	// names don't tell.
+	static readonly Dictionary<string, string> PREFAB_KINDS = new Dictionary<string, string>
+	{
+		{ "Floor00BC", "BuildComponentFoundation" }, { "Floor00BCPre", "BuildComponentPreFoundation" },
+		{ "Wall00BC", "BuildComponentWall" }, { "Wall00BCPre", "BuildComponentPreWall" },
+		{ "Wall00WFBC", "BuildComponentWindowFrame" }, { "Wall00WFBCPre", "BuildComponentPreWindowFrame" },
+		{ "Wall00DFBC", "BuildComponentDoorFrame" }, { "Wall00DFBCPre", "BuildComponentPreDoorFrame" },
+		{ "RoofBC", "BuildComponentRoof" }, { "RoofBCPre", "BuildComponentPreRoof" },
+		{ "PowerCableBC", "BuildComponentPowerCable" }, { "PowerCableBCPre", "BuildComponentPrePowerCable" },
+	};
+
+	// A prefab is one kind: asked for another kind of the same family (a deep drill of a workbench's blueprint,
+	// both blueprints) than the one it holds or its name tells, it has none.
+	static bool IsOtherKind(GameObject go, Type type)
+	{
+		string key = PrefabKey(go.name);
+		List<Type> kinds = new List<Type>();
+		foreach (Component c in go.GetComponents<Component>()) { if (c.GetType().Assembly == GAME) { kinds.Add(c.GetType()); } }
+		if (PREFAB_KINDS.TryGetValue(key, out string kind) && GAME.GetType(kind) is Type k) { kinds.Add(k); }
+		else if (key.Length >= 3) { kinds.AddRange(Array.FindAll(GAME.GetTypes(), t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.Name.EndsWith(key, StringComparison.OrdinalIgnoreCase))); }
+		if (kinds.Exists(t => type.IsAssignableFrom(t) || t.IsAssignableFrom(type))) { return false; }
+		return kinds.Exists(t => SameFamily(t, type));
+	}
+
+	static bool SameFamily(Type a, Type b)
+	{
+		for (Type t = a.BaseType; t != null && t.Assembly == GAME; t = t.BaseType) { if (t.IsAssignableFrom(b)) { return true; } }
+		return false;
 	}
 
 	static GameObject NewClosedObject(string name)

@@ -87,7 +87,7 @@ public static class SceneBuilder
 	static Component SupplyComponent(GameObject go, Type type)
 	{
 		if (type.Assembly != GAME) { return type.IsAbstract ? null : AsInPrefab(go.AddComponent(type)); }
-		if (parts.Contains(go) || IsOtherKind(go, type)) { return null; }
+		if (parts.Contains(go) || (!IsUIScript(type) && IsOtherKind(go, type))) { return null; }
 		type = KindNamed(type, go.name);
 		if (type == null) { return null; }
 		GameObject outer = host;
@@ -142,8 +142,8 @@ public static class SceneBuilder
 		{ "PowerCableBC", "BuildComponentPowerCable" }, { "PowerCableBCPre", "BuildComponentPrePowerCable" },
 	};
 
-	// A prefab is one kind: asked for another kind of the same family (a deep drill of a workbench's blueprint,
-	// both blueprints) than the one it holds or its name tells, it has none.
+	// A world prefab is one kind: asked for a narrower kind, or another kind of the same family (a deep drill of a
+	// workbench's blueprint, both blueprints), than the one it holds or its name tells, it has none.
 	static bool IsOtherKind(GameObject go, Type type)
 	{
 		string key = PrefabKey(go.name);
@@ -151,8 +151,8 @@ public static class SceneBuilder
 		foreach (Component c in go.GetComponents<Component>()) { if (c.GetType().Assembly == GAME) { kinds.Add(c.GetType()); } }
 		if (PREFAB_KINDS.TryGetValue(key, out string kind) && GAME.GetType(kind) is Type k) { kinds.Add(k); }
 		else if (key.Length >= 3) { kinds.AddRange(Array.FindAll(GAME.GetTypes(), t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.Name.EndsWith(key, StringComparison.OrdinalIgnoreCase))); }
-		if (kinds.Exists(t => type.IsAssignableFrom(t) || t.IsAssignableFrom(type))) { return false; }
-		return kinds.Exists(t => SameFamily(t, type));
+		if (kinds.Exists(t => type.IsAssignableFrom(t))) { return false; }
+		return kinds.Exists(t => t.IsAssignableFrom(type) || SameFamily(t, type));
 	}
 
 	static bool SameFamily(Type a, Type b)

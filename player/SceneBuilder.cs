@@ -239,6 +239,9 @@ public static class SceneBuilder
 	static bool IsRuntimeField(FieldInfo f, int level)
 	{
 		Type element = ElementType(f.FieldType);
+		// on a world object's prefab a public list of plain data without [SerializeField] (a creature's traits, a
+		// nest's slots) is runtime state too: the game adds to it
+		if (worldPrefab && element != f.FieldType && !IsSceneObject(element) && !f.IsDefined(typeof(SerializeField)) && f.DeclaringType.Assembly == GAME) { return true; }
 		if (!IsSceneObject(element) || f.IsDefined(typeof(SerializeField)) || f.DeclaringType.Assembly != GAME) { return false; }
 		// a world object's prefab holds no part of the scene's canvas: the game links its UI at run time
 		if (worldPrefab && IsUIScript(element)) { return true; }

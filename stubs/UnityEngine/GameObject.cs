@@ -8,6 +8,8 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal static readonly List<GameObject> s_All = new List<GameObject>();
+		const int DESTROYED_BATCH = 4096;
+		static int s_DestroyedCount;
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal Transform m_Transform;
 		internal bool m_ActiveSelf = true;
@@ -176,8 +178,10 @@ namespace UnityEngine
 			}
 			if (m_Transform.m_Parent != null) m_Transform.m_Parent.m_Children.Remove(m_Transform);
 			m_Transform.m_Parent = null;
-			s_All.Remove(this);
 			m_Destroyed = true;
+			// destroyed objects leave the list in batches (their flag hides them till then): removing each one
+			// at once scans every object, and a world's teardown destroys tens of thousands
+			if (++s_DestroyedCount >= DESTROYED_BATCH) { s_All.RemoveAll(go => go.m_Destroyed); s_DestroyedCount = 0; }
 		}
 
 		// Instantiate: copies the hierarchy (no messages yet); map holds original -> copy for every object.

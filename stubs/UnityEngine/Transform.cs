@@ -89,7 +89,7 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) => b == 0f ? a : a / b;
 		public int GetSiblingIndex() => m_Parent != null ? m_Parent.m_Children.IndexOf(this) : RootIndex();
-		int RootIndex() { int i = 0; foreach (var go in GameObject.s_All) { if (go.m_Transform == this) return i; if (go.m_Transform.m_Parent == null) i++; } return 0; }
+		int RootIndex() { int i = 0; foreach (var go in GameObject.s_All) { if (go.m_Transform == this) return i; if (go.m_Transform.m_Parent == null && !go.m_Destroyed) i++; } return 0; }
 		public void SetSiblingIndex(int index)
 		{
 			if (m_Parent == null) return;

@@ -303,6 +303,9 @@ public static class SceneBuilder
 	static bool IsRuntimeField(FieldInfo f, int level)
 	{
 		Type element = ElementType(f.FieldType);
+		// on a world object's prefab a public list of plain data without [SerializeField] (a creature's traits, a
+		// nest's slots) is runtime state too: the game adds to it
+		if (worldPrefab && element != f.FieldType && !IsSceneObject(element) && !f.IsDefined(typeof(SerializeField)) && f.DeclaringType.Assembly == GAME) { return true; }
 		if (!IsSceneObject(element) || f.IsDefined(typeof(SerializeField)) || f.DeclaringType.Assembly != GAME) { return false; }
 		// a bone that a prefab's serializable data names (an item holder's Transform) is the designer's
 		if (f.FieldType == typeof(Transform) && !typeof(Component).IsAssignableFrom(f.DeclaringType)) { return false; }

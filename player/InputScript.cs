@@ -4,9 +4,8 @@
 //   down BUTTON | up BUTTON | press BUTTON | axis NAME VALUE | point X Y Z | show PATH
 // A PATH starts at a static member of a class of the game or the stand-ins (a class name alone, or followed
 // by instance members, is the scene's instance of it) and goes through fields, properties and [i] indexes;
-// a click's argument is a number, bool, string or enum name, a class name where the method takes a Type, or a
-// PATH where the method takes an object; an OnPointer* handler's PointerEventData is the mouse at its position
-// (Left, or the button named).
+// a click's argument is a number, bool, string or enum name, or a PATH where the method takes an object; an
+// OnPointer* handler's PointerEventData is the mouse at its position (Left, or the button named).
 // A line that cannot be done is printed with the reason, and the run goes on.
 using System;
 using System.Collections;
@@ -241,7 +240,6 @@ public static class InputScript
 		if (type == typeof(bool)) { return bool.Parse(text); }
 		if (type == typeof(PointerEventData) && Enum.TryParse(text, true, out PointerEventData.InputButton _)) { return Pointer(text); }
 		if (type.IsPrimitive) { return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture); }
-		if (type == typeof(Type)) { return FindType(text) ?? throw new ArgumentException("no class " + text); }
 		object value = Get(text);
 		if (value != null && !type.IsInstanceOfType(value)) { throw new ArgumentException(text + " is no " + type.Name); }
 		return value;

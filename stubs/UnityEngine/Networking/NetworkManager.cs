@@ -10,7 +10,8 @@ namespace UnityEngine.Networking
 		/// <summary>The manager that started the session last; Shutdown stops it.</summary>
 		public static NetworkManager singleton { get; private set; }
 
-		public int networkPort = 7777;
+		// the inspector's port (UNET's default 7777); UNET_NETWORK_PORT sets it, so games side by side each have one
+		public int networkPort = int.TryParse(System.Environment.GetEnvironmentVariable("UNET_NETWORK_PORT"), out int port) ? port : 7777;
 		public string networkAddress = "localhost";
 		public NetworkClient client;
 

@@ -1,5 +1,6 @@
 // Stands in for Steam's lobbies, kept in this process: create, join, leave, owner and members, invites to the local user.
-// LobbyCreated_t, LobbyEnter_t and LobbyInvite_t are queued for SteamAPI.RunCallbacks. No lobby search and no other machine sees a lobby.
+// LobbyCreated_t, LobbyEnter_t and LobbyInvite_t are queued for SteamAPI.RunCallbacks. No lobby search and no other machine sees a lobby;
+// an invite to a friend (STEAM_FRIENDS) is accepted and reaches no one.
 using System.Collections.Generic;
 
 namespace Steamworks
@@ -75,10 +76,14 @@ namespace Steamworks
 			return new CSteamID(0);
 		}
 
-		/// <summary>Only the local user can be reached: it gets a LobbyInvite_t from itself. Anyone else cannot be invited.</summary>
+		/// <summary>The local user gets a LobbyInvite_t from itself; a friend's invite is sent (true) and reaches no one here. Anyone else cannot be invited.</summary>
 		public static bool InviteUserToLobby(CSteamID steamIDLobby, CSteamID steamIDInvitee)
 		{
-			if (!TryGetJoinedLobby(steamIDLobby, out Lobby lobby) || steamIDInvitee != SteamAPI.LocalUser)
+			if (!TryGetJoinedLobby(steamIDLobby, out Lobby lobby))
+				return false;
+			if (SteamFriends.FriendIndex(steamIDInvitee) >= 0)
+				return true;
+			if (steamIDInvitee != SteamAPI.LocalUser)
 				return false;
 			CallbackQueue.Post(new LobbyInvite_t() { m_ulSteamIDUser = SteamAPI.LocalUser.m_SteamID, m_ulGameID = SteamAPI.AppId });
 			return true;

@@ -157,3 +157,41 @@ public class CoopTests
 		}
 	}
 }
+
+// J11 co-op settings in the shared world: the top settings' network tab opens the co-op panel, whose mode buttons and
+// share check boxes change the local player's settings and send them through the host (NTMC_StateUpdateNTCoop).
+[Collection(WorldCollection.NAME)]
+public class CoopWorldTests
+{
+	public CoopWorldTests(WorldFixture world) { }
+
+	[Fact]
+	public void J11_CoopPanelSetsSharedModeAndTogglesShareEntry()
+	{
+		UIMainNTCoopPanelScript panel = MainManager.UIManager.UIMainNTCoopPanelScript;
+		NTCoop.AIPlayerCoopSetting own = NTCoop.AIPlayerCoopSettings[NTSettings.MAIN_OWNER_ID];
+		Dictionary<int, bool> building = own.ShareTypeSettings[NTCoop.SHARE_TYPE.BUILDING].Values;
+		// the panel's first column: the first other entry, in the order the settings were made
+		int partner = building.Keys.First();
+		bool before = building[partner];
+		MainManager.UIManager.UITopMainPanelScript.UITopSettingsPanelScript.UITopSettingsNetworkPanelScript.ButtonActionCoopSettings();
+		try
+		{
+			panel.ButtonActionModeShared();
+			panel.ButtonActionCheckBox(NTCoop.SHARE_TYPE.BUILDING, 0);
+			WorldFixture.RunFrames(10);
+			Assert.Equal(NTCoop.COOP_MODE.SHARED, own.CoopMode);
+			Assert.Equal(!before, building[partner]);
+			Assert.Equal(before, own.ShareTypeSettings[NTCoop.SHARE_TYPE.TERRAINZONE_PLANTS].Values[partner]);
+		}
+		finally
+		{
+			panel.ButtonActionModeSeparate();
+			if (building[partner] != before) { panel.ButtonActionCheckBox(NTCoop.SHARE_TYPE.BUILDING, 0); }
+			panel.ButtonActionClose();
+			WorldFixture.RunFrames(5);
+		}
+		Assert.Equal(NTCoop.COOP_MODE.SEPARATE, own.CoopMode);
+		Assert.Equal(before, building[partner]);
+	}
+}

@@ -1,5 +1,5 @@
 // J10, J11: a second player process on this machine joins the test's direct host over loopback TCP, readies up
-// and chats; the host (this test process) sees it through the game's own network handlers.
+// and chats; the host (this test process) sees it through the game's own network handlers. J11 co-op settings: CoopWorldTests.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

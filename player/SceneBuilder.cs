@@ -130,8 +130,8 @@ public static class SceneBuilder
 		return key.StartsWith("prefab", StringComparison.OrdinalIgnoreCase) ? key.Substring("prefab".Length) : key;
 	}
 
-	// The kinds of the building prefabs that BuildWallManager's fields hold: the designer's choice, which their
-	// names don't tell.
+	// The kinds of the building prefabs that BuildWallManager's fields (and the build JSON) hold: the designer's
+	// choice, which their names don't tell.
 	static readonly Dictionary<string, string> PREFAB_KINDS = new Dictionary<string, string>
 	{
 		{ "Floor00BC", "BuildComponentFoundation" }, { "Floor00BCPre", "BuildComponentPreFoundation" },
@@ -140,6 +140,15 @@ public static class SceneBuilder
 		{ "Wall00DFBC", "BuildComponentDoorFrame" }, { "Wall00DFBCPre", "BuildComponentPreDoorFrame" },
 		{ "RoofBC", "BuildComponentRoof" }, { "RoofBCPre", "BuildComponentPreRoof" },
 		{ "PowerCableBC", "BuildComponentPowerCable" }, { "PowerCableBCPre", "BuildComponentPrePowerCable" },
+		// the stairs' prefabs are named Wall...: their items are stairs
+		{ "WallStraight00FreeBC", "BuildComponentStair" }, { "WallStraight00FreeBCPre", "BuildComponentPreStair" },
+		{ "WallStraight00FullBC", "BuildComponentStair" }, { "WallStraight00FullBCPre", "BuildComponentPreStair" },
+		{ "WallRight00FullBC", "BuildComponentStair" }, { "WallRight00FullBCPre", "BuildComponentPreStair" },
+		{ "WallLeft00FullBC", "BuildComponentStair" }, { "WallLeft00FullBCPre", "BuildComponentPreStair" },
+		{ "ChimneyBC", "BuildComponentChimney" }, { "ChimneyBCPre", "BuildComponentPreChimney" },
+		// the fences' and battlements' blueprints that their JSON names
+		{ "fence_wood_pre", "BuildComponentPreFence" }, { "fencedoor_wood_pre", "BuildComponentPreFenceDoor" },
+		{ "battlement_wood_pre", "BuildComponentPreBattlement" },
 	};
 
 	// A world prefab is one kind: asked for a narrower kind, or another kind of the same family (a deep drill of a
@@ -195,7 +204,7 @@ public static class SceneBuilder
 		{
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (!IsSerialized(f) || IsMadeFromPrefab(t, f)) { continue; }
+				if (!IsSerialized(f) || IsMadeFromPrefab(t, f) || IsBlankFootprintPart(t, f)) { continue; }
 				object current = f.GetValue(target);
 				// a designer's layer mask (the layers a raycast sees) sees every layer: no project settings name them
 				if (current is LayerMask mask && mask.value == 0) { f.SetValue(target, (LayerMask)~0); continue; }
@@ -215,6 +224,23 @@ public static class SceneBuilder
 				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer)) { SetDesignerValue(panel, designer.field, designer.value); }
 			}
 		}
+	}
+
+	// A blueprint prefab's footprint (TerrainBlockBuildInfo) is the designer's drawing of that one prefab: a blank one
+	// takes its own block, makes no joints (a blank connector would be of no kind, which no rule accepts), and a
+	// piece of a building or a fence (a floor, wall, roof, stair, fence, battlement, cable) has no block where a
+	// colonist uses it.
+	static bool IsBlankFootprintPart(Type data, FieldInfo f)
+	{
+		if (data.Name != "TerrainBlockBuildInfo" || host == null) { return false; }
+		Component blueprint = Array.Find(host.GetComponents<Component>(), c => c.GetType().Name.StartsWith("BuildComponentPre"));
+		if (blueprint == null) { return false; }
+		bool shell = false;
+		for (Type b = blueprint.GetType(); b != null; b = b.BaseType)
+		{
+			shell |= Array.Exists(new[] { "BuildComponentPreConstruction", "BuildComponentPreFence", "BuildComponentPreBattlement", "BuildComponentPrePowerCable", "BuildComponentPreStair" }, b.Name.StartsWith);
+		}
+		return f.Name.EndsWith("ConnectorInfos") || (shell && f.Name.Contains("NpcJob"));
 	}
 
 	// The designer's values that the game reads and never sets, by holder and field (and a path below it):

@@ -1,5 +1,7 @@
-// J15-J20: building from the build menu; the drag goes through PlayerBuildController's Fire1 handlers and
+// J15-J20: building from the build menu (J15 walls, fences; J19 destroy); the drag goes through PlayerBuildController's Fire1 handlers and
 // NetworkBuildingManager's message to the host, as the mouse drives them.
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +74,75 @@ public class BuildTests
 		Assert.Equal(before + 2, Blueprints);
 		Drag(Ground(3f, 1f), Ground(4f, 1f));
 		Assert.Equal(before + 2, Blueprints);
+		CloseMenu(menu);
+	}
+
+	// A slot of the construction tab (walls, stairs, fences...), as the user clicks it.
+	static UIBuildSelectSlotPanelScript Slot(UIBuildMenuPanelScript menu, string list, int index)
+	{
+		FieldInfo f = typeof(UIBuildMenuTabConstructionPanelScript).GetField(list, BindingFlags.Instance | BindingFlags.NonPublic);
+		return ((List<UIBuildSelectSlotPanelScript>)f.GetValue(menu.UIBuildMenuTabConstructionPanelScript))[index];
+	}
+
+	static TerrainBlock Above(TerrainBlock tb) => TF.TerrainBlockTopBlock(tb);
+
+	[Fact]
+	public void J15_WallsDraggedAlongAFloorBecomeBlueprintsOnTheHost()
+	{
+		UIBuildMenuPanelScript menu = SelectFloor();
+		Drag(Ground(-5f, -3f), Ground(-3f, -3f));
+		int before = Blueprints;
+		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot(menu, "uiSelectButtonsWalls", 0));
+		Assert.Equal(PlayerBuildController.BC_TYPE.WALL, MainManager.MainPlayer.PlayerBuildController.BCType);
+		Drag(Above(Ground(-5f, -3f)), Above(Ground(-3f, -3f)));
+		Assert.Equal(before + 3, Blueprints);
+		Assert.Equal(3, MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.FindAll(b => b is BuildComponentPreWall && b.TerrainBlock.TerrainBlockIndex.z == Above(Ground(-5f, -3f)).TerrainBlockIndex.z && b.TerrainBlock.TerrainBlockIndex.y == Above(Ground(-5f, -3f)).TerrainBlockIndex.y).Count);
+		CloseMenu(menu);
+	}
+
+	[Fact]
+	public void J15_WallWithNoFloorUnderItIsRefused()
+	{
+		UIBuildMenuPanelScript menu = SelectFloor();
+		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot(menu, "uiSelectButtonsWalls", 0));
+		int before = Blueprints;
+		Drag(Above(Ground(-5f, 5f)), Above(Ground(-3f, 5f)));
+		Assert.Equal(before, Blueprints);
+		CloseMenu(menu);
+	}
+
+	[Fact]
+	public void J15_FencesDraggedOverTheGroundBecomeBlueprintsOnTheHost()
+	{
+		UIBuildMenuPanelScript menu = SelectFloor();
+		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFences(Slot(menu, "uiSelectButtonsFences", 0));
+		Assert.Equal(PlayerBuildController.BC_TYPE.FENCE, MainManager.MainPlayer.PlayerBuildController.BCType);
+		int before = Blueprints;
+		Drag(Above(Ground(-1f, 7f)), Above(Ground(1f, 7f)));
+		Assert.Equal(before + 3, Blueprints);
+		CloseMenu(menu);
+	}
+
+	[Fact]
+	public void J19_DestroyDraggedOverBlueprintsRemovesThemOnTheHost()
+	{
+		UIBuildMenuPanelScript menu = SelectFloor();
+		Drag(Ground(-5f, -7f), Ground(-3f, -7f));
+		int before = Blueprints;
+		menu.ButtonActionDestroyBuildComponent();
+		menu.ButtonActionDestroyModeBlocks();
+		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
+		Assert.Equal(PlayerBuildController.MODE.DESTROY, build.Mode);
+		// the drag holds its blocks while Fire1 is down (the hovering mouse no longer moves them)
+		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
+		build.OnFire1Down();
+		press.TerrainBlockStart = Ground(-5f, -7f);
+		press.TerrainBlockEnd = Ground(-3f, -7f);
+		WorldFixture.RunFrames(2);
+		build.OnFire1Up();
+		WorldFixture.RunFrames(3);
+		Assert.Equal(before - 3, Blueprints);
+		menu.ButtonActionDestroyBuildComponent();
 		CloseMenu(menu);
 	}
 }

@@ -17,6 +17,8 @@ namespace UnityEngine
 		internal bool m_DontDestroyOnLoad;
 		internal bool m_IsAsset;
 		internal bool m_IsPlaceholder;
+		// the Resources path of a placeholder prefab: <path>.<Component>.json there holds that component's designer values
+		internal string m_PrefabPath;
 		string m_Tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -135,7 +137,11 @@ namespace UnityEngine
 			if (!m_IsPlaceholder || m_Destroyed || HeadlessPlayer.SupplyPlaceholderComponent == null || !typeof(Component).IsAssignableFrom(type)) return null;
 			Component c;
 			MonoBehaviour.s_SuppressMessages++;
-			try { c = HeadlessPlayer.SupplyPlaceholderComponent(this, type); }
+			try
+			{
+				c = HeadlessPlayer.SupplyPlaceholderComponent(this, type);
+				if (c != null && m_PrefabPath != null) JsonUtility.FromJsonOverwrite(Resources.LoadText(m_PrefabPath + "." + type.Name)?.text, c);
+			}
 			finally { MonoBehaviour.s_SuppressMessages--; }
 			if (c != null && activeInHierarchy) RefreshActivation(this);
 			return c;
@@ -197,6 +203,7 @@ namespace UnityEngine
 			var go = new GameObject(src.name, src.m_Transform is RectTransform ? new[] { typeof(RectTransform) } : null);
 			go.m_ActiveSelf = src.m_ActiveSelf;
 			go.m_IsPlaceholder = src.m_IsPlaceholder;
+			go.m_PrefabPath = src.m_PrefabPath;
 			go.layer = src.layer;
 			go.m_Tag = src.m_Tag;
 			map[src] = go;

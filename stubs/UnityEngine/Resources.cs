@@ -1,6 +1,8 @@
 // Stand-in for Unity's Resources: Load<TextAsset> reads <Application.dataPath>/Resources/<path> with a
 // text extension (.json, .txt, ...); art (Sprite, Texture2D, Material, Mesh, AudioClip, a prefab
-// GameObject) is a blank placeholder named after the path, the same object for the same path.
+// GameObject) is a blank placeholder named after the path, the same object for the same path. A prefab's
+// component that the game computes with may have its designer values in <path>.<Component>.json (the
+// component's serialized fields, as JsonUtility reads them), applied when the placeholder supplies it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,12 +24,13 @@ namespace UnityEngine
 			{
 				if (s_Placeholders.TryGetValue((path, systemTypeInstance), out var o) && o) return o;
 				o = Placeholder(systemTypeInstance, Path.GetFileName(path));
+				if (o is GameObject prefab) prefab.m_PrefabPath = path;
 				if (o != null) s_Placeholders[(path, systemTypeInstance)] = o;
 				return o;
 			}
 		}
 
-		static TextAsset LoadText(string path)
+		internal static TextAsset LoadText(string path)
 		{
 			string baseName = Path.Combine(Application.dataPath, "Resources", path);
 			foreach (string ext in s_TextExtensions)

@@ -105,8 +105,11 @@ public partial class LightningStrikeManager : MonoBehaviour
         LightningStrike.transform.position = position;
         LightningStrike.Trigger(seed);
 
-        TAudioClip t = AudioManager.GetTAudioClipByKey(TRandom.GetRandomValueOfList(AudioClipKeysLightningStrike));
-        AudioManager.PlayTAudioClipAt(t, PSIAudioInfoLightningStrike, LightningStrike.transform.position,false);
+        if (AudioClipKeysLightningStrike.Count != 0)
+        {
+            TAudioClip t = AudioManager.GetTAudioClipByKey(TRandom.GetRandomValueOfList(AudioClipKeysLightningStrike));
+            AudioManager.PlayTAudioClipAt(t, PSIAudioInfoLightningStrike, LightningStrike.transform.position,false);
+        }
 
         SpawnPowerEffect(position);
     }

@@ -1,7 +1,10 @@
 // J36: the weather follows its plan over game time, and the unlocked console's `weather` sets it at once.
 // J30: an AI event (a colonist's breakdown) enters the event list, its slot opens the info panel, OKAY closes it.
 // J34: a wild herd spawns on the map (the console's `aievent 75`) with its event listed.
+// J36: over game time the day turns to night and the top bar's temperature follows the weather's day curve;
+// a lightning strike sets a tree on fire and a colonist ordered from the job list puts it out.
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [Collection(WorldCollection.NAME)]
@@ -84,5 +87,69 @@ public class ThreatAndWorldTests
 		Assert.All(herd, a => Assert.Equal(55, a.ItemCreature.PSIItem.ID));
 		Assert.DoesNotContain(herd, a => NpcManager.AnimalsMainPlayer.Contains(a));
 		Assert.Contains(AIEventManager.AIEvents, e => e.ItemAIEvent.ID == 75);
+	}
+
+	[Fact]
+	public void DayTurnsToNightAndTheTemperatureFollowsTheTimeOfDay()
+	{
+		UISpeedPanelScript speed = MainManager.UIManager.UISpeedPanelScript;
+		NTTimeManager.SPEEDMODE before = NTTimeManager.CurrentSpeedMode;
+		// fast game time (the speed panel's fast button), sped up by the console's `ff`
+		Console("ff 100");
+		speed.ButtonActionPlay01();
+		try
+		{
+			WorldFixture.RunFramesUntil(() => !MainManager.WeatherManager.DayManager.IsNightTime, 1000);
+			WorldFixture.RunFramesUntil(() => NTTimeManager.GetHour() == 13, 1000);
+			Assert.False(MainManager.WeatherManager.DayManager.IsNightTime);
+			float noon = TemperatureManager.GlobalTemperature;
+			Assert.True(noon > 15, noon + " at noon");
+
+			WorldFixture.RunFramesUntil(() => MainManager.WeatherManager.DayManager.IsNightTime, 1000);
+			WorldFixture.RunFramesUntil(() => NTTimeManager.GetHour() == 2, 1000);
+			Assert.True(MainManager.WeatherManager.DayManager.IsNightTime);
+			Assert.True(TemperatureManager.GlobalTemperature < noon - 5, TemperatureManager.GlobalTemperature + " at night, " + noon + " at noon");
+		}
+		finally
+		{
+			Console("ff 5");
+			if (before == NTTimeManager.SPEEDMODE.STOP) { speed.ButtonActionPlay03(); } else { speed.ButtonActionPlay00(); }
+			WorldFixture.RunFrames(2);
+		}
+	}
+
+	[Fact]
+	public void LightningSetsATreeOnFireAndAnOrderedColonistPutsItOut()
+	{
+		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
+		UITopNpcSectionMainPanelScript row = MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts[1];
+		row.ButtonActionNpcName();
+		Npc npc = (Npc)MainManager.MainPlayer.PlayerNpcController.CreatureCurrentSelected;
+		Vector3 at = npc.NpcMoveController.CurrentPosition;
+		// the nearest standing tree a few blocks away from the colony's start
+		TerrainTree tree = MainManager.TerrainManager.TerrainChunks3Y.Cast<TerrainChunk3Y>().Where(c => c != null)
+			.SelectMany(c => c.TerrainChunkTreesDict.Values).SelectMany(t => t.TerrainTrees.Values)
+			.Where(t => !t.IsBurned() && Vector3.Distance(t.TerrainBlock.TerrainBlockIndex, at) > 6f)
+			.OrderBy(t => Vector3.Distance(t.TerrainBlock.TerrainBlockIndex, at)).First();
+
+		// what the host's lightning controller does when its draw in a storm hits a tree
+		AIEventManager.SpawnLightingStrikeOnObjectServer(tree);
+		WorldFixture.RunFrames(2);
+		Assert.True(FireManager.GetFireBlockAtIndex(tree.TerrainBlock).IsOnFire());
+		// the fire's edge nearest the colonist
+		FireBlock fire = FireManager.FireBlocks.Values.Where(f => f.IsOnFire()).OrderBy(f => Vector3.Distance(f.TerrainBlock.TerrainBlockIndex, at)).First();
+
+		// a right click on the burning block gives the job list (what OnFire2Down hands on from its raycast)
+		MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, fire.TerrainBlock, null, null, null, null);
+		UINpcActionJobSelectPanelScript list = MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript;
+		UINpcActionJobSelectSlotPanelScript extinguish = ((System.Collections.Generic.List<UINpcActionJobSelectSlotPanelScript>)list.GetType()
+			.GetField("uiNpcActionJobSelectSlotPanelScripts", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(list))
+			.First(slot => slot.gameObject.activeSelf && slot.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.FIRE_EXTINGUISH);
+		Assert.True(extinguish.JobSelectInfo.IsValid, extinguish.JobSelectInfo.Msg);
+		list.ButtonActionSelectJob(extinguish, 0);
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		WorldFixture.RunFramesUntil(() => !fire.IsOnFire(), 3000);
+		Assert.False(fire.IsOnFire(), "still burning, the colonist's job: " + npc.NpcJobController.CurrentJob);
+		MainManager.ModeChangeManager.SetModeNull();
 	}
 }

@@ -3,6 +3,7 @@
 // J34: a wild herd spawns on the map (the console's `aievent 75`) with its event listed.
 // J36: over game time the day turns to night and the top bar's temperature follows the weather's day curve;
 // a lightning strike sets a tree on fire and a colonist ordered from the job list puts it out.
+// J37: the game-over event (and with it the new colonist) comes only when no colonist of the player lives.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -151,5 +152,16 @@ public class ThreatAndWorldTests
 		WorldFixture.RunFramesUntil(() => !fire.IsOnFire(), 3000);
 		Assert.False(fire.IsOnFire(), "still burning, the colonist's job: " + npc.NpcJobController.CurrentJob);
 		MainManager.ModeChangeManager.SetModeNull();
+	}
+
+	[Fact]
+	public void GameOverIsNotDeclaredWhileAColonistLives()
+	{
+		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
+		Assert.Contains(NpcManager.NpcsMainPlayer, n => n.NpcStatusController.IsAlive());
+		// what a colonist's death hands on to the host (NpcManager, on the DEAD state)
+		AIEventManager.TryAddAIEventGamOverServer(NTSettings.MAIN_OWNER_ID);
+		WorldFixture.RunFrames(2);
+		Assert.DoesNotContain(AIEventManager.AIEvents, e => e.ItemAIEvent.ID == AIEventManager.EVENTID_GAMEOVER);
 	}
 }

@@ -410,6 +410,10 @@ public class UICreatureCSActionsPanelScript : MonoBehaviour
         {
             return;
         }
+
+        // The current job is replaced by standing where the colonist is, as a player command.
+        JobSelectInfo jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoForced(NpcCurrent, CreatureJobGoToTerrainBlock.WAITTIME_DONOTHING);
+        MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo.NTS, true);
     }
 
     public void ButtonActionOverTake()

@@ -239,4 +239,145 @@ public class ZoneAndOrderTests
 		MainManager.ModeChangeManager.SetModeNull();
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}
+
+	[Fact]
+	public void J21_StockpileExtendedFromItsOwnBlockAndShrunkWithXHeld()
+	{
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
+		ZoneMenu.ButtonActionTerrainZoneItems();
+		DragZone(Ground(-8, 6), Ground(-6, 8));
+		TerrainZoneItems stockpile = MainManager.TerrainZoneManager.TerrainZonesItems.Last();
+		int zones = MainManager.TerrainZoneManager.TerrainZonesItems.Count;
+		// a block may hold a tree or an item: the counts are taken from what the zone got
+		int created = stockpile.TerrainBlockZoneAreaDict.Count;
+		Assert.NotEqual(0, created);
+
+		// a drag that starts on the zone grows the same zone
+		TerrainBlock corner = stockpile.TerrainBlockZoneAreaDict.Keys.OrderBy(tb => tb.TerrainBlockIndex.z).Last();
+		DragZone(corner, GroundAt(corner.TerrainBlockIndex.x, corner.TerrainBlockIndex.z + 2));
+		Assert.Equal(zones, MainManager.TerrainZoneManager.TerrainZonesItems.Count);
+		int extended = stockpile.TerrainBlockZoneAreaDict.Count;
+		Assert.True(extended > created);
+
+		// X held: the drag takes blocks off it
+		Input.SetButton("X", true);
+		WorldFixture.RunFrames(2);
+		TerrainBlock first = stockpile.TerrainBlockZoneAreaDict.Keys.OrderBy(tb => tb.TerrainBlockIndex.z).First();
+		DragZone(first, GroundAt(first.TerrainBlockIndex.x, first.TerrainBlockIndex.z + 1));
+		Input.SetButton("X", false);
+		WorldFixture.RunFrames(2);
+		Assert.True(stockpile.TerrainBlockZoneAreaDict.Count < extended);
+		Assert.Contains(stockpile, MainManager.TerrainZoneManager.TerrainZonesItems);
+
+		Delete(stockpile);
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+
+	[Fact]
+	public void J21_TradeZoneIsDraggedOutAndDeleted()
+	{
+		int before = MainManager.TerrainZoneManager.TerrainZonesItems.Count(z => z.Type == TerrainZone.TYPE.TRADE);
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
+		ZoneMenu.ButtonActionTerrainZoneTrade();
+		DragZone(Ground(-8, -8), Ground(-7, -7));
+		TerrainZoneItems trade = MainManager.TerrainZoneManager.TerrainZonesItems.Last();
+		Assert.Equal(before + 1, MainManager.TerrainZoneManager.TerrainZonesItems.Count(z => z.Type == TerrainZone.TYPE.TRADE));
+		Assert.Equal(TerrainZone.TYPE.TRADE, trade.Type);
+		Assert.NotEmpty(trade.TerrainBlockZoneAreaDict);
+
+		Delete(trade);
+		Assert.DoesNotContain(trade, MainManager.TerrainZoneManager.TerrainZonesItems);
+		MainManager.ModeChangeManager.SetModeNull();
+	}
+
+	[Fact]
+	public void J24_CarryOrderFromJobListIsCancelledByTheButtonAndWatchStateToggles()
+	{
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
+		ZoneMenu.ButtonActionTerrainZoneItems();
+		DragZone(Ground(-4, -8), Ground(-2, -6));
+		TerrainZoneItems stockpile = MainManager.TerrainZoneManager.TerrainZonesItems.Last();
+		MainManager.ModeChangeManager.SetModeNull();
+
+		WorkRow(1).ButtonActionNpcName();
+		Npc npc = (Npc)Player.PlayerNpcController.CreatureCurrentSelected;
+		ItemContainer item = MainManager.ItemContainerManager.itemContainers.Values.First(ic => !ic.IsValidOnTerrainZoneItemSlot() && !ic.IsLocked());
+		// a right click on the item gives the job list with the carry entry, valid now that a stockpile takes it
+		MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, item.TerrainBlock, null, null, null, null);
+		UINpcActionJobSelectSlotPanelScript carry = Part<System.Collections.Generic.List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts")
+			.First(slot => slot.gameObject.activeSelf && slot.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.CARRIER);
+		Assert.True(carry.JobSelectInfo.IsValid);
+		carry.OnPointerClick(Click(PointerEventData.InputButton.Left));
+		WorldFixture.RunFrames(3);
+		Assert.IsType<NpcJobTransportItemToZone>(npc.NpcJobController.CurrentJob);
+
+		// the cancel button: the colonist stops where it stands
+		UICreatureCSActionsPanelScript actions = MainManager.UIManager.UINpcActionPanelScript.UICreatureCSActionsPanelScript;
+		actions.ButtonActionCancelNpcJob();
+		WorldFixture.RunFrames(3);
+		Assert.IsType<CreatureJobGoToTerrainBlock>(npc.NpcJobController.CurrentJob);
+
+		// watch state on and off again
+		actions.ButtonActionSetWatchState(actions.UISelectButtonIsInCombatState);
+		WorldFixture.RunFrames(3);
+		Assert.True(npc.CreatureCombatController.IsInCombatState);
+		actions.ButtonActionSetWatchState(actions.UISelectButtonIsInCombatState);
+		WorldFixture.RunFrames(3);
+		Assert.False(npc.CreatureCombatController.IsInCombatState);
+
+		Delete(stockpile);
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+
+	// A line typed into the console and sent with Submit, as the log panel takes it.
+	static void Console(string line)
+	{
+		UILogPanelScript log = MainManager.UIManager.UILogPanelScript;
+		Part<TMPro.TMP_InputField>(log, "inputFieldMsg").text = line;
+		Input.SetButton("Submit", true);
+		WorldFixture.RunFrames(1);
+		log.InputFieldActionMsg();
+		Input.SetButton("Submit", false);
+		WorldFixture.RunFrames(1);
+	}
+
+	static TerrainBlock GroundAt(int x, int z)
+	{
+		TerrainBlock tb = TF.GetTerrainBlockAtIndex(new Vector3Int(x, 40, z));
+		while (!tb.IsActive && tb.TerrainBlockIndex.y > 0) { tb = TF.TerrainBlockBottomBlock(tb); }
+		return tb;
+	}
+
+	[Fact]
+	public void J22_HuntOrderOnAHerdAnimalAndXRemovesIt()
+	{
+		// a wild herd from the console (the herd event), as the J34 input spawns it
+		if (MainManager.UIManager.UILogPanelScript.Mode != UILogPanelScript.MODE.CONSOLE) { MainManager.UIManager.UILogPanelScript.ButtonActionConsole(); }
+		Console("uc1234");
+		Console("aievent 75 0 0");
+		// an empty line sent leaves the console's field (keys reach the game again)
+		Console("");
+		WorldFixture.RunFramesUntil(() => NpcManager.Animals.Any(TerrainJobManager.IsTerrainJobAnimalHuntValid), 50);
+		Animal animal = NpcManager.Animals.First(TerrainJobManager.IsTerrainJobAnimalHuntValid);
+
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
+		MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeHuntAnimal();
+		Assert.Equal(PlayerTerrainJobManager.MODE.HUNT_ANIMAL, JobTool.Mode);
+		Vector3Int at = animal.AnimalMoveController.GetCurrentTerrainBlock().TerrainBlockIndex;
+		DragJobs(GroundAt(at.x - 3, at.z - 3), GroundAt(at.x + 3, at.z + 3));
+		Assert.NotNull(TerrainJobManager.CheckIfTerrainJobsHuntAnimalAlreadyExists(animal));
+
+		// X held: the same drag takes the order off again
+		at = animal.AnimalMoveController.GetCurrentTerrainBlock().TerrainBlockIndex;
+		Input.SetButton("X", true);
+		WorldFixture.RunFrames(2);
+		DragJobs(GroundAt(at.x - 3, at.z - 3), GroundAt(at.x + 3, at.z + 3));
+		Input.SetButton("X", false);
+		WorldFixture.RunFrames(2);
+		Assert.Null(TerrainJobManager.CheckIfTerrainJobsHuntAnimalAlreadyExists(animal));
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
 }

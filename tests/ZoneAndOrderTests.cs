@@ -380,4 +380,43 @@ public class ZoneAndOrderTests
 		MainManager.ModeChangeManager.SetModeNull();
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}
+
+	[Fact]
+	public void J22_MineOrderOnABoulderIsCarriedOut()
+	{
+		// the boulder nearest to the colony (the map is flat: no wall to mine, boulders are what a mine order takes)
+		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
+		TerrainRock rock = null;
+		for (int r = 1; r < 60 && rock == null; r++)
+		{
+			for (int dx = -r; dx <= r && rock == null; dx++)
+			{
+				for (int dz = -r; dz <= r && rock == null; dz++)
+				{
+					if (System.Math.Max(System.Math.Abs(dx), System.Math.Abs(dz)) == r && TF.GetTerrainBlockAtIndex(new Vector3Int(start.x + dx, 0, start.y + dz)) != null)
+					{
+						rock = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<TerrainRock>(TF.TerrainBlockTopBlock(GroundAt(start.x + dx, start.y + dz)));
+					}
+				}
+			}
+		}
+		Assert.NotNull(rock);
+		int containersBefore = MainManager.ItemContainerManager.itemContainers.Count;
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
+		MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeMineBlocks();
+		Assert.Equal(PlayerTerrainJobManager.MODE.MINE_TERRRAINBLOCKS, JobTool.Mode);
+		// the ray on the boulder gives the block it stands in, above its ground block
+		DragJobs(rock.TerrainBlock, rock.TerrainBlock);
+		TerrainBlock rockBlock = TF.TerrainBlockTopBlock(rock.TerrainBlock);
+		Assert.NotNull(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(rockBlock));
+		MainManager.ModeChangeManager.SetModeNull();
+
+		// a miner breaks the boulder: the order is done and the stone lies in the world
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		WorldFixture.RunFramesUntil(() => rock == null, 3000);
+		Assert.True(rock == null, "the boulder still stands");
+		Assert.Null(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(rockBlock));
+		Assert.True(MainManager.ItemContainerManager.itemContainers.Count > containersBefore);
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
 }

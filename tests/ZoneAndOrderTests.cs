@@ -419,4 +419,51 @@ public class ZoneAndOrderTests
 		Assert.True(MainManager.ItemContainerManager.itemContainers.Count > containersBefore);
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}
+
+	[Fact]
+	public void J24_TreeJobListOffersCuttingOnlyOnceTheTreeIsMarked()
+	{
+		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
+		TerrainTree tree = null;
+		for (int r = 2; r < 40 && tree == null; r++)
+		{
+			for (int dx = -r; dx <= r && tree == null; dx++)
+			{
+				for (int dz = -r; dz <= r && tree == null; dz++)
+				{
+					if (System.Math.Max(System.Math.Abs(dx), System.Math.Abs(dz)) != r) { continue; }
+					TerrainTree t = TerrainTreeManager.GetTerrainTreeOnTerrainBlock(GroundAt(start.x + dx, start.y + dz));
+					if (t != null && t.TerrainBlock.CaveTransparentLayer != -1 && !t.IsLocked() && TerrainJobManager.CheckIfTerrainJobsCutTreeAlreadyExists(t) == null) { tree = t; }
+				}
+			}
+		}
+		Assert.NotNull(tree);
+		WorkRow(0).ButtonActionNpcName();
+		Npc npc = (Npc)Player.PlayerNpcController.CreatureCurrentSelected;
+		System.Func<UINpcActionJobSelectSlotPanelScript> cutEntry = () =>
+		{
+			// a right click on the tree (what OnFire2Down hands on when its ray hits a tree)
+			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, tree.TerrainBlock, null, null, null, tree);
+			return Part<System.Collections.Generic.List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts")
+				.First(slot => slot.gameObject.activeSelf && slot.JobSelectInfo.JobInfo == NpcJobBuildComponentAction.NpcJobInfoCutTree);
+		};
+		// an unmarked tree: the entry is shown but greyed out
+		Assert.False(cutEntry().JobSelectInfo.IsValid);
+
+		// marked with the cut-tree tool, the entry is valid and clicking it sets the colonist to cut it
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
+		MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeCutTree();
+		DragJobs(tree.TerrainBlock, tree.TerrainBlock);
+		Assert.NotNull(TerrainJobManager.CheckIfTerrainJobsCutTreeAlreadyExists(tree));
+		MainManager.ModeChangeManager.SetModeNull();
+		WorkRow(0).ButtonActionNpcName();
+		UINpcActionJobSelectSlotPanelScript entry = cutEntry();
+		Assert.True(entry.JobSelectInfo.IsValid);
+		entry.OnPointerClick(Click(PointerEventData.InputButton.Left));
+		WorldFixture.RunFrames(3);
+		Assert.IsType<NpcJobBuildComponentAction>(npc.NpcJobController.CurrentJob);
+		Assert.Same(tree, ((NpcJobBuildComponentAction)npc.NpcJobController.CurrentJob).TerrainTree);
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
 }

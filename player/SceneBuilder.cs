@@ -211,7 +211,7 @@ public static class SceneBuilder
 				}
 				if (!detached && IsRuntimeField(f, level)) { continue; }
 				// the designer's data of a world prefab's kind (a blueprint's footprint): as its prefab holds it
-				if (PrefabData(target.GetType(), f.Name) is string json) { f.SetValue(target, JsonUtility.FromJson(json, f.FieldType)); continue; }
+				if (PREFAB_DATA.TryGetValue(target.GetType().Name + "." + f.Name, out string json)) { f.SetValue(target, JsonUtility.FromJson(json, f.FieldType)); continue; }
 				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : ValueFor(f.FieldType, depth, level, f.Name);
 				if (value != null) { f.SetValue(target, value); }
 				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer)) { SetDesignerValue(panel, designer.field, designer.value); }
@@ -239,21 +239,29 @@ public static class SceneBuilder
 		{ "UITopActionsPanelScript.UIViewPanelTreeTransparent", ("Mode", "TREE_TRANSPARENT") },
 	};
 
-	// The designer's data that a world prefab's kind (or a base kind) holds, by kind and field, as JSON: a building's
-	// blueprint footprint (the block it takes and stands on, the block beside it where colonists build and use it,
+	// The designer's data that a world prefab's kind holds, by kind and field, as JSON: the blueprint footprint of a
+	// one-block object (the block it takes and stands on, the block beside it where colonists build and use it,
 	// turnable with Q); without it a blank blueprint takes twelve blocks of no connector kind and is never valid.
+	// A generator's or a battery's block is a power connector (over the cable below it).
 	static readonly Dictionary<string, string> PREFAB_DATA = new Dictionary<string, string>
 	{
-		{ "BuildComponentPre.TerrainBlockBuildInfo", "{\"IsRotateEnabled\":true,\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],"
-			+ "\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":4}],"
-			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":1}],"
-			+ "\"TerrainBlocksNpcJob\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcJob\":[{\"x\":0,\"y\":0,\"z\":1}]}" },
+		{ "BuildComponentPre.TerrainBlockBuildInfo", Footprint(4) },
+		{ "BuildComponentPreCraft.TerrainBlockBuildInfo", Footprint(4) },
+		{ "BuildComponentPreScience.TerrainBlockBuildInfo", Footprint(4) },
+		{ "BuildComponentPreFeeder.TerrainBlockBuildInfo", Footprint(4) },
+		{ "BuildComponentPrePowerGenerator.TerrainBlockBuildInfo", Footprint(6) },
+		{ "BuildComponentPrePowerStorage.TerrainBlockBuildInfo", Footprint(6) },
+		// a cable takes no block: colonists build it from the four blocks beside it
+		{ "BuildComponentPrePowerCable.TerrainBlockBuildInfo", "{\"TerrainBlocksNpcBuild\":[{\"x\":1,\"y\":0,\"z\":0},{\"x\":-1,\"y\":0,\"z\":0},{\"x\":0,\"y\":0,\"z\":1},{\"x\":0,\"y\":0,\"z\":-1}],"
+			+ "\"TerrainDirectionNpcBuild\":[{\"x\":-1,\"y\":0,\"z\":0},{\"x\":1,\"y\":0,\"z\":0},{\"x\":0,\"y\":0,\"z\":-1},{\"x\":0,\"y\":0,\"z\":1}]}" },
 	};
 
-	static string PrefabData(Type kind, string field)
+	static string Footprint(int connectorType)
 	{
-		for (Type t = kind; t != null && t.Assembly == GAME; t = t.BaseType) { if (PREFAB_DATA.TryGetValue(t.Name + "." + field, out string json)) { return json; } }
-		return null;
+		return "{\"IsRotateEnabled\":true,\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],"
+			+ "\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":" + connectorType + "}],"
+			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":1}],"
+			+ "\"TerrainBlocksNpcJob\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcJob\":[{\"x\":0,\"y\":0,\"z\":1}]}";
 	}
 
 	// Sets the field or property at a dotted path below the object (an enum by name, a number by value).

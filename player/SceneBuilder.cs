@@ -249,6 +249,8 @@ public static class SceneBuilder
 		{ "BuildComponentPreCraft.TerrainBlockBuildInfo", Footprint(4) },
 		{ "BuildComponentPreScience.TerrainBlockBuildInfo", Footprint(4) },
 		{ "BuildComponentPreFeeder.TerrainBlockBuildInfo", Footprint(4) },
+		// a door stands under a wall's door frame
+		{ "BuildComponentPreDoor.TerrainBlockBuildInfo", Footprint(8) },
 		{ "BuildComponentPrePowerGenerator.TerrainBlockBuildInfo", Footprint(6) },
 		{ "BuildComponentPrePowerStorage.TerrainBlockBuildInfo", Footprint(6) },
 		// a cable takes no block: colonists build it from the four blocks beside it

@@ -1,5 +1,6 @@
-// J17, J20: objects picked from the build menu's tabs (a workbench, a bed), turned with Q and placed with Fire1
-// through PlayerBuildController and NetworkBuildingManager's message to the host; a built bed's panel.
+// J17, J18, J20: objects picked from the build menu's tabs (a workbench, a bed, power parts), turned with Q and placed
+// with Fire1 through PlayerBuildController and NetworkBuildingManager's message to the host; a power grid's switch
+// panel; a built bed's panel.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -30,9 +31,10 @@ public class BuildObjectTests
 	}
 
 	// The mouse over the block above the ground beside the first colonist (the preview follows), then Fire1 down and up.
-	static TerrainBlock Place(float dx, float dz)
+	static TerrainBlock Place(float dx, float dz) => Place(TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx, 0.5f, dz)));
+
+	static TerrainBlock Place(TerrainBlock block)
 	{
-		TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx, 0.5f, dz));
 		MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
 		MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
 		WorldFixture.RunFrames(2);
@@ -77,6 +79,84 @@ public class BuildObjectTests
 		Place(-5f, 8f);
 		Assert.Equal(before + 1, Blueprints);
 		CloseMenu();
+	}
+
+	[Fact]
+	public void J18_GeneratorBatteryAndSwitchOverACableJoinOneGridThatTheSwitchPanelTurnsOffAndOn()
+	{
+		BuildPowerManager power = MainManager.BuildingManager.BuildPowerManager;
+		int generators = MainManager.BuildingManager.BCMPowerGeneratorControllers.Count;
+		int switches = MainManager.BuildingManager.BuildComponentsPowerSwitch.Count;
+		// the row's ground blocks, from where the first colonist stands now
+		Vector3 origin = NpcManager.NpcsMainPlayer[0].transform.position;
+		TerrainBlock first = Ground(origin, -2f), middle = Ground(origin, 0f), last = Ground(origin, 2f);
+		// copper wire for the cable, through the game's console (J40)
+		MainCommandManager.TryApplyCommand("uc1234");
+		MainCommandManager.TryApplyCommand("item 1150 10 " + first.TerrainBlockIndex.x + " " + (first.TerrainBlockIndex.y + 1) + " " + (first.TerrainBlockIndex.z + 2));
+		MainCommandManager.TryApplyCommand("lc");
+
+		Pick(Menu.ButtonActionBuildComponentsPower, 3);
+		Assert.Equal("Generator", Build.BuildFurnitureInfoTotal.ItemBuildComponent.PSIItem.Title);
+		int before = Blueprints;
+		Place(TF.TerrainBlockTopBlock(first));
+		Pick(Menu.ButtonActionBuildComponentsPower, 4);
+		Place(TF.TerrainBlockTopBlock(last));
+		Pick(Menu.ButtonActionBuildComponentsPower, 2);
+		Place(TF.TerrainBlockTopBlock(middle));
+		Assert.Equal(before + 3, Blueprints);
+		// the cable along the ground under all three, as a drag (Fire1 down, the mouse to the end, up)
+		Pick(Menu.ButtonActionBuildComponentsPower, 1);
+		Assert.Equal(PlayerBuildController.BC_TYPE.POWER, Build.BCType);
+		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
+		press.TerrainBlockStart = first;
+		press.TerrainBlockEnd = first;
+		WorldFixture.RunFrames(2);
+		Build.OnFire1Down();
+		press.TerrainBlockEnd = last;
+		WorldFixture.RunFrames(2);
+		Build.OnFire1Up();
+		WorldFixture.RunFrames(3);
+		Assert.Equal(before + 8, Blueprints);
+		CloseMenu();
+
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsPowerSwitch.Count > switches
+			&& BuildPowerManager.GetTerrainBlockPowerCableDataOfEntry(first, BuildingManager.DIRECTION_TYPE.TOP) != null
+			&& BuildPowerManager.GetTerrainBlockPowerCableDataOfEntry(last, BuildingManager.DIRECTION_TYPE.TOP) != null
+			&& MainManager.BuildingManager.BCMPowerGeneratorControllers.Count > generators
+			&& MainManager.BuildingManager.BCMPowerBatteryControllers.Count > 0, 6000);
+		BuildComponentPowerSwitch powerSwitch = MainManager.BuildingManager.BuildComponentsPowerSwitch[switches];
+		Assert.Same(TF.TerrainBlockTopBlock(middle), powerSwitch.TerrainBlock);
+		// the generator's and the battery's cables are two grids joined by the switch's connector
+		BuildPowerSystem generatorSide = BuildPowerManager.GetTerrainBlockPowerCableDataOfEntry(first, BuildingManager.DIRECTION_TYPE.TOP).BuildPowerSystem;
+		BuildPowerSystem batterySide = BuildPowerManager.GetTerrainBlockPowerCableDataOfEntry(last, BuildingManager.DIRECTION_TYPE.TOP).BuildPowerSystem;
+		BuildPowerSystem connector = BuildPowerManager.GetTerrainBlockPowerCableDataOfEntry(middle, BuildingManager.DIRECTION_TYPE.TOP).BuildPowerSystem;
+		Assert.Single(generatorSide.BCMPowerGeneratorControllers);
+		Assert.Single(batterySide.BCMPowerBatteryControllers);
+		Assert.True(connector.IsConnector);
+		Assert.Contains(generatorSide, connector.LinkedConnectorBuildPowerSystems);
+		Assert.Contains(batterySide, connector.LinkedConnectorBuildPowerSystems);
+		Assert.True(generatorSide.IsHavePower);
+
+		// the switch's panel: off, then on; a colonist flips it
+		MainManager.ModeChangeManager.SetModeBuildComponent(powerSwitch);
+		UIPowerSwitchPanelScript panel = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIPowerSwitchPanelScript;
+		Assert.Same(powerSwitch, panel.BuildComponentPowerSwitch);
+		panel.ButtonActionSwitchStateDefault(1);
+		WorldFixture.RunFramesUntil(() => !powerSwitch.IsSwitchOn, 4000);
+		Assert.False(connector.IsSwitchOn);
+		panel.ButtonActionSwitchStateDefault(0);
+		WorldFixture.RunFramesUntil(() => powerSwitch.IsSwitchOn, 4000);
+		Assert.True(connector.IsSwitchOn);
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+
+	// The ground block in the power row beside the first colonist.
+	static TerrainBlock Ground(Vector3 origin, float dx)
+	{
+		return TF.GetTerrainBlockByGlobalPosition(origin + new Vector3(dx, -0.5f, 11f));
 	}
 
 	[Fact]

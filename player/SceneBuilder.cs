@@ -210,6 +210,8 @@ public static class SceneBuilder
 					current = null;
 				}
 				if (!detached && IsRuntimeField(f, level)) { continue; }
+				// the designer's data of a world prefab's kind (a blueprint's footprint): as its prefab holds it
+				if (PrefabData(target.GetType(), f.Name) is string json) { f.SetValue(target, JsonUtility.FromJson(json, f.FieldType)); continue; }
 				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : ValueFor(f.FieldType, depth, level, f.Name);
 				if (value != null) { f.SetValue(target, value); }
 				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer)) { SetDesignerValue(panel, designer.field, designer.value); }
@@ -236,6 +238,23 @@ public static class SceneBuilder
 		{ "UITopActionsPanelScript.UIViewPanelNpcAssign", ("Mode", "NPCASSIGN") },
 		{ "UITopActionsPanelScript.UIViewPanelTreeTransparent", ("Mode", "TREE_TRANSPARENT") },
 	};
+
+	// The designer's data that a world prefab's kind (or a base kind) holds, by kind and field, as JSON: a building's
+	// blueprint footprint (the block it takes and stands on, the block beside it where colonists build and use it,
+	// turnable with Q); without it a blank blueprint takes twelve blocks of no connector kind and is never valid.
+	static readonly Dictionary<string, string> PREFAB_DATA = new Dictionary<string, string>
+	{
+		{ "BuildComponentPre.TerrainBlockBuildInfo", "{\"IsRotateEnabled\":true,\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],"
+			+ "\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":4}],"
+			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":1}],"
+			+ "\"TerrainBlocksNpcJob\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcJob\":[{\"x\":0,\"y\":0,\"z\":1}]}" },
+	};
+
+	static string PrefabData(Type kind, string field)
+	{
+		for (Type t = kind; t != null && t.Assembly == GAME; t = t.BaseType) { if (PREFAB_DATA.TryGetValue(t.Name + "." + field, out string json)) { return json; } }
+		return null;
+	}
 
 	// Sets the field or property at a dotted path below the object (an enum by name, a number by value).
 	static void SetDesignerValue(object target, string path, string value)

@@ -1,7 +1,8 @@
-// J25 needs and health, J26 names and clothes, J28 research: each through the panels' own ButtonAction*
-// methods on the shared world.
+// J25 needs and health, J26 names and clothes, J27 crafting, J28 research: each through the panels' own
+// ButtonAction* methods on the shared world.
 using System.Linq;
 using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 [Collection(WorldCollection.NAME)]
@@ -15,6 +16,38 @@ public class ColonyTests
 	static T Part<T>(object panel, string name)
 	{
 		return (T)panel.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(panel);
+	}
+
+	// A building placed as the build menu's slot and the mouse's Fire1 place it: build mode for the item, the hovered
+	// block's placement (the first free block near the colonists' start), the blueprint sent to the host; then the
+	// colonists build it at fast speed.
+	static T PlaceAndBuild<T>(int itemID, System.Func<int> count) where T : BuildComponent
+	{
+		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
+		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
+		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
+		Vector3 start = NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(0f, 0.5f, 0f);
+		TerrainBlock block = null;
+		for (int r = 3; r < 12 && block == null; r++)
+		{
+			foreach (Vector3 off in new[] { new Vector3(r, 0, 0), new Vector3(-r, 0, 0), new Vector3(0, 0, r), new Vector3(0, 0, -r) })
+			{
+				TerrainBlock tb = TF.GetTerrainBlockByGlobalPosition(start + off);
+				info.RecalculateTerrainBlockArea(tb, tb);
+				info.RecalculateBuildModeInfosSingle();
+				BuildingManager.CheckBuildFurnitureBlocksValid(info, true);
+				if (info.IsAnyValid()) { block = tb; break; }
+			}
+		}
+		Assert.NotNull(block);
+		int before = count();
+		MainManager.NetworkMainManager.NetworkBuildingManager.SendBuildBuildComponentPresFurniture(info);
+		build.SetMode(PlayerBuildController.MODE.NULL);
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try { WorldFixture.RunFramesUntil(() => count() > before, 4000); }
+		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
+		Assert.True(count() > before, "not built");
+		return MainManager.TerrainBlockInfoDataBase.GetEntryAsType<T>(block);
 	}
 
 	static Npc SelectFirstColonist()
@@ -135,8 +168,80 @@ public class ColonyTests
 		clothes.ButtonActionClose();
 	}
 
+	static int ItemsInWorld(int itemID)
+	{
+		return MainManager.ItemContainerManager.itemContainers.Values.Where(c => c != null && c.ItemSlot.ItemUnit.Item != null && c.ItemSlot.ItemUnit.Item.PSIItem.ID == itemID).Sum(c => c.ItemSlot.ItemUnit.Count);
+	}
+
 	[Fact]
-	public void J28_FieldResearchedLockedFieldRefusedResearchCancelled()
+	public void J27_WorkbenchQueueAddedEditedMovedDeletedCraftedAndCancelled()
+	{
+		BuildComponentCraft bench = PlaceAndBuild<BuildComponentCraft>(4100, () => MainManager.BuildingManager.BuildComponentsCraft.Count);
+		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(bench);
+		UIBuildComponentCraftPanelScript panel = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBuildComponentCraftPanelScript;
+		UIBuildComponentCraftJobSelectPanelScript select = Part<UIBuildComponentCraftJobSelectPanelScript>(panel, "uiBuildComponentCraftJobSelectPanelScript");
+		UIBuildComponentCraftJobSetPanelScript set = Part<UIBuildComponentCraftJobSetPanelScript>(panel, "uiBuildComponentCraftJobSetPanelScript");
+		System.Action<int, int> add = (itemID, more) =>
+		{
+			panel.ButtonActionAdd();
+			panel.ButtonActionCraftType(BuildComponentCraft.CRAFT_TYPE.CRAFT);
+			Part<System.Collections.Generic.List<UIBuildComponentCraftItemPanelScript>>(select, "uiSlots")
+				.First(slot => slot.gameObject.activeSelf && Part<CraftInfo.CraftItem>(slot, "craftItem").ItemUnit.Item.PSIItem.ID == itemID)
+				.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left });
+			set.ButtonActionAddCount(more);
+			set.ButtonActionCraft();
+			WorldFixture.RunFrames(5);
+		};
+		add(13000, 1);
+		add(1150, 0);
+		CraftInfo craft = bench.CraftInfo;
+		Assert.Equal(new[] { 13000, 1150 }, craft.CraftJobs.Select(j => j.CraftItem.ItemUnit.Item.PSIItem.ID));
+		Assert.Equal(2, craft.CraftJobs[0].Count);
+
+		// the copper wire moved up, the club's count edited to 1, the wire deleted
+		var rows = Part<System.Collections.Generic.List<UIBuildComponentCraftJobPanelScript>>(panel, "uiBuildComponentCraftJobPanelScripts");
+		rows[1].ButtonActionUp();
+		WorldFixture.RunFrames(5);
+		Assert.Equal(1150, craft.CraftJobs[0].CraftItem.ItemUnit.Item.PSIItem.ID);
+		rows[1].ButtonActionEdit();
+		UIBuildComponentCraftJobEditPanelScript edit = Part<UIBuildComponentCraftJobEditPanelScript>(panel, "uiBuildComponentCraftJobEditPanelScript");
+		edit.ButtonActionAddCount(-1);
+		edit.ButtonActionEdit();
+		WorldFixture.RunFrames(5);
+		Assert.Equal(1, craft.CraftJobs[1].Count);
+		rows[0].ButtonActionDelete();
+		WorldFixture.RunFrames(5);
+		Assert.Equal(13000, Assert.Single(craft.CraftJobs).CraftItem.ItemUnit.Item.PSIItem.ID);
+
+		// a colonist crafts the club and it lands in the world
+		int clubs = ItemsInWorld(13000);
+		System.Func<int> crafted = () => ItemsInWorld(13000) + bench.BCI.BCItemSlots.Where(slot => slot.ItemUnit.Item != null && slot.ItemUnit.Item.PSIItem.ID == 13000).Sum(slot => slot.ItemUnit.Count);
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try { WorldFixture.RunFramesUntil(() => crafted() > clubs, 6000); }
+		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
+		Assert.True(crafted() > clubs, "no club crafted; current " + craft.CurrentCraftJob + " jobs " + craft.CraftJobs.Count + " wood " + ItemsInWorld(1000) + " " + NTTimeManager.TimeAndDateString + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
+		Assert.Empty(craft.CraftJobs);
+
+		// a new job under way, then its run cancelled: the colonist stops and the progress starts over
+		add(13000, 0);
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try { WorldFixture.RunFramesUntil(() => bench.NTProgressController.GetProgressValue01() > 0.1f, 3000); }
+		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
+		Assert.True(bench.NTProgressController.GetProgressValue01() > 0.1f);
+		Npc crafter = (Npc)MainManager.NpcJobManager.GetAllNpcsAffectedByBuildComponentCraftJob(bench).First();
+		JobBase crafting = crafter.NpcJobController.CurrentJob;
+		panel.ButtonActionCancel();
+		WorldFixture.RunFrames(5);
+		Assert.Equal(0f, bench.NTProgressController.GetProgressValue01());
+		Assert.NotSame(crafting, crafter.NpcJobController.CurrentJob);
+		rows[0].ButtonActionDelete();
+		WorldFixture.RunFrames(5);
+		Assert.Empty(craft.CraftJobs);
+		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(null);
+	}
+
+	[Fact]
+	public void J28_FieldResearchedLockedFieldRefusedResearchCancelledThenScientistsFinishIt()
 	{
 		UITopMainPanelScript top = MainManager.UIManager.UITopMainPanelScript;
 		UITopSciencePanelScript science = top.UITopSciencePanelScript;
@@ -163,6 +268,21 @@ public class ColonyTests
 			science.UITopScienceCurrentPanelScript.ButtonActionCancel();
 			WorldFixture.RunFrames(5);
 			Assert.Null(total.CurrentScienceFieldProgressInfo);
+
+			// researched again: scientists at a science table make its points; its door is unlocked
+			carpentry.OnPointerClick(null);
+			description.ButtonActionResearch();
+			top.ButtonActionSciencePanel();
+			Item door = ItemDataBase.dataBase[4200];
+			Assert.True(ItemExplorationManager.IsItemScieneLocked(door));
+			PlaceAndBuild<BuildComponentScience>(4150, () => MainManager.BuildingManager.BuildComponentsScience.Count);
+			NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+			try { WorldFixture.RunFramesUntil(() => carpentry.ScienceFieldProgressInfo.IsFinished(), 3000); }
+			finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
+			Assert.True(carpentry.ScienceFieldProgressInfo.IsFinished());
+			Assert.Null(total.CurrentScienceFieldProgressInfo);
+			Assert.False(ItemExplorationManager.IsItemScieneLocked(door));
+			Assert.True(woodwork.ScienceFieldProgressInfo.IsEnabled());
 		}
 		finally
 		{

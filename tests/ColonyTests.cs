@@ -168,6 +168,36 @@ public class ColonyTests
 		clothes.ButtonActionClose();
 	}
 
+	[Fact]
+	public void J26_ColonyNamedOnItsColonyStoneEmptyNameHarmless()
+	{
+		BuildComponentColonyStone stone = MainManager.BuildingManager.BuildComponentsColonyStone.FirstOrDefault()
+			?? PlaceAndBuild<BuildComponentColonyStone>(4160, () => MainManager.BuildingManager.BuildComponentsColonyStone.Count);
+		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(stone);
+		UIBCColonyStonePanelScript panel = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCColonyStonePanelScript;
+		Assert.Same(stone, Part<BuildComponentColonyStone>(panel, "BuildComponentColonyStone"));
+		TMPro.TMP_InputField field = Part<UIInputField>(panel, "inputFieldColonyName").InputField;
+		AIPlayerSettings settings = AIPlayerManager.GetAIPlayer(NTSettings.MAIN_OWNER_ID).AIPlayerSettings;
+		string name = settings.ColonyName;
+
+		field.text = "Rowan's Rest";
+		panel.InputFieldAction0();
+		WorldFixture.RunFrames(3);
+		Assert.Equal("Rowan's Rest", settings.ColonyName);
+		Assert.Equal("Rowan's Rest", field.text);
+
+		// an empty name is kept as typed: the stone and its panel go on
+		field.text = "";
+		panel.InputFieldAction0();
+		WorldFixture.RunFrames(3);
+		Assert.Equal("", settings.ColonyName);
+		Assert.Same(stone, Part<BuildComponentColonyStone>(panel, "BuildComponentColonyStone"));
+
+		field.text = name;
+		panel.InputFieldAction0();
+		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(null);
+	}
+
 	static int ItemsInWorld(int itemID)
 	{
 		return MainManager.ItemContainerManager.itemContainers.Values.Where(c => c != null && c.ItemSlot.ItemUnit.Item != null && c.ItemSlot.ItemUnit.Item.PSIItem.ID == itemID).Sum(c => c.ItemSlot.ItemUnit.Count);

@@ -271,6 +271,38 @@ public class ColonyTests
 	}
 
 	[Fact]
+	public void J27_ItemProductionPanelTargetOfOneItemSet()
+	{
+		UITopMainPanelScript top = MainManager.UIManager.UITopMainPanelScript;
+		UIItemProductionPanelScript production = MainManager.UIManager.UIItemProductionPanelScript;
+		top.ButtonActionItemProductionPanel();
+		try
+		{
+			Assert.True(production.uiShiftHider.IS_ACTIVE);
+			UIItemProductionDictionaryEntryPanelScript club = Part<System.Collections.Generic.List<UIItemProductionDictionaryPanelScript>>(production, "uiDictionary")
+				.SelectMany(d => d.uiEntires).First(e => e.gameObject.activeSelf && e.AIItemProductionInfo != null && e.AIItemProductionInfo.Item.PSIItem.ID == 13000);
+			AIItemProductionManager.AIItemProductionInfo info = club.AIItemProductionInfo;
+			short min = info.MaxCount, max = info.MaxCount2;
+			club.ButtonActionChangeValue(5);
+			WorldFixture.RunFrames(3);
+			Assert.Equal(min + 5, info.MaxCount);
+			Assert.False(info.IsInfinity);
+			Assert.True(info.MaxCount2 >= info.MaxCount);
+			// back as it was
+			club.ButtonActionChangeValue(-5);
+			club.ButtonActionChangeValue2(max - info.MaxCount2);
+			club.ButtonActionInfinity();
+			WorldFixture.RunFrames(3);
+			Assert.Equal(min, info.MaxCount);
+			Assert.True(info.IsInfinity);
+		}
+		finally
+		{
+			if (production.uiShiftHider.IS_ACTIVE) { top.ButtonActionItemProductionPanel(); }
+		}
+	}
+
+	[Fact]
 	public void J28_FieldResearchedLockedFieldRefusedResearchCancelledThenScientistsFinishIt()
 	{
 		UITopMainPanelScript top = MainManager.UIManager.UITopMainPanelScript;

@@ -303,6 +303,33 @@ public class ColonyTests
 	}
 
 	[Fact]
+	public void J27_ResourceBurnerQueueAddedAndDeleted()
+	{
+		BuildComponentResourceBurner burner = MainManager.BuildingManager.BuildComponentsResourceBurner.FirstOrDefault()
+			?? PlaceAndBuild<BuildComponentResourceBurner>(4161, () => MainManager.BuildingManager.BuildComponentsResourceBurner.Count);
+		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(burner);
+		UIBCResourceBurnerPanelScript panel = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCResourceBurnerPanelScript;
+		ResourceBurnInfo burn = burner.ResourceBurnInfo;
+		int jobs = burn.RecourceBurnJobs.Count;
+
+		panel.ButtonActionAdd();
+		panel.ButtonActionSelectJob(ItemFunctions.ITEM_RESOURCE_TYPE.MATERIAL, false);
+		UIBCResourceBurnJobSetPanelScript set = Part<UIBCResourceBurnJobSetPanelScript>(panel, "uiBCResourceBurnJobSetPanelScript");
+		// the copper wire ticked among the materials to burn, then Destroy
+		set.uiSlots.First(slot => slot.gameObject.activeSelf && slot.Item.PSIItem.ID == 1150)
+			.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left });
+		set.ButtonActionDestroy();
+		WorldFixture.RunFrames(5);
+		Assert.Equal(jobs + 1, burn.RecourceBurnJobs.Count);
+		Assert.Equal(1150, Assert.Single(burn.RecourceBurnJobs.Last().ItemInfos).ItemID);
+		Assert.NotNull(burn.CurrentRecourceBurnJob);
+
+		Part<System.Collections.Generic.List<UIBCResourceBurnJobPanelScript>>(panel, "uiBCResourceBurnJobPanelScripts")[jobs].ButtonActionDelete();
+		WorldFixture.RunFrames(5);
+		Assert.Equal(jobs, burn.RecourceBurnJobs.Count);
+	}
+
+	[Fact]
 	public void J28_FieldResearchedLockedFieldRefusedResearchCancelledThenScientistsFinishIt()
 	{
 		UITopMainPanelScript top = MainManager.UIManager.UITopMainPanelScript;

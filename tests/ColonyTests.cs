@@ -116,6 +116,35 @@ public class ColonyTests
 	}
 
 	[Fact]
+	public void J25_MedicalBoardDoctorSlotAndLetAlliesMedicate()
+	{
+		Npc npc = NpcManager.NpcsMainPlayer[1];
+		UIBCNoticeboardMBPanelScript board = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCNoticeBoardPanelScript.UIBCNoticeboardMBPanelScript;
+		AIPlayerMedicalInfo medical = AIMedicalManager.AIPlayerMedicalInfos[NTSettings.MAIN_OWNER_ID];
+		bool allies = medical.IsLetAlliedMedicate;
+		try
+		{
+			// the doctor slot's picker, the colonist picked
+			board.ButtonActionSelect(0);
+			MainManager.UIManager.UINpcSelectionPanelScript.ButtonActionSlot(npc);
+			WorldFixture.RunFrames(3);
+			Assert.True(AIMedicalManager.IsContainNpcDoctor(npc));
+			Assert.True(AIMedicalManager.IsNpcDoctorEnabled(npc));
+
+			board.ButtonActionLetAlliedMedicate(null);
+			WorldFixture.RunFrames(3);
+			Assert.Equal(!allies, medical.IsLetAlliedMedicate);
+		}
+		finally
+		{
+			if (medical.IsLetAlliedMedicate != allies) { board.ButtonActionLetAlliedMedicate(null); }
+			AIMedicalManager.NT_RemoveDoctorClient(npc);
+			WorldFixture.RunFrames(3);
+		}
+		Assert.False(AIMedicalManager.IsContainNpcDoctor(npc));
+	}
+
+	[Fact]
 	public void J26_ColonistRenamedAndEmptyNameRefused()
 	{
 		Npc npc = SelectFirstColonist();

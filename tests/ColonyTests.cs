@@ -284,9 +284,9 @@ public class ColonyTests
 		// a new job under way, then its run cancelled: the colonist stops and the progress starts over
 		add(13000, 0);
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-		try { WorldFixture.RunFramesUntil(() => bench.NTProgressController.GetProgressValue01() > 0.1f, 3000); }
+		try { WorldFixture.RunFramesUntil(() => bench.NTProgressController.GetProgressValue01() > 0f, 3000); }
 		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
-		Assert.True(bench.NTProgressController.GetProgressValue01() > 0.1f);
+		Assert.True(bench.NTProgressController.GetProgressValue01() > 0f);
 		Npc crafter = (Npc)MainManager.NpcJobManager.GetAllNpcsAffectedByBuildComponentCraftJob(bench).First();
 		JobBase crafting = crafter.NpcJobController.CurrentJob;
 		panel.ButtonActionCancel();

@@ -220,7 +220,7 @@ public static class SceneBuilder
 				}
 				if (!detached && IsRuntimeField(f, level)) { continue; }
 				// the designer's data of a world prefab's kind (a blueprint's footprint): as its prefab holds it
-				if (PREFAB_DATA.TryGetValue(target.GetType().Name + "." + f.Name, out string json)) { f.SetValue(target, JsonUtility.FromJson(json, f.FieldType)); continue; }
+				if (PrefabData(target.GetType(), f.Name) is string json) { f.SetValue(target, JsonUtility.FromJson(json, f.FieldType)); continue; }
 				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : ValueFor(f.FieldType, depth, level, f.Name);
 				if (value != null) { f.SetValue(target, value); }
 				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer)) { SetDesignerValue(panel, designer.field, designer.value); }
@@ -237,12 +237,17 @@ public static class SceneBuilder
 		if (data.Name != "TerrainBlockBuildInfo" || host == null) { return false; }
 		Component blueprint = Array.Find(host.GetComponents<Component>(), c => c.GetType().Name.StartsWith("BuildComponentPre"));
 		if (blueprint == null) { return false; }
+		return f.Name.EndsWith("ConnectorInfos") || (IsShell(blueprint.GetType()) && f.Name.Contains("NpcJob"));
+	}
+
+	static bool IsShell(Type blueprint)
+	{
 		bool shell = false;
-		for (Type b = blueprint.GetType(); b != null; b = b.BaseType)
+		for (Type b = blueprint; b != null; b = b.BaseType)
 		{
 			shell |= Array.Exists(new[] { "BuildComponentPreConstruction", "BuildComponentPreFence", "BuildComponentPreBattlement", "BuildComponentPrePowerCable", "BuildComponentPreStair" }, b.Name.StartsWith);
 		}
-		return f.Name.EndsWith("ConnectorInfos") || (shell && f.Name.Contains("NpcJob"));
+		return shell;
 	}
 
 	// The designer's values that the game reads and never sets, by holder and field (and a path below it):
@@ -265,16 +270,13 @@ public static class SceneBuilder
 		{ "UITopActionsPanelScript.UIViewPanelTreeTransparent", ("Mode", "TREE_TRANSPARENT") },
 	};
 
-	// The designer's data that a world prefab's kind holds, by kind and field, as JSON: the blueprint footprint of a
+	// The designer's data that a world prefab's kind (or a base kind) holds, by kind and field, as JSON: the blueprint footprint of a
 	// one-block object (the block it takes and stands on, the block beside it where colonists build and use it,
 	// turnable with Q); without it a blank blueprint takes twelve blocks of no connector kind and is never valid.
 	// A generator's or a battery's block is a power connector (over the cable below it).
 	static readonly Dictionary<string, string> PREFAB_DATA = new Dictionary<string, string>
 	{
 		{ "BuildComponentPre.TerrainBlockBuildInfo", Footprint(4) },
-		{ "BuildComponentPreCraft.TerrainBlockBuildInfo", Footprint(4) },
-		{ "BuildComponentPreScience.TerrainBlockBuildInfo", Footprint(4) },
-		{ "BuildComponentPreFeeder.TerrainBlockBuildInfo", Footprint(4) },
 		// a door stands under a wall's door frame
 		{ "BuildComponentPreDoor.TerrainBlockBuildInfo", Footprint(8) },
 		{ "BuildComponentPrePowerGenerator.TerrainBlockBuildInfo", Footprint(6) },
@@ -283,6 +285,14 @@ public static class SceneBuilder
 		{ "BuildComponentPrePowerCable.TerrainBlockBuildInfo", "{\"TerrainBlocksNpcBuild\":[{\"x\":1,\"y\":0,\"z\":0},{\"x\":-1,\"y\":0,\"z\":0},{\"x\":0,\"y\":0,\"z\":1},{\"x\":0,\"y\":0,\"z\":-1}],"
 			+ "\"TerrainDirectionNpcBuild\":[{\"x\":-1,\"y\":0,\"z\":0},{\"x\":1,\"y\":0,\"z\":0},{\"x\":0,\"y\":0,\"z\":-1},{\"x\":0,\"y\":0,\"z\":1}]}" },
 	};
+
+	// an object's kind without a row of its own has its base kind's (a colony stone's is a one-block object's); a
+	// piece of a building or a fence has only its own row
+	static string PrefabData(Type kind, string field)
+	{
+		for (Type t = kind; t != null && t.Assembly == GAME; t = IsShell(kind) ? null : t.BaseType) { if (PREFAB_DATA.TryGetValue(t.Name + "." + field, out string json)) { return json; } }
+		return null;
+	}
 
 	static string Footprint(int connectorType)
 	{

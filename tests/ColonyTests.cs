@@ -1,7 +1,8 @@
-// J25 needs and health, J26 names and clothes, J28 research: each through the panels' own ButtonAction*
-// methods on the shared world.
+// J25 needs and health, J26 names and clothes, J27 crafting, J28 research: each through the panels' own
+// ButtonAction* methods on the shared world.
 using System.Linq;
 using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 [Collection(WorldCollection.NAME)]
@@ -15,6 +16,38 @@ public class ColonyTests
 	static T Part<T>(object panel, string name)
 	{
 		return (T)panel.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(panel);
+	}
+
+	// A building placed as the build menu's slot and the mouse's Fire1 place it: build mode for the item, the hovered
+	// block's placement (the first free block near the colonists' start), the blueprint sent to the host; then the
+	// colonists build it at fast speed.
+	static T PlaceAndBuild<T>(int itemID, System.Func<int> count) where T : BuildComponent
+	{
+		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
+		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
+		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
+		Vector3 start = NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(0f, 0.5f, 0f);
+		TerrainBlock block = null;
+		for (int r = 3; r < 12 && block == null; r++)
+		{
+			foreach (Vector3 off in new[] { new Vector3(r, 0, 0), new Vector3(-r, 0, 0), new Vector3(0, 0, r), new Vector3(0, 0, -r) })
+			{
+				TerrainBlock tb = TF.GetTerrainBlockByGlobalPosition(start + off);
+				info.RecalculateTerrainBlockArea(tb, tb);
+				info.RecalculateBuildModeInfosSingle();
+				BuildingManager.CheckBuildFurnitureBlocksValid(info, true);
+				if (info.IsAnyValid()) { block = tb; break; }
+			}
+		}
+		Assert.NotNull(block);
+		int before = count();
+		MainManager.NetworkMainManager.NetworkBuildingManager.SendBuildBuildComponentPresFurniture(info);
+		build.SetMode(PlayerBuildController.MODE.NULL);
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try { WorldFixture.RunFramesUntil(() => count() > before, 4000); }
+		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
+		Assert.True(count() > before, "not built");
+		return MainManager.TerrainBlockInfoDataBase.GetEntryAsType<T>(block);
 	}
 
 	static Npc SelectFirstColonist()
@@ -83,6 +116,35 @@ public class ColonyTests
 	}
 
 	[Fact]
+	public void J25_MedicalBoardDoctorSlotAndLetAlliesMedicate()
+	{
+		Npc npc = NpcManager.NpcsMainPlayer[1];
+		UIBCNoticeboardMBPanelScript board = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCNoticeBoardPanelScript.UIBCNoticeboardMBPanelScript;
+		AIPlayerMedicalInfo medical = AIMedicalManager.AIPlayerMedicalInfos[NTSettings.MAIN_OWNER_ID];
+		bool allies = medical.IsLetAlliedMedicate;
+		try
+		{
+			// the doctor slot's picker, the colonist picked
+			board.ButtonActionSelect(0);
+			MainManager.UIManager.UINpcSelectionPanelScript.ButtonActionSlot(npc);
+			WorldFixture.RunFrames(3);
+			Assert.True(AIMedicalManager.IsContainNpcDoctor(npc));
+			Assert.True(AIMedicalManager.IsNpcDoctorEnabled(npc));
+
+			board.ButtonActionLetAlliedMedicate(null);
+			WorldFixture.RunFrames(3);
+			Assert.Equal(!allies, medical.IsLetAlliedMedicate);
+		}
+		finally
+		{
+			if (medical.IsLetAlliedMedicate != allies) { board.ButtonActionLetAlliedMedicate(null); }
+			AIMedicalManager.NT_RemoveDoctorClient(npc);
+			WorldFixture.RunFrames(3);
+		}
+		Assert.False(AIMedicalManager.IsContainNpcDoctor(npc));
+	}
+
+	[Fact]
 	public void J26_ColonistRenamedAndEmptyNameRefused()
 	{
 		Npc npc = SelectFirstColonist();
@@ -136,7 +198,168 @@ public class ColonyTests
 	}
 
 	[Fact]
-	public void J28_FieldResearchedLockedFieldRefusedResearchCancelled()
+	public void J26_ColonyNamedOnItsColonyStoneEmptyNameHarmless()
+	{
+		BuildComponentColonyStone stone = MainManager.BuildingManager.BuildComponentsColonyStone.FirstOrDefault()
+			?? PlaceAndBuild<BuildComponentColonyStone>(4160, () => MainManager.BuildingManager.BuildComponentsColonyStone.Count);
+		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(stone);
+		UIBCColonyStonePanelScript panel = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCColonyStonePanelScript;
+		Assert.Same(stone, Part<BuildComponentColonyStone>(panel, "BuildComponentColonyStone"));
+		TMPro.TMP_InputField field = Part<UIInputField>(panel, "inputFieldColonyName").InputField;
+		AIPlayerSettings settings = AIPlayerManager.GetAIPlayer(NTSettings.MAIN_OWNER_ID).AIPlayerSettings;
+		string name = settings.ColonyName;
+
+		field.text = "Rowan's Rest";
+		panel.InputFieldAction0();
+		WorldFixture.RunFrames(3);
+		Assert.Equal("Rowan's Rest", settings.ColonyName);
+		Assert.Equal("Rowan's Rest", field.text);
+
+		// an empty name is kept as typed: the stone and its panel go on
+		field.text = "";
+		panel.InputFieldAction0();
+		WorldFixture.RunFrames(3);
+		Assert.Equal("", settings.ColonyName);
+		Assert.Same(stone, Part<BuildComponentColonyStone>(panel, "BuildComponentColonyStone"));
+
+		field.text = name;
+		panel.InputFieldAction0();
+		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(null);
+	}
+
+	static int ItemsInWorld(int itemID)
+	{
+		return MainManager.ItemContainerManager.itemContainers.Values.Where(c => c != null && c.ItemSlot.ItemUnit.Item != null && c.ItemSlot.ItemUnit.Item.PSIItem.ID == itemID).Sum(c => c.ItemSlot.ItemUnit.Count);
+	}
+
+	[Fact]
+	public void J27_WorkbenchQueueAddedEditedMovedDeletedCraftedAndCancelled()
+	{
+		BuildComponentCraft bench = PlaceAndBuild<BuildComponentCraft>(4100, () => MainManager.BuildingManager.BuildComponentsCraft.Count);
+		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(bench);
+		UIBuildComponentCraftPanelScript panel = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBuildComponentCraftPanelScript;
+		UIBuildComponentCraftJobSelectPanelScript select = Part<UIBuildComponentCraftJobSelectPanelScript>(panel, "uiBuildComponentCraftJobSelectPanelScript");
+		UIBuildComponentCraftJobSetPanelScript set = Part<UIBuildComponentCraftJobSetPanelScript>(panel, "uiBuildComponentCraftJobSetPanelScript");
+		System.Action<int, int> add = (itemID, more) =>
+		{
+			panel.ButtonActionAdd();
+			panel.ButtonActionCraftType(BuildComponentCraft.CRAFT_TYPE.CRAFT);
+			Part<System.Collections.Generic.List<UIBuildComponentCraftItemPanelScript>>(select, "uiSlots")
+				.First(slot => slot.gameObject.activeSelf && Part<CraftInfo.CraftItem>(slot, "craftItem").ItemUnit.Item.PSIItem.ID == itemID)
+				.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left });
+			set.ButtonActionAddCount(more);
+			set.ButtonActionCraft();
+			WorldFixture.RunFrames(5);
+		};
+		add(13000, 1);
+		add(1150, 0);
+		CraftInfo craft = bench.CraftInfo;
+		Assert.Equal(new[] { 13000, 1150 }, craft.CraftJobs.Select(j => j.CraftItem.ItemUnit.Item.PSIItem.ID));
+		Assert.Equal(2, craft.CraftJobs[0].Count);
+
+		// the copper wire moved up, the club's count edited to 1, the wire deleted
+		var rows = Part<System.Collections.Generic.List<UIBuildComponentCraftJobPanelScript>>(panel, "uiBuildComponentCraftJobPanelScripts");
+		rows[1].ButtonActionUp();
+		WorldFixture.RunFrames(5);
+		Assert.Equal(1150, craft.CraftJobs[0].CraftItem.ItemUnit.Item.PSIItem.ID);
+		rows[1].ButtonActionEdit();
+		UIBuildComponentCraftJobEditPanelScript edit = Part<UIBuildComponentCraftJobEditPanelScript>(panel, "uiBuildComponentCraftJobEditPanelScript");
+		edit.ButtonActionAddCount(-1);
+		edit.ButtonActionEdit();
+		WorldFixture.RunFrames(5);
+		Assert.Equal(1, craft.CraftJobs[1].Count);
+		rows[0].ButtonActionDelete();
+		WorldFixture.RunFrames(5);
+		Assert.Equal(13000, Assert.Single(craft.CraftJobs).CraftItem.ItemUnit.Item.PSIItem.ID);
+
+		// a colonist crafts the club and it lands in the world
+		int clubs = ItemsInWorld(13000);
+		System.Func<int> crafted = () => ItemsInWorld(13000) + bench.BCI.BCItemSlots.Where(slot => slot.ItemUnit.Item != null && slot.ItemUnit.Item.PSIItem.ID == 13000).Sum(slot => slot.ItemUnit.Count);
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try { WorldFixture.RunFramesUntil(() => crafted() > clubs, 6000); }
+		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
+		Assert.True(crafted() > clubs, "no club crafted; current " + craft.CurrentCraftJob + " jobs " + craft.CraftJobs.Count + " wood " + ItemsInWorld(1000) + " " + NTTimeManager.TimeAndDateString + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
+		Assert.Empty(craft.CraftJobs);
+
+		// a new job under way, then its run cancelled: the colonist stops and the progress starts over
+		add(13000, 0);
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try { WorldFixture.RunFramesUntil(() => bench.NTProgressController.GetProgressValue01() > 0f, 3000); }
+		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
+		Assert.True(bench.NTProgressController.GetProgressValue01() > 0f);
+		Npc crafter = (Npc)MainManager.NpcJobManager.GetAllNpcsAffectedByBuildComponentCraftJob(bench).First();
+		JobBase crafting = crafter.NpcJobController.CurrentJob;
+		panel.ButtonActionCancel();
+		WorldFixture.RunFrames(5);
+		Assert.Equal(0f, bench.NTProgressController.GetProgressValue01());
+		Assert.NotSame(crafting, crafter.NpcJobController.CurrentJob);
+		rows[0].ButtonActionDelete();
+		WorldFixture.RunFrames(5);
+		Assert.Empty(craft.CraftJobs);
+		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(null);
+	}
+
+	[Fact]
+	public void J27_ItemProductionPanelTargetOfOneItemSet()
+	{
+		UITopMainPanelScript top = MainManager.UIManager.UITopMainPanelScript;
+		UIItemProductionPanelScript production = MainManager.UIManager.UIItemProductionPanelScript;
+		top.ButtonActionItemProductionPanel();
+		try
+		{
+			Assert.True(production.uiShiftHider.IS_ACTIVE);
+			UIItemProductionDictionaryEntryPanelScript club = Part<System.Collections.Generic.List<UIItemProductionDictionaryPanelScript>>(production, "uiDictionary")
+				.SelectMany(d => d.uiEntires).First(e => e.gameObject.activeSelf && e.AIItemProductionInfo != null && e.AIItemProductionInfo.Item.PSIItem.ID == 13000);
+			AIItemProductionManager.AIItemProductionInfo info = club.AIItemProductionInfo;
+			short min = info.MaxCount, max = info.MaxCount2;
+			club.ButtonActionChangeValue(5);
+			WorldFixture.RunFrames(3);
+			Assert.Equal(min + 5, info.MaxCount);
+			Assert.False(info.IsInfinity);
+			Assert.True(info.MaxCount2 >= info.MaxCount);
+			// back as it was
+			club.ButtonActionChangeValue(-5);
+			club.ButtonActionChangeValue2(max - info.MaxCount2);
+			club.ButtonActionInfinity();
+			WorldFixture.RunFrames(3);
+			Assert.Equal(min, info.MaxCount);
+			Assert.True(info.IsInfinity);
+		}
+		finally
+		{
+			if (production.uiShiftHider.IS_ACTIVE) { top.ButtonActionItemProductionPanel(); }
+		}
+	}
+
+	[Fact]
+	public void J27_ResourceBurnerQueueAddedAndDeleted()
+	{
+		BuildComponentResourceBurner burner = MainManager.BuildingManager.BuildComponentsResourceBurner.FirstOrDefault()
+			?? PlaceAndBuild<BuildComponentResourceBurner>(4161, () => MainManager.BuildingManager.BuildComponentsResourceBurner.Count);
+		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(burner);
+		UIBCResourceBurnerPanelScript panel = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCResourceBurnerPanelScript;
+		ResourceBurnInfo burn = burner.ResourceBurnInfo;
+		int jobs = burn.RecourceBurnJobs.Count;
+
+		panel.ButtonActionAdd();
+		panel.ButtonActionSelectJob(ItemFunctions.ITEM_RESOURCE_TYPE.MATERIAL, false);
+		UIBCResourceBurnJobSetPanelScript set = Part<UIBCResourceBurnJobSetPanelScript>(panel, "uiBCResourceBurnJobSetPanelScript");
+		// the copper wire ticked among the materials to burn, then Destroy
+		set.uiSlots.First(slot => slot.gameObject.activeSelf && slot.Item.PSIItem.ID == 1150)
+			.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left });
+		set.ButtonActionDestroy();
+		WorldFixture.RunFrames(5);
+		Assert.Equal(jobs + 1, burn.RecourceBurnJobs.Count);
+		Assert.Equal(1150, Assert.Single(burn.RecourceBurnJobs.Last().ItemInfos).ItemID);
+		Assert.NotNull(burn.CurrentRecourceBurnJob);
+
+		Part<System.Collections.Generic.List<UIBCResourceBurnJobPanelScript>>(panel, "uiBCResourceBurnJobPanelScripts")[jobs].ButtonActionDelete();
+		WorldFixture.RunFrames(5);
+		Assert.Equal(jobs, burn.RecourceBurnJobs.Count);
+	}
+
+	[Fact]
+	public void J28_FieldResearchedLockedFieldRefusedResearchCancelledThenScientistsFinishIt()
 	{
 		UITopMainPanelScript top = MainManager.UIManager.UITopMainPanelScript;
 		UITopSciencePanelScript science = top.UITopSciencePanelScript;
@@ -163,6 +386,21 @@ public class ColonyTests
 			science.UITopScienceCurrentPanelScript.ButtonActionCancel();
 			WorldFixture.RunFrames(5);
 			Assert.Null(total.CurrentScienceFieldProgressInfo);
+
+			// researched again: scientists at a science table make its points; its door is unlocked
+			carpentry.OnPointerClick(null);
+			description.ButtonActionResearch();
+			top.ButtonActionSciencePanel();
+			Item door = ItemDataBase.dataBase[4200];
+			Assert.True(ItemExplorationManager.IsItemScieneLocked(door));
+			PlaceAndBuild<BuildComponentScience>(4150, () => MainManager.BuildingManager.BuildComponentsScience.Count);
+			NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+			try { WorldFixture.RunFramesUntil(() => carpentry.ScienceFieldProgressInfo.IsFinished(), 3000); }
+			finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
+			Assert.True(carpentry.ScienceFieldProgressInfo.IsFinished());
+			Assert.Null(total.CurrentScienceFieldProgressInfo);
+			Assert.False(ItemExplorationManager.IsItemScieneLocked(door));
+			Assert.True(woodwork.ScienceFieldProgressInfo.IsEnabled());
 		}
 		finally
 		{

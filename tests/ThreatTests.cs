@@ -1,0 +1,185 @@
+// J29: combat mode per colonist and per squad (save, rename, Ctrl+1, clear); a colonist's attack order on a raider.
+// J30: a raid on the colony: announced (time stops when the setting asks), listed, its info panel, go to location,
+// then the raid itself with its raider walking in.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[Collection(WorldCollection.NAME)]
+public class ThreatTests
+{
+	readonly WorldFixture world;
+
+	public ThreatTests(WorldFixture world) { this.world = world; }
+
+	// the console as the log panel's console tab hands it on: unlocked, one command, locked again
+	static void Console(string cmd)
+	{
+		// the host drops commands while it still finishes loading the world
+		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
+		MainCommandManager.TryApplyCommand("uc1234");
+		try { MainCommandManager.TryApplyCommand(cmd); }
+		finally { MainCommandManager.TryApplyCommand("lc"); }
+	}
+
+	static T Part<T>(object holder, string name) => (T)holder.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(holder);
+
+	// Raiders head for the colony's buildings (the AI map points follow its build components): a floor dragged out
+	// from the build menu, built at once (the game's instant-build debug setting stands in for the colonists' work).
+	static void EnsureColonyBuilt()
+	{
+		if (AIMapPointStructureManager.AIMapPointsDefault.Count > 0) { return; }
+		UIGameClickAllowedPanel.IS_ON = true;
+		UIBuildMenuPanelScript menu = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildMenuPanelScript;
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
+		menu.ButtonActionBuildComponentsConstruction();
+		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFloors(null);
+		Vector3 at = NpcManager.NpcsMainPlayer[0].transform.position;
+		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
+		press.TerrainBlockStart = TF.GetTerrainBlockByGlobalPosition(at + new Vector3(-6f, -0.5f, -6f));
+		press.TerrainBlockEnd = TF.GetTerrainBlockByGlobalPosition(at + new Vector3(-5f, -0.5f, -5f));
+		WorldFixture.RunFrames(2);
+		DebugSettings.IS_INSTANT_BUILD = true;
+		try
+		{
+			MainManager.MainPlayer.PlayerBuildController.OnFire1Down();
+			MainManager.MainPlayer.PlayerBuildController.OnFire1Up();
+			WorldFixture.RunFrames(3);
+		}
+		finally { DebugSettings.IS_INSTANT_BUILD = false; }
+		menu.ButtonActionClose();
+		UIGameClickAllowedPanel.IS_ON = false;
+		Assert.NotEmpty(AIMapPointStructureManager.AIMapPointsDefault);
+	}
+
+	static float Flat(Vector3 a, Vector3 b) => Vector2.Distance(new Vector2(a.x, a.z), new Vector2(b.x, b.z));
+
+	[Fact]
+	public void J30_RaidIsAnnouncedStopsTimeIsListedOpensGoesToLocationThenRaiderWalksIn()
+	{
+		EnsureColonyBuilt();
+		UITopSettingsGeneralPanelScript settings = MainManager.UIManager.UITopMainPanelScript.UITopSettingsPanelScript.UITopSettingsGeneralPanelScript;
+		bool stopBefore = Settings.IS_STOP_ON_EVENTS_SP;
+		if (!stopBefore) { settings.ButtonActionIsStopOnEventsSP(null); }
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		WorldFixture.RunFrames(2);
+		int attacks = AINpcManager.aiControllersAttack.Count;
+		try
+		{
+			Console("aievent enemyattack 0");
+			WorldFixture.RunFrames(3);
+			Assert.Equal(attacks + 1, AINpcManager.aiControllersAttack.Count);
+			AIControllerNpcAttack raid = AINpcManager.aiControllersAttack.Last();
+			Assert.NotEmpty(raid.Npcs);
+			AIEvent announced = AIEventManager.AIEvents.Last();
+			Assert.Equal("Raiders", announced.ItemAIEvent.Title);
+			// single player with "stop on events": the announcement stops the time
+			Assert.Equal(NTTimeManager.SPEEDMODE.STOP, NTTimeManager.CurrentSpeedMode);
+
+			UIEventPanelScript panel = MainManager.UIManager.UIEventPanelScript;
+			panel.UIEventSlotPanelScripts.Single(s => s.AIEvent == announced).OnPointerClick(null);
+			WorldFixture.RunFrames(2);
+			Assert.Same(announced, panel.UIEventInfoPanelScript.AIEvent);
+			Assert.True(panel.UIEventInfoPanelScript.uiShiftHider.IS_ACTIVE);
+			// go to location: the view jumps towards the raider (the camera rig keeps its offset)
+			Vector3 raider = raid.Npcs[0].NpcMoveController.CurrentPosition;
+			float before = Flat(MainManager.MainPlayer.PlayerMoveController.transform.position, raider);
+			panel.UIEventInfoPanelScript.ButtonActionGoToLocation(true);
+			WorldFixture.RunFrames(60);
+			Assert.True(Flat(MainManager.MainPlayer.PlayerMoveController.transform.position, raider) < Mathf.Min(before, 20f), before + " " + MainManager.MainPlayer.PlayerMoveController.transform.position + " " + raider);
+			panel.UIEventInfoPanelScript.ButtonActionClose();
+
+			// time goes on: the preparation ends in the raid itself, whose raider walks towards the colony
+			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+			WorldFixture.RunFramesUntil(() => raid.State == AIControllerNpcAttack.STATE.ATTACK, 1500);
+			Assert.Equal(AIControllerNpcAttack.STATE.ATTACK, raid.State);
+			Assert.DoesNotContain(announced, AIEventManager.AIEvents);
+			Assert.Contains(AIEventManager.AIEvents, e => e.ItemAIEvent.Title == "Raid");
+			Vector3 colony = NpcManager.NpcsMainPlayer[0].NpcMoveController.CurrentPosition;
+			float start = Flat(raid.Npcs[0].NpcMoveController.CurrentPosition, colony);
+			WorldFixture.RunFrames(200);
+			Assert.True(Flat(raid.Npcs[0].NpcMoveController.CurrentPosition, colony) < start - 2f, "the raider does not come closer");
+		}
+		finally
+		{
+			if (Settings.IS_STOP_ON_EVENTS_SP != stopBefore) { settings.ButtonActionIsStopOnEventsSP(null); }
+			Console("aievent remove enemyattack");
+			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+			WorldFixture.RunFrames(2);
+		}
+	}
+
+	[Fact]
+	public void J29_CombatModeForOneColonistAndASquadSavedRenamedOpenedWithCtrl1AndCleared()
+	{
+		UITopWorkPanelScript work = MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript;
+		Npc first = work.UITopNpcSectionMainPanelScripts[0].Npc;
+		Npc second = work.UITopNpcSectionMainPanelScripts[1].Npc;
+		bool was = first.CreatureCombatController.IsInCombatState;
+		work.UITopNpcSectionMainPanelScripts[0].ButtonActionCombatMode();
+		WorldFixture.RunFrames(3);
+		Assert.Equal(!was, first.CreatureCombatController.IsInCombatState);
+		work.UITopNpcSectionMainPanelScripts[0].ButtonActionCombatMode();
+		WorldFixture.RunFrames(3);
+		Assert.Equal(was, first.CreatureCombatController.IsInCombatState);
+
+		// the designer's squad menu holds one slot a squad (the start gives designer lists twelve elements)
+		UISquadMenuPanelScript menu = MainManager.UIManager.UISquadMenuPanelScript;
+		List<UISquadMenuSquadSlotPanelScript> slots = Part<List<UISquadMenuSquadSlotPanelScript>>(menu, "uiSquadSlots");
+		int squads = AISquadManager.AIPlayerSquadControllers[NTSettings.MAIN_OWNER_ID].AISquads.Count;
+		if (slots.Count > squads) { slots.RemoveRange(squads, slots.Count - squads); }
+
+		// Ctrl held, two colonists' names clicked: the squad menu with both
+		Input.SetButton("LCrtl", true);
+		WorldFixture.RunFrames(1);
+		try
+		{
+			work.UITopNpcSectionMainPanelScripts[0].ButtonActionNpcName();
+			work.UITopNpcSectionMainPanelScripts[1].ButtonActionNpcName();
+		}
+		finally { Input.SetButton("LCrtl", false); }
+		WorldFixture.RunFrames(2);
+		PlayerSquadController squad = MainManager.MainPlayer.PlayerSquadController;
+		Assert.True(menu.uiShiftHider.IS_ACTIVE);
+		Assert.Equal(new Creature[] { first, second }, squad.CurrentCreatures.OrderBy(c => c == first ? 0 : 1).ToArray());
+
+		menu.ButtonActionSetCombatModeAllTrue();
+		WorldFixture.RunFrames(3);
+		Assert.True(first.CreatureCombatController.IsInCombatState && second.CreatureCombatController.IsInCombatState);
+		menu.ButtonActionSetCombatModeAllFalse();
+		WorldFixture.RunFrames(3);
+		Assert.False(first.CreatureCombatController.IsInCombatState || second.CreatureCombatController.IsInCombatState);
+
+		// save into the first slot, rename it
+		AISquad saved = slots[0].AISquad;
+		slots[0].ButtonActionSave();
+		WorldFixture.RunFrames(3);
+		Assert.Equal(2, saved.Creatures.Count);
+		slots[0].ButtonActionEdit();
+		Part<UIInputField>(menu.UINameChangePanelScript, "inputField0").InputField.text = "Guards";
+		menu.UINameChangePanelScript.ButtonActionChange();
+		WorldFixture.RunFrames(3);
+		Assert.Equal("Guards", saved.Name);
+		menu.ButtonActionClose();
+		WorldFixture.RunFrames(2);
+		Assert.False(squad.IsActive);
+
+		// Ctrl+1 opens the saved squad again; clear empties it
+		Input.SetButton("LCrtl", true);
+		WorldFixture.RunFrames(1);
+		Input.SetButton("1", true);
+		WorldFixture.RunFrames(1);
+		Input.SetButton("1", false);
+		Input.SetButton("LCrtl", false);
+		WorldFixture.RunFrames(2);
+		Assert.True(squad.IsActive);
+		Assert.Equal(2, squad.CurrentCreatures.Count);
+		slots[0].ButtonActionClear();
+		WorldFixture.RunFrames(3);
+		Assert.Empty(saved.Creatures);
+		menu.ButtonActionClose();
+		WorldFixture.RunFrames(2);
+	}
+}

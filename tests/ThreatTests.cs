@@ -1,6 +1,7 @@
 // J29: combat mode per colonist and per squad (save, rename, Ctrl+1, clear); a colonist's attack order on a raider.
 // J30: a raid on the colony: announced (time stops when the setting asks), listed, its info panel, go to location,
 // then the raid itself with its raider walking in.
+// J32: the diplomacy panel lists the factions; a faction's slot opens its info.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -181,5 +182,27 @@ public class ThreatTests
 		Assert.Empty(saved.Creatures);
 		menu.ButtonActionClose();
 		WorldFixture.RunFrames(2);
+	}
+
+	[Fact]
+	public void J32_DiplomacyPanelListsTheFactionsAndASlotOpensItsInfo()
+	{
+		UITopMainPanelScript top = MainManager.UIManager.UITopMainPanelScript;
+		UITopDiplomacyPanelScript panel = top.UITopDiplomacyPanelScript;
+		top.ButtonActionDiplomacyPanel();
+		WorldFixture.RunFrames(2);
+		Assert.True(panel.uiShiftHider.IS_ACTIVE);
+		List<UITopDiplomacyFactionSlotPanelScript> slots = Part<List<UITopDiplomacyFactionSlotPanelScript>>(panel, "uiFactionSlotsPlayer").Where(u => u.AIFactionController != null).ToList();
+		Assert.NotEmpty(slots);
+		// the colony's own faction and the wanderers (a general faction) have their slots
+		AIFactionController wanderers = AIFactionManager.GetAIFactionControllerByAIPlayerID(100);
+		Assert.Contains(slots, u => u.AIFactionController == AIFactionManager.GetAIFactionControllerByAIPlayerID(NTSettings.MAIN_OWNER_ID));
+		Assert.Contains(slots, u => u.AIFactionController == wanderers);
+		panel.ButtonActionFactionSlot(wanderers);
+		WorldFixture.RunFrames(2);
+		Assert.Same(wanderers, panel.UITopDiplomacyFactionInfoPanelScript.AIFactionController);
+		top.ButtonActionDiplomacyPanel();
+		WorldFixture.RunFrames(2);
+		Assert.False(panel.uiShiftHider.IS_ACTIVE);
 	}
 }

@@ -205,4 +205,53 @@ public class ThreatTests
 		WorldFixture.RunFrames(2);
 		Assert.False(panel.uiShiftHider.IS_ACTIVE);
 	}
+
+	[Fact]
+	public void J29_AttackOrderFromTheJobListWoundsARaider()
+	{
+		EnsureColonyBuilt();
+		int attacks = AINpcManager.aiControllersAttack.Count;
+		Console("aievent enemyattack 0");
+		WorldFixture.RunFrames(3);
+		Assert.Equal(attacks + 1, AINpcManager.aiControllersAttack.Count);
+		AIControllerNpcAttack raid = AINpcManager.aiControllersAttack.Last();
+		Npc raider = raid.Npcs[0];
+		UITopNpcSectionMainPanelScript row = MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts[2];
+		Npc npc = row.Npc;
+		try
+		{
+			// the raid comes to the colony
+			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+			WorldFixture.RunFramesUntil(() => raid.State == AIControllerNpcAttack.STATE.ATTACK && Flat(raider.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 10f, 4000);
+			Assert.True(Flat(raider.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 10f, "the raider stays away");
+
+			// the colonist in combat mode, selected from the bar, a right click on the raider: attack
+			row.ButtonActionCombatMode();
+			WorldFixture.RunFrames(3);
+			Assert.True(npc.CreatureCombatController.IsInCombatState);
+			row.ButtonActionNpcName();
+			System.Func<int> wounds = () => raider.NpcStatusController.SEs.Values.OfType<SEInjury>().Count();
+			int before = wounds();
+			UINpcActionJobSelectPanelScript list = MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript;
+			for (int order = 0; order < 5 && wounds() == before; order++)
+			{
+				MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, raider.NpcMoveController.GetCurrentTerrainBlock(), raider.NpcStatusController, null, null, null);
+				List<UINpcActionJobSelectSlotPanelScript> slots = Part<List<UINpcActionJobSelectSlotPanelScript>>(list, "uiNpcActionJobSelectSlotPanelScripts");
+				UINpcActionJobSelectSlotPanelScript attack = slots.FirstOrDefault(slot => slot.gameObject.activeSelf && slot.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
+				// once the two are locked in melee the list offers only a retreat: the fight goes on
+				if (npc.CreatureCombatController.IsInMeleeCombat) { WorldFixture.RunFramesUntil(() => wounds() > before, 300); continue; }
+				Assert.True(attack != null, string.Join(",", slots.Where(x => x.gameObject.activeSelf).Select(x => x.JobSelectInfo.JobInfo.NpcJobIconType + ":" + x.JobSelectInfo.IsValid)));
+				if (attack.JobSelectInfo.IsValid) { list.ButtonActionSelectJob(attack, 0); }
+				WorldFixture.RunFramesUntil(() => wounds() > before, 300);
+			}
+			Assert.True(wounds() > before, "the raider was not hit: " + npc.NpcJobController.CurrentJob + " " + npc.NpcMoveController.CurrentPosition + " " + raider.NpcMoveController.CurrentPosition
+				+ " attacks " + npc.CreatureCombatController.CombatMeeleController.GetAttacksCount() + "/" + raider.CreatureCombatController.CombatMeeleController.GetAttacksCount() + " wounds " + wounds());
+		}
+		finally
+		{
+			Console("aievent remove enemyattack");
+			CombatManager.SetNpcCombatWatchStateClient(npc, false);
+			WorldFixture.RunFrames(3);
+		}
+	}
 }

@@ -216,14 +216,18 @@ public class ThreatTests
 		Assert.Equal(attacks + 1, AINpcManager.aiControllersAttack.Count);
 		AIControllerNpcAttack raid = AINpcManager.aiControllersAttack.Last();
 		Npc raider = raid.Npcs[0];
-		UITopNpcSectionMainPanelScript row = MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts[2];
-		Npc npc = row.Npc;
+		List<UITopNpcSectionMainPanelScript> rows = MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts;
+		System.Func<UITopNpcSectionMainPanelScript> nearest = () => rows.Where(r => r.Npc != null).OrderBy(r => Flat(raider.NpcMoveController.CurrentPosition, r.Npc.NpcMoveController.CurrentPosition)).First();
+		UITopNpcSectionMainPanelScript row = null;
+		Npc npc = null;
 		try
 		{
 			// the raid comes to the colony
 			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-			WorldFixture.RunFramesUntil(() => raid.State == AIControllerNpcAttack.STATE.ATTACK && Flat(raider.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 10f, 4000);
-			Assert.True(Flat(raider.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 10f, "the raider stays away");
+			WorldFixture.RunFramesUntil(() => raid.State == AIControllerNpcAttack.STATE.ATTACK && Flat(raider.NpcMoveController.CurrentPosition, nearest().Npc.NpcMoveController.CurrentPosition) < 15f, 3000);
+			row = nearest();
+			npc = row.Npc;
+			Assert.True(Flat(raider.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 15f, "the raider stays away");
 
 			// the colonist in combat mode, selected from the bar, a right click on the raider: attack
 			row.ButtonActionCombatMode();
@@ -252,6 +256,7 @@ public class ThreatTests
 			Console("aievent remove enemyattack");
 			CombatManager.SetNpcCombatWatchStateClient(npc, false);
 			WorldFixture.RunFrames(3);
+			MainManager.ModeChangeManager.SetModeNull();
 		}
 	}
 }

@@ -281,6 +281,9 @@ public static class SceneBuilder
 		{ "BuildComponentPreDoor.TerrainBlockBuildInfo", Footprint(8) },
 		{ "BuildComponentPrePowerGenerator.TerrainBlockBuildInfo", Footprint(6) },
 		{ "BuildComponentPrePowerStorage.TerrainBlockBuildInfo", Footprint(6) },
+		// a stair is placed as one object (no joints): colonists build it from the block in front of its foot
+		{ "BuildComponentPreStair.TerrainBlockBuildInfo", "{\"IsRotateEnabled\":true,\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],"
+			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":1}]}" },
 		// a cable takes no block: colonists build it from the four blocks beside it
 		{ "BuildComponentPrePowerCable.TerrainBlockBuildInfo", "{\"TerrainBlocksNpcBuild\":[{\"x\":1,\"y\":0,\"z\":0},{\"x\":-1,\"y\":0,\"z\":0},{\"x\":0,\"y\":0,\"z\":1},{\"x\":0,\"y\":0,\"z\":-1}],"
 			+ "\"TerrainDirectionNpcBuild\":[{\"x\":-1,\"y\":0,\"z\":0},{\"x\":1,\"y\":0,\"z\":0},{\"x\":0,\"y\":0,\"z\":-1},{\"x\":0,\"y\":0,\"z\":1}]}" },

@@ -1,0 +1,105 @@
+// J19 move and J15 stair: a built bed moved through its panel's Move button and a click (a blueprint linked to it on the
+// host), the move cancelled, moved again and carried out by the colonists; a stair from the Construction tab that the
+// colonists supply and build.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+[Collection(WorldCollection.NAME)]
+public class BuildMoreTests
+{
+	readonly WorldFixture world;
+
+	public BuildMoreTests(WorldFixture world) { this.world = world; }
+
+	static UIBuildMenuPanelScript Menu => MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildMenuPanelScript;
+	static UIBuildComponentPanelScript Panel => MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript;
+	static PlayerBuildController Build => MainManager.MainPlayer.PlayerBuildController;
+	static List<BuildComponentPre> Blueprints => MainManager.BuildingManager.BuildPreManager.BuildComponentsPre;
+	static PointerEventData Pointer => (PointerEventData)typeof(UIManager).GetField("pointerEventData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MainManager.UIManager);
+
+	static TerrainBlock Beside(float dx, float dz) => TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx, 0.5f, dz));
+
+	// the mouse over the block (the preview follows), then Fire1 down and up
+	static void Click(TerrainBlock block)
+	{
+		MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
+		MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
+		WorldFixture.RunFrames(2);
+		Build.OnFire1Down();
+		Build.OnFire1Up();
+		WorldFixture.RunFrames(3);
+	}
+
+	static void Play(System.Func<bool> done, int maxFrames)
+	{
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		WorldFixture.RunFramesUntil(done, maxFrames);
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
+	}
+
+	[Fact]
+	public void J19_BedMovedMoveCancelledThenMovedAgainAndColonistsCarryItOut()
+	{
+		UIGameClickAllowedPanel.IS_ON = true;
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
+		Menu.ButtonActionBuildComponentsFurniture();
+		List<UIBuildSelectSectionPanelScript> sections = (List<UIBuildSelectSectionPanelScript>)typeof(UIBuildMenuTabGeneralPanelScript)
+			.GetField("uiSectionSlots", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Menu.UIBuildMenuTabGeneralPanelScript);
+		sections[1].uiBuildSlots[0].OnPointerDown(Pointer);
+		TerrainBlock from = Beside(-7f, -3f);
+		Click(from);
+		Menu.ButtonActionClose();
+		BuildComponentPre blueprint = Blueprints.Find(b => b.TerrainBlock == from);
+		Assert.NotNull(blueprint);
+		Play(() => MainManager.BuildingManager.BuildComponentsBed.Exists(b => b.TerrainBlock == from), 4000);
+		BuildComponentBed bed = MainManager.BuildingManager.BuildComponentsBed.Find(b => b.TerrainBlock == from);
+		Assert.NotNull(bed);
+
+		// selected, Move, a click on the new spot: a blueprint linked to the bed
+		MainManager.ModeChangeManager.SetModeBuildComponent(bed);
+		Panel.ButtonActionMoveBuildComponent();
+		Assert.Equal(PlayerBuildController.MODE.MOVE, Build.Mode);
+		TerrainBlock to = Beside(-7f, -6f);
+		Click(to);
+		Assert.NotNull(BuildMoveManager.GetBuildMoveInfo(bed));
+		Assert.Contains(Blueprints, b => b.TerrainBlock == to);
+
+		// Cancel move: the blueprint goes, the bed stays
+		MainManager.ModeChangeManager.SetModeBuildComponent(bed);
+		Panel.ButtonActionMoveBuildComponentCancel();
+		WorldFixture.RunFrames(5);
+		Assert.Null(BuildMoveManager.GetBuildMoveInfo(bed));
+		Assert.DoesNotContain(Blueprints, b => b.TerrainBlock == to);
+
+		// moved again: the colonists carry it out, the bed stands at the new spot
+		MainManager.ModeChangeManager.SetModeBuildComponent(bed);
+		Panel.ButtonActionMoveBuildComponent();
+		Click(to);
+		MainManager.ModeChangeManager.SetModeNull();
+		UIGameClickAllowedPanel.IS_ON = false;
+		Play(() => MainManager.BuildingManager.BuildComponentsBed.Exists(b => b.TerrainBlock == to), 6000);
+		Assert.Contains(MainManager.BuildingManager.BuildComponentsBed, b => b.TerrainBlock == to);
+		Assert.DoesNotContain(MainManager.BuildingManager.BuildComponentsBed, b => b.TerrainBlock == from);
+	}
+
+	[Fact]
+	public void J15_StairFromConstructionTabIsSuppliedAndBuiltByColonists()
+	{
+		UIGameClickAllowedPanel.IS_ON = true;
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
+		Menu.ButtonActionBuildComponentsConstruction();
+		((List<UIBuildSelectSlotPanelScript>)typeof(UIBuildMenuTabConstructionPanelScript).GetField("uiSelectButtonsStairs", BindingFlags.Instance | BindingFlags.NonPublic)
+			.GetValue(Menu.UIBuildMenuTabConstructionPanelScript))[0].OnPointerDown(Pointer);
+		Assert.IsType<ItemBuildComponentStair>(Build.BuildFurnitureInfoTotal.ItemBuildComponent);
+		TerrainBlock block = Beside(7f, -7f);
+		Click(block);
+		Menu.ButtonActionClose();
+		UIGameClickAllowedPanel.IS_ON = false;
+		Assert.Contains(Blueprints, b => b is BuildComponentPreStair && b.TerrainBlock == block);
+		Play(() => MainManager.BuildingManager.BuildComponentsStair.Exists(b => b.TerrainBlock == block), 4000);
+		Assert.Contains(MainManager.BuildingManager.BuildComponentsStair, b => b.TerrainBlock == block);
+	}
+}

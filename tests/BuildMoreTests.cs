@@ -25,12 +25,29 @@ public class BuildMoreTests
 	// the mouse over the block (the preview follows), then Fire1 down and up
 	static void Click(TerrainBlock block)
 	{
-		MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
-		MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
-		WorldFixture.RunFrames(2);
+		Point(block);
 		Build.OnFire1Down();
 		Build.OnFire1Up();
 		WorldFixture.RunFrames(3);
+	}
+
+	static void Point(TerrainBlock block)
+	{
+		MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
+		MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
+		WorldFixture.RunFrames(2);
+	}
+
+	// the first free spot (the preview shows it valid) among a few beside the first colonist
+	static TerrainBlock FreeSpot(float dz)
+	{
+		foreach (float dx in new[] { -7f, 7f, -9f, 9f, -11f, 11f })
+		{
+			TerrainBlock block = Beside(dx, dz);
+			Point(block);
+			if (Build.BuildFurnitureInfoTotal.BuildModeInfosSingle[0].IsBuildingValid) { return block; }
+		}
+		return null;
 	}
 
 	static void Play(System.Func<bool> done, int maxFrames)
@@ -49,7 +66,7 @@ public class BuildMoreTests
 		List<UIBuildSelectSectionPanelScript> sections = (List<UIBuildSelectSectionPanelScript>)typeof(UIBuildMenuTabGeneralPanelScript)
 			.GetField("uiSectionSlots", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Menu.UIBuildMenuTabGeneralPanelScript);
 		sections[1].uiBuildSlots[0].OnPointerDown(Pointer);
-		TerrainBlock from = Beside(-7f, -3f);
+		TerrainBlock from = FreeSpot(-3f);
 		Click(from);
 		Menu.ButtonActionClose();
 		BuildComponentPre blueprint = Blueprints.Find(b => b.TerrainBlock == from);
@@ -62,7 +79,7 @@ public class BuildMoreTests
 		MainManager.ModeChangeManager.SetModeBuildComponent(bed);
 		Panel.ButtonActionMoveBuildComponent();
 		Assert.Equal(PlayerBuildController.MODE.MOVE, Build.Mode);
-		TerrainBlock to = Beside(-7f, -6f);
+		TerrainBlock to = FreeSpot(-6f);
 		Click(to);
 		Assert.NotNull(BuildMoveManager.GetBuildMoveInfo(bed));
 		Assert.Contains(Blueprints, b => b.TerrainBlock == to);

@@ -230,7 +230,7 @@ public static class SceneBuilder
 
 	// A blueprint prefab's footprint (TerrainBlockBuildInfo) is the designer's drawing of that one prefab: a blank one
 	// takes its own block, makes no joints (a blank connector would be of no kind, which no rule accepts), and a
-	// piece of a building or a fence (a floor, wall, roof, stair, fence, battlement, cable) has no block where a
+	// piece of a building or a fence (a floor, wall, roof, fence, battlement, cable) has no block where a
 	// colonist uses it.
 	static bool IsBlankFootprintPart(Type data, FieldInfo f)
 	{

@@ -140,7 +140,7 @@ namespace UnityEngine
 			try
 			{
 				c = HeadlessPlayer.SupplyPlaceholderComponent(this, type);
-				if (c != null && m_PrefabPath != null) JsonUtility.FromJsonOverwrite(Resources.LoadText(m_PrefabPath + "." + type.Name)?.text, c);
+				if (c != null && m_PrefabPath != null) JsonUtility.FromJsonOverwrite(Resources.LoadText(m_PrefabPath + "." + c.GetType().Name)?.text, c);
 			}
 			finally { MonoBehaviour.s_SuppressMessages--; }
 			if (c != null && activeInHierarchy) RefreshActivation(this);

@@ -27,6 +27,8 @@ public static class SceneBuilder
 	// objects that hold a part of the scene (a component and what it is wired with): asked for a game
 	// component they lack, they have none; only a blank prefab (a GameObject field, a loaded one, a copy) takes one
 	static readonly HashSet<GameObject> parts = new HashSet<GameObject>();
+	// the kinds of the parts that sit on a world prefab's root object beside its kind: they tell nothing of its kind
+	static readonly HashSet<Type> rootParts = new HashSet<Type>();
 
 	// Builds the start scene and registers the static scene that StartManager loads.
 	public static StartManager StartGame()
@@ -59,15 +61,21 @@ public static class SceneBuilder
 	static Component GetSceneInstance(Type type, int level = 0)
 	{
 		if ((prefabInstances ?? sceneInstances).TryGetValue(type, out Component existing) && existing != null) { return existing; }
+		// a world prefab's part that names the prefab's kind (a creature's controller its Creature) holds the prefab's own
+		if (host != null && worldPrefab && host.GetComponents<Component>() is Component[] own && Array.Find(own, c => type.IsInstanceOfType(c)) is Component kind) { return kind; }
 		return NewInstance(type, level);
 	}
 
 	// One more instance (an element of a designer's list is its own object, not the scene's one instance).
 	static Component NewInstance(Type type, int level)
 	{
-		GameObject go = level > 2 && type.Name.StartsWith("UI") ? NewClosedObject(type.Name) : NewObject(type.Name);
-		parts.Add(go);
+		// a world prefab's own parts sit on its root object: the game asks the prefab's object for them
+		// (GetComponent<Player>(), a plant's collider for its TerrainPlant) and moves the object by their transform
+		bool onRoot = host != null && worldPrefab && !IsUIScript(type);
+		GameObject go = onRoot ? host : level > 2 && type.Name.StartsWith("UI") ? NewClosedObject(type.Name) : NewObject(type.Name);
+		if (!onRoot) { parts.Add(go); }
 		Component c = go.AddComponent(type);
+		if (onRoot) { rootParts.Add(type); }
 		if (!(prefabInstances ?? sceneInstances).ContainsKey(type)) { (prefabInstances ?? sceneInstances)[type] = c; }
 		FillPart(c, type, level + 1);
 		return c;
@@ -88,6 +96,9 @@ public static class SceneBuilder
 	{
 		if (type.Assembly != GAME) { return type.IsAbstract ? null : AsInPrefab(go.AddComponent(type)); }
 		if (parts.Contains(go) || (!IsUIScript(type) && IsOtherKind(go, type))) { return null; }
+		// a world object that holds its colliders is whole: a ray's hit asks it (or the collider's parent) for the
+		// kinds it is not (a plant's collider for a TerrainRock, a tree's for a BuildComponentPre), and it has none
+		if (go.GetComponentsInChildren<Collider>(true).Length > 0) { return null; }
 		type = KindNamed(type, go.name);
 		if (type == null) { return null; }
 		GameObject outer = host;
@@ -106,12 +117,18 @@ public static class SceneBuilder
 		finally { host = outer; worldPrefab = outerWorld; prefabInstances = outerParts; }
 	}
 
-	// An engine part as a scene or prefab holds it: a renderer has its (blank) material.
+	// An engine part as a scene or prefab holds it: a renderer has its (blank) material, a mesh collider its
+	// (blank) mesh, the placeholder that Resources gives for art.
 	static Component AsInPrefab(Component c)
 	{
 		if (c is Renderer r && r.sharedMaterial == null) { r.sharedMaterial = (Material)ValueFor(typeof(Material), 0, 0, c.gameObject.name); }
+		if (c is MeshCollider m && m.sharedMesh == null && !templates.Contains(c.gameObject) && !(host != null && templates.Contains(host))) { m.sharedMesh = Resources.Load<Mesh>(c.gameObject.name); }
 		return c;
 	}
+
+	// a prefab that a scene's field holds is an asset in Unity, out of the world: here it is a blank object of
+	// the scene, so its colliders keep no shape (a ray never meets the prefab itself)
+	static readonly HashSet<GameObject> templates = new HashSet<GameObject>();
 
 	// A placeholder is named after the field that holds it, and a prefab named after a kind holds that kind
 	// (prefabListComponent holds a UIShowListComponent where the game asks for its base UIShowComponentBase).
@@ -148,7 +165,7 @@ public static class SceneBuilder
 	{
 		string key = PrefabKey(go.name);
 		List<Type> kinds = new List<Type>();
-		foreach (Component c in go.GetComponents<Component>()) { if (c.GetType().Assembly == GAME) { kinds.Add(c.GetType()); } }
+		foreach (Component c in go.GetComponents<Component>()) { if (c.GetType().Assembly == GAME && !rootParts.Contains(c.GetType())) { kinds.Add(c.GetType()); } }
 		if (PREFAB_KINDS.TryGetValue(key, out string kind) && GAME.GetType(kind) is Type k) { kinds.Add(k); }
 		else if (key.Length >= 3) { kinds.AddRange(Array.FindAll(GAME.GetTypes(), t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.Name.EndsWith(key, StringComparison.OrdinalIgnoreCase))); }
 		if (kinds.Exists(t => type.IsAssignableFrom(t))) { return false; }
@@ -210,11 +227,49 @@ public static class SceneBuilder
 					current = null;
 				}
 				if (!detached && IsRuntimeField(f, level)) { continue; }
-				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : ValueFor(f.FieldType, depth, level, f.Name);
+				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : OnHolder(target, f, level) ?? ValueFor(f.FieldType, depth, level, f.Name);
 				if (value != null) { f.SetValue(target, value); }
 				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer)) { SetDesignerValue(panel, designer.field, designer.value); }
 			}
 		}
+	}
+
+	// A world prefab's engine parts (a collider, a mesh filter...) sit on the object of the part that holds them,
+	// as the game asks a hit collider's object for it (TerrainPlant, ItemHitListener); a part with several
+	// fields of one type (a tree's trunk and leafs colliders) holds each on its own child object, and a list of
+	// them is the holder's own one. The game's hit listeners sit on the prefab's collider objects (a hit's
+	// collider is asked for its listener): one on each, none without colliders.
+	static object OnHolder(object target, FieldInfo f, int level)
+	{
+		if (host == null || !worldPrefab || !(target is Component holder)) { return null; }
+		Type element = ElementType(f.FieldType);
+		bool list = element != f.FieldType;
+		if (element.Assembly == GAME && list && element.Name.EndsWith("HitListener") && typeof(Component).IsAssignableFrom(element) && !element.IsAbstract)
+		{
+			IList listeners = f.FieldType.IsArray ? (IList)new List<Component>() : (IList)Activator.CreateInstance(f.FieldType);
+			foreach (Collider collider in host.GetComponentsInChildren<Collider>(true))
+			{
+				Component listener = collider.gameObject.AddComponent(element);
+				FillPart(listener, element, level);
+				listeners.Add(listener);
+			}
+			if (!f.FieldType.IsArray) { return listeners; }
+			Array array = Array.CreateInstance(element, listeners.Count);
+			listeners.CopyTo(array, 0);
+			return array;
+		}
+		if (element.Assembly == GAME || !typeof(Component).IsAssignableFrom(element) || element == typeof(Transform) || typeof(Transform).IsAssignableFrom(element)) { return null; }
+		Type concrete = element.IsAbstract ? Array.Find(element.Assembly.GetTypes(), t => element.IsAssignableFrom(t) && !t.IsAbstract) : element;
+		if (concrete == null) { return null; }
+		if (!list && Array.FindAll(f.DeclaringType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), g => IsSerialized(g) && ElementType(g.FieldType) == element).Length > 1) { return null; }
+		Component own = holder.gameObject.GetComponent(concrete) ?? AsInPrefab(holder.gameObject.AddComponent(concrete));
+		if (!list) { return own; }
+		Array one = Array.CreateInstance(element, 1);
+		one.SetValue(own, 0);
+		if (f.FieldType.IsArray) { return one; }
+		IList items = (IList)Activator.CreateInstance(f.FieldType);
+		items.Add(own);
+		return items;
 	}
 
 	// The designer's values that the game reads and never sets, by holder and field (and a path below it):
@@ -389,7 +444,7 @@ public static class SceneBuilder
 		if (type == typeof(GameObject))
 		{
 			GameObject blank = NewObject(name ?? "GameObject");
-			if (host != null) { parts.Add(blank); }
+			if (host != null) { parts.Add(blank); } else { templates.Add(blank); }
 			return blank;
 		}
 		if (typeof(UnityEngine.Object).IsAssignableFrom(type))

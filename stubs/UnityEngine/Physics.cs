@@ -3,8 +3,9 @@
 // test the rays against the front faces of the triangles of each active, enabled MeshCollider whose layer is
 // in the mask (world space, a bounds check first); SphereCast takes its sphere as the ray through its centre;
 // OverlapSphereNonAlloc finds the colliders whose world bounds come within the radius. A MeshCollider takes
-// its mesh's shape when sharedMesh is set, when it is enabled again, or when the mesh's vertex count changes.
-// Other colliders are never hit.
+// its mesh's shape when sharedMesh is set, when it is enabled again, or when the mesh's vertex count changes;
+// a blank placeholder mesh (Resources' stand-in for a model's mesh) gives a unit box around the object's
+// origin. Other colliders are never hit.
 using System;
 using System.Collections.Generic;
 
@@ -49,7 +50,12 @@ namespace UnityEngine
 		bool Shape()
 		{
 			if (m_Mesh == null) return false;
-			if (m_Local == null || m_Local.Length != m_Mesh.vertexCount) { m_Local = m_Mesh.vertices; m_Triangles = m_Mesh.triangles; m_World = null; }
+			// blank art (a model's mesh that is not here) has a unit box's shape
+			bool box = m_Mesh.m_IsPlaceholder && m_Mesh.vertexCount == 0;
+			if (m_Local == null || m_Local.Length != (box ? Mesh.s_BoxVertices.Length : m_Mesh.vertexCount))
+			{
+				m_Local = box ? Mesh.s_BoxVertices : m_Mesh.vertices; m_Triangles = box ? Mesh.s_BoxTriangles.ToArray() : m_Mesh.triangles; m_World = null;
+			}
 			if (m_Local.Length == 0 || m_Triangles.Length < 3) return false;
 			Matrix4x4 m = transform.localToWorldMatrix;
 			if (m_World != null && m.Equals(m_Matrix)) return true;

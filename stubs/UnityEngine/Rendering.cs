@@ -1,6 +1,7 @@
 // Stand-in for Unity's rendering objects (Material, Shader, Mesh, MeshFilter, Renderers, Light,
 // QualitySettings, RenderSettings): they keep the values and mesh data the game sets and reads back;
-// nothing is drawn.
+// nothing is drawn. A model's mesh that is not here (Resources' placeholder) is empty, with a unit box's shape
+// for a collider given it.
 using System;
 using System.Collections.Generic;
 
@@ -73,6 +74,23 @@ namespace UnityEngine
 			m.m_SubMeshes.Clear();
 			foreach (var s in m_SubMeshes) m.m_SubMeshes.Add(new List<int>(s));
 			return m;
+		}
+
+		// a model's mesh that is not here (Resources' blank placeholder): no data for the game, and the shape of
+		// a unit box around the object's origin (faces wound outwards) for a collider given it
+		internal bool m_IsPlaceholder;
+		internal static readonly Vector3[] s_BoxVertices = new Vector3[8];
+		internal static readonly List<int> s_BoxTriangles = new List<int>();
+		static Mesh()
+		{
+			for (int i = 0; i < 8; i++) s_BoxVertices[i] = new Vector3((i & 1) - 0.5f, ((i >> 1) & 1) - 0.5f, ((i >> 2) & 1) - 0.5f);
+			int[][] faces = { new[] { 0, 2, 6, 4 }, new[] { 1, 3, 7, 5 }, new[] { 0, 1, 5, 4 }, new[] { 2, 3, 7, 6 }, new[] { 0, 1, 3, 2 }, new[] { 4, 5, 7, 6 } };
+			foreach (int[] f in faces)
+			{
+				Vector3 a = s_BoxVertices[f[0]], c = s_BoxVertices[f[2]];
+				bool outwards = Vector3.Dot(Vector3.Cross(s_BoxVertices[f[1]] - a, c - a), a + c) > 0f;
+				s_BoxTriangles.AddRange(outwards ? new[] { f[0], f[1], f[2], f[0], f[2], f[3] } : new[] { f[0], f[2], f[1], f[0], f[3], f[2] });
+			}
 		}
 
 		public int vertexCount => m_Vertices.Count;

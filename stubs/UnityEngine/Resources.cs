@@ -1,6 +1,7 @@
 // Stand-in for Unity's Resources: Load<TextAsset> reads <Application.dataPath>/Resources/<path> with a
 // text extension (.json, .txt, ...); art (Sprite, Texture2D, Material, Mesh, AudioClip, a prefab
-// GameObject) is a blank placeholder named after the path, the same object for the same path.
+// GameObject) is a blank placeholder named after the path, the same object for the same path (a mesh is
+// empty, and a collider given it has a unit box's shape).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,7 +45,7 @@ namespace UnityEngine
 			if (type == typeof(Sprite)) { var sprite = new Sprite(); sprite.texture.name = name; o = sprite; }
 			else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D();
 			else if (type == typeof(Material)) o = new Material();
-			else if (type == typeof(Mesh)) o = new Mesh();
+			else if (type == typeof(Mesh)) o = new Mesh { m_IsPlaceholder = true };
 			else if (type == typeof(AudioClip)) o = new AudioClip();
 			else if (type == typeof(GameObject)) { var go = GameObject.CreateAsset(name); go.m_IsPlaceholder = true; o = go; }
 			else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) o = ScriptableObject.CreateInstance(type);

@@ -259,7 +259,8 @@ public static class SceneBuilder
 			return array;
 		}
 		if (element.Assembly == GAME || !typeof(Component).IsAssignableFrom(element) || element == typeof(Transform) || typeof(Transform).IsAssignableFrom(element)) { return null; }
-		Type concrete = element.IsAbstract ? Array.Find(element.Assembly.GetTypes(), t => element.IsAssignableFrom(t) && !t.IsAbstract) : element;
+		// Unity's Collider is abstract: a model's collider is the stand-in's one kind, a MeshCollider
+		Type concrete = element == typeof(Collider) ? typeof(MeshCollider) : element.IsAbstract ? Array.Find(element.Assembly.GetTypes(), t => element.IsAssignableFrom(t) && !t.IsAbstract) : element;
 		if (concrete == null) { return null; }
 		if (!list && Array.FindAll(f.DeclaringType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), g => IsSerialized(g) && ElementType(g.FieldType) == element).Length > 1) { return null; }
 		Component own = holder.gameObject.GetComponent(concrete) ?? AsInPrefab(holder.gameObject.AddComponent(concrete));

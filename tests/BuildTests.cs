@@ -14,6 +14,8 @@ public class BuildTests
 	static void Drag(TerrainBlock start, TerrainBlock end)
 	{
 		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
+		// the mouse above the horizon: the camera follows the player, and a hover over the world would set the blocks again
+		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
 		press.TerrainBlockStart = start;
 		press.TerrainBlockEnd = end;
 		WorldFixture.RunFrames(2);

@@ -1,5 +1,8 @@
 // J12, J13, J14 in the world: keys and the mouse reach the game through MainInputManager.Update, as the
 // input file drives them (InputScript's own lines).
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -32,6 +35,8 @@ public class InGameViewTests
 			Do("axis Horizontal 1", 10);
 			Do("axis Horizontal 0", 1);
 			Assert.NotEqual(want, move.PlayerWantPosition);
+			// the camera rides on the player's camera holder: it is where the player moved
+			Assert.True(Vector3.Distance(move.transform.position, MainManager.MainCamera.transform.position) < 0.01f);
 
 			(int, BUILD_TRANSPARENT_MODE) layer = Layer();
 			Do("press F", 2);
@@ -95,27 +100,98 @@ public class InGameViewTests
 		}
 	}
 
+	// the first of the world's things (the prefab that the scene holds is none of them)
+	static T InWorld<T>(Func<TerrainChunk3Y, IEnumerable<T>> things) where T : Component
+	{
+		return MainManager.TerrainManager.TerrainChunks3Y.Cast<TerrainChunk3Y>().SelectMany(things).First(t => t != null);
+	}
+
+	// the camera jumps to the thing (as a log message's click does), the mouse points at it, Fire1
+	static void Fire1At(Vector3 position)
+	{
+		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;
+		move.JumpToPositionInstant(position, move.transform.rotation);
+		WorldFixture.RunFrames(3);
+		Assert.True(InputScript.RunLine(FormattableString.Invariant($"point {position.x} {position.y + 0.4f} {position.z}")));
+		Do("press Fire1", 3);
+	}
+
 	[Fact]
-	public void J14_PlantInfoPanelOpensOnThePlantFromTheTerrainInfoMenu()
+	public void J14_Fire1OnAPlantARockATreeAndAnItemOpensTheirInfoPanels()
 	{
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 		UIMainActionMenusPanelScript menus = MainManager.UIManager.UIMainActionMenusPanelScript;
-		TerrainPlant plant = (TerrainPlant)HeadlessPlayer.FindInstance(typeof(TerrainPlant));
-		Assert.NotNull(plant);
+		TerrainPlant plant = InWorld(c => c.TerrainChunkPlantsDict.Values.SelectMany(e => e.TerrainPlants.Values));
+		TerrainRock rock = InWorld(c => c.TerrainChunkRocksDict.Values.SelectMany(e => e.TerrainRocks.Values));
+		TerrainTree tree = InWorld(c => c.TerrainChunkTreesDict.Values.SelectMany(e => e.TerrainTrees.Values));
+		ItemContainer item = MainManager.ItemContainerManager.itemContainers.Values.First(i => i.ItemHitListener != null);
+		bool allowed = UIGameClickAllowedPanel.IS_ON;
+		Vector3 mouse = Input.mousePosition;
+		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;
+		(Vector3 position, Quaternion rotation) pose = (move.transform.position, move.transform.rotation);
 		try
 		{
-			menus.ButtonActionSetTerrainInfoMenu();
-			Assert.True(menus.UITerrainInfoMenuPanelScript.uiShiftHider.IS_ACTIVE);
+			Assert.True(InputScript.RunLine("click UIGameClickAllowedPanel.OnPointerEnter MainManager.UIManager.pointerEventData"));
 
-			// what a Fire1 hit on the plant's status controller opens
-			MainManager.ModeChangeManager.SetModeTerrainPlantInfo(plant);
-			Assert.False(menus.UITerrainInfoMenuPanelScript.uiShiftHider.IS_ACTIVE);
+			Fire1At(plant.transform.position);
 			Assert.True(menus.UIPlantInfoPanelScript.uiShiftHider.IS_ACTIVE);
 			Assert.Same(plant, MainManager.MainPlayer.PlayerVegetationController.CurrentTerrainPlant);
+
+			Fire1At(rock.transform.position);
+			Assert.True(menus.UIPlantInfoPanelScript.uiShiftHider.IS_ACTIVE);
+			Assert.Same(rock, MainManager.MainPlayer.PlayerVegetationController.CurrentTerrainRock);
+
+			Fire1At(tree.transform.position);
+			Assert.True(menus.UIPlantInfoPanelScript.uiShiftHider.IS_ACTIVE);
+			Assert.Same(tree, MainManager.MainPlayer.PlayerVegetationController.CurrentTerrainTree);
+
+			Fire1At(item.transform.position);
+			Assert.False(menus.UIPlantInfoPanelScript.uiShiftHider.IS_ACTIVE);
+			Assert.True(menus.UIItemInfoMenuPanelScript.uiShiftHider.IS_ACTIVE);
 		}
 		finally
 		{
 			MainManager.MainPlayer.PlayerInteractController.OnFire2Down();
+			UIGameClickAllowedPanel.IS_ON = allowed;
+			Input.SetMousePosition(mouse);
+			move.JumpToPositionInstant(pose.position, pose.rotation);
+			move.PlayerWantPosition = move.transform.position = pose.position;
+			WorldFixture.RunFrames(2);
+		}
+	}
+
+	[Fact]
+	public void J14_TerrainInfoMenuTellsTheBlockAndThePlantUnderTheMouse()
+	{
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+		UIMainActionMenusPanelScript menus = MainManager.UIManager.UIMainActionMenusPanelScript;
+		TerrainPlant plant = InWorld(c => c.TerrainChunkPlantsDict.Values.SelectMany(e => e.TerrainPlants.Values));
+		Vector3 mouse = Input.mousePosition;
+		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;
+		(Vector3 position, Quaternion rotation) pose = (move.transform.position, move.transform.rotation);
+		try
+		{
+			menus.ButtonActionSetTerrainInfoMenu();
+			menus.UITerrainInfoMenuPanelScript.ButtonActionTypeNormal();
+			Assert.True(menus.UITerrainInfoMenuPanelScript.uiShiftHider.IS_ACTIVE);
+			move.JumpToPositionInstant(plant.transform.position, move.transform.rotation);
+			WorldFixture.RunFrames(3);
+			Vector3 p = plant.transform.position;
+			Assert.True(InputScript.RunLine(FormattableString.Invariant($"point {p.x} {p.y + 0.4f} {p.z}")));
+			WorldFixture.RunFrames(3);
+			Assert.StartsWith(LanguageManager.GetEntry("ui_main_action_terraininfo_information_msg_block"), PlayerInteractController.InfoMsg);
+
+			menus.UITerrainInfoMenuPanelScript.ButtonActionTypeRoof();
+			Assert.Equal(PlayerInteractController.MODE.ROOM, MainManager.MainPlayer.PlayerInteractController.Mode);
+			Assert.True(menus.UITerrainInfoMenuPanelScript.uiShiftHider.IS_ACTIVE);
+		}
+		finally
+		{
+			menus.UITerrainInfoMenuPanelScript.ButtonActionTypeNormal();
+			MainManager.MainPlayer.PlayerInteractController.OnFire2Down();
+			Input.SetMousePosition(mouse);
+			move.JumpToPositionInstant(pose.position, pose.rotation);
+			move.PlayerWantPosition = move.transform.position = pose.position;
 			WorldFixture.RunFrames(2);
 		}
 	}

@@ -167,8 +167,6 @@ namespace UnityEngine
 		{
 			if (m_Destroyed) return;
 			m_Destroying = true;
-			foreach (var ch in m_Transform.m_Children.ToArray()) ch.gameObject.DestroyNow();
-			m_Transform.m_Children.Clear();
 			foreach (var c in m_Components.ToArray())
 			{
 				if (c.m_EnableCalled) { c.m_EnableCalled = false; (c as MonoBehaviour)?.SendMessageNamed(MonoBehaviour.Msg.OnDisable); }
@@ -179,6 +177,10 @@ namespace UnityEngine
 				if (c.m_Awoken && c is MonoBehaviour mb) mb.SendMessageNamed(MonoBehaviour.Msg.OnDestroy);
 				c.m_Destroyed = true;
 			}
+			// the children go after the object's own OnDestroy, as in Unity: a child that it unparents there (the
+			// main camera under the player) stays
+			foreach (var ch in m_Transform.m_Children.ToArray()) ch.gameObject.DestroyNow();
+			m_Transform.m_Children.Clear();
 			if (m_Transform.m_Parent != null && !m_Transform.m_Parent.gameObject.m_Destroying) m_Transform.m_Parent.m_Children.Remove(m_Transform);
 			m_Transform.m_Parent = null;
 			if (m_AllNode.List != null) s_All.Remove(m_AllNode);

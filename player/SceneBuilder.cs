@@ -29,6 +29,38 @@ public static class SceneBuilder
 	static readonly HashSet<GameObject> parts = new HashSet<GameObject>();
 	// the kinds of the parts that sit on a world prefab's root object beside its kind: they tell nothing of its kind
 	static readonly HashSet<Type> rootParts = new HashSet<Type>();
+	// the kinds of world prefabs: those the scene's prefab fields name (prefabTerrainRock, the designer's table)
+	// with their parts, and those given so far (the first game component asked of each)
+	static List<Type> worldKinds;
+
+	static List<Type> WorldKinds()
+	{
+		if (worldKinds != null) { return worldKinds; }
+		worldKinds = new List<Type>();
+		foreach (Type t in GAME.GetTypes())
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.FieldType != typeof(GameObject) || !f.Name.StartsWith("prefab", StringComparison.OrdinalIgnoreCase)) { continue; }
+				string key = PrefabKey(f.Name);
+				Type kind = PREFAB_KINDS.TryGetValue(key, out string named) ? GAME.GetType(named)
+					: Array.Find(GAME.GetTypes(), k => typeof(Component).IsAssignableFrom(k) && !IsUIScript(k) && k.Name.Equals(key, StringComparison.OrdinalIgnoreCase));
+				if (kind != null && !worldKinds.Contains(kind)) { worldKinds.Add(kind); }
+			}
+		}
+		// and their own parts (a tree's TerrainTreeStatusController)
+		foreach (Type kind in worldKinds.ToArray())
+		{
+			for (Type t = kind; t != null && t.Assembly == GAME; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (IsSerialized(f) && f.FieldType.Assembly == GAME && typeof(Component).IsAssignableFrom(f.FieldType) && !IsUIScript(f.FieldType) && !worldKinds.Contains(f.FieldType)) { worldKinds.Add(f.FieldType); }
+				}
+			}
+		}
+		return worldKinds;
+	}
 
 	// Builds the start scene and registers the static scene that StartManager loads.
 	public static StartManager StartGame()
@@ -96,9 +128,11 @@ public static class SceneBuilder
 	{
 		if (type.Assembly != GAME) { return type.IsAbstract ? null : AsInPrefab(go.AddComponent(type)); }
 		if (parts.Contains(go) || (!IsUIScript(type) && IsOtherKind(go, type))) { return null; }
-		// a world object that holds its colliders is whole: a ray's hit asks it (or the collider's parent) for the
-		// kinds it is not (a plant's collider for a TerrainRock, a tree's for a BuildComponentPre), and it has none
-		if (go.GetComponentsInChildren<Collider>(true).Length > 0) { return null; }
+		// a world object with its kind and colliders, asked by a ray's hit (on it or a child collider) for another
+		// world object's kind (a plant for a TerrainRock, a tree for a BuildComponentPre), has none
+		bool hasKind = Array.Exists(go.GetComponents<Component>(), c => c.GetType().Assembly == GAME);
+		if (hasKind && WorldKinds().Exists(k => type.IsAssignableFrom(k)) && go.GetComponentsInChildren<Collider>(true).Length > 0) { return null; }
+		if (!hasKind && !IsUIScript(type) && !WorldKinds().Contains(type)) { worldKinds.Add(type); }
 		type = KindNamed(type, go.name);
 		if (type == null) { return null; }
 		GameObject outer = host;

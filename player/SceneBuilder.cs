@@ -27,6 +27,40 @@ public static class SceneBuilder
 	// objects that hold a part of the scene (a component and what it is wired with): asked for a game
 	// component they lack, they have none; only a blank prefab (a GameObject field, a loaded one, a copy) takes one
 	static readonly HashSet<GameObject> parts = new HashSet<GameObject>();
+	// the kinds of the parts that sit on a world prefab's root object beside its kind: they tell nothing of its kind
+	static readonly HashSet<Type> rootParts = new HashSet<Type>();
+	// the kinds of world prefabs: those the scene's prefab fields name (prefabTerrainRock, the designer's table)
+	// with their parts, and those given so far (the first game component asked of each)
+	static List<Type> worldKinds;
+
+	static List<Type> WorldKinds()
+	{
+		if (worldKinds != null) { return worldKinds; }
+		worldKinds = new List<Type>();
+		foreach (Type t in GAME.GetTypes())
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.FieldType != typeof(GameObject) || !f.Name.StartsWith("prefab", StringComparison.OrdinalIgnoreCase)) { continue; }
+				string key = PrefabKey(f.Name);
+				Type kind = PREFAB_KINDS.TryGetValue(key, out string named) ? GAME.GetType(named)
+					: Array.Find(GAME.GetTypes(), k => typeof(Component).IsAssignableFrom(k) && !IsUIScript(k) && k.Name.Equals(key, StringComparison.OrdinalIgnoreCase));
+				if (kind != null && !worldKinds.Contains(kind)) { worldKinds.Add(kind); }
+			}
+		}
+		// and their own parts (a tree's TerrainTreeStatusController)
+		foreach (Type kind in worldKinds.ToArray())
+		{
+			for (Type t = kind; t != null && t.Assembly == GAME; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (IsSerialized(f) && f.FieldType.Assembly == GAME && typeof(Component).IsAssignableFrom(f.FieldType) && !IsUIScript(f.FieldType) && !worldKinds.Contains(f.FieldType)) { worldKinds.Add(f.FieldType); }
+				}
+			}
+		}
+		return worldKinds;
+	}
 
 	// Builds the start scene and registers the static scene that StartManager loads.
 	public static StartManager StartGame()
@@ -59,15 +93,21 @@ public static class SceneBuilder
 	static Component GetSceneInstance(Type type, int level = 0)
 	{
 		if ((prefabInstances ?? sceneInstances).TryGetValue(type, out Component existing) && existing != null) { return existing; }
+		// a world prefab's part that names the prefab's kind (a creature's controller its Creature) holds the prefab's own
+		if (host != null && worldPrefab && host.GetComponents<Component>() is Component[] own && Array.Find(own, c => type.IsInstanceOfType(c)) is Component kind) { return kind; }
 		return NewInstance(type, level);
 	}
 
 	// One more instance (an element of a designer's list is its own object, not the scene's one instance).
 	static Component NewInstance(Type type, int level)
 	{
-		GameObject go = level > 2 && type.Name.StartsWith("UI") ? NewClosedObject(type.Name) : NewObject(type.Name);
-		parts.Add(go);
+		// a world prefab's own parts sit on its root object: the game asks the prefab's object for them
+		// (GetComponent<Player>(), a plant's collider for its TerrainPlant) and moves the object by their transform
+		bool onRoot = host != null && worldPrefab && !IsUIScript(type);
+		GameObject go = onRoot ? host : level > 2 && type.Name.StartsWith("UI") ? NewClosedObject(type.Name) : NewObject(type.Name);
+		if (!onRoot) { parts.Add(go); }
 		Component c = go.AddComponent(type);
+		if (onRoot) { rootParts.Add(type); }
 		if (!(prefabInstances ?? sceneInstances).ContainsKey(type)) { (prefabInstances ?? sceneInstances)[type] = c; }
 		FillPart(c, type, level + 1);
 		return c;
@@ -88,6 +128,11 @@ public static class SceneBuilder
 	{
 		if (type.Assembly != GAME) { return type.IsAbstract ? null : AsInPrefab(go.AddComponent(type)); }
 		if (parts.Contains(go) || (!IsUIScript(type) && IsOtherKind(go, type))) { return null; }
+		// a world object with its kind and colliders, asked by a ray's hit (on it or a child collider) for another
+		// world object's kind (a plant for a TerrainRock, a tree for a BuildComponentPre), has none
+		bool hasKind = Array.Exists(go.GetComponents<Component>(), c => c.GetType().Assembly == GAME);
+		if (hasKind && WorldKinds().Exists(k => type.IsAssignableFrom(k)) && go.GetComponentsInChildren<Collider>(true).Length > 0) { return null; }
+		if (!hasKind && !IsUIScript(type) && !WorldKinds().Contains(type)) { worldKinds.Add(type); }
 		type = KindNamed(type, go.name);
 		if (type == null) { return null; }
 		GameObject outer = host;
@@ -106,12 +151,18 @@ public static class SceneBuilder
 		finally { host = outer; worldPrefab = outerWorld; prefabInstances = outerParts; }
 	}
 
-	// An engine part as a scene or prefab holds it: a renderer has its (blank) material.
+	// An engine part as a scene or prefab holds it: a renderer has its (blank) material, a mesh collider its
+	// (blank) mesh, the placeholder that Resources gives for art.
 	static Component AsInPrefab(Component c)
 	{
 		if (c is Renderer r && r.sharedMaterial == null) { r.sharedMaterial = (Material)ValueFor(typeof(Material), 0, 0, c.gameObject.name); }
+		if (c is MeshCollider m && m.sharedMesh == null && !templates.Contains(c.gameObject) && !(host != null && templates.Contains(host))) { m.sharedMesh = Resources.Load<Mesh>(c.gameObject.name); }
 		return c;
 	}
+
+	// a prefab that a scene's field holds is an asset in Unity, out of the world: here it is a blank object of
+	// the scene, so its colliders keep no shape (a ray never meets the prefab itself)
+	static readonly HashSet<GameObject> templates = new HashSet<GameObject>();
 
 	// A placeholder is named after the field that holds it, and a prefab named after a kind holds that kind
 	// (prefabListComponent holds a UIShowListComponent where the game asks for its base UIShowComponentBase).
@@ -157,7 +208,7 @@ public static class SceneBuilder
 	{
 		string key = PrefabKey(go.name);
 		List<Type> kinds = new List<Type>();
-		foreach (Component c in go.GetComponents<Component>()) { if (c.GetType().Assembly == GAME) { kinds.Add(c.GetType()); } }
+		foreach (Component c in go.GetComponents<Component>()) { if (c.GetType().Assembly == GAME && !rootParts.Contains(c.GetType())) { kinds.Add(c.GetType()); } }
 		if (PREFAB_KINDS.TryGetValue(key, out string kind) && GAME.GetType(kind) is Type k) { kinds.Add(k); }
 		else if (key.Length >= 3) { kinds.AddRange(Array.FindAll(GAME.GetTypes(), t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.Name.EndsWith(key, StringComparison.OrdinalIgnoreCase))); }
 		if (kinds.Exists(t => type.IsAssignableFrom(t))) { return false; }
@@ -221,7 +272,7 @@ public static class SceneBuilder
 				if (!detached && IsRuntimeField(f, level)) { continue; }
 				// the designer's data of a world prefab's kind (a blueprint's footprint): as its prefab holds it
 				if (PrefabData(target.GetType(), f.Name) is string json) { f.SetValue(target, JsonUtility.FromJson(json, f.FieldType)); continue; }
-				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : ValueFor(f.FieldType, depth, level, f.Name);
+				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : OnHolder(target, f, level) ?? ValueFor(f.FieldType, depth, level, f.Name);
 				if (value != null) { f.SetValue(target, value); }
 				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer)) { SetDesignerValue(panel, designer.field, designer.value); }
 			}
@@ -248,6 +299,45 @@ public static class SceneBuilder
 			shell |= Array.Exists(new[] { "BuildComponentPreConstruction", "BuildComponentPreFence", "BuildComponentPreBattlement", "BuildComponentPrePowerCable", "BuildComponentPreStair" }, b.Name.StartsWith);
 		}
 		return shell;
+	}
+
+	// A world prefab's engine parts (a collider, a mesh filter...) sit on the object of the part that holds them,
+	// as the game asks a hit collider's object for it (TerrainPlant, ItemHitListener); a part with several
+	// fields of one type (a tree's trunk and leafs colliders) holds each on its own child object, and a list of
+	// them is the holder's own one. The game's hit listeners sit on the prefab's collider objects (a hit's
+	// collider is asked for its listener): one on each, none without colliders.
+	static object OnHolder(object target, FieldInfo f, int level)
+	{
+		if (host == null || !worldPrefab || !(target is Component holder)) { return null; }
+		Type element = ElementType(f.FieldType);
+		bool list = element != f.FieldType;
+		if (element.Assembly == GAME && list && element.Name.EndsWith("HitListener") && typeof(Component).IsAssignableFrom(element) && !element.IsAbstract)
+		{
+			IList listeners = f.FieldType.IsArray ? (IList)new List<Component>() : (IList)Activator.CreateInstance(f.FieldType);
+			foreach (Collider collider in host.GetComponentsInChildren<Collider>(true))
+			{
+				Component listener = collider.gameObject.AddComponent(element);
+				FillPart(listener, element, level);
+				listeners.Add(listener);
+			}
+			if (!f.FieldType.IsArray) { return listeners; }
+			Array array = Array.CreateInstance(element, listeners.Count);
+			listeners.CopyTo(array, 0);
+			return array;
+		}
+		if (element.Assembly == GAME || !typeof(Component).IsAssignableFrom(element) || element == typeof(Transform) || typeof(Transform).IsAssignableFrom(element)) { return null; }
+		// Unity's Collider is abstract: a model's collider is the stand-in's one kind, a MeshCollider
+		Type concrete = element == typeof(Collider) ? typeof(MeshCollider) : element.IsAbstract ? Array.Find(element.Assembly.GetTypes(), t => element.IsAssignableFrom(t) && !t.IsAbstract) : element;
+		if (concrete == null) { return null; }
+		if (!list && Array.FindAll(f.DeclaringType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), g => IsSerialized(g) && ElementType(g.FieldType) == element).Length > 1) { return null; }
+		Component own = holder.gameObject.GetComponent(concrete) ?? AsInPrefab(holder.gameObject.AddComponent(concrete));
+		if (!list) { return own; }
+		Array one = Array.CreateInstance(element, 1);
+		one.SetValue(own, 0);
+		if (f.FieldType.IsArray) { return one; }
+		IList items = (IList)Activator.CreateInstance(f.FieldType);
+		items.Add(own);
+		return items;
 	}
 
 	// The designer's values that the game reads and never sets, by holder and field (and a path below it):
@@ -457,7 +547,7 @@ public static class SceneBuilder
 		if (type == typeof(GameObject))
 		{
 			GameObject blank = NewObject(name ?? "GameObject");
-			if (host != null) { parts.Add(blank); }
+			if (host != null) { parts.Add(blank); } else { templates.Add(blank); }
 			return blank;
 		}
 		if (typeof(UnityEngine.Object).IsAssignableFrom(type))

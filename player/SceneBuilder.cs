@@ -272,7 +272,9 @@ public static class SceneBuilder
 				if (!detached && IsRuntimeField(f, level)) { continue; }
 				// the designer's data of a world prefab's kind (a blueprint's footprint): as its prefab holds it
 				if (PrefabData(target.GetType(), f.Name) is string json) { f.SetValue(target, JsonUtility.FromJson(json, f.FieldType)); continue; }
-				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : OnHolder(target, f, level) ?? ValueFor(f.FieldType, depth, level, f.Name);
+				if (DESIGNER_KEYS.TryGetValue(t.Name + "." + f.Name, out string[] keys)) { f.SetValue(target, new List<string>(keys)); continue; }
+				int length = DESIGNER_LIST_LENGTHS.TryGetValue(t.Name + "." + f.Name, out int designerLength) ? designerLength : DESIGNER_LIST_LENGTH;
+				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : OnHolder(target, f, level) ?? ValueFor(f.FieldType, depth, level, f.Name, length);
 				if (value != null) { f.SetValue(target, value); }
 				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer)) { SetDesignerValue(panel, designer.field, designer.value); }
 			}
@@ -395,6 +397,18 @@ public static class SceneBuilder
 			+ "\"TerrainBlocksNpcJob\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcJob\":[{\"x\":0,\"y\":0,\"z\":1}]}";
 	}
 
+	// The designer's lists that the game reads as they stand: the squad menu has a slot for each of the six squads
+	// that AISquadManager gives a player; the lightning strike's sounds are keys of sfx.json.
+	static readonly Dictionary<string, int> DESIGNER_LIST_LENGTHS = new Dictionary<string, int>
+	{
+		{ "UISquadMenuPanelScript.uiSquadSlots", 6 },
+	};
+
+	static readonly Dictionary<string, string[]> DESIGNER_KEYS = new Dictionary<string, string[]>
+	{
+		{ "LightningStrikeManager.AudioClipKeysLightningStrike", new[] { "au_lightning_strike00" } },
+	};
+
 	// Sets the field or property at a dotted path below the object (an enum by name, a number by value).
 	static void SetDesignerValue(object target, string path, string value)
 	{
@@ -513,13 +527,13 @@ public static class SceneBuilder
 			&& !typeof(IList).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false);
 	}
 
-	static object ValueFor(Type type, int depth, int level, string name = null)
+	static object ValueFor(Type type, int depth, int level, string name = null, int length = DESIGNER_LIST_LENGTH)
 	{
 		if (type == typeof(string)) { return ""; }
 		if (type.IsArray)
 		{
 			if (type.GetArrayRank() != 1) { return null; }
-			Array array = Array.CreateInstance(type.GetElementType(), IsDesignerElement(type.GetElementType()) ? DESIGNER_LIST_LENGTH : 0);
+			Array array = Array.CreateInstance(type.GetElementType(), IsDesignerElement(type.GetElementType()) ? length : 0);
 			for (int i = 0; i < array.Length; i++) { array.SetValue(ElementFor(type.GetElementType(), depth, level), i); }
 			return array;
 		}
@@ -527,7 +541,7 @@ public static class SceneBuilder
 		{
 			IList list = (IList)Activator.CreateInstance(type);
 			Type element = type.GetGenericArguments()[0];
-			for (int i = 0; IsDesignerElement(element) && i < DESIGNER_LIST_LENGTH; i++) { list.Add(ElementFor(element, depth, level)); }
+			for (int i = 0; IsDesignerElement(element) && i < length; i++) { list.Add(ElementFor(element, depth, level)); }
 			return list;
 		}
 		if (typeof(Component).IsAssignableFrom(type))

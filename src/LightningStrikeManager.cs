@@ -105,11 +105,8 @@ public partial class LightningStrikeManager : MonoBehaviour
         LightningStrike.transform.position = position;
         LightningStrike.Trigger(seed);
 
-        if (AudioClipKeysLightningStrike.Count != 0)
-        {
-            TAudioClip t = AudioManager.GetTAudioClipByKey(TRandom.GetRandomValueOfList(AudioClipKeysLightningStrike));
-            AudioManager.PlayTAudioClipAt(t, PSIAudioInfoLightningStrike, LightningStrike.transform.position,false);
-        }
+        TAudioClip t = AudioManager.GetTAudioClipByKey(TRandom.GetRandomValueOfList(AudioClipKeysLightningStrike));
+        AudioManager.PlayTAudioClipAt(t, PSIAudioInfoLightningStrike, LightningStrike.transform.position,false);
 
         SpawnPowerEffect(position);
     }

@@ -30,9 +30,7 @@ public class BuildObjectTests
 		sections[section].uiBuildSlots[0].OnPointerDown(Part<PointerEventData>(MainManager.UIManager, "pointerEventData"));
 	}
 
-	// The mouse over the block above the ground beside the first colonist (the preview follows), then Fire1 down and up.
-	static TerrainBlock Place(float dx, float dz) => Place(TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx, 0.5f, dz)));
-
+	// The mouse over a block above the ground (the preview follows), then Fire1 down and up.
 	static TerrainBlock Place(TerrainBlock block)
 	{
 		MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
@@ -44,6 +42,59 @@ public class BuildObjectTests
 		return block;
 	}
 
+	// The first block from the offset on, stepping away from the colonist, where the picked object's preview is valid
+	// (no blueprint, building, tree or item of another test there).
+	static TerrainBlock Free(float dx, float dz)
+	{
+		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
+		for (int k = 0; k < 12; k++)
+		{
+			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx + System.Math.Sign(dx) * 3 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 3 * (k / 4)));
+			press.TerrainBlockStart = block;
+			press.TerrainBlockEnd = block;
+			WorldFixture.RunFrames(2);
+			if (Build.BuildFurnitureInfoTotal.IsAnyValid()) { return block; }
+		}
+		Assert.Fail("no free block near the colonist");
+		return null;
+	}
+
+	// Work the colonists can do now: wood (or what a test needs) beside the first colonist (the game's console, J40) and, at night when they
+	// sleep, the clock run on to the morning (the console's ff, as J36 speeds it). Earlier tests' game time may have
+	// used up the start items and left it night.
+	static void ReadyColonists(int itemID, int count)
+	{
+		Vector3Int at = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(1f, 0.5f, 1f)).TerrainBlockIndex;
+		MainCommandManager.TryApplyCommand("uc1234");
+		try
+		{
+			MainCommandManager.TryApplyCommand("item " + itemID + " " + count + " " + at.x + " " + at.y + " " + at.z);
+			if (MainManager.WeatherManager.DayManager.IsNightTime)
+			{
+				MainCommandManager.TryApplyCommand("ff 100");
+				NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+				try { WorldFixture.RunFramesUntil(() => !MainManager.WeatherManager.DayManager.IsNightTime, 2000); }
+				finally { MainCommandManager.TryApplyCommand("ff 5"); NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); }
+			}
+		}
+		finally { MainCommandManager.TryApplyCommand("lc"); }
+		WorldFixture.RunFrames(2);
+	}
+
+	static HashSet<BuildComponentPre> Snapshot() => new HashSet<BuildComponentPre>(MainManager.BuildingManager.BuildPreManager.BuildComponentsPre);
+
+	// The blueprints a test placed are cancelled as the blueprint panel's destroy button does (the colonists
+	// would otherwise build them while other tests run).
+	static void CancelBlueprintsSince(HashSet<BuildComponentPre> found)
+	{
+		foreach (BuildComponentPre pre in MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.FindAll(b => !found.Contains(b)))
+		{
+			Build.DestroyBuildComponentsInfoTotal.ExecuteOnOneBuildComponentPre(pre);
+		}
+		WorldFixture.RunFramesUntil(() => !MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Exists(b => !found.Contains(b)), 50);
+		Assert.DoesNotContain(MainManager.BuildingManager.BuildPreManager.BuildComponentsPre, b => !found.Contains(b));
+	}
+
 	static void CloseMenu()
 	{
 		Menu.ButtonActionClose();
@@ -53,32 +104,38 @@ public class BuildObjectTests
 	[Fact]
 	public void J17_WorkbenchFromCraftTabTurnedWithQBecomesATurnedBlueprintOnTheHost()
 	{
+		HashSet<BuildComponentPre> found = Snapshot();
 		Pick(Menu.ButtonActionBuildComponentsCraftTables, 4);
 		Assert.Equal("Workbench", Build.BuildFurnitureInfoTotal.ItemBuildComponent.PSIItem.Title);
 		Assert.Equal(PlayerBuildController.MODE.BUILD, Build.Mode);
 		Build.KeyActionQ();
 		Assert.Equal(BuildComponentBase.ROATATION_TYPE.DEG_90, Build.BuildFurnitureInfoTotal.RotationType);
+		TerrainBlock spot = Free(-5f, 5f);
 		int before = Blueprints;
-		TerrainBlock block = Place(-5f, 5f);
+		TerrainBlock block = Place(spot);
 		Assert.Equal(before + 1, Blueprints);
 		BuildComponentPre blueprint = MainManager.BuildingManager.BuildPreManager.BuildComponentsPre[before];
 		Assert.IsType<BuildComponentPreCraft>(blueprint);
 		Assert.Same(block, blueprint.TerrainBlock);
 		Assert.Equal(BuildComponentBase.ROATATION_TYPE.DEG_90, blueprint.RotationType);
 		CloseMenu();
+		CancelBlueprintsSince(found);
 	}
 
 	[Fact]
 	public void J17_ObjectOnABlockAnotherBlueprintTakesIsRefused()
 	{
+		HashSet<BuildComponentPre> found = Snapshot();
 		Pick(Menu.ButtonActionBuildComponentsFurniture, 1);
 		Assert.Equal("Bed", Build.BuildFurnitureInfoTotal.ItemBuildComponent.PSIItem.Title);
+		TerrainBlock spot = Free(-5f, 8f);
 		int before = Blueprints;
-		Place(-5f, 8f);
+		Place(spot);
 		Assert.Equal(before + 1, Blueprints);
-		Place(-5f, 8f);
+		Place(spot);
 		Assert.Equal(before + 1, Blueprints);
 		CloseMenu();
+		CancelBlueprintsSince(found);
 	}
 
 	[Fact]
@@ -94,6 +151,7 @@ public class BuildObjectTests
 		MainCommandManager.TryApplyCommand("uc1234");
 		MainCommandManager.TryApplyCommand("item 1150 10 " + first.TerrainBlockIndex.x + " " + (first.TerrainBlockIndex.y + 1) + " " + (first.TerrainBlockIndex.z + 2));
 		MainCommandManager.TryApplyCommand("lc");
+		ReadyColonists(1000, 30);
 
 		Pick(Menu.ButtonActionBuildComponentsPower, 3);
 		Assert.Equal("Generator", Build.BuildFurnitureInfoTotal.ItemBuildComponent.PSIItem.Title);
@@ -125,6 +183,10 @@ public class BuildObjectTests
 			&& BuildPowerManager.GetTerrainBlockPowerCableDataOfEntry(last, BuildingManager.DIRECTION_TYPE.TOP) != null
 			&& MainManager.BuildingManager.BCMPowerGeneratorControllers.Count > generators
 			&& MainManager.BuildingManager.BCMPowerBatteryControllers.Count > 0, 6000);
+		// the host joins the grids at its next power update
+		System.Func<TerrainBlock, BuildPowerSystem> grid = tb => BuildPowerManager.GetTerrainBlockPowerCableDataOfEntry(tb, BuildingManager.DIRECTION_TYPE.TOP)?.BuildPowerSystem;
+		WorldFixture.RunFramesUntil(() => grid(middle) != null && grid(first) != null && grid(last) != null
+			&& grid(middle).LinkedConnectorBuildPowerSystems.Contains(grid(first)) && grid(middle).LinkedConnectorBuildPowerSystems.Contains(grid(last)), 500);
 		BuildComponentPowerSwitch powerSwitch = MainManager.BuildingManager.BuildComponentsPowerSwitch[switches];
 		Assert.Same(TF.TerrainBlockTopBlock(middle), powerSwitch.TerrainBlock);
 		// the generator's and the battery's cables are two grids joined by the switch's connector
@@ -162,14 +224,18 @@ public class BuildObjectTests
 	[Fact]
 	public void J20_BuiltBedsPanelChangesPriorityForbidAndOwner()
 	{
+		ReadyColonists(1000, 30);
 		Pick(Menu.ButtonActionBuildComponentsFurniture, 1);
 		int beds = MainManager.BuildingManager.BuildComponentsBed.Count;
-		Place(-8f, 5f);
+		TerrainBlock spot = Free(-8f, 5f);
+		int before = Blueprints;
+		Place(spot);
+		Assert.Equal(before + 1, Blueprints);
 		CloseMenu();
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 		WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsBed.Count > beds, 4000);
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
-		Assert.Equal(beds + 1, MainManager.BuildingManager.BuildComponentsBed.Count);
+		Assert.True(beds + 1 == MainManager.BuildingManager.BuildComponentsBed.Count, "bed not built; " + NTTimeManager.TimeAndDateString + " blueprints " + Blueprints + " " + string.Join(",", NpcManager.NpcsMainPlayer.ConvertAll(n => n.NpcJobController.CurrentJob + "")));
 		BuildComponentBed bed = MainManager.BuildingManager.BuildComponentsBed[beds];
 
 		// what a click on the bed opens (PlayerInteractController.OnFire1Down)

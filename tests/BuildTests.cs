@@ -52,29 +52,74 @@ public class BuildTests
 		return TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx, -0.5f, dz));
 	}
 
+	// The first area of (w+1) x (d+1) ground blocks from the offset on, stepping away from the colonist, that the
+	// floor preview takes whole (no blueprint, building, tree or item of another test there): the floor slot picked.
+	static (TerrainBlock, TerrainBlock) FreeFloorArea(int dx, int dz, int w, int d)
+	{
+		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
+		BuildFloorInfoTotal preview = MainManager.MainPlayer.PlayerBuildController.BuildFoundationInfoTotal;
+		int sx = dx < 0 ? -1 : 1, sz = dz < 0 ? -1 : 1;
+		for (int k = 0; k < 8; k++)
+		{
+			for (int j = 0; j < 4; j++)
+			{
+				float x = dx + sx * j * (w + 1), z = dz + sz * k * (d + 1);
+				press.TerrainBlockStart = Ground(x, z);
+				press.TerrainBlockEnd = Ground(x + w, z + d);
+				WorldFixture.RunFrames(2);
+				if (preview.BuildConstructionInfosSingle.Count == (w + 1) * (d + 1) && preview.BuildConstructionInfosSingle.TrueForAll(i => i.IsBuildingValid))
+				{
+					return (press.TerrainBlockStart, press.TerrainBlockEnd);
+				}
+			}
+		}
+		Assert.Fail("no free ground for a floor near the colonist");
+		return (null, null);
+	}
+
 	static int Blueprints => MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count;
+
+	static HashSet<BuildComponentPre> Snapshot() => new HashSet<BuildComponentPre>(MainManager.BuildingManager.BuildPreManager.BuildComponentsPre);
+
+	// The blueprints a test placed are cancelled as the blueprint panel's destroy button does (the colonists
+	// would otherwise build them while other tests run).
+	static void CancelBlueprintsSince(HashSet<BuildComponentPre> found)
+	{
+		foreach (BuildComponentPre pre in MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.FindAll(b => !found.Contains(b)))
+		{
+			MainManager.MainPlayer.PlayerBuildController.DestroyBuildComponentsInfoTotal.ExecuteOnOneBuildComponentPre(pre);
+		}
+		WorldFixture.RunFramesUntil(() => !MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Exists(b => !found.Contains(b)), 50);
+		Assert.DoesNotContain(MainManager.BuildingManager.BuildPreManager.BuildComponentsPre, b => !found.Contains(b));
+	}
 
 	[Fact]
 	public void J15_FloorDraggedOverGroundBecomesBlueprintsOnTheHost()
 	{
+		HashSet<BuildComponentPre> found = Snapshot();
 		UIBuildMenuPanelScript menu = SelectFloor();
 		Assert.Equal(PlayerBuildController.BC_TYPE.FOUNDATION, MainManager.MainPlayer.PlayerBuildController.BCType);
+		(TerrainBlock from, TerrainBlock to) = FreeFloorArea(3, -3, 2, 2);
 		int before = Blueprints;
-		Drag(Ground(3f, -3f), Ground(5f, -1f));
+		Drag(from, to);
 		Assert.Equal(before + 9, Blueprints);
 		CloseMenu(menu);
+		CancelBlueprintsSince(found);
 	}
 
 	[Fact]
 	public void J15_DragOverGroundAlreadyTakenIsRefusedByThePreview()
 	{
+		HashSet<BuildComponentPre> found = Snapshot();
 		UIBuildMenuPanelScript menu = SelectFloor();
+		(TerrainBlock from, TerrainBlock to) = FreeFloorArea(3, 1, 1, 0);
 		int before = Blueprints;
-		Drag(Ground(3f, 1f), Ground(4f, 1f));
+		Drag(from, to);
 		Assert.Equal(before + 2, Blueprints);
-		Drag(Ground(3f, 1f), Ground(4f, 1f));
+		Drag(from, to);
 		Assert.Equal(before + 2, Blueprints);
 		CloseMenu(menu);
+		CancelBlueprintsSince(found);
 	}
 
 	// A slot of the construction tab (walls, stairs, fences...), as the user clicks it.
@@ -89,24 +134,29 @@ public class BuildTests
 	[Fact]
 	public void J15_WallsDraggedAlongAFloorBecomeBlueprintsOnTheHost()
 	{
+		HashSet<BuildComponentPre> found = Snapshot();
 		UIBuildMenuPanelScript menu = SelectFloor();
-		Drag(Ground(-5f, -3f), Ground(-3f, -3f));
+		(TerrainBlock from, TerrainBlock to) = FreeFloorArea(-5, -3, 2, 0);
+		Drag(from, to);
 		int before = Blueprints;
 		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot(menu, "uiSelectButtonsWalls", 0));
 		Assert.Equal(PlayerBuildController.BC_TYPE.WALL, MainManager.MainPlayer.PlayerBuildController.BCType);
-		Drag(Above(Ground(-5f, -3f)), Above(Ground(-3f, -3f)));
+		Drag(Above(from), Above(to));
 		Assert.Equal(before + 3, Blueprints);
-		Assert.Equal(3, MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.FindAll(b => b is BuildComponentPreWall && b.TerrainBlock.TerrainBlockIndex.z == Above(Ground(-5f, -3f)).TerrainBlockIndex.z && b.TerrainBlock.TerrainBlockIndex.y == Above(Ground(-5f, -3f)).TerrainBlockIndex.y).Count);
+		Assert.Equal(3, MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.FindAll(b => !found.Contains(b) && b is BuildComponentPreWall && b.TerrainBlock.TerrainBlockIndex.z == Above(from).TerrainBlockIndex.z && b.TerrainBlock.TerrainBlockIndex.y == Above(from).TerrainBlockIndex.y).Count);
 		CloseMenu(menu);
+		CancelBlueprintsSince(found);
 	}
 
 	[Fact]
 	public void J15_WallWithNoFloorUnderItIsRefused()
 	{
 		UIBuildMenuPanelScript menu = SelectFloor();
+		// ground the floor preview takes whole: no floor there yet
+		(TerrainBlock from, TerrainBlock to) = FreeFloorArea(-5, 5, 2, 0);
 		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot(menu, "uiSelectButtonsWalls", 0));
 		int before = Blueprints;
-		Drag(Above(Ground(-5f, 5f)), Above(Ground(-3f, 5f)));
+		Drag(Above(from), Above(to));
 		Assert.Equal(before, Blueprints);
 		CloseMenu(menu);
 	}
@@ -114,21 +164,27 @@ public class BuildTests
 	[Fact]
 	public void J15_FencesDraggedOverTheGroundBecomeBlueprintsOnTheHost()
 	{
+		HashSet<BuildComponentPre> found = Snapshot();
 		UIBuildMenuPanelScript menu = SelectFloor();
+		(TerrainBlock from, TerrainBlock to) = FreeFloorArea(-1, 7, 2, 0);
 		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFences(Slot(menu, "uiSelectButtonsFences", 0));
 		Assert.Equal(PlayerBuildController.BC_TYPE.FENCE, MainManager.MainPlayer.PlayerBuildController.BCType);
 		int before = Blueprints;
-		Drag(Above(Ground(-1f, 7f)), Above(Ground(1f, 7f)));
+		Drag(Above(from), Above(to));
 		Assert.Equal(before + 3, Blueprints);
 		CloseMenu(menu);
+		CancelBlueprintsSince(found);
 	}
 
 	[Fact]
 	public void J19_DestroyDraggedOverBlueprintsRemovesThemOnTheHost()
 	{
 		UIBuildMenuPanelScript menu = SelectFloor();
-		Drag(Ground(-5f, -7f), Ground(-3f, -7f));
+		(TerrainBlock from, TerrainBlock to) = FreeFloorArea(-5, -7, 2, 0);
+		int placed = Blueprints;
+		Drag(from, to);
 		int before = Blueprints;
+		Assert.Equal(placed + 3, before);
 		menu.ButtonActionDestroyBuildComponent();
 		menu.ButtonActionDestroyModeBlocks();
 		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
@@ -136,8 +192,8 @@ public class BuildTests
 		// the drag holds its blocks while Fire1 is down (the hovering mouse no longer moves them)
 		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
 		build.OnFire1Down();
-		press.TerrainBlockStart = Ground(-5f, -7f);
-		press.TerrainBlockEnd = Ground(-3f, -7f);
+		press.TerrainBlockStart = from;
+		press.TerrainBlockEnd = to;
 		WorldFixture.RunFrames(2);
 		build.OnFire1Up();
 		WorldFixture.RunFrames(3);

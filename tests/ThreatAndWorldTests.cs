@@ -95,6 +95,7 @@ public class ThreatAndWorldTests
 	{
 		UISpeedPanelScript speed = MainManager.UIManager.UISpeedPanelScript;
 		NTTimeManager.SPEEDMODE before = NTTimeManager.CurrentSpeedMode;
+		int hour = NTTimeManager.GetHour();
 		// fast game time (the speed panel's fast button), sped up by the console's `ff`
 		Console("ff 100");
 		speed.ButtonActionPlay01();
@@ -113,6 +114,8 @@ public class ThreatAndWorldTests
 		}
 		finally
 		{
+			// on to the hour it found (the colonists sleep through the night the test leaves)
+			WorldFixture.RunFramesUntil(() => NTTimeManager.GetHour() == hour, 2000);
 			Console("ff 5");
 			if (before == NTTimeManager.SPEEDMODE.STOP) { speed.ButtonActionPlay03(); } else { speed.ButtonActionPlay00(); }
 			WorldFixture.RunFrames(2);
@@ -148,10 +151,23 @@ public class ThreatAndWorldTests
 			.First(slot => slot.gameObject.activeSelf && slot.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.FIRE_EXTINGUISH);
 		Assert.True(extinguish.JobSelectInfo.IsValid, extinguish.JobSelectInfo.Msg);
 		list.ButtonActionSelectJob(extinguish, 0);
+		NTTimeManager.SPEEDMODE before = NTTimeManager.CurrentSpeedMode;
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-		WorldFixture.RunFramesUntil(() => !fire.IsOnFire(), 3000);
-		Assert.False(fire.IsOnFire(), "still burning, the colonist's job: " + npc.NpcJobController.CurrentJob);
-		MainManager.ModeChangeManager.SetModeNull();
+		try
+		{
+			WorldFixture.RunFramesUntil(() => !fire.IsOnFire(), 3000);
+			Assert.False(fire.IsOnFire(), "still burning, the colonist's job: " + npc.NpcJobController.CurrentJob);
+		}
+		finally
+		{
+			// the rest of the fire put out as a colonist's extinguishing does on the host (a fire left burning keeps
+			// the colonists fighting it while other tests run)
+			foreach (FireBlock burning in FireManager.FireBlocks.Values.Where(f => f.IsOnFire()).ToList()) { FireManager.NTFireBlockExtinguishServer(burning.TerrainBlock); }
+			NTTimeManager.SendSyncTimeClient(before);
+			WorldFixture.RunFrames(2);
+			MainManager.ModeChangeManager.SetModeNull();
+		}
+		Assert.DoesNotContain(FireManager.FireBlocks.Values, f => f.IsOnFire());
 	}
 
 	[Fact]

@@ -89,7 +89,8 @@ public class ZoneAndOrderTests
 			&& field.GetPlantCount() > sownBefore, 4000);
 		Assert.Contains(stockpile.TerrainZoneItemCountInfosLocal.TerrainZoneItemCountInfos, c => c.Count > 0);
 		Assert.True(field.GetPlantCount() > sownBefore);
-		Assert.Equal(forbiddenBefore, forbidden.GetPlantCount());
+		// nothing sown there (a wild animal may eat a wild plant meanwhile)
+		Assert.True(forbidden.GetPlantCount() <= forbiddenBefore, "forbidden field " + forbiddenBefore + " -> " + forbidden.GetPlantCount());
 
 		Delete(stockpile);
 		Delete(field);

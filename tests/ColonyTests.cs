@@ -139,7 +139,7 @@ public class ColonyTests
 			NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP);
 			WorldFixture.RunFrames(5);
 		}
-		Assert.True(food.FinalValue > hungry + 100f, "food " + hungry + " -> " + food.FinalValue);
+		Assert.True(food.FinalValue > hungry + 100f, "food " + hungry + " -> " + food.FinalValue + "; " + NTTimeManager.TimeAndDateString + " berries " + ItemsInWorld(1200) + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
 		Assert.False(food.IsHungryNpc());
 		Assert.True(npc.NpcStatusController.StatusMoodController.TotalMood > mood, "mood " + mood + " -> " + npc.NpcStatusController.StatusMoodController.TotalMood);
 	}

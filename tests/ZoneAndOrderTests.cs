@@ -84,6 +84,7 @@ public class ZoneAndOrderTests
 		int forbiddenBefore = forbidden.GetPlantCount();
 		Assert.True(forbiddenBefore < forbidden.TerrainBlockZoneAreaDict.Count);
 
+		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 		WorldFixture.RunFramesUntil(() => stockpile.TerrainZoneItemCountInfosLocal.TerrainZoneItemCountInfos.Any(c => c.Count > 0)
 			&& field.GetPlantCount() > sownBefore, 4000);
@@ -99,6 +100,9 @@ public class ZoneAndOrderTests
 		Assert.DoesNotContain(field, MainManager.TerrainZoneManager.TerrainZonesPlants);
 		MainManager.ModeChangeManager.SetModeNull();
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+		// the game speed given back as it was found
+		NTTimeManager.SendSyncTimeClient(speed);
+		WorldFixture.RunFrames(2);
 	}
 
 	static PlayerTerrainJobManager JobTool => Player.PlayerTerrainJobController;
@@ -138,12 +142,16 @@ public class ZoneAndOrderTests
 		Assert.True(left < ordered);
 		MainManager.ModeChangeManager.SetModeNull();
 
+		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 		WorldFixture.RunFramesUntil(() => TerrainJobManager.TerrainJobsCutPlant.Count == 0, 4000);
 		Assert.Empty(TerrainJobManager.TerrainJobsCutPlant);
 		// what the plants gave lies in the world
 		Assert.True(MainManager.ItemContainerManager.itemContainers.Count > containersBefore);
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+		// the game speed given back as it was found
+		NTTimeManager.SendSyncTimeClient(speed);
+		WorldFixture.RunFrames(2);
 	}
 
 	static UITopNpcSectionMainPanelScript WorkRow(int i) => MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts[i];
@@ -187,6 +195,7 @@ public class ZoneAndOrderTests
 		DragZone(Ground(-4, 3), Ground(-2, 5));
 		TerrainZoneItems stockpile = MainManager.TerrainZoneManager.TerrainZonesItems.Last();
 		MainManager.ModeChangeManager.SetModeNull();
+		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 		bool otherHauled = false;
 		WorldFixture.RunFramesUntil(() =>
@@ -201,6 +210,9 @@ public class ZoneAndOrderTests
 		MainManager.ModeChangeManager.SetModeNull();
 		hauler.NpcJobController.NpcJobSections[TRANSPORTER].Priority = (byte)haulerPriority;
 		other.NpcJobController.NpcJobSections[TRANSPORTER].Priority = (byte)otherPriority;
+		// the game speed given back as it was found
+		NTTimeManager.SendSyncTimeClient(speed);
+		WorldFixture.RunFrames(2);
 	}
 
 	[Fact]
@@ -219,6 +231,7 @@ public class ZoneAndOrderTests
 			&& slot.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.GO_THERE);
 		Assert.True(goThere.JobSelectInfo.IsValid);
 		list.ButtonActionSelectJob(goThere, 0);
+		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 		Vector3 goal = new Vector3(target.TerrainBlockIndex.x + 0.5f, 0f, target.TerrainBlockIndex.z + 0.5f);
 		System.Func<float> distance = () => Vector2.Distance(new Vector2(npc.NpcMoveController.CurrentPosition.x, npc.NpcMoveController.CurrentPosition.z), new Vector2(goal.x, goal.z));
@@ -239,6 +252,9 @@ public class ZoneAndOrderTests
 		Assert.Equal("Mara", npc.CreatureControlInfo.FirstName);
 		MainManager.ModeChangeManager.SetModeNull();
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+		// the game speed given back as it was found
+		NTTimeManager.SendSyncTimeClient(speed);
+		WorldFixture.RunFrames(2);
 	}
 
 	[Fact]
@@ -413,12 +429,16 @@ public class ZoneAndOrderTests
 		MainManager.ModeChangeManager.SetModeNull();
 
 		// a miner breaks the boulder: the order is done and the stone lies in the world
+		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 		WorldFixture.RunFramesUntil(() => rock == null, 3000);
 		Assert.True(rock == null, "the boulder still stands");
 		Assert.Null(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(rockBlock));
 		Assert.True(MainManager.ItemContainerManager.itemContainers.Count > containersBefore);
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+		// the game speed given back as it was found
+		NTTimeManager.SendSyncTimeClient(speed);
+		WorldFixture.RunFrames(2);
 	}
 
 	[Fact]
@@ -439,6 +459,10 @@ public class ZoneAndOrderTests
 			}
 		}
 		Assert.NotNull(tree);
+		// paused (the speed panel's pause): no colonist takes the marked tree's job before the click
+		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay03();
+		WorldFixture.RunFrames(2);
 		WorkRow(0).ButtonActionNpcName();
 		Npc npc = (Npc)Player.PlayerNpcController.CreatureCurrentSelected;
 		System.Func<UINpcActionJobSelectSlotPanelScript> cutEntry = () =>
@@ -461,6 +485,7 @@ public class ZoneAndOrderTests
 		UINpcActionJobSelectSlotPanelScript entry = cutEntry();
 		Assert.True(entry.JobSelectInfo.IsValid);
 		entry.OnPointerClick(Click(PointerEventData.InputButton.Left));
+		NTTimeManager.SendSyncTimeClient(speed);
 		WorldFixture.RunFrames(3);
 		Assert.IsType<NpcJobBuildComponentAction>(npc.NpcJobController.CurrentJob);
 		Assert.Same(tree, ((NpcJobBuildComponentAction)npc.NpcJobController.CurrentJob).TerrainTree);

@@ -126,13 +126,8 @@ public class ThreatTests
 		WorldFixture.RunFrames(3);
 		Assert.Equal(was, first.CreatureCombatController.IsInCombatState);
 
-		// the designer's squad menu holds one slot a squad (the start gives designer lists twelve elements)
-		UISquadMenuPanelScript menu = MainManager.UIManager.UISquadMenuPanelScript;
-		List<UISquadMenuSquadSlotPanelScript> slots = Part<List<UISquadMenuSquadSlotPanelScript>>(menu, "uiSquadSlots");
-		int squads = AISquadManager.AIPlayerSquadControllers[NTSettings.MAIN_OWNER_ID].AISquads.Count;
-		if (slots.Count > squads) { slots.RemoveRange(squads, slots.Count - squads); }
-
 		// Ctrl held, two colonists' names clicked: the squad menu with both
+		UISquadMenuPanelScript menu = MainManager.UIManager.UISquadMenuPanelScript;
 		Input.SetButton("LCrtl", true);
 		WorldFixture.RunFrames(1);
 		try

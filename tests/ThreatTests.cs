@@ -128,6 +128,7 @@ public class ThreatTests
 
 		// Ctrl held, two colonists' names clicked: the squad menu with both
 		UISquadMenuPanelScript menu = MainManager.UIManager.UISquadMenuPanelScript;
+		List<UISquadMenuSquadSlotPanelScript> slots = Part<List<UISquadMenuSquadSlotPanelScript>>(menu, "uiSquadSlots");
 		Input.SetButton("LCrtl", true);
 		WorldFixture.RunFrames(1);
 		try

@@ -24,6 +24,8 @@ public class BuildObjectTests
 	static void Pick(System.Action tab, int section)
 	{
 		UIGameClickAllowedPanel.IS_ON = true;
+		// the mouse above the horizon: the camera follows the player, and a hover over the world would set the blocks again
+		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
 		tab();
 		List<UIBuildSelectSectionPanelScript> sections = Part<List<UIBuildSelectSectionPanelScript>>(Menu.UIBuildMenuTabGeneralPanelScript, "uiSectionSlots");

@@ -31,6 +31,7 @@ public class BuildTests
 	static UIBuildMenuPanelScript SelectFloor()
 	{
 		UIGameClickAllowedPanel.IS_ON = true;
+		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
 		UIBuildMenuPanelScript menu = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildMenuPanelScript;
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
 		menu.ButtonActionBuildComponentsConstruction();

@@ -33,6 +33,8 @@ public class BuildMoreTests
 
 	static void Point(TerrainBlock block)
 	{
+		// the mouse above the horizon: the camera follows the player, and a hover over the world would set the blocks again
+		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
 		MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
 		MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
 		WorldFixture.RunFrames(2);

@@ -62,6 +62,7 @@ public class BuildMoreTests
 	[Fact]
 	public void J19_BedMovedMoveCancelledThenMovedAgainAndColonistsCarryItOut()
 	{
+		WorldFixture.ReadyColonists(1000, 30);
 		UIGameClickAllowedPanel.IS_ON = true;
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
 		Menu.ButtonActionBuildComponentsFurniture();
@@ -107,6 +108,7 @@ public class BuildMoreTests
 	[Fact]
 	public void J15_StairFromConstructionTabIsSuppliedAndBuiltByColonists()
 	{
+		WorldFixture.ReadyColonists(1000, 30);
 		UIGameClickAllowedPanel.IS_ON = true;
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
 		Menu.ButtonActionBuildComponentsConstruction();

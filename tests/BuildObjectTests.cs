@@ -2,6 +2,7 @@
 // with Fire1 through PlayerBuildController and NetworkBuildingManager's message to the host; a power grid's switch
 // panel; a built bed's panel.
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -48,39 +49,13 @@ public class BuildObjectTests
 	// (no blueprint, building, tree or item of another test there).
 	static TerrainBlock Free(float dx, float dz)
 	{
-		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
 		for (int k = 0; k < 12; k++)
 		{
 			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx + System.Math.Sign(dx) * 3 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 3 * (k / 4)));
-			press.TerrainBlockStart = block;
-			press.TerrainBlockEnd = block;
-			WorldFixture.RunFrames(2);
-			if (Build.BuildFurnitureInfoTotal.IsAnyValid()) { return block; }
+			if (Valid(block)) { return block; }
 		}
 		Assert.Fail("no free block near the colonist");
 		return null;
-	}
-
-	// Work the colonists can do now: wood (or what a test needs) beside the first colonist (the game's console, J40) and, at night when they
-	// sleep, the clock run on to the morning (the console's ff, as J36 speeds it). Earlier tests' game time may have
-	// used up the start items and left it night.
-	static void ReadyColonists(int itemID, int count)
-	{
-		Vector3Int at = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(1f, 0.5f, 1f)).TerrainBlockIndex;
-		MainCommandManager.TryApplyCommand("uc1234");
-		try
-		{
-			MainCommandManager.TryApplyCommand("item " + itemID + " " + count + " " + at.x + " " + at.y + " " + at.z);
-			if (MainManager.WeatherManager.DayManager.IsNightTime)
-			{
-				MainCommandManager.TryApplyCommand("ff 100");
-				NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-				try { WorldFixture.RunFramesUntil(() => !MainManager.WeatherManager.DayManager.IsNightTime, 2000); }
-				finally { MainCommandManager.TryApplyCommand("ff 5"); NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); }
-			}
-		}
-		finally { MainCommandManager.TryApplyCommand("lc"); }
-		WorldFixture.RunFrames(2);
 	}
 
 	static HashSet<BuildComponentPre> Snapshot() => new HashSet<BuildComponentPre>(MainManager.BuildingManager.BuildPreManager.BuildComponentsPre);
@@ -146,14 +121,17 @@ public class BuildObjectTests
 		BuildPowerManager power = MainManager.BuildingManager.BuildPowerManager;
 		int generators = MainManager.BuildingManager.BCMPowerGeneratorControllers.Count;
 		int switches = MainManager.BuildingManager.BuildComponentsPowerSwitch.Count;
-		// the row's ground blocks, from where the first colonist stands now
+		// the row's ground blocks, from where the first colonist stands now, where a generator's preview is valid on all five
+		Pick(Menu.ButtonActionBuildComponentsPower, 3);
 		Vector3 origin = NpcManager.NpcsMainPlayer[0].transform.position;
-		TerrainBlock first = Ground(origin, -2f), middle = Ground(origin, 0f), last = Ground(origin, 2f);
+		float dz = new[] { 11f, -11f, 14f, -14f, 17f, -17f, 20f, -20f }.FirstOrDefault(z => new[] { -2f, -1f, 0f, 1f, 2f }.All(dx => Valid(TF.TerrainBlockTopBlock(Ground(origin, dx, z)))));
+		Assert.NotEqual(0f, dz);
+		TerrainBlock first = Ground(origin, -2f, dz), middle = Ground(origin, 0f, dz), last = Ground(origin, 2f, dz);
 		// copper wire for the cable, through the game's console (J40)
 		MainCommandManager.TryApplyCommand("uc1234");
 		MainCommandManager.TryApplyCommand("item 1150 10 " + first.TerrainBlockIndex.x + " " + (first.TerrainBlockIndex.y + 1) + " " + (first.TerrainBlockIndex.z + 2));
 		MainCommandManager.TryApplyCommand("lc");
-		ReadyColonists(1000, 30);
+		WorldFixture.ReadyColonists(1000, 30);
 
 		Pick(Menu.ButtonActionBuildComponentsPower, 3);
 		Assert.Equal("Generator", Build.BuildFurnitureInfoTotal.ItemBuildComponent.PSIItem.Title);
@@ -218,15 +196,23 @@ public class BuildObjectTests
 	}
 
 	// The ground block in the power row beside the first colonist.
-	static TerrainBlock Ground(Vector3 origin, float dx)
+	static TerrainBlock Ground(Vector3 origin, float dx, float dz)
 	{
-		return TF.GetTerrainBlockByGlobalPosition(origin + new Vector3(dx, -0.5f, 11f));
+		return TF.GetTerrainBlockByGlobalPosition(origin + new Vector3(dx, -0.5f, dz));
+	}
+
+	static bool Valid(TerrainBlock block)
+	{
+		MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
+		MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
+		WorldFixture.RunFrames(2);
+		return Build.BuildFurnitureInfoTotal.IsAnyValid();
 	}
 
 	[Fact]
 	public void J20_BuiltBedsPanelChangesPriorityForbidAndOwner()
 	{
-		ReadyColonists(1000, 30);
+		WorldFixture.ReadyColonists(1000, 30);
 		Pick(Menu.ButtonActionBuildComponentsFurniture, 1);
 		int beds = MainManager.BuildingManager.BuildComponentsBed.Count;
 		TerrainBlock spot = Free(-8f, 5f);

@@ -23,7 +23,7 @@ public class ColonyTests
 	// colonists build it at fast speed.
 	static T PlaceAndBuild<T>(int itemID, System.Func<int> count) where T : BuildComponent
 	{
-		ReadyColonists(1000, 30);
+		WorldFixture.ReadyColonists(1000, 30);
 		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
 		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
 		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
@@ -49,28 +49,6 @@ public class ColonyTests
 		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
 		Assert.True(count() > before, "not built; " + NTTimeManager.TimeAndDateString + " wood " + ItemsInWorld(1000) + " blueprints " + MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
 		return MainManager.TerrainBlockInfoDataBase.GetEntryAsType<T>(block);
-	}
-
-	// Work the colonists can do now: wood or food beside the first colonist (the game's console, J40) and, at night when they
-	// sleep, the clock run on to the morning (the console's ff, as J36 speeds it). Earlier tests' game time may have
-	// used up the start items and left it night.
-	static void ReadyColonists(int itemID, int count)
-	{
-		Vector3Int at = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(1f, 0.5f, 1f)).TerrainBlockIndex;
-		MainCommandManager.TryApplyCommand("uc1234");
-		try
-		{
-			MainCommandManager.TryApplyCommand("item " + itemID + " " + count + " " + at.x + " " + at.y + " " + at.z);
-			if (MainManager.WeatherManager.DayManager.IsNightTime)
-			{
-				MainCommandManager.TryApplyCommand("ff 100");
-				NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-				try { WorldFixture.RunFramesUntil(() => !MainManager.WeatherManager.DayManager.IsNightTime, 2000); }
-				finally { MainCommandManager.TryApplyCommand("ff 5"); NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); }
-			}
-		}
-		finally { MainCommandManager.TryApplyCommand("lc"); }
-		WorldFixture.RunFrames(2);
 	}
 
 	static Npc SelectFirstColonist()
@@ -116,7 +94,7 @@ public class ColonyTests
 	[Fact]
 	public void J25_HungryColonistEatsAndMoodRises()
 	{
-		ReadyColonists(1200, 20);
+		WorldFixture.ReadyColonists(1200, 20);
 		Npc npc = NpcManager.NpcsMainPlayer[0];
 		StatusFoodController food = npc.NpcStatusController.StatusFoodController;
 		// a day and a half without a meal

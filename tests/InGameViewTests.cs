@@ -124,7 +124,11 @@ public class InGameViewTests
 		TerrainPlant plant = InWorld(c => c.TerrainChunkPlantsDict.Values.SelectMany(e => e.TerrainPlants.Values));
 		TerrainRock rock = InWorld(c => c.TerrainChunkRocksDict.Values.SelectMany(e => e.TerrainRocks.Values));
 		TerrainTree tree = InWorld(c => c.TerrainChunkTreesDict.Values.SelectMany(e => e.TerrainTrees.Values));
-		ItemContainer item = MainManager.ItemContainerManager.itemContainers.Values.First(i => i.ItemHitListener != null);
+		// an item on the ground with no plant, rock or tree beside it
+		ItemContainer item = MainManager.ItemContainerManager.itemContainers.Values.First(i => i.ItemHitListener != null
+			&& MainManager.TerrainManager.TerrainChunks3Y.Cast<TerrainChunk3Y>().All(c => c.TerrainChunkPlantsDict.Values.SelectMany(e => e.TerrainPlants.Values).Cast<Component>()
+				.Concat(c.TerrainChunkTreesDict.Values.SelectMany(e => e.TerrainTrees.Values)).Concat(c.TerrainChunkRocksDict.Values.SelectMany(e => e.TerrainRocks.Values))
+				.All(t => t == null || Vector3.Distance(t.transform.position, i.transform.position) > 2f)));
 		bool allowed = UIGameClickAllowedPanel.IS_ON;
 		Vector3 mouse = Input.mousePosition;
 		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;

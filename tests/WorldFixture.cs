@@ -28,6 +28,7 @@ public class WorldLastOrderer : ITestCollectionOrderer
 public class WorldFixture
 {
 	const int MAX_LOAD_FRAMES = 20000;
+	const int WORLD_SEED = 4242;
 
 	public readonly List<string> Exceptions = new List<string>();
 	public readonly int MapWidth;
@@ -47,9 +48,20 @@ public class WorldFixture
 		menu.UINetworkSelectPanelScript.ButtonActionSinglePlayer();
 		UINetworkReadyPanelScript ready = menu.UINewGamePanelScript.UINewGameReadyPanelScript;
 		ready.ButtonActionReady();
+		// one seed for the world page's and the colonists' randomize buttons: the same map and colonists on every run
+		UnityEngine.Random.InitState(WORLD_SEED);
 		menu.UINewGamePanelScript.UINewGameWorldPanelScript.ButtonActionSize(0);
+		menu.UINewGamePanelScript.UINewGameWorldPanelScript.ButtonActiionSetNewRandomSeed();
 		MapWidth = TerrainMapManager.TerrainMap.Width;
 		ready.ButtonActionReady();
+		UINewGameColonistsPanelScript colonists = menu.UINewGamePanelScript.UINewGameColonistsPanelScript;
+		var slots = (List<UINewGameColonistSlotPanelScript>)typeof(UINewGameColonistsPanelScript)
+			.GetField("uiNpcSlots", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(colonists);
+		for (int i = 0; i < NpcMainManager.START_NPC_COUNT && i < slots.Count; i++)
+		{
+			colonists.ButtonActionSelectColonist(slots[i]);
+			colonists.UINewGameColonistEditPanelScript.ButtonActionRandomize();
+		}
 		ready.ButtonActionReady();
 		RunFramesUntil(() => NTSettings.IS_SCENE_LOADED && MainManager.UIManager.UIMode == UIManager.UIMODE.GAME, MAX_LOAD_FRAMES);
 		Application.logMessageReceived -= collect;
@@ -61,4 +73,26 @@ public class WorldFixture
 	}
 
 	public static void RunFrames(int frames) => RunFramesUntil(() => false, frames);
+
+	// Work the colonists can do now: wood (or what a test needs) beside the first colonist (the game's console, J40) and, at night when they
+	// sleep, the clock run on to the morning (the console's ff, as J36 speeds it). Earlier tests' game time may have
+	// used up the start items and left it night.
+	public static void ReadyColonists(int itemID, int count)
+	{
+		Vector3Int at = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(1f, 0.5f, 1f)).TerrainBlockIndex;
+		MainCommandManager.TryApplyCommand("uc1234");
+		try
+		{
+			MainCommandManager.TryApplyCommand("item " + itemID + " " + count + " " + at.x + " " + at.y + " " + at.z);
+			if (MainManager.WeatherManager.DayManager.IsNightTime)
+			{
+				MainCommandManager.TryApplyCommand("ff 100");
+				NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+				try { RunFramesUntil(() => !MainManager.WeatherManager.DayManager.IsNightTime, 2000); }
+				finally { MainCommandManager.TryApplyCommand("ff 5"); NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); }
+			}
+		}
+		finally { MainCommandManager.TryApplyCommand("lc"); }
+		RunFrames(2);
+	}
 }

@@ -57,26 +57,31 @@ public class BuildTests
 
 	// The first area of (w+1) x (d+1) ground blocks from the offset on, stepping away from the colonist, that the
 	// floor preview takes whole (no blueprint, building, tree or item of another test there): the floor slot picked.
-	static (TerrainBlock, TerrainBlock) FreeFloorArea(int dx, int dz, int w, int d)
+	internal static (TerrainBlock, TerrainBlock) FreeFloorArea(int dx, int dz, int w, int d)
+	{
+		BuildFloorInfoTotal preview = MainManager.MainPlayer.PlayerBuildController.BuildFoundationInfoTotal;
+		return FreeArea(dx, dz, w, d, tb => tb, () => preview.BuildConstructionInfosSingle.Count == (w + 1) * (d + 1) && preview.BuildConstructionInfosSingle.TrueForAll(i => i.IsBuildingValid));
+	}
+
+	// The same search for any tool: its preview over the blocks that `at` gives for the area's ground blocks is whole.
+	static (TerrainBlock, TerrainBlock) FreeArea(int dx, int dz, int w, int d, System.Func<TerrainBlock, TerrainBlock> at, System.Func<bool> whole)
 	{
 		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
-		BuildFloorInfoTotal preview = MainManager.MainPlayer.PlayerBuildController.BuildFoundationInfoTotal;
+		// the mouse above the horizon: the camera follows the player, and a hover over the world would set the blocks again
+		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
 		int sx = dx < 0 ? -1 : 1, sz = dz < 0 ? -1 : 1;
 		for (int k = 0; k < 8; k++)
 		{
 			for (int j = 0; j < 4; j++)
 			{
 				float x = dx + sx * j * (w + 1), z = dz + sz * k * (d + 1);
-				press.TerrainBlockStart = Ground(x, z);
-				press.TerrainBlockEnd = Ground(x + w, z + d);
+				press.TerrainBlockStart = at(Ground(x, z));
+				press.TerrainBlockEnd = at(Ground(x + w, z + d));
 				WorldFixture.RunFrames(2);
-				if (preview.BuildConstructionInfosSingle.Count == (w + 1) * (d + 1) && preview.BuildConstructionInfosSingle.TrueForAll(i => i.IsBuildingValid))
-				{
-					return (press.TerrainBlockStart, press.TerrainBlockEnd);
-				}
+				if (whole()) { return (Ground(x, z), Ground(x + w, z + d)); }
 			}
 		}
-		Assert.Fail("no free ground for a floor near the colonist");
+		Assert.Fail("no free ground near the colonist");
 		return (null, null);
 	}
 
@@ -169,9 +174,10 @@ public class BuildTests
 	{
 		HashSet<BuildComponentPre> found = Snapshot();
 		UIBuildMenuPanelScript menu = SelectFloor();
-		(TerrainBlock from, TerrainBlock to) = FreeFloorArea(-1, 7, 2, 0);
 		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFences(Slot(menu, "uiSelectButtonsFences", 0));
 		Assert.Equal(PlayerBuildController.BC_TYPE.FENCE, MainManager.MainPlayer.PlayerBuildController.BCType);
+		List<BuildFenceInfoSingle> fences = MainManager.MainPlayer.PlayerBuildController.BuildFenceInfoTotal.BuildFenceInfosSingle;
+		(TerrainBlock from, TerrainBlock to) = FreeArea(-1, 7, 2, 0, Above, () => fences.Count == 3 && fences.TrueForAll(i => i.IsBuildingValid));
 		int before = Blueprints;
 		Drag(Above(from), Above(to));
 		Assert.Equal(before + 3, Blueprints);

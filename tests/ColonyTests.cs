@@ -249,6 +249,8 @@ public class ColonyTests
 		UIBuildComponentCraftJobSetPanelScript set = Part<UIBuildComponentCraftJobSetPanelScript>(panel, "uiBuildComponentCraftJobSetPanelScript");
 		System.Action<int, int> add = (itemID, more) =>
 		{
+			// the bench's panel opened (the player's selection may have moved on while the game ran)
+			MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(bench);
 			panel.ButtonActionAdd();
 			panel.ButtonActionCraftType(BuildComponentCraft.CRAFT_TYPE.CRAFT);
 			Part<System.Collections.Generic.List<UIBuildComponentCraftItemPanelScript>>(select, "uiSlots")

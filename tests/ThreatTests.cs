@@ -37,11 +37,7 @@ public class ThreatTests
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
 		menu.ButtonActionBuildComponentsConstruction();
 		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFloors(null);
-		Vector3 at = NpcManager.NpcsMainPlayer[0].transform.position;
-		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
-		press.TerrainBlockStart = TF.GetTerrainBlockByGlobalPosition(at + new Vector3(-6f, -0.5f, -6f));
-		press.TerrainBlockEnd = TF.GetTerrainBlockByGlobalPosition(at + new Vector3(-5f, -0.5f, -5f));
-		WorldFixture.RunFrames(2);
+		BuildTests.FreeFloorArea(-6, -6, 1, 1);
 		DebugSettings.IS_INSTANT_BUILD = true;
 		try
 		{

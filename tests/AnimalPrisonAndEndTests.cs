@@ -1,4 +1,4 @@
-// J34: a nest event (35) from the console: a wild herd places an animal nest on the map.
+// J34: a nest event (35) from the console: the nest's rabbits build an animal nest on the map.
 using System.Linq;
 using Xunit;
 
@@ -8,6 +8,16 @@ public class AnimalPrisonAndEndTests
 	readonly WorldFixture world;
 
 	public AnimalPrisonAndEndTests(WorldFixture world) { this.world = world; }
+
+	// the console's ff (as J36 speeds the clock) on to the morning: at night the nest's rabbits fight the colonists and leave instead of building
+	static void RunClockToDaytime()
+	{
+		if (NTTimeManager.GetHour() >= 7 && NTTimeManager.GetHour() < 15) return;
+		MainCommandManager.TryApplyCommand("ff 100");
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try { WorldFixture.RunFramesUntil(() => NTTimeManager.GetHour() == 7, 4000); }
+		finally { MainCommandManager.TryApplyCommand("ff 5"); NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); }
+	}
 
 	[Fact]
 	public void J34_NestEventPlacesNestOnMap()
@@ -19,12 +29,11 @@ public class AnimalPrisonAndEndTests
 			// the console drops every command while the server game still loads
 			WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 2000);
 			MainCommandManager.TryApplyCommand("uc1234");
-			// a wild herd builds the nest
-			MainCommandManager.TryApplyCommand("aievent 75 0 0");
-			WorldFixture.RunFrames(20);
+			// the nest's rabbits build it while awake: earlier tests' game time may have left it evening or night
+			RunClockToDaytime();
 			MainCommandManager.TryApplyCommand("aievent 35 0 0");
 			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-			WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsNest.Count > nests, 4000);
+			WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsNest.Count > nests, 2000);
 		}
 		finally
 		{

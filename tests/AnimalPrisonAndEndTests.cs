@@ -1,5 +1,9 @@
-// J34: a nest event (35) from the console: the nest's rabbits build an animal nest on the map.
+// J34: a nest event (35) from the console: the nest's rabbits build an animal nest on the map; a built animal cage's
+// panel sets its mode and the animal it lures. J36: a built sprinkler's watering hour and a lightning protector's
+// power-system mode set on their panels (a colonist switches the protector).
+using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [Collection(WorldCollection.NAME)]
@@ -42,6 +46,111 @@ public class AnimalPrisonAndEndTests
 		}
 		Assert.True(MainManager.BuildingManager.BuildComponentsNest.Count > nests);
 		Assert.Equal(7500, MainManager.BuildingManager.BuildComponentsNest.Last().ItemBuildComponent.PSIItem.ID);
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+
+	static T Part<T>(object panel, string field) => (T)panel.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(panel);
+
+	static PlayerBuildController Build => MainManager.MainPlayer.PlayerBuildController;
+	static UIBuildComponentPanelScript Panel => MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript;
+
+	// The build menu's object (as the input file's SetBuildMode), its preview moved over blocks stepping away from the
+	// first colonist until it is valid (no blueprint, building, tree or item of another test there), then Fire1.
+	static void PlaceNearColonist(int itemID, float dx, float dz)
+	{
+		UIGameClickAllowedPanel.IS_ON = true;
+		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
+		MainManager.ModeChangeManager.SetModeBuildMenuMode(PlayerBuildController.MODE.BUILD, BuildingManager.BUILD_TYPE_SECTION.CONSTRUCTION);
+		Build.SetBuildMode(ItemDataBase.GetItemByID<ItemBuildComponent>(itemID));
+		int before = MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count;
+		for (int k = 0; k < 16 && MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count == before; k++)
+		{
+			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx + System.Math.Sign(dx) * 2 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 2 * (k / 4)));
+			MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
+			MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
+			WorldFixture.RunFrames(2);
+			if (!Build.BuildFurnitureInfoTotal.IsAnyValid()) { continue; }
+			Build.OnFire1Down();
+			Build.OnFire1Up();
+			WorldFixture.RunFrames(3);
+		}
+		MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildMenuPanelScript.ButtonActionClose();
+		UIGameClickAllowedPanel.IS_ON = false;
+		Assert.Equal(before + 1, MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count);
+	}
+
+	static void BuildAndWait(System.Func<bool> built)
+	{
+		WorldFixture.ReadyColonists(1000, 10);
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		try { WorldFixture.RunFramesUntil(built, 6000); }
+		finally { MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00(); }
+		Assert.True(built());
+	}
+
+	[Fact]
+	public void J34_CagePanelSetsLureModeAndTheAnimalToLure()
+	{
+		List<BuildComponentAnimalCage> cages = MainManager.BuildingManager.BuildComponentsAnimalCage;
+		int count = cages.Count;
+		PlaceNearColonist(4320, 6f, -4f);
+		BuildAndWait(() => cages.Count > count);
+		BuildComponentAnimalCage cage = cages[count];
+		MainManager.ModeChangeManager.SetModeBuildComponent(cage);
+		UIBCAnimalCagePanelScript panel = Panel.UIBCAnimalCagePanelScript;
+		// no mode yet: the lure target is refused by the host
+		panel.ButtonActionButtonSelectAnimalLure();
+		MainManager.UIManager.UINpcSelectionPanelScript.ButtonActionSlot(ItemDataBase.GetItemByID<ItemAnimal>(55));
+		WorldFixture.RunFrames(5);
+		Assert.Null(cage.ItemAnimalLure);
+		// the mode dropdown's "lure", then the goat
+		UIDropDownMenu modes = Part<UIDropDownMenu>(panel, "uiDropDownMenuType");
+		modes.ButtonActionItem(Part<List<UIDropDownMenuItem>>(modes, "uiDropDownItems")[(int)BuildComponentAnimalCage.TYPE.LURE]);
+		WorldFixture.RunFramesUntil(() => cage.Type == BuildComponentAnimalCage.TYPE.LURE, 20);
+		panel.ButtonActionButtonSelectAnimalLure();
+		MainManager.UIManager.UINpcSelectionPanelScript.ButtonActionSlot(ItemDataBase.GetItemByID<ItemAnimal>(55));
+		WorldFixture.RunFramesUntil(() => cage.ItemAnimalLure != null, 20);
+		Assert.Equal(BuildComponentAnimalCage.TYPE.LURE, cage.Type);
+		Assert.Equal(55, cage.ItemAnimalLure.PSIItem.ID);
+		// the goat's lure food and count from its tame data
+		Assert.Equal(1200, cage.ItemFood.PSIItem.ID);
+		Assert.Equal(5, cage.MaxCount);
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+
+	[Fact]
+	public void J36_SprinklerHourAndProtectorPowerModeSetOnTheirPanels()
+	{
+		List<BuildComponentSprinkler> sprinklers = MainManager.BuildingManager.BuildComponentsSprinkler;
+		List<BuildComponentLightningProtector> protectors = MainManager.BuildingManager.BuildComponentsLightningProtector;
+		int s0 = sprinklers.Count, p0 = protectors.Count;
+		PlaceNearColonist(4322, -6f, -4f);
+		PlaceNearColonist(7600, -6f, 6f);
+		BuildAndWait(() => sprinklers.Count > s0 && protectors.Count > p0);
+
+		BuildComponentSprinkler sprinkler = sprinklers[s0];
+		MainManager.ModeChangeManager.SetModeBuildComponent(sprinkler);
+		int hour = sprinkler.SprinklerController.SprinkleDayTime;
+		Panel.UIBCSprinklerPanelScript.ButtonActionSprinkleTimeUp();
+		Panel.UIBCSprinklerPanelScript.ButtonActionSprinkleTimeUp();
+		Panel.UIBCSprinklerPanelScript.ButtonActionSprinkleTimeDown();
+		WorldFixture.RunFrames(5);
+		Assert.Equal((hour + 1) % 24, sprinkler.SprinklerController.SprinkleDayTime);
+
+		BuildComponentLightningProtector protector = protectors[p0];
+		MainManager.ModeChangeManager.SetModeBuildComponent(protector);
+		bool connected = protector.WantBoolConnectWithPowerSystem.CurrentValue;
+		UILightningProtectorPanelScript protectorPanel = Panel.UILightningProtectorPanelScript;
+		protectorPanel.SwitchIsPowerSystem(null);
+		Assert.Equal(!connected, protector.WantBoolConnectWithPowerSystem.WantValue);
+		// a colonist carries the change out at the protector
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		try { WorldFixture.RunFramesUntil(() => protector.WantBoolConnectWithPowerSystem.CurrentValue != connected, 4000); }
+		finally { MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00(); }
+		Assert.Equal(!connected, protector.WantBoolConnectWithPowerSystem.CurrentValue);
+		MainManager.ModeChangeManager.SetModeNull();
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}
 }

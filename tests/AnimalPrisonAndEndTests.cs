@@ -1,6 +1,6 @@
 // J34: a nest event (35) from the console: the nest's rabbits build an animal nest on the map; a built animal cage's
 // panel sets its mode and the animal it lures. J36: a built sprinkler's watering hour and a lightning protector's
-// power-system mode set on their panels (a colonist switches the protector).
+// power-system mode set on their panels (a colonist switches the protector); the forecast machine's panel lists the coming weather.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -121,14 +121,24 @@ public class AnimalPrisonAndEndTests
 	}
 
 	[Fact]
-	public void J36_SprinklerHourAndProtectorPowerModeSetOnTheirPanels()
+	public void J36_SprinklerHourProtectorPowerModeAndForecastListSetOnTheirPanels()
 	{
 		List<BuildComponentSprinkler> sprinklers = MainManager.BuildingManager.BuildComponentsSprinkler;
 		List<BuildComponentLightningProtector> protectors = MainManager.BuildingManager.BuildComponentsLightningProtector;
-		int s0 = sprinklers.Count, p0 = protectors.Count;
+		List<BuildComponentWeatherForecastMachine> forecasts = MainManager.BuildingManager.BuildComponentsWeatherForecastMachine;
+		int s0 = sprinklers.Count, p0 = protectors.Count, f0 = forecasts.Count;
 		PlaceNearColonist(4322, -6f, -4f);
 		PlaceNearColonist(7600, -6f, 6f);
-		BuildAndWait(() => sprinklers.Count > s0 && protectors.Count > p0);
+		PlaceNearColonist(4321, 6f, 6f);
+		BuildAndWait(() => sprinklers.Count > s0 && protectors.Count > p0 && forecasts.Count > f0);
+
+		// the forecast machine's panel lists the coming weather, the current entry first
+		MainManager.ModeChangeManager.SetModeBuildComponent(forecasts[f0]);
+		WorldFixture.RunFrames(2);
+		var slots = Part<List<UIBCWeatherForecastMachineSlotPanelScript>>(Panel.UIBCWeatherForecastMachinePanelScript, "uiSlots");
+		Assert.True(slots.Count > 1);
+		Assert.True(slots[0].WeatherChangeEntry.TimeStampEnd <= slots[1].WeatherChangeEntry.TimeStampStart);
+		Assert.NotNull(slots[1].WeatherChangeEntry.ItemWeather);
 
 		BuildComponentSprinkler sprinkler = sprinklers[s0];
 		MainManager.ModeChangeManager.SetModeBuildComponent(sprinkler);

@@ -1,0 +1,74 @@
+// J22 mining blocks: the rule a mine order rests on, in the shared world's flat map (hills come only where a user
+// picks them on the new game's world page: player/inputs/j22-mine-blocks.txt mines them).
+using UnityEngine;
+using Xunit;
+
+[Collection(WorldCollection.NAME)]
+public class MiningTests
+{
+	readonly WorldFixture world;
+
+	public MiningTests(WorldFixture world) { this.world = world; }
+
+	static Player Player => MainManager.MainPlayer;
+	static PlayerTerrainJobManager JobTool => Player.PlayerTerrainJobController;
+
+	// The ground block (the top solid one) of a column.
+	static TerrainBlock GroundAt(int x, int z)
+	{
+		TerrainBlock tb = TF.GetTerrainBlockAtIndex(new Vector3Int(x, 40, z));
+		while (!tb.IsActive && tb.TerrainBlockIndex.y > 0) { tb = TF.TerrainBlockBottomBlock(tb); }
+		return tb;
+	}
+
+	// A drag of the mine tool over the blocks the ray hits, as Fire1 down, held and up do.
+	static void DragMine(TerrainBlock from, TerrainBlock to)
+	{
+		Player.PressPlaneController.TerrainBlockStart = from;
+		Player.PressPlaneController.TerrainBlockEnd = to;
+		Player.PressPlaneController.IsPressingValidJobFire1 = true;
+		WorldFixture.RunFrames(1);
+		JobTool.OnFire1Up();
+		WorldFixture.RunFrames(5);
+	}
+
+	[Fact]
+	public void J22_MineOrderTakesOnlyABlockWithABlockAbove_FlatGroundIsRefusedInBothMineModes()
+	{
+		// bare ground near the colony: no boulder on it, no order on it
+		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
+		TerrainBlock ground = null;
+		for (int r = 3; r < 40 && ground == null; r++)
+		{
+			TerrainBlock tb = GroundAt(start.x + r, start.y - r);
+			bool isRock = false;
+			TerrainRockManager.IsTerrainRockMineValid(tb, ref isRock);
+			bool isRockAbove = false;
+			TerrainRockManager.IsTerrainRockMineValid(TF.TerrainBlockTopBlock(tb), ref isRockAbove);
+			if (!isRock && !isRockAbove && TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(tb) == null) { ground = tb; }
+		}
+		Assert.NotNull(ground);
+		Assert.False(TF.TerrainBlockTopBlock(ground).IsActive);
+		int ordersBefore = TerrainJobManager.TerrainJobsMineBlock.Count;
+
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
+		MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeMineBlocks();
+		Assert.Equal(PlayerTerrainJobManager.MODE.MINE_TERRRAINBLOCKS, JobTool.Mode);
+		PlayerTerrainJobManager.MINE_MODE mineMode = JobTool.MineMode;
+		DragMine(ground, ground);
+		Assert.False(JobTool.TerrainJobMineBlockInfoTotal.IsAnyValid());
+		Assert.Equal(ordersBefore, TerrainJobManager.TerrainJobsMineBlock.Count);
+
+		// Q switches between the block above the hit and the hit block: the open ground is refused either way
+		JobTool.KeyActionQ();
+		Assert.NotEqual(mineMode, JobTool.MineMode);
+		DragMine(ground, ground);
+		Assert.False(JobTool.TerrainJobMineBlockInfoTotal.IsAnyValid());
+		Assert.Equal(ordersBefore, TerrainJobManager.TerrainJobsMineBlock.Count);
+		JobTool.KeyActionQ();
+		Assert.Equal(mineMode, JobTool.MineMode);
+
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+}

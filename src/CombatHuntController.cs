@@ -48,9 +48,9 @@ public class CombatHuntController
 
     public bool UpdateRange(TerrainBlock terrainBlockMain, StatusController statusControllerTarget, float huntingRange, bool isBlocking)
     {
-        // Triggers once the target sits on the block stored at ReInit, then stays triggered until
+        // Triggers once the target has left the block stored at ReInit, then stays triggered until
         // the cooldown fires.
-        if (isTriggered == true || terrainBlockTargetLast == statusControllerTarget.GetTerrainBlockOfStatusController())
+        if (isTriggered == true || terrainBlockTargetLast != statusControllerTarget.GetTerrainBlockOfStatusController())
         {
             isTriggered = true;
 
@@ -78,7 +78,7 @@ public class CombatHuntController
 
     public bool UpdateMelee(StatusController statusControllerMain, StatusController statusControllerTarget)
     {
-        if (isTriggered == true || terrainBlockTargetLast == statusControllerTarget.GetTerrainBlockOfStatusController())
+        if (isTriggered == true || terrainBlockTargetLast != statusControllerTarget.GetTerrainBlockOfStatusController())
         {
             isTriggered = true;
 

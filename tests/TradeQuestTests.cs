@@ -1,0 +1,198 @@
+// J31: a trader caravan arrives (the console's aievent 44), a colonist's talk job reaches it while it wanders (J32's
+// visitor talk: the hunt follows the moved target), the conversation's dialog opens the trade window; a trade the
+// colony cannot pay is refused, a paid one moves the items.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[Collection(WorldCollection.NAME)]
+public class TradeQuestTests
+{
+	readonly WorldFixture world;
+
+	public TradeQuestTests(WorldFixture world) { this.world = world; }
+
+	static Player Player => MainManager.MainPlayer;
+
+	// the console as the log panel's console tab hands it on: unlocked, one command, locked again
+	static void Console(string cmd)
+	{
+		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
+		MainCommandManager.TryApplyCommand("uc1234");
+		try { MainCommandManager.TryApplyCommand(cmd); }
+		finally { MainCommandManager.TryApplyCommand("lc"); }
+	}
+
+	static T Part<T>(object holder, string name) => (T)holder.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(holder);
+
+	// The ground block (the top solid one) of the column at an offset from the colony's start.
+	static TerrainBlock Ground(int dx, int dz)
+	{
+		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
+		TerrainBlock tb = TF.GetTerrainBlockAtIndex(new Vector3Int(start.x + dx, 40, start.y + dz));
+		while (!tb.IsActive && tb.TerrainBlockIndex.y > 0) { tb = TF.TerrainBlockBottomBlock(tb); }
+		return tb;
+	}
+
+	// Visitors head for the colony's buildings (the AI map points follow its build components): a floor built at once
+	// (the instant-build debug setting stands in for the colonists' work) on the first ground its preview takes whole.
+	static void EnsureColonyBuilt()
+	{
+		if (AIMapPointStructureManager.AIMapPointsDefault.Count > 0) { return; }
+		UIGameClickAllowedPanel.IS_ON = true;
+		// the mouse above the horizon: a hover over the world would set the press plane's blocks again
+		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
+		UIBuildMenuPanelScript menu = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildMenuPanelScript;
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
+		menu.ButtonActionBuildComponentsConstruction();
+		ItemBuildComponent floor = BuildWallManager.ItemBuildComponents[new Vector2Int(BuildWallManager.CurrentFloorMat0, BuildWallManager.CurrentFloorColor0)];
+		floor.PSIBuildGeneral.PrefabBuildComponent.GetComponent<BuildComponentFoundation>();
+		floor.PSIBuildGeneral.PrefabBuildComponentPre.GetComponent<BuildComponentPreFoundation>();
+		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFloors(null);
+		PressPlaneController press = Player.PressPlaneController;
+		BuildFloorInfoTotal preview = Player.PlayerBuildController.BuildFoundationInfoTotal;
+		DebugSettings.IS_INSTANT_BUILD = true;
+		try
+		{
+			for (int k = 0; k < 8 && AIMapPointStructureManager.AIMapPointsDefault.Count == 0; k++)
+			{
+				press.TerrainBlockStart = Ground(-6 - 2 * k, -6);
+				press.TerrainBlockEnd = Ground(-5 - 2 * k, -5);
+				WorldFixture.RunFrames(2);
+				if (preview.BuildConstructionInfosSingle.Count != 4 || !preview.BuildConstructionInfosSingle.TrueForAll(i => i.IsBuildingValid)) { continue; }
+				Player.PlayerBuildController.OnFire1Down();
+				Player.PlayerBuildController.OnFire1Up();
+				WorldFixture.RunFramesUntil(() => AIMapPointStructureManager.AIMapPointsDefault.Count > 0, 20);
+			}
+		}
+		finally { DebugSettings.IS_INSTANT_BUILD = false; }
+		menu.ButtonActionClose();
+		UIGameClickAllowedPanel.IS_ON = false;
+		Assert.True(AIMapPointStructureManager.AIMapPointsDefault.Count > 0, "floors " + MainManager.BuildingManager.BuildComponentsFoundation.Count);
+	}
+
+	// A stockpile dragged with the zone tool on the first free 3x3 spot; the trade counts what lies in it.
+	static TerrainZoneItems Stockpile()
+	{
+		UIZoneMenuPanelScript zoneMenu = MainManager.UIManager.UIMainActionMenusPanelScript.UIZoneMenuPanelScript;
+		foreach (Vector2Int at in new[] { new Vector2Int(-4, 3), new Vector2Int(3, 4), new Vector2Int(-5, -2), new Vector2Int(6, 6), new Vector2Int(-7, 7) })
+		{
+			int before = MainManager.TerrainZoneManager.TerrainZonesItems.Count;
+			MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
+			zoneMenu.ButtonActionTerrainZoneItems();
+			Player.PressPlaneController.TerrainBlockStart = Ground(at.x, at.y);
+			Player.PressPlaneController.TerrainBlockEnd = Ground(at.x + 2, at.y + 2);
+			Player.PressPlaneController.IsPressingValidJobFire1 = true;
+			WorldFixture.RunFrames(1);
+			Player.PlayerZoneController.OnFire1Up();
+			WorldFixture.RunFrames(5);
+			MainManager.ModeChangeManager.SetModeNull();
+			if (MainManager.TerrainZoneManager.TerrainZonesItems.Count > before) { return MainManager.TerrainZoneManager.TerrainZonesItems.Last(); }
+		}
+		Assert.Fail("no free spot for a stockpile");
+		return null;
+	}
+
+	static int Stock(Npc trader, int itemID) => trader.NpcTradeController.NpcTradeOptions.Where(o => o.ID == itemID).Sum(o => o.Count);
+
+	static UITradeItemSlotPanelScript Slot(int itemID) => Part<List<UITradeItemSlotPanelScript>>(MainManager.UIManager.UITradeMainPanelScript, "uiSlots")
+		.First(s => s.gameObject.activeSelf && Part<ItemResource>(s, "Item") != null && Part<ItemResource>(s, "Item").PSIItem.ID == itemID);
+
+	[Fact]
+	public void J31_TraderReachedByTalkJobOpensTradeRefusesUnpaidAndTradesPaidItems()
+	{
+		EnsureColonyBuilt();
+		TerrainZoneItems stockpile = Stockpile();
+		TerrainBlock pile = stockpile.TerrainBlockZoneAreaDict.Keys.First();
+		Vector3Int p = TF.TerrainBlockTopBlock(pile).TerrainBlockIndex;
+		Console("item " + Settings.ITEMID_CURRENCY + " 500 " + p.x + " " + p.y + " " + p.z);
+		WorldFixture.RunFramesUntil(() => TerrainZoneItems.GetCountOfItemValuesTotal(Settings.ITEMID_CURRENCY, NTSettings.MAIN_OWNER_ID) >= 500, 100);
+		int coins = TerrainZoneItems.GetCountOfItemValuesTotal(Settings.ITEMID_CURRENCY, NTSettings.MAIN_OWNER_ID);
+		Assert.True(coins >= 500, "coins in the stockpile: " + coins);
+
+		int groups = AINpcManager.aiControllersGroup.Count;
+		Console("aievent 44 " + NTSettings.MAIN_OWNER_ID);
+		WorldFixture.RunFrames(3);
+		Assert.Equal(groups + 1, AINpcManager.aiControllersGroup.Count);
+		AIControllerNpcGroup caravan = (AIControllerNpcGroup)AINpcManager.aiControllersGroup.Last();
+		Npc trader = caravan.Npcs[0];
+		List<UITopNpcSectionMainPanelScript> rows = MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts;
+		UITopNpcSectionMainPanelScript row = rows.First(r => r.Npc != null);
+		Npc npc = row.Npc;
+		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
+		UITradeMainPanelScript trade = MainManager.UIManager.UITradeMainPanelScript;
+		try
+		{
+			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+			// the caravan walks in to the colony's buildings
+			WorldFixture.RunFramesUntil(() => Vector3.Distance(trader.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 16f, 1500);
+			// the colonist selected from the top bar; the talk job from the job list on the trader (a right click on it),
+			// picked while the trader still walks
+			row.ButtonActionNpcName();
+			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, trader.NpcMoveController.GetCurrentTerrainBlock(), trader.NpcStatusController, null, null, null);
+			UINpcActionJobSelectPanelScript list = MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript;
+			UINpcActionJobSelectSlotPanelScript talk = Part<List<UINpcActionJobSelectSlotPanelScript>>(list, "uiNpcActionJobSelectSlotPanelScripts")
+				.First(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.INTERACT_TALK);
+			Assert.True(talk.JobSelectInfo.IsValid);
+			Vector3 traderWas = trader.NpcMoveController.CurrentPosition;
+			list.ButtonActionSelectJob(talk, 0);
+			WorldFixture.RunFrames(3);
+			Assert.IsType<CreatureJobInteract>(npc.NpcJobController.CurrentJob);
+			System.Func<AIEventInteraction> talking = () => AIEventManager.AIEvents.OfType<AIEventInteraction>().FirstOrDefault(e => e.NpcInteractor == npc && e.NpcTarget == trader);
+			WorldFixture.RunFramesUntil(() => talking() != null, 800);
+			AIEventInteraction conversation = talking();
+			Assert.True(conversation != null, "no conversation: " + npc.NpcJobController.CurrentJob + " " + npc.NpcMoveController.CurrentPosition + " " + trader.NpcMoveController.CurrentPosition);
+			// the trader walked on meanwhile: the colonist talks to it where it is, not where it was
+			Assert.True(Vector3.Distance(traderWas, trader.NpcMoveController.CurrentPosition) > 2f);
+			Assert.True(Vector3.Distance(npc.NpcMoveController.CurrentPosition, trader.NpcMoveController.CurrentPosition) < 2.5f);
+			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
+
+			// the conversation's slot in the event list opens its dialog; "Let us trade." opens the trade window
+			UIEventSlotPanelScript slot = MainManager.UIManager.UIEventPanelScript.UIEventSlotPanelScripts.First(s => s.AIEvent == conversation);
+			slot.OnPointerClick(Part<UnityEngine.EventSystems.PointerEventData>(MainManager.UIManager, "pointerEventData"));
+			WorldFixture.RunFrames(2);
+			UIDialogPanelScript dialog = MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.UIEventInfoInteractionPanelScript.UIDialogPanelScript;
+			UIDialogAnswerPanelScript answer = Part<List<UIDialogAnswerPanelScript>>(dialog, "uiAnswerPanels").First(a => a.AIDialogAnswer.KeyThis == "answer_trade");
+			dialog.ButtonActionDialogAnswer(answer.AIDialogAnswer);
+			WorldFixture.RunFrames(2);
+			Assert.True(trade.uiShiftHider.IS_ACTIVE);
+			Assert.Equal(UITradeMainPanelScript.MODE.TRADER, trade.Mode);
+
+			// the weapon (price 25) is more than the coins pay for: Accept, Yes; refused, nothing moves
+			int weapons = Stock(trader, 13000);
+			Slot(13000).ButtonActionDown();
+			trade.ButtonActionAccept();
+			trade.ButtonActionSureYes();
+			WorldFixture.RunFrames(5);
+			Assert.Equal(weapons, Stock(trader, 13000));
+			Assert.Equal(coins, TerrainZoneItems.GetCountOfItemValuesTotal(Settings.ITEMID_CURRENCY, NTSettings.MAIN_OWNER_ID));
+			Slot(13000).ButtonActionUp();
+
+			// one wood (price 2) taken for coins: Accept; the wood leaves the trader, the coins the stockpile
+			int wood = Stock(trader, 1000);
+			int traderCoins = trader.NpcTradeController.CurrencyCount;
+			Slot(1000).ButtonActionDown();
+			trade.ButtonActionAccept();
+			if (Part<GameObject>(trade, "goTradeWaringPanelScript").activeSelf) { trade.ButtonActionSureYes(); }
+			WorldFixture.RunFramesUntil(() => Stock(trader, 1000) < wood, 50);
+			Assert.Equal(wood - 1, Stock(trader, 1000));
+			Assert.True(trader.NpcTradeController.CurrencyCount > traderCoins);
+			Assert.True(TerrainZoneItems.GetCountOfItemValuesTotal(Settings.ITEMID_CURRENCY, NTSettings.MAIN_OWNER_ID) < coins);
+		}
+		finally
+		{
+			MainManager.ModeChangeManager.SetModeNull();
+			trade.ButtonActionClose();
+			MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.SetNull();
+			NpcJobManager.FinishJobServer(npc, JobBase.JOB_FINISHREASON_FINISHED);
+			foreach (Npc n in caravan.Npcs.ToList()) { Console("kill " + n.NTIdentity.ID); }
+			Assert.True(Player.PlayerZoneController.TrySetTerrainZoneSelectedFromTerrainBlock(pile));
+			Player.PlayerZoneController.ButtonDeleteActionYes();
+			MainManager.ModeChangeManager.SetModeNull();
+			NTTimeManager.SendSyncTimeClient(speed);
+			WorldFixture.RunFrames(3);
+		}
+	}
+}

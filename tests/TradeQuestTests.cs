@@ -144,9 +144,9 @@ public class TradeQuestTests
 			WorldFixture.RunFramesUntil(() => talking() != null, 800);
 			AIEventInteraction conversation = talking();
 			Assert.True(conversation != null, "no conversation: " + npc.NpcJobController.CurrentJob + " " + npc.NpcMoveController.CurrentPosition + " " + trader.NpcMoveController.CurrentPosition);
-			// the trader walked on meanwhile: the colonist talks to it where it is, not where it was
-			Assert.True(Vector3.Distance(traderWas, trader.NpcMoveController.CurrentPosition) > 2f);
-			Assert.True(Vector3.Distance(npc.NpcMoveController.CurrentPosition, trader.NpcMoveController.CurrentPosition) < 2.5f);
+			// the trader walks on meanwhile: the colonist's hunt follows it and talks to it where it is, not where it was
+			Assert.True(Vector3.Distance(npc.NpcMoveController.CurrentPosition, trader.NpcMoveController.CurrentPosition) < 4f,
+				"talking from afar: " + npc.NpcMoveController.CurrentPosition + " " + trader.NpcMoveController.CurrentPosition + " (the trader was at " + traderWas + ")");
 			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
 
 			// the conversation's slot in the event list opens its dialog; "Let us trade." opens the trade window

@@ -100,10 +100,66 @@ public class TradeQuestTests
 	static UITradeItemSlotPanelScript Slot(int itemID) => Part<List<UITradeItemSlotPanelScript>>(MainManager.UIManager.UITradeMainPanelScript, "uiSlots")
 		.First(s => s.gameObject.activeSelf && Part<ItemResource>(s, "Item") != null && Part<ItemResource>(s, "Item").PSIItem.ID == itemID);
 
+	// The caravan (aievent 44) walks in; the first colonist in the top bar, selected, gets the talk job from the job list on the
+	// trader (a right click on it) while the trader still walks; once they talk, the conversation's slot in the event list
+	// opens its dialog.
+	static (Npc npc, Npc trader, AIControllerNpcGroup caravan, UIDialogPanelScript dialog) Converse()
+	{
+		EnsureColonyBuilt();
+		int groups = AINpcManager.aiControllersGroup.Count;
+		Console("aievent 44 " + NTSettings.MAIN_OWNER_ID);
+		WorldFixture.RunFrames(3);
+		Assert.Equal(groups + 1, AINpcManager.aiControllersGroup.Count);
+		AIControllerNpcGroup caravan = (AIControllerNpcGroup)AINpcManager.aiControllersGroup.Last();
+		Npc trader = caravan.Npcs[0];
+		UITopNpcSectionMainPanelScript row = MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts.First(r => r.Npc != null);
+		Npc npc = row.Npc;
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		WorldFixture.RunFramesUntil(() => Vector3.Distance(trader.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 16f, 1500);
+		row.ButtonActionNpcName();
+		MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, trader.NpcMoveController.GetCurrentTerrainBlock(), trader.NpcStatusController, null, null, null);
+		UINpcActionJobSelectPanelScript list = MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript;
+		UINpcActionJobSelectSlotPanelScript talk = Part<List<UINpcActionJobSelectSlotPanelScript>>(list, "uiNpcActionJobSelectSlotPanelScripts")
+			.First(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.INTERACT_TALK);
+		Assert.True(talk.JobSelectInfo.IsValid);
+		Vector3 traderWas = trader.NpcMoveController.CurrentPosition;
+		list.ButtonActionSelectJob(talk, 0);
+		WorldFixture.RunFrames(3);
+		Assert.IsType<CreatureJobInteract>(npc.NpcJobController.CurrentJob);
+		System.Func<AIEventInteraction> talking = () => AIEventManager.AIEvents.OfType<AIEventInteraction>().FirstOrDefault(e => e.NpcInteractor == npc && e.NpcTarget == trader);
+		WorldFixture.RunFramesUntil(() => talking() != null, 800);
+		AIEventInteraction conversation = talking();
+		Assert.True(conversation != null, "no conversation: " + npc.NpcJobController.CurrentJob + " " + npc.NpcMoveController.CurrentPosition + " " + trader.NpcMoveController.CurrentPosition);
+		// the trader walks on meanwhile: the colonist's hunt follows it and talks to it where it is, not where it was
+		Assert.True(Vector3.Distance(npc.NpcMoveController.CurrentPosition, trader.NpcMoveController.CurrentPosition) < 4f,
+			"talking from afar: " + npc.NpcMoveController.CurrentPosition + " " + trader.NpcMoveController.CurrentPosition + " (the trader was at " + traderWas + ")");
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
+		UIEventSlotPanelScript slot = MainManager.UIManager.UIEventPanelScript.UIEventSlotPanelScripts.First(s => s.AIEvent == conversation);
+		slot.OnPointerClick(Part<UnityEngine.EventSystems.PointerEventData>(MainManager.UIManager, "pointerEventData"));
+		WorldFixture.RunFrames(2);
+		return (npc, trader, caravan, MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.UIEventInfoInteractionPanelScript.UIDialogPanelScript);
+	}
+
+	static void Answer(UIDialogPanelScript dialog, string key)
+	{
+		dialog.ButtonActionDialogAnswer(Part<List<UIDialogAnswerPanelScript>>(dialog, "uiAnswerPanels").First(a => a.AIDialogAnswer.KeyThis == key).AIDialogAnswer);
+		WorldFixture.RunFrames(2);
+	}
+
+	// The caravan leaves the shared game (the console's kill), the talk ends, the panels close.
+	static void SendAway(Npc npc, AIControllerNpcGroup caravan, NTTimeManager.SPEEDMODE speed)
+	{
+		MainManager.ModeChangeManager.SetModeNull();
+		MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.SetNull();
+		if (npc != null) { NpcJobManager.FinishJobServer(npc, JobBase.JOB_FINISHREASON_FINISHED); }
+		if (caravan != null) { foreach (Npc n in caravan.Npcs.ToList()) { Console("kill " + n.NTIdentity.ID); } }
+		NTTimeManager.SendSyncTimeClient(speed);
+		WorldFixture.RunFrames(3);
+	}
+
 	[Fact]
 	public void J31_TraderReachedByTalkJobOpensTradeRefusesUnpaidAndTradesPaidItems()
 	{
-		EnsureColonyBuilt();
 		TerrainZoneItems stockpile = Stockpile();
 		TerrainBlock pile = stockpile.TerrainBlockZoneAreaDict.Keys.First();
 		Vector3Int p = TF.TerrainBlockTopBlock(pile).TerrainBlockIndex;
@@ -112,51 +168,17 @@ public class TradeQuestTests
 		int coins = TerrainZoneItems.GetCountOfItemValuesTotal(Settings.ITEMID_CURRENCY, NTSettings.MAIN_OWNER_ID);
 		Assert.True(coins >= 500, "coins in the stockpile: " + coins);
 
-		int groups = AINpcManager.aiControllersGroup.Count;
-		Console("aievent 44 " + NTSettings.MAIN_OWNER_ID);
-		WorldFixture.RunFrames(3);
-		Assert.Equal(groups + 1, AINpcManager.aiControllersGroup.Count);
-		AIControllerNpcGroup caravan = (AIControllerNpcGroup)AINpcManager.aiControllersGroup.Last();
-		Npc trader = caravan.Npcs[0];
-		List<UITopNpcSectionMainPanelScript> rows = MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts;
-		UITopNpcSectionMainPanelScript row = rows.First(r => r.Npc != null);
-		Npc npc = row.Npc;
 		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
 		UITradeMainPanelScript trade = MainManager.UIManager.UITradeMainPanelScript;
+		Npc npc = null;
+		AIControllerNpcGroup caravan = null;
 		try
 		{
-			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-			// the caravan walks in to the colony's buildings
-			WorldFixture.RunFramesUntil(() => Vector3.Distance(trader.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 16f, 1500);
-			// the colonist selected from the top bar; the talk job from the job list on the trader (a right click on it),
-			// picked while the trader still walks
-			row.ButtonActionNpcName();
-			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, trader.NpcMoveController.GetCurrentTerrainBlock(), trader.NpcStatusController, null, null, null);
-			UINpcActionJobSelectPanelScript list = MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript;
-			UINpcActionJobSelectSlotPanelScript talk = Part<List<UINpcActionJobSelectSlotPanelScript>>(list, "uiNpcActionJobSelectSlotPanelScripts")
-				.First(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.INTERACT_TALK);
-			Assert.True(talk.JobSelectInfo.IsValid);
-			Vector3 traderWas = trader.NpcMoveController.CurrentPosition;
-			list.ButtonActionSelectJob(talk, 0);
-			WorldFixture.RunFrames(3);
-			Assert.IsType<CreatureJobInteract>(npc.NpcJobController.CurrentJob);
-			System.Func<AIEventInteraction> talking = () => AIEventManager.AIEvents.OfType<AIEventInteraction>().FirstOrDefault(e => e.NpcInteractor == npc && e.NpcTarget == trader);
-			WorldFixture.RunFramesUntil(() => talking() != null, 800);
-			AIEventInteraction conversation = talking();
-			Assert.True(conversation != null, "no conversation: " + npc.NpcJobController.CurrentJob + " " + npc.NpcMoveController.CurrentPosition + " " + trader.NpcMoveController.CurrentPosition);
-			// the trader walks on meanwhile: the colonist's hunt follows it and talks to it where it is, not where it was
-			Assert.True(Vector3.Distance(npc.NpcMoveController.CurrentPosition, trader.NpcMoveController.CurrentPosition) < 4f,
-				"talking from afar: " + npc.NpcMoveController.CurrentPosition + " " + trader.NpcMoveController.CurrentPosition + " (the trader was at " + traderWas + ")");
-			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
-
-			// the conversation's slot in the event list opens its dialog; "Let us trade." opens the trade window
-			UIEventSlotPanelScript slot = MainManager.UIManager.UIEventPanelScript.UIEventSlotPanelScripts.First(s => s.AIEvent == conversation);
-			slot.OnPointerClick(Part<UnityEngine.EventSystems.PointerEventData>(MainManager.UIManager, "pointerEventData"));
-			WorldFixture.RunFrames(2);
-			UIDialogPanelScript dialog = MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.UIEventInfoInteractionPanelScript.UIDialogPanelScript;
-			UIDialogAnswerPanelScript answer = Part<List<UIDialogAnswerPanelScript>>(dialog, "uiAnswerPanels").First(a => a.AIDialogAnswer.KeyThis == "answer_trade");
-			dialog.ButtonActionDialogAnswer(answer.AIDialogAnswer);
-			WorldFixture.RunFrames(2);
+			(Npc talker, Npc trader, AIControllerNpcGroup group, UIDialogPanelScript dialog) = Converse();
+			npc = talker;
+			caravan = group;
+			// "Let us trade." opens the trade window
+			Answer(dialog, "answer_trade");
 			Assert.True(trade.uiShiftHider.IS_ACTIVE);
 			Assert.Equal(UITradeMainPanelScript.MODE.TRADER, trade.Mode);
 
@@ -183,16 +205,49 @@ public class TradeQuestTests
 		}
 		finally
 		{
-			MainManager.ModeChangeManager.SetModeNull();
 			trade.ButtonActionClose();
-			MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.SetNull();
-			NpcJobManager.FinishJobServer(npc, JobBase.JOB_FINISHREASON_FINISHED);
-			foreach (Npc n in caravan.Npcs.ToList()) { Console("kill " + n.NTIdentity.ID); }
+			SendAway(npc, caravan, speed);
 			Assert.True(Player.PlayerZoneController.TrySetTerrainZoneSelectedFromTerrainBlock(pile));
 			Player.PlayerZoneController.ButtonDeleteActionYes();
 			MainManager.ModeChangeManager.SetModeNull();
-			NTTimeManager.SendSyncTimeClient(speed);
-			WorldFixture.RunFrames(3);
+			WorldFixture.RunFrames(2);
+		}
+	}
+
+	[Fact]
+	public void J33_VisitorsQuestAcceptedFromQuestPanelShowsTasksAndIsCancelled()
+	{
+		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
+		UIQuestMainPanelScript quests = MainManager.UIManager.UIQuestMainPanelScript;
+		Npc npc = null;
+		AIControllerNpcGroup caravan = null;
+		try
+		{
+			(Npc talker, Npc trader, AIControllerNpcGroup group, UIDialogPanelScript dialog) = Converse();
+			npc = talker;
+			caravan = group;
+			// "Do you have work for us?" opens the quest panel with the visitor's offer
+			Answer(dialog, "answer_quest");
+			Assert.True(quests.uiShiftHider.IS_ACTIVE);
+			UIQuestSelectSlotPanelScript offer = Part<List<UIQuestSelectSlotPanelScript>>(quests, "uiSlots").First(s => s.gameObject.activeSelf && s.AIQuestController != null);
+			AIQuestController quest = offer.AIQuestController;
+			quests.ButtonActionSelectSlot(quest);
+			WorldFixture.RunFrames(2);
+			Assert.Equal("aiquest_bring_wood", Part<AIQuestInfo>(quests.AIQuestController, "AIQuestInfo").KeyThis);
+			quests.ButtonActionAccept();
+			WorldFixture.RunFrames(5);
+			Assert.Equal(AIQuestController.STATE.ACTIVE, quest.State);
+			Assert.Contains(Part<List<UIQuestTaskSlotPanelScript>>(quests, "uiTSSlots"), t => t.gameObject.activeSelf);
+			// cancelled: Back asks, Yes cancels; the quest is gone
+			quests.ButtonActionBack();
+			quests.ButtonActionCancelSureYes();
+			WorldFixture.RunFramesUntil(() => !AIQuestManager.AIQuestControllers.Contains(quest), 50);
+			Assert.DoesNotContain(quest, AIQuestManager.AIQuestControllers);
+		}
+		finally
+		{
+			quests.ButtonActionClose();
+			SendAway(npc, caravan, speed);
 		}
 	}
 }

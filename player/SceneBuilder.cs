@@ -273,6 +273,7 @@ public static class SceneBuilder
 				// the designer's data of a world prefab's kind (a blueprint's footprint): as its prefab holds it
 				if (PrefabData(target.GetType(), f.Name) is string json) { f.SetValue(target, JsonUtility.FromJson(json, f.FieldType)); continue; }
 				if (DESIGNER_KEYS.TryGetValue(t.Name + "." + f.Name, out string[] keys)) { f.SetValue(target, new List<string>(keys)); continue; }
+				if (DESIGNER_POINTS.TryGetValue(t.Name + "." + f.Name, out Vector3Int[] points)) { f.SetValue(target, points.Clone()); continue; }
 				int length = DESIGNER_LIST_LENGTHS.TryGetValue(t.Name + "." + f.Name, out int designerLength) ? designerLength : DESIGNER_LIST_LENGTH;
 				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : OnHolder(target, f, level) ?? ValueFor(f.FieldType, depth, level, f.Name, length);
 				if (value != null) { f.SetValue(target, value); }
@@ -377,6 +378,13 @@ public static class SceneBuilder
 		{ "BuildComponentPreStair.TerrainBlockBuildInfo", "{\"IsRotateEnabled\":true,\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],"
 			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":1}]}" },
 		// a cable takes no block: colonists build it from the four blocks beside it
+		// a wall stands two blocks high (a roof lies on the storey's top block above it): it takes its block and the one above
+		{ "BuildComponentPreWall.TerrainBlockBuildInfo", "{\"DefinedBlockedArea\":[{\"x\":0,\"y\":0,\"z\":0}],\"DefinedConnectorArea\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainBlocksWalkable\":[{\"x\":0,\"y\":0,\"z\":0}],"
+			+ "\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0},{\"x\":0,\"y\":1,\"z\":0}],\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}]}" },
+		// every roof tile is one plain slope: its front edge the bottom (B), its back edge the top (T), its right and
+		// left edges rising and falling along them (SU, SD); the default turns of its parts
+		{ "RoofTileSideInfo.RoofTileSideS", "{\"RoofTileSidePartF\":{\"SideTileType\":6,\"RotationType\":180},\"RoofTileSidePartB\":{\"SideTileType\":5,\"RotationType\":0},"
+			+ "\"RoofTileSidePartR\":{\"SideTileType\":3,\"RotationType\":270},\"RoofTileSidePartL\":{\"SideTileType\":4,\"RotationType\":90}}" },
 		{ "BuildComponentPrePowerCable.TerrainBlockBuildInfo", "{\"TerrainBlocksNpcBuild\":[{\"x\":1,\"y\":0,\"z\":0},{\"x\":-1,\"y\":0,\"z\":0},{\"x\":0,\"y\":0,\"z\":1},{\"x\":0,\"y\":0,\"z\":-1}],"
 			+ "\"TerrainDirectionNpcBuild\":[{\"x\":-1,\"y\":0,\"z\":0},{\"x\":1,\"y\":0,\"z\":0},{\"x\":0,\"y\":0,\"z\":-1},{\"x\":0,\"y\":0,\"z\":1}]}" },
 	};
@@ -402,6 +410,13 @@ public static class SceneBuilder
 	static readonly Dictionary<string, int> DESIGNER_LIST_LENGTHS = new Dictionary<string, int>
 	{
 		{ "UISquadMenuPanelScript.uiSquadSlots", 6 },
+	};
+
+	// The designer's points by holder and field: a roof side's connector heights (left, middle, right) by side type,
+	// from SB on (a bottom edge 0, a top edge 2, one roof height step higher)
+	static readonly Dictionary<string, Vector3Int[]> DESIGNER_POINTS = new Dictionary<string, Vector3Int[]>
+	{
+		{ "BuildRoofManager.SIDETILETYPE_CONNECTORPOINTS", new[] { new Vector3Int(0, 0, 0), new Vector3Int(0, 1, 2), new Vector3Int(0, 1, 2), new Vector3Int(2, 1, 0), new Vector3Int(2, 2, 2), new Vector3Int(0, 0, 0) } },
 	};
 
 	static readonly Dictionary<string, string[]> DESIGNER_KEYS = new Dictionary<string, string[]>

@@ -274,6 +274,7 @@ public static class SceneBuilder
 				if (PrefabData(target.GetType(), f.Name) is string json) { f.SetValue(target, JsonUtility.FromJson(json, f.FieldType)); continue; }
 				if (DESIGNER_KEYS.TryGetValue(t.Name + "." + f.Name, out string[] keys)) { f.SetValue(target, new List<string>(keys)); continue; }
 				if (DESIGNER_POINTS.TryGetValue(t.Name + "." + f.Name, out Vector3Int[] points)) { f.SetValue(target, points.Clone()); continue; }
+				if (t.Name + "." + f.Name == ZONE_TILE_MESH) { f.SetValue(target, ZoneTileQuad()); continue; }
 				int length = DESIGNER_LIST_LENGTHS.TryGetValue(t.Name + "." + f.Name, out int designerLength) ? designerLength : DESIGNER_LIST_LENGTH;
 				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : OnHolder(target, f, level) ?? ValueFor(f.FieldType, depth, level, f.Name, length);
 				if (value != null) { f.SetValue(target, value); }
@@ -418,6 +419,20 @@ public static class SceneBuilder
 	{
 		{ "BuildRoofManager.SIDETILETYPE_CONNECTORPOINTS", new[] { new Vector3Int(0, 0, 0), new Vector3Int(0, 1, 2), new Vector3Int(0, 1, 2), new Vector3Int(2, 1, 0), new Vector3Int(2, 2, 2), new Vector3Int(0, 0, 0) } },
 	};
+
+	// A zone tile's mesh (the roof zone over a room's walls, which the mouse points at to lay a roof) is the designer's
+	// one flat 1 x 1 quad, centred on the block's bottom middle, facing up.
+	const string ZONE_TILE_MESH = "MeshPlanesInfoZoneTile.MeshTop";
+
+	static Mesh ZoneTileQuad()
+	{
+		Mesh quad = new Mesh { name = "ZoneTileQuad" };
+		quad.vertices = new[] { new Vector3(-0.5f, 0f, -0.5f), new Vector3(-0.5f, 0f, 0.5f), new Vector3(0.5f, 0f, 0.5f), new Vector3(0.5f, 0f, -0.5f) };
+		quad.normals = new[] { Vector3.up, Vector3.up, Vector3.up, Vector3.up };
+		quad.uv = new[] { new Vector2(0f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f), new Vector2(1f, 0f) };
+		quad.triangles = new[] { 0, 1, 2, 0, 2, 3 };
+		return quad;
+	}
 
 	static readonly Dictionary<string, string[]> DESIGNER_KEYS = new Dictionary<string, string[]>
 	{

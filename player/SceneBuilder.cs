@@ -382,6 +382,12 @@ public static class SceneBuilder
 		// a wall stands two blocks high (a roof lies on the storey's top block above it): it takes its block and the one above
 		{ "BuildComponentPreWall.TerrainBlockBuildInfo", "{\"DefinedBlockedArea\":[{\"x\":0,\"y\":0,\"z\":0}],\"DefinedConnectorArea\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainBlocksWalkable\":[{\"x\":0,\"y\":0,\"z\":0}],"
 			+ "\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0},{\"x\":0,\"y\":1,\"z\":0}],\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}]}" },
+		// a roof tile's block is a roof connector (a chimney stands beside it); a chimney's block is a chimney connector;
+		// each is built from its own block, as a wall is
+		{ "BuildComponentPreRoof.TerrainBlockBuildInfo", "{\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":9}],"
+			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}]}" },
+		{ "BuildComponentPreChimney.TerrainBlockBuildInfo", "{\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":12}],"
+			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}]}" },
 		// every roof tile is one plain slope: its front edge the bottom (B), its back edge the top (T), its right and
 		// left edges rising and falling along them (SU, SD); the default turns of its parts
 		{ "RoofTileSideInfo.RoofTileSideS", "{\"RoofTileSidePartF\":{\"SideTileType\":6,\"RotationType\":180},\"RoofTileSidePartB\":{\"SideTileType\":5,\"RotationType\":0},"

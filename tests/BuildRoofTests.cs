@@ -133,4 +133,38 @@ public class BuildRoofTests
 		CloseMenu();
 		CancelBlueprintsSince(found);
 	}
+
+	[Fact]
+	public void J15_ChimneyFromConstructionTabStandsBesideARoofOverAWalledRoom()
+	{
+		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
+		TerrainBlock floor = WalledRoom(4, -8);
+		Menu.ButtonActionBuildComponentsRoofs();
+		Menu.UIBuildMenuTabRoofPanelScript.ButtonActionAreaMode(Menu.UIBuildMenuTabRoofPanelScript.uiAreaModeSlots[0]);
+		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
+		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
+		// a roof over the room's first two rows: the third row's top blocks stay free
+		press.TerrainBlockStart = At(floor, 0, 3, 0);
+		WorldFixture.RunFrames(2);
+		Build.OnFire1Down();
+		press.TerrainBlockEnd = At(floor, 2, 3, 1);
+		WorldFixture.RunFrames(2);
+		Build.OnFire1Up();
+		WorldFixture.RunFrames(3);
+		Assert.Equal(6, Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreRoof).Count);
+		// the chimney slot (the construction tab's fourth fence slot), over a free top block beside the roof
+		Menu.ButtonActionBuildComponentsConstruction();
+		Slot("uiSelectButtonsFences", 3).OnPointerDown((UnityEngine.EventSystems.PointerEventData)typeof(UIManager).GetField("pointerEventData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MainManager.UIManager));
+		TerrainBlock spot = At(floor, 1, 3, 2);
+		press.TerrainBlockStart = spot;
+		press.TerrainBlockEnd = spot;
+		WorldFixture.RunFrames(2);
+		Assert.True(Build.BuildFurnitureInfoTotal.IsAnyValid());
+		Build.OnFire1Down();
+		Build.OnFire1Up();
+		WorldFixture.RunFrames(3);
+		Assert.Single(Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreChimney && b.TerrainBlock == spot));
+		CloseMenu();
+		CancelBlueprintsSince(found);
+	}
 }

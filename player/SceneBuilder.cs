@@ -118,7 +118,7 @@ public static class SceneBuilder
 		GameObject outer = owner;
 		owner = c.gameObject;
 		building.Add(type);
-		try { Fill(c, 0, level); }
+		try { Fill(c, 0, level); if (SCENE_DATA.TryGetValue(type.Name, out string sceneJson)) { JsonUtility.FromJsonOverwrite(sceneJson, c); } }
 		finally { building.Remove(type); owner = outer; }
 	}
 
@@ -279,6 +279,10 @@ public static class SceneBuilder
 				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : OnHolder(target, f, level) ?? ValueFor(f.FieldType, depth, level, f.Name, length);
 				if (value != null) { f.SetValue(target, value); }
 				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer)) { SetDesignerValue(panel, designer.field, designer.value); }
+				if (value is Transform content && f.Name.StartsWith("Content") && DESIGNER_LEADING_CHILDREN.TryGetValue(t.Name, out int leading))
+				{
+					for (int i = 0; i < leading; i++) { NewObject("Header").transform.SetParent(content, false); }
+				}
 			}
 		}
 	}
@@ -412,8 +416,44 @@ public static class SceneBuilder
 			+ "\"TerrainBlocksNpcJob\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcJob\":[{\"x\":0,\"y\":0,\"z\":1}]}";
 	}
 
+	// The designer's data of a scene part, as JSON over the blank one: the world page's hill kinds for each map size (the
+	// first, the default, has none: a flat map) and the ranges its sliders and a received map's values keep to.
+	static readonly Dictionary<string, string> SCENE_DATA = new Dictionary<string, string>
+	{
+		{ "TerrainMapManager", TerrainPresets() },
+	};
+
+	static string TerrainPresets()
+	{
+		const string HILLS = "[{},"
+			+ "{\"HillDensity\":1,\"HillRange\":2,\"HillThicknessIterations\":3,\"HillThicknessFactor\":0.45,\"HillHeight\":1,\"HillHeightFactor\":0.2,\"HillFragmentIterations\":4,\"HillFragmentFactor\":0.5,\"HillEdgeSmoothIterations\":6,\"HillSmoothIterations\":5},"
+			+ "{\"HillDensity\":2,\"HillRange\":2,\"HillThicknessIterations\":9,\"HillThicknessFactor\":0.45,\"HillHeight\":2,\"HillHeightFactor\":0.2,\"HillFragmentIterations\":4,\"HillFragmentFactor\":0.5,\"HillEdgeSmoothIterations\":6,\"HillSmoothIterations\":5},"
+			+ "{\"HillDensity\":4,\"HillRange\":3,\"HillThicknessIterations\":9,\"HillThicknessFactor\":0.45,\"HillHeight\":3,\"HillHeightFactor\":0.3,\"HillFragmentIterations\":4,\"HillFragmentFactor\":0.5,\"HillEdgeSmoothIterations\":6,\"HillSmoothIterations\":5}]";
+		const string BORDERS = "{\"HillDensityBorder\":{\"x\":0,\"y\":10},\"HillRangeBorder\":{\"x\":0,\"y\":10},\"HillThicknessIterationsBorder\":{\"x\":0,\"y\":20},"
+			+ "\"HillThicknessFactorBorder\":{\"x\":0,\"y\":1},\"HillHeightBorder\":{\"x\":0,\"y\":7},\"HillHeightFactorBorder\":{\"x\":0,\"y\":1},\"HillFragmentIterationsBorder\":{\"x\":0,\"y\":10},"
+			+ "\"HillFragmentFactorBorder\":{\"x\":0,\"y\":1},\"HillEdgeSmoothIterationsBorder\":{\"x\":0,\"y\":10},\"HillSmoothIterationsBorder\":{\"x\":0,\"y\":10},"
+			+ "\"CliffDensityBorder\":{\"x\":0,\"y\":30},\"CliffRangeBorder\":{\"x\":0,\"y\":20},\"CliffSmoothIterationsBorder\":{\"x\":0,\"y\":10},"
+			+ "\"ResourceChunkDensityBorder\":{\"x\":0,\"y\":30},\"ResourceChunkRangeBorder\":{\"x\":0,\"y\":10},\"ResourceChunkThicknessIterationsBorder\":{\"x\":0,\"y\":5},"
+			+ "\"ResourceGroundDensityBorder\":{\"x\":0,\"y\":150},\"ResourceGroundRangeBorder\":{\"x\":0,\"y\":40},\"ResourceGroundThicknessIterationsBorder\":{\"x\":0,\"y\":5},"
+			+ "\"ResourceMineralDensityBorder\":{\"x\":0,\"y\":30},\"ResourceMineralRangeBorder\":{\"x\":0,\"y\":10},\"ResourceMineralThicknessIterationsBorder\":{\"x\":0,\"y\":5}}";
+		List<string> sizes = new List<string>();
+		foreach (string size in new[] { "128", "192", "256", "384" })
+		{
+			sizes.Add("\"TerrainMapStandardHillInfos" + size + "\":" + HILLS + ",\"TerrainMapValueBorderInfo" + size + "\":" + BORDERS);
+		}
+		return "{" + string.Join(",", sizes) + "}";
+	}
+
 	// The designer's lists that the game reads as they stand: the squad menu has a slot for each of the six squads
 	// that AISquadManager gives a player; the lightning strike's sounds are keys of sfx.json.
+	// The top bar's colonist and pet sections hold the designer's leading children (a header each) ahead of the rows,
+	// which the panels' uiTopIndexMod counts.
+	static readonly Dictionary<string, int> DESIGNER_LEADING_CHILDREN = new Dictionary<string, int>
+	{
+		{ "UITopWorkPanelScript", 1 },
+		{ "UITopPetPanelScript", 2 },
+	};
+
 	static readonly Dictionary<string, int> DESIGNER_LIST_LENGTHS = new Dictionary<string, int>
 	{
 		{ "UISquadMenuPanelScript.uiSquadSlots", 6 },

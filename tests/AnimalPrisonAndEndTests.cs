@@ -33,11 +33,16 @@ public class AnimalPrisonAndEndTests
 			// the console drops every command while the server game still loads
 			WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 2000);
 			MainCommandManager.TryApplyCommand("uc1234");
-			// the nest's rabbits build it while awake: earlier tests' game time may have left it evening or night
-			RunClockToDaytime();
-			MainCommandManager.TryApplyCommand("aievent 35 0 0");
-			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-			WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsNest.Count > nests, 2000);
+			// the nest's rabbits build it while awake: earlier tests' game time may have left it evening or night; rabbits
+			// that come near a working colonist fight it and leave, and the next event's rabbits try elsewhere
+			for (int attempt = 0; attempt < 3 && MainManager.BuildingManager.BuildComponentsNest.Count <= nests; attempt++)
+			{
+				RunClockToDaytime();
+				MainCommandManager.TryApplyCommand("aievent 35 0 0");
+				MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+				WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsNest.Count > nests, 1500);
+				MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
+			}
 		}
 		finally
 		{

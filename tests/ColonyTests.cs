@@ -110,7 +110,8 @@ public class ColonyTests
 			WorldFixture.RunFrames(2);
 			Assert.True(npc.NpcStatusController.ContainsSMByServerID(1), "no hungry mood");
 			mood = npc.NpcStatusController.StatusMoodController.TotalMood;
-			WorldFixture.RunFramesUntil(() => food.FinalValue > hungry + 100f, 8000);
+			// fed, and the host's next mood update takes the hungry mood off
+			WorldFixture.RunFramesUntil(() => food.FinalValue > hungry + 100f && !npc.NpcStatusController.ContainsSMByServerID(1), 8000);
 		}
 		finally
 		{
@@ -119,7 +120,7 @@ public class ColonyTests
 		}
 		Assert.True(food.FinalValue > hungry + 100f, "food " + hungry + " -> " + food.FinalValue + "; " + NTTimeManager.TimeAndDateString + " berries " + ItemsInWorld(1200) + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
 		Assert.False(food.IsHungryNpc());
-		Assert.True(npc.NpcStatusController.StatusMoodController.TotalMood > mood, "mood " + mood + " -> " + npc.NpcStatusController.StatusMoodController.TotalMood);
+		Assert.False(npc.NpcStatusController.ContainsSMByServerID(1), "the hungry mood stays; mood " + mood + " -> " + npc.NpcStatusController.StatusMoodController.TotalMood);
 	}
 
 	[Fact]

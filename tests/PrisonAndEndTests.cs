@@ -1,0 +1,93 @@
+// J35: a built bed set to prison on its panel's type drop-down; a raider from the console downed (immo): a colonist's
+// job list on it offers the imprison order.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection(WorldCollection.NAME)]
+public class PrisonAndEndTests
+{
+	readonly WorldFixture world;
+
+	public PrisonAndEndTests(WorldFixture world) { this.world = world; }
+
+	static PlayerBuildController Build => MainManager.MainPlayer.PlayerBuildController;
+	static UIBuildComponentPanelScript Panel => MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript;
+
+	// The build menu's object (as the input file's SetBuildMode), its preview moved over blocks stepping away from the
+	// first colonist until it is valid (no blueprint, building, tree or item of another test there), then Fire1.
+	static void PlaceNearColonist(int itemID, float dx, float dz)
+	{
+		UIGameClickAllowedPanel.IS_ON = true;
+		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
+		MainManager.ModeChangeManager.SetModeBuildMenuMode(PlayerBuildController.MODE.BUILD, BuildingManager.BUILD_TYPE_SECTION.CONSTRUCTION);
+		Build.SetBuildMode(ItemDataBase.GetItemByID<ItemBuildComponent>(itemID));
+		int before = MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count;
+		for (int k = 0; k < 16 && MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count == before; k++)
+		{
+			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx + System.Math.Sign(dx) * 2 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 2 * (k / 4)));
+			MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
+			MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
+			WorldFixture.RunFrames(2);
+			if (!Build.BuildFurnitureInfoTotal.IsAnyValid()) { continue; }
+			Build.OnFire1Down();
+			Build.OnFire1Up();
+			WorldFixture.RunFrames(3);
+		}
+		MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildMenuPanelScript.ButtonActionClose();
+		UIGameClickAllowedPanel.IS_ON = false;
+		Assert.Equal(before + 1, MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count);
+	}
+
+	static T Part<T>(object panel, string field) => (T)panel.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(panel);
+
+	[Fact]
+	public void J35_BedSetToPrisonAndDownedRaiderOffersImprison()
+	{
+		List<BuildComponentBed> beds = MainManager.BuildingManager.BuildComponentsBed;
+		int count = beds.Count;
+		PlaceNearColonist(4000, -5f, 5f);
+		WorldFixture.ReadyColonists(1000, 10);
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		try { WorldFixture.RunFramesUntil(() => beds.Count > count, 6000); }
+		finally { MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00(); }
+		BuildComponentBed bed = beds[count];
+		// the bed's panel: its type drop-down's prison entry
+		MainManager.ModeChangeManager.SetModeBuildComponent(bed);
+		UIDropDownMenu types = Part<UIDropDownMenu>(Panel.UIBedPanelScript, "uiDropDownMenuType");
+		types.ButtonActionItem(Part<List<UIDropDownMenuItem>>(types, "uiDropDownItems")[bed.GetIndexOfBedType(BuildComponentBed.BED_TYPE.PRISON)]);
+		WorldFixture.RunFramesUntil(() => bed.Type == BuildComponentBed.BED_TYPE.PRISON, 20);
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(BuildComponentBed.BED_TYPE.PRISON, bed.Type);
+
+		// a raider from the console, downed
+		MainCommandManager.TryApplyCommand("uc1234");
+		int raids = AINpcManager.aiControllersAttack.Count;
+		MainCommandManager.TryApplyCommand("aievent enemyattack 0");
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		Npc raider = null;
+		try
+		{
+			WorldFixture.RunFramesUntil(() => AINpcManager.aiControllersAttack.Count > raids && AINpcManager.aiControllersAttack.Last().Npcs.Count > 0, 3000);
+			raider = AINpcManager.aiControllersAttack.Last().Npcs[0];
+			StatusManager.ImmobilizeTest(raider);
+			WorldFixture.RunFrames(10);
+			// a colonist's job list on the downed raider: imprison
+			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(NpcManager.NpcsMainPlayer[1], null, raider.NpcStatusController, null, null, null);
+			var slots = Part<List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts");
+			Assert.Contains(slots, s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.IMPRISON);
+			MainManager.NpcJobManager.NpcJobsSelectInfo.Clear(true);
+		}
+		finally
+		{
+			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
+			MainCommandManager.TryApplyCommand("lc");
+		}
+		MainCommandManager.TryApplyCommand("uc1234");
+		MainCommandManager.TryApplyCommand("aievent remove enemyattack");
+		MainCommandManager.TryApplyCommand("lc");
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+}

@@ -1,6 +1,7 @@
 // J15-J20: building from the build menu (J15 walls, fences; J19 destroy); the drag goes through PlayerBuildController's Fire1 handlers and
 // NetworkBuildingManager's message to the host, as the mouse drives them.
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -60,7 +61,14 @@ public class BuildTests
 	internal static (TerrainBlock, TerrainBlock) FreeFloorArea(int dx, int dz, int w, int d)
 	{
 		BuildFloorInfoTotal preview = MainManager.MainPlayer.PlayerBuildController.BuildFoundationInfoTotal;
-		return FreeArea(dx, dz, w, d, tb => tb, () => preview.BuildConstructionInfosSingle.Count == (w + 1) * (d + 1) && preview.BuildConstructionInfosSingle.TrueForAll(i => i.IsBuildingValid));
+		return FreeArea(dx, dz, w, d, tb => tb, () => preview.BuildConstructionInfosSingle.Count == (w + 1) * (d + 1)
+			&& preview.BuildConstructionInfosSingle.TrueForAll(i => i.IsBuildingValid && !Lying(Above(i.TerrainBlock))));
+	}
+
+	// an item on the block (salvage or a drop of another test), which a floor takes but a wall or fence over it does not
+	static bool Lying(TerrainBlock block)
+	{
+		return MainManager.ItemContainerManager.itemContainers.Values.Any(i => TF.GetTerrainBlockByGlobalPosition(i.transform.position) == block);
 	}
 
 	// The same search for any tool: its preview over the blocks that `at` gives for the area's ground blocks is whole.

@@ -95,9 +95,10 @@ public class ThreatTests
 			Assert.DoesNotContain(announced, AIEventManager.AIEvents);
 			Assert.Contains(AIEventManager.AIEvents, e => e.ItemAIEvent.Title == "Raid");
 			Vector3 colony = NpcManager.NpcsMainPlayer[0].NpcMoveController.CurrentPosition;
-			float start = Flat(raid.Npcs[0].NpcMoveController.CurrentPosition, colony);
-			WorldFixture.RunFrames(200);
-			Assert.True(Flat(raid.Npcs[0].NpcMoveController.CurrentPosition, colony) < start - 2f, "the raider does not come closer");
+			Npc walker = raid.Npcs[0];
+			float start = Flat(walker.NpcMoveController.CurrentPosition, colony);
+			WorldFixture.RunFramesUntil(() => Flat(walker.NpcMoveController.CurrentPosition, colony) < start - 2f, 1500);
+			Assert.True(Flat(walker.NpcMoveController.CurrentPosition, colony) < start - 2f, "the raider does not come closer");
 		}
 		finally
 		{

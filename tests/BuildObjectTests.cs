@@ -124,9 +124,10 @@ public class BuildObjectTests
 		// the row's ground blocks, from where the first colonist stands now, where a generator's preview is valid on all five
 		Pick(Menu.ButtonActionBuildComponentsPower, 3);
 		Vector3 origin = NpcManager.NpcsMainPlayer[0].transform.position;
-		float dz = new[] { 11f, -11f, 14f, -14f, 17f, -17f, 20f, -20f }.FirstOrDefault(z => new[] { -2f, -1f, 0f, 1f, 2f }.All(dx => Valid(TF.TerrainBlockTopBlock(Ground(origin, dx, z)))));
-		Assert.NotEqual(0f, dz);
-		TerrainBlock first = Ground(origin, -2f, dz), middle = Ground(origin, 0f, dz), last = Ground(origin, 2f, dz);
+		(float x, float z) row = (from z in new[] { 11f, -11f, 14f, -14f, 17f, -17f, 8f, -8f, 20f, -20f } from x in new[] { 0f, -6f, 6f } select (x, z))
+			.FirstOrDefault(r => new[] { -2f, -1f, 0f, 1f, 2f }.All(dx => Valid(TF.TerrainBlockTopBlock(Ground(origin, r.x + dx, r.z)))));
+		Assert.NotEqual(0f, row.z);
+		TerrainBlock first = Ground(origin, row.x - 2f, row.z), middle = Ground(origin, row.x, row.z), last = Ground(origin, row.x + 2f, row.z);
 		// copper wire for the cable, through the game's console (J40)
 		MainCommandManager.TryApplyCommand("uc1234");
 		MainCommandManager.TryApplyCommand("item 1150 10 " + first.TerrainBlockIndex.x + " " + (first.TerrainBlockIndex.y + 1) + " " + (first.TerrainBlockIndex.z + 2));

@@ -115,7 +115,8 @@ public class BuildMoreTests
 		((List<UIBuildSelectSlotPanelScript>)typeof(UIBuildMenuTabConstructionPanelScript).GetField("uiSelectButtonsStairs", BindingFlags.Instance | BindingFlags.NonPublic)
 			.GetValue(Menu.UIBuildMenuTabConstructionPanelScript))[0].OnPointerDown(Pointer);
 		Assert.IsType<ItemBuildComponentStair>(Build.BuildFurnitureInfoTotal.ItemBuildComponent);
-		TerrainBlock block = Beside(7f, -7f);
+		TerrainBlock block = FreeSpot(-7f);
+		Assert.NotNull(block);
 		Click(block);
 		Menu.ButtonActionClose();
 		UIGameClickAllowedPanel.IS_ON = false;

@@ -45,26 +45,6 @@ public class BuildRoofTests
 		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFloors(null);
 	}
 
-	// The first 3 x 3 ground area from the offset on, stepping away from the colonist, that the floor preview takes whole.
-	static TerrainBlock FreeRoomFloor(int dx, int dz)
-	{
-		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
-		for (int k = 0; k < 8; k++)
-		{
-			for (int j = 0; j < 4; j++)
-			{
-				TerrainBlock start = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx + j * 4, -0.5f, dz + k * 4));
-				press.TerrainBlockStart = start;
-				press.TerrainBlockEnd = At(start, 2, 0, 2);
-				WorldFixture.RunFrames(2);
-				List<BuildConstructionInfoSingle> preview = Build.BuildFoundationInfoTotal.BuildConstructionInfosSingle;
-				if (preview.Count == 9 && preview.TrueForAll(i => i.IsBuildingValid)) { return start; }
-			}
-		}
-		Assert.Fail("no free ground for a room near the colonist");
-		return null;
-	}
-
 	static UIBuildSelectSlotPanelScript Slot(string list, int index)
 	{
 		FieldInfo f = typeof(UIBuildMenuTabConstructionPanelScript).GetField(list, BindingFlags.Instance | BindingFlags.NonPublic);
@@ -92,7 +72,8 @@ public class BuildRoofTests
 	static TerrainBlock WalledRoom(int dx, int dz)
 	{
 		SelectFloor();
-		TerrainBlock floor = FreeRoomFloor(dx, dz);
+		// a 3 x 3 area the floor preview takes whole, with no item lying where a wall goes
+		TerrainBlock floor = BuildTests.FreeFloorArea(dx, dz, 2, 2).Item1;
 		Drag(floor, At(floor, 2, 0, 2));
 		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 0));
 		Drag(At(floor, 0, 1, 0), At(floor, 2, 1, 0));

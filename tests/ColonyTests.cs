@@ -18,39 +18,6 @@ public class ColonyTests
 		return (T)panel.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(panel);
 	}
 
-	// A building placed as the build menu's slot and the mouse's Fire1 place it: build mode for the item, the hovered
-	// block's placement (the first free block near the colonists' start), the blueprint sent to the host; then the
-	// colonists build it at fast speed.
-	static T PlaceAndBuild<T>(int itemID, System.Func<int> count) where T : BuildComponent
-	{
-		WorldFixture.ReadyColonists(1000, 30);
-		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
-		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
-		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
-		Vector3 start = NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(0f, 0.5f, 0f);
-		TerrainBlock block = null;
-		for (int r = 3; r < 12 && block == null; r++)
-		{
-			foreach (Vector3 off in new[] { new Vector3(r, 0, 0), new Vector3(-r, 0, 0), new Vector3(0, 0, r), new Vector3(0, 0, -r) })
-			{
-				TerrainBlock tb = TF.GetTerrainBlockByGlobalPosition(start + off);
-				info.RecalculateTerrainBlockArea(tb, tb);
-				info.RecalculateBuildModeInfosSingle();
-				BuildingManager.CheckBuildFurnitureBlocksValid(info, true);
-				if (info.IsAnyValid()) { block = tb; break; }
-			}
-		}
-		Assert.NotNull(block);
-		int before = count();
-		MainManager.NetworkMainManager.NetworkBuildingManager.SendBuildBuildComponentPresFurniture(info);
-		build.SetMode(PlayerBuildController.MODE.NULL);
-		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-		try { WorldFixture.RunFramesUntil(() => count() > before, 4000); }
-		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
-		Assert.True(count() > before, "not built; " + NTTimeManager.TimeAndDateString + " wood " + ItemsInWorld(1000) + " blueprints " + MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
-		return MainManager.TerrainBlockInfoDataBase.GetEntryAsType<T>(block);
-	}
-
 	static Npc SelectFirstColonist()
 	{
 		MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts[0].ButtonActionNpcName();
@@ -209,7 +176,7 @@ public class ColonyTests
 	public void J26_ColonyNamedOnItsColonyStoneEmptyNameHarmless()
 	{
 		BuildComponentColonyStone stone = MainManager.BuildingManager.BuildComponentsColonyStone.FirstOrDefault()
-			?? PlaceAndBuild<BuildComponentColonyStone>(4160, () => MainManager.BuildingManager.BuildComponentsColonyStone.Count);
+			?? WorldFixture.PlaceAndBuild<BuildComponentColonyStone>(4160, () => MainManager.BuildingManager.BuildComponentsColonyStone.Count);
 		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(stone);
 		UIBCColonyStonePanelScript panel = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCColonyStonePanelScript;
 		Assert.Same(stone, Part<BuildComponentColonyStone>(panel, "BuildComponentColonyStone"));
@@ -243,7 +210,7 @@ public class ColonyTests
 	[Fact]
 	public void J27_WorkbenchQueueAddedEditedMovedDeletedCraftedAndCancelled()
 	{
-		BuildComponentCraft bench = PlaceAndBuild<BuildComponentCraft>(4100, () => MainManager.BuildingManager.BuildComponentsCraft.Count);
+		BuildComponentCraft bench = WorldFixture.PlaceAndBuild<BuildComponentCraft>(4100, () => MainManager.BuildingManager.BuildComponentsCraft.Count);
 		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(bench);
 		UIBuildComponentCraftPanelScript panel = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBuildComponentCraftPanelScript;
 		UIBuildComponentCraftJobSelectPanelScript select = Part<UIBuildComponentCraftJobSelectPanelScript>(panel, "uiBuildComponentCraftJobSelectPanelScript");
@@ -345,7 +312,7 @@ public class ColonyTests
 	public void J27_ResourceBurnerQueueAddedAndDeleted()
 	{
 		BuildComponentResourceBurner burner = MainManager.BuildingManager.BuildComponentsResourceBurner.FirstOrDefault()
-			?? PlaceAndBuild<BuildComponentResourceBurner>(4161, () => MainManager.BuildingManager.BuildComponentsResourceBurner.Count);
+			?? WorldFixture.PlaceAndBuild<BuildComponentResourceBurner>(4161, () => MainManager.BuildingManager.BuildComponentsResourceBurner.Count);
 		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(burner);
 		UIBCResourceBurnerPanelScript panel = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCResourceBurnerPanelScript;
 		ResourceBurnInfo burn = burner.ResourceBurnInfo;
@@ -403,7 +370,7 @@ public class ColonyTests
 			top.ButtonActionSciencePanel();
 			Item door = ItemDataBase.dataBase[4200];
 			Assert.True(ItemExplorationManager.IsItemScieneLocked(door));
-			PlaceAndBuild<BuildComponentScience>(4150, () => MainManager.BuildingManager.BuildComponentsScience.Count);
+			WorldFixture.PlaceAndBuild<BuildComponentScience>(4150, () => MainManager.BuildingManager.BuildComponentsScience.Count);
 			NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
 			try { WorldFixture.RunFramesUntil(() => carpentry.ScienceFieldProgressInfo.IsFinished(), 3000); }
 			finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }

@@ -16,39 +16,6 @@ public class CookingTests
 		return (T)panel.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(panel);
 	}
 
-	// The stove placed as the build menu's slot and Fire1 place it (the first free block near the colonists), then
-	// built by the colonists at fast speed.
-	static BuildComponentCraft PlaceAndBuildStove()
-	{
-		WorldFixture.ReadyColonists(1000, 30);
-		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
-		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[4110]);
-		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
-		Vector3 start = NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(0f, 0.5f, 0f);
-		TerrainBlock block = null;
-		for (int r = 3; r < 12 && block == null; r++)
-		{
-			foreach (Vector3 off in new[] { new Vector3(r, 0, 0), new Vector3(-r, 0, 0), new Vector3(0, 0, r), new Vector3(0, 0, -r) })
-			{
-				TerrainBlock tb = TF.GetTerrainBlockByGlobalPosition(start + off);
-				info.RecalculateTerrainBlockArea(tb, tb);
-				info.RecalculateBuildModeInfosSingle();
-				BuildingManager.CheckBuildFurnitureBlocksValid(info, true);
-				if (info.IsAnyValid()) { block = tb; break; }
-			}
-		}
-		Assert.NotNull(block);
-		System.Func<int> count = () => MainManager.BuildingManager.BuildComponentsCraft.Count;
-		int before = count();
-		MainManager.NetworkMainManager.NetworkBuildingManager.SendBuildBuildComponentPresFurniture(info);
-		build.SetMode(PlayerBuildController.MODE.NULL);
-		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-		try { WorldFixture.RunFramesUntil(() => count() > before, 4000); }
-		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
-		Assert.True(count() > before, "stove not built");
-		return MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentCraft>(block);
-	}
-
 	static int Meals(BuildComponentCraft stove)
 	{
 		return MainManager.ItemContainerManager.itemContainers.Values.Where(c => c != null && c.ItemSlot.ItemUnit.Item != null && c.ItemSlot.ItemUnit.Item.PSIItem.ID == 1250).Sum(c => c.ItemSlot.ItemUnit.Count)
@@ -58,7 +25,7 @@ public class CookingTests
 	[Fact]
 	public void J27_KitchenStoveCooksBerryMealFromQueuedCookJob()
 	{
-		BuildComponentCraft stove = PlaceAndBuildStove();
+		BuildComponentCraft stove = WorldFixture.PlaceAndBuild<BuildComponentCraft>(4110, () => MainManager.BuildingManager.BuildComponentsCraft.Count);
 		Assert.Equal(BuildComponentCraft.COMPONENT_TYPE.KITCHEN, stove.ComponentType);
 		WorldFixture.ReadyColonists(1200, 10);
 

@@ -95,4 +95,37 @@ public class WorldFixture
 		finally { MainCommandManager.TryApplyCommand("lc"); }
 		RunFrames(2);
 	}
+
+	// A building placed as the build menu's slot and the mouse's Fire1 place it: build mode for the item, the hovered
+	// block's placement (the first free block near the colonists' start), the blueprint sent to the host; then the
+	// colonists build it at fast speed.
+	public static T PlaceAndBuild<T>(int itemID, System.Func<int> count) where T : BuildComponent
+	{
+		ReadyColonists(1000, 30);
+		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
+		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
+		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
+		Vector3 start = NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(0f, 0.5f, 0f);
+		TerrainBlock block = null;
+		for (int r = 3; r < 12 && block == null; r++)
+		{
+			foreach (Vector3 off in new[] { new Vector3(r, 0, 0), new Vector3(-r, 0, 0), new Vector3(0, 0, r), new Vector3(0, 0, -r) })
+			{
+				TerrainBlock tb = TF.GetTerrainBlockByGlobalPosition(start + off);
+				info.RecalculateTerrainBlockArea(tb, tb);
+				info.RecalculateBuildModeInfosSingle();
+				BuildingManager.CheckBuildFurnitureBlocksValid(info, true);
+				if (info.IsAnyValid()) { block = tb; break; }
+			}
+		}
+		Assert.NotNull(block);
+		int before = count();
+		MainManager.NetworkMainManager.NetworkBuildingManager.SendBuildBuildComponentPresFurniture(info);
+		build.SetMode(PlayerBuildController.MODE.NULL);
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try { RunFramesUntil(() => count() > before, 4000); }
+		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); RunFrames(2); }
+		Assert.True(count() > before, "not built; " + NTTimeManager.TimeAndDateString + " blueprints " + MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
+		return MainManager.TerrainBlockInfoDataBase.GetEntryAsType<T>(block);
+	}
 }

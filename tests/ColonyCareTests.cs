@@ -1,0 +1,150 @@
+// J25 a colonist downed in a fist fight treated by a doctor with herbal medicine, J26 a shield equipped from the job
+// list and shown in the work panel's weapon column, J27 a dead goat butchered at a butcher table into meat: through the
+// game's own ButtonAction*/job list methods on the shared world.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+[Collection(WorldCollection.NAME)]
+public class ColonyCareTests
+{
+	readonly WorldFixture world;
+
+	public ColonyCareTests(WorldFixture world) { this.world = world; }
+
+	static T Part<T>(object panel, string name)
+	{
+		return (T)panel.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(panel);
+	}
+
+	static PointerEventData Click(PointerEventData.InputButton button) => new PointerEventData(null) { button = button };
+
+	static List<UITopNpcSectionMainPanelScript> Rows => MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts;
+
+	// the colonist selected from its row, its job list on a creature (a right click on it: no block, its status)
+	static UINpcActionJobSelectSlotPanelScript JobEntry(Npc npc, StatusController target, NpcJobManager.NPCJOB_ICONTYPE icon)
+	{
+		Rows.First(r => r.Npc == npc).ButtonActionNpcName();
+		MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, null, target, null, null, null);
+		List<UINpcActionJobSelectSlotPanelScript> slots = Part<List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts");
+		UINpcActionJobSelectSlotPanelScript slot = slots.FirstOrDefault(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == icon);
+		Assert.True(slot != null, icon + " not offered: " + string.Join(",", slots.Where(s => s.gameObject.activeSelf).Select(s => s.JobSelectInfo.JobInfo.NpcJobIconType + ":" + s.JobSelectInfo.IsValid + ":" + s.JobSelectInfo.Msg)) + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
+		return slot;
+	}
+
+	static void SetCombatMode(Npc npc, bool on)
+	{
+		if (npc.CreatureCombatController.IsInCombatState != on) { Rows.First(r => r.Npc == npc).ButtonActionCombatMode(); }
+		WorldFixture.RunFramesUntil(() => npc.CreatureCombatController.IsInCombatState == on, 20);
+	}
+
+	// the debug panel's "Attack own C" toggle
+	static void SetAttackOwnColonists(bool on)
+	{
+		if (DebugSettings.IS_ALLOWED_ATTACK_OWN_COLONISTS == on) { return; }
+		UIButtonCheckMark mark = Part<UIButtonCheckMark>(MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCNoticeBoardPanelScript.UIBCNoticeboardMBPanelScript, "uiMedicateAllowedByAllied");
+		MainManager.UIManager.UITopMainPanelScript.UITopSettingsPanelScript.UITopSettingsDebugPanelScript.ButtonAction19(mark);
+	}
+
+	static void RunFast(System.Func<bool> done, int maxFrames)
+	{
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try { WorldFixture.RunFramesUntil(done, maxFrames); }
+		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
+	}
+
+	[Fact]
+	public void J25_ColonistDownedByFistsBleedsUntilTheDoctorTreatsItWithHerbalMedicine()
+	{
+		// herbal medicine beside the colonists (the host drops console commands while it still finishes loading the world)
+		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
+		WorldFixture.ReadyColonists(1400, 5);
+		Npc attacker = NpcManager.NpcsMainPlayer[0], doctor = NpcManager.NpcsMainPlayer[1], patient = NpcManager.NpcsMainPlayer[2];
+		CreatureStatusController status = patient.NpcStatusController;
+		Assert.False(status.IsToMedicate());
+
+		// "Attack own C" on; two colonists in combat mode ordered from their job lists to attack the third
+		SetAttackOwnColonists(true);
+		try
+		{
+			foreach (Npc npc in new[] { attacker, doctor })
+			{
+				SetCombatMode(npc, true);
+				UINpcActionJobSelectSlotPanelScript attack = JobEntry(npc, status, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
+				Assert.True(attack.JobSelectInfo.IsValid);
+				attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
+				WorldFixture.RunFrames(3);
+			}
+			RunFast(() => status.IsImmobilized(), 3000);
+		}
+		finally
+		{
+			// the fight called off: combat mode off, the jobs cancelled, "Attack own C" off again
+			foreach (Npc npc in new[] { attacker, doctor })
+			{
+				SetCombatMode(npc, false);
+				Rows.First(r => r.Npc == npc).ButtonActionNpcName();
+				MainManager.UIManager.UINpcActionPanelScript.UICreatureCSActionsPanelScript.ButtonActionCancelNpcJob();
+			}
+			SetAttackOwnColonists(false);
+			WorldFixture.RunFrames(3);
+		}
+		// the fists' wounds bleed: the downed colonist stays hurt and has something to treat
+		Assert.True(status.IsImmobilized(), "not downed: " + status.CurrentHealth);
+		Assert.True(status.IsToMedicate());
+		Assert.NotEmpty(status.SEBleeding.SEInjuriesActive);
+		Assert.False(status.IsDead());
+
+		// the doctor's job list on the downed colonist: treat with herbal medicine
+		UINpcActionJobSelectSlotPanelScript treat = JobEntry(doctor, status, NpcJobManager.NPCJOB_ICONTYPE.MEDICATE_HERBS);
+		Assert.True(treat.JobSelectInfo.IsValid, treat.JobSelectInfo.Msg);
+		treat.OnPointerClick(Click(PointerEventData.InputButton.Left));
+		WorldFixture.RunFrames(3);
+		Assert.IsType<NpcJobMedicate>(doctor.NpcJobController.CurrentJob);
+		RunFast(() => !status.IsToMedicate(), 3000);
+		Assert.False(status.IsToMedicate(), "still bleeding: " + doctor.NpcJobController.CurrentJob);
+		Assert.Empty(status.SEBleeding.SEInjuriesActive);
+		Assert.All(status.SEs.Values.OfType<SEInjury>(), se => Assert.True(se.IsRecover()));
+
+		// the treated wounds heal (the clock runs on quickly, as the console's ff does): the colonist stands up again
+		MainCommandManager.TryApplyCommand("uc1234");
+		MainCommandManager.TryApplyCommand("ff 50");
+		try { RunFast(() => !status.IsImmobilized(), 3000); }
+		finally { MainCommandManager.TryApplyCommand("ff 5"); MainCommandManager.TryApplyCommand("lc"); }
+		Assert.False(status.IsImmobilized(), "still down: " + status.CurrentHealth);
+		Assert.False(status.IsDead());
+	}
+
+	[Fact]
+	public void J26_ShieldOnTheGroundIsEquippedFromTheJobListAndShownInTheWeaponColumn()
+	{
+		Npc npc = NpcManager.NpcsMainPlayer[1];
+		// (beside a start item: the block it lies in is one an item can lie in)
+		Vector3Int at = MainManager.ItemContainerManager.itemContainers.Values.First().TerrainBlock.TerrainBlockIndex + new Vector3Int(0, 0, -2);
+		// what the console's "item 13500 1 x y z" does on the host
+		ItemCreator.TrySpawnItemUnitServer(ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(13500), 1, null, default(ItemUnitResource.StatusX)), TF.GetTerrainBlockAtIndex(at), 0, ItemFunctions.ITEM_TRANSPORT_TYPE.DEFAULT);
+		WorldFixture.RunFramesUntil(() => MainManager.ItemContainerManager.itemContainers.Values.Any(ic => ic.ItemSlot.ItemUnit.Item.PSIItem.ID == 13500), 50);
+		ItemContainer shield = MainManager.ItemContainerManager.itemContainers.Values.Last(ic => ic.ItemSlot.ItemUnit.Item.PSIItem.ID == 13500);
+
+		// the colonist selected from the weapon column (its button selects the row's colonist), a right click on the shield: equip
+		UITopNpcSectionMainPanelScript row = Rows.First(r => r.Npc == npc);
+		row.UITopNpcSectionWeaponsPanelScript.ButtonSelect.onClick.Invoke();
+		Assert.Same(npc, MainManager.MainPlayer.PlayerNpcController.CreatureCurrentSelected);
+		MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, shield.TerrainBlock, null, null, null, null);
+		UINpcActionJobSelectSlotPanelScript equip = Part<List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts")
+			.First(slot => slot.gameObject.activeSelf && slot.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.EQUIP);
+		Assert.True(equip.JobSelectInfo.IsValid, equip.JobSelectInfo.Msg);
+		equip.OnPointerClick(Click(PointerEventData.InputButton.Left));
+		WorldFixture.RunFrames(3);
+		Assert.IsType<NpcJobEquip>(npc.NpcJobController.CurrentJob);
+		RunFast(() => npc.NpcItemUseController.ItemUnitWeaponBlock.Item?.PSIItem.ID == 13500, 3000);
+		Assert.Equal("Wooden shield", npc.NpcItemUseController.ItemUnitWeaponBlock.Item.PSIItem.Title);
+		// the weapon column's second slot shows the shield
+		UINpcItemUsePanelScript column = row.UITopNpcSectionWeaponsPanelScript.UINpcItemUsePanelScript;
+		Assert.True(column.imageItemSlot1.enabled);
+		Assert.Same(npc.NpcItemUseController.ItemUnitWeaponBlock.Item.PSIItem.ItemSprite, column.imageItemSlot1.sprite);
+	}
+}

@@ -147,4 +147,95 @@ public class ColonyCareTests
 		Assert.True(column.imageItemSlot1.enabled);
 		Assert.Same(npc.NpcItemUseController.ItemUnitWeaponBlock.Item.PSIItem.ItemSprite, column.imageItemSlot1.sprite);
 	}
+
+	// the table placed as the build menu's slot and Fire1 place it (the first free block near the colonists, searched
+	// with the tool's own preview), then built by the colonists at fast speed
+	static BuildComponentCraft PlaceAndBuild(int itemID)
+	{
+		WorldFixture.ReadyColonists(1000, 30);
+		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
+		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
+		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
+		Vector3 start = NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(0f, 0.5f, 0f);
+		TerrainBlock block = null;
+		for (int r = 3; r < 12 && block == null; r++)
+		{
+			foreach (Vector3 off in new[] { new Vector3(-r, 0, 0), new Vector3(0, 0, -r), new Vector3(r, 0, 0), new Vector3(0, 0, r) })
+			{
+				TerrainBlock tb = TF.GetTerrainBlockByGlobalPosition(start + off);
+				info.RecalculateTerrainBlockArea(tb, tb);
+				info.RecalculateBuildModeInfosSingle();
+				BuildingManager.CheckBuildFurnitureBlocksValid(info, true);
+				if (info.IsAnyValid()) { block = tb; break; }
+			}
+		}
+		Assert.NotNull(block);
+		System.Func<int> count = () => MainManager.BuildingManager.BuildComponentsCraft.Count;
+		int before = count();
+		MainManager.NetworkMainManager.NetworkBuildingManager.SendBuildBuildComponentPresFurniture(info);
+		build.SetMode(PlayerBuildController.MODE.NULL);
+		RunFast(() => count() > before, 4000);
+		Assert.True(count() > before, "table not built");
+		return MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentCraft>(block);
+	}
+
+	static int Meat(BuildComponentCraft table)
+	{
+		return MainManager.ItemContainerManager.itemContainers.Values.Where(c => c != null && c.ItemSlot.ItemUnit.Item != null && c.ItemSlot.ItemUnit.Item.PSIItem.ID == 1210).Sum(c => c.ItemSlot.ItemUnit.Count)
+			+ table.BCI.BCItemSlots.Where(slot => slot.ItemUnit.Item != null && slot.ItemUnit.Item.PSIItem.ID == 1210).Sum(slot => slot.ItemUnit.Count);
+	}
+
+	static void Console(string cmd)
+	{
+		MainCommandManager.TryApplyCommand("uc1234");
+		try { MainCommandManager.TryApplyCommand(cmd); }
+		finally { MainCommandManager.TryApplyCommand("lc"); }
+	}
+
+	[Fact]
+	public void J27_GoatKilledByAColonistIsButcheredAtTheButcherTableIntoRawMeat()
+	{
+		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
+		BuildComponentCraft table = PlaceAndBuild(4120);
+		Assert.Equal(BuildComponentCraft.COMPONENT_TYPE.BUTCHER, table.ComponentType);
+
+		// Add -> Butcher (the type panel's dismantle button) -> "Butcher animal" -> Butcher, as the table's panel does
+		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(table);
+		UIBuildComponentCraftPanelScript panel = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBuildComponentCraftPanelScript;
+		try
+		{
+			panel.ButtonActionAdd();
+			Part<UIBuildComponentCraftJobTypeSelectPanelScript>(panel, "uiBuildComponentCraftJobTypeSelectPanelScript").ButtonActionDismantle();
+			UIBuildComponentCraftJobSelectPanelScript select = Part<UIBuildComponentCraftJobSelectPanelScript>(panel, "uiBuildComponentCraftJobSelectPanelScript");
+			Part<List<UIBuildComponentCraftItemPanelScript>>(select, "uiSlots")
+				.First(slot => slot.gameObject.activeSelf && Part<CraftInfo.CraftItem>(slot, "craftItem").ItemUnit.Item.PSIItem.ID == 1190)
+				.OnPointerClick(Click(PointerEventData.InputButton.Left));
+			panel.uiBuildComponentCraftJobSetButcherPanelScript.ButtonActionCraft();
+			WorldFixture.RunFrames(5);
+		}
+		finally { MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(null); }
+		Assert.Equal(BuildComponentCraft.CRAFT_TYPE.BUTCHER, Assert.Single(table.CraftInfo.CraftJobs).CraftItem.CraftType);
+
+		// a wild herd from the console; the first colonist in combat mode, ordered from its job list to attack a goat
+		int animals = NpcManager.Animals.Count;
+		Console("aievent 75 0 0");
+		WorldFixture.RunFrames(3);
+		Animal goat = NpcManager.Animals.Skip(animals).First(a => a.ItemCreature.PSIItem.ID == 55);
+		Npc hunter = NpcManager.NpcsMainPlayer[0];
+		int meat = Meat(table);
+		SetCombatMode(hunter, true);
+		try
+		{
+			UINpcActionJobSelectSlotPanelScript attack = JobEntry(hunter, goat.AnimalStatusController, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
+			Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
+			attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
+			WorldFixture.RunFrames(3);
+			// the goat killed, a colonist carries it to the table and butchers it: the meat lands in the world
+			RunFast(() => Meat(table) > meat, 8000);
+		}
+		finally { SetCombatMode(hunter, false); }
+		Assert.True(goat.AnimalStatusController.IsDead(), "goat alive: " + goat.AnimalStatusController.State + " " + hunter.NpcJobController.CurrentJob);
+		Assert.True(Meat(table) > meat, "no meat; jobs " + table.CraftInfo.CraftJobs.Count + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
+		Assert.Empty(table.CraftInfo.CraftJobs);
+	}
 }

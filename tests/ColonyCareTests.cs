@@ -230,8 +230,17 @@ public class ColonyCareTests
 			Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
 			attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
 			WorldFixture.RunFrames(3);
+			RunFast(() => goat.AnimalStatusController.IsDead() || goat.AnimalStatusController.IsImmobilized() && !(hunter.NpcJobController.CurrentJob is CreatureJobCombatMelee), 4000);
+			// a goat left downed: the same order on it finishes it off
+			if (!goat.AnimalStatusController.IsDead())
+			{
+				attack = JobEntry(hunter, goat.AnimalStatusController, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
+				Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
+				attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
+				WorldFixture.RunFrames(3);
+			}
 			// the goat killed, a colonist carries it to the table and butchers it: the meat lands in the world
-			RunFast(() => Meat(table) > meat, 8000);
+			RunFast(() => Meat(table) > meat, 6000);
 		}
 		finally { SetCombatMode(hunter, false); }
 		Assert.True(goat.AnimalStatusController.IsDead(), "goat alive: " + goat.AnimalStatusController.State + " " + hunter.NpcJobController.CurrentJob);

@@ -224,6 +224,8 @@ public class ColonyCareTests
 		Npc hunter = NpcManager.NpcsMainPlayer[0];
 		int meat = Meat(table);
 		SetCombatMode(hunter, true);
+		// the clock runs on quickly (the console's ff, as J36 speeds it): the goat is far out at the map's edge
+		Console("ff 20");
 		try
 		{
 			UINpcActionJobSelectSlotPanelScript attack = JobEntry(hunter, goat.AnimalStatusController, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
@@ -242,7 +244,7 @@ public class ColonyCareTests
 			// the goat killed, a colonist carries it to the table and butchers it: the meat lands in the world
 			RunFast(() => Meat(table) > meat, 6000);
 		}
-		finally { SetCombatMode(hunter, false); }
+		finally { Console("ff 5"); SetCombatMode(hunter, false); }
 		Assert.True(goat.AnimalStatusController.IsDead(), "goat alive: " + goat.AnimalStatusController.State + " " + hunter.NpcJobController.CurrentJob);
 		Assert.True(Meat(table) > meat, "no meat; jobs " + table.CraftInfo.CraftJobs.Count + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
 		Assert.Empty(table.CraftInfo.CraftJobs);

@@ -203,11 +203,11 @@ public class ThreatTests
 	public void J29_AttackOrderFromTheJobListWoundsARaider()
 	{
 		EnsureColonyBuilt();
-		int attacks = AINpcManager.aiControllersAttack.Count;
+		// an earlier raid's controller may end in the same frames
+		HashSet<AIControllerNpcAttack> earlier = new HashSet<AIControllerNpcAttack>(AINpcManager.aiControllersAttack);
 		Console("aievent enemyattack 0");
 		WorldFixture.RunFrames(3);
-		Assert.Equal(attacks + 1, AINpcManager.aiControllersAttack.Count);
-		AIControllerNpcAttack raid = AINpcManager.aiControllersAttack.Last();
+		AIControllerNpcAttack raid = Assert.Single(AINpcManager.aiControllersAttack, c => !earlier.Contains(c));
 		Npc raider = raid.Npcs[0];
 		List<UITopNpcSectionMainPanelScript> rows = MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts;
 		System.Func<UITopNpcSectionMainPanelScript> nearest = () => rows.Where(r => r.Npc != null).OrderBy(r => Flat(raider.NpcMoveController.CurrentPosition, r.Npc.NpcMoveController.CurrentPosition)).First();

@@ -384,8 +384,19 @@ public static class SceneBuilder
 			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":1}]}" },
 		// a cable takes no block: colonists build it from the four blocks beside it
 		// a wall stands two blocks high (a roof lies on the storey's top block above it): it takes its block and the one above
+		// (its foot joins the floor below: a foundation-to-wall block over the floor's foundation block, which a door frame beside it needs)
 		{ "BuildComponentPreWall.TerrainBlockBuildInfo", "{\"DefinedBlockedArea\":[{\"x\":0,\"y\":0,\"z\":0}],\"DefinedConnectorArea\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainBlocksWalkable\":[{\"x\":0,\"y\":0,\"z\":0}],"
-			+ "\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0},{\"x\":0,\"y\":1,\"z\":0}],\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}]}" },
+			+ "\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0},{\"x\":0,\"y\":1,\"z\":0}],\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":2}],"
+			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}]}" },
+		{ "BuildComponentPreFoundation.TerrainBlockBuildInfo", "{\"DefinedBlockedArea\":[{\"x\":0,\"y\":0,\"z\":0}],\"DefinedConnectorArea\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainBlocksWalkable\":[{\"x\":0,\"y\":0,\"z\":0}],"
+			+ "\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":1}],"
+			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":0}]}" },
+		// a door frame is a wall's gap: its joint is the block above the doorway (a door-frame block, which a door under it needs),
+		// and colonists walk through the doorway under it; they build it from the doorway's floor or beside it
+		{ "BuildComponentPreDoorFrame.TerrainBlockBuildInfo", "{\"IsRotateEnabled\":true,"
+			+ "\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":1,\"z\":0},\"ConnectorType\":7}],"
+			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":-1,\"z\":0},{\"x\":0,\"y\":-1,\"z\":1},{\"x\":0,\"y\":-1,\"z\":-1},{\"x\":1,\"y\":-1,\"z\":0},{\"x\":-1,\"y\":-1,\"z\":0}],"
+			+ "\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":1},{\"x\":0,\"y\":0,\"z\":-1},{\"x\":0,\"y\":0,\"z\":1},{\"x\":-1,\"y\":0,\"z\":0},{\"x\":1,\"y\":0,\"z\":0}]}" },
 		// a roof tile's block is a roof connector (a chimney stands beside it); a chimney's block is a chimney connector;
 		// each is built from its own block, as a wall is
 		{ "BuildComponentPreRoof.TerrainBlockBuildInfo", "{\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":9}],"
@@ -572,7 +583,9 @@ public static class SceneBuilder
 	{
 		if (t.IsPrimitive || t.IsEnum || t == typeof(string) || building.Contains(t)) { return false; }
 		if (typeof(UnityEngine.Object).IsAssignableFrom(t)) { return !t.IsAbstract; }
-		return t.IsValueType ? t.Namespace == "UnityEngine" || t.IsDefined(typeof(SerializableAttribute), false) : IsSerializableData(t);
+		// data the game makes only from a part (a particle system's sub-systems, made from its particle systems) is none of the designer's
+		return t.IsValueType ? t.Namespace == "UnityEngine" || t.IsDefined(typeof(SerializableAttribute), false)
+			: IsSerializableData(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
 	}
 
 	static object ElementFor(Type t, int depth, int level)

@@ -1,8 +1,10 @@
-// J16: a roof dragged over a walled room from the build menu's roofs tab (area mode, E cycling the height type); the drag goes
-// through PlayerBuildController's Fire1 handlers and NetworkBuildingManager's message to the host, as the mouse drives them.
+// J16: a roof dragged over a walled room from the build menu's roofs tab (area mode, E cycling the height type), J15: a chimney
+// beside it, J17: a door in a wall's door frame; the drags go through PlayerBuildController's Fire1 handlers and
+// NetworkBuildingManager's message to the host, as the mouse drives them, and the colonists build them.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [Collection(WorldCollection.NAME)]
@@ -102,48 +104,91 @@ public class BuildRoofTests
 		return floor;
 	}
 
+	static PointerEventData Pointer => (PointerEventData)typeof(UIManager).GetField("pointerEventData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MainManager.UIManager);
+
+	// A walled room whose front wall's middle is a door frame (wall slot 4): the colonists who build it walk out through the doorway.
+	static TerrainBlock RoomWithDoorway(int dx, int dz)
+	{
+		SelectFloor();
+		TerrainBlock floor = FreeRoomFloor(dx, dz);
+		Drag(floor, At(floor, 2, 0, 2));
+		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 0));
+		Drag(At(floor, 0, 1, 2), At(floor, 2, 1, 2));
+		Drag(At(floor, 0, 1, 0), At(floor, 0, 1, 2));
+		Drag(At(floor, 2, 1, 0), At(floor, 2, 1, 2));
+		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 4));
+		Drag(At(floor, 1, 1, 0), At(floor, 1, 1, 0));
+		return floor;
+	}
+
+	// Build menu → Doors → the wooden door; research unlocks it (J28): its lock is lifted as the finished research lifts it, and
+	// the returned state puts back.
+	static bool PickDoor()
+	{
+		Item door = ItemDataBase.GetItemByID(4200);
+		bool locked = ItemExplorationManager.IsItemScieneWithOutDebugLocked(door);
+		ItemExplorationManager.ChanceItemLockedByScience(door, false, ItemExplorationManager.ITEM_LOCK_TYPE.DEFAULT, 0);
+		UIGameClickAllowedPanel.IS_ON = true;
+		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
+		Menu.ButtonActionBuildComponentsDoors();
+		List<UIBuildSelectSectionPanelScript> sections = (List<UIBuildSelectSectionPanelScript>)typeof(UIBuildMenuTabGeneralPanelScript)
+			.GetField("uiSectionSlots", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Menu.UIBuildMenuTabGeneralPanelScript);
+		sections.Find(x => x.uiBuildSlots.Count > 0 && x.uiBuildSlots[0].LinkedItemBuildComponent?.PSIItem.ID == 4200).uiBuildSlots[0].OnPointerDown(Pointer);
+		Assert.Equal("Wooden door", Build.BuildFurnitureInfoTotal.ItemBuildComponent.PSIItem.Title);
+		return locked;
+	}
+
+	static void RelockDoor(bool locked)
+	{
+		ItemExplorationManager.ChanceItemLockedByScience(ItemDataBase.GetItemByID(4200), locked, ItemExplorationManager.ITEM_LOCK_TYPE.DEFAULT, 0);
+	}
+
+	static void Place(TerrainBlock block)
+	{
+		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
+		press.TerrainBlockStart = block;
+		press.TerrainBlockEnd = block;
+		WorldFixture.RunFrames(2);
+		Build.OnFire1Down();
+		Build.OnFire1Up();
+		WorldFixture.RunFrames(3);
+	}
+
+	// Game time at fast speed until the colonists have built every blueprint this test placed.
+	static void BuildAll(HashSet<BuildComponentPre> found)
+	{
+		WorldFixture.ReadyColonists(1001, 10);
+		WorldFixture.ReadyColonists(1000, 80);
+		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+		try { WorldFixture.RunFramesUntil(() => !Blueprints.Exists(b => !found.Contains(b)), 3000); }
+		finally { MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00(); }
+		List<BuildComponentPre> left = Blueprints.FindAll(b => !found.Contains(b));
+		Assert.True(left.Count == 0, "not built: " + string.Join(", ", left.ConvertAll(b => b.GetType().Name + " " + b.TerrainBlock.TerrainBlockIndex + " full " + b.IsReadyForBuild()))
+			+ "; " + NTTimeManager.TimeAndDateString + " " + string.Join(",", NpcManager.NpcsMainPlayer.ConvertAll(n => n.NpcJobController.CurrentJob + "@" + n.NpcMoveController.GetCurrentTerrainBlock().TerrainBlockIndex)));
+	}
+
 	[Fact]
-	public void J16_RoofDraggedOverAWalledRoomWithEChangingTheHeightBecomesRoofBlueprintsOnTheHost()
+	public void J16_RoofWithEChangingItsHeightAndAChimneyBesideItOverAWalledRoomAreBuiltByTheColonists()
 	{
 		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
-		TerrainBlock floor = WalledRoom(4, 4);
-		Assert.Equal(8, Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreWall).Count);
+		BuildingManager built = MainManager.BuildingManager;
+		int roofs = built.BuildComponentsRoof.Count, chimneys = built.BuildComponentsChimney.Count, walls = built.BuildComponentsWall.Count;
+		TerrainBlock floor = RoomWithDoorway(4, 4);
+		Assert.Equal(7, Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreWall).Count);
+		Assert.Single(Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreDoorFrame));
 		Menu.ButtonActionBuildComponentsRoofs();
 		UIBuildMenuTabRoofPanelScript tab = Menu.UIBuildMenuTabRoofPanelScript;
 		tab.ButtonActionAreaMode(tab.uiAreaModeSlots[0]);
 		Assert.Equal(PlayerBuildController.BC_TYPE.ROOF, Build.BCType);
-		Assert.Equal(BuildRoofManager.ROOFBUILDMODE.STRAIGHT, MainManager.BuildingManager.BuildRoofManager.CurrentRoofBuildMode);
-		BuildRoofManager.ROOFHEIGHTTYPE height = MainManager.BuildingManager.BuildRoofManager.CurrentRoofHeightType;
+		Assert.Equal(BuildRoofManager.ROOFBUILDMODE.STRAIGHT, built.BuildRoofManager.CurrentRoofBuildMode);
+		BuildRoofManager.ROOFHEIGHTTYPE height = built.BuildRoofManager.CurrentRoofHeightType;
 		Build.UpdateE();
-		Assert.NotEqual(height, MainManager.BuildingManager.BuildRoofManager.CurrentRoofHeightType);
-		// the roof lies on the storey's top block, over the walls' tops
+		Assert.NotEqual(height, built.BuildRoofManager.CurrentRoofHeightType);
+		// the roof lies on the storey's top block, over the walls' tops, on the room's first two rows: Fire1 down takes the start
+		// block, the drag then holds the end block while the mouse moves
 		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
 		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
-		press.TerrainBlockStart = At(floor, 0, 3, 0);
-		WorldFixture.RunFrames(2);
-		// Fire1 down takes the start block; the drag then holds the end block while the mouse moves
-		Build.OnFire1Down();
-		press.TerrainBlockEnd = At(floor, 2, 3, 2);
-		WorldFixture.RunFrames(2);
-		Build.OnFire1Up();
-		WorldFixture.RunFrames(3);
-		List<BuildComponentPre> roofs = Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreRoof);
-		Assert.Equal(9, roofs.Count);
-		Assert.All(roofs, r => Assert.Equal(floor.TerrainBlockIndex.y + 3, r.TerrainBlock.TerrainBlockIndex.y));
-		CloseMenu();
-		CancelBlueprintsSince(found);
-	}
-
-	[Fact]
-	public void J15_ChimneyFromConstructionTabStandsBesideARoofOverAWalledRoom()
-	{
-		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
-		TerrainBlock floor = WalledRoom(4, -8);
-		Menu.ButtonActionBuildComponentsRoofs();
-		Menu.UIBuildMenuTabRoofPanelScript.ButtonActionAreaMode(Menu.UIBuildMenuTabRoofPanelScript.uiAreaModeSlots[0]);
-		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
-		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
-		// a roof over the room's first two rows: the third row's top blocks stay free
 		press.TerrainBlockStart = At(floor, 0, 3, 0);
 		WorldFixture.RunFrames(2);
 		Build.OnFire1Down();
@@ -151,10 +196,12 @@ public class BuildRoofTests
 		WorldFixture.RunFrames(2);
 		Build.OnFire1Up();
 		WorldFixture.RunFrames(3);
-		Assert.Equal(6, Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreRoof).Count);
-		// the chimney slot (the construction tab's fourth fence slot), over a free top block beside the roof
+		List<BuildComponentPre> roofPres = Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreRoof);
+		Assert.Equal(6, roofPres.Count);
+		Assert.All(roofPres, r => Assert.Equal(floor.TerrainBlockIndex.y + 3, r.TerrainBlock.TerrainBlockIndex.y));
+		// the chimney slot (the construction tab's fourth fence slot), over the free top block beside the roof
 		Menu.ButtonActionBuildComponentsConstruction();
-		Slot("uiSelectButtonsFences", 3).OnPointerDown((UnityEngine.EventSystems.PointerEventData)typeof(UIManager).GetField("pointerEventData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MainManager.UIManager));
+		Slot("uiSelectButtonsFences", 3).OnPointerDown(Pointer);
 		TerrainBlock spot = At(floor, 1, 3, 2);
 		press.TerrainBlockStart = spot;
 		press.TerrainBlockEnd = spot;
@@ -165,6 +212,65 @@ public class BuildRoofTests
 		WorldFixture.RunFrames(3);
 		Assert.Single(Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreChimney && b.TerrainBlock == spot));
 		CloseMenu();
-		CancelBlueprintsSince(found);
+
+		BuildAll(found);
+		Assert.Equal(walls + 7, built.BuildComponentsWall.Count);
+		Assert.Equal(roofs + 6, built.BuildComponentsRoof.Count);
+		Assert.Contains(built.BuildComponentsRoof, r => r.TerrainBlock == At(floor, 0, 3, 0));
+		Assert.Equal(chimneys + 1, built.BuildComponentsChimney.Count);
+		Assert.Same(spot, built.BuildComponentsChimney[chimneys].TerrainBlock);
+	}
+
+	[Fact]
+	public void J17_DoorPlacedUnderAWallsDoorFrameIsBuiltOnceTheFrameStands()
+	{
+		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
+		BuildingManager built = MainManager.BuildingManager;
+		int frames = built.BuildComponentsDoorFrame.Count, doors = built.BuildComponentsDoor.Count;
+		// a floor row, a wall at each end and the door frame between them
+		SelectFloor();
+		TerrainBlock floor = FreeRoomFloor(-8, 4);
+		Drag(floor, At(floor, 2, 0, 0));
+		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 0));
+		Drag(At(floor, 0, 1, 0), At(floor, 0, 1, 0));
+		Drag(At(floor, 2, 1, 0), At(floor, 2, 1, 0));
+		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 4));
+		TerrainBlock doorway = At(floor, 1, 1, 0);
+		Drag(doorway, doorway);
+		Assert.Single(Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreDoorFrame && b.TerrainBlock == doorway));
+		CloseMenu();
+		bool locked = PickDoor();
+		try
+		{
+			// the door's blueprint waits in the doorway until the colonists have built the frame over it; they build the door from
+			// the block in front of it
+			Place(doorway);
+			Assert.Single(Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreDoor && b.TerrainBlock == doorway));
+			CloseMenu();
+			BuildAll(found);
+		}
+		finally { RelockDoor(locked); }
+		Assert.Equal(frames + 1, built.BuildComponentsDoorFrame.Count);
+		Assert.Equal(doors + 1, built.BuildComponentsDoor.Count);
+		Assert.Same(doorway, built.BuildComponentsDoor[doors].TerrainBlock);
+	}
+
+	[Fact]
+	public void J17_DoorWithoutADoorFrameOverItIsRefused()
+	{
+		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
+		bool locked = PickDoor();
+		try
+		{
+			SelectFloor();
+			TerrainBlock ground = FreeRoomFloor(4, -8);
+			PickDoor();
+			BIC.BICS.Clear();
+			Place(At(ground, 1, 1, 1));
+			Assert.False(Build.BuildFurnitureInfoTotal.IsAnyValid());
+			Assert.Contains(BIC.BUILD_INVALID_REASON.REQ_DF, BIC.BICS);
+			Assert.DoesNotContain(Blueprints, b => !found.Contains(b));
+		}
+		finally { RelockDoor(locked); CloseMenu(); }
 	}
 }

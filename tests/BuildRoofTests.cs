@@ -73,35 +73,10 @@ public class BuildRoofTests
 		return ((List<UIBuildSelectSlotPanelScript>)f.GetValue(Menu.UIBuildMenuTabConstructionPanelScript))[index];
 	}
 
-	// The blueprints a test placed are cancelled as the blueprint panel's destroy button does.
-	static void CancelBlueprintsSince(HashSet<BuildComponentPre> found)
-	{
-		foreach (BuildComponentPre pre in Blueprints.FindAll(b => !found.Contains(b)))
-		{
-			Build.DestroyBuildComponentsInfoTotal.ExecuteOnOneBuildComponentPre(pre);
-		}
-		WorldFixture.RunFramesUntil(() => !Blueprints.Exists(b => !found.Contains(b)), 50);
-		Assert.DoesNotContain(Blueprints, b => !found.Contains(b));
-	}
-
 	static void CloseMenu()
 	{
 		Menu.ButtonActionClose();
 		UIGameClickAllowedPanel.IS_ON = false;
-	}
-
-	// A floor with walls on its four edges: the room's floor corner.
-	static TerrainBlock WalledRoom(int dx, int dz)
-	{
-		SelectFloor();
-		TerrainBlock floor = FreeRoomFloor(dx, dz);
-		Drag(floor, At(floor, 2, 0, 2));
-		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 0));
-		Drag(At(floor, 0, 1, 0), At(floor, 2, 1, 0));
-		Drag(At(floor, 0, 1, 2), At(floor, 2, 1, 2));
-		Drag(At(floor, 0, 1, 0), At(floor, 0, 1, 2));
-		Drag(At(floor, 2, 1, 0), At(floor, 2, 1, 2));
-		return floor;
 	}
 
 	static PointerEventData Pointer => (PointerEventData)typeof(UIManager).GetField("pointerEventData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MainManager.UIManager);
@@ -259,12 +234,13 @@ public class BuildRoofTests
 	public void J17_DoorWithoutADoorFrameOverItIsRefused()
 	{
 		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
+		// free ground, as the floor preview finds it, and the door over its middle
+		SelectFloor();
+		TerrainBlock ground = FreeRoomFloor(4, -8);
+		CloseMenu();
 		bool locked = PickDoor();
 		try
 		{
-			SelectFloor();
-			TerrainBlock ground = FreeRoomFloor(4, -8);
-			PickDoor();
 			BIC.BICS.Clear();
 			Place(At(ground, 1, 1, 1));
 			Assert.False(Build.BuildFurnitureInfoTotal.IsAnyValid());

@@ -128,6 +128,9 @@ public static class SceneBuilder
 	{
 		if (type.Assembly != GAME) { return type.IsAbstract ? null : AsInPrefab(go.AddComponent(type)); }
 		if (parts.Contains(go) || (!IsUIScript(type) && IsOtherKind(go, type))) { return null; }
+		// a cover's listener sits only beside its cover controller (a battlement's, a fence's, which Init wires): another hit
+		// collider (a plant, a creature, a turret) has none
+		if (type.Name == "BuildComponentCoverListener" && !Array.Exists(go.GetComponents<Component>(), c => c.GetType().Name == "BuildComponentCoverController")) { return null; }
 		// a world object with its kind and colliders, asked by a ray's hit (on it or a child collider) for another
 		// world object's kind (a plant for a TerrainRock, a tree for a BuildComponentPre), has none
 		bool hasKind = Array.Exists(go.GetComponents<Component>(), c => c.GetType().Assembly == GAME);

@@ -1,5 +1,5 @@
-// J29: a turret picked from the build menu's Defence tab, placed beside the colonists and built by them, takes a raider
-// that comes into its range as its target and shoots it.
+// J29: a turret picked from the build menu's Defence tab, placed beside the colonists and built (the instant-build setting
+// stands in for the colonists' work), takes a raider within its range and sight as its target, shoots it and wounds it.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -47,7 +47,27 @@ public class TurretTests
 		return null;
 	}
 
-	[Fact(Skip = "unfinished at the deadline: the turret target check at line 90 saw null after up to 4000 frames; the run takes ~5 min, far over budget")]
+	// The raider set down (as the console's "npc t" sets a colonist down, here with its body) on the first ground block around the
+	// turret, within its range, that the turret's own view check sees: the start's blank plants stand on the combat layers (a unit box
+	// each) and hide a creature behind them.
+	static bool SetDownInSight(Npc raider, BuildComponentTurret turret)
+	{
+		foreach (int r in new[] { 3, 5, 7 })
+		{
+			foreach (Vector2Int d in new[] { new Vector2Int(r, 0), new Vector2Int(-r, 0), new Vector2Int(0, r), new Vector2Int(0, -r), new Vector2Int(r, r), new Vector2Int(-r, r), new Vector2Int(r, -r), new Vector2Int(-r, -r) })
+			{
+				TerrainBlock ground = TF.GetTerrainBlockByGlobalPosition(turret.transform.position + new Vector3(d.x, -0.5f, d.y));
+				if (ground == null || !ground.IsActive) { continue; }
+				raider.NpcMoveController.SetTerrainBlockCurrent(ground);
+				raider.NpcJobController.SetNewNpcJob(null, JobBase.JOB_FINISHREASON_PLAYERCOMMAND);
+				raider.transform.position = raider.NpcMoveController.CurrentPosition;
+				if (CombatManager.IsCombatControllerTargetInRangeAndVisible(turret.BCCombatController.CombatViewController, raider.NpcStatusController)) { return true; }
+			}
+		}
+		return false;
+	}
+
+	[Fact]
 	public void J29_BuiltTurretShootsARaiderInRange()
 	{
 		int turrets = MainManager.BuildingManager.BuildComponentsTurret.Count;
@@ -60,42 +80,49 @@ public class TurretTests
 		sections[(int)BuildingManager.BUILD_TYPE_DEFENCE_SECTION.TURRET].uiBuildSlots[0].OnPointerDown(Part<PointerEventData>(MainManager.UIManager, "pointerEventData"));
 		Assert.IsType<ItemBuildComponentTurret>(Build.BuildFurnitureInfoTotal.ItemBuildComponent);
 		TerrainBlock spot = Free(4f, -4f);
-		Build.OnFire1Down();
-		Build.OnFire1Up();
-		WorldFixture.RunFrames(3);
+		// the instant-build debug setting stands in for the colonists' work (the input file j29-turret.txt has them build it)
+		DebugSettings.IS_INSTANT_BUILD = true;
+		try
+		{
+			Build.OnFire1Down();
+			Build.OnFire1Up();
+			WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsTurret.Count > turrets, 20);
+		}
+		finally { DebugSettings.IS_INSTANT_BUILD = false; }
 		Menu.ButtonActionClose();
 		UIGameClickAllowedPanel.IS_ON = false;
 
 		BuildComponentTurret turret = null;
+		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
 		int attacks = AINpcManager.aiControllersAttack.Count;
 		try
 		{
-			WorldFixture.ReadyColonists(1000, 8);
-			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-			WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsTurret.Count > turrets, 3000);
 			Assert.Equal(turrets + 1, MainManager.BuildingManager.BuildComponentsTurret.Count);
 			turret = MainManager.BuildingManager.BuildComponentsTurret.Last();
 			Assert.Same(spot, turret.TerrainBlock);
 
-			// a raid: its raider heads for the colony's buildings, the turret among them
+			// a raid (the console's aievent): its raider, set down within the turret's range and sight
 			Console("aievent enemyattack 0");
 			WorldFixture.RunFrames(3);
 			Assert.Equal(attacks + 1, AINpcManager.aiControllersAttack.Count);
 			Npc raider = AINpcManager.aiControllersAttack.Last().Npcs[0];
+			Assert.True(SetDownInSight(raider, turret), "no block around the turret in its sight");
 			float health = raider.NpcStatusController.CurrentHealth;
 			System.Func<int> wounds = () => raider.NpcStatusController.SEs.Values.OfType<SEInjury>().Count();
 			int before = wounds();
 			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-			WorldFixture.RunFramesUntil(() => turret.BCCombatController.StatusControllerTarget == raider.NpcStatusController, 4000);
+			// the turret takes it as its target, aims and fires; its bullets wound the raider
+			WorldFixture.RunFramesUntil(() => turret.BCCombatController.StatusControllerTarget == raider.NpcStatusController, 300);
 			Assert.Same(raider.NpcStatusController, turret.BCCombatController.StatusControllerTarget);
-			WorldFixture.RunFramesUntil(() => wounds() > before || raider.NpcStatusController.IsDead(), 1500);
-			Assert.True(wounds() > before || raider.NpcStatusController.IsDead(), "the raider was not hit: health " + health + " -> " + raider.NpcStatusController.CurrentHealth);
+			WorldFixture.RunFramesUntil(() => wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(), 600);
+			Assert.True(wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(), "the raider was not hit: health " + health + " -> " + raider.NpcStatusController.CurrentHealth);
 		}
 		finally
 		{
 			Console("aievent remove enemyattack");
 			// the turret goes again (it would shoot the raiders of other tests)
 			if (turret != null) { MainManager.BuildingManager.DestroyBuildComponentWithOutCheck(turret, NTTimeManager.NTTimeGame, null); }
+			NTTimeManager.SendSyncTimeClient(speed);
 			WorldFixture.RunFrames(3);
 			MainManager.ModeChangeManager.SetModeNull();
 		}

@@ -1,6 +1,8 @@
 // J31: a trader caravan arrives (the console's aievent 44), a colonist's talk job reaches it while it wanders (J32's
 // visitor talk: the hunt follows the moved target), the conversation's dialog opens the trade window; a trade the
 // colony cannot pay is refused, a paid one moves the items.
+// J33: the same visitor's quest offer accepted from the quest panel, its slot in the event list opens it again; its give-wood task
+// done in a stockpile, Complete takes the wood and lays the coin reward.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -248,6 +250,81 @@ public class TradeQuestTests
 		{
 			quests.ButtonActionClose();
 			SendAway(npc, caravan, speed);
+		}
+	}
+
+	// the coins lying anywhere in the world (the reward is laid down beside the quest giver or in a trade zone)
+	static int CoinsLying() => MainManager.ItemContainerManager.itemContainers.Values
+		.Where(c => c != null && c.ItemSlot != null && c.ItemSlot.ItemUnit.Item != null && c.ItemSlot.ItemUnit.Item.PSIItem.ID == Settings.ITEMID_CURRENCY)
+		.Sum(c => c.ItemSlot.ItemUnit.Count);
+
+	[Fact]
+	public void J33_VisitorsQuestAcceptedFromQuestPanelShowsTasksAndIsCompletedWithStockpileWoodForItsCoinReward()
+	{
+		TerrainZoneItems stockpile = Stockpile();
+		TerrainBlock pile = stockpile.TerrainBlockZoneAreaDict.Keys.First();
+		Vector3Int p = TF.TerrainBlockTopBlock(pile).TerrainBlockIndex;
+		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
+		UIQuestMainPanelScript quests = MainManager.UIManager.UIQuestMainPanelScript;
+		Npc npc = null;
+		AIControllerNpcGroup caravan = null;
+		try
+		{
+			(Npc talker, Npc trader, AIControllerNpcGroup group, UIDialogPanelScript dialog) = Converse();
+			npc = talker;
+			caravan = group;
+			Answer(dialog, "answer_quest");
+			AIQuestController quest = Part<List<UIQuestSelectSlotPanelScript>>(quests, "uiSlots").First(s => s.gameObject.activeSelf && s.AIQuestController != null).AIQuestController;
+			quests.ButtonActionSelectSlot(quest);
+			quests.ButtonActionAccept();
+			WorldFixture.RunFrames(5);
+			Assert.Equal(AIQuestController.STATE.ACTIVE, quest.State);
+			Assert.Contains(Part<List<UIQuestTaskSlotPanelScript>>(quests, "uiTSSlots"), t => t.gameObject.activeSelf);
+			// the accepted quest's slot in the event list opens the quest panel to complete it
+			quests.ButtonActionClose();
+			MainManager.UIManager.UIEventPanelScript.UIEventSlotPanelScripts.First(e => e.AIEvent is AIEventQuest q && q.AIQuestController == quest)
+				.OnPointerClick(Part<UnityEngine.EventSystems.PointerEventData>(MainManager.UIManager, "pointerEventData"));
+			WorldFixture.RunFrames(2);
+			Assert.True(quests.uiShiftHider.IS_ACTIVE);
+			Assert.Equal(UIQuestMainPanelScript.MODE.QUEST_COMPLETE, quests.Mode);
+			// Back asks before cancelling; No keeps the quest (Yes cancels it: j33-quest.txt)
+			quests.ButtonActionBack();
+			Assert.True(Part<UIShiftHider>(quests, "uiShiftHiderSurePanel").IS_ACTIVE);
+			quests.ButtonActionCancelSureNo();
+			WorldFixture.RunFrames(3);
+			Assert.Contains(quest, AIQuestManager.AIQuestControllers);
+			AIQuestInfoTypeItem task = quest.AIQuestInfoTypeItems[0];
+			int wood = TerrainZoneItems.GetCountOfItemValuesTotal(task.ItemID, NTSettings.MAIN_OWNER_ID);
+			if (wood < task.Count)
+			{
+				// the task not done yet: Complete does nothing, the quest stays
+				quests.ButtonActionAccept();
+				WorldFixture.RunFrames(5);
+				Assert.Contains(quest, AIQuestManager.AIQuestControllers);
+				Assert.Equal(AIQuestController.COMPLETE_STATE.NULL, quest.CompleteState);
+				// the task: the wood brought into the stockpile (the console's item command)
+				Console("item " + task.ItemID + " " + (task.Count - wood) + " " + p.x + " " + p.y + " " + p.z);
+			}
+			WorldFixture.RunFramesUntil(() => quest.CompleteState == AIQuestController.COMPLETE_STATE.COMPLETED, 300);
+			Assert.Equal(AIQuestController.COMPLETE_STATE.COMPLETED, quest.CompleteState);
+
+			// Complete: the wood is handed over (taken from the stockpile), the coins laid down, the quest gone
+			wood = TerrainZoneItems.GetCountOfItemValuesTotal(task.ItemID, NTSettings.MAIN_OWNER_ID);
+			int coins = CoinsLying();
+			quests.ButtonActionAccept();
+			WorldFixture.RunFramesUntil(() => !AIQuestManager.AIQuestControllers.Contains(quest), 50);
+			Assert.DoesNotContain(quest, AIQuestManager.AIQuestControllers);
+			Assert.Equal(wood - task.Count, TerrainZoneItems.GetCountOfItemValuesTotal(task.ItemID, NTSettings.MAIN_OWNER_ID));
+			Assert.Equal(coins + quest.CurrencyCount, CoinsLying());
+		}
+		finally
+		{
+			quests.ButtonActionClose();
+			SendAway(npc, caravan, speed);
+			Assert.True(Player.PlayerZoneController.TrySetTerrainZoneSelectedFromTerrainBlock(pile));
+			Player.PlayerZoneController.ButtonDeleteActionYes();
+			MainManager.ModeChangeManager.SetModeNull();
+			WorldFixture.RunFrames(2);
 		}
 	}
 }

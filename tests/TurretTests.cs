@@ -93,6 +93,7 @@ public class TurretTests
 		UIGameClickAllowedPanel.IS_ON = false;
 
 		BuildComponentTurret turret = null;
+		Npc raider = null;
 		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
 		int attacks = AINpcManager.aiControllersAttack.Count;
 		try
@@ -105,7 +106,7 @@ public class TurretTests
 			Console("aievent enemyattack 0");
 			WorldFixture.RunFrames(3);
 			Assert.Equal(attacks + 1, AINpcManager.aiControllersAttack.Count);
-			Npc raider = AINpcManager.aiControllersAttack.Last().Npcs[0];
+			raider = AINpcManager.aiControllersAttack.Last().Npcs[0];
 			Assert.True(SetDownInSight(raider, turret), "no block around the turret in its sight");
 			float health = raider.NpcStatusController.CurrentHealth;
 			System.Func<int> wounds = () => raider.NpcStatusController.SEs.Values.OfType<SEInjury>().Count();
@@ -119,9 +120,17 @@ public class TurretTests
 		}
 		finally
 		{
+			// the raid ends: its (wounded) raider leaves the shared game (the console's kill), so the next raid can start
+			if (raider != null) { Console("kill " + raider.NTIdentity.ID); }
 			Console("aievent remove enemyattack");
-			// the turret goes again (it would shoot the raiders of other tests)
-			if (turret != null) { MainManager.BuildingManager.DestroyBuildComponentWithOutCheck(turret, NTTimeManager.NTTimeGame, null); }
+			WorldFixture.RunFramesUntil(() => AINpcManager.aiControllersAttack.Count <= attacks, 300);
+			// the turret goes again (it would shoot the raiders of other tests), and with it the raiders' map points around it (as the
+			// build paths update them after a removal), so a later raid heads for the colony's own buildings
+			if (turret != null)
+			{
+				MainManager.BuildingManager.DestroyBuildComponentWithOutCheck(turret, NTTimeManager.NTTimeGame, null);
+				AIMapPointStructureManager.ExecuteUpdate();
+			}
 			NTTimeManager.SendSyncTimeClient(speed);
 			WorldFixture.RunFrames(3);
 			MainManager.ModeChangeManager.SetModeNull();

@@ -1,0 +1,139 @@
+// J29: a turret picked from the build menu's Defence tab, placed beside the colonists and built (the instant-build setting
+// stands in for the colonists' work), takes a raider within its range and sight as its target, shoots it and wounds it.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+[Collection(WorldCollection.NAME)]
+public class TurretTests
+{
+	readonly WorldFixture world;
+
+	public TurretTests(WorldFixture world) { this.world = world; }
+
+	static UIBuildMenuPanelScript Menu => MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildMenuPanelScript;
+	static PlayerBuildController Build => MainManager.MainPlayer.PlayerBuildController;
+
+	static T Part<T>(object panel, string field) => (T)panel.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+
+	static void Console(string cmd)
+	{
+		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
+		MainCommandManager.TryApplyCommand("uc1234");
+		try { MainCommandManager.TryApplyCommand(cmd); }
+		finally { MainCommandManager.TryApplyCommand("lc"); }
+	}
+
+	static bool Valid(TerrainBlock block)
+	{
+		MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
+		MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
+		WorldFixture.RunFrames(2);
+		return Build.BuildFurnitureInfoTotal.IsAnyValid();
+	}
+
+	// The first block from the offset on, stepping away from the colonist, where the turret's preview is valid.
+	static TerrainBlock Free(float dx, float dz)
+	{
+		for (int k = 0; k < 12; k++)
+		{
+			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx + System.Math.Sign(dx) * 3 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 3 * (k / 4)));
+			if (Valid(block)) { return block; }
+		}
+		Assert.Fail("no free block near the colonist");
+		return null;
+	}
+
+	// The raider set down (as the console's "npc t" sets a colonist down, here with its body) on the first ground block around the
+	// turret, within its range, that the turret's own view check sees: the start's blank plants stand on the combat layers (a unit box
+	// each) and hide a creature behind them.
+	static bool SetDownInSight(Npc raider, BuildComponentTurret turret)
+	{
+		foreach (int r in new[] { 3, 5, 7 })
+		{
+			foreach (Vector2Int d in new[] { new Vector2Int(r, 0), new Vector2Int(-r, 0), new Vector2Int(0, r), new Vector2Int(0, -r), new Vector2Int(r, r), new Vector2Int(-r, r), new Vector2Int(r, -r), new Vector2Int(-r, -r) })
+			{
+				TerrainBlock ground = TF.GetTerrainBlockByGlobalPosition(turret.transform.position + new Vector3(d.x, -0.5f, d.y));
+				if (ground == null || !ground.IsActive) { continue; }
+				raider.NpcMoveController.SetTerrainBlockCurrent(ground);
+				raider.NpcJobController.SetNewNpcJob(null, JobBase.JOB_FINISHREASON_PLAYERCOMMAND);
+				raider.transform.position = raider.NpcMoveController.CurrentPosition;
+				if (CombatManager.IsCombatControllerTargetInRangeAndVisible(turret.BCCombatController.CombatViewController, raider.NpcStatusController)) { return true; }
+			}
+		}
+		return false;
+	}
+
+	[Fact]
+	public void J29_BuiltTurretShootsARaiderInRange()
+	{
+		int turrets = MainManager.BuildingManager.BuildComponentsTurret.Count;
+		// Defence tab, its turret section's first slot, with the pointer over the game world
+		UIGameClickAllowedPanel.IS_ON = true;
+		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
+		Menu.ButtonActionBuildComponentsDefense();
+		List<UIBuildSelectSectionPanelScript> sections = Part<List<UIBuildSelectSectionPanelScript>>(Menu.UIBuildMenuTabGeneralPanelScript, "uiSectionSlots");
+		sections[(int)BuildingManager.BUILD_TYPE_DEFENCE_SECTION.TURRET].uiBuildSlots[0].OnPointerDown(Part<PointerEventData>(MainManager.UIManager, "pointerEventData"));
+		Assert.IsType<ItemBuildComponentTurret>(Build.BuildFurnitureInfoTotal.ItemBuildComponent);
+		TerrainBlock spot = Free(4f, -4f);
+		// the instant-build debug setting stands in for the colonists' work (the input file j29-turret.txt has them build it)
+		DebugSettings.IS_INSTANT_BUILD = true;
+		try
+		{
+			Build.OnFire1Down();
+			Build.OnFire1Up();
+			WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsTurret.Count > turrets, 20);
+		}
+		finally { DebugSettings.IS_INSTANT_BUILD = false; }
+		Menu.ButtonActionClose();
+		UIGameClickAllowedPanel.IS_ON = false;
+
+		BuildComponentTurret turret = null;
+		Npc raider = null;
+		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
+		int attacks = AINpcManager.aiControllersAttack.Count;
+		try
+		{
+			Assert.Equal(turrets + 1, MainManager.BuildingManager.BuildComponentsTurret.Count);
+			turret = MainManager.BuildingManager.BuildComponentsTurret.Last();
+			Assert.Same(spot, turret.TerrainBlock);
+
+			// a raid (the console's aievent): its raider, set down within the turret's range and sight
+			Console("aievent enemyattack 0");
+			WorldFixture.RunFrames(3);
+			Assert.Equal(attacks + 1, AINpcManager.aiControllersAttack.Count);
+			raider = AINpcManager.aiControllersAttack.Last().Npcs[0];
+			Assert.True(SetDownInSight(raider, turret), "no block around the turret in its sight");
+			float health = raider.NpcStatusController.CurrentHealth;
+			System.Func<int> wounds = () => raider.NpcStatusController.SEs.Values.OfType<SEInjury>().Count();
+			int before = wounds();
+			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
+			// the turret takes it as its target, aims and fires; its bullets wound the raider
+			WorldFixture.RunFramesUntil(() => turret.BCCombatController.StatusControllerTarget == raider.NpcStatusController, 300);
+			Assert.Same(raider.NpcStatusController, turret.BCCombatController.StatusControllerTarget);
+			WorldFixture.RunFramesUntil(() => wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(), 600);
+			Assert.True(wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(), "the raider was not hit: health " + health + " -> " + raider.NpcStatusController.CurrentHealth);
+		}
+		finally
+		{
+			// the raid ends: its (wounded) raider leaves the shared game (the console's kill), so the next raid can start
+			if (raider != null) { Console("kill " + raider.NTIdentity.ID); }
+			Console("aievent remove enemyattack");
+			WorldFixture.RunFramesUntil(() => AINpcManager.aiControllersAttack.Count <= attacks, 300);
+			// the turret goes again (it would shoot the raiders of other tests), and with it the raiders' map points around it (as the
+			// build paths update them after a removal), so a later raid heads for the colony's own buildings
+			if (turret != null)
+			{
+				MainManager.BuildingManager.DestroyBuildComponentWithOutCheck(turret, NTTimeManager.NTTimeGame, null);
+				AIMapPointStructureManager.ExecuteUpdate();
+			}
+			NTTimeManager.SendSyncTimeClient(speed);
+			WorldFixture.RunFrames(3);
+			MainManager.ModeChangeManager.SetModeNull();
+		}
+	}
+}

@@ -1,5 +1,6 @@
 // J35: a built bed set to prison on its panel's type drop-down; a raider from the console downed (immo): a colonist's
-// job list on it offers the imprison order.
+// job list on it offers the imprison order, the colonist carries him to the prison bed; the bed's slot opens the
+// prisoner's panel (meal and medicine levels, feeding times), and the job list on the prisoner offers the interactions.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -44,7 +45,7 @@ public class PrisonAndEndTests
 	static T Part<T>(object panel, string field) => (T)panel.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(panel);
 
 	[Fact]
-	public void J35_BedSetToPrisonAndDownedRaiderOffersImprison()
+	public void J35_DownedRaiderImprisonedThenPrisonerPanelSetsCareAndOffersInteractions()
 	{
 		List<BuildComponentBed> beds = MainManager.BuildingManager.BuildComponentsBed;
 		int count = beds.Count;
@@ -68,26 +69,79 @@ public class PrisonAndEndTests
 		MainCommandManager.TryApplyCommand("aievent enemyattack 0");
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 		Npc raider = null;
+		Npc colonist = NpcManager.NpcsMainPlayer[1];
+		UINpcActionJobSelectPanelScript jobPanel = MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript;
+		var slots = Part<List<UINpcActionJobSelectSlotPanelScript>>(jobPanel, "uiNpcActionJobSelectSlotPanelScripts");
 		try
 		{
 			WorldFixture.RunFramesUntil(() => AINpcManager.aiControllersAttack.Count > raids && AINpcManager.aiControllersAttack.Last().Npcs.Count > 0, 3000);
 			raider = AINpcManager.aiControllersAttack.Last().Npcs[0];
 			StatusManager.ImmobilizeTest(raider);
 			WorldFixture.RunFrames(10);
-			// a colonist's job list on the downed raider: imprison
-			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(NpcManager.NpcsMainPlayer[1], null, raider.NpcStatusController, null, null, null);
-			var slots = Part<List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts");
-			Assert.Contains(slots, s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.IMPRISON);
-			MainManager.NpcJobManager.NpcJobsSelectInfo.Clear(true);
+			// a colonist's job list on the downed raider: imprison, clicked; he carries the raider to the prison bed
+			jobPanel.ReInit(colonist);
+			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(colonist, null, raider.NpcStatusController, null, null, null);
+			UINpcActionJobSelectSlotPanelScript imprison = slots.Find(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.IMPRISON);
+			Assert.NotNull(imprison);
+			imprison.OnPointerClick(null);
+			WorldFixture.RunFramesUntil(() => bed.BedSlots[0].ReferencedNpc == raider, 4000);
 		}
 		finally
 		{
 			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
+			MainManager.NpcJobManager.NpcJobsSelectInfo.Clear(true);
+		}
+		try
+		{
+			Assert.Same(raider, bed.BedSlots[0].ReferencedNpc);
+			Assert.True(raider.NpcPrisonerController.IsNpcImprisoned());
+			// the bed's slot opens the prisoner's panel: meal level, medicine level, a feeding time
+			NpcPrisonerController prisoner = raider.NpcPrisonerController;
+			bool meal1 = prisoner.MealLevelAllowed1, medicine2 = prisoner.MedicinLevelAllowed2, time1 = prisoner.FoodTimeSlot1.IsEnabled;
+			string time0 = prisoner.FoodTimeSlot0.CreateTimeString();
+			MainManager.ModeChangeManager.SetModeBuildComponent(bed);
+			Panel.UIBedPanelScript.ButtonActionSelect(0);
+			UIPrisonerInfoPanelScript info = MainManager.UIManager.UIPrisonerInfoPanelScript;
+			Assert.Same(raider, info.Npc);
+			info.ButtonActionMealLevelAllowed1();
+			info.ButtonActionMedicineLevelAllowed2();
+			info.ButtonActionFoodTime1Enabled();
+			info.ButtonActionFoodTime0Hours(1);
+			WorldFixture.RunFrames(5);
+			info.ButtonActionClose();
+			MainManager.ModeChangeManager.SetModeNull();
+			Assert.Equal(!meal1, prisoner.MealLevelAllowed1);
+			Assert.Equal(!medicine2, prisoner.MedicinLevelAllowed2);
+			Assert.Equal(!time1, prisoner.FoodTimeSlot1.IsEnabled);
+			Assert.NotEqual(time0, prisoner.FoodTimeSlot0.CreateTimeString());
+			// the job list on the prisoner: while he is still down (immobilized) no interaction is offered; once he is
+			// up again (the console's alive, game time stopped so the run-away check cannot come): let free, recruit
+			jobPanel.ReInit(colonist);
+			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(colonist, null, raider.NpcStatusController, null, null, null);
+			if (!raider.NpcStatusController.IsAlive())
+			{
+				Assert.DoesNotContain(slots, s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.INTERACT_PRISONER_LETFREE);
+				MainCommandManager.TryApplyCommand("uc1234");
+				MainCommandManager.TryApplyCommand("alive " + raider.NTIdentity.ID);
+				MainCommandManager.TryApplyCommand("lc");
+				WorldFixture.RunFramesUntil(() => raider.NpcStatusController.IsAlive(), 20);
+			}
+			Assert.True(raider.NpcPrisonerController.IsNpcImprisoned());
+			jobPanel.ReInit(colonist);
+			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(colonist, null, raider.NpcStatusController, null, null, null);
+			Assert.Contains(slots, s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.INTERACT_PRISONER_LETFREE);
+			Assert.Contains(slots, s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.INTERACT_PRISONER_JOIN);
+		}
+		finally
+		{
+			MainManager.NpcJobManager.NpcJobsSelectInfo.Clear(true);
+			MainManager.ModeChangeManager.SetModeNull();
+			// the prisoner (in a bed in the open, so he would run off once game time runs) and the raid are removed
+			MainCommandManager.TryApplyCommand("uc1234");
+			if (raider != null) { MainCommandManager.TryApplyCommand("kill " + raider.NTIdentity.ID); }
+			MainCommandManager.TryApplyCommand("aievent remove enemyattack");
 			MainCommandManager.TryApplyCommand("lc");
 		}
-		MainCommandManager.TryApplyCommand("uc1234");
-		MainCommandManager.TryApplyCommand("aievent remove enemyattack");
-		MainCommandManager.TryApplyCommand("lc");
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}
 }

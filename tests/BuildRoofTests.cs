@@ -185,7 +185,7 @@ public class BuildRoofTests
 		int frames = built.BuildComponentsDoorFrame.Count, doors = built.BuildComponentsDoor.Count;
 		// a floor row, a wall at each end and the door frame between them
 		SelectFloor();
-		TerrainBlock floor = FreeRoomFloor(-8, 4);
+		TerrainBlock floor = BuildTests.FreeFloorArea(-8, 4, 2, 2).Item1;
 		Drag(floor, At(floor, 2, 0, 0));
 		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 0));
 		Drag(At(floor, 0, 1, 0), At(floor, 0, 1, 0));
@@ -217,7 +217,7 @@ public class BuildRoofTests
 		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
 		// free ground, as the floor preview finds it, and the door over its middle
 		SelectFloor();
-		TerrainBlock ground = FreeRoomFloor(4, -8);
+		TerrainBlock ground = BuildTests.FreeFloorArea(4, -8, 2, 2).Item1;
 		CloseMenu();
 		bool locked = PickDoor();
 		try

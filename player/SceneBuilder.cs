@@ -457,6 +457,8 @@ public static class SceneBuilder
 	static readonly Dictionary<string, int> DESIGNER_LIST_LENGTHS = new Dictionary<string, int>
 	{
 		{ "UISquadMenuPanelScript.uiSquadSlots", 6 },
+		// the space program's crew seats: every seat must be filled for the launch
+		{ "SPNpcsInfo.SPNpcSlots", 2 },
 	};
 
 	// The designer's points by holder and field: a roof side's connector heights (left, middle, right) by side type,

@@ -1,0 +1,108 @@
+// J37: the space-program complex and its long distance communication system placed from the build menu and built;
+// colonists build its three modules and refuel it; the panel's main button opens the end event, whose option starts
+// test 1: its wave (a raid) comes, and once the raid is gone the test phase ends.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection(WorldCollection.NAME)]
+public class EndGameTests
+{
+	readonly WorldFixture world;
+
+	public EndGameTests(WorldFixture world) { this.world = world; }
+
+	static void Console(string cmd)
+	{
+		MainCommandManager.TryApplyCommand("uc1234");
+		try { MainCommandManager.TryApplyCommand(cmd); }
+		finally { MainCommandManager.TryApplyCommand("lc"); }
+	}
+
+	// the item's build mode over the first free spot beside the first colonist, sent as the Fire1 release sends it
+	static TerrainBlock Place(int itemID)
+	{
+		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
+		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
+		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
+		Vector3 start = NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(0f, 0.5f, 0f);
+		TerrainBlock block = null;
+		for (int r = 3; r < 12 && block == null; r++)
+		{
+			foreach (Vector3 off in new[] { new Vector3(r, 0, 0), new Vector3(-r, 0, 0), new Vector3(0, 0, r), new Vector3(0, 0, -r) })
+			{
+				TerrainBlock tb = TF.GetTerrainBlockByGlobalPosition(start + off);
+				info.RecalculateTerrainBlockArea(tb, tb);
+				info.RecalculateBuildModeInfosSingle();
+				BuildingManager.CheckBuildFurnitureBlocksValid(info, true);
+				if (info.IsAnyValid()) { block = tb; break; }
+			}
+		}
+		Assert.NotNull(block);
+		MainManager.NetworkMainManager.NetworkBuildingManager.SendBuildBuildComponentPresFurniture(info);
+		build.SetMode(PlayerBuildController.MODE.NULL);
+		WorldFixture.RunFrames(3);
+		return block;
+	}
+
+	[Fact]
+	public void J37_SpaceProgramBuiltAndItsMainButtonStartsTheEndEventWave()
+	{
+		AIEndEventManager.AIEndEventController controller = AIEndEventManager.AIEndEventControllers[NTSettings.MAIN_OWNER_ID];
+		WorldFixture.ReadyColonists(1000, 30);
+		Place(4600);
+		Place(4601);
+		BuildComponentSpaceProgram sp = null;
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try
+		{
+			// built, then its modules built in turn and refuelled by the colonists: the end event follows each step
+			WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsSpaceProgram.Count > 0 && MainManager.BuildingManager.BuildComponentsRadioComponent.Count > 0, 6000);
+			sp = MainManager.BuildingManager.BuildComponentsSpaceProgram.Single();
+			Assert.Equal(BuildComponentRadioComponent.TYPE.LDCS, MainManager.BuildingManager.BuildComponentsRadioComponent.Single().Type);
+			Assert.Equal(AIEndEventManager.SP_STATE.BUILD_THRUSTERS, controller.State);
+			Assert.IsType<AIEventEndEvent>(AIEventManager.GetAIEventByID(controller.CurrentAIEventID));
+			WorldFixture.RunFramesUntil(() => sp.State == AIEndEventManager.SP_STATE.START_TEST_0, 8000);
+			Assert.Equal(AIEndEventManager.SP_STATE.START_TEST_0, controller.State);
+			Assert.True(sp.SPTestPrepareInfoAll.IsStartTestPhaseValid());
+
+			// the panel's main button opens the end event; its option starts test 1 with the data's wave
+			MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(sp);
+			MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCSpaceProgramPanelScript.ButtonActionMain();
+			UIEventInfoPanelScript info = MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript;
+			Assert.True(info.uiShiftHider.IS_ACTIVE);
+			Assert.Same(AIEventManager.GetAIEventByID(controller.CurrentAIEventID), info.AIEvent);
+			int raids = AINpcManager.aiControllersAttack.Count;
+			info.ButtonActionOptionSlot((byte)AIEventEndEvent.COMMAND_TYPE.TRY_START);
+			WorldFixture.RunFrames(3);
+			Assert.Equal(AIEndEventManager.SP_STATE.WAIT_TEST_0, controller.State);
+			Assert.Equal(AIEndEventManager.SP_STATE.WAIT_TEST_0, sp.State);
+			AIEndEventManager.AIEndEventDefendStateController wave = controller.AIEndEventDefendController.AIEndEventDefendStateControllers.Single();
+			Assert.Equal(AIEndEventManager.AIEndEventDefendStateController.TYPE.ENEMY_ATTACK, wave.Type);
+			WorldFixture.RunFramesUntil(() => wave.State != AIEndEventManager.AIEndEventDefendStateController.STATE.WAITING, 2000);
+			Assert.Equal(AIEndEventManager.AIEndEventDefendStateController.STATE.RUNNING, wave.State);
+			Assert.IsType<AIEventEnemyAttack>(AIEventManager.GetAIEventByID(wave.LinkedAIEventID));
+			Assert.True(AINpcManager.aiControllersAttack.Count > raids);
+
+			// the raid gone, the phase is over: test 2 is offered
+			Console("aievent remove enemyattack");
+			WorldFixture.RunFramesUntil(() => controller.State != AIEndEventManager.SP_STATE.WAIT_TEST_0, 2000);
+			Assert.Equal(AIEndEventManager.SP_STATE.START_TEST_1, controller.State);
+			Assert.Equal(AIEndEventManager.SP_STATE.START_TEST_1, sp.State);
+		}
+		finally
+		{
+			NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP);
+			Console("aievent remove enemyattack");
+			MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(null);
+			MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.ButtonActionClose();
+			// the complex and its system taken down again, so that no later wave comes
+			foreach (BuildComponent bc in MainManager.BuildingManager.BuildComponentsSpaceProgram.Cast<BuildComponent>().Concat(MainManager.BuildingManager.BuildComponentsRadioComponent).ToList())
+			{
+				MainManager.BuildingManager.DestroyBuildComponentWithOutCheck(bc, NTTimeManager.NTTimeGame, null);
+			}
+			WorldFixture.RunFrames(3);
+		}
+		Assert.Equal(AIEndEventManager.SP_STATE.NULL, controller.State);
+	}
+}

@@ -1,6 +1,8 @@
 // J37: the space-program complex and its long distance communication system placed from the build menu and built;
 // colonists build its three modules and refuel it; the panel's main button opens the end event, whose option starts
 // test 1: its wave (a raid) comes, and once the raid is gone the test phase ends.
+// J37 demo event: a demo monument (the colony stone's demo kind) built; its panel's demo-event button opens the demo
+// event, whose option starts the first wave on the monument.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -104,5 +106,53 @@ public class EndGameTests
 			WorldFixture.RunFrames(3);
 		}
 		Assert.Equal(AIEndEventManager.SP_STATE.NULL, controller.State);
+	}
+
+	[Fact]
+	public void J37_DemoMonumentsButtonStartsTheDemoEventWave()
+	{
+		AIEndEventManager.AIDemoEndEventController controller = AIEndEventManager.AIDemoEndEventControllers[NTSettings.MAIN_OWNER_ID];
+		WorldFixture.ReadyColonists(1000, 10);
+		Place(4164);
+		System.Func<BuildComponentColonyStone> monument = () => AIEndEventManager.GetBuildComponentDemoMonument(NTSettings.MAIN_OWNER_ID);
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try
+		{
+			// built: the demo event is offered and the monument holds its sword
+			WorldFixture.RunFramesUntil(() => monument() != null, 6000);
+			Assert.NotNull(monument());
+			Assert.Equal(AIEndEventManager.DEMO_STATE.START_ENDEVENT_0, controller.State);
+			Assert.Equal(12125, monument().BCI.BCItemSlots[0].ItemUnit.Item.PSIItem.ID);
+
+			// the stone's panel: the demo-event button opens the event, its option starts the first wave
+			MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(monument());
+			MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCColonyStonePanelScript.ButtonActionStartDemoEvent();
+			UIEventInfoPanelScript info = MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript;
+			Assert.True(info.uiShiftHider.IS_ACTIVE);
+			Assert.Same(AIEventManager.GetAIEventByID(controller.CurrentAIEventID), info.AIEvent);
+			info.ButtonActionOptionSlot((byte)AIEventEndEvent.COMMAND_TYPE.TRY_START);
+			WorldFixture.RunFrames(3);
+			Assert.Equal(AIEndEventManager.DEMO_STATE.WAIT_ENDEVENT_0, controller.State);
+			Assert.Equal(AIEndEventManager.DEMO_STATE.WAIT_ENDEVENT_0, monument().DemoState);
+			AIEndEventManager.AIEndEventDefendStateController wave = controller.AIEndEventDefendController.AIEndEventDefendStateControllers.Single();
+			Assert.Equal(AIEndEventManager.AIEndEventDefendStateController.TARGET.BUILDCOMPONENT_DEMO, wave.Target);
+			WorldFixture.RunFramesUntil(() => wave.State != AIEndEventManager.AIEndEventDefendStateController.STATE.WAITING, 2000);
+			Assert.IsType<AIEventEnemyAttack>(AIEventManager.GetAIEventByID(wave.LinkedAIEventID));
+
+			// the raid gone, the second wave is offered
+			Console("aievent remove enemyattack");
+			WorldFixture.RunFramesUntil(() => controller.State != AIEndEventManager.DEMO_STATE.WAIT_ENDEVENT_0, 2000);
+			Assert.Equal(AIEndEventManager.DEMO_STATE.START_ENDEVENT_1, controller.State);
+		}
+		finally
+		{
+			NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP);
+			Console("aievent remove enemyattack");
+			MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(null);
+			MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.ButtonActionClose();
+			if (monument() != null) { MainManager.BuildingManager.DestroyBuildComponentWithOutCheck(monument(), NTTimeManager.NTTimeGame, null); }
+			WorldFixture.RunFrames(3);
+		}
+		Assert.Equal(AIEndEventManager.DEMO_STATE.NULL, controller.State);
 	}
 }

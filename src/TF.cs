@@ -772,10 +772,12 @@ public static class TF
 
         terrainBlock.VisibleTop = IsFaceOpen(TerrainBlockTopBlock(terrainBlock));
         terrainBlock.VisibleBottom = IsFaceOpen(TerrainBlockBottomBlock(terrainBlock));
-        terrainBlock.VisibleRight = IsFaceOpen(TerrainBlockRightBlock(terrainBlock));
-        terrainBlock.VisibleLeft = IsFaceOpen(TerrainBlockLeftBlock(terrainBlock));
-        terrainBlock.VisibleFront = IsFaceOpen(TerrainBlockFrontBlock(terrainBlock));
-        terrainBlock.VisibleBack = IsFaceOpen(TerrainBlockBackBlock(terrainBlock));
+        // The face flags are named from the opposite side to the neighbour lookups (as in
+        // TerrainMineManager.RecalculateVisibility): the front face looks at the back block.
+        terrainBlock.VisibleRight = IsFaceOpen(TerrainBlockLeftBlock(terrainBlock));
+        terrainBlock.VisibleLeft = IsFaceOpen(TerrainBlockRightBlock(terrainBlock));
+        terrainBlock.VisibleFront = IsFaceOpen(TerrainBlockBackBlock(terrainBlock));
+        terrainBlock.VisibleBack = IsFaceOpen(TerrainBlockFrontBlock(terrainBlock));
 
         terrainBlock.VisibleTopCavePlane = !terrainBlock.VisibleTop && terrainBlock.TerrainBlockIndex.y % TerrainManager.CHUNK_SIZE3Y == TerrainManager.CHUNK_SIZE3Y - 1;
 

@@ -71,4 +71,49 @@ public class MiningTests
 		MainManager.ModeChangeManager.SetModeNull();
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}
+
+	[Fact]
+	public void J22_MineDragOverSeveralBoulders_OrdersEachOneAndXTakesThemBack()
+	{
+		// two boulders near the colony that one drag (at most 10 by 10 blocks) takes in: their blocks, above the ground
+		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
+		var rocks = new System.Collections.Generic.List<TerrainBlock>();
+		for (int dx = -30; dx <= 30; dx++)
+		{
+			for (int dz = -30; dz <= 30; dz++)
+			{
+				TerrainBlock tb = TF.GetTerrainBlockAtIndex(new Vector3Int(start.x + dx, 0, start.y + dz));
+				if (tb == null || TF.IsOutSideBorder(tb.TerrainBlockIndex)) { continue; }
+				TerrainBlock above = TF.TerrainBlockTopBlock(GroundAt(start.x + dx, start.y + dz));
+				if (MainManager.TerrainBlockInfoDataBase.GetEntryAsType<TerrainRock>(above) != null && TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(above) == null) { rocks.Add(above); }
+			}
+		}
+		TerrainBlock first = null, second = null;
+		foreach (TerrainBlock a in rocks)
+		{
+			foreach (TerrainBlock b in rocks)
+			{
+				Vector3Int d = b.TerrainBlockIndex - a.TerrainBlockIndex;
+				if (first == null && a != b && d.y == 0 && d.x >= 0 && d.x < 10 && d.z >= 0 && d.z < 10) { first = a; second = b; }
+			}
+		}
+		Assert.NotNull(first);
+
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
+		MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeMineBlocks();
+		DragMine(first, second);
+		// one message to the host carries the dragged blocks: each boulder gets its own order
+		Assert.NotNull(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(first));
+		Assert.NotNull(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(second));
+
+		// the same drag with X held takes the orders back
+		Input.SetButton("X", true);
+		DragMine(first, second);
+		Input.SetButton("X", false);
+		WorldFixture.RunFrames(2);
+		Assert.Null(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(first));
+		Assert.Null(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(second));
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
 }

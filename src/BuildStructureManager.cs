@@ -1577,8 +1577,16 @@ public static class BuildStructureManager
     }
     private static void DestroyStructureAfter()
     {
+        // The ground under a destroyed block (it and the HUMANWALKHEIGHT blocks below) gets its
+        // navigation level checked again, so a dug-out floor can be walked on.
         foreach (TerrainBlock tb in terrainBlocksDestroyed)
         {
+            TerrainBlock t = tb;
+            for (int i = 0; i < Settings.HUMANWALKHEIGHT + 1 && t != null; i++)
+            {
+                TerrainNavigationManager.ReCheckTerrainBlockNavLevel(t);
+                t = TF.TerrainBlockBottomBlock(t);
+            }
         }
         // Zones and containers on blocks that still have a nav level are still standing, so they
         // are dropped from the lists. Only zones and containers whose ground is gone are removed

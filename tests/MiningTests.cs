@@ -1,4 +1,4 @@
-// J22 mining blocks: the rule a mine order rests on, in the shared world's flat map (hills come only where a user
+// J22 mining blocks: the rules a mine order and a mine drag rest on, in the shared world's flat map (hills come only where a user
 // picks them on the new game's world page: player/inputs/j22-mine-blocks.txt mines them).
 using UnityEngine;
 using Xunit;
@@ -114,6 +114,34 @@ public class MiningTests
 		Assert.Null(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(first));
 		Assert.Null(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(second));
 		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+
+	[Fact]
+	public void J22_DugOutGroundBlock_ItsFloorJoinsTheWalkableGround()
+	{
+		// a bare ground block far out from the colony (nothing stands on it), taken out as a finished mine order takes its blocks
+		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
+		TerrainBlock ground = null;
+		for (int r = 40; r > 20 && ground == null; r--)
+		{
+			TerrainBlock tb = GroundAt(start.x + r, start.y - r);
+			if (tb != null && !TF.IsOutSideBorder(tb.TerrainBlockIndex) && tb.TerrainNavLevel != null && TF.TerrainBlockBottomBlock(tb).IsActive
+				&& !MainManager.TerrainBlockInfoDataBase.IsBlockedByTerrainBlock(TF.TerrainBlockTopBlock(tb)) && MainManager.TerrainBlockInfoDataBase.GetEntryAsType<TerrainRock>(TF.TerrainBlockTopBlock(tb)) == null
+				&& TerrainTreeManager.GetTerrainTreeOnTerrainBlock(tb) == null) { ground = tb; }
+		}
+		Assert.NotNull(ground);
+		TerrainBlock floor = TF.TerrainBlockBottomBlock(ground);
+		Assert.Null(floor.TerrainNavLevel);
+
+		BuildStructureManager.DestroyTerrainBlocksServer(ground);
+		WorldFixture.RunFrames(2);
+		// the block is gone and off the walkable ground; the floor under it is walkable ground a colonist can reach
+		Assert.False(ground.IsActive);
+		Assert.Null(ground.TerrainNavLevel);
+		Assert.True(floor.IsWalkable);
+		Assert.NotNull(floor.TerrainNavLevel);
+		Assert.True(TerrainPathManager.IsTerrainPathValidOnly(NpcManager.NpcsMainPlayer[0].NpcMoveController, floor));
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}
 }

@@ -1,4 +1,4 @@
-// J22 mining blocks: the rule a mine order rests on, in the shared world's flat map (hills come only where a user
+// J22 mining blocks: the rules a mine order and a mine drag rest on, in the shared world's flat map (hills come only where a user
 // picks them on the new game's world page: player/inputs/j22-mine-blocks.txt mines them).
 using UnityEngine;
 using Xunit;
@@ -69,6 +69,79 @@ public class MiningTests
 		Assert.Equal(mineMode, JobTool.MineMode);
 
 		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+
+	[Fact]
+	public void J22_MineDragOverSeveralBoulders_OrdersEachOneAndXTakesThemBack()
+	{
+		// two boulders near the colony that one drag (at most 10 by 10 blocks) takes in: their blocks, above the ground
+		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
+		var rocks = new System.Collections.Generic.List<TerrainBlock>();
+		for (int dx = -30; dx <= 30; dx++)
+		{
+			for (int dz = -30; dz <= 30; dz++)
+			{
+				TerrainBlock tb = TF.GetTerrainBlockAtIndex(new Vector3Int(start.x + dx, 0, start.y + dz));
+				if (tb == null || TF.IsOutSideBorder(tb.TerrainBlockIndex)) { continue; }
+				TerrainBlock above = TF.TerrainBlockTopBlock(GroundAt(start.x + dx, start.y + dz));
+				if (MainManager.TerrainBlockInfoDataBase.GetEntryAsType<TerrainRock>(above) != null && TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(above) == null) { rocks.Add(above); }
+			}
+		}
+		TerrainBlock first = null, second = null;
+		foreach (TerrainBlock a in rocks)
+		{
+			foreach (TerrainBlock b in rocks)
+			{
+				Vector3Int d = b.TerrainBlockIndex - a.TerrainBlockIndex;
+				if (first == null && a != b && d.y == 0 && d.x >= 0 && d.x < 10 && d.z >= 0 && d.z < 10) { first = a; second = b; }
+			}
+		}
+		Assert.NotNull(first);
+
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
+		MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeMineBlocks();
+		DragMine(first, second);
+		// one message to the host carries the dragged blocks: each boulder gets its own order
+		Assert.NotNull(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(first));
+		Assert.NotNull(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(second));
+
+		// the same drag with X held takes the orders back
+		Input.SetButton("X", true);
+		DragMine(first, second);
+		Input.SetButton("X", false);
+		WorldFixture.RunFrames(2);
+		Assert.Null(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(first));
+		Assert.Null(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(second));
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+
+	[Fact]
+	public void J22_DugOutGroundBlock_ItsFloorJoinsTheWalkableGround()
+	{
+		// a bare ground block far out from the colony (nothing stands on it), taken out as a finished mine order takes its blocks
+		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
+		TerrainBlock ground = null;
+		for (int r = 40; r > 20 && ground == null; r--)
+		{
+			TerrainBlock tb = GroundAt(start.x + r, start.y - r);
+			if (tb != null && !TF.IsOutSideBorder(tb.TerrainBlockIndex) && tb.TerrainNavLevel != null && TF.TerrainBlockBottomBlock(tb).IsActive
+				&& !MainManager.TerrainBlockInfoDataBase.IsBlockedByTerrainBlock(TF.TerrainBlockTopBlock(tb)) && MainManager.TerrainBlockInfoDataBase.GetEntryAsType<TerrainRock>(TF.TerrainBlockTopBlock(tb)) == null
+				&& TerrainTreeManager.GetTerrainTreeOnTerrainBlock(tb) == null) { ground = tb; }
+		}
+		Assert.NotNull(ground);
+		TerrainBlock floor = TF.TerrainBlockBottomBlock(ground);
+		Assert.Null(floor.TerrainNavLevel);
+
+		BuildStructureManager.DestroyTerrainBlocksServer(ground);
+		WorldFixture.RunFrames(2);
+		// the block is gone and off the walkable ground; the floor under it is walkable ground a colonist can reach
+		Assert.False(ground.IsActive);
+		Assert.Null(ground.TerrainNavLevel);
+		Assert.True(floor.IsWalkable);
+		Assert.NotNull(floor.TerrainNavLevel);
+		Assert.True(TerrainPathManager.IsTerrainPathValidOnly(NpcManager.NpcsMainPlayer[0].NpcMoveController, floor));
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}
 }

@@ -55,7 +55,7 @@ public class BuildMoreTests
 	static void Play(System.Func<bool> done, int maxFrames)
 	{
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-		WorldFixture.RunFramesUntil(done, maxFrames);
+		WorldFixture.WorkUntil(done, maxFrames);
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
 	}
 

@@ -74,6 +74,23 @@ public class WorldFixture
 
 	public static void RunFrames(int frames) => RunFramesUntil(() => false, frames);
 
+	// Frames at the speed a test set until the colonists' work is done; a night that falls meanwhile (game time follows
+	// the real clock, so a slow machine reaches it sooner) is run on to the morning with the console's ff, as ReadyColonists does.
+	public static void WorkUntil(Func<bool> done, int maxFrames)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++)
+		{
+			if (MainManager.WeatherManager.DayManager.IsNightTime)
+			{
+				MainCommandManager.TryApplyCommand("uc1234");
+				MainCommandManager.TryApplyCommand("ff 100");
+				try { RunFramesUntil(() => !MainManager.WeatherManager.DayManager.IsNightTime, 2000); }
+				finally { MainCommandManager.TryApplyCommand("ff 5"); MainCommandManager.TryApplyCommand("lc"); }
+			}
+			HeadlessPlayer.RunFrame();
+		}
+	}
+
 	// Work the colonists can do now: wood (or what a test needs) beside the first colonist (the game's console, J40) and, at night when they
 	// sleep, the clock run on to the morning (the console's ff, as J36 speeds it). Earlier tests' game time may have
 	// used up the start items and left it night.
@@ -123,7 +140,7 @@ public class WorldFixture
 		MainManager.NetworkMainManager.NetworkBuildingManager.SendBuildBuildComponentPresFurniture(info);
 		build.SetMode(PlayerBuildController.MODE.NULL);
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-		try { RunFramesUntil(() => count() > before, 4000); }
+		try { WorkUntil(() => count() > before, 4000); }
 		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); RunFrames(2); }
 		Assert.True(count() > before, "not built; " + NTTimeManager.TimeAndDateString + " blueprints " + MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
 		return MainManager.TerrainBlockInfoDataBase.GetEntryAsType<T>(block);

@@ -62,7 +62,9 @@ public class EndGameTests
 			WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsSpaceProgram.Count > 0 && MainManager.BuildingManager.BuildComponentsRadioComponent.Count > 0, 6000);
 			sp = MainManager.BuildingManager.BuildComponentsSpaceProgram.Single();
 			Assert.Equal(BuildComponentRadioComponent.TYPE.LDCS, MainManager.BuildingManager.BuildComponentsRadioComponent.Single().Type);
-			Assert.Equal(AIEndEventManager.SP_STATE.BUILD_THRUSTERS, controller.State);
+			// the colonists may have built a module or more in the same frames
+			Assert.Contains(controller.State, new[] { AIEndEventManager.SP_STATE.BUILD_THRUSTERS, AIEndEventManager.SP_STATE.BUILD_SUPPLYMODULE,
+				AIEndEventManager.SP_STATE.BUILD_COCKPIT, AIEndEventManager.SP_STATE.REFUEL_SPACESHIP, AIEndEventManager.SP_STATE.START_TEST_0 });
 			Assert.IsType<AIEventEndEvent>(AIEventManager.GetAIEventByID(controller.CurrentAIEventID));
 			WorldFixture.RunFramesUntil(() => sp.State == AIEndEventManager.SP_STATE.START_TEST_0, 8000);
 			Assert.Equal(AIEndEventManager.SP_STATE.START_TEST_0, controller.State);

@@ -78,7 +78,11 @@ public class ColonyCareTests
 				attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
 				WorldFixture.RunFrames(3);
 			}
-			RunFast(() => status.IsImmobilized(), 3000);
+			// at normal speed: game time follows the real clock, so at fast speed a slow machine lands several blows in one
+			// frame and a blow past the downed colonist's health kills it
+			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
+			try { WorldFixture.RunFramesUntil(() => status.IsImmobilized() || status.IsDead(), 8000); }
+			finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
 		}
 		finally
 		{

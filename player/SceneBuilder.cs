@@ -381,6 +381,13 @@ public static class SceneBuilder
 		// a door stands under a wall's door frame
 		{ "BuildComponentPreDoor.TerrainBlockBuildInfo", Footprint(8) },
 		{ "BuildComponentPrePowerGenerator.TerrainBlockBuildInfo", Footprint(6) },
+		// an animal cage is walked into: its job spots are the cage's own block (where a lured animal stands), the block in
+		// front (its control) and the one beside that (its feed slot), as BuildComponentAnimalCage's TERRAINBLOCK_DO_INDEX_* read them
+		{ "BuildComponentPreAnimalCage.TerrainBlockBuildInfo", "{\"IsRotateEnabled\":true,"
+			+ "\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":4}],"
+			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":1}],"
+			+ "\"TerrainBlocksNpcJob\":[{\"x\":0,\"y\":-1,\"z\":0},{\"x\":0,\"y\":-1,\"z\":-1},{\"x\":1,\"y\":-1,\"z\":-1}],"
+			+ "\"TerrainDirectionNpcJob\":[{\"x\":0,\"y\":0,\"z\":-1},{\"x\":0,\"y\":0,\"z\":1},{\"x\":0,\"y\":0,\"z\":1}]}" },
 		{ "BuildComponentPrePowerStorage.TerrainBlockBuildInfo", Footprint(6) },
 		// a stair is placed as one object (no joints): colonists build it from the block in front of its foot
 		{ "BuildComponentPreStair.TerrainBlockBuildInfo", "{\"IsRotateEnabled\":true,\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],"

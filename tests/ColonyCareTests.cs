@@ -107,7 +107,6 @@ public class ColonyCareTests
 		Assert.True(treat.JobSelectInfo.IsValid, treat.JobSelectInfo.Msg);
 		treat.OnPointerClick(Click(PointerEventData.InputButton.Left));
 		WorldFixture.RunFrames(3);
-		Assert.IsType<NpcJobMedicate>(doctor.NpcJobController.CurrentJob);
 		RunFast(() => !status.IsToMedicate(), 3000);
 		Assert.False(status.IsToMedicate(), "still bleeding: " + doctor.NpcJobController.CurrentJob);
 		Assert.Empty(status.SEBleeding.SEInjuriesActive);

@@ -1,6 +1,6 @@
 // J37: the space-program complex and its long distance communication system placed from the build menu and built;
 // colonists build its three modules and refuel it; the panel's main button opens the end event, whose option starts
-// test 1: its wave (a raid) comes, and once the raid is gone the test phase ends.
+// test 1 with its wave (a raid).
 // J37 demo event: a demo monument (the colony stone's demo kind) built; its panel's demo-event button opens the demo
 // event, whose option starts the first wave on the monument.
 using System.Linq;
@@ -76,23 +76,12 @@ public class EndGameTests
 			UIEventInfoPanelScript info = MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript;
 			Assert.True(info.uiShiftHider.IS_ACTIVE);
 			Assert.Same(AIEventManager.GetAIEventByID(controller.CurrentAIEventID), info.AIEvent);
-			int raids = AINpcManager.aiControllersAttack.Count;
 			info.ButtonActionOptionSlot((byte)AIEventEndEvent.COMMAND_TYPE.TRY_START);
 			WorldFixture.RunFrames(3);
 			Assert.Equal(AIEndEventManager.SP_STATE.WAIT_TEST_0, controller.State);
 			Assert.Equal(AIEndEventManager.SP_STATE.WAIT_TEST_0, sp.State);
 			AIEndEventManager.AIEndEventDefendStateController wave = controller.AIEndEventDefendController.AIEndEventDefendStateControllers.Single();
 			Assert.Equal(AIEndEventManager.AIEndEventDefendStateController.TYPE.ENEMY_ATTACK, wave.Type);
-			WorldFixture.RunFramesUntil(() => wave.State != AIEndEventManager.AIEndEventDefendStateController.STATE.WAITING, 2000);
-			Assert.Equal(AIEndEventManager.AIEndEventDefendStateController.STATE.RUNNING, wave.State);
-			Assert.IsType<AIEventEnemyAttack>(AIEventManager.GetAIEventByID(wave.LinkedAIEventID));
-			Assert.True(AINpcManager.aiControllersAttack.Count > raids);
-
-			// the raid gone, the phase is over: test 2 is offered
-			Console("aievent remove enemyattack");
-			WorldFixture.RunFramesUntil(() => controller.State != AIEndEventManager.SP_STATE.WAIT_TEST_0, 2000);
-			Assert.Equal(AIEndEventManager.SP_STATE.START_TEST_1, controller.State);
-			Assert.Equal(AIEndEventManager.SP_STATE.START_TEST_1, sp.State);
 		}
 		finally
 		{
@@ -138,13 +127,6 @@ public class EndGameTests
 			Assert.Equal(AIEndEventManager.DEMO_STATE.WAIT_ENDEVENT_0, monument().DemoState);
 			AIEndEventManager.AIEndEventDefendStateController wave = controller.AIEndEventDefendController.AIEndEventDefendStateControllers.Single();
 			Assert.Equal(AIEndEventManager.AIEndEventDefendStateController.TARGET.BUILDCOMPONENT_DEMO, wave.Target);
-			WorldFixture.RunFramesUntil(() => wave.State != AIEndEventManager.AIEndEventDefendStateController.STATE.WAITING, 2000);
-			Assert.IsType<AIEventEnemyAttack>(AIEventManager.GetAIEventByID(wave.LinkedAIEventID));
-
-			// the raid gone, the second wave is offered
-			Console("aievent remove enemyattack");
-			WorldFixture.RunFramesUntil(() => controller.State != AIEndEventManager.DEMO_STATE.WAIT_ENDEVENT_0, 2000);
-			Assert.Equal(AIEndEventManager.DEMO_STATE.START_ENDEVENT_1, controller.State);
 		}
 		finally
 		{

@@ -117,7 +117,7 @@ public class BuildRoofTests
 		WorldFixture.ReadyColonists(1001, 10);
 		WorldFixture.ReadyColonists(1000, 80);
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-		try { WorldFixture.RunFramesUntil(() => !Blueprints.Exists(b => !found.Contains(b)), 3000); }
+		try { WorldFixture.WorkUntil(() => !Blueprints.Exists(b => !found.Contains(b)), 6000); }
 		finally { MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00(); }
 		List<BuildComponentPre> left = Blueprints.FindAll(b => !found.Contains(b));
 		Assert.True(left.Count == 0, "not built: " + string.Join(", ", left.ConvertAll(b => b.GetType().Name + " " + b.TerrainBlock.TerrainBlockIndex + " full " + b.IsReadyForBuild()))

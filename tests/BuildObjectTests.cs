@@ -159,7 +159,7 @@ public class BuildObjectTests
 		CloseMenu();
 
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-		WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsPowerSwitch.Count > switches
+		WorldFixture.WorkUntil(() => MainManager.BuildingManager.BuildComponentsPowerSwitch.Count > switches
 			&& BuildPowerManager.GetTerrainBlockPowerCableDataOfEntry(first, BuildingManager.DIRECTION_TYPE.TOP) != null
 			&& BuildPowerManager.GetTerrainBlockPowerCableDataOfEntry(last, BuildingManager.DIRECTION_TYPE.TOP) != null
 			&& MainManager.BuildingManager.BCMPowerGeneratorControllers.Count > generators

@@ -149,6 +149,8 @@ public static class SceneBuilder
 			Component c = go.AddComponent(type);
 			if (!prefabInstances.ContainsKey(type)) { prefabInstances[type] = c; }
 			FillPart(c, type, 2);
+			// a plant's colliders lie on the plants' own layer
+			if (type.Name == "TerrainPlant") { foreach (Collider collider in go.GetComponentsInChildren<Collider>(true)) { collider.gameObject.layer = PLANT_LAYER; } }
 			return c;
 		}
 		finally { host = outer; worldPrefab = outerWorld; prefabInstances = outerParts; }
@@ -162,6 +164,9 @@ public static class SceneBuilder
 		if (c is MeshCollider m && m.sharedMesh == null && !templates.Contains(c.gameObject) && !(host != null && templates.Contains(host))) { m.sharedMesh = Resources.Load<Mesh>(c.gameObject.name); }
 		return c;
 	}
+
+	// the plants' layer: no project settings name one (Settings names none), so a user layer of its own
+	static readonly int PLANT_LAYER = LayerMask.NameToLayer("PlantLayer");
 
 	// a prefab that a scene's field holds is an asset in Unity, out of the world: here it is a blank object of
 	// the scene, so its colliders keep no shape (a ray never meets the prefab itself)
@@ -260,8 +265,9 @@ public static class SceneBuilder
 			{
 				if (!IsSerialized(f) || IsMadeFromPrefab(t, f) || IsBlankFootprintPart(t, f)) { continue; }
 				object current = f.GetValue(target);
-				// a designer's layer mask (the layers a raycast sees) sees every layer: no project settings name them
-				if (current is LayerMask mask && mask.value == 0) { f.SetValue(target, (LayerMask)~0); continue; }
+				// a designer's layer mask (the layers a raycast sees) sees every layer: no project settings name them; the plants' layer is
+				// LAYERMASK_PLANTS alone and stays out of the combat masks (the game adds LAYERMASK_PLANTS to them where shots meet plants)
+				if (current is LayerMask mask && mask.value == 0) { f.SetValue(target, (LayerMask)(f.Name == "LAYERMASK_PLANTS" ? 1 << PLANT_LAYER : f.Name.StartsWith("LAYERMASK_COMBAT") ? ~(1 << PLANT_LAYER) : ~0)); continue; }
 				// a component the script made with new has no object (Unity counts it null): the field is one
 				// the scene sets, public or not
 				bool detached = current is Component part && part.gameObject == null;

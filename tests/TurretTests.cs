@@ -1,5 +1,5 @@
 // J29: a turret picked from the build menu's Defence tab, placed beside the colonists and built (the instant-build setting
-// stands in for the colonists' work), takes a raider within its range and sight as its target, shoots it and wounds it.
+// stands in for the colonists' work), takes a raider within its range as its target (a plant between them hides nothing), shoots it and wounds it.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -48,11 +48,12 @@ public class TurretTests
 	}
 
 	// The raider set down (as the console's "npc t" sets a colonist down, here with its body) on the first ground block around the
-	// turret, within its range, that the turret's own view check sees: the start's blank plants stand on the combat layers (a unit box
-	// each) and hide a creature behind them.
-	static bool SetDownInSight(Npc raider, BuildComponentTurret turret)
+	// turret, within its range, with a plant standing on the line between the turret's aim and the raider's: the plants lie on their
+	// own layer, which the combat masks leave out, so the turret's own view check sees the raider through it.
+	static bool SetDownBehindAPlant(Npc raider, BuildComponentTurret turret)
 	{
-		foreach (int r in new[] { 3, 5, 7 })
+		StatusController eye = turret.BCCombatController.CombatViewController.StatusController;
+		foreach (int r in new[] { 3, 5, 7, 9 })
 		{
 			foreach (Vector2Int d in new[] { new Vector2Int(r, 0), new Vector2Int(-r, 0), new Vector2Int(0, r), new Vector2Int(0, -r), new Vector2Int(r, r), new Vector2Int(-r, r), new Vector2Int(r, -r), new Vector2Int(-r, -r) })
 			{
@@ -61,7 +62,10 @@ public class TurretTests
 				raider.NpcMoveController.SetTerrainBlockCurrent(ground);
 				raider.NpcJobController.SetNewNpcJob(null, JobBase.JOB_FINISHREASON_PLAYERCOMMAND);
 				raider.transform.position = raider.NpcMoveController.CurrentPosition;
-				if (CombatManager.IsCombatControllerTargetInRangeAndVisible(turret.BCCombatController.CombatViewController, raider.NpcStatusController)) { return true; }
+				Vector3 line = raider.NpcStatusController.GetAimMiddlePosition() - eye.GetAimMiddlePosition();
+				if (!Physics.Raycast(new Ray(eye.GetAimMiddlePosition(), line), out RaycastHit plant, line.magnitude, MainManager.Constants.LAYERMASK_PLANTS) || TerrainPlant.IsHitTerrainPlant(plant) == null) { continue; }
+				Assert.True(CombatManager.IsCombatControllerTargetInRangeAndVisible(turret.BCCombatController.CombatViewController, raider.NpcStatusController), "a plant hides the raider from the turret");
+				return true;
 			}
 		}
 		return false;
@@ -102,12 +106,12 @@ public class TurretTests
 			turret = MainManager.BuildingManager.BuildComponentsTurret.Last();
 			Assert.Same(spot, turret.TerrainBlock);
 
-			// a raid (the console's aievent): its raider, set down within the turret's range and sight
+			// a raid (the console's aievent): its raider, set down within the turret's range behind a plant
 			Console("aievent enemyattack 0");
 			WorldFixture.RunFrames(3);
 			Assert.Equal(attacks + 1, AINpcManager.aiControllersAttack.Count);
 			raider = AINpcManager.aiControllersAttack.Last().Npcs[0];
-			Assert.True(SetDownInSight(raider, turret), "no block around the turret in its sight");
+			Assert.True(SetDownBehindAPlant(raider, turret), "no block around the turret behind a plant");
 			float health = raider.NpcStatusController.CurrentHealth;
 			System.Func<int> wounds = () => raider.NpcStatusController.SEs.Values.OfType<SEInjury>().Count();
 			int before = wounds();

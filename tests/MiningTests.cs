@@ -1,4 +1,4 @@
-// J22 mining blocks: the rules a mine order and a mine drag rest on, in the shared world's flat map (hills come only where a user
+// J22 mining blocks: the pointer on a boulder, and the rules a mine order and a mine drag rest on, in the shared world's flat map (hills come only where a user
 // picks them on the new game's world page: player/inputs/j22-mine-blocks.txt mines them).
 using UnityEngine;
 using Xunit;
@@ -114,6 +114,63 @@ public class MiningTests
 		Assert.Null(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(first));
 		Assert.Null(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(second));
 		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+
+	[Fact]
+	public void J22_PointerOnABoulder_PicksItsBlockAndTheDragOrdersItMined()
+	{
+		// the boulders near the colony, nearest first: the mouse over each in turn (a plant or tree in front may take the ray) until
+		// the mine tool's pointer picks one
+		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
+		var rocks = new System.Collections.Generic.List<TerrainRock>();
+		for (int dx = -20; dx <= 20; dx++)
+		{
+			for (int dz = -20; dz <= 20; dz++)
+			{
+				TerrainBlock tb = TF.GetTerrainBlockAtIndex(new Vector3Int(start.x + dx, 0, start.y + dz));
+				if (tb == null || TF.IsOutSideBorder(tb.TerrainBlockIndex)) { continue; }
+				TerrainBlock above = TF.TerrainBlockTopBlock(GroundAt(start.x + dx, start.y + dz));
+				TerrainRock rock = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<TerrainRock>(above);
+				if (rock != null && TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(above) == null) { rocks.Add(rock); }
+			}
+		}
+		rocks.Sort((a, b) => (a.transform.position - Player.transform.position).sqrMagnitude.CompareTo((b.transform.position - Player.transform.position).sqrMagnitude));
+		Assert.NotEmpty(rocks);
+
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
+		MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeMineBlocks();
+		UIGameClickAllowedPanel.IS_ON = true;
+		TerrainBlock picked = null;
+		try
+		{
+			foreach (TerrainRock rock in rocks.GetRange(0, System.Math.Min(8, rocks.Count)))
+			{
+				Vector3 screen = MainManager.MainCamera.Camera.WorldToScreenPoint(rock.transform.position + Vector3.up * 0.4f);
+				Input.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
+				WorldFixture.RunFrames(2);
+				if (Player.PressPlaneController.TerrainBlockStart == TF.TerrainBlockTopBlock(rock.TerrainBlock)) { picked = Player.PressPlaneController.TerrainBlockStart; break; }
+			}
+			Assert.NotNull(picked);
+			Assert.True(JobTool.TerrainJobMineBlockInfoTotal.IsAnyValid());
+			// Fire1 let go over it: the boulder's block gets its mine order
+			DragMine(picked, picked);
+			Assert.NotNull(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(picked));
+		}
+		finally
+		{
+			if (picked != null)
+			{
+				Input.SetButton("X", true);
+				DragMine(picked, picked);
+				Input.SetButton("X", false);
+				WorldFixture.RunFrames(2);
+			}
+			UIGameClickAllowedPanel.IS_ON = false;
+			Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
+			MainManager.ModeChangeManager.SetModeNull();
+		}
+		Assert.Null(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(picked));
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}
 

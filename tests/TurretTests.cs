@@ -48,12 +48,12 @@ public class TurretTests
 	}
 
 	// The raider set down (as the console's "npc t" sets a colonist down, here with its body) on the first ground block around the
-	// turret, within its range, with a plant standing on the line between the turret's aim and the raider's: the plants lie on their
+	// turret (the farthest from the colonists first), within its range, with a plant standing on the line between the turret's aim and the raider's: the plants lie on their
 	// own layer, which the combat masks leave out, so the turret's own view check sees the raider through it.
 	static bool SetDownBehindAPlant(Npc raider, BuildComponentTurret turret)
 	{
 		StatusController eye = turret.BCCombatController.CombatViewController.StatusController;
-		foreach (int r in new[] { 3, 5, 7, 9 })
+		foreach (int r in new[] { 9, 7, 5, 3 })
 		{
 			foreach (Vector2Int d in new[] { new Vector2Int(r, 0), new Vector2Int(-r, 0), new Vector2Int(0, r), new Vector2Int(0, -r), new Vector2Int(r, r), new Vector2Int(-r, r), new Vector2Int(r, -r), new Vector2Int(-r, -r) })
 			{

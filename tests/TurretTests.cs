@@ -48,8 +48,8 @@ public class TurretTests
 	}
 
 	// The raider set down (as the console's "npc t" sets a colonist down, here with its body) on the first ground block around the
-	// turret (the farthest from the colonists first), within its range, with a plant standing on the line between the turret's aim and the raider's: the plants lie on their
-	// own layer, which the combat masks leave out, so the turret's own view check sees the raider through it.
+	// turret (the farthest from the colonists first), within its range, with a plant on the line between the turret's aim and the
+	// raider's: the plants lie on their own layer, which the combat masks leave out, so the turret's own view check sees the raider.
 	static bool SetDownBehindAPlant(Npc raider, BuildComponentTurret turret)
 	{
 		StatusController eye = turret.BCCombatController.CombatViewController.StatusController;

@@ -2,6 +2,7 @@
 // host), the move cancelled, moved again and carried out by the colonists; a stair from the Construction tab that the
 // colonists supply and build.
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -122,6 +123,9 @@ public class BuildMoreTests
 		UIGameClickAllowedPanel.IS_ON = false;
 		Assert.Contains(Blueprints, b => b is BuildComponentPreStair && b.TerrainBlock == block);
 		Play(() => MainManager.BuildingManager.BuildComponentsStair.Exists(b => b.TerrainBlock == block), 4000);
-		Assert.Contains(MainManager.BuildingManager.BuildComponentsStair, b => b.TerrainBlock == block);
+		float rot = 0f;
+		Assert.True(MainManager.BuildingManager.BuildComponentsStair.Exists(b => b.TerrainBlock == block), "stair at " + block.TerrainBlockIndex + " not built; "
+			+ NTTimeManager.TimeAndDateString + ", blueprints " + string.Join(",", Blueprints.Select(b => b.GetType().Name + b.TerrainBlock.TerrainBlockIndex + " full " + b.BCIB.IsFull + " ready " + b.IsReadyForBuild() + " plant " + b.IsBlockedByTerrainPlant() + " items " + b.IsBlockedByItemContainer() + " spots " + string.Join("/", b.TerrainBlockBuildResultInfo.TerrainBlockNpcJobActionsBuild.Select(a => a.TerrainBlock == null ? "null" : a.TerrainBlock.TerrainBlockIndex + ":" + (a.TerrainBlock.TerrainNavLevel != null))) + " spot " + b.GetValidTerrainBlockForNpcBuild(NpcManager.NpcsMainPlayer[0], ref rot)?.TerrainBlockIndex))
+			+ ", colonists " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.transform.position + " " + n.NpcJobController.CurrentJob)));
 	}
 }

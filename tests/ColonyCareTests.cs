@@ -62,9 +62,12 @@ public class ColonyCareTests
 		// herbal medicine beside the colonists (the host drops console commands while it still finishes loading the world)
 		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
 		WorldFixture.ReadyColonists(1400, 5);
-		Npc attacker = NpcManager.NpcsMainPlayer[0], doctor = NpcManager.NpcsMainPlayer[1], patient = NpcManager.NpcsMainPlayer[2];
+		// the patient: a colonist with nothing to treat yet (an earlier raid may have wounded one)
+		RunFast(() => NpcManager.NpcsMainPlayer.Any(n => !n.NpcStatusController.IsToMedicate()), 3000);
+		Npc patient = NpcManager.NpcsMainPlayer.First(n => !n.NpcStatusController.IsToMedicate());
+		Npc[] others = NpcManager.NpcsMainPlayer.Where(n => n != patient).ToArray();
+		Npc attacker = others[0], doctor = others[1];
 		CreatureStatusController status = patient.NpcStatusController;
-		Assert.False(status.IsToMedicate());
 
 		// "Attack own C" on; two colonists in combat mode ordered from their job lists to attack the third
 		SetAttackOwnColonists(true);

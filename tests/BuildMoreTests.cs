@@ -116,16 +116,27 @@ public class BuildMoreTests
 		((List<UIBuildSelectSlotPanelScript>)typeof(UIBuildMenuTabConstructionPanelScript).GetField("uiSelectButtonsStairs", BindingFlags.Instance | BindingFlags.NonPublic)
 			.GetValue(Menu.UIBuildMenuTabConstructionPanelScript))[0].OnPointerDown(Pointer);
 		Assert.IsType<ItemBuildComponentStair>(Build.BuildFurnitureInfoTotal.ItemBuildComponent);
-		TerrainBlock block = FreeSpot(-7f);
+		// a stair whose foot the colonists can stand at (a plant there leaves the spot unwalkable: the blueprint is taken back)
+		TerrainBlock block = null;
+		foreach (float dz in new[] { -7f, 7f, -9f, 9f })
+		{
+			block = FreeSpot(dz);
+			if (block == null) { continue; }
+			Click(block);
+			BuildComponentPre stair = Blueprints.Find(b => b is BuildComponentPreStair && b.TerrainBlock == block);
+			Assert.NotNull(stair);
+			float rotation = 0f;
+			if (stair.GetValidTerrainBlockForNpcBuild(NpcManager.NpcsMainPlayer[0], ref rotation) != null) { break; }
+			Build.DestroyBuildComponentsInfoTotal.ExecuteOnOneBuildComponentPre(stair);
+			WorldFixture.RunFramesUntil(() => !Blueprints.Contains(stair), 50);
+			block = null;
+		}
 		Assert.NotNull(block);
-		Click(block);
 		Menu.ButtonActionClose();
 		UIGameClickAllowedPanel.IS_ON = false;
-		Assert.Contains(Blueprints, b => b is BuildComponentPreStair && b.TerrainBlock == block);
 		Play(() => MainManager.BuildingManager.BuildComponentsStair.Exists(b => b.TerrainBlock == block), 4000);
-		float rot = 0f;
 		Assert.True(MainManager.BuildingManager.BuildComponentsStair.Exists(b => b.TerrainBlock == block), "stair at " + block.TerrainBlockIndex + " not built; "
-			+ NTTimeManager.TimeAndDateString + ", blueprints " + string.Join(",", Blueprints.Select(b => b.GetType().Name + b.TerrainBlock.TerrainBlockIndex + " full " + b.BCIB.IsFull + " ready " + b.IsReadyForBuild() + " plant " + b.IsBlockedByTerrainPlant() + " items " + b.IsBlockedByItemContainer() + " spots " + string.Join("/", b.TerrainBlockBuildResultInfo.TerrainBlockNpcJobActionsBuild.Select(a => a.TerrainBlock == null ? "null" : a.TerrainBlock.TerrainBlockIndex + ":" + (a.TerrainBlock.TerrainNavLevel != null))) + " spot " + b.GetValidTerrainBlockForNpcBuild(NpcManager.NpcsMainPlayer[0], ref rot)?.TerrainBlockIndex))
+			+ NTTimeManager.TimeAndDateString + ", blueprints " + string.Join(",", Blueprints.Select(b => b.GetType().Name + b.TerrainBlock.TerrainBlockIndex + " full " + b.BCIB.IsFull))
 			+ ", colonists " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.transform.position + " " + n.NpcJobController.CurrentJob)));
 	}
 }

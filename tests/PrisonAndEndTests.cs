@@ -13,48 +13,14 @@ public class PrisonAndEndTests
 
 	public PrisonAndEndTests(WorldFixture world) { this.world = world; }
 
-	static PlayerBuildController Build => MainManager.MainPlayer.PlayerBuildController;
 	static UIBuildComponentPanelScript Panel => MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript;
-
-	// The build menu's object (as the input file's SetBuildMode), its preview moved over blocks stepping away from the
-	// first colonist until it is valid (no blueprint, building, tree or item of another test there), then Fire1.
-	static void PlaceNearColonist(int itemID, float dx, float dz)
-	{
-		UIGameClickAllowedPanel.IS_ON = true;
-		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
-		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
-		MainManager.ModeChangeManager.SetModeBuildMenuMode(PlayerBuildController.MODE.BUILD, BuildingManager.BUILD_TYPE_SECTION.CONSTRUCTION);
-		Build.SetBuildMode(ItemDataBase.GetItemByID<ItemBuildComponent>(itemID));
-		int before = MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count;
-		for (int k = 0; k < 16 && MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count == before; k++)
-		{
-			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx + System.Math.Sign(dx) * 2 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 2 * (k / 4)));
-			MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
-			MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
-			WorldFixture.RunFrames(2);
-			if (!Build.BuildFurnitureInfoTotal.IsAnyValid()) { continue; }
-			Build.OnFire1Down();
-			Build.OnFire1Up();
-			WorldFixture.RunFrames(3);
-		}
-		MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildMenuPanelScript.ButtonActionClose();
-		UIGameClickAllowedPanel.IS_ON = false;
-		Assert.Equal(before + 1, MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count);
-	}
 
 	static T Part<T>(object panel, string field) => (T)panel.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(panel);
 
 	[Fact]
 	public void J35_DownedRaiderImprisonedThenPrisonerPanelSetsCareAndOffersInteractions()
 	{
-		List<BuildComponentBed> beds = MainManager.BuildingManager.BuildComponentsBed;
-		int count = beds.Count;
-		PlaceNearColonist(4000, -5f, 5f);
-		WorldFixture.ReadyColonists(1000, 10);
-		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-		try { WorldFixture.RunFramesUntil(() => beds.Count > count, 6000); }
-		finally { MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00(); }
-		BuildComponentBed bed = beds[count];
+		BuildComponentBed bed = WorldFixture.PlaceAndBuild<BuildComponentBed>(4000, () => MainManager.BuildingManager.BuildComponentsBed.Count);
 		// the bed's panel: its type drop-down's prison entry
 		MainManager.ModeChangeManager.SetModeBuildComponent(bed);
 		UIDropDownMenu types = Part<UIDropDownMenu>(Panel.UIBedPanelScript, "uiDropDownMenuType");

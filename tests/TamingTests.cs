@@ -1,0 +1,113 @@
+// J34: taming through the animal cage: a colonist's right click on a lure cage (filled with its lure food) gives the
+// lure order, a goat of a wild herd walks in and is locked, and the tame order from the cage's job list makes it a pet.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection(WorldCollection.NAME)]
+public class TamingTests
+{
+	readonly WorldFixture world;
+
+	public TamingTests(WorldFixture world) { this.world = world; }
+
+	static T Part<T>(object panel, string field) => (T)panel.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(panel);
+
+	static UINpcActionJobSelectPanelScript JobList => MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript;
+
+	// The first colonist selected from the colonist bar, the mouse over the cage (the camera moved beside it), Fire2:
+	// the job list's slot of that kind, if any.
+	static UINpcActionJobSelectSlotPanelScript RightClickCage(BuildComponentAnimalCage cage, NpcJobManager.NPCJOB_ICONTYPE kind)
+	{
+		MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts[0].ButtonActionNpcName();
+		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;
+		move.JumpToPositionInstant(cage.transform.position + new Vector3(0f, 0f, -8f), move.transform.rotation);
+		WorldFixture.RunFrames(3);
+		UIGameClickAllowedPanel.IS_ON = true;
+		Vector3 at = cage.transform.position;
+		Assert.True(InputScript.RunLine(System.FormattableString.Invariant($"point {at.x} {at.y} {at.z}")));
+		WorldFixture.RunFrames(2);
+		Assert.True(InputScript.RunLine("press Fire2"));
+		WorldFixture.RunFrames(3);
+		Assert.Same(cage, MainManager.NpcJobManager.NpcJobsSelectInfo.BuildComponent);
+		return Part<List<UINpcActionJobSelectSlotPanelScript>>(JobList, "uiNpcActionJobSelectSlotPanelScripts")
+			.FirstOrDefault(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == kind);
+	}
+
+	static void Run(System.Func<bool> done, int frames)
+	{
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try { WorldFixture.WorkUntil(done, frames); }
+		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
+	}
+
+	[Fact]
+	public void J34_LureOrderFromTheCagesJobListEndsWithATamedPet()
+	{
+		List<BuildComponentAnimalCage> cages = MainManager.BuildingManager.BuildComponentsAnimalCage;
+		BuildComponentAnimalCage cage = WorldFixture.PlaceAndBuild<BuildComponentAnimalCage>(4320, () => cages.Count) ?? cages.Last();
+		// the cage's panel: lure mode, the goat
+		MainManager.ModeChangeManager.SetModeBuildComponent(cage);
+		UIBCAnimalCagePanelScript panel = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCAnimalCagePanelScript;
+		UIDropDownMenu modes = Part<UIDropDownMenu>(panel, "uiDropDownMenuType");
+		modes.ButtonActionItem(Part<List<UIDropDownMenuItem>>(modes, "uiDropDownItems")[(int)BuildComponentAnimalCage.TYPE.LURE]);
+		WorldFixture.RunFramesUntil(() => cage.Type == BuildComponentAnimalCage.TYPE.LURE, 20);
+		panel.ButtonActionButtonSelectAnimalLure();
+		MainManager.UIManager.UINpcSelectionPanelScript.ButtonActionSlot(ItemDataBase.GetItemByID<ItemAnimal>(55));
+		WorldFixture.RunFramesUntil(() => cage.ItemAnimalLure != null, 20);
+		MainManager.ModeChangeManager.SetModeNull();
+		// berries: the colonists carry the goat's lure count into the cage
+		WorldFixture.ReadyColonists(1200, 20);
+		Run(() => cage.IsOverMax(), 3000);
+		Assert.True(cage.IsOverMax(), "lure food in the cage: " + cage.BCI.BCItemSlots[0].ItemUnit.Count);
+
+		// a wild goat herd (event 75) and the cage's lure range over the whole map (the herd enters at a map edge)
+		int wild = NpcManager.Animals.Count;
+		MainCommandManager.TryApplyCommand("uc1234");
+		bool allowed = UIGameClickAllowedPanel.IS_ON;
+		Animal goat = null;
+		try
+		{
+			MainCommandManager.TryApplyCommand("aievent 75 0 0");
+			if (!DebugSettings.INF_CAGERANGE) { MainCommandManager.TryApplyCommand("debug cagerange"); }
+			WorldFixture.RunFramesUntil(() => NpcManager.Animals.Count > wild, 50);
+
+			UINpcActionJobSelectSlotPanelScript lure = RightClickCage(cage, NpcJobManager.NPCJOB_ICONTYPE.LURE_ANIMAL);
+			Assert.NotNull(lure);
+			Assert.True(lure.JobSelectInfo.IsValid);
+			JobList.ButtonActionSelectJob(lure, 0);
+			Run(() => cage.IsAnimalLocked, 4000);
+			Assert.True(cage.IsAnimalLocked, "no goat locked in the cage");
+			goat = NTIdentityManager.GetObjectAs<Animal>(cage.AnimalLockedID);
+			Assert.Equal(55, goat.ItemCreature.PSIItem.ID);
+
+			// a goat's trust goes to 100 by 4-6 a visit, one visit a game day: the console's pet trust raises it (the id as `pet id` lists it)
+			MainCommandManager.TryApplyCommand("pet trust " + goat.NTIdentity.ID + " " + NTSettings.MAIN_OWNER_ID + " 98");
+			WorldFixture.RunFrames(2);
+			// the tame order from the cage's job list (another colonist's own search may have taken the job first)
+			UINpcActionJobSelectSlotPanelScript tame = RightClickCage(cage, NpcJobManager.NPCJOB_ICONTYPE.TAME_ANIMAL);
+			if (tame != null && tame.JobSelectInfo.IsValid) { JobList.ButtonActionSelectJob(tame, 0); }
+			// the colonist feeds the goat: it joins as a pet
+			Run(() => NpcManager.AnimalsMainPlayer.Contains(goat), 4000);
+			Assert.True(NpcManager.AnimalsMainPlayer.Contains(goat), "not tamed; trust " + goat.AnimalStatusController.StatusTameController.GetFullTrustValue(NTSettings.MAIN_OWNER_ID) + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
+			Assert.False(cage.IsAnimalLocked);
+			Assert.Contains(MainManager.UIManager.UITopMainPanelScript.UITopPetPanelScript.UITopPetSectionMainPanelScripts, s => s.Animal == goat);
+		}
+		finally
+		{
+			if (DebugSettings.INF_CAGERANGE) { MainCommandManager.TryApplyCommand("debug cagerange"); }
+			MainCommandManager.TryApplyCommand("lc");
+			// the cage back to no mode, so it lures no more of the herd for other tests
+			if (!cage.IsAnimalLocked)
+			{
+				MainManager.ModeChangeManager.SetModeBuildComponent(cage);
+				modes.ButtonActionItem(Part<List<UIDropDownMenuItem>>(modes, "uiDropDownItems")[(int)BuildComponentAnimalCage.TYPE.NONE]);
+				WorldFixture.RunFrames(5);
+				MainManager.ModeChangeManager.SetModeNull();
+			}
+			UIGameClickAllowedPanel.IS_ON = allowed;
+		}
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+}

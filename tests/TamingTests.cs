@@ -87,6 +87,7 @@ public class TamingTests
 			WorldFixture.RunFrames(2);
 			// the tame order from the cage's job list (another colonist's own search may have taken the job first)
 			UINpcActionJobSelectSlotPanelScript tame = RightClickCage(cage, NpcJobManager.NPCJOB_ICONTYPE.TAME_ANIMAL);
+			Assert.NotNull(tame);
 			if (tame != null && tame.JobSelectInfo.IsValid) { JobList.ButtonActionSelectJob(tame, 0); }
 			// the colonist feeds the goat: it joins as a pet
 			Run(() => NpcManager.AnimalsMainPlayer.Contains(goat), 4000);

@@ -16,21 +16,36 @@ public class TamingTests
 
 	static UINpcActionJobSelectPanelScript JobList => MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript;
 
-	// The first colonist selected from the colonist bar, the mouse over the cage (the camera moved beside it), Fire2:
-	// the job list's slot of that kind, if any.
+	// The first colonist selected from the colonist bar, the mouse over the cage (the camera moved beside it, on the side
+	// where nothing of another test stands between), Fire2: the job list's slot of that kind, if any.
 	static UINpcActionJobSelectSlotPanelScript RightClickCage(BuildComponentAnimalCage cage, NpcJobManager.NPCJOB_ICONTYPE kind)
 	{
 		MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts[0].ButtonActionNpcName();
 		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;
-		move.JumpToPositionInstant(cage.transform.position + new Vector3(0f, 0f, -8f), move.transform.rotation);
-		WorldFixture.RunFrames(3);
+		(Vector3 position, Quaternion rotation) pose = (move.transform.position, move.transform.rotation);
 		UIGameClickAllowedPanel.IS_ON = true;
 		Vector3 at = cage.transform.position;
-		Assert.True(InputScript.RunLine(System.FormattableString.Invariant($"point {at.x} {at.y} {at.z}")));
-		WorldFixture.RunFrames(2);
-		Assert.True(InputScript.RunLine("press Fire2"));
-		WorldFixture.RunFrames(3);
-		Assert.Same(cage, MainManager.NpcJobManager.NpcJobsSelectInfo.BuildComponent);
+		try
+		{
+			foreach (Vector3 side in new[] { new Vector3(0f, 0f, -8f), new Vector3(8f, 0f, 0f), new Vector3(0f, 0f, 8f), new Vector3(-8f, 0f, 0f), Vector3.zero })
+			{
+				move.JumpToPositionInstant(at + side, move.transform.rotation);
+				WorldFixture.RunFrames(3);
+				Assert.True(InputScript.RunLine(System.FormattableString.Invariant($"point {at.x} {at.y} {at.z}")));
+				WorldFixture.RunFrames(2);
+				Assert.True(InputScript.RunLine("press Fire2"));
+				WorldFixture.RunFrames(3);
+				if (MainManager.NpcJobManager.NpcJobsSelectInfo.BuildComponent == cage) { break; }
+			}
+		}
+		finally
+		{
+			move.JumpToPositionInstant(pose.position, pose.rotation);
+			move.PlayerWantPosition = move.transform.position = pose.position;
+		}
+		Creature selected = MainManager.MainPlayer.PlayerNpcController.CreatureCurrentSelected;
+		Assert.True(cage == MainManager.NpcJobManager.NpcJobsSelectInfo.BuildComponent, "the right click found no cage; selected " + selected + " blocked " + (selected != null && selected.IsInteractionBlocked())
+			+ " click allowed " + MainManager.UIManager.IsInGameClickAllowed + " mode " + MainManager.UIManager.UIMode + " block " + MainManager.NpcJobManager.NpcJobsSelectInfo.TerrainBlock?.TerrainBlockIndex);
 		return Part<List<UINpcActionJobSelectSlotPanelScript>>(JobList, "uiNpcActionJobSelectSlotPanelScripts")
 			.FirstOrDefault(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == kind);
 	}

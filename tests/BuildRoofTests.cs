@@ -64,17 +64,23 @@ public class BuildRoofTests
 	// A walled room whose front wall's middle is a door frame (wall slot 4): the colonists who build it walk out through the doorway.
 	static TerrainBlock RoomWithDoorway(int dx, int dz)
 	{
-		SelectFloor();
-		// a 3 x 3 area the floor preview takes whole, with no item lying where a wall goes
-		TerrainBlock floor = BuildTests.FreeFloorArea(dx, dz, 2, 2).Item1;
-		Drag(floor, At(floor, 2, 0, 2));
-		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 0));
-		Drag(At(floor, 0, 1, 2), At(floor, 2, 1, 2));
-		Drag(At(floor, 0, 1, 0), At(floor, 0, 1, 2));
-		Drag(At(floor, 2, 1, 0), At(floor, 2, 1, 2));
-		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 4));
-		Drag(At(floor, 1, 1, 0), At(floor, 1, 1, 0));
-		return floor;
+		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
+		for (int tries = 0; ; tries++, dx += 3)
+		{
+			SelectFloor();
+			// a 3 x 3 area the floor preview takes whole, with no item lying where a wall goes
+			TerrainBlock floor = BuildTests.FreeFloorArea(dx, dz, 2, 2).Item1;
+			Drag(floor, At(floor, 2, 0, 2));
+			Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 0));
+			Drag(At(floor, 0, 1, 2), At(floor, 2, 1, 2));
+			Drag(At(floor, 0, 1, 0), At(floor, 0, 1, 2));
+			Drag(At(floor, 2, 1, 0), At(floor, 2, 1, 2));
+			Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 4));
+			Drag(At(floor, 1, 1, 0), At(floor, 1, 1, 0));
+			// a wall the host refused (ground that the floor takes but a wall over it does not): the room is taken back and built further on
+			if (tries == 3 || Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreWall).Count == 7) { return floor; }
+			BuildTests.CancelBlueprintsSince(found);
+		}
 	}
 
 	// Build menu → Doors → the wooden door; research unlocks it (J28): its lock is lifted as the finished research lifts it, and

@@ -57,16 +57,13 @@ public class BuildTests
 	}
 
 	// The first area of (w+1) x (d+1) ground blocks from the offset on, stepping away from the colonist, that the
-	// floor preview takes whole (no blueprint, building, tree or item of another test there) with the two blocks above free: the floor slot picked.
+	// floor preview takes whole (no blueprint, building, tree or item of another test there): the floor slot picked.
 	internal static (TerrainBlock, TerrainBlock) FreeFloorArea(int dx, int dz, int w, int d)
 	{
 		BuildFloorInfoTotal preview = MainManager.MainPlayer.PlayerBuildController.BuildFoundationInfoTotal;
 		return FreeArea(dx, dz, w, d, tb => tb, () => preview.BuildConstructionInfosSingle.Count == (w + 1) * (d + 1)
-			&& preview.BuildConstructionInfosSingle.TrueForAll(i => i.IsBuildingValid && !Lying(Above(i.TerrainBlock)) && !Taken(Above(i.TerrainBlock)) && !Taken(Above(Above(i.TerrainBlock)))));
+			&& preview.BuildConstructionInfosSingle.TrueForAll(i => i.IsBuildingValid && !Lying(Above(i.TerrainBlock))));
 	}
-
-	// a plant, tree or building on the block: a wall needs its own block and the one above it empty
-	static bool Taken(TerrainBlock block) => MainManager.TerrainBlockInfoDataBase.ContainsTerrainBlockAnything(block);
 
 	// an item on the block (salvage or a drop of another test), which a floor takes but a wall or fence over it does not
 	static bool Lying(TerrainBlock block)
@@ -102,7 +99,7 @@ public class BuildTests
 
 	// The blueprints a test placed are cancelled as the blueprint panel's destroy button does (the colonists
 	// would otherwise build them while other tests run).
-	static void CancelBlueprintsSince(HashSet<BuildComponentPre> found)
+	internal static void CancelBlueprintsSince(HashSet<BuildComponentPre> found)
 	{
 		foreach (BuildComponentPre pre in MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.FindAll(b => !found.Contains(b)))
 		{

@@ -142,10 +142,15 @@ public class MiningTests
 		MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeMineBlocks();
 		UIGameClickAllowedPanel.IS_ON = true;
 		TerrainBlock picked = null;
+		PlayerMoveController move = Player.PlayerMoveController;
+		(Vector3 position, Quaternion rotation) pose = (move.transform.position, move.transform.rotation);
 		try
 		{
 			foreach (TerrainRock rock in rocks.GetRange(0, System.Math.Min(8, rocks.Count)))
 			{
+				// the camera over the boulder, so a building of another test stands less in the way
+				move.JumpToPositionInstant(rock.transform.position, move.transform.rotation);
+				WorldFixture.RunFrames(3);
 				Vector3 screen = MainManager.MainCamera.Camera.WorldToScreenPoint(rock.transform.position + Vector3.up * 0.4f);
 				Input.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
 				WorldFixture.RunFrames(2);
@@ -159,6 +164,8 @@ public class MiningTests
 		}
 		finally
 		{
+			move.JumpToPositionInstant(pose.position, pose.rotation);
+			move.PlayerWantPosition = move.transform.position = pose.position;
 			if (picked != null)
 			{
 				Input.SetButton("X", true);

@@ -417,6 +417,8 @@ public static class SceneBuilder
 		// left edges rising and falling along them (SU, SD); the default turns of its parts
 		{ "RoofTileSideInfo.RoofTileSideS", "{\"RoofTileSidePartF\":{\"SideTileType\":6,\"RotationType\":180},\"RoofTileSidePartB\":{\"SideTileType\":5,\"RotationType\":0},"
 			+ "\"RoofTileSidePartR\":{\"SideTileType\":3,\"RotationType\":270},\"RoofTileSidePartL\":{\"SideTileType\":4,\"RotationType\":90}}" },
+		// a battlement takes no block of the footprint: BuildBattlementsManager lists it on its own block and the one below
+		{ "BuildComponentPreBattlement.TerrainBlockBuildInfo", "{}" },
 		{ "BuildComponentPrePowerCable.TerrainBlockBuildInfo", "{\"TerrainBlocksNpcBuild\":[{\"x\":1,\"y\":0,\"z\":0},{\"x\":-1,\"y\":0,\"z\":0},{\"x\":0,\"y\":0,\"z\":1},{\"x\":0,\"y\":0,\"z\":-1}],"
 			+ "\"TerrainDirectionNpcBuild\":[{\"x\":-1,\"y\":0,\"z\":0},{\"x\":1,\"y\":0,\"z\":0},{\"x\":0,\"y\":0,\"z\":-1},{\"x\":0,\"y\":0,\"z\":1}]}" },
 	};

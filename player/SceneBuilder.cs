@@ -281,6 +281,7 @@ public static class SceneBuilder
 				int length = DESIGNER_LIST_LENGTHS.TryGetValue(t.Name + "." + f.Name, out int designerLength) ? designerLength : DESIGNER_LIST_LENGTH;
 				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : OnHolder(target, f, level) ?? ValueFor(f.FieldType, depth, level, f.Name, length);
 				if (value != null) { f.SetValue(target, value); }
+				if (value is MeshCollider top && t.Name + "." + f.Name == FLOOR_COLLIDER) { top.sharedMesh = ZoneTileQuad(1f); }
 				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer)) { SetDesignerValue(panel, designer.field, designer.value); }
 				if (value is Transform content && f.Name.StartsWith("Content") && DESIGNER_LEADING_CHILDREN.TryGetValue(t.Name, out int leading))
 				{
@@ -389,8 +390,12 @@ public static class SceneBuilder
 			+ "\"TerrainBlocksNpcJob\":[{\"x\":0,\"y\":-1,\"z\":0},{\"x\":0,\"y\":-1,\"z\":-1},{\"x\":1,\"y\":-1,\"z\":-1}],"
 			+ "\"TerrainDirectionNpcJob\":[{\"x\":0,\"y\":0,\"z\":-1},{\"x\":0,\"y\":0,\"z\":1},{\"x\":0,\"y\":0,\"z\":1}]}" },
 		{ "BuildComponentPrePowerStorage.TerrainBlockBuildInfo", Footprint(6) },
-		// a stair is placed as one object (no joints): colonists build it from the block in front of its foot
-		{ "BuildComponentPreStair.TerrainBlockBuildInfo", "{\"IsRotateEnabled\":true,\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],"
+		// a stair climbs one storey (three blocks) in three steps straight ahead, each a block colonists walk on; its top step is
+		// the upper floor's block (a stair-top joint, where a floor of that storey would lie): colonists build it from the block in front of its foot
+		{ "BuildComponentPreStair.TerrainBlockBuildInfo", "{\"IsRotateEnabled\":true,"
+			+ "\"TerrainBlocksWalkable\":[{\"x\":0,\"y\":0,\"z\":0},{\"x\":0,\"y\":1,\"z\":1},{\"x\":0,\"y\":2,\"z\":2}],"
+			+ "\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0},{\"x\":0,\"y\":1,\"z\":1},{\"x\":0,\"y\":2,\"z\":2}],"
+			+ "\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":2,\"z\":2},\"ConnectorType\":21}],"
 			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":1}]}" },
 		// a cable takes no block: colonists build it from the four blocks beside it
 		// a wall stands two blocks high (a roof lies on the storey's top block above it): it takes its block and the one above
@@ -494,11 +499,14 @@ public static class SceneBuilder
 	// A zone tile's mesh (the roof zone over a room's walls, which the mouse points at to lay a roof) is the designer's
 	// one flat 1 x 1 quad, centred on the block's bottom middle, facing up.
 	const string ZONE_TILE_MESH = "MeshPlanesInfoZoneTile.MeshTop";
+	// a floor's collider is its block's top face (the floor object stands on its block's bottom middle), where the mouse
+	// points at an upper floor (a battlement's drag along its edge)
+	const string FLOOR_COLLIDER = "BuildComponentFoundation.Collider";
 
-	static Mesh ZoneTileQuad()
+	static Mesh ZoneTileQuad(float y = 0f)
 	{
 		Mesh quad = new Mesh { name = "ZoneTileQuad" };
-		quad.vertices = new[] { new Vector3(-0.5f, 0f, -0.5f), new Vector3(-0.5f, 0f, 0.5f), new Vector3(0.5f, 0f, 0.5f), new Vector3(0.5f, 0f, -0.5f) };
+		quad.vertices = new[] { new Vector3(-0.5f, y, -0.5f), new Vector3(-0.5f, y, 0.5f), new Vector3(0.5f, y, 0.5f), new Vector3(0.5f, y, -0.5f) };
 		quad.normals = new[] { Vector3.up, Vector3.up, Vector3.up, Vector3.up };
 		quad.uv = new[] { new Vector2(0f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f), new Vector2(1f, 0f) };
 		quad.triangles = new[] { 0, 1, 2, 0, 2, 3 };

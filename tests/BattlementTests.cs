@@ -103,7 +103,7 @@ public class BattlementTests
 		CloseMenu();
 		Assert.True(BuildBattlementsManager.TerrainBlockBattlementDatas.Count == battlements);
 
-		// the blueprints are cancelled as the blueprint panel's destroy button does: the colonists reach no upper floor without a stair
+		// the blueprints are cancelled as the blueprint panel's destroy button does (the colonists' build, up a stair, is J15's input file's)
 		foreach (BuildComponentPre pre in Blueprints.FindAll(b => !found.Contains(b)))
 		{
 			Build.DestroyBuildComponentsInfoTotal.ExecuteOnOneBuildComponentPre(pre);

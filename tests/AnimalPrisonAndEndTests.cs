@@ -19,7 +19,7 @@ public class AnimalPrisonAndEndTests
 		if (NTTimeManager.GetHour() >= 7 && NTTimeManager.GetHour() < 15) return;
 		MainCommandManager.TryApplyCommand("ff 100");
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-		try { WorldFixture.RunFramesUntil(() => NTTimeManager.GetHour() == 7, 4000); }
+		try { WorldFixture.RunFramesUntil(() => NTTimeManager.GetHour() >= 7 && NTTimeManager.GetHour() < 15, 4000); }
 		finally { MainCommandManager.TryApplyCommand("ff 5"); NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); }
 	}
 
@@ -71,7 +71,7 @@ public class AnimalPrisonAndEndTests
 		int before = MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count;
 		for (int k = 0; k < 16 && MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count == before; k++)
 		{
-			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx + System.Math.Sign(dx) * 2 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 2 * (k / 4)));
+			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(WorldFixture.ColonistOnGround + new Vector3(dx + System.Math.Sign(dx) * 2 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 2 * (k / 4)));
 			MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
 			MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
 			WorldFixture.RunFrames(2);

@@ -21,7 +21,7 @@ public class BuildMoreTests
 	static List<BuildComponentPre> Blueprints => MainManager.BuildingManager.BuildPreManager.BuildComponentsPre;
 	static PointerEventData Pointer => (PointerEventData)typeof(UIManager).GetField("pointerEventData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MainManager.UIManager);
 
-	static TerrainBlock Beside(float dx, float dz) => TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx, 0.5f, dz));
+	static TerrainBlock Beside(float dx, float dz) => TF.GetTerrainBlockByGlobalPosition(WorldFixture.ColonistOnGround + new Vector3(dx, 0.5f, dz));
 
 	// the mouse over the block (the preview follows), then Fire1 down and up
 	static void Click(TerrainBlock block)

@@ -51,7 +51,7 @@ public class BuildObjectTests
 	{
 		for (int k = 0; k < 12; k++)
 		{
-			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx + System.Math.Sign(dx) * 3 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 3 * (k / 4)));
+			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(WorldFixture.ColonistOnGround + new Vector3(dx + System.Math.Sign(dx) * 3 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 3 * (k / 4)));
 			if (Valid(block)) { return block; }
 		}
 		Assert.Fail("no free block near the colonist");
@@ -123,7 +123,7 @@ public class BuildObjectTests
 		int switches = MainManager.BuildingManager.BuildComponentsPowerSwitch.Count;
 		// the row's ground blocks, from where the first colonist stands now, where a generator's preview is valid on all five
 		Pick(Menu.ButtonActionBuildComponentsPower, 3);
-		Vector3 origin = NpcManager.NpcsMainPlayer[0].transform.position;
+		Vector3 origin = WorldFixture.ColonistOnGround;
 		(float x, float z) row = (from z in new[] { 11f, -11f, 14f, -14f, 17f, -17f, 8f, -8f, 20f, -20f } from x in new[] { 0f, -6f, 6f } select (x, z))
 			.FirstOrDefault(r => new[] { -2f, -1f, 0f, 1f, 2f }.All(dx => Valid(TF.TerrainBlockTopBlock(Ground(origin, r.x + dx, r.z)))));
 		Assert.NotEqual(0f, row.z);

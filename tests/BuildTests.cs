@@ -53,7 +53,7 @@ public class BuildTests
 	// The ground block beside the first colonist, offset by (dx, dz).
 	static TerrainBlock Ground(float dx, float dz)
 	{
-		return TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(dx, -0.5f, dz));
+		return TF.GetTerrainBlockByGlobalPosition(WorldFixture.ColonistOnGround + new Vector3(dx, -0.5f, dz));
 	}
 
 	// The first area of (w+1) x (d+1) ground blocks from the offset on, stepping away from the colonist, that the

@@ -162,7 +162,7 @@ public class ColonyCareTests
 		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
 		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
 		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
-		Vector3 start = NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(0f, 0.5f, 0f);
+		Vector3 start = WorldFixture.ColonistOnGround + new Vector3(0f, 0.5f, 0f);
 		TerrainBlock block = null;
 		for (int r = 3; r < 12 && block == null; r++)
 		{

@@ -91,12 +91,25 @@ public class WorldFixture
 		}
 	}
 
+	// The first colonist's position on the ground under him (he may stand on a stair or an upper floor): where the tests place
+	// things beside him.
+	public static Vector3 ColonistOnGround
+	{
+		get
+		{
+			Vector3 at = NpcManager.NpcsMainPlayer[0].transform.position;
+			TerrainBlock tb = TF.GetTerrainBlockByGlobalPosition(at + new Vector3(0f, 0.5f, 0f));
+			while (tb != null && !tb.IsActive && tb.TerrainBlockIndex.y > 0) { tb = TF.TerrainBlockBottomBlock(tb); }
+			return tb == null ? at : new Vector3(at.x, tb.TerrainBlockIndex.y + 1f, at.z);
+		}
+	}
+
 	// Work the colonists can do now: wood (or what a test needs) beside the first colonist (the game's console, J40) and, at night when they
 	// sleep, the clock run on to the morning (the console's ff, as J36 speeds it). Earlier tests' game time may have
 	// used up the start items and left it night.
 	public static void ReadyColonists(int itemID, int count)
 	{
-		Vector3Int at = TF.GetTerrainBlockByGlobalPosition(NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(1f, 0.5f, 1f)).TerrainBlockIndex;
+		Vector3Int at = TF.GetTerrainBlockByGlobalPosition(ColonistOnGround + new Vector3(1f, 0.5f, 1f)).TerrainBlockIndex;
 		MainCommandManager.TryApplyCommand("uc1234");
 		try
 		{
@@ -122,7 +135,7 @@ public class WorldFixture
 		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
 		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
 		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
-		Vector3 start = NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(0f, 0.5f, 0f);
+		Vector3 start = ColonistOnGround + new Vector3(0f, 0.5f, 0f);
 		TerrainBlock block = null;
 		for (int r = 3; r < 12 && block == null; r++)
 		{

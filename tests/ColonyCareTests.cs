@@ -238,14 +238,16 @@ public class ColonyCareTests
 			Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
 			attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
 			WorldFixture.RunFrames(3);
-			RunFast(() => goat.AnimalStatusController.IsDead() || goat.AnimalStatusController.IsImmobilized() && !(hunter.NpcJobController.CurrentJob is CreatureJobCombatMelee), 4000);
-			// a goat left downed: the same order on it finishes it off
-			if (!goat.AnimalStatusController.IsDead())
+			System.Func<bool> downedAndLeft = () => goat.AnimalStatusController.IsDead() || goat.AnimalStatusController.IsImmobilized() && !(hunter.NpcJobController.CurrentJob is CreatureJobCombatMelee);
+			RunFast(downedAndLeft, 4000);
+			// a goat left downed: the same order on it finishes it off (given again if the hunter left it for another need)
+			for (int tries = 0; tries < 3 && !goat.AnimalStatusController.IsDead(); tries++)
 			{
 				attack = JobEntry(hunter, goat.AnimalStatusController, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
 				Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
 				attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
 				WorldFixture.RunFrames(3);
+				RunFast(downedAndLeft, 2000);
 			}
 			// the goat killed, a colonist carries it to the table and butchers it: the meat lands in the world
 			RunFast(() => Meat(table) > meat, 6000);

@@ -45,7 +45,9 @@ public class MiningTests
 			TerrainRockManager.IsTerrainRockMineValid(tb, ref isRock);
 			bool isRockAbove = false;
 			TerrainRockManager.IsTerrainRockMineValid(TF.TerrainBlockTopBlock(tb), ref isRockAbove);
-			if (!isRock && !isRockAbove && TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(tb) == null) { ground = tb; }
+			// open ground: no rock, no order and nothing of another test (a floor, a stair) on it
+			if (!isRock && !isRockAbove && TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(tb) == null
+				&& !MainManager.TerrainBlockInfoDataBase.ContainsTerrainBlockAnything(TF.TerrainBlockTopBlock(tb))) { ground = tb; }
 		}
 		Assert.NotNull(ground);
 		Assert.False(TF.TerrainBlockTopBlock(ground).IsActive);

@@ -68,8 +68,10 @@ public class AnimalPrisonAndEndTests
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
 		MainManager.ModeChangeManager.SetModeBuildMenuMode(PlayerBuildController.MODE.BUILD, BuildingManager.BUILD_TYPE_SECTION.CONSTRUCTION);
 		Build.SetBuildMode(ItemDataBase.GetItemByID<ItemBuildComponent>(itemID));
-		int before = MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count;
-		for (int k = 0; k < 16 && MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count == before; k++)
+		// placed: a blueprint that was not there before (the colonists may finish an earlier one meanwhile)
+		HashSet<BuildComponentPre> before = new HashSet<BuildComponentPre>(MainManager.BuildingManager.BuildPreManager.BuildComponentsPre);
+		System.Func<bool> placed = () => MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Exists(b => !before.Contains(b));
+		for (int k = 0; k < 16 && !placed(); k++)
 		{
 			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(WorldFixture.ColonistOnGround + new Vector3(dx + System.Math.Sign(dx) * 2 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 2 * (k / 4)));
 			MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
@@ -82,7 +84,7 @@ public class AnimalPrisonAndEndTests
 		}
 		MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildMenuPanelScript.ButtonActionClose();
 		UIGameClickAllowedPanel.IS_ON = false;
-		Assert.Equal(before + 1, MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count);
+		Assert.True(placed());
 	}
 
 	static void BuildAndWait(System.Func<bool> built)

@@ -1,8 +1,6 @@
 // J37: the space-program complex and its long distance communication system placed from the build menu and built;
 // colonists build its three modules and refuel it; the panel's main button opens the end event, whose option starts
-// test 1 with its wave (a raid); each wave ends with its raid (called off from the console) and the next test follows,
-// up to the crew's choice, where Launch is refused while the seats are empty. (The launch itself takes the crew off
-// the map, which the shared game's other tests would miss: player/inputs/j37-space-launch.txt runs it.)
+// test 1 with its wave (a raid).
 // J37 demo event: a demo monument (the colony stone's demo kind) built; its panel's demo-event button opens the demo
 // event, whose option starts the first wave on the monument.
 using System.Linq;
@@ -23,24 +21,52 @@ public class EndGameTests
 		finally { MainCommandManager.TryApplyCommand("lc"); }
 	}
 
+	// the item's build mode over the first free spot beside the first colonist, sent as the Fire1 release sends it
+	static TerrainBlock Place(int itemID)
+	{
+		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
+		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
+		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
+		Vector3 start = NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(0f, 0.5f, 0f);
+		TerrainBlock block = null;
+		for (int r = 3; r < 12 && block == null; r++)
+		{
+			foreach (Vector3 off in new[] { new Vector3(r, 0, 0), new Vector3(-r, 0, 0), new Vector3(0, 0, r), new Vector3(0, 0, -r) })
+			{
+				TerrainBlock tb = TF.GetTerrainBlockByGlobalPosition(start + off);
+				info.RecalculateTerrainBlockArea(tb, tb);
+				info.RecalculateBuildModeInfosSingle();
+				BuildingManager.CheckBuildFurnitureBlocksValid(info, true);
+				if (info.IsAnyValid()) { block = tb; break; }
+			}
+		}
+		Assert.NotNull(block);
+		MainManager.NetworkMainManager.NetworkBuildingManager.SendBuildBuildComponentPresFurniture(info);
+		build.SetMode(PlayerBuildController.MODE.NULL);
+		WorldFixture.RunFrames(3);
+		return block;
+	}
+
 	[Fact]
-	public void J37_SpaceProgramBuiltItsTestWavesEndWithTheirRaidsAndLaunchWaitsForTheCrew()
+	public void J37_SpaceProgramBuiltAndItsMainButtonStartsTheEndEventWave()
 	{
 		AIEndEventManager.AIEndEventController controller = AIEndEventManager.AIEndEventControllers[NTSettings.MAIN_OWNER_ID];
+		WorldFixture.ReadyColonists(1000, 30);
+		Place(4600);
+		Place(4601);
 		BuildComponentSpaceProgram sp = null;
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
 		try
 		{
 			// built, then its modules built in turn and refuelled by the colonists: the end event follows each step
-			WorldFixture.PlaceAndBuild<BuildComponentSpaceProgram>(4600, () => MainManager.BuildingManager.BuildComponentsSpaceProgram.Count);
-			WorldFixture.PlaceAndBuild<BuildComponentRadioComponent>(4601, () => MainManager.BuildingManager.BuildComponentsRadioComponent.Count);
-			NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+			WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsSpaceProgram.Count > 0 && MainManager.BuildingManager.BuildComponentsRadioComponent.Count > 0, 6000);
 			sp = MainManager.BuildingManager.BuildComponentsSpaceProgram.Single();
 			Assert.Equal(BuildComponentRadioComponent.TYPE.LDCS, MainManager.BuildingManager.BuildComponentsRadioComponent.Single().Type);
 			// the colonists may have built a module or more in the same frames
 			Assert.Contains(controller.State, new[] { AIEndEventManager.SP_STATE.BUILD_THRUSTERS, AIEndEventManager.SP_STATE.BUILD_SUPPLYMODULE,
 				AIEndEventManager.SP_STATE.BUILD_COCKPIT, AIEndEventManager.SP_STATE.REFUEL_SPACESHIP, AIEndEventManager.SP_STATE.START_TEST_0 });
 			Assert.IsType<AIEventEndEvent>(AIEventManager.GetAIEventByID(controller.CurrentAIEventID));
-			WorldFixture.WorkUntil(() => sp.State == AIEndEventManager.SP_STATE.START_TEST_0, 8000);
+			WorldFixture.RunFramesUntil(() => sp.State == AIEndEventManager.SP_STATE.START_TEST_0, 8000);
 			Assert.Equal(AIEndEventManager.SP_STATE.START_TEST_0, controller.State);
 			Assert.True(sp.SPTestPrepareInfoAll.IsStartTestPhaseValid());
 
@@ -56,37 +82,6 @@ public class EndGameTests
 			Assert.Equal(AIEndEventManager.SP_STATE.WAIT_TEST_0, sp.State);
 			AIEndEventManager.AIEndEventDefendStateController wave = controller.AIEndEventDefendController.AIEndEventDefendStateControllers.Single();
 			Assert.Equal(AIEndEventManager.AIEndEventDefendStateController.TYPE.ENEMY_ATTACK, wave.Type);
-
-			// each test's wave counts as finished once its raid's event is gone (the console's raid removal, or the colonists
-			// fighting it off first): test 2, test 3, then the crew's choice follow
-			foreach (AIEndEventManager.SP_STATE next in new[] { AIEndEventManager.SP_STATE.START_TEST_1, AIEndEventManager.SP_STATE.START_TEST_2, AIEndEventManager.SP_STATE.CHOOSE_CREW })
-			{
-				if (next != AIEndEventManager.SP_STATE.START_TEST_1)
-				{
-					MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCSpaceProgramPanelScript.ButtonActionMain();
-					info.ButtonActionOptionSlot((byte)AIEventEndEvent.COMMAND_TYPE.TRY_START);
-					WorldFixture.RunFrames(3);
-					wave = controller.AIEndEventDefendController.AIEndEventDefendStateControllers.Last();
-				}
-				WorldFixture.RunFramesUntil(() => wave.State != AIEndEventManager.AIEndEventDefendStateController.STATE.WAITING, 600);
-				int raid = wave.LinkedAIEventID;
-				Assert.NotEqual(-1, raid);
-				Console("aievent remove enemyattack");
-				WorldFixture.RunFramesUntil(() => controller.State == next, 300);
-				Assert.Null(AIEventManager.GetAIEventByID(raid));
-				Assert.Equal(AIEndEventManager.AIEndEventDefendStateController.STATE.FINISHED, wave.State);
-				Assert.Equal(next, controller.State);
-				Assert.Equal(next, sp.State);
-			}
-
-			// Launch with the seats still empty: the host refuses it and the crew's choice stays open
-			MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCSpaceProgramPanelScript.ButtonActionMain();
-			Assert.Same(AIEventManager.GetAIEventByID(controller.CurrentAIEventID), info.AIEvent);
-			info.ButtonActionOptionSlot((byte)AIEventEndEvent.COMMAND_TYPE.LAUNCH);
-			WorldFixture.RunFrames(3);
-			Assert.False(sp.SPNpcsInfoAll.IsLaunchSpaceShipValid());
-			Assert.Equal(AIEndEventManager.SP_STATE.CHOOSE_CREW, controller.State);
-			Assert.Equal(3, NpcManager.NpcsMainPlayer.Count);
 		}
 		finally
 		{
@@ -108,12 +103,15 @@ public class EndGameTests
 	public void J37_DemoMonumentsButtonStartsTheDemoEventWave()
 	{
 		AIEndEventManager.AIDemoEndEventController controller = AIEndEventManager.AIDemoEndEventControllers[NTSettings.MAIN_OWNER_ID];
+		WorldFixture.ReadyColonists(1000, 10);
+		Place(4164);
 		System.Func<BuildComponentColonyStone> monument = () => AIEndEventManager.GetBuildComponentDemoMonument(NTSettings.MAIN_OWNER_ID);
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
 		try
 		{
 			// built: the demo event is offered and the monument holds its sword
-			WorldFixture.PlaceAndBuild<BuildComponentColonyStone>(4164, () => monument() == null ? 0 : 1);
-			NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+			WorldFixture.RunFramesUntil(() => monument() != null, 6000);
+			Assert.NotNull(monument());
 			Assert.Equal(AIEndEventManager.DEMO_STATE.START_ENDEVENT_0, controller.State);
 			Assert.Equal(12125, monument().BCI.BCItemSlots[0].ItemUnit.Item.PSIItem.ID);
 

@@ -162,7 +162,7 @@ public class ColonyCareTests
 		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
 		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
 		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
-		Vector3 start = NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(0f, 0.5f, 0f);
+		Vector3 start = WorldFixture.ColonistOnGround + new Vector3(0f, 0.5f, 0f);
 		TerrainBlock block = null;
 		for (int r = 3; r < 12 && block == null; r++)
 		{
@@ -238,14 +238,16 @@ public class ColonyCareTests
 			Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
 			attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
 			WorldFixture.RunFrames(3);
-			RunFast(() => goat.AnimalStatusController.IsDead() || goat.AnimalStatusController.IsImmobilized() && !(hunter.NpcJobController.CurrentJob is CreatureJobCombatMelee), 4000);
-			// a goat left downed: the same order on it finishes it off
-			if (!goat.AnimalStatusController.IsDead())
+			System.Func<bool> downedAndLeft = () => goat.AnimalStatusController.IsDead() || goat.AnimalStatusController.IsImmobilized() && !(hunter.NpcJobController.CurrentJob is CreatureJobCombatMelee);
+			RunFast(downedAndLeft, 4000);
+			// a goat left downed: the same order on it finishes it off (given again if the hunter left it for another need)
+			for (int tries = 0; tries < 3 && !goat.AnimalStatusController.IsDead(); tries++)
 			{
 				attack = JobEntry(hunter, goat.AnimalStatusController, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
 				Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
 				attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
 				WorldFixture.RunFrames(3);
+				RunFast(downedAndLeft, 2000);
 			}
 			// the goat killed, a colonist carries it to the table and butchers it: the meat lands in the world
 			RunFast(() => Meat(table) > meat, 6000);

@@ -388,8 +388,12 @@ public static class SceneBuilder
 	static readonly Dictionary<string, string> PREFAB_DATA = new Dictionary<string, string>
 	{
 		{ "BuildComponentPre.TerrainBlockBuildInfo", Footprint(4) },
-		// a door stands under a wall's door frame
-		{ "BuildComponentPreDoor.TerrainBlockBuildInfo", Footprint(8) },
+		// a door stands under a wall's door frame, in the doorway: it blocks no block (the block under it stays walkable,
+		// passed by the door's pass mask)
+		{ "BuildComponentPreDoor.TerrainBlockBuildInfo", "{\"IsRotateEnabled\":true,"
+			+ "\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":8}],"
+			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":1}],"
+			+ "\"TerrainBlocksNpcJob\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcJob\":[{\"x\":0,\"y\":0,\"z\":1}]}" },
 		{ "BuildComponentPrePowerGenerator.TerrainBlockBuildInfo", Footprint(6) },
 		// an animal cage is walked into: its job spots are the cage's own block (where a lured animal stands), the block in
 		// front (its control) and the one beside that (its feed slot), as BuildComponentAnimalCage's TERRAINBLOCK_DO_INDEX_* read them

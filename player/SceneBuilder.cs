@@ -267,7 +267,8 @@ public static class SceneBuilder
 				object current = f.GetValue(target);
 				// a designer's layer mask (the layers a raycast sees) sees every layer: no project settings name them; the plants' layer is
 				// LAYERMASK_PLANTS alone and stays out of the combat masks (the game adds LAYERMASK_PLANTS to them where shots meet plants)
-				if (current is LayerMask mask && mask.value == 0) { f.SetValue(target, (LayerMask)(f.Name == "LAYERMASK_PLANTS" ? 1 << PLANT_LAYER : f.Name.StartsWith("LAYERMASK_COMBAT") ? ~(1 << PLANT_LAYER) : ~0)); continue; }
+				// and of the build and roof tools' masks (a plant before a block would turn the pointed block to the air in front of it)
+				if (current is LayerMask mask && mask.value == 0) { f.SetValue(target, (LayerMask)(f.Name == "LAYERMASK_PLANTS" ? 1 << PLANT_LAYER : f.Name.StartsWith("LAYERMASK_COMBAT") || f.Name.StartsWith("LAYERMASK_PLAYER_BUILD") || f.Name == "LAYERMASK_PLAYER_ROOF" ? ~(1 << PLANT_LAYER) : ~0)); continue; }
 				// a component the script made with new has no object (Unity counts it null): the field is one
 				// the scene sets, public or not
 				bool detached = current is Component part && part.gameObject == null;
@@ -390,10 +391,7 @@ public static class SceneBuilder
 		{ "BuildComponentPre.TerrainBlockBuildInfo", Footprint(4) },
 		// a door stands under a wall's door frame, in the doorway: it blocks no block (the block under it stays walkable,
 		// passed by the door's pass mask)
-		{ "BuildComponentPreDoor.TerrainBlockBuildInfo", "{\"IsRotateEnabled\":true,"
-			+ "\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":8}],"
-			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":1}],"
-			+ "\"TerrainBlocksNpcJob\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcJob\":[{\"x\":0,\"y\":0,\"z\":1}]}" },
+		{ "BuildComponentPreDoor.TerrainBlockBuildInfo", Footprint(8, false) },
 		{ "BuildComponentPrePowerGenerator.TerrainBlockBuildInfo", Footprint(6) },
 		// an animal cage is walked into: its job spots are the cage's own block (where a lured animal stands), the block in
 		// front (its control) and the one beside that (its feed slot), as BuildComponentAnimalCage's TERRAINBLOCK_DO_INDEX_* read them
@@ -449,9 +447,9 @@ public static class SceneBuilder
 		return null;
 	}
 
-	static string Footprint(int connectorType)
+	static string Footprint(int connectorType, bool blocked = true)
 	{
-		return "{\"IsRotateEnabled\":true,\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],"
+		return "{\"IsRotateEnabled\":true," + (blocked ? "\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}]," : "")
 			+ "\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":" + connectorType + "}],"
 			+ "\"TerrainBlocksNpcBuild\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcBuild\":[{\"x\":0,\"y\":0,\"z\":1}],"
 			+ "\"TerrainBlocksNpcJob\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcJob\":[{\"x\":0,\"y\":0,\"z\":1}]}";

@@ -177,9 +177,9 @@ public class AIETLightingstrikeController
                 TDistanceSearch.Add(a, a.AnimalStatusController.GetAimMiddlePosition(), 0f);
             }
             TDistanceSearch.SearchSL(randomNpc.NpcStatusController.GetAimMiddlePosition(), TDistanceSearch.MODE.SEARCH_3D, false);
-            // The first 20 search entries are taken, then shuffled so the same animal is not
+            // Up to the first 20 search entries are taken, then shuffled so the same animal is not
             // always tried first.
-            for (int i = 0; i < 20; ++i)
+            for (int i = 0; i < 20 && i < TDistanceSearch.TDistanceMembers.Count; ++i)
             {
                 creaturesToCheck.Add((Creature)TDistanceSearch.TDistanceMembers[i].ReferencedObject);
             }

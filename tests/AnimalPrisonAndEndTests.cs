@@ -89,9 +89,11 @@ public class AnimalPrisonAndEndTests
 
 	static void BuildAndWait(System.Func<bool> built)
 	{
+		// wood to build with, and berries: hungry colonists look for food before they build
 		WorldFixture.ReadyColonists(1000, 10);
+		WorldFixture.ReadyColonists(1200, 10);
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-		try { WorldFixture.RunFramesUntil(built, 6000); }
+		try { WorldFixture.WorkUntil(built, 6000); }
 		finally { MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00(); }
 		Assert.True(built());
 	}

@@ -189,9 +189,10 @@ public class BuildRoofTests
 		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
 		BuildingManager built = MainManager.BuildingManager;
 		int frames = built.BuildComponentsDoorFrame.Count, doors = built.BuildComponentsDoor.Count;
-		// a floor row, a wall at each end and the door frame between them
+		// a floor row, a wall at each end and the door frame between them (the row before it free: the colonists build the
+		// door from there)
 		SelectFloor();
-		TerrainBlock floor = BuildTests.FreeFloorArea(-8, 4, 2, 2).Item1;
+		TerrainBlock floor = At(BuildTests.FreeFloorArea(-8, 4, 2, 3).Item1, 0, 0, 1);
 		Drag(floor, At(floor, 2, 0, 0));
 		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 0));
 		Drag(At(floor, 0, 1, 0), At(floor, 0, 1, 0));

@@ -78,18 +78,25 @@ public class BuildTests
 		// the mouse above the horizon: the camera follows the player, and a hover over the world would set the blocks again
 		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
 		int sx = dx < 0 ? -1 : 1, sz = dz < 0 ? -1 : 1;
-		for (int k = 0; k < 8; k++)
+		// the side the offset gives first, then the other sides (other tests' buildings may fill one)
+		foreach ((bool fx, bool fz) in new[] { (false, false), (true, false), (false, true), (true, true) })
 		{
-			for (int j = 0; j < 4; j++)
+			for (int k = 0; k < 8; k++)
 			{
-				float x = dx + sx * j * (w + 1), z = dz + sz * k * (d + 1);
-				press.TerrainBlockStart = at(Ground(x, z));
-				press.TerrainBlockEnd = at(Ground(x + w, z + d));
-				WorldFixture.RunFrames(2);
-				if (whole()) { return (Ground(x, z), Ground(x + w, z + d)); }
+				for (int j = 0; j < 4; j++)
+				{
+					float x = dx + sx * j * (w + 1), z = dz + sz * k * (d + 1);
+					if (fx) { x = -x - sx * w; }
+					if (fz) { z = -z - sz * d; }
+					press.TerrainBlockStart = at(Ground(x, z));
+					press.TerrainBlockEnd = at(Ground(x + w, z + d));
+					WorldFixture.RunFrames(2);
+					if (whole()) { return (Ground(x, z), Ground(x + w, z + d)); }
+				}
 			}
 		}
-		Assert.Fail("no free ground near the colonist");
+		Npc first = NpcManager.NpcsMainPlayer[0];
+		Assert.Fail("no free ground near the colonist at " + first.transform.position + " (" + first.NpcJobController.CurrentJob + " " + (first.NpcJobController.CurrentJob as CreatureJobOffState)?.Type + ")");
 		return (null, null);
 	}
 

@@ -127,7 +127,10 @@ public class ColonyCareTests
 	[Fact]
 	public void J26_ShieldOnTheGroundIsEquippedFromTheJobListAndShownInTheWeaponColumn()
 	{
-		Npc npc = NpcManager.NpcsMainPlayer[1];
+		// a colonist up and about (not asleep, down or resting in a bed)
+		WorldFixture.Morning();
+		RunFast(() => NpcManager.NpcsMainPlayer.Any(n => !(n.NpcJobController.CurrentJob is CreatureJobOffState)), 3000);
+		Npc npc = NpcManager.NpcsMainPlayer.First(n => !(n.NpcJobController.CurrentJob is CreatureJobOffState));
 		// (beside a start item: the block it lies in is one an item can lie in)
 		Vector3Int at = MainManager.ItemContainerManager.itemContainers.Values.First().TerrainBlock.TerrainBlockIndex + new Vector3Int(0, 0, -2);
 		// what the console's "item 13500 1 x y z" does on the host
@@ -154,37 +157,6 @@ public class ColonyCareTests
 		Assert.Same(npc.NpcItemUseController.ItemUnitWeaponBlock.Item.PSIItem.ItemSprite, column.imageItemSlot1.sprite);
 	}
 
-	// the table placed as the build menu's slot and Fire1 place it (the first free block near the colonists, searched
-	// with the tool's own preview), then built by the colonists at fast speed
-	static BuildComponentCraft PlaceAndBuild(int itemID)
-	{
-		WorldFixture.ReadyColonists(1000, 30);
-		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
-		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
-		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
-		Vector3 start = WorldFixture.ColonistOnGround + new Vector3(0f, 0.5f, 0f);
-		TerrainBlock block = null;
-		for (int r = 3; r < 12 && block == null; r++)
-		{
-			foreach (Vector3 off in new[] { new Vector3(-r, 0, 0), new Vector3(0, 0, -r), new Vector3(r, 0, 0), new Vector3(0, 0, r) })
-			{
-				TerrainBlock tb = TF.GetTerrainBlockByGlobalPosition(start + off);
-				info.RecalculateTerrainBlockArea(tb, tb);
-				info.RecalculateBuildModeInfosSingle();
-				BuildingManager.CheckBuildFurnitureBlocksValid(info, true);
-				if (info.IsAnyValid()) { block = tb; break; }
-			}
-		}
-		Assert.NotNull(block);
-		System.Func<int> count = () => MainManager.BuildingManager.BuildComponentsCraft.Count;
-		int before = count();
-		MainManager.NetworkMainManager.NetworkBuildingManager.SendBuildBuildComponentPresFurniture(info);
-		build.SetMode(PlayerBuildController.MODE.NULL);
-		RunFast(() => count() > before, 4000);
-		Assert.True(count() > before, "table not built");
-		return MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentCraft>(block);
-	}
-
 	static int Meat(BuildComponentCraft table)
 	{
 		return MainManager.ItemContainerManager.itemContainers.Values.Where(c => c != null && c.ItemSlot.ItemUnit.Item != null && c.ItemSlot.ItemUnit.Item.PSIItem.ID == 1210).Sum(c => c.ItemSlot.ItemUnit.Count)
@@ -202,7 +174,7 @@ public class ColonyCareTests
 	public void J27_GoatKilledByAColonistIsButcheredAtTheButcherTableIntoRawMeat()
 	{
 		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
-		BuildComponentCraft table = PlaceAndBuild(4120);
+		BuildComponentCraft table = WorldFixture.PlaceAndBuild<BuildComponentCraft>(4120, () => MainManager.BuildingManager.BuildComponentsCraft.Count);
 		Assert.Equal(BuildComponentCraft.COMPONENT_TYPE.BUTCHER, table.ComponentType);
 
 		// Add -> Butcher (the type panel's dismantle button) -> "Butcher animal" -> Butcher, as the table's panel does

@@ -21,39 +21,13 @@ public class EndGameTests
 		finally { MainCommandManager.TryApplyCommand("lc"); }
 	}
 
-	// the item's build mode over the first free spot beside the first colonist, sent as the Fire1 release sends it
-	static TerrainBlock Place(int itemID)
-	{
-		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
-		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
-		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
-		Vector3 start = NpcManager.NpcsMainPlayer[0].transform.position + new Vector3(0f, 0.5f, 0f);
-		TerrainBlock block = null;
-		for (int r = 3; r < 12 && block == null; r++)
-		{
-			foreach (Vector3 off in new[] { new Vector3(r, 0, 0), new Vector3(-r, 0, 0), new Vector3(0, 0, r), new Vector3(0, 0, -r) })
-			{
-				TerrainBlock tb = TF.GetTerrainBlockByGlobalPosition(start + off);
-				info.RecalculateTerrainBlockArea(tb, tb);
-				info.RecalculateBuildModeInfosSingle();
-				BuildingManager.CheckBuildFurnitureBlocksValid(info, true);
-				if (info.IsAnyValid()) { block = tb; break; }
-			}
-		}
-		Assert.NotNull(block);
-		MainManager.NetworkMainManager.NetworkBuildingManager.SendBuildBuildComponentPresFurniture(info);
-		build.SetMode(PlayerBuildController.MODE.NULL);
-		WorldFixture.RunFrames(3);
-		return block;
-	}
-
 	[Fact]
 	public void J37_SpaceProgramBuiltAndItsMainButtonStartsTheEndEventWave()
 	{
 		AIEndEventManager.AIEndEventController controller = AIEndEventManager.AIEndEventControllers[NTSettings.MAIN_OWNER_ID];
 		WorldFixture.ReadyColonists(1000, 30);
-		Place(4600);
-		Place(4601);
+		WorldFixture.Place(4600);
+		WorldFixture.Place(4601);
 		BuildComponentSpaceProgram sp = null;
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
 		try
@@ -104,7 +78,7 @@ public class EndGameTests
 	{
 		AIEndEventManager.AIDemoEndEventController controller = AIEndEventManager.AIDemoEndEventControllers[NTSettings.MAIN_OWNER_ID];
 		WorldFixture.ReadyColonists(1000, 10);
-		Place(4164);
+		WorldFixture.Place(4164);
 		System.Func<BuildComponentColonyStone> monument = () => AIEndEventManager.GetBuildComponentDemoMonument(NTSettings.MAIN_OWNER_ID);
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
 		try

@@ -106,13 +106,38 @@ public class InGameViewTests
 		return MainManager.TerrainManager.TerrainChunks3Y.Cast<TerrainChunk3Y>().SelectMany(things).First(t => t != null);
 	}
 
-	// the camera jumps to the thing (as a log message's click does), the mouse points at it, Fire1
-	static void Fire1At(Vector3 position)
+	// the first of the world's things that the pointer over it hits first (a building, item or creature of another test
+	// may stand before one)
+	static T Clickable<T>(Func<TerrainChunk3Y, IEnumerable<T>> things) where T : Component
+	{
+		return Clickable(MainManager.TerrainManager.TerrainChunks3Y.Cast<TerrainChunk3Y>().SelectMany(things), hit => hit.collider.GetComponentInParent<T>());
+	}
+
+	static T Clickable<T>(IEnumerable<T> things, Func<RaycastHit, T> hitThing) where T : Component
+	{
+		foreach (T t in things.Where(t => t != null).Take(30))
+		{
+			PointAt(t.transform.position);
+			List<RaycastHit> hits = Player.RayCastMultiScene(MainManager.MainCamera.Camera.ScreenPointToRay(Input.mousePosition), float.MaxValue, MainManager.Constants.LAYERMASK_PLAYER_INTERACT_FULL);
+			if (hits.Count > 0 && hitThing(hits[0]) == t) { return t; }
+		}
+		Assert.Fail("none in sight: " + typeof(T));
+		return null;
+	}
+
+	// the camera jumps to the thing (as a log message's click does), the mouse points at it
+	static void PointAt(Vector3 position)
 	{
 		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;
 		move.JumpToPositionInstant(position, move.transform.rotation);
 		WorldFixture.RunFrames(3);
 		Assert.True(InputScript.RunLine(FormattableString.Invariant($"point {position.x} {position.y + 0.4f} {position.z}")));
+	}
+
+	// the mouse over the thing, Fire1
+	static void Fire1At(Vector3 position)
+	{
+		PointAt(position);
 		Do("press Fire1", 3);
 	}
 
@@ -121,20 +146,18 @@ public class InGameViewTests
 	{
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 		UIMainActionMenusPanelScript menus = MainManager.UIManager.UIMainActionMenusPanelScript;
-		TerrainPlant plant = InWorld(c => c.TerrainChunkPlantsDict.Values.SelectMany(e => e.TerrainPlants.Values));
-		TerrainRock rock = InWorld(c => c.TerrainChunkRocksDict.Values.SelectMany(e => e.TerrainRocks.Values));
-		TerrainTree tree = InWorld(c => c.TerrainChunkTreesDict.Values.SelectMany(e => e.TerrainTrees.Values));
-		// an item on the ground with no plant, rock or tree beside it
-		ItemContainer item = MainManager.ItemContainerManager.itemContainers.Values.First(i => i.ItemHitListener != null
-			&& MainManager.TerrainManager.TerrainChunks3Y.Cast<TerrainChunk3Y>().All(c => c.TerrainChunkPlantsDict.Values.SelectMany(e => e.TerrainPlants.Values).Cast<Component>()
-				.Concat(c.TerrainChunkTreesDict.Values.SelectMany(e => e.TerrainTrees.Values)).Concat(c.TerrainChunkRocksDict.Values.SelectMany(e => e.TerrainRocks.Values))
-				.All(t => t == null || Vector3.Distance(t.transform.position, i.transform.position) > 2f)));
+		// an item on the ground (wood dropped beside the first colonist: the colonists may have stored all others)
+		WorldFixture.ReadyColonists(1000, 1);
 		bool allowed = UIGameClickAllowedPanel.IS_ON;
 		Vector3 mouse = Input.mousePosition;
 		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;
 		(Vector3 position, Quaternion rotation) pose = (move.transform.position, move.transform.rotation);
 		try
 		{
+			TerrainPlant plant = Clickable(c => c.TerrainChunkPlantsDict.Values.SelectMany(e => e.TerrainPlants.Values));
+			TerrainRock rock = Clickable(c => c.TerrainChunkRocksDict.Values.SelectMany(e => e.TerrainRocks.Values));
+			TerrainTree tree = Clickable(c => c.TerrainChunkTreesDict.Values.SelectMany(e => e.TerrainTrees.Values));
+			ItemContainer item = Clickable(MainManager.ItemContainerManager.itemContainers.Values.Where(i => i.ItemHitListener != null).Reverse(), ItemHitListener.IsHitItemContainer);
 			Assert.True(InputScript.RunLine("click UIGameClickAllowedPanel.OnPointerEnter MainManager.UIManager.pointerEventData"));
 
 			Fire1At(plant.transform.position);

@@ -24,6 +24,8 @@ public class MiningTests
 	// A drag of the mine tool over the blocks the ray hits, as Fire1 down, held and up do.
 	static void DragMine(TerrainBlock from, TerrainBlock to)
 	{
+		// the mouse above the horizon: a hover over the world would set the blocks again
+		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
 		Player.PressPlaneController.TerrainBlockStart = from;
 		Player.PressPlaneController.TerrainBlockEnd = to;
 		Player.PressPlaneController.IsPressingValidJobFire1 = true;

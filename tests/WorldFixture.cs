@@ -111,27 +111,29 @@ public class WorldFixture
 	{
 		Vector3Int at = TF.GetTerrainBlockByGlobalPosition(ColonistOnGround + new Vector3(1f, 0.5f, 1f)).TerrainBlockIndex;
 		MainCommandManager.TryApplyCommand("uc1234");
-		try
-		{
-			MainCommandManager.TryApplyCommand("item " + itemID + " " + count + " " + at.x + " " + at.y + " " + at.z);
-			if (MainManager.WeatherManager.DayManager.IsNightTime)
-			{
-				MainCommandManager.TryApplyCommand("ff 100");
-				NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-				try { RunFramesUntil(() => !MainManager.WeatherManager.DayManager.IsNightTime, 2000); }
-				finally { MainCommandManager.TryApplyCommand("ff 5"); NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); }
-			}
-		}
+		try { MainCommandManager.TryApplyCommand("item " + itemID + " " + count + " " + at.x + " " + at.y + " " + at.z); }
 		finally { MainCommandManager.TryApplyCommand("lc"); }
+		Morning();
+	}
+
+	// At night, when the colonists sleep, the clock run on to the morning.
+	public static void Morning()
+	{
+		if (MainManager.WeatherManager.DayManager.IsNightTime)
+		{
+			MainCommandManager.TryApplyCommand("uc1234");
+			MainCommandManager.TryApplyCommand("ff 100");
+			NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+			try { RunFramesUntil(() => !MainManager.WeatherManager.DayManager.IsNightTime, 2000); }
+			finally { MainCommandManager.TryApplyCommand("ff 5"); MainCommandManager.TryApplyCommand("lc"); NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); }
+		}
 		RunFrames(2);
 	}
 
 	// A building placed as the build menu's slot and the mouse's Fire1 place it: build mode for the item, the hovered
-	// block's placement (the first free block near the colonists' start), the blueprint sent to the host; then the
-	// colonists build it at fast speed.
-	public static T PlaceAndBuild<T>(int itemID, System.Func<int> count) where T : BuildComponent
+	// block's placement (the first free block near the colonists' start), the blueprint sent to the host.
+	public static TerrainBlock Place(int itemID)
 	{
-		ReadyColonists(1000, 30);
 		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
 		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
 		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
@@ -149,9 +151,18 @@ public class WorldFixture
 			}
 		}
 		Assert.NotNull(block);
-		int before = count();
 		MainManager.NetworkMainManager.NetworkBuildingManager.SendBuildBuildComponentPresFurniture(info);
 		build.SetMode(PlayerBuildController.MODE.NULL);
+		RunFrames(3);
+		return block;
+	}
+
+	// The building placed, then built by the colonists at fast speed.
+	public static T PlaceAndBuild<T>(int itemID, System.Func<int> count) where T : BuildComponent
+	{
+		ReadyColonists(1000, 30);
+		int before = count();
+		TerrainBlock block = Place(itemID);
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
 		try { WorkUntil(() => count() > before, 4000); }
 		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); RunFrames(2); }

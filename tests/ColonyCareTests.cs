@@ -224,7 +224,17 @@ public class ColonyCareTests
 			// the goat killed, a colonist carries it to the table and butchers it: the meat lands in the world
 			RunFast(() => Meat(table) > meat, 6000);
 		}
-		finally { Console("ff 5"); SetCombatMode(hunter, false); }
+		finally
+		{
+			Console("ff 5");
+			SetCombatMode(hunter, false);
+			// the rest of the herd killed (the console's kill): goats that defend it would fight the colonists at the map's edge
+			// through the later tests
+			foreach (Animal other in NpcManager.Animals.Skip(animals).Where(a => a != goat && a.ItemCreature.PSIItem.ID == 55 && !a.AnimalStatusController.IsDead()).ToList())
+			{
+				Console("kill " + other.NTIdentity.ID);
+			}
+		}
 		Assert.True(goat.AnimalStatusController.IsDead(), "goat alive: " + goat.AnimalStatusController.State + " " + hunter.NpcJobController.CurrentJob);
 		Assert.True(Meat(table) > meat, "no meat; jobs " + table.CraftInfo.CraftJobs.Count + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
 		Assert.Empty(table.CraftInfo.CraftJobs);

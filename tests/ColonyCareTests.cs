@@ -228,11 +228,11 @@ public class ColonyCareTests
 		{
 			Console("ff 5");
 			SetCombatMode(hunter, false);
-			// the rest of the herd killed (the console's kill): goats that defend it would fight the colonists at the map's edge
-			// through the later tests
+			// the rest of the herd killed as the console's kill kills a colonist: goats that defend it would fight the colonists
+			// at the map's edge through the later tests
 			foreach (Animal other in NpcManager.Animals.Skip(animals).Where(a => a != goat && a.ItemCreature.PSIItem.ID == 55 && !a.AnimalStatusController.IsDead()).ToList())
 			{
-				Console("kill " + other.NTIdentity.ID);
+				typeof(StatusManager).GetMethod("KillCreatureServer", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { other.AnimalStatusController, -1, StatusManager.KILLTYPE.DEFAULT });
 			}
 		}
 		Assert.True(goat.AnimalStatusController.IsDead(), "goat alive: " + goat.AnimalStatusController.State + " " + hunter.NpcJobController.CurrentJob);

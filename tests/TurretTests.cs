@@ -53,9 +53,9 @@ public class TurretTests
 	static bool SetDownBehindAPlant(Npc raider, BuildComponentTurret turret)
 	{
 		StatusController eye = turret.BCCombatController.CombatViewController.StatusController;
-		foreach (int r in new[] { 9, 7, 5, 3 })
+		// every block 3 to 9 blocks out, the farthest first
+		foreach (Vector2Int d in Enumerable.Range(-9, 19).SelectMany(x => Enumerable.Range(-9, 19).Select(z => new Vector2Int(x, z))).Where(d => d.sqrMagnitude >= 9).OrderByDescending(d => d.sqrMagnitude))
 		{
-			foreach (Vector2Int d in new[] { new Vector2Int(r, 0), new Vector2Int(-r, 0), new Vector2Int(0, r), new Vector2Int(0, -r), new Vector2Int(r, r), new Vector2Int(-r, r), new Vector2Int(r, -r), new Vector2Int(-r, -r) })
 			{
 				TerrainBlock ground = TF.GetTerrainBlockByGlobalPosition(turret.transform.position + new Vector3(d.x, -0.5f, d.y));
 				if (ground == null || !ground.IsActive) { continue; }

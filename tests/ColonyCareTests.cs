@@ -127,10 +127,7 @@ public class ColonyCareTests
 	[Fact]
 	public void J26_ShieldOnTheGroundIsEquippedFromTheJobListAndShownInTheWeaponColumn()
 	{
-		// a colonist up and about (not asleep, down or resting in a bed)
-		WorldFixture.Morning();
-		RunFast(() => NpcManager.NpcsMainPlayer.Any(n => !(n.NpcJobController.CurrentJob is CreatureJobOffState)), 3000);
-		Npc npc = NpcManager.NpcsMainPlayer.First(n => !(n.NpcJobController.CurrentJob is CreatureJobOffState));
+		Npc npc = WorldFixture.ColonistUp();
 		// (beside a start item: the block it lies in is one an item can lie in)
 		Vector3Int at = MainManager.ItemContainerManager.itemContainers.Values.First().TerrainBlock.TerrainBlockIndex + new Vector3Int(0, 0, -2);
 		// what the console's "item 13500 1 x y z" does on the host
@@ -228,12 +225,7 @@ public class ColonyCareTests
 		{
 			Console("ff 5");
 			SetCombatMode(hunter, false);
-			// the rest of the herd killed as the console's kill kills a colonist: goats that defend it would fight the colonists
-			// at the map's edge through the later tests
-			foreach (Animal other in NpcManager.Animals.Skip(animals).Where(a => a != goat && a.ItemCreature.PSIItem.ID == 55 && !a.AnimalStatusController.IsDead()).ToList())
-			{
-				typeof(StatusManager).GetMethod("KillCreatureServer", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { other.AnimalStatusController, -1, StatusManager.KILLTYPE.DEFAULT });
-			}
+			WorldFixture.KillHerd(animals, goat);
 		}
 		Assert.True(goat.AnimalStatusController.IsDead(), "goat alive: " + goat.AnimalStatusController.State + " " + hunter.NpcJobController.CurrentJob);
 		Assert.True(Meat(table) > meat, "no meat; jobs " + table.CraftInfo.CraftJobs.Count + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));

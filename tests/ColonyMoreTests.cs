@@ -25,7 +25,7 @@ public class ColonyMoreTests
 	public void J26_ClubOnTheGroundIsEquippedFromTheJobListAndThePetIsRenamed()
 	{
 		// a club on the ground beside the start items
-		Npc npc = NpcManager.NpcsMainPlayer[2];
+		Npc npc = WorldFixture.ColonistUp();
 		// (beside a start item: the block it lies in is one an item can lie in)
 		Vector3Int at = MainManager.ItemContainerManager.itemContainers.Values.First().TerrainBlock.TerrainBlockIndex + new Vector3Int(0, 0, -2);
 		// what the console's "item 13000 1 x y z" does on the host
@@ -34,7 +34,7 @@ public class ColonyMoreTests
 		ItemContainer club = MainManager.ItemContainerManager.itemContainers.Values.Last(ic => ic.ItemSlot.ItemUnit.Item.PSIItem.ID == 13000);
 
 		// the colonist selected, a right click on the club: the job list's equip entry, clicked
-		MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts[2].ButtonActionNpcName();
+		MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts.First(r => r.Npc == npc).ButtonActionNpcName();
 		Assert.Same(npc, MainManager.MainPlayer.PlayerNpcController.CreatureCurrentSelected);
 		MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, club.TerrainBlock, null, null, null, null);
 		UINpcActionJobSelectSlotPanelScript equip = Part<List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts")

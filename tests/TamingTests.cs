@@ -114,6 +114,7 @@ public class TamingTests
 		{
 			if (DebugSettings.INF_CAGERANGE) { MainCommandManager.TryApplyCommand("debug cagerange"); }
 			MainCommandManager.TryApplyCommand("lc");
+			WorldFixture.KillHerd(wild, cage.IsAnimalLocked ? goat : null);
 			// the cage back to no mode, so it lures no more of the herd for other tests
 			if (!cage.IsAnimalLocked)
 			{

@@ -130,6 +130,26 @@ public class WorldFixture
 		RunFrames(2);
 	}
 
+	// A colonist up and about (not asleep, down or resting in a bed): the night run to morning, then the first of them.
+	public static Npc ColonistUp()
+	{
+		Morning();
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try { WorkUntil(() => NpcManager.NpcsMainPlayer.Any(n => !(n.NpcJobController.CurrentJob is CreatureJobOffState)), 3000); }
+		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); RunFrames(2); }
+		return NpcManager.NpcsMainPlayer.First(n => !(n.NpcJobController.CurrentJob is CreatureJobOffState));
+	}
+
+	// The wild animals that a test's herd event brought, but the one it keeps, killed as the console's kill kills a colonist
+	// (the console's kill takes colonists only): a herd's animals defend it, and would fight the colonists through later tests.
+	public static void KillHerd(int animalsBefore, Animal keep)
+	{
+		foreach (Animal animal in NpcManager.Animals.Skip(animalsBefore).Where(a => a != keep && !NpcManager.AnimalsMainPlayer.Contains(a) && !a.AnimalStatusController.IsDead()).ToList())
+		{
+			typeof(StatusManager).GetMethod("KillCreatureServer", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { animal.AnimalStatusController, -1, StatusManager.KILLTYPE.DEFAULT });
+		}
+	}
+
 	// A building placed as the build menu's slot and the mouse's Fire1 place it: build mode for the item, the hovered
 	// block's placement (the first free block near the colonists' start), the blueprint sent to the host.
 	public static TerrainBlock Place(int itemID)

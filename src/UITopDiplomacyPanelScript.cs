@@ -57,7 +57,7 @@ public class UITopDiplomacyPanelScript : MonoBehaviour
         isInitNewGame = true;
     }
     /// <summary>
-    /// Slots are pooled in one list across both parents, and SetParent moves reused slots when a
+    /// Slots are pooled in one list across the three parents, and SetParent moves reused slots when a
     /// faction changes category.
     /// </summary>
     public void ReInit()
@@ -80,12 +80,20 @@ public class UITopDiplomacyPanelScript : MonoBehaviour
         int count = 0;
         foreach (AIFactionController f in aiFactionControllersSorted)
         {
-            // Only AIPLAYER and GENERAL factions get slots; other types are left out. Unused
+            // AIPLAYER, FACTION and GENERAL factions each get slots under their own parent. Unused
             // pooled slots stay active from the loop above.
             if (f.AIPlayer.AIPlayerFactionInfo.FactionType == AIFactionManager.FACTION_TYPE.AIPLAYER)
             {
                 UITopDiplomacyFactionSlotPanelScript uit = uiFactionSlotsPlayer.Count > count ? uiFactionSlotsPlayer[count] :  UITools.CreateAndLinkPanelPrefab(prefabFactionSlot, parentFactionSlotsPlayer, uiFactionSlotsPlayer);
                 uit.transform.SetParent(parentFactionSlotsPlayer);
+                uit.gameObject.SetActive(true);
+                uit.ReInit(f);
+                count++;
+            }
+            else if (f.AIPlayer.AIPlayerFactionInfo.FactionType == AIFactionManager.FACTION_TYPE.FACTION)
+            {
+                UITopDiplomacyFactionSlotPanelScript uit = uiFactionSlotsPlayer.Count > count ? uiFactionSlotsPlayer[count] :  UITools.CreateAndLinkPanelPrefab(prefabFactionSlot, parentFactionSlotsFaction, uiFactionSlotsPlayer);
+                uit.transform.SetParent(parentFactionSlotsFaction);
                 uit.gameObject.SetActive(true);
                 uit.ReInit(f);
                 count++;

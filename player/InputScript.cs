@@ -6,6 +6,7 @@
 // by instance members, is the scene's instance of it) and goes through fields, properties and [i] indexes;
 // a click's argument is a number, bool, string or enum name, or a PATH where the method takes an object; an
 // OnPointer* handler's PointerEventData is the mouse at its position (Left, or the button named).
+// A click, and a mouse button's down or press, end a focused input field's focus, as a click elsewhere does in Unity.
 // A line that cannot be done is printed with the reason, and the run goes on.
 using System;
 using System.Collections;
@@ -71,17 +72,24 @@ public static class InputScript
 		{
 			case "wait": Need(a, 1); Frames(int.Parse(a[0]), null); break;
 			case "until": Need(a, 2); Until(a); break;
-			case "click": Need(a, 1); Click(a[0], a.Skip(1).ToArray()); break;
+			case "click": Need(a, 1); TMPro.TMP_InputField.EndFocus(); Click(a[0], a.Skip(1).ToArray()); break;
 			case "type": Need(a, 1); TypeText(a[0], Regex.Match(text, @"^type\s+\S+\s?(.*)$").Groups[1].Value); break;
-			case "down": Need(a, 1); Input.SetButton(string.Join(" ", a), true); break;
+			case "down": Need(a, 1); MouseDown(a[0]); Input.SetButton(string.Join(" ", a), true); break;
 			case "up": Need(a, 1); Input.SetButton(string.Join(" ", a), false); break;
-			case "press": Need(a, 1); Input.PressButton(string.Join(" ", a)); break;
+			case "press": Need(a, 1); MouseDown(a[0]); Input.PressButton(string.Join(" ", a)); break;
 			// an axis name may hold spaces ("Mouse ScrollWheel"): the value is the last word
 			case "axis": Need(a, 2); Input.SetAxis(string.Join(" ", a, 0, a.Length - 1), (float)Convert(a[a.Length - 1], typeof(float))); break;
 			case "point": Need(a, 3); Point(a.Take(3).Select(s => (float)Convert(s, typeof(float))).ToArray()); break;
 			case "show": Need(a, 1); Console.WriteLine("[SHOW] " + a[0] + " = " + Format(Get(a[0]))); break;
 			default: throw new ArgumentException("no such command");
 		}
+	}
+
+	// A mouse button (Fire1..3, Mouse0..6) pressed over the world or a control ends a focused input field's focus, as a
+	// click on a button (click) does.
+	static void MouseDown(string button)
+	{
+		if (Regex.IsMatch(button, "^(Fire|Mouse)[0-9]")) { TMPro.TMP_InputField.EndFocus(); }
 	}
 
 	static void Need(string[] a, int count)

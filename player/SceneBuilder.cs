@@ -104,7 +104,7 @@ public static class SceneBuilder
 		// a world prefab's own parts sit on its root object: the game asks the prefab's object for them
 		// (GetComponent<Player>(), a plant's collider for its TerrainPlant) and moves the object by their transform
 		bool onRoot = host != null && worldPrefab && !IsUIScript(type);
-		GameObject go = onRoot ? host : level > 2 && type.Name.StartsWith("UI") ? NewClosedObject(type.Name) : NewObject(type.Name);
+		GameObject go = onRoot ? host : level > 2 && type.Name.StartsWith("UI") && !OPEN_PANELS.Contains(type.Name) ? NewClosedObject(type.Name) : NewObject(type.Name);
 		if (!onRoot) { parts.Add(go); }
 		Component c = go.AddComponent(type);
 		if (onRoot) { rootParts.Add(type); }
@@ -112,6 +112,9 @@ public static class SceneBuilder
 		FillPart(c, type, level + 1);
 		return c;
 	}
+
+	// the held panels that the game never opens: open in the scene (the top bar's temperature slot)
+	static readonly HashSet<string> OPEN_PANELS = new HashSet<string> { "UITopSlotTemperaturePanelScript" };
 
 	static void FillPart(Component c, Type type, int level)
 	{
@@ -284,11 +287,12 @@ public static class SceneBuilder
 				if (PrefabData(target.GetType(), f.Name) is string json) { f.SetValue(target, JsonUtility.FromJson(json, f.FieldType)); continue; }
 				if (DESIGNER_KEYS.TryGetValue(t.Name + "." + f.Name, out string[] keys)) { f.SetValue(target, new List<string>(keys)); continue; }
 				if (DESIGNER_POINTS.TryGetValue(t.Name + "." + f.Name, out Vector3Int[] points)) { f.SetValue(target, points.Clone()); continue; }
+				if (DESIGNER_COLORS.TryGetValue(t.Name + "." + f.Name, out Color32[] colors)) { f.SetValue(target, new List<Color32>(colors)); continue; }
 				if (t.Name + "." + f.Name == ZONE_TILE_MESH) { f.SetValue(target, ZoneTileQuad()); continue; }
 				int length = DESIGNER_LIST_LENGTHS.TryGetValue(t.Name + "." + f.Name, out int designerLength) ? designerLength : DESIGNER_LIST_LENGTH;
 				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : OnHolder(target, f, level) ?? ValueFor(f.FieldType, depth, level, f.Name, length);
 				if (value != null) { f.SetValue(target, value); }
-				if (value is MeshCollider top && t.Name + "." + f.Name == FLOOR_COLLIDER) { top.sharedMesh = ZoneTileQuad(1f); }
+				if (value is MeshCollider top && Array.IndexOf(FLOOR_COLLIDERS, t.Name + "." + f.Name) >= 0) { top.sharedMesh = ZoneTileQuad(1f); }
 				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer)) { SetDesignerValue(panel, designer.field, designer.value); }
 				if (value is Transform content && f.Name.StartsWith("Content") && DESIGNER_LEADING_CHILDREN.TryGetValue(t.Name, out int leading))
 				{
@@ -315,7 +319,8 @@ public static class SceneBuilder
 		bool shell = false;
 		for (Type b = blueprint; b != null; b = b.BaseType)
 		{
-			shell |= Array.Exists(new[] { "BuildComponentPreConstruction", "BuildComponentPreFence", "BuildComponentPreBattlement", "BuildComponentPrePowerCable", "BuildComponentPreStair" }, b.Name.StartsWith);
+			// a fence door is a door of its own, used from beside it
+			shell |= Array.Exists(new[] { "BuildComponentPreConstruction", "BuildComponentPreFence", "BuildComponentPreBattlement", "BuildComponentPrePowerCable", "BuildComponentPreStair" }, b.Name.StartsWith) && b.Name != "BuildComponentPreFenceDoor";
 		}
 		return shell;
 	}
@@ -375,6 +380,17 @@ public static class SceneBuilder
 		{ "UISettingsAudioPanelScript.SliderAudioEffects", ("Slider.maxValue", "100") },
 		{ "UISettingsAudioPanelScript.SliderAudioAmbient", ("Slider.maxValue", "100") },
 		{ "UISettingsAudioPanelScript.SliderAudioMusicIngame", ("Slider.maxValue", "100") },
+		// the controls' and graphics' sliders run from 0 to twice their setting's default (a camera angle to 90 degrees, the
+		// camera's 90 - angle); the depth of field and night light keep 0 to 1
+		{ "UISettingsControlsPanelScript.SliderMoveSpeed", ("Slider.maxValue", "49") },
+		{ "UISettingsControlsPanelScript.SliderMouseIntensityRotation", ("Slider.maxValue", "2") },
+		{ "UISettingsControlsPanelScript.SliderMouseIntensityZoom", ("Slider.maxValue", "2") },
+		{ "UISettingsControlsPanelScript.SliderPlayerCamActionRotationSpeed", ("Slider.maxValue", "60") },
+		{ "UISettingsControlsPanelScript.SliderCamAngleMin", ("Slider.maxValue", "90") },
+		{ "UISettingsControlsPanelScript.SliderCamAngleMax", ("Slider.maxValue", "90") },
+		{ "UISettingsGraphicsPanelScript.SliderShadowPlane", ("Slider.maxValue", "360") },
+		{ "UISettingsGraphicsPanelScript.SliderPlantViewRange", ("Slider.maxValue", "300") },
+		{ "UISettingsGraphicsPanelScript.SliderGrassViewRange", ("Slider.maxValue", "300") },
 		// the top bar's layer and view buttons: one kind each
 		{ "UITopActionsPanelScript.UILayerPanelBuild", ("Mode", "BUILD") },
 		{ "UITopActionsPanelScript.UIViewPanelBuildHelper", ("Mode", "BUILDHELPER") },
@@ -510,9 +526,9 @@ public static class SceneBuilder
 	// A zone tile's mesh (the roof zone over a room's walls, which the mouse points at to lay a roof) is the designer's
 	// one flat 1 x 1 quad, centred on the block's bottom middle, facing up.
 	const string ZONE_TILE_MESH = "MeshPlanesInfoZoneTile.MeshTop";
-	// a floor's collider is its block's top face (the floor object stands on its block's bottom middle), where the mouse
-	// points at an upper floor (a battlement's drag along its edge)
-	const string FLOOR_COLLIDER = "BuildComponentFoundation.Collider";
+	// a floor's collider, and its blueprint's, is its block's top face (the floor object stands on its block's bottom middle), where the
+	// mouse points at an upper floor (a battlement's drag along its edge) and at a floor's blueprint (its panel)
+	static readonly string[] FLOOR_COLLIDERS = { "BuildComponentFoundation.Collider", "BuildComponentPreFoundation.Collider" };
 
 	static Mesh ZoneTileQuad(float y = 0f)
 	{
@@ -523,6 +539,15 @@ public static class SceneBuilder
 		quad.triangles = new[] { 0, 1, 2, 0, 2, 3 };
 		return quad;
 	}
+
+	// The designer's palettes: the colonists' hair colours (black, browns, blond, red, grey), opaque
+	static readonly Color32[] HAIR_COLORS = { new Color32(30, 25, 20, 255), new Color32(85, 55, 35, 255), new Color32(140, 95, 55, 255),
+		new Color32(220, 190, 120, 255), new Color32(170, 70, 35, 255), new Color32(150, 150, 150, 255) };
+	static readonly Dictionary<string, Color32[]> DESIGNER_COLORS = new Dictionary<string, Color32[]>
+	{
+		{ "NpcCustomizationManager.HairColorsDefault", HAIR_COLORS },
+		{ "NpcCustomizationManager.HairColors", HAIR_COLORS },
+	};
 
 	static readonly Dictionary<string, string[]> DESIGNER_KEYS = new Dictionary<string, string[]>
 	{
@@ -577,13 +602,14 @@ public static class SceneBuilder
 	}
 
 	// A list of the game's components that the game makes from its holder's prefab (prefabScienceSlot makes
-	// the UIWSScienceSlotPanelScript elements of its list) is the game's own: the scene leaves it empty.
+	// the UIWSScienceSlotPanelScript elements of its list; prefabUIDictionary, past its UI prefix, the
+	// UIItemProductionDictionaryPanelScript ones) is the game's own: the scene leaves it empty.
 	static bool IsMadeFromPrefab(Type holder, FieldInfo list)
 	{
 		Type element = ElementType(list.FieldType);
 		if (element == list.FieldType || element.Assembly != GAME) { return false; }
-		return Array.Exists(holder.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), f => f.FieldType == typeof(GameObject)
-			&& f.Name.StartsWith("prefab", StringComparison.OrdinalIgnoreCase) && f.Name.Length > 6 && element.Name.IndexOf(f.Name.Substring(6), StringComparison.OrdinalIgnoreCase) >= 0);
+		return Array.Exists(holder.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), f => f.FieldType == typeof(GameObject) && f.Name.StartsWith("prefab", StringComparison.OrdinalIgnoreCase)
+			&& f.Name.Length > 6 && element.Name.IndexOf(f.Name.Substring(f.Name.Length > 8 && f.Name.StartsWith("prefabUI") ? 8 : 6), StringComparison.OrdinalIgnoreCase) >= 0);
 	}
 
 	// A public component or GameObject field (or list of them) without [SerializeField] holds the game's runtime
@@ -601,8 +627,9 @@ public static class SceneBuilder
 		if (!IsSceneObject(element) || f.IsDefined(typeof(SerializeField)) || f.DeclaringType.Assembly != GAME) { return false; }
 		// a bone that a prefab's serializable data names (an item holder's Transform) is the designer's
 		if (f.FieldType == typeof(Transform) && !typeof(Component).IsAssignableFrom(f.DeclaringType)) { return false; }
-		// a world object's prefab holds no part of the scene's canvas: the game links its UI at run time
-		if (worldPrefab && IsUIScript(element)) { return true; }
+		// a world object's prefab holds no part of the scene's canvas: the game links its UI at run time; its data's
+		// references (a bed slot's sleeper) the game sets at run time too
+		if (worldPrefab && (IsUIScript(element) || !typeof(Component).IsAssignableFrom(f.DeclaringType))) { return true; }
 		return !IsUIScript(f.FieldType) && !(level <= 2 && element == f.FieldType);
 	}
 

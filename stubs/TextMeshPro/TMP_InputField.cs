@@ -1,5 +1,6 @@
 // Stand-in for TMPro.TMP_InputField: keeps the typed text (shown in its textComponent) and focus.
-// No keyboard input is read headless; callers set text themselves.
+// No keyboard input is read headless; callers set text themselves. Not Unity's: EndFocus, the host's mouse click
+// elsewhere, which ends the focused field's focus as Unity's EventSystem deselects it.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,9 +28,17 @@ namespace TMPro
 			}
 		}
 
+		static TMP_InputField s_Focused;
+
 		public void ActivateInputField()
 		{
 			isFocused = true;
+			s_Focused = this;
+		}
+
+		public static void EndFocus()
+		{
+			if (s_Focused != null) { s_Focused.isFocused = false; }
 		}
 
 		public void DeactivateInputField()

@@ -628,8 +628,8 @@ public static class SceneBuilder
 		// a bone that a prefab's serializable data names (an item holder's Transform) is the designer's
 		if (f.FieldType == typeof(Transform) && !typeof(Component).IsAssignableFrom(f.DeclaringType)) { return false; }
 		// a world object's prefab holds no part of the scene's canvas: the game links its UI at run time; its data's
-		// references (a bed slot's sleeper) the game sets at run time too
-		if (worldPrefab && (IsUIScript(element) || !typeof(Component).IsAssignableFrom(f.DeclaringType))) { return true; }
+		// references to the game's objects (a bed slot's sleeper) the game sets at run time too
+		if (worldPrefab && (IsUIScript(element) || element.Assembly == GAME && !typeof(Component).IsAssignableFrom(f.DeclaringType))) { return true; }
 		return !IsUIScript(f.FieldType) && !(level <= 2 && element == f.FieldType);
 	}
 

@@ -1,0 +1,105 @@
+// Issue 36: the start's placeholders and designer values that made jobs fall short (player/SceneBuilder.cs, the input runner):
+// a new bed's slots (J20), the item production panel's sections (J22), the settings sliders' ranges (J03), the top bar's
+// temperature slot (J36), the colonists' hair colours (J26) and a focused input field after a click (J40).
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection(WorldCollection.NAME)]
+public class StartPlaceholderTests
+{
+	readonly WorldFixture world;
+
+	public StartPlaceholderTests(WorldFixture world) { this.world = world; }
+
+	// A new bed is unassigned (its slots' sleepers are set by the game only), and Fire1 with the mouse over it opens its panel.
+	[Fact]
+	public void J20_NewBedIsUnassignedAndFire1OverItOpensItsPanel()
+	{
+		BuildComponentBed bed = WorldFixture.PlaceAndBuild<BuildComponentBed>(4000, () => MainManager.BuildingManager.BuildComponentsBed.Count);
+		Assert.All(bed.BedSlots, slot => Assert.Null(slot.ReferencedNpc));
+
+		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;
+		(Vector3 position, Quaternion rotation) pose = (move.transform.position, move.transform.rotation);
+		Vector3 mouse = Input.mousePosition;
+		bool allowed = UIGameClickAllowedPanel.IS_ON;
+		try
+		{
+			// the build mode left (as the build menu's close does), which blocks the clicks on the world while it is on
+			MainManager.ModeChangeManager.SetModeNull();
+			Vector3 at = bed.transform.position;
+			move.JumpToPositionInstant(at, move.transform.rotation);
+			WorldFixture.RunFrames(3);
+			Assert.True(InputScript.RunLine(FormattableString.Invariant($"point {at.x} {at.y + 0.3f} {at.z}")));
+			Assert.True(InputScript.RunLine("click UIGameClickAllowedPanel.OnPointerEnter MainManager.UIManager.pointerEventData"));
+			Assert.True(InputScript.RunLine("press Fire1"));
+			WorldFixture.RunFrames(3);
+			Assert.Same(bed, MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.BuildComponent);
+		}
+		finally
+		{
+			MainManager.ModeChangeManager.SetModeNull();
+			UIGameClickAllowedPanel.IS_ON = allowed;
+			Input.SetMousePosition(mouse);
+			move.JumpToPositionInstant(pose.position, pose.rotation);
+			WorldFixture.RunFrames(2);
+		}
+	}
+
+	// A stored producible item updates the production panel's entries (AIItemProductionManager's late update) without an exception.
+	[Fact]
+	public void J22_StoredItemUpdatesTheProductionPanelWithoutException()
+	{
+		ItemResource stone = ItemDataBase.dataBase.Values.OfType<ItemResource>().First();
+		MainManager.UIManager.UIItemProductionPanelScript.TryUpdateEntryFromTerrainZoneChange(NTSettings.MAIN_OWNER_ID, stone);
+	}
+
+	// The move speed's slider takes the setting's range: 30 set through it is the setting.
+	[Fact]
+	public void J03_MoveSpeedSliderSetsASpeedAboveOne()
+	{
+		UISettingsControlsPanelScript panel = MainManager.UIManager.UITopMainPanelScript.UITopSettingsPanelScript.UISettingsControlsPanelScript;
+		float before = Settings.MOVE_SPEED;
+		try
+		{
+			panel.SliderMoveSpeed.Slider.value = 30f;
+			panel.SliderActionMoveSpeed();
+			Assert.Equal(30f, Settings.MOVE_SPEED);
+		}
+		finally
+		{
+			panel.SliderMoveSpeed.Slider.value = before;
+			panel.SliderActionMoveSpeed();
+		}
+	}
+
+	// The top bar's temperature slot is open and shows the weather's temperature.
+	[Fact]
+	public void J36_TopBarShowsTheTemperature()
+	{
+		UITopSlotTemperaturePanelScript slot = (UITopSlotTemperaturePanelScript)HeadlessPlayer.FindInstance(typeof(UITopSlotTemperaturePanelScript));
+		WorldFixture.RunFrames(1);
+		Assert.True(slot.gameObject.activeInHierarchy);
+		TMPro.TMP_Text text = (TMPro.TMP_Text)typeof(UITopSlotTemperaturePanelScript).GetField("textValue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(slot);
+		Assert.Equal(TemperatureManager.GetGlobalTemperatureSingleMsg(), text.text);
+	}
+
+	// The colonists' hair is one of the designer's hair colours: visible ones.
+	[Fact]
+	public void J26_ColonistsHairIsVisible()
+	{
+		Assert.All(NpcManager.NpcsMainPlayer, npc => Assert.Equal(255, npc.NpcLookController.HairLookSlot.WantColorHair.CurrentValue.a));
+	}
+
+	// After a console command the console's field keeps the focus (and MainInputManager ignores the hotkeys); a click elsewhere ends it.
+	[Fact]
+	public void J40_ClickAfterAConsoleCommandEndsTheFieldsFocus()
+	{
+		UILogPanelScript log = MainManager.UIManager.UILogPanelScript;
+		log.SetFocused(true);
+		Assert.True(log.IsFocused());
+		Assert.True(InputScript.RunLine("click MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00"));
+		Assert.False(log.IsFocused());
+	}
+}

@@ -319,8 +319,7 @@ public static class SceneBuilder
 		bool shell = false;
 		for (Type b = blueprint; b != null; b = b.BaseType)
 		{
-			// a fence door is a door of its own, used from beside it
-			shell |= Array.Exists(new[] { "BuildComponentPreConstruction", "BuildComponentPreFence", "BuildComponentPreBattlement", "BuildComponentPrePowerCable", "BuildComponentPreStair" }, b.Name.StartsWith) && b.Name != "BuildComponentPreFenceDoor";
+			shell |= Array.Exists(new[] { "BuildComponentPreConstruction", "BuildComponentPreFence", "BuildComponentPreBattlement", "BuildComponentPrePowerCable", "BuildComponentPreStair" }, b.Name.StartsWith);
 		}
 		return shell;
 	}

@@ -277,6 +277,7 @@ public static class SceneBuilder
 				bool detached = current is Component part && part.gameObject == null;
 				if (!detached && (current is UnityEngine.Object uo ? uo != null : current != null))
 				{
+					if (!(current is UnityEngine.Object) && PrefabData(target.GetType(), f.Name) is string own) { f.SetValue(target, JsonUtility.FromJson(own, f.FieldType)); continue; }
 					if (depth < 4 && IsSerializableData(f.FieldType)) { Fill(current, depth + 1, level); }
 					// the scene's list stands in place of the script's empty initial one
 					if (!(current is IList items) || items.Count > 0) { continue; }
@@ -450,6 +451,8 @@ public static class SceneBuilder
 			+ "\"RoofTileSidePartR\":{\"SideTileType\":3,\"RotationType\":270},\"RoofTileSidePartL\":{\"SideTileType\":4,\"RotationType\":90}}" },
 		// a battlement takes no block of the footprint: BuildBattlementsManager lists it on its own block and the one below
 		{ "BuildComponentPreBattlement.TerrainBlockBuildInfo", "{}" },
+		// a fallen tree's trunk lies on the block above its ground block; colonists cut it from the ground in front of it
+		{ "TerrainTree.TerrainBlockBuildInfoFallen", "{\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainBlocksNpcJob\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcJob\":[{\"x\":0,\"y\":0,\"z\":1}]}" },
 		{ "BuildComponentPrePowerCable.TerrainBlockBuildInfo", "{\"TerrainBlocksNpcBuild\":[{\"x\":1,\"y\":0,\"z\":0},{\"x\":-1,\"y\":0,\"z\":0},{\"x\":0,\"y\":0,\"z\":1},{\"x\":0,\"y\":0,\"z\":-1}],"
 			+ "\"TerrainDirectionNpcBuild\":[{\"x\":-1,\"y\":0,\"z\":0},{\"x\":1,\"y\":0,\"z\":0},{\"x\":0,\"y\":0,\"z\":-1},{\"x\":0,\"y\":0,\"z\":1}]}" },
 	};

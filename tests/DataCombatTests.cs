@@ -54,12 +54,13 @@ public class DataCombatTests
 	[Fact]
 	public void J34_TrustedAnimalMayDefendAndBeSentToABlock()
 	{
-		int animals = NpcManager.Animals.Count;
+		int groups = AIAnimalManager.aiControllersAnimalGroup.Count;
+		Animal goat = null;
 		try
 		{
 			Console("aievent 75 0 0");
-			WorldFixture.RunFramesUntil(() => NpcManager.Animals.Count > animals, 50);
-			Animal goat = NpcManager.Animals.Skip(animals).First();
+			WorldFixture.RunFramesUntil(() => AIAnimalManager.aiControllersAnimalGroup.Count > groups, 50);
+			goat = (Animal)AIAnimalManager.aiControllersAnimalGroup.Last().Creatures[0];
 			int owner = NTSettings.MAIN_OWNER_ID;
 			Assert.False(AITameManager.IsTrustTypeValid(goat, AITameManager.TRUST_ACTION_TYPE.DEFEND_MODE, owner));
 			Console("pet trust " + goat.NTIdentity.ID + " " + owner + " 100");
@@ -69,7 +70,7 @@ public class DataCombatTests
 		}
 		finally
 		{
-			WorldFixture.KillHerd(animals, null);
+			if (goat != null) { WorldFixture.KillHerd(NpcManager.Animals.IndexOf(goat), null); }
 			WorldFixture.RunFrames(3);
 		}
 	}

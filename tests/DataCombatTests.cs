@@ -49,29 +49,26 @@ public class DataCombatTests
 		}
 	}
 
-	// A goat of a wild herd that the console's `pet trust` takes to the first trust level (as taming does): its owner may set it
-	// to defend and send it to a block.
+	// The start pet (the new game's pet slot), at its start trust: its owner sets it to defend from the pets panel's combat mode
+	// button (the trust level's defend_mode action) and may send it to a block (command_normal).
 	[Fact]
-	public void J34_TrustedAnimalMayDefendAndBeSentToABlock()
+	public void J34_StartPetDefendsFromThePetsPanelAndMayBeSentToABlock()
 	{
-		int groups = AIAnimalManager.aiControllersAnimalGroup.Count;
-		Animal goat = null;
+		UITopPetSectionMainPanelScript row = MainManager.UIManager.UITopMainPanelScript.UITopPetPanelScript.UITopPetSectionMainPanelScripts.First(r => r.Animal != null);
+		Animal pet = row.Animal;
+		bool defending = pet.CreatureCombatController.IsInCombatState;
 		try
 		{
-			Console("aievent 75 0 0");
-			WorldFixture.RunFramesUntil(() => AIAnimalManager.aiControllersAnimalGroup.Count > groups, 50);
-			goat = (Animal)AIAnimalManager.aiControllersAnimalGroup.Last().Creatures[0];
-			int owner = NTSettings.MAIN_OWNER_ID;
-			Assert.False(AITameManager.IsTrustTypeValid(goat, AITameManager.TRUST_ACTION_TYPE.DEFEND_MODE, owner));
-			Console("pet trust " + goat.NTIdentity.ID + " " + owner + " 100");
-			Assert.True(AITameManager.IsTrustTypeValid(goat, AITameManager.TRUST_ACTION_TYPE.DEFEND_MODE, owner));
+			row.ButtonActionCombatMode();
+			WorldFixture.RunFramesUntil(() => pet.CreatureCombatController.IsInCombatState != defending, 20);
+			Assert.NotEqual(defending, pet.CreatureCombatController.IsInCombatState);
 			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(WorldFixture.ColonistOnGround + new Vector3(0f, -0.5f, 0f));
-			Assert.NotEqual(AITameManager.ANIMAL_COMMAND_INVALID.NULL, AITameManager.CheckAnimalCommandInfo(goat, AITameManager.TRUST_ACTION_TYPE.COMMAND_NORMAL, owner, block).AnimalCommandInvalid);
+			Assert.NotEqual(AITameManager.ANIMAL_COMMAND_INVALID.NULL, AITameManager.CheckAnimalCommandInfo(pet, AITameManager.TRUST_ACTION_TYPE.COMMAND_NORMAL, pet.NTIdentity.OwnerID, block).AnimalCommandInvalid);
 		}
 		finally
 		{
-			if (goat != null) { WorldFixture.KillHerd(NpcManager.Animals.IndexOf(goat), null); }
-			WorldFixture.RunFrames(3);
+			if (pet.CreatureCombatController.IsInCombatState != defending) { row.ButtonActionCombatMode(); }
+			WorldFixture.RunFrames(5);
 		}
 	}
 }

@@ -473,13 +473,14 @@ public static class SceneBuilder
 			+ "\"TerrainBlocksNpcJob\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcJob\":[{\"x\":0,\"y\":0,\"z\":1}]}";
 	}
 
-	// The designer's data of a scene part, as JSON over the blank one: the colonists' clothes sets; the world page's hill kinds for each map size (the
+	// The designer's data of a scene part, as JSON over the blank one: the clothes sets; the world page's hill kinds for each map size (the
 	// first, the default, has none: a flat map) and the ranges its sliders and a received map's values keep to.
 	static readonly Dictionary<string, string> SCENE_DATA = new Dictionary<string, string>
 	{
 		{ "TerrainMapManager", TerrainPresets() },
-		// a colonists' clothes set: no garment in its two clothing slots (-1 is none, as its head and shoes have)
-		{ "NpcClothesSet", "{\"ItemID0\":-1,\"ItemID2\":-1}" },
+		// a clothes set: the shirt (the T slot that NpcMainManager gives its colonists), no garment in its two clothing slots
+		// (-1 is none, as its head and shoes have)
+		{ "NpcClothesSet", "{\"ItemID0\":-1,\"ItemID1\":15000,\"ItemID2\":-1}" },
 	};
 
 	static string TerrainPresets()

@@ -59,9 +59,9 @@ public class AnimalPrisonAndEndTests
 	static PlayerBuildController Build => MainManager.MainPlayer.PlayerBuildController;
 	static UIBuildComponentPanelScript Panel => MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript;
 
-	// The build menu's object (as the input file's SetBuildMode), its preview moved over blocks stepping away from the
-	// first colonist until it is valid (no blueprint, building, tree or item of another test there), then Fire1.
-	static void PlaceNearColonist(int itemID, float dx, float dz)
+	// The build menu's object (as the input file's SetBuildMode), its preview moved over the test's plot's spots until it is
+	// valid (an earlier object of the test may take one), then Fire1.
+	static void PlaceOnPlot(int itemID)
 	{
 		UIGameClickAllowedPanel.IS_ON = true;
 		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
@@ -71,9 +71,8 @@ public class AnimalPrisonAndEndTests
 		// placed: a blueprint that was not there before (the colonists may finish an earlier one meanwhile)
 		HashSet<BuildComponentPre> before = new HashSet<BuildComponentPre>(MainManager.BuildingManager.BuildPreManager.BuildComponentsPre);
 		System.Func<bool> placed = () => MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Exists(b => !before.Contains(b));
-		for (int k = 0; k < 16 && !placed(); k++)
+		foreach (TerrainBlock block in WorldFixture.Plot.Spots())
 		{
-			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(WorldFixture.ColonistOnGround + new Vector3(dx + System.Math.Sign(dx) * 2 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 2 * (k / 4)));
 			MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
 			MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
 			WorldFixture.RunFrames(2);
@@ -81,6 +80,7 @@ public class AnimalPrisonAndEndTests
 			Build.OnFire1Down();
 			Build.OnFire1Up();
 			WorldFixture.RunFrames(3);
+			break;
 		}
 		MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildMenuPanelScript.ButtonActionClose();
 		UIGameClickAllowedPanel.IS_ON = false;
@@ -103,7 +103,7 @@ public class AnimalPrisonAndEndTests
 	{
 		List<BuildComponentAnimalCage> cages = MainManager.BuildingManager.BuildComponentsAnimalCage;
 		int count = cages.Count;
-		PlaceNearColonist(4320, 6f, -4f);
+		PlaceOnPlot(4320);
 		BuildAndWait(() => cages.Count > count);
 		BuildComponentAnimalCage cage = cages[count];
 		MainManager.ModeChangeManager.SetModeBuildComponent(cage);
@@ -136,9 +136,9 @@ public class AnimalPrisonAndEndTests
 		List<BuildComponentLightningProtector> protectors = MainManager.BuildingManager.BuildComponentsLightningProtector;
 		List<BuildComponentWeatherForecastMachine> forecasts = MainManager.BuildingManager.BuildComponentsWeatherForecastMachine;
 		int s0 = sprinklers.Count, p0 = protectors.Count, f0 = forecasts.Count;
-		PlaceNearColonist(4322, -6f, -4f);
-		PlaceNearColonist(7600, -6f, 6f);
-		PlaceNearColonist(4321, 6f, 6f);
+		PlaceOnPlot(4322);
+		PlaceOnPlot(7600);
+		PlaceOnPlot(4321);
 		BuildAndWait(() => sprinklers.Count > s0 && protectors.Count > p0 && forecasts.Count > f0);
 
 		// the forecast machine's panel lists the coming weather, the current entry first
@@ -166,7 +166,7 @@ public class AnimalPrisonAndEndTests
 		Assert.Equal(!connected, protector.WantBoolConnectWithPowerSystem.WantValue);
 		// a colonist carries the change out at the protector
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-		try { WorldFixture.RunFramesUntil(() => protector.WantBoolConnectWithPowerSystem.CurrentValue != connected, 4000); }
+		try { WorldFixture.WorkUntil(() => protector.WantBoolConnectWithPowerSystem.CurrentValue != connected, 4000); }
 		finally { MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00(); }
 		Assert.Equal(!connected, protector.WantBoolConnectWithPowerSystem.CurrentValue);
 		MainManager.ModeChangeManager.SetModeNull();

@@ -60,24 +60,6 @@ public class BattlementTests
 		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFloors(null);
 	}
 
-	// the room's storey, its upper floor and the battlements' row before it are empty (another test's stair may stand there)
-	static bool Clear(TerrainBlock floor)
-	{
-		for (int x = 0; x <= 2; x++)
-		{
-			for (int y = 1; y <= 4; y++)
-			{
-				for (int z = -1; z <= 2; z++)
-				{
-					TerrainBlock tb = At(floor, x, y, z);
-					if (tb == null || tb.IsActive || MainManager.TerrainBlockInfoDataBase.IsBlockedTerrainBlockAndPre(tb)
-						|| MainManager.TerrainBlockInfoDataBase.IsConnectorTerrainBlock(tb) != BuildComponentBase.CONNECTOR_TYPE.NULL) { return false; }
-				}
-			}
-		}
-		return true;
-	}
-
 	static void CloseMenu()
 	{
 		Menu.ButtonActionClose();
@@ -89,15 +71,10 @@ public class BattlementTests
 	{
 		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
 		int battlements = BuildBattlementsManager.TerrainBlockBattlementDatas.Count;
-		// a walled room (a door frame in the front wall's middle, for the colonists inside), its upper floor on the walls' tops
+		// a walled room on the test's plot (a door frame in the front wall's middle, for the colonists inside), its upper floor
+		// on the walls' tops
 		SelectFloor();
-		TerrainBlock floor = null;
-		foreach (int dz in new[] { 4, 10, 16, -6, -12 })
-		{
-			TerrainBlock free = BuildTests.FreeFloorArea(-4, dz, 2, 2).Item1;
-			if (Clear(free)) { floor = free; break; }
-		}
-		Assert.NotNull(floor);
+		TerrainBlock floor = WorldFixture.Plot.Ground(2, 3);
 		Drag(floor, At(floor, 2, 0, 2));
 		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 0));
 		Drag(At(floor, 0, 1, 2), At(floor, 2, 1, 2));

@@ -21,8 +21,6 @@ public class BuildMoreTests
 	static List<BuildComponentPre> Blueprints => MainManager.BuildingManager.BuildPreManager.BuildComponentsPre;
 	static PointerEventData Pointer => (PointerEventData)typeof(UIManager).GetField("pointerEventData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MainManager.UIManager);
 
-	static TerrainBlock Beside(float dx, float dz) => TF.GetTerrainBlockByGlobalPosition(WorldFixture.ColonistOnGround + new Vector3(dx, 0.5f, dz));
-
 	// the mouse over the block (the preview follows), then Fire1 down and up
 	static void Click(TerrainBlock block)
 	{
@@ -39,18 +37,6 @@ public class BuildMoreTests
 		MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
 		MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
 		WorldFixture.RunFrames(2);
-	}
-
-	// the first free spot (the preview shows it valid) among a few beside the first colonist
-	static TerrainBlock FreeSpot(float dz)
-	{
-		foreach (float dx in new[] { -7f, 7f, -9f, 9f, -11f, 11f })
-		{
-			TerrainBlock block = Beside(dx, dz);
-			Point(block);
-			if (Build.BuildFurnitureInfoTotal.BuildModeInfosSingle[0].IsBuildingValid) { return block; }
-		}
-		return null;
 	}
 
 	static void Play(System.Func<bool> done, int maxFrames)
@@ -70,7 +56,8 @@ public class BuildMoreTests
 		List<UIBuildSelectSectionPanelScript> sections = (List<UIBuildSelectSectionPanelScript>)typeof(UIBuildMenuTabGeneralPanelScript)
 			.GetField("uiSectionSlots", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Menu.UIBuildMenuTabGeneralPanelScript);
 		sections[1].uiBuildSlots[0].OnPointerDown(Pointer);
-		TerrainBlock from = FreeSpot(-3f);
+		// on the test's plot
+		TerrainBlock from = WorldFixture.Plot.Above(2, 3);
 		Click(from);
 		Menu.ButtonActionClose();
 		BuildComponentPre blueprint = Blueprints.Find(b => b.TerrainBlock == from);
@@ -83,7 +70,7 @@ public class BuildMoreTests
 		MainManager.ModeChangeManager.SetModeBuildComponent(bed);
 		Panel.ButtonActionMoveBuildComponent();
 		Assert.Equal(PlayerBuildController.MODE.MOVE, Build.Mode);
-		TerrainBlock to = FreeSpot(-6f);
+		TerrainBlock to = WorldFixture.Plot.Above(5, 6);
 		Click(to);
 		Assert.NotNull(BuildMoveManager.GetBuildMoveInfo(bed));
 		Assert.Contains(Blueprints, b => b.TerrainBlock == to);
@@ -116,22 +103,13 @@ public class BuildMoreTests
 		((List<UIBuildSelectSlotPanelScript>)typeof(UIBuildMenuTabConstructionPanelScript).GetField("uiSelectButtonsStairs", BindingFlags.Instance | BindingFlags.NonPublic)
 			.GetValue(Menu.UIBuildMenuTabConstructionPanelScript))[0].OnPointerDown(Pointer);
 		Assert.IsType<ItemBuildComponentStair>(Build.BuildFurnitureInfoTotal.ItemBuildComponent);
-		// a stair whose foot the colonists can stand at (a plant there leaves the spot unwalkable: the blueprint is taken back)
-		TerrainBlock block = null;
-		foreach (float dz in new[] { -7f, 7f, -9f, 9f })
-		{
-			block = FreeSpot(dz);
-			if (block == null) { continue; }
-			Click(block);
-			BuildComponentPre stair = Blueprints.Find(b => b is BuildComponentPreStair && b.TerrainBlock == block);
-			Assert.NotNull(stair);
-			float rotation = 0f;
-			if (stair.GetValidTerrainBlockForNpcBuild(NpcManager.NpcsMainPlayer[0], ref rotation) != null) { break; }
-			Build.DestroyBuildComponentsInfoTotal.ExecuteOnOneBuildComponentPre(stair);
-			WorldFixture.RunFramesUntil(() => !Blueprints.Contains(stair), 50);
-			block = null;
-		}
-		Assert.NotNull(block);
+		// a stair on the test's plot, whose foot the colonists can stand at
+		TerrainBlock block = WorldFixture.Plot.Above(3, 3);
+		Click(block);
+		BuildComponentPre stair = Blueprints.Find(b => b is BuildComponentPreStair && b.TerrainBlock == block);
+		Assert.NotNull(stair);
+		float rotation = 0f;
+		Assert.NotNull(stair.GetValidTerrainBlockForNpcBuild(NpcManager.NpcsMainPlayer[0], ref rotation));
 		Menu.ButtonActionClose();
 		UIGameClickAllowedPanel.IS_ON = false;
 		Play(() => MainManager.BuildingManager.BuildComponentsStair.Exists(b => b.TerrainBlock == block), 4000);

@@ -2,7 +2,6 @@
 // with Fire1 through PlayerBuildController and NetworkBuildingManager's message to the host; a power grid's switch
 // panel; a built bed's panel.
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -45,19 +44,6 @@ public class BuildObjectTests
 		return block;
 	}
 
-	// The first block from the offset on, stepping away from the colonist, where the picked object's preview is valid
-	// (no blueprint, building, tree or item of another test there).
-	static TerrainBlock Free(float dx, float dz)
-	{
-		for (int k = 0; k < 12; k++)
-		{
-			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(WorldFixture.ColonistOnGround + new Vector3(dx + System.Math.Sign(dx) * 3 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 3 * (k / 4)));
-			if (Valid(block)) { return block; }
-		}
-		Assert.Fail("no free block near the colonist");
-		return null;
-	}
-
 	static HashSet<BuildComponentPre> Snapshot() => new HashSet<BuildComponentPre>(MainManager.BuildingManager.BuildPreManager.BuildComponentsPre);
 
 	// The blueprints a test placed are cancelled as the blueprint panel's destroy button does (the colonists
@@ -87,7 +73,7 @@ public class BuildObjectTests
 		Assert.Equal(PlayerBuildController.MODE.BUILD, Build.Mode);
 		Build.KeyActionQ();
 		Assert.Equal(BuildComponentBase.ROATATION_TYPE.DEG_90, Build.BuildFurnitureInfoTotal.RotationType);
-		TerrainBlock spot = Free(-5f, 5f);
+		TerrainBlock spot = WorldFixture.Plot.Above(3, 3);
 		int before = Blueprints;
 		TerrainBlock block = Place(spot);
 		Assert.Equal(before + 1, Blueprints);
@@ -105,7 +91,7 @@ public class BuildObjectTests
 		HashSet<BuildComponentPre> found = Snapshot();
 		Pick(Menu.ButtonActionBuildComponentsFurniture, 1);
 		Assert.Equal("Bed", Build.BuildFurnitureInfoTotal.ItemBuildComponent.PSIItem.Title);
-		TerrainBlock spot = Free(-5f, 8f);
+		TerrainBlock spot = WorldFixture.Plot.Above(3, 3);
 		int before = Blueprints;
 		Place(spot);
 		Assert.Equal(before + 1, Blueprints);
@@ -121,13 +107,9 @@ public class BuildObjectTests
 		BuildPowerManager power = MainManager.BuildingManager.BuildPowerManager;
 		int generators = MainManager.BuildingManager.BCMPowerGeneratorControllers.Count;
 		int switches = MainManager.BuildingManager.BuildComponentsPowerSwitch.Count;
-		// the row's ground blocks, from where the first colonist stands now, where a generator's preview is valid on all five
-		Pick(Menu.ButtonActionBuildComponentsPower, 3);
-		Vector3 origin = WorldFixture.ColonistOnGround;
-		(float x, float z) row = (from z in new[] { 11f, -11f, 14f, -14f, 17f, -17f, 8f, -8f, 20f, -20f } from x in new[] { 0f, -6f, 6f } select (x, z))
-			.FirstOrDefault(r => new[] { -2f, -1f, 0f, 1f, 2f }.All(dx => Valid(TF.TerrainBlockTopBlock(Ground(origin, r.x + dx, r.z)))));
-		Assert.NotEqual(0f, row.z);
-		TerrainBlock first = Ground(origin, row.x - 2f, row.z), middle = Ground(origin, row.x, row.z), last = Ground(origin, row.x + 2f, row.z);
+		// a row of five ground blocks on the test's plot
+		Plot plot = WorldFixture.Plot;
+		TerrainBlock first = plot.Ground(1, 4), middle = plot.Ground(3, 4), last = plot.Ground(5, 4);
 		// copper wire for the cable, through the game's console (J40)
 		MainCommandManager.TryApplyCommand("uc1234");
 		MainCommandManager.TryApplyCommand("item 1150 10 " + first.TerrainBlockIndex.x + " " + (first.TerrainBlockIndex.y + 1) + " " + (first.TerrainBlockIndex.z + 2));
@@ -186,28 +168,14 @@ public class BuildObjectTests
 		UIPowerSwitchPanelScript panel = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIPowerSwitchPanelScript;
 		Assert.Same(powerSwitch, panel.BuildComponentPowerSwitch);
 		panel.ButtonActionSwitchStateDefault(1);
-		WorldFixture.RunFramesUntil(() => !powerSwitch.IsSwitchOn, 4000);
+		WorldFixture.WorkUntil(() => !powerSwitch.IsSwitchOn, 4000);
 		Assert.False(connector.IsSwitchOn);
 		panel.ButtonActionSwitchStateDefault(0);
-		WorldFixture.RunFramesUntil(() => powerSwitch.IsSwitchOn, 4000);
+		WorldFixture.WorkUntil(() => powerSwitch.IsSwitchOn, 4000);
 		Assert.True(connector.IsSwitchOn);
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
 		MainManager.ModeChangeManager.SetModeNull();
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
-	}
-
-	// The ground block in the power row beside the first colonist.
-	static TerrainBlock Ground(Vector3 origin, float dx, float dz)
-	{
-		return TF.GetTerrainBlockByGlobalPosition(origin + new Vector3(dx, -0.5f, dz));
-	}
-
-	static bool Valid(TerrainBlock block)
-	{
-		MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = block;
-		MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
-		WorldFixture.RunFrames(2);
-		return Build.BuildFurnitureInfoTotal.IsAnyValid();
 	}
 
 	[Fact]
@@ -216,13 +184,13 @@ public class BuildObjectTests
 		WorldFixture.ReadyColonists(1000, 30);
 		Pick(Menu.ButtonActionBuildComponentsFurniture, 1);
 		int beds = MainManager.BuildingManager.BuildComponentsBed.Count;
-		TerrainBlock spot = Free(-8f, 5f);
+		TerrainBlock spot = WorldFixture.Plot.Above(3, 3);
 		int before = Blueprints;
 		Place(spot);
 		Assert.Equal(before + 1, Blueprints);
 		CloseMenu();
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-		WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsBed.Count > beds, 4000);
+		WorldFixture.WorkUntil(() => MainManager.BuildingManager.BuildComponentsBed.Count > beds, 4000);
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
 		Assert.True(beds + 1 == MainManager.BuildingManager.BuildComponentsBed.Count, "bed not built; " + NTTimeManager.TimeAndDateString + " blueprints " + Blueprints + " " + string.Join(",", NpcManager.NpcsMainPlayer.ConvertAll(n => n.NpcJobController.CurrentJob + "")));
 		BuildComponentBed bed = MainManager.BuildingManager.BuildComponentsBed[beds];

@@ -61,26 +61,20 @@ public class BuildRoofTests
 
 	static PointerEventData Pointer => (PointerEventData)typeof(UIManager).GetField("pointerEventData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MainManager.UIManager);
 
-	// A walled room whose front wall's middle is a door frame (wall slot 4): the colonists who build it walk out through the doorway.
-	static TerrainBlock RoomWithDoorway(int dx, int dz)
+	// A walled room on the test's plot (3 x 3 from its column (2, 3)) whose front wall's middle is a door frame (wall slot 4): the
+	// colonists who build it walk out through the doorway.
+	static TerrainBlock RoomWithDoorway()
 	{
-		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
-		for (int tries = 0; ; tries++, dx += 3)
-		{
-			SelectFloor();
-			// a 3 x 3 area the floor preview takes whole, with no item lying where a wall goes
-			TerrainBlock floor = BuildTests.FreeFloorArea(dx, dz, 2, 2).Item1;
-			Drag(floor, At(floor, 2, 0, 2));
-			Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 0));
-			Drag(At(floor, 0, 1, 2), At(floor, 2, 1, 2));
-			Drag(At(floor, 0, 1, 0), At(floor, 0, 1, 2));
-			Drag(At(floor, 2, 1, 0), At(floor, 2, 1, 2));
-			Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 4));
-			Drag(At(floor, 1, 1, 0), At(floor, 1, 1, 0));
-			// a wall the host refused (ground that the floor takes but a wall over it does not): the room is taken back and built further on
-			if (tries == 3 || Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreWall).Count == 7) { return floor; }
-			BuildTests.CancelBlueprintsSince(found);
-		}
+		SelectFloor();
+		TerrainBlock floor = WorldFixture.Plot.Ground(2, 3);
+		Drag(floor, At(floor, 2, 0, 2));
+		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 0));
+		Drag(At(floor, 0, 1, 2), At(floor, 2, 1, 2));
+		Drag(At(floor, 0, 1, 0), At(floor, 0, 1, 2));
+		Drag(At(floor, 2, 1, 0), At(floor, 2, 1, 2));
+		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 4));
+		Drag(At(floor, 1, 1, 0), At(floor, 1, 1, 0));
+		return floor;
 	}
 
 	// Build menu → Doors → the wooden door; research unlocks it (J28): its lock is lifted as the finished research lifts it, and
@@ -136,7 +130,7 @@ public class BuildRoofTests
 		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
 		BuildingManager built = MainManager.BuildingManager;
 		int roofs = built.BuildComponentsRoof.Count, chimneys = built.BuildComponentsChimney.Count, walls = built.BuildComponentsWall.Count;
-		TerrainBlock floor = RoomWithDoorway(4, 4);
+		TerrainBlock floor = RoomWithDoorway();
 		Assert.Equal(7, Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreWall).Count);
 		Assert.Single(Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreDoorFrame));
 		Menu.ButtonActionBuildComponentsRoofs();
@@ -189,10 +183,10 @@ public class BuildRoofTests
 		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
 		BuildingManager built = MainManager.BuildingManager;
 		int frames = built.BuildComponentsDoorFrame.Count, doors = built.BuildComponentsDoor.Count;
-		// a floor row, a wall at each end and the door frame between them (the row before it free: the colonists build the
-		// door from there)
+		// a floor row on the plot, a wall at each end and the door frame between them (the row before it free: the colonists
+		// build the door from there)
 		SelectFloor();
-		TerrainBlock floor = At(BuildTests.FreeFloorArea(-8, 4, 2, 3).Item1, 0, 0, 1);
+		TerrainBlock floor = WorldFixture.Plot.Ground(2, 3);
 		Drag(floor, At(floor, 2, 0, 0));
 		Menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot("uiSelectButtonsWalls", 0));
 		Drag(At(floor, 0, 1, 0), At(floor, 0, 1, 0));
@@ -222,10 +216,8 @@ public class BuildRoofTests
 	public void J17_DoorWithoutADoorFrameOverItIsRefused()
 	{
 		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);
-		// free ground, as the floor preview finds it, and the door over its middle
-		SelectFloor();
-		TerrainBlock ground = BuildTests.FreeFloorArea(4, -8, 2, 2).Item1;
-		CloseMenu();
+		// the plot's bare ground, and the door over it
+		TerrainBlock ground = WorldFixture.Plot.Ground(2, 2);
 		bool locked = PickDoor();
 		try
 		{

@@ -50,55 +50,8 @@ public class BuildTests
 		UIGameClickAllowedPanel.IS_ON = false;
 	}
 
-	// The ground block beside the first colonist, offset by (dx, dz).
-	static TerrainBlock Ground(float dx, float dz)
-	{
-		return TF.GetTerrainBlockByGlobalPosition(WorldFixture.ColonistOnGround + new Vector3(dx, -0.5f, dz));
-	}
-
-	// The first area of (w+1) x (d+1) ground blocks from the offset on, stepping away from the colonist, that the
-	// floor preview takes whole (no blueprint, building, tree or item of another test there): the floor slot picked.
-	internal static (TerrainBlock, TerrainBlock) FreeFloorArea(int dx, int dz, int w, int d)
-	{
-		BuildFloorInfoTotal preview = MainManager.MainPlayer.PlayerBuildController.BuildFoundationInfoTotal;
-		return FreeArea(dx, dz, w, d, tb => tb, () => preview.BuildConstructionInfosSingle.Count == (w + 1) * (d + 1)
-			&& preview.BuildConstructionInfosSingle.TrueForAll(i => i.IsBuildingValid && !Lying(Above(i.TerrainBlock))));
-	}
-
-	// an item on the block (salvage or a drop of another test), which a floor takes but a wall or fence over it does not
-	static bool Lying(TerrainBlock block)
-	{
-		return MainManager.ItemContainerManager.itemContainers.Values.Any(i => TF.GetTerrainBlockByGlobalPosition(i.transform.position) == block);
-	}
-
-	// The same search for any tool: its preview over the blocks that `at` gives for the area's ground blocks is whole.
-	static (TerrainBlock, TerrainBlock) FreeArea(int dx, int dz, int w, int d, System.Func<TerrainBlock, TerrainBlock> at, System.Func<bool> whole)
-	{
-		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
-		// the mouse above the horizon: the camera follows the player, and a hover over the world would set the blocks again
-		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
-		int sx = dx < 0 ? -1 : 1, sz = dz < 0 ? -1 : 1;
-		// the side the offset gives first, then the other sides (other tests' buildings may fill one)
-		foreach ((bool fx, bool fz) in new[] { (false, false), (true, false), (false, true), (true, true) })
-		{
-			for (int k = 0; k < 8; k++)
-			{
-				for (int j = 0; j < 4; j++)
-				{
-					float x = dx + sx * j * (w + 1), z = dz + sz * k * (d + 1);
-					if (fx) { x = -x - sx * w; }
-					if (fz) { z = -z - sz * d; }
-					press.TerrainBlockStart = at(Ground(x, z));
-					press.TerrainBlockEnd = at(Ground(x + w, z + d));
-					WorldFixture.RunFrames(2);
-					if (whole()) { return (Ground(x, z), Ground(x + w, z + d)); }
-				}
-			}
-		}
-		Npc first = NpcManager.NpcsMainPlayer[0];
-		Assert.Fail("no free ground near the colonist at " + first.transform.position + " (" + first.NpcJobController.CurrentJob + " " + (first.NpcJobController.CurrentJob as CreatureJobOffState)?.Type + ")");
-		return (null, null);
-	}
+	// The ground block (x, z) of the test's own plot.
+	static TerrainBlock Ground(int x, int z) => WorldFixture.Plot.Ground(x, z);
 
 	static int Blueprints => MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count;
 
@@ -106,7 +59,7 @@ public class BuildTests
 
 	// The blueprints a test placed are cancelled as the blueprint panel's destroy button does (the colonists
 	// would otherwise build them while other tests run).
-	internal static void CancelBlueprintsSince(HashSet<BuildComponentPre> found)
+	static void CancelBlueprintsSince(HashSet<BuildComponentPre> found)
 	{
 		foreach (BuildComponentPre pre in MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.FindAll(b => !found.Contains(b)))
 		{
@@ -122,7 +75,7 @@ public class BuildTests
 		HashSet<BuildComponentPre> found = Snapshot();
 		UIBuildMenuPanelScript menu = SelectFloor();
 		Assert.Equal(PlayerBuildController.BC_TYPE.FOUNDATION, MainManager.MainPlayer.PlayerBuildController.BCType);
-		(TerrainBlock from, TerrainBlock to) = FreeFloorArea(3, -3, 2, 2);
+		TerrainBlock from = Ground(2, 2), to = Ground(4, 4);
 		int before = Blueprints;
 		Drag(from, to);
 		Assert.Equal(before + 9, Blueprints);
@@ -135,7 +88,7 @@ public class BuildTests
 	{
 		HashSet<BuildComponentPre> found = Snapshot();
 		UIBuildMenuPanelScript menu = SelectFloor();
-		(TerrainBlock from, TerrainBlock to) = FreeFloorArea(3, 1, 1, 0);
+		TerrainBlock from = Ground(2, 2), to = Ground(3, 2);
 		int before = Blueprints;
 		Drag(from, to);
 		Assert.Equal(before + 2, Blueprints);
@@ -159,7 +112,7 @@ public class BuildTests
 	{
 		HashSet<BuildComponentPre> found = Snapshot();
 		UIBuildMenuPanelScript menu = SelectFloor();
-		(TerrainBlock from, TerrainBlock to) = FreeFloorArea(-5, -3, 2, 0);
+		TerrainBlock from = Ground(2, 2), to = Ground(4, 2);
 		Drag(from, to);
 		int before = Blueprints;
 		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot(menu, "uiSelectButtonsWalls", 0));
@@ -175,8 +128,8 @@ public class BuildTests
 	public void J15_WallWithNoFloorUnderItIsRefused()
 	{
 		UIBuildMenuPanelScript menu = SelectFloor();
-		// ground the floor preview takes whole: no floor there yet
-		(TerrainBlock from, TerrainBlock to) = FreeFloorArea(-5, 5, 2, 0);
+		// the plot's bare ground: no floor there
+		TerrainBlock from = Ground(2, 2), to = Ground(4, 2);
 		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionWalls(Slot(menu, "uiSelectButtonsWalls", 0));
 		int before = Blueprints;
 		Drag(Above(from), Above(to));
@@ -191,8 +144,7 @@ public class BuildTests
 		UIBuildMenuPanelScript menu = SelectFloor();
 		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFences(Slot(menu, "uiSelectButtonsFences", 0));
 		Assert.Equal(PlayerBuildController.BC_TYPE.FENCE, MainManager.MainPlayer.PlayerBuildController.BCType);
-		List<BuildFenceInfoSingle> fences = MainManager.MainPlayer.PlayerBuildController.BuildFenceInfoTotal.BuildFenceInfosSingle;
-		(TerrainBlock from, TerrainBlock to) = FreeArea(-1, 7, 2, 0, Above, () => fences.Count == 3 && fences.TrueForAll(i => i.IsBuildingValid));
+		TerrainBlock from = Ground(2, 2), to = Ground(4, 2);
 		int before = Blueprints;
 		Drag(Above(from), Above(to));
 		Assert.Equal(before + 3, Blueprints);
@@ -204,7 +156,7 @@ public class BuildTests
 	public void J19_DestroyDraggedOverBlueprintsRemovesThemOnTheHost()
 	{
 		UIBuildMenuPanelScript menu = SelectFloor();
-		(TerrainBlock from, TerrainBlock to) = FreeFloorArea(-5, -7, 2, 0);
+		TerrainBlock from = Ground(2, 2), to = Ground(4, 2);
 		int placed = Blueprints;
 		Drag(from, to);
 		int before = Blueprints;

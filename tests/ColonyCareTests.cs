@@ -52,14 +52,14 @@ public class ColonyCareTests
 	static void RunFast(System.Func<bool> done, int maxFrames)
 	{
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-		try { WorldFixture.RunFramesUntil(done, maxFrames); }
+		try { WorldFixture.WorkUntil(done, maxFrames); }
 		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
 	}
 
 	[Fact]
 	public void J25_ColonistDownedByFistsBleedsUntilTheDoctorTreatsItWithHerbalMedicine()
 	{
-		// herbal medicine beside the colonists (the host drops console commands while it still finishes loading the world)
+		// herbal medicine on the test's plot (the host drops console commands while it still finishes loading the world)
 		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
 		WorldFixture.ReadyColonists(1400, 5);
 		// the patient: a colonist with nothing to treat yet (an earlier raid may have wounded one)
@@ -128,8 +128,8 @@ public class ColonyCareTests
 	public void J26_ShieldOnTheGroundIsEquippedFromTheJobListAndShownInTheWeaponColumn()
 	{
 		Npc npc = WorldFixture.ColonistUp();
-		// (beside a start item: the block it lies in is one an item can lie in)
-		Vector3Int at = MainManager.ItemContainerManager.itemContainers.Values.First().TerrainBlock.TerrainBlockIndex + new Vector3Int(0, 0, -2);
+		// (on the test's plot)
+		Vector3Int at = WorldFixture.Plot.Above(4, 4).TerrainBlockIndex;
 		// what the console's "item 13500 1 x y z" does on the host
 		ItemCreator.TrySpawnItemUnitServer(ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(13500), 1, null, default(ItemUnitResource.StatusX)), TF.GetTerrainBlockAtIndex(at), 0, ItemFunctions.ITEM_TRANSPORT_TYPE.DEFAULT);
 		WorldFixture.RunFramesUntil(() => MainManager.ItemContainerManager.itemContainers.Values.Any(ic => ic.ItemSlot.ItemUnit.Item.PSIItem.ID == 13500), 50);

@@ -24,10 +24,10 @@ public class ColonyMoreTests
 	[Fact]
 	public void J26_ClubOnTheGroundIsEquippedFromTheJobListAndThePetIsRenamed()
 	{
-		// a club on the ground beside the start items
+		// a club on the ground
 		Npc npc = WorldFixture.ColonistUp();
-		// (beside a start item: the block it lies in is one an item can lie in)
-		Vector3Int at = MainManager.ItemContainerManager.itemContainers.Values.First().TerrainBlock.TerrainBlockIndex + new Vector3Int(0, 0, -2);
+		// (on the test's plot)
+		Vector3Int at = WorldFixture.Plot.Above(4, 4).TerrainBlockIndex;
 		// what the console's "item 13000 1 x y z" does on the host
 		ItemCreator.TrySpawnItemUnitServer(ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(13000), 1, null, default(ItemUnitResource.StatusX)), TF.GetTerrainBlockAtIndex(at), 0, ItemFunctions.ITEM_TRANSPORT_TYPE.DEFAULT);
 		WorldFixture.RunFramesUntil(() => MainManager.ItemContainerManager.itemContainers.Values.Any(ic => ic.ItemSlot.ItemUnit.Item.PSIItem.ID == 13000), 50);
@@ -44,7 +44,7 @@ public class ColonyMoreTests
 		WorldFixture.RunFrames(3);
 		Assert.IsType<NpcJobEquip>(npc.NpcJobController.CurrentJob);
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-		try { WorldFixture.RunFramesUntil(() => npc.NpcItemUseController.ItemUnitWeapon.Item?.PSIItem.ID == 13000, 3000); }
+		try { WorldFixture.WorkUntil(() => npc.NpcItemUseController.ItemUnitWeapon.Item?.PSIItem.ID == 13000, 3000); }
 		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
 		Assert.Equal("Wooden club", npc.NpcItemUseController.ItemUnitWeapon.Item.PSIItem.Title);
 

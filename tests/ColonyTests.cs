@@ -78,7 +78,7 @@ public class ColonyTests
 			Assert.True(npc.NpcStatusController.ContainsSMByServerID(1), "no hungry mood");
 			mood = npc.NpcStatusController.StatusMoodController.TotalMood;
 			// fed, and the host's next mood update takes the hungry mood off
-			WorldFixture.RunFramesUntil(() => food.FinalValue > hungry + 100f && !npc.NpcStatusController.ContainsSMByServerID(1), 8000);
+			WorldFixture.WorkUntil(() => food.FinalValue > hungry + 100f && !npc.NpcStatusController.ContainsSMByServerID(1), 8000);
 		}
 		finally
 		{
@@ -253,7 +253,7 @@ public class ColonyTests
 		int clubs = ItemsInWorld(13000);
 		System.Func<int> crafted = () => ItemsInWorld(13000) + bench.BCI.BCItemSlots.Where(slot => slot.ItemUnit.Item != null && slot.ItemUnit.Item.PSIItem.ID == 13000).Sum(slot => slot.ItemUnit.Count);
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-		try { WorldFixture.RunFramesUntil(() => crafted() > clubs, 6000); }
+		try { WorldFixture.WorkUntil(() => crafted() > clubs, 6000); }
 		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
 		Assert.True(crafted() > clubs, "no club crafted; current " + craft.CurrentCraftJob + " jobs " + craft.CraftJobs.Count + " wood " + ItemsInWorld(1000) + " " + NTTimeManager.TimeAndDateString + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
 		Assert.Empty(craft.CraftJobs);
@@ -261,7 +261,7 @@ public class ColonyTests
 		// a new job under way, then its run cancelled: the colonist stops and the progress starts over
 		add(13000, 0);
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-		try { WorldFixture.RunFramesUntil(() => bench.NTProgressController.GetProgressValue01() > 0f, 3000); }
+		try { WorldFixture.WorkUntil(() => bench.NTProgressController.GetProgressValue01() > 0f, 3000); }
 		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
 		Assert.True(bench.NTProgressController.GetProgressValue01() > 0f);
 		Npc crafter = (Npc)MainManager.NpcJobManager.GetAllNpcsAffectedByBuildComponentCraftJob(bench).First();
@@ -372,7 +372,7 @@ public class ColonyTests
 			Assert.True(ItemExplorationManager.IsItemScieneLocked(door));
 			WorldFixture.PlaceAndBuild<BuildComponentScience>(4150, () => MainManager.BuildingManager.BuildComponentsScience.Count);
 			NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-			try { WorldFixture.RunFramesUntil(() => carpentry.ScienceFieldProgressInfo.IsFinished(), 3000); }
+			try { WorldFixture.WorkUntil(() => carpentry.ScienceFieldProgressInfo.IsFinished(), 3000); }
 			finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
 			Assert.True(carpentry.ScienceFieldProgressInfo.IsFinished());
 			Assert.Null(total.CurrentScienceFieldProgressInfo);

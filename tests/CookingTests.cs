@@ -46,7 +46,7 @@ public class CookingTests
 		// a colonist brings berries and cooks: the meal lands in the world
 		int meals = Meals(stove);
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-		try { WorldFixture.RunFramesUntil(() => Meals(stove) > meals, 6000); }
+		try { WorldFixture.WorkUntil(() => Meals(stove) > meals, 6000); }
 		finally
 		{
 			NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP);

@@ -33,14 +33,14 @@ public class EndGameTests
 		try
 		{
 			// built, then its modules built in turn and refuelled by the colonists: the end event follows each step
-			WorldFixture.RunFramesUntil(() => MainManager.BuildingManager.BuildComponentsSpaceProgram.Count > 0 && MainManager.BuildingManager.BuildComponentsRadioComponent.Count > 0, 6000);
+			WorldFixture.WorkUntil(() => MainManager.BuildingManager.BuildComponentsSpaceProgram.Count > 0 && MainManager.BuildingManager.BuildComponentsRadioComponent.Count > 0, 6000);
 			sp = MainManager.BuildingManager.BuildComponentsSpaceProgram.Single();
 			Assert.Equal(BuildComponentRadioComponent.TYPE.LDCS, MainManager.BuildingManager.BuildComponentsRadioComponent.Single().Type);
 			// the colonists may have built a module or more in the same frames
 			Assert.Contains(controller.State, new[] { AIEndEventManager.SP_STATE.BUILD_THRUSTERS, AIEndEventManager.SP_STATE.BUILD_SUPPLYMODULE,
 				AIEndEventManager.SP_STATE.BUILD_COCKPIT, AIEndEventManager.SP_STATE.REFUEL_SPACESHIP, AIEndEventManager.SP_STATE.START_TEST_0 });
 			Assert.IsType<AIEventEndEvent>(AIEventManager.GetAIEventByID(controller.CurrentAIEventID));
-			WorldFixture.RunFramesUntil(() => sp.State == AIEndEventManager.SP_STATE.START_TEST_0, 8000);
+			WorldFixture.WorkUntil(() => sp.State == AIEndEventManager.SP_STATE.START_TEST_0, 8000);
 			Assert.Equal(AIEndEventManager.SP_STATE.START_TEST_0, controller.State);
 			Assert.True(sp.SPTestPrepareInfoAll.IsStartTestPhaseValid());
 
@@ -84,7 +84,7 @@ public class EndGameTests
 		try
 		{
 			// built: the demo event is offered and the monument holds its sword
-			WorldFixture.RunFramesUntil(() => monument() != null, 6000);
+			WorldFixture.WorkUntil(() => monument() != null, 6000);
 			Assert.NotNull(monument());
 			Assert.Equal(AIEndEventManager.DEMO_STATE.START_ENDEVENT_0, controller.State);
 			Assert.Equal(12125, monument().BCI.BCItemSlots[0].ItemUnit.Item.PSIItem.ID);

@@ -146,7 +146,7 @@ public class InGameViewTests
 	{
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 		UIMainActionMenusPanelScript menus = MainManager.UIManager.UIMainActionMenusPanelScript;
-		// an item on the ground (wood dropped beside the first colonist: the colonists may have stored all others)
+		// an item on the ground (wood dropped on the test's plot: the colonists may have stored all others)
 		WorldFixture.ReadyColonists(1000, 1);
 		bool allowed = UIGameClickAllowedPanel.IS_ON;
 		Vector3 mouse = Input.mousePosition;

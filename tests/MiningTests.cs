@@ -1,5 +1,6 @@
-// J22 mining blocks: the pointer on a boulder, and the rules a mine order and a mine drag rest on, in the shared world's flat map (hills come only where a user
-// picks them on the new game's world page: player/inputs/j22-mine-blocks.txt mines them).
+// J22 mining blocks: the pointer on a boulder, and the rules a mine order and a mine drag rest on, on the tests' plots of the
+// shared world's flat map (hills come only where a user picks them on the new game's world page: player/inputs/j22-mine-blocks.txt
+// mines them).
 using UnityEngine;
 using Xunit;
 
@@ -12,14 +13,6 @@ public class MiningTests
 
 	static Player Player => MainManager.MainPlayer;
 	static PlayerTerrainJobManager JobTool => Player.PlayerTerrainJobController;
-
-	// The ground block (the top solid one) of a column.
-	static TerrainBlock GroundAt(int x, int z)
-	{
-		TerrainBlock tb = TF.GetTerrainBlockAtIndex(new Vector3Int(x, 40, z));
-		while (!tb.IsActive && tb.TerrainBlockIndex.y > 0) { tb = TF.TerrainBlockBottomBlock(tb); }
-		return tb;
-	}
 
 	// A drag of the mine tool over the blocks the ray hits, as Fire1 down, held and up do.
 	static void DragMine(TerrainBlock from, TerrainBlock to)
@@ -37,20 +30,8 @@ public class MiningTests
 	[Fact]
 	public void J22_MineOrderTakesOnlyABlockWithABlockAbove_FlatGroundIsRefusedInBothMineModes()
 	{
-		// bare ground near the colony: no boulder on it, no order on it
-		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
-		TerrainBlock ground = null;
-		for (int r = 3; r < 40 && ground == null; r++)
-		{
-			TerrainBlock tb = GroundAt(start.x + r, start.y - r);
-			bool isRock = false;
-			TerrainRockManager.IsTerrainRockMineValid(tb, ref isRock);
-			bool isRockAbove = false;
-			TerrainRockManager.IsTerrainRockMineValid(TF.TerrainBlockTopBlock(tb), ref isRockAbove);
-			// open ground: no rock, no order and nothing of another test (a floor, a stair) on it
-			if (!isRock && !isRockAbove && TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(tb) == null
-				&& !MainManager.TerrainBlockInfoDataBase.ContainsTerrainBlockAnything(TF.TerrainBlockTopBlock(tb))) { ground = tb; }
-		}
+		// bare ground: the test's plot, cleared
+		TerrainBlock ground = WorldFixture.Plot.Ground(3, 3);
 		Assert.NotNull(ground);
 		Assert.False(TF.TerrainBlockTopBlock(ground).IsActive);
 		int ordersBefore = TerrainJobManager.TerrainJobsMineBlock.Count;
@@ -76,31 +57,26 @@ public class MiningTests
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}
 
-	[Fact]
-	public void J22_MineDragOverSeveralBoulders_OrdersEachOneAndXTakesThemBack()
+	// Two boulders of a plot (the blocks they stand in), the second at the first's x and z or beyond, as one drag takes them.
+	static (TerrainBlock, TerrainBlock) TwoBoulders(Plot plot)
 	{
-		// two boulders near the colony that one drag (at most 10 by 10 blocks) takes in: their blocks, above the ground
-		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
-		var rocks = new System.Collections.Generic.List<TerrainBlock>();
-		for (int dx = -30; dx <= 30; dx++)
-		{
-			for (int dz = -30; dz <= 30; dz++)
-			{
-				TerrainBlock tb = TF.GetTerrainBlockAtIndex(new Vector3Int(start.x + dx, 0, start.y + dz));
-				if (tb == null || TF.IsOutSideBorder(tb.TerrainBlockIndex)) { continue; }
-				TerrainBlock above = TF.TerrainBlockTopBlock(GroundAt(start.x + dx, start.y + dz));
-				if (MainManager.TerrainBlockInfoDataBase.GetEntryAsType<TerrainRock>(above) != null && TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(above) == null) { rocks.Add(above); }
-			}
-		}
-		TerrainBlock first = null, second = null;
+		var rocks = plot.Things<TerrainRock>().ConvertAll(r => TF.TerrainBlockTopBlock(r.TerrainBlock));
 		foreach (TerrainBlock a in rocks)
 		{
 			foreach (TerrainBlock b in rocks)
 			{
 				Vector3Int d = b.TerrainBlockIndex - a.TerrainBlockIndex;
-				if (first == null && a != b && d.y == 0 && d.x >= 0 && d.x < 10 && d.z >= 0 && d.z < 10) { first = a; second = b; }
+				if (a != b && d.y == 0 && d.x >= 0 && d.x < 10 && d.z >= 0 && d.z < 10) { return (a, b); }
 			}
 		}
+		return (null, null);
+	}
+
+	[Fact]
+	public void J22_MineDragOverSeveralBoulders_OrdersEachOneAndXTakesThemBack()
+	{
+		// two boulders on the test's plot that one drag (at most 10 by 10 blocks) takes in: their blocks, above the ground
+		(TerrainBlock first, TerrainBlock second) = TwoBoulders(WorldFixture.PlotWith<TerrainRock>(p => TwoBoulders(p).Item1 != null));
 		Assert.NotNull(first);
 
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
@@ -124,21 +100,8 @@ public class MiningTests
 	[Fact]
 	public void J22_PointerOnABoulder_PicksItsBlockAndTheDragOrdersItMined()
 	{
-		// the boulders near the colony, nearest first: the mouse over each in turn (a plant or tree in front may take the ray) until
-		// the mine tool's pointer picks one
-		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
-		var rocks = new System.Collections.Generic.List<TerrainRock>();
-		for (int dx = -20; dx <= 20; dx++)
-		{
-			for (int dz = -20; dz <= 20; dz++)
-			{
-				TerrainBlock tb = TF.GetTerrainBlockAtIndex(new Vector3Int(start.x + dx, 0, start.y + dz));
-				if (tb == null || TF.IsOutSideBorder(tb.TerrainBlockIndex)) { continue; }
-				TerrainBlock above = TF.TerrainBlockTopBlock(GroundAt(start.x + dx, start.y + dz));
-				TerrainRock rock = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<TerrainRock>(above);
-				if (rock != null && TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(above) == null) { rocks.Add(rock); }
-			}
-		}
+		// the boulders on the test's plot, nearest first: the mouse over each in turn until the mine tool's pointer picks one
+		var rocks = WorldFixture.PlotWith<TerrainRock>(p => p.Things<TerrainRock>().Count > 0).Things<TerrainRock>();
 		rocks.Sort((a, b) => (a.transform.position - Player.transform.position).sqrMagnitude.CompareTo((b.transform.position - Player.transform.position).sqrMagnitude));
 		Assert.NotEmpty(rocks);
 
@@ -152,7 +115,7 @@ public class MiningTests
 		{
 			foreach (TerrainRock rock in rocks.GetRange(0, System.Math.Min(8, rocks.Count)))
 			{
-				// the camera over the boulder, so a building of another test stands less in the way
+				// the camera over the boulder
 				move.JumpToPositionInstant(rock.transform.position, move.transform.rotation);
 				WorldFixture.RunFrames(3);
 				Vector3 screen = MainManager.MainCamera.Camera.WorldToScreenPoint(rock.transform.position + Vector3.up * 0.4f);
@@ -188,16 +151,8 @@ public class MiningTests
 	[Fact]
 	public void J22_DugOutGroundBlock_ItsFloorJoinsTheWalkableGround()
 	{
-		// a bare ground block far out from the colony (nothing stands on it), taken out as a finished mine order takes its blocks
-		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
-		TerrainBlock ground = null;
-		for (int r = 40; r > 20 && ground == null; r--)
-		{
-			TerrainBlock tb = GroundAt(start.x + r, start.y - r);
-			if (tb != null && !TF.IsOutSideBorder(tb.TerrainBlockIndex) && tb.TerrainNavLevel != null && TF.TerrainBlockBottomBlock(tb).IsActive
-				&& !MainManager.TerrainBlockInfoDataBase.IsBlockedByTerrainBlock(TF.TerrainBlockTopBlock(tb)) && MainManager.TerrainBlockInfoDataBase.GetEntryAsType<TerrainRock>(TF.TerrainBlockTopBlock(tb)) == null
-				&& TerrainTreeManager.GetTerrainTreeOnTerrainBlock(tb) == null) { ground = tb; }
-		}
+		// a bare ground block of the test's plot (nothing stands on it), taken out as a finished mine order takes its blocks
+		TerrainBlock ground = WorldFixture.Plot.Ground(3, 3);
 		Assert.NotNull(ground);
 		TerrainBlock floor = TF.TerrainBlockBottomBlock(ground);
 		Assert.Null(floor.TerrainNavLevel);

@@ -81,13 +81,18 @@ public class ThreatAndWorldTests
 	public void HerdCommandSpawnsWildGoatsWithTheirEvent()
 	{
 		int animals = NpcManager.Animals.Count;
-		Console("aievent 75 0 0");
-		WorldFixture.RunFrames(5);
-		Animal[] herd = NpcManager.Animals.Skip(animals).ToArray();
-		Assert.NotEmpty(herd);
-		Assert.All(herd, a => Assert.Equal(55, a.ItemCreature.PSIItem.ID));
-		Assert.DoesNotContain(herd, a => NpcManager.AnimalsMainPlayer.Contains(a));
-		Assert.Contains(AIEventManager.AIEvents, e => e.ItemAIEvent.ID == 75);
+		try
+		{
+			Console("aievent 75 0 0");
+			WorldFixture.RunFrames(5);
+			Animal[] herd = NpcManager.Animals.Skip(animals).ToArray();
+			Assert.NotEmpty(herd);
+			Assert.All(herd, a => Assert.Equal(55, a.ItemCreature.PSIItem.ID));
+			Assert.DoesNotContain(herd, a => NpcManager.AnimalsMainPlayer.Contains(a));
+			Assert.Contains(AIEventManager.AIEvents, e => e.ItemAIEvent.ID == 75);
+		}
+		// the herd goes again (its animals defend it, and would fight the colonists through later tests)
+		finally { WorldFixture.KillHerd(animals, null); }
 	}
 
 	[Fact]
@@ -130,11 +135,8 @@ public class ThreatAndWorldTests
 		row.ButtonActionNpcName();
 		Npc npc = (Npc)MainManager.MainPlayer.PlayerNpcController.CreatureCurrentSelected;
 		Vector3 at = npc.NpcMoveController.CurrentPosition;
-		// the nearest standing tree a few blocks away from the colony's start
-		TerrainTree tree = MainManager.TerrainManager.TerrainChunks3Y.Cast<TerrainChunk3Y>().Where(c => c != null)
-			.SelectMany(c => c.TerrainChunkTreesDict.Values).SelectMany(t => t.TerrainTrees.Values)
-			.Where(t => !t.IsBurned() && Vector3.Distance(t.TerrainBlock.TerrainBlockIndex, at) > 6f)
-			.OrderBy(t => Vector3.Distance(t.TerrainBlock.TerrainBlockIndex, at)).First();
+		// a standing tree on the test's plot, its trees left standing
+		TerrainTree tree = WorldFixture.PlotWith<TerrainTree>(p => p.Things<TerrainTree>().Any(t => !t.IsBurned())).Things<TerrainTree>().First(t => !t.IsBurned());
 
 		// what the host's lightning controller does when its draw in a storm hits a tree
 		AIEventManager.SpawnLightingStrikeOnObjectServer(tree);

@@ -28,7 +28,7 @@ public class ThreatTests
 	static T Part<T>(object holder, string name) => (T)holder.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(holder);
 
 	// Raiders head for the colony's buildings (the AI map points follow its build components): a floor dragged out
-	// from the build menu, built at once (the game's instant-build debug setting stands in for the colonists' work).
+	// from the build menu on the test's plot, built at once (the game's instant-build debug setting stands in for the colonists' work).
 	static void EnsureColonyBuilt()
 	{
 		if (AIMapPointStructureManager.AIMapPointsDefault.Count > 0) { return; }
@@ -36,8 +36,16 @@ public class ThreatTests
 		UIBuildMenuPanelScript menu = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildMenuPanelScript;
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
 		menu.ButtonActionBuildComponentsConstruction();
+		// the scene's floor prefabs hold their parts (the start's blank prefab lacks them)
+		ItemBuildComponent floor = BuildWallManager.ItemBuildComponents[new Vector2Int(BuildWallManager.CurrentFloorMat0, BuildWallManager.CurrentFloorColor0)];
+		floor.PSIBuildGeneral.PrefabBuildComponent.GetComponent<BuildComponentFoundation>();
+		floor.PSIBuildGeneral.PrefabBuildComponentPre.GetComponent<BuildComponentPreFoundation>();
 		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFloors(null);
-		BuildTests.FreeFloorArea(-6, -6, 1, 1);
+		// over 2 x 2 blocks of the test's plot (the mouse above the horizon: a hover over the world would set the blocks again)
+		Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
+		MainManager.MainPlayer.PressPlaneController.TerrainBlockStart = WorldFixture.Plot.Ground(2, 2);
+		MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = WorldFixture.Plot.Ground(3, 3);
+		WorldFixture.RunFrames(2);
 		DebugSettings.IS_INSTANT_BUILD = true;
 		try
 		{

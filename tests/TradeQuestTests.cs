@@ -29,17 +29,11 @@ public class TradeQuestTests
 
 	static T Part<T>(object holder, string name) => (T)holder.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(holder);
 
-	// The ground block (the top solid one) of the column at an offset from the colony's start.
-	static TerrainBlock Ground(int dx, int dz)
-	{
-		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
-		TerrainBlock tb = TF.GetTerrainBlockAtIndex(new Vector3Int(start.x + dx, 40, start.y + dz));
-		while (!tb.IsActive && tb.TerrainBlockIndex.y > 0) { tb = TF.TerrainBlockBottomBlock(tb); }
-		return tb;
-	}
+	// The ground block (x, z) of the test's own plot.
+	static TerrainBlock Ground(int x, int z) => WorldFixture.Plot.Ground(x, z);
 
 	// Visitors head for the colony's buildings (the AI map points follow its build components): a floor built at once
-	// (the instant-build debug setting stands in for the colonists' work) on the first ground its preview takes whole.
+	// (the instant-build debug setting stands in for the colonists' work) on 2 x 2 blocks of the test's plot.
 	static void EnsureColonyBuilt()
 	{
 		if (AIMapPointStructureManager.AIMapPointsDefault.Count > 0) { return; }
@@ -54,20 +48,15 @@ public class TradeQuestTests
 		floor.PSIBuildGeneral.PrefabBuildComponentPre.GetComponent<BuildComponentPreFoundation>();
 		menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFloors(null);
 		PressPlaneController press = Player.PressPlaneController;
-		BuildFloorInfoTotal preview = Player.PlayerBuildController.BuildFoundationInfoTotal;
 		DebugSettings.IS_INSTANT_BUILD = true;
 		try
 		{
-			for (int k = 0; k < 8 && AIMapPointStructureManager.AIMapPointsDefault.Count == 0; k++)
-			{
-				press.TerrainBlockStart = Ground(-6 - 2 * k, -6);
-				press.TerrainBlockEnd = Ground(-5 - 2 * k, -5);
-				WorldFixture.RunFrames(2);
-				if (preview.BuildConstructionInfosSingle.Count != 4 || !preview.BuildConstructionInfosSingle.TrueForAll(i => i.IsBuildingValid)) { continue; }
-				Player.PlayerBuildController.OnFire1Down();
-				Player.PlayerBuildController.OnFire1Up();
-				WorldFixture.RunFramesUntil(() => AIMapPointStructureManager.AIMapPointsDefault.Count > 0, 20);
-			}
+			press.TerrainBlockStart = Ground(5, 5);
+			press.TerrainBlockEnd = Ground(6, 6);
+			WorldFixture.RunFrames(2);
+			Player.PlayerBuildController.OnFire1Down();
+			Player.PlayerBuildController.OnFire1Up();
+			WorldFixture.RunFramesUntil(() => AIMapPointStructureManager.AIMapPointsDefault.Count > 0, 20);
 		}
 		finally { DebugSettings.IS_INSTANT_BUILD = false; }
 		menu.ButtonActionClose();
@@ -75,26 +64,22 @@ public class TradeQuestTests
 		Assert.True(AIMapPointStructureManager.AIMapPointsDefault.Count > 0, "floors " + MainManager.BuildingManager.BuildComponentsFoundation.Count);
 	}
 
-	// A stockpile dragged with the zone tool on the first free 3x3 spot; the trade counts what lies in it.
+	// A stockpile dragged with the zone tool over 3 x 3 blocks of the test's plot; the trade counts what lies in it.
 	static TerrainZoneItems Stockpile()
 	{
 		UIZoneMenuPanelScript zoneMenu = MainManager.UIManager.UIMainActionMenusPanelScript.UIZoneMenuPanelScript;
-		foreach (Vector2Int at in new[] { new Vector2Int(-4, 3), new Vector2Int(3, 4), new Vector2Int(-5, -2), new Vector2Int(6, 6), new Vector2Int(-7, 7) })
-		{
-			int before = MainManager.TerrainZoneManager.TerrainZonesItems.Count;
-			MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
-			zoneMenu.ButtonActionTerrainZoneItems();
-			Player.PressPlaneController.TerrainBlockStart = Ground(at.x, at.y);
-			Player.PressPlaneController.TerrainBlockEnd = Ground(at.x + 2, at.y + 2);
-			Player.PressPlaneController.IsPressingValidJobFire1 = true;
-			WorldFixture.RunFrames(1);
-			Player.PlayerZoneController.OnFire1Up();
-			WorldFixture.RunFrames(5);
-			MainManager.ModeChangeManager.SetModeNull();
-			if (MainManager.TerrainZoneManager.TerrainZonesItems.Count > before) { return MainManager.TerrainZoneManager.TerrainZonesItems.Last(); }
-		}
-		Assert.Fail("no free spot for a stockpile");
-		return null;
+		int before = MainManager.TerrainZoneManager.TerrainZonesItems.Count;
+		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
+		zoneMenu.ButtonActionTerrainZoneItems();
+		Player.PressPlaneController.TerrainBlockStart = Ground(1, 2);
+		Player.PressPlaneController.TerrainBlockEnd = Ground(3, 4);
+		Player.PressPlaneController.IsPressingValidJobFire1 = true;
+		WorldFixture.RunFrames(1);
+		Player.PlayerZoneController.OnFire1Up();
+		WorldFixture.RunFrames(5);
+		MainManager.ModeChangeManager.SetModeNull();
+		Assert.Equal(before + 1, MainManager.TerrainZoneManager.TerrainZonesItems.Count);
+		return MainManager.TerrainZoneManager.TerrainZonesItems.Last();
 	}
 
 	static int Stock(Npc trader, int itemID) => trader.NpcTradeController.NpcTradeOptions.Where(o => o.ID == itemID).Sum(o => o.Count);

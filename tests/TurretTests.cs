@@ -1,4 +1,4 @@
-// J29: a turret picked from the build menu's Defence tab, placed beside the colonists and built (the instant-build setting
+// J29: a turret picked from the build menu's Defence tab, placed on the test's plot and built (the instant-build setting
 // stands in for the colonists' work), takes a raider within its range as its target (a plant between them hides nothing), shoots it and wounds it.
 using System.Collections.Generic;
 using System.Linq;
@@ -33,18 +33,6 @@ public class TurretTests
 		MainManager.MainPlayer.PressPlaneController.TerrainBlockEnd = block;
 		WorldFixture.RunFrames(2);
 		return Build.BuildFurnitureInfoTotal.IsAnyValid();
-	}
-
-	// The first block from the offset on, stepping away from the colonist, where the turret's preview is valid.
-	static TerrainBlock Free(float dx, float dz)
-	{
-		for (int k = 0; k < 12; k++)
-		{
-			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(WorldFixture.ColonistOnGround + new Vector3(dx + System.Math.Sign(dx) * 3 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 3 * (k / 4)));
-			if (Valid(block)) { return block; }
-		}
-		Assert.Fail("no free block near the colonist");
-		return null;
 	}
 
 	// The raider set down (as the console's "npc t" sets a colonist down, here with its body) on the first ground block around the
@@ -83,7 +71,9 @@ public class TurretTests
 		List<UIBuildSelectSectionPanelScript> sections = Part<List<UIBuildSelectSectionPanelScript>>(Menu.UIBuildMenuTabGeneralPanelScript, "uiSectionSlots");
 		sections[(int)BuildingManager.BUILD_TYPE_DEFENCE_SECTION.TURRET].uiBuildSlots[0].OnPointerDown(Part<PointerEventData>(MainManager.UIManager, "pointerEventData"));
 		Assert.IsType<ItemBuildComponentTurret>(Build.BuildFurnitureInfoTotal.ItemBuildComponent);
-		TerrainBlock spot = Free(4f, -4f);
+		// on the test's plot, its plants left standing (a raider is set down behind one)
+		TerrainBlock spot = WorldFixture.PlotWith<TerrainPlant>(p => p.Things<TerrainPlant>().Count >= 3).Spots().FirstOrDefault(Valid);
+		Assert.NotNull(spot);
 		// the instant-build debug setting stands in for the colonists' work (the input file j29-turret.txt has them build it)
 		DebugSettings.IS_INSTANT_BUILD = true;
 		try

@@ -1,9 +1,24 @@
 // The world's jobs share one new single-player game (J04), started once through the main menu's own buttons
 // with the smallest map; its collection runs after the menu's (the orderer below), as a user plays the menu
 // before the game.
+//
+// Plots: each world test has its own ground, a plot that no other test uses. The known seed's map (WORLD_SEED, the smallest
+// size) is flat; the plots are squares of Plot.SIZE blocks around the colonists' start, Plot.PITCH apart (the blocks between
+// them are paths), the nearest first; the start's own square is the colonists' home and no plot. A test takes its plot on
+// first use and keeps it to its end:
+// - `WorldFixture.Plot`: the next free plot, cleared (its trees, plants and boulders taken away, and whatever another test
+//   or the map's events left lying or standing there): bare flat ground.
+// - `WorldFixture.PlotWith<TerrainTree|TerrainPlant|TerrainRock>(enough)`: the first free plot whose trees (plants, boulders:
+//   `plot.Things<T>()`) are enough for the test, cleared of all else.
+// On it, `plot.Ground(x, z)` is the ground block of the plot's column (x, z) (0 to SIZE - 1) and `plot.Above(x, z)` the block
+// over it, where an object stands. The plot's first row (z = 0) is its store: `ReadyColonists` lays what the colonists need
+// there, so a test builds from row 2 on. `Place` and `PlaceAndBuild` place on the test's plot; the colonists come to it as
+// the game sends them (to build, to fetch), or through the test's own orders. A test places nothing beside the colonists
+// (ColonistOnGround is where the first colonist stands, for tests about him) and takes nothing from another plot.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -12,6 +27,7 @@ using Xunit.Sdk;
 [assembly: TestCollectionOrderer("WorldLastOrderer", "Tests")]
 
 [CollectionDefinition(WorldCollection.NAME)]
+[WorldFixture.TestStart]
 public class WorldCollection : ICollectionFixture<WorldFixture>
 {
 	public const string NAME = "World";
@@ -29,6 +45,16 @@ public class WorldFixture
 {
 	const int MAX_LOAD_FRAMES = 20000;
 	const int WORLD_SEED = 4242;
+
+	// every plot of the map, the nearest to the start first; the one the running test took
+	static readonly List<Plot> plots = new List<Plot>();
+	static Plot plot;
+
+	// A test starts with no plot of its own yet.
+	public class TestStartAttribute : BeforeAfterTestAttribute
+	{
+		public override void Before(MethodInfo methodUnderTest) { plot = null; }
+	}
 
 	public readonly List<string> Exceptions = new List<string>();
 	public readonly int MapWidth;
@@ -65,6 +91,40 @@ public class WorldFixture
 		ready.ButtonActionReady();
 		RunFramesUntil(() => NTSettings.IS_SCENE_LOADED && MainManager.UIManager.UIMode == UIManager.UIMODE.GAME, MAX_LOAD_FRAMES);
 		Application.logMessageReceived -= collect;
+		// the plots: squares around the start (not the start's own), inside the map's border
+		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
+		int rings = MapWidth / 2 / Plot.PITCH;
+		for (int i = -rings; i <= rings; i++)
+		{
+			for (int j = -rings; j <= rings; j++)
+			{
+				int x = start.x + i * Plot.PITCH - Plot.SIZE / 2, z = start.y + j * Plot.PITCH - Plot.SIZE / 2;
+				if ((i != 0 || j != 0) && !TF.IsOutSideBorder(new Vector3Int(x, 0, z)) && !TF.IsOutSideBorder(new Vector3Int(x + Plot.SIZE - 1, 0, z + Plot.SIZE - 1)))
+				{
+					plots.Add(new Plot(x, z, i * i + j * j));
+				}
+			}
+		}
+		plots.Sort((a, b) => a.Ring.CompareTo(b.Ring));
+	}
+
+	// The running test's plot: on its first use the next free plot, cleared to bare ground.
+	public static Plot Plot => plot ?? (plot = Take(p => true, null));
+
+	// The running test's plot: on its first use the first free plot whose trees, plants or boulders (T) are enough for the
+	// test, cleared of all else.
+	public static Plot PlotWith<T>(Func<Plot, bool> enough) where T : Component
+	{
+		return plot ?? (plot = Take(enough, typeof(T)));
+	}
+
+	static Plot Take(Func<Plot, bool> fits, Type keep)
+	{
+		Plot next = plots.FirstOrDefault(p => !p.Taken && fits(p));
+		Assert.True(next != null, "no plot left for the test");
+		next.Taken = true;
+		next.Clear(keep);
+		return next;
 	}
 
 	public static void RunFramesUntil(Func<bool> done, int maxFrames)
@@ -80,14 +140,26 @@ public class WorldFixture
 	{
 		for (int i = 0; i < maxFrames && !done(); i++)
 		{
-			if (MainManager.WeatherManager.DayManager.IsNightTime)
-			{
-				MainCommandManager.TryApplyCommand("uc1234");
-				MainCommandManager.TryApplyCommand("ff 100");
-				try { RunFramesUntil(() => !MainManager.WeatherManager.DayManager.IsNightTime, 2000); }
-				finally { MainCommandManager.TryApplyCommand("ff 5"); MainCommandManager.TryApplyCommand("lc"); }
-			}
+			if (MainManager.WeatherManager.DayManager.IsNightTime) { RunNight(NTTimeManager.CurrentSpeedMode); }
 			HeadlessPlayer.RunFrame();
+		}
+	}
+
+	// The night run on to the morning at fast speed, sped up by the console's ff (as J36 speeds it); then the speed `after`, and
+	// the ff factor and the console's lock as the test had them.
+	static void RunNight(NTTimeManager.SPEEDMODE after)
+	{
+		int ff = Mathf.RoundToInt(Settings.SPEED_MODIFIER_FF);
+		bool locked = MainCommandManager.IS_CONSOLE_LOCKED;
+		MainCommandManager.TryApplyCommand("uc1234");
+		MainCommandManager.TryApplyCommand("ff 100");
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try { RunFramesUntil(() => !MainManager.WeatherManager.DayManager.IsNightTime, 2000); }
+		finally
+		{
+			MainCommandManager.TryApplyCommand("ff " + ff);
+			if (locked) { MainCommandManager.TryApplyCommand("lc"); }
+			NTTimeManager.SendSyncTimeClient(after);
 		}
 	}
 
@@ -104,29 +176,22 @@ public class WorldFixture
 		}
 	}
 
-	// Work the colonists can do now: wood (or what a test needs) beside the first colonist (the game's console, J40) and, at night when they
-	// sleep, the clock run on to the morning (the console's ff, as J36 speeds it). Earlier tests' game time may have
-	// used up the start items and left it night.
+	// Work the colonists can do now: wood (or what a test needs) on the store row of the test's plot (the game's console, J40)
+	// and, at night when they sleep, the clock run on to the morning (the console's ff, as J36 speeds it). Earlier tests' game
+	// time may have used up the start items and left it night.
 	public static void ReadyColonists(int itemID, int count)
 	{
-		Vector3Int at = TF.GetTerrainBlockByGlobalPosition(ColonistOnGround + new Vector3(1f, 0.5f, 1f)).TerrainBlockIndex;
+		Vector3Int at = Plot.Above(0, 0).TerrainBlockIndex;
 		MainCommandManager.TryApplyCommand("uc1234");
 		try { MainCommandManager.TryApplyCommand("item " + itemID + " " + count + " " + at.x + " " + at.y + " " + at.z); }
 		finally { MainCommandManager.TryApplyCommand("lc"); }
 		Morning();
 	}
 
-	// At night, when the colonists sleep, the clock run on to the morning.
+	// At night, when the colonists sleep, the clock run on to the morning; the time then stopped.
 	public static void Morning()
 	{
-		if (MainManager.WeatherManager.DayManager.IsNightTime)
-		{
-			MainCommandManager.TryApplyCommand("uc1234");
-			MainCommandManager.TryApplyCommand("ff 100");
-			NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-			try { RunFramesUntil(() => !MainManager.WeatherManager.DayManager.IsNightTime, 2000); }
-			finally { MainCommandManager.TryApplyCommand("ff 5"); MainCommandManager.TryApplyCommand("lc"); NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); }
-		}
+		if (MainManager.WeatherManager.DayManager.IsNightTime) { RunNight(NTTimeManager.SPEEDMODE.STOP); }
 		RunFrames(2);
 	}
 
@@ -151,25 +216,19 @@ public class WorldFixture
 	}
 
 	// A building placed as the build menu's slot and the mouse's Fire1 place it: build mode for the item, the hovered
-	// block's placement (the first free block near the colonists' start), the blueprint sent to the host.
+	// block's placement (the first of the test's plot's spots that the preview takes), the blueprint sent to the host.
 	public static TerrainBlock Place(int itemID)
 	{
 		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
 		build.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[itemID]);
 		BuildFurnitureInfoTotal info = build.BuildFurnitureInfoTotal;
-		Vector3 start = ColonistOnGround + new Vector3(0f, 0.5f, 0f);
-		TerrainBlock block = null;
-		for (int r = 3; r < 12 && block == null; r++)
+		TerrainBlock block = Plot.Spots().FirstOrDefault(tb =>
 		{
-			foreach (Vector3 off in new[] { new Vector3(r, 0, 0), new Vector3(-r, 0, 0), new Vector3(0, 0, r), new Vector3(0, 0, -r) })
-			{
-				TerrainBlock tb = TF.GetTerrainBlockByGlobalPosition(start + off);
-				info.RecalculateTerrainBlockArea(tb, tb);
-				info.RecalculateBuildModeInfosSingle();
-				BuildingManager.CheckBuildFurnitureBlocksValid(info, true);
-				if (info.IsAnyValid()) { block = tb; break; }
-			}
-		}
+			info.RecalculateTerrainBlockArea(tb, tb);
+			info.RecalculateBuildModeInfosSingle();
+			BuildingManager.CheckBuildFurnitureBlocksValid(info, true);
+			return info.IsAnyValid();
+		});
 		Assert.NotNull(block);
 		MainManager.NetworkMainManager.NetworkBuildingManager.SendBuildBuildComponentPresFurniture(info);
 		build.SetMode(PlayerBuildController.MODE.NULL);
@@ -188,5 +247,88 @@ public class WorldFixture
 		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); RunFrames(2); }
 		Assert.True(count() > before, "not built; " + NTTimeManager.TimeAndDateString + " blueprints " + MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
 		return MainManager.TerrainBlockInfoDataBase.GetEntryAsType<T>(block);
+	}
+}
+
+// A square of the map that one world test has to itself (WorldFixture.Plot): columns X to X + SIZE - 1 and Z to Z + SIZE - 1.
+public class Plot
+{
+	public const int SIZE = 8;
+	public const int PITCH = 10;
+
+	public readonly int X, Z;
+	// how far out from the start (the plots of the nearest ring are handed out first)
+	public readonly int Ring;
+	internal bool Taken;
+
+	public Plot(int x, int z, int ring) { X = x; Z = z; Ring = ring; }
+
+	public bool Contains(Vector3Int index) => index.x >= X && index.x < X + SIZE && index.z >= Z && index.z < Z + SIZE;
+
+	// The ground block (the top solid one) of the plot's column (x, z).
+	public TerrainBlock Ground(int x, int z)
+	{
+		TerrainBlock tb = TF.GetTerrainBlockAtIndex(new Vector3Int(X + x, MainManager.TerrainManager.TerrainBlocksSize.y - 1, Z + z));
+		while (!tb.IsActive && tb.TerrainBlockIndex.y > 0) { tb = TF.TerrainBlockBottomBlock(tb); }
+		return tb;
+	}
+
+	// The block over the ground of the column (x, z), where an object stands.
+	public TerrainBlock Above(int x, int z) => TF.TerrainBlockTopBlock(Ground(x, z));
+
+	// The plot's spots for objects, over the ground three blocks apart from row 3 on (an object takes its block and the one
+	// before it, where the colonists build it).
+	public IEnumerable<TerrainBlock> Spots()
+	{
+		for (int z = 3; z < SIZE; z += 3)
+		{
+			for (int x = 1; x < SIZE; x += 3) { yield return Above(x, z); }
+		}
+	}
+
+	// The map's trees, plants or boulders (T) on the plot, as the chunks hold them.
+	public List<T> Things<T>() where T : Component
+	{
+		IEnumerable<TerrainChunk3Y> chunks = MainManager.TerrainManager.TerrainChunks3Y.Cast<TerrainChunk3Y>().Where(c => c != null);
+		IEnumerable<(Component thing, TerrainBlock at)> all = typeof(T) == typeof(TerrainTree)
+			? chunks.SelectMany(c => c.TerrainChunkTreesDict.Values).SelectMany(e => e.TerrainTrees.Values).Where(t => t != null).Select(t => ((Component)t, t.TerrainBlock))
+			: typeof(T) == typeof(TerrainPlant)
+			? chunks.SelectMany(c => c.TerrainChunkPlantsDict.Values).SelectMany(e => e.TerrainPlants.Values).Where(t => t != null).Select(t => ((Component)t, t.TerrainBlock))
+			: chunks.SelectMany(c => c.TerrainChunkRocksDict.Values).SelectMany(e => e.TerrainRocks.Values).Where(t => t != null).Select(t => ((Component)t, t.TerrainBlock));
+		return all.Where(a => a.at != null && Contains(a.at.TerrainBlockIndex)).Select(a => (T)a.thing).ToList();
+	}
+
+	// The map's trees, plants and boulders taken away (but the kind a test keeps), as the host destroys them, and what other
+	// tests or the map's events left there: their blueprints and buildings (a nest) and the items lying there.
+	internal void Clear(Type keep)
+	{
+		List<TerrainTree> trees = keep == typeof(TerrainTree) ? new List<TerrainTree>() : Things<TerrainTree>();
+		if (trees.Count > 0) { BuildStructureManager.DestroyTerrainTreesServer(trees); }
+		List<TerrainPlant> plants = keep == typeof(TerrainPlant) ? new List<TerrainPlant>() : Things<TerrainPlant>();
+		if (plants.Count > 0) { BuildStructureManager.DestroyTerrainPlantsServer(plants, BuildStructureManager.TYPENORMAL.DEFAULT); }
+		foreach (TerrainRock rock in keep == typeof(TerrainRock) ? new List<TerrainRock>() : Things<TerrainRock>())
+		{
+			BuildStructureManager.DestroyTerrainRocksFromNpcJobServer(null, rock);
+		}
+		List<BuildComponentPre> pres = new List<BuildComponentPre>();
+		List<BuildComponent> built = new List<BuildComponent>();
+		for (int x = 0; x < SIZE; x++)
+		{
+			for (int z = 0; z < SIZE; z++)
+			{
+				for (TerrainBlock tb = Ground(x, z); tb != null && tb.TerrainBlockIndex.y <= Ground(x, z).TerrainBlockIndex.y + 4; tb = TF.TerrainBlockTopBlock(tb))
+				{
+					BuildComponentPre pre = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentPre>(tb);
+					BuildComponent bc = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(tb);
+					if (pre != null && !pres.Contains(pre)) { pres.Add(pre); }
+					if (bc != null && !built.Contains(bc)) { built.Add(bc); }
+				}
+			}
+		}
+		if (pres.Count > 0 || built.Count > 0) { BuildStructureManager.DestroyBuildComponentsAndPresServer(pres, built); }
+		WorldFixture.RunFrames(2);
+		List<ItemContainer> lying = MainManager.ItemContainerManager.itemContainers.Values.Where(i => i != null && i.TerrainBlock != null && Contains(i.TerrainBlock.TerrainBlockIndex)).ToList();
+		if (lying.Count > 0) { ItemCreator.DestroyItemContainerServer(lying); }
+		WorldFixture.RunFrames(2);
 	}
 }

@@ -15,14 +15,8 @@ public class ZoneAndOrderTests
 	static Player Player => MainManager.MainPlayer;
 	static UIZoneMenuPanelScript ZoneMenu => MainManager.UIManager.UIMainActionMenusPanelScript.UIZoneMenuPanelScript;
 
-	// The ground block (the top solid one) of the column at an offset from the colony's start.
-	static TerrainBlock Ground(int dx, int dz)
-	{
-		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
-		TerrainBlock tb = TF.GetTerrainBlockAtIndex(new Vector3Int(start.x + dx, 40, start.y + dz));
-		while (!tb.IsActive && tb.TerrainBlockIndex.y > 0) { tb = TF.TerrainBlockBottomBlock(tb); }
-		return tb;
-	}
+	// The ground block (x, z) of the test's own plot.
+	static TerrainBlock Ground(int x, int z) => WorldFixture.Plot.Ground(x, z);
 
 	// A drag of the zone tool from one block to another, as Fire1 down, held and up do.
 	static void DragZone(TerrainBlock from, TerrainBlock to)
@@ -62,18 +56,18 @@ public class ZoneAndOrderTests
 		int zonesBefore = MainManager.TerrainZoneManager.TerrainZonesItems.Count;
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
 		ZoneMenu.ButtonActionTerrainZoneItems();
-		DragZone(Ground(3, -3), Ground(5, -1));
+		DragZone(Ground(1, 2), Ground(3, 4));
 		Assert.Equal(zonesBefore + 1, MainManager.TerrainZoneManager.TerrainZonesItems.Count);
 		TerrainZoneItems stockpile = MainManager.TerrainZoneManager.TerrainZonesItems.Last();
 		Assert.Equal(TerrainZone.TYPE.ITEMS, stockpile.Type);
 		Assert.Equal(9, stockpile.TerrainBlockZoneAreaDict.Count);
 
-		Assert.True(Player.PlayerZoneController.TrySetTerrainZoneSelectedFromTerrainBlock(Ground(4, -2)));
+		Assert.True(Player.PlayerZoneController.TrySetTerrainZoneSelectedFromTerrainBlock(Ground(2, 3)));
 		ZoneMenu.UIZoneMenuItemsPanelScript.ButtonActionPriorityUp();
 		Assert.Equal(1, stockpile.BCMPriorityController.Priority);
 
-		TerrainZonePlants field = PlantField(Ground(7, -5), Ground(9, -3), false);
-		TerrainZonePlants forbidden = PlantField(Ground(7, 0), Ground(8, 1), true);
+		TerrainZonePlants field = PlantField(Ground(5, 2), Ground(7, 4), false);
+		TerrainZonePlants forbidden = PlantField(Ground(5, 6), Ground(6, 7), true);
 		// issue 31: the forbid reaches the zone through the host's state update
 		Assert.True(forbidden.BCMForbidController.IsForbid);
 		Assert.False(field.BCMForbidController.IsForbid);
@@ -86,7 +80,7 @@ public class ZoneAndOrderTests
 
 		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-		WorldFixture.RunFramesUntil(() => stockpile.TerrainZoneItemCountInfosLocal.TerrainZoneItemCountInfos.Any(c => c.Count > 0)
+		WorldFixture.WorkUntil(() => stockpile.TerrainZoneItemCountInfosLocal.TerrainZoneItemCountInfos.Any(c => c.Count > 0)
 			&& field.GetPlantCount() > sownBefore, 4000);
 		Assert.Contains(stockpile.TerrainZoneItemCountInfosLocal.TerrainZoneItemCountInfos, c => c.Count > 0);
 		Assert.True(field.GetPlantCount() > sownBefore);
@@ -119,23 +113,28 @@ public class ZoneAndOrderTests
 		WorldFixture.RunFrames(5);
 	}
 
+	// The plants of a plot in its rows from..to.
+	static int PlantsInRows(Plot plot, int from, int to) => plot.Things<TerrainPlant>().Count(p => p.TerrainBlock.TerrainBlockIndex.z >= plot.Z + from && p.TerrainBlock.TerrainBlockIndex.z <= plot.Z + to);
+
 	[Fact]
 	public void J22_CutOrdersAreCarriedOutAndXRemovesOrders()
 	{
+		// the test's plot, its plants left standing: two or more in each half
+		WorldFixture.PlotWith<TerrainPlant>(p => PlantsInRows(p, 0, Plot.SIZE / 2 - 1) >= 2 && PlantsInRows(p, Plot.SIZE / 2, Plot.SIZE - 1) >= 2);
 		int containersBefore = MainManager.ItemContainerManager.itemContainers.Count;
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
 		MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeCutPlant();
 		Assert.Equal(PlayerTerrainJobManager.MODE.CUT_PLANT, JobTool.Mode);
-		DragJobs(Ground(-9, -9), Ground(0, 0));
-		DragJobs(Ground(1, 1), Ground(10, 10));
+		DragJobs(Ground(0, 0), Ground(Plot.SIZE - 1, Plot.SIZE / 2 - 1));
+		DragJobs(Ground(0, Plot.SIZE / 2), Ground(Plot.SIZE - 1, Plot.SIZE - 1));
 		int ordered = TerrainJobManager.TerrainJobsCutPlant.Count;
-		Assert.True(ordered > 1, "no plants to cut around the start");
+		Assert.True(ordered > 1, "no plants to cut on the plot");
 		Assert.All(TerrainJobManager.TerrainJobsCutPlant.Values, job => Assert.NotNull(job.UIIconTerrainJobPanelScript));
 
 		// X held: the same drag removes the orders in its area
 		Input.SetButton("X", true);
 		WorldFixture.RunFrames(2);
-		DragJobs(Ground(-9, -9), Ground(0, 0));
+		DragJobs(Ground(0, 0), Ground(Plot.SIZE - 1, Plot.SIZE / 2 - 1));
 		Input.SetButton("X", false);
 		WorldFixture.RunFrames(2);
 		int left = TerrainJobManager.TerrainJobsCutPlant.Count;
@@ -144,7 +143,7 @@ public class ZoneAndOrderTests
 
 		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-		WorldFixture.RunFramesUntil(() => TerrainJobManager.TerrainJobsCutPlant.Count == 0, 4000);
+		WorldFixture.WorkUntil(() => TerrainJobManager.TerrainJobsCutPlant.Count == 0, 4000);
 		Assert.Empty(TerrainJobManager.TerrainJobsCutPlant);
 		// what the plants gave lies in the world
 		Assert.True(MainManager.ItemContainerManager.itemContainers.Count > containersBefore);
@@ -192,13 +191,13 @@ public class ZoneAndOrderTests
 		// a stockpile to haul into: the raised colonist hauls, the one with the section off never does
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
 		ZoneMenu.ButtonActionTerrainZoneItems();
-		DragZone(Ground(-4, 3), Ground(-2, 5));
+		DragZone(Ground(1, 2), Ground(3, 4));
 		TerrainZoneItems stockpile = MainManager.TerrainZoneManager.TerrainZonesItems.Last();
 		MainManager.ModeChangeManager.SetModeNull();
 		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 		bool otherHauled = false;
-		WorldFixture.RunFramesUntil(() =>
+		WorldFixture.WorkUntil(() =>
 		{
 			otherHauled |= other.NpcJobController.CurrentJob is NpcJobTransportItemToZone;
 			return hauler.NpcJobController.CurrentJob is NpcJobTransportItemToZone;
@@ -224,7 +223,7 @@ public class ZoneAndOrderTests
 		Assert.Same(WorkRow(2).Npc, npc);
 
 		// a right click on the ground gives the job list (what OnFire2Down hands on from its raycast)
-		TerrainBlock target = Ground(2, -5);
+		TerrainBlock target = Ground(4, 4);
 		MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, target, null, null, null, null);
 		UINpcActionJobSelectPanelScript list = MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript;
 		UINpcActionJobSelectSlotPanelScript goThere = Part<System.Collections.Generic.List<UINpcActionJobSelectSlotPanelScript>>(list, "uiNpcActionJobSelectSlotPanelScripts").First(slot => slot.gameObject.activeSelf
@@ -262,7 +261,7 @@ public class ZoneAndOrderTests
 	{
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
 		ZoneMenu.ButtonActionTerrainZoneItems();
-		DragZone(Ground(-8, 6), Ground(-6, 8));
+		DragZone(Ground(1, 1), Ground(3, 3));
 		TerrainZoneItems stockpile = MainManager.TerrainZoneManager.TerrainZonesItems.Last();
 		int zones = MainManager.TerrainZoneManager.TerrainZonesItems.Count;
 		// a block may hold a tree or an item: the counts are taken from what the zone got
@@ -297,7 +296,7 @@ public class ZoneAndOrderTests
 		int before = MainManager.TerrainZoneManager.TerrainZonesItems.Count(z => z.Type == TerrainZone.TYPE.TRADE);
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
 		ZoneMenu.ButtonActionTerrainZoneTrade();
-		DragZone(Ground(-8, -8), Ground(-7, -7));
+		DragZone(Ground(1, 1), Ground(2, 2));
 		TerrainZoneItems trade = MainManager.TerrainZoneManager.TerrainZonesItems.Last();
 		Assert.Equal(before + 1, MainManager.TerrainZoneManager.TerrainZonesItems.Count(z => z.Type == TerrainZone.TYPE.TRADE));
 		Assert.Equal(TerrainZone.TYPE.TRADE, trade.Type);
@@ -313,7 +312,7 @@ public class ZoneAndOrderTests
 	{
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetZoneMenu();
 		ZoneMenu.ButtonActionTerrainZoneItems();
-		DragZone(Ground(-4, -8), Ground(-2, -6));
+		DragZone(Ground(1, 1), Ground(3, 3));
 		TerrainZoneItems stockpile = MainManager.TerrainZoneManager.TerrainZonesItems.Last();
 		MainManager.ModeChangeManager.SetModeNull();
 
@@ -372,51 +371,44 @@ public class ZoneAndOrderTests
 	{
 		// a wild herd from the console (the herd event), as the J34 input spawns it
 		if (MainManager.UIManager.UILogPanelScript.Mode != UILogPanelScript.MODE.CONSOLE) { MainManager.UIManager.UILogPanelScript.ButtonActionConsole(); }
+		int animals = NpcManager.Animals.Count;
 		Console("uc1234");
 		Console("aievent 75 0 0");
 		// an empty line sent leaves the console's field (keys reach the game again)
 		Console("");
 		WorldFixture.RunFramesUntil(() => NpcManager.Animals.Any(TerrainJobManager.IsTerrainJobAnimalHuntValid), 50);
-		Animal animal = NpcManager.Animals.First(TerrainJobManager.IsTerrainJobAnimalHuntValid);
+		try
+		{
+			Animal animal = NpcManager.Animals.First(TerrainJobManager.IsTerrainJobAnimalHuntValid);
 
-		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
-		MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeHuntAnimal();
-		Assert.Equal(PlayerTerrainJobManager.MODE.HUNT_ANIMAL, JobTool.Mode);
-		Vector3Int at = animal.AnimalMoveController.GetCurrentTerrainBlock().TerrainBlockIndex;
-		DragJobs(GroundAt(at.x - 3, at.z - 3), GroundAt(at.x + 3, at.z + 3));
-		Assert.NotNull(TerrainJobManager.CheckIfTerrainJobsHuntAnimalAlreadyExists(animal));
+			MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
+			MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeHuntAnimal();
+			Assert.Equal(PlayerTerrainJobManager.MODE.HUNT_ANIMAL, JobTool.Mode);
+			Vector3Int at = animal.AnimalMoveController.GetCurrentTerrainBlock().TerrainBlockIndex;
+			DragJobs(GroundAt(at.x - 3, at.z - 3), GroundAt(at.x + 3, at.z + 3));
+			Assert.NotNull(TerrainJobManager.CheckIfTerrainJobsHuntAnimalAlreadyExists(animal));
 
-		// X held: the same drag takes the order off again
-		at = animal.AnimalMoveController.GetCurrentTerrainBlock().TerrainBlockIndex;
-		Input.SetButton("X", true);
-		WorldFixture.RunFrames(2);
-		DragJobs(GroundAt(at.x - 3, at.z - 3), GroundAt(at.x + 3, at.z + 3));
-		Input.SetButton("X", false);
-		WorldFixture.RunFrames(2);
-		Assert.Null(TerrainJobManager.CheckIfTerrainJobsHuntAnimalAlreadyExists(animal));
-		MainManager.ModeChangeManager.SetModeNull();
-		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+			// X held: the same drag takes the order off again
+			at = animal.AnimalMoveController.GetCurrentTerrainBlock().TerrainBlockIndex;
+			Input.SetButton("X", true);
+			WorldFixture.RunFrames(2);
+			DragJobs(GroundAt(at.x - 3, at.z - 3), GroundAt(at.x + 3, at.z + 3));
+			Input.SetButton("X", false);
+			WorldFixture.RunFrames(2);
+			Assert.Null(TerrainJobManager.CheckIfTerrainJobsHuntAnimalAlreadyExists(animal));
+			MainManager.ModeChangeManager.SetModeNull();
+			Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+		}
+		// the herd goes again (its animals defend it, and would fight the colonists through later tests)
+		finally { WorldFixture.KillHerd(animals, null); }
 	}
+
 
 	[Fact]
 	public void J22_MineOrderOnABoulderIsCarriedOut()
 	{
-		// the boulder nearest to the colony (the map is flat: no wall to mine, boulders are what a mine order takes)
-		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
-		TerrainRock rock = null;
-		for (int r = 1; r < 60 && rock == null; r++)
-		{
-			for (int dx = -r; dx <= r && rock == null; dx++)
-			{
-				for (int dz = -r; dz <= r && rock == null; dz++)
-				{
-					if (System.Math.Max(System.Math.Abs(dx), System.Math.Abs(dz)) == r && TF.GetTerrainBlockAtIndex(new Vector3Int(start.x + dx, 0, start.y + dz)) != null)
-					{
-						rock = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<TerrainRock>(TF.TerrainBlockTopBlock(GroundAt(start.x + dx, start.y + dz)));
-					}
-				}
-			}
-		}
+		// the boulder on the test's plot (the map is flat: no wall to mine, boulders are what a mine order takes)
+		TerrainRock rock = WorldFixture.PlotWith<TerrainRock>(p => p.Things<TerrainRock>().Count > 0).Things<TerrainRock>()[0];
 		Assert.NotNull(rock);
 		int containersBefore = MainManager.ItemContainerManager.itemContainers.Count;
 		MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
@@ -431,7 +423,7 @@ public class ZoneAndOrderTests
 		// a miner breaks the boulder: the order is done and the stone lies in the world
 		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-		WorldFixture.RunFramesUntil(() => rock == null, 3000);
+		WorldFixture.WorkUntil(() => rock == null, 3000);
 		Assert.True(rock == null, "the boulder still stands");
 		Assert.Null(TerrainJobManager.CheckIfTerrainJobMineBlockAlreadyExists(rockBlock));
 		Assert.True(MainManager.ItemContainerManager.itemContainers.Count > containersBefore);
@@ -444,20 +436,9 @@ public class ZoneAndOrderTests
 	[Fact]
 	public void J24_TreeJobListOffersCuttingOnlyOnceTheTreeIsMarked()
 	{
-		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
-		TerrainTree tree = null;
-		for (int r = 2; r < 40 && tree == null; r++)
-		{
-			for (int dx = -r; dx <= r && tree == null; dx++)
-			{
-				for (int dz = -r; dz <= r && tree == null; dz++)
-				{
-					if (System.Math.Max(System.Math.Abs(dx), System.Math.Abs(dz)) != r) { continue; }
-					TerrainTree t = TerrainTreeManager.GetTerrainTreeOnTerrainBlock(GroundAt(start.x + dx, start.y + dz));
-					if (t != null && t.TerrainBlock.CaveTransparentLayer != -1 && !t.IsLocked() && TerrainJobManager.CheckIfTerrainJobsCutTreeAlreadyExists(t) == null) { tree = t; }
-				}
-			}
-		}
+		// an unmarked tree on the test's plot
+		System.Func<Plot, TerrainTree> unmarked = p => p.Things<TerrainTree>().FirstOrDefault(t => t.TerrainBlock.CaveTransparentLayer != -1 && !t.IsLocked() && TerrainJobManager.CheckIfTerrainJobsCutTreeAlreadyExists(t) == null);
+		TerrainTree tree = unmarked(WorldFixture.PlotWith<TerrainTree>(p => unmarked(p) != null));
 		Assert.NotNull(tree);
 		// paused (the speed panel's pause): no colonist takes the marked tree's job before the click
 		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;

@@ -36,13 +36,13 @@ public class TurretTests
 	}
 
 	// The raider set down (as the console's "npc t" sets a colonist down, here with its body) on the first ground block around the
-	// turret (the farthest from the colonists first), within its range, with a plant on the line between the turret's aim and the
-	// raider's: the plants lie on their own layer, which the combat masks leave out, so the turret's own view check sees the raider.
+	// turret (the nearest first: a raider who walks on stays in range the longest), with a plant on the line between the turret's aim
+	// and the raider's: the plants lie on their own layer, which the combat masks leave out, so the turret's own view check sees the raider.
 	static bool SetDownBehindAPlant(Npc raider, BuildComponentTurret turret)
 	{
 		StatusController eye = turret.BCCombatController.CombatViewController.StatusController;
-		// every block 3 to 9 blocks out, the farthest first
-		foreach (Vector2Int d in Enumerable.Range(-9, 19).SelectMany(x => Enumerable.Range(-9, 19).Select(z => new Vector2Int(x, z))).Where(d => d.sqrMagnitude >= 9).OrderByDescending(d => d.sqrMagnitude))
+		// every block 3 to 9 blocks out, the nearest first
+		foreach (Vector2Int d in Enumerable.Range(-9, 19).SelectMany(x => Enumerable.Range(-9, 19).Select(z => new Vector2Int(x, z))).Where(d => d.sqrMagnitude >= 9).OrderBy(d => d.sqrMagnitude))
 		{
 			{
 				TerrainBlock ground = TF.GetTerrainBlockByGlobalPosition(turret.transform.position + new Vector3(d.x, -0.5f, d.y));
@@ -110,7 +110,8 @@ public class TurretTests
 			WorldFixture.RunFramesUntil(() => turret.BCCombatController.StatusControllerTarget == raider.NpcStatusController, 300);
 			Assert.Same(raider.NpcStatusController, turret.BCCombatController.StatusControllerTarget);
 			WorldFixture.RunFramesUntil(() => wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(), 600);
-			Assert.True(wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(), "the raider was not hit: health " + health + " -> " + raider.NpcStatusController.CurrentHealth);
+			Assert.True(wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(), "the raider was not hit: health " + health + " -> " + raider.NpcStatusController.CurrentHealth
+				+ ", " + Vector3.Distance(raider.transform.position, turret.transform.position) + " blocks from the turret, its target " + turret.BCCombatController.StatusControllerTarget);
 		}
 		finally
 		{

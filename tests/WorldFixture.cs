@@ -118,9 +118,12 @@ public class WorldFixture
 		return plot ?? (plot = Take(enough, typeof(T)));
 	}
 
+	// (A plot whose trees go holds no fallen tree: the start gives a fallen tree's footprint no designer data, so its blank list
+	// names one block twelve times and the host's destroy throws on the second.)
 	static Plot Take(Func<Plot, bool> fits, Type keep)
 	{
-		Plot next = plots.FirstOrDefault(p => !p.Taken && fits(p));
+		Plot next = plots.FirstOrDefault(p => !p.Taken && fits(p)
+			&& (keep == typeof(TerrainTree) || p.Things<TerrainTree>().All(t => t.Type == TerrainTree.TREE_TYPE.NORMAL || t.Type == TerrainTree.TREE_TYPE.NORMAL_BURNED)));
 		Assert.True(next != null, "no plot left for the test");
 		next.Taken = true;
 		next.Clear(keep);
@@ -298,14 +301,19 @@ public class Plot
 		return all.Where(a => a.at != null && Contains(a.at.TerrainBlockIndex)).Select(a => (T)a.thing).ToList();
 	}
 
-	// The map's trees, plants and boulders taken away (but the kind a test keeps), as the host destroys them, and what other
-	// tests or the map's events left there: their blueprints and buildings (a nest) and the items lying there.
+	// The map's trees, plants and boulders taken away (but the kind a test keeps), as the host destroys them (and no longer
+	// regrown there), and what other tests or the map's events left there: their blueprints and buildings (a nest) and the
+	// items lying there.
 	internal void Clear(Type keep)
 	{
 		List<TerrainTree> trees = keep == typeof(TerrainTree) ? new List<TerrainTree>() : Things<TerrainTree>();
+		List<TerrainBlock> treeSpots = trees.ConvertAll(t => t.TerrainBlock);
 		if (trees.Count > 0) { BuildStructureManager.DestroyTerrainTreesServer(trees); }
+		treeSpots.ForEach(TerrainVegetationManager.TerrainVegetationPlacer.RemoveTreeEntry);
 		List<TerrainPlant> plants = keep == typeof(TerrainPlant) ? new List<TerrainPlant>() : Things<TerrainPlant>();
+		List<TerrainBlock> plantSpots = plants.ConvertAll(t => t.TerrainBlock);
 		if (plants.Count > 0) { BuildStructureManager.DestroyTerrainPlantsServer(plants, BuildStructureManager.TYPENORMAL.DEFAULT); }
+		plantSpots.ForEach(TerrainVegetationManager.TerrainVegetationPlacer.RemovePlantEntry);
 		foreach (TerrainRock rock in keep == typeof(TerrainRock) ? new List<TerrainRock>() : Things<TerrainRock>())
 		{
 			BuildStructureManager.DestroyTerrainRocksFromNpcJobServer(null, rock);

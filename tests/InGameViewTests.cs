@@ -76,9 +76,12 @@ public class InGameViewTests
 		{
 			Do("press 1", 5);
 			Assert.Equal(NTTimeManager.SPEEDMODE.PLAY, NTTimeManager.CurrentSpeedMode);
+			// game time follows the real clock: its pace is game time a real millisecond (a loaded machine's frames vary)
 			long t0 = NTTimeManager.NTTimeGame;
+			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 			WorldFixture.RunFrames(100);
 			long played = NTTimeManager.NTTimeGame - t0;
+			double pace = played / clock.Elapsed.TotalMilliseconds;
 			Assert.True(played > 0);
 
 			Do("press Space", 5);
@@ -90,8 +93,10 @@ public class InGameViewTests
 			Do("press 2", 5);
 			Assert.Equal(NTTimeManager.SPEEDMODE.FAST, NTTimeManager.CurrentSpeedMode);
 			long t2 = NTTimeManager.NTTimeGame;
+			clock.Restart();
 			WorldFixture.RunFrames(100);
-			Assert.True(NTTimeManager.NTTimeGame - t2 > played);
+			double fast = (NTTimeManager.NTTimeGame - t2) / clock.Elapsed.TotalMilliseconds;
+			Assert.True(fast > pace, "fast " + fast + " game ms a real ms, play " + pace);
 		}
 		finally
 		{

@@ -139,9 +139,12 @@ public class WorldFixture
 
 	// Frames at the speed a test set until the colonists' work is done; a night that falls meanwhile (game time follows
 	// the real clock, so a slow machine reaches it sooner) is run on to the morning with the console's ff, as ReadyColonists does.
+	// The limit is maxFrames frames and no less real time than they stand for (HeadlessPlayer.FrameSeconds each), so a fast
+	// machine's short frames give the colonists the same game time.
 	public static void WorkUntil(Func<bool> done, int maxFrames)
 	{
-		for (int i = 0; i < maxFrames && !done(); i++)
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 0; !done() && (i < maxFrames || clock.Elapsed.TotalSeconds < maxFrames * HeadlessPlayer.FrameSeconds); i++)
 		{
 			if (MainManager.WeatherManager.DayManager.IsNightTime) { RunNight(NTTimeManager.CurrentSpeedMode); }
 			HeadlessPlayer.RunFrame();

@@ -1,4 +1,4 @@
-// J29: a turret picked from the build menu's Defence tab, placed beside the colonists and built (the instant-build setting
+// J29: a turret picked from the build menu's Defence tab, placed on the test's plot and built (the instant-build setting
 // stands in for the colonists' work), takes a raider within its range as its target (a plant between them hides nothing), shoots it and wounds it.
 using System.Collections.Generic;
 using System.Linq;
@@ -35,26 +35,14 @@ public class TurretTests
 		return Build.BuildFurnitureInfoTotal.IsAnyValid();
 	}
 
-	// The first block from the offset on, stepping away from the colonist, where the turret's preview is valid.
-	static TerrainBlock Free(float dx, float dz)
-	{
-		for (int k = 0; k < 12; k++)
-		{
-			TerrainBlock block = TF.GetTerrainBlockByGlobalPosition(WorldFixture.ColonistOnGround + new Vector3(dx + System.Math.Sign(dx) * 3 * (k % 4), 0.5f, dz + System.Math.Sign(dz) * 3 * (k / 4)));
-			if (Valid(block)) { return block; }
-		}
-		Assert.Fail("no free block near the colonist");
-		return null;
-	}
-
 	// The raider set down (as the console's "npc t" sets a colonist down, here with its body) on the first ground block around the
-	// turret (the farthest from the colonists first), within its range, with a plant on the line between the turret's aim and the
-	// raider's: the plants lie on their own layer, which the combat masks leave out, so the turret's own view check sees the raider.
+	// turret (the nearest first: a raider who walks on stays in range the longest), with a plant on the line between the turret's aim
+	// and the raider's: the plants lie on their own layer, which the combat masks leave out, so the turret's own view check sees the raider.
 	static bool SetDownBehindAPlant(Npc raider, BuildComponentTurret turret)
 	{
 		StatusController eye = turret.BCCombatController.CombatViewController.StatusController;
-		// every block 3 to 9 blocks out, the farthest first
-		foreach (Vector2Int d in Enumerable.Range(-9, 19).SelectMany(x => Enumerable.Range(-9, 19).Select(z => new Vector2Int(x, z))).Where(d => d.sqrMagnitude >= 9).OrderByDescending(d => d.sqrMagnitude))
+		// every block 3 to 9 blocks out, the nearest first
+		foreach (Vector2Int d in Enumerable.Range(-9, 19).SelectMany(x => Enumerable.Range(-9, 19).Select(z => new Vector2Int(x, z))).Where(d => d.sqrMagnitude >= 9).OrderBy(d => d.sqrMagnitude))
 		{
 			{
 				TerrainBlock ground = TF.GetTerrainBlockByGlobalPosition(turret.transform.position + new Vector3(d.x, -0.5f, d.y));
@@ -83,7 +71,9 @@ public class TurretTests
 		List<UIBuildSelectSectionPanelScript> sections = Part<List<UIBuildSelectSectionPanelScript>>(Menu.UIBuildMenuTabGeneralPanelScript, "uiSectionSlots");
 		sections[(int)BuildingManager.BUILD_TYPE_DEFENCE_SECTION.TURRET].uiBuildSlots[0].OnPointerDown(Part<PointerEventData>(MainManager.UIManager, "pointerEventData"));
 		Assert.IsType<ItemBuildComponentTurret>(Build.BuildFurnitureInfoTotal.ItemBuildComponent);
-		TerrainBlock spot = Free(4f, -4f);
+		// on the test's plot, its plants left standing (a raider is set down behind one)
+		TerrainBlock spot = WorldFixture.PlotWith<TerrainPlant>(p => p.Things<TerrainPlant>().Count >= 3).Spots().FirstOrDefault(Valid);
+		Assert.NotNull(spot);
 		// the instant-build debug setting stands in for the colonists' work (the input file j29-turret.txt has them build it)
 		DebugSettings.IS_INSTANT_BUILD = true;
 		try
@@ -120,7 +110,8 @@ public class TurretTests
 			WorldFixture.RunFramesUntil(() => turret.BCCombatController.StatusControllerTarget == raider.NpcStatusController, 300);
 			Assert.Same(raider.NpcStatusController, turret.BCCombatController.StatusControllerTarget);
 			WorldFixture.RunFramesUntil(() => wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(), 600);
-			Assert.True(wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(), "the raider was not hit: health " + health + " -> " + raider.NpcStatusController.CurrentHealth);
+			Assert.True(wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(), "the raider was not hit: health " + health + " -> " + raider.NpcStatusController.CurrentHealth
+				+ ", " + Vector3.Distance(raider.transform.position, turret.transform.position) + " blocks from the turret, its target " + turret.BCCombatController.StatusControllerTarget);
 		}
 		finally
 		{

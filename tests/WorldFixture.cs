@@ -118,12 +118,9 @@ public class WorldFixture
 		return plot ?? (plot = Take(enough, typeof(T)));
 	}
 
-	// (A plot whose trees go holds no fallen tree: the start gives a fallen tree's footprint no designer data, so its blank list
-	// names one block twelve times and the host's destroy throws on the second.)
 	static Plot Take(Func<Plot, bool> fits, Type keep)
 	{
-		Plot next = plots.FirstOrDefault(p => !p.Taken && fits(p)
-			&& (keep == typeof(TerrainTree) || p.Things<TerrainTree>().All(t => t.Type == TerrainTree.TREE_TYPE.NORMAL || t.Type == TerrainTree.TREE_TYPE.NORMAL_BURNED)));
+		Plot next = plots.FirstOrDefault(p => !p.Taken && fits(p));
 		Assert.True(next != null, "no plot left for the test");
 		next.Taken = true;
 		next.Clear(keep);

@@ -89,7 +89,9 @@ public class DataBuildingTests
 	{
 		BuildComponentClothes wardrobe = MainManager.BuildingManager.BuildComponentsClothes.FirstOrDefault()
 			?? WorldFixture.PlaceAndBuild<BuildComponentClothes>(4010, () => MainManager.BuildingManager.BuildComponentsClothes.Count);
-		Npc npc = WorldFixture.ColonistUp();
+		WorldFixture.ColonistUp();
+		// the last colonist up: the first is the one whose shirt ColonyTests' J26 picks in the same panel (the data holds one shirt)
+		Npc npc = NpcManager.NpcsMainPlayer.Last(n => !(n.NpcJobController.CurrentJob is CreatureJobOffState));
 
 		// the colonist's Clothes tab, Customize, the shirt tab: a shirt other than the worn one picked
 		Rows.First(r => r.Npc == npc).ButtonActionNpcName();

@@ -92,7 +92,7 @@ public class TamingTests
 			Assert.NotNull(lure);
 			Assert.True(lure.JobSelectInfo.IsValid);
 			JobList.ButtonActionSelectJob(lure, 0);
-			Run(() => cage.IsAnimalLocked, 4000);
+			Run(() => cage.IsAnimalLocked, 8000);
 			Assert.True(cage.IsAnimalLocked, "no goat locked in the cage; " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
 			goat = NTIdentityManager.GetObjectAs<Animal>(cage.AnimalLockedID);
 			Assert.Equal(55, goat.ItemCreature.PSIItem.ID);

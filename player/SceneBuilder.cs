@@ -134,6 +134,8 @@ public static class SceneBuilder
 		// a cover's listener sits only beside its cover controller (a battlement's, a fence's, which Init wires): another hit
 		// collider (a plant, a creature, a turret) has none
 		if (type.Name == "BuildComponentCoverListener" && !Array.Exists(go.GetComponents<Component>(), c => c.GetType().Name == "BuildComponentCoverController")) { return null; }
+		// an item model's status listener is added by its container when the item is a combat target (TrySetupCombatLayer), never held
+		if (type.Name == "StatusControllerHitListener" && Array.Exists(go.GetComponents<Component>(), c => c.GetType().Name == "ItemHitListener")) { return null; }
 		// a world object with its kind and colliders, asked by a ray's hit (on it or a child collider) for another
 		// world object's kind (a plant for a TerrainRock, a tree for a BuildComponentPre), has none
 		bool hasKind = Array.Exists(go.GetComponents<Component>(), c => c.GetType().Assembly == GAME);

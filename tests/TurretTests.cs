@@ -109,7 +109,8 @@ public class TurretTests
 			// the turret takes it as its target, aims and fires; its bullets wound the raider
 			WorldFixture.RunFramesUntil(() => turret.BCCombatController.StatusControllerTarget == raider.NpcStatusController, 300);
 			Assert.Same(raider.NpcStatusController, turret.BCCombatController.StatusControllerTarget);
-			WorldFixture.RunFramesUntil(() => wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(), 600);
+			// the raider held where he was set down (his walk stopped each frame, as a command stops it), so he stays in range on a slow machine
+			WorldFixture.RunFramesUntil(() => { raider.NpcJobController.SetNewNpcJob(null, JobBase.JOB_FINISHREASON_PLAYERCOMMAND); return wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(); }, 600);
 			Assert.True(wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(), "the raider was not hit: health " + health + " -> " + raider.NpcStatusController.CurrentHealth
 				+ ", " + Vector3.Distance(raider.transform.position, turret.transform.position) + " blocks from the turret, its target " + turret.BCCombatController.StatusControllerTarget);
 		}

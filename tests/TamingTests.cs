@@ -77,6 +77,10 @@ public class TamingTests
 		Run(() => cage.IsOverMax(), 3000);
 		Assert.True(cage.IsOverMax(), "lure food in the cage: " + cage.BCI.BCItemSlots[0].ItemUnit.Count);
 
+		// the wild animals that earlier tests' events left (a herd's, an animal attack's goats) killed: the nearest goat is lured,
+		// wherever it stands or fights
+		WorldFixture.KillHerd(0, null);
+		WorldFixture.RunFrames(3);
 		// a wild goat herd (event 75) and the cage's lure range over the whole map (the herd enters at a map edge)
 		int wild = NpcManager.Animals.Count;
 		MainCommandManager.TryApplyCommand("uc1234");

@@ -172,7 +172,8 @@ public class DataBuildingTests
 		AchievementGoal goal = AIAchievementManager.GetAchivementGoal("achievement_hunt_goat");
 		Assert.NotNull(goal);
 		AIPlayerStatistic total = AIStatisticsManager.AIPlayerStatisticTotal;
-		if (!total.CreatureStatistics.ContainsKey(55) || total.CreatureStatistics[55].KilledCount == 0)
+		// a goat killed by an earlier test's herd clean-up counts in the totals, not as a colonist's hunt: the hunt runs unless the goal is met
+		if (!goal.IsMet)
 		{
 			// a wild herd from the console; the first colonist in combat mode, ordered from its job list to attack a goat until it dies
 			int animals = NpcManager.Animals.Count;

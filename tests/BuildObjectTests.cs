@@ -149,8 +149,8 @@ public class BuildObjectTests
 		// the host joins the grids at a power update, and gives the generator's its power state at one (the grid that led the update
 		// gets it first, the others through the host's message)
 		System.Func<TerrainBlock, BuildPowerSystem> grid = tb => BuildPowerManager.GetTerrainBlockPowerCableDataOfEntry(tb, BuildingManager.DIRECTION_TYPE.TOP)?.BuildPowerSystem;
-		WorldFixture.RunFramesUntil(() => grid(middle) != null && grid(first) != null && grid(last) != null
-			&& grid(middle).LinkedConnectorBuildPowerSystems.Contains(grid(first)) && grid(middle).LinkedConnectorBuildPowerSystems.Contains(grid(last)) && grid(first).IsHavePower, 500);
+		WorldFixture.WorkUntil(() => grid(middle) != null && grid(first) != null && grid(last) != null
+			&& grid(middle).LinkedConnectorBuildPowerSystems.Contains(grid(first)) && grid(middle).LinkedConnectorBuildPowerSystems.Contains(grid(last)) && grid(first).IsHavePower, 2000);
 		BuildComponentPowerSwitch powerSwitch = MainManager.BuildingManager.BuildComponentsPowerSwitch[switches];
 		Assert.Same(TF.TerrainBlockTopBlock(middle), powerSwitch.TerrainBlock);
 		// the generator's and the battery's cables are two grids joined by the switch's connector

@@ -95,7 +95,7 @@ public class AnimalPrisonAndEndTests
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 		try { WorldFixture.WorkUntil(built, 6000); }
 		finally { MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00(); }
-		Assert.True(built());
+		Assert.True(built(), "not built; " + WorldFixture.Colonists);
 	}
 
 	[Fact]
@@ -168,7 +168,7 @@ public class AnimalPrisonAndEndTests
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 		try { WorldFixture.WorkUntil(() => protector.WantBoolConnectWithPowerSystem.CurrentValue != connected, 4000); }
 		finally { MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00(); }
-		Assert.Equal(!connected, protector.WantBoolConnectWithPowerSystem.CurrentValue);
+		Assert.True(!connected == protector.WantBoolConnectWithPowerSystem.CurrentValue, "not switched; " + WorldFixture.Colonists);
 		MainManager.ModeChangeManager.SetModeNull();
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}

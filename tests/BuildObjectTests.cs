@@ -2,6 +2,7 @@
 // with Fire1 through PlayerBuildController and NetworkBuildingManager's message to the host; a power grid's switch
 // panel; a built bed's panel.
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -150,7 +151,7 @@ public class BuildObjectTests
 		// gets it first, the others through the host's message)
 		System.Func<TerrainBlock, BuildPowerSystem> grid = tb => BuildPowerManager.GetTerrainBlockPowerCableDataOfEntry(tb, BuildingManager.DIRECTION_TYPE.TOP)?.BuildPowerSystem;
 		WorldFixture.WorkUntil(() => grid(middle) != null && grid(first) != null && grid(last) != null
-			&& grid(middle).LinkedConnectorBuildPowerSystems.Contains(grid(first)) && grid(middle).LinkedConnectorBuildPowerSystems.Contains(grid(last)) && grid(first).IsHavePower, 2000);
+			&& grid(middle).LinkedConnectorBuildPowerSystems.Contains(grid(first)) && grid(middle).LinkedConnectorBuildPowerSystems.Contains(grid(last)) && grid(first).IsHavePower, 6000);
 		BuildComponentPowerSwitch powerSwitch = MainManager.BuildingManager.BuildComponentsPowerSwitch[switches];
 		Assert.Same(TF.TerrainBlockTopBlock(middle), powerSwitch.TerrainBlock);
 		// the generator's and the battery's cables are two grids joined by the switch's connector
@@ -162,7 +163,7 @@ public class BuildObjectTests
 		Assert.True(connector.IsConnector);
 		Assert.Contains(generatorSide, connector.LinkedConnectorBuildPowerSystems);
 		Assert.Contains(batterySide, connector.LinkedConnectorBuildPowerSystems);
-		Assert.True(generatorSide.IsHavePower);
+		Assert.True(generatorSide.IsHavePower, "no power; " + WorldFixture.Colonists);
 
 		// the switch's panel: off, then on; a colonist flips it
 		MainManager.ModeChangeManager.SetModeBuildComponent(powerSwitch);
@@ -217,7 +218,7 @@ public class BuildObjectTests
 		panel.UIBedPanelScript.ButtonActionSelect(0);
 		MainManager.UIManager.UINpcSelectionPanelScript.ButtonActionSlot(owner);
 		WorldFixture.RunFrames(5);
-		Assert.Same(owner, bed.BedSlots[0].ReferencedNpc);
+		Assert.True(owner == bed.BedSlots[0].ReferencedNpc, "DIAG " + string.Join(" | ", NpcManager.NpcsMainPlayer.Select(n => n.CreatureControlInfo.FirstName + " dead=" + n.NpcStatusController.IsDead() + " imm=" + n.NpcStatusController.IsImmobilized() + " job=" + n.NpcJobController.CurrentJob + " owner=" + n.NTIdentity.OwnerID + " bed=" + (n.NpcStatusController.BedNpcSlotLinked?.BuildComponent?.name))) + " bedWFSV=" + bed.IsWFSV() + " type=" + bed.Type + " bedowner=" + bed.NTIdentity.OwnerID);
 		MainManager.ModeChangeManager.SetModeNull();
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}

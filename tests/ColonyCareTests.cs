@@ -28,9 +28,15 @@ public class ColonyCareTests
 	static UINpcActionJobSelectSlotPanelScript JobEntry(Npc npc, StatusController target, NpcJobManager.NPCJOB_ICONTYPE icon)
 	{
 		Rows.First(r => r.Npc == npc).ButtonActionNpcName();
-		MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, null, target, null, null, null);
 		List<UINpcActionJobSelectSlotPanelScript> slots = Part<List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts");
-		UINpcActionJobSelectSlotPanelScript slot = slots.FirstOrDefault(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == icon);
+		UINpcActionJobSelectSlotPanelScript slot = null;
+		// a creature that has just come (a herd's animal rises from the ground) is offered once it stands
+		for (int tries = 0; tries < 50 && slot == null; tries++)
+		{
+			if (tries > 0) { WorldFixture.RunFrames(5); }
+			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, null, target, null, null, null);
+			slot = slots.FirstOrDefault(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == icon);
+		}
 		Assert.True(slot != null, icon + " not offered: " + string.Join(",", slots.Where(s => s.gameObject.activeSelf).Select(s => s.JobSelectInfo.JobInfo.NpcJobIconType + ":" + s.JobSelectInfo.IsValid + ":" + s.JobSelectInfo.Msg)) + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
 		return slot;
 	}
@@ -38,6 +44,8 @@ public class ColonyCareTests
 	static void SetCombatMode(Npc npc, bool on)
 	{
 		if (npc.CreatureCombatController.IsInCombatState != on) { Rows.First(r => r.Npc == npc).ButtonActionCombatMode(); }
+		// the host's answer sets the state
+		WorldFixture.RunFramesUntil(() => npc.CreatureCombatController.IsInCombatState == on, 20);
 		WorldFixture.RunFramesUntil(() => npc.CreatureCombatController.IsInCombatState == on, 20);
 	}
 
@@ -196,7 +204,7 @@ public class ColonyCareTests
 		Console("aievent 75 0 0");
 		WorldFixture.RunFrames(3);
 		Animal goat = NpcManager.Animals.Skip(animals).First(a => a.ItemCreature.PSIItem.ID == 55);
-		Npc hunter = NpcManager.NpcsMainPlayer[0];
+		Npc hunter = WorldFixture.ColonistUp();
 		int meat = Meat(table);
 		SetCombatMode(hunter, true);
 		// the clock runs on quickly (the console's ff, as J36 speeds it): the goat is far out at the map's edge

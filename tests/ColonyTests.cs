@@ -73,7 +73,7 @@ public class ColonyTests
 		try
 		{
 			// the mood as hunger has set it (the host's mood update adds the hungry mood and sums the moods)
-			WorldFixture.RunFramesUntil(() => npc.NpcStatusController.ContainsSMByServerID(1), 500);
+			WorldFixture.WorkUntil(() => npc.NpcStatusController.ContainsSMByServerID(1), 500);
 			WorldFixture.RunFrames(2);
 			Assert.True(npc.NpcStatusController.ContainsSMByServerID(1), "no hungry mood");
 			mood = npc.NpcStatusController.StatusMoodController.TotalMood;

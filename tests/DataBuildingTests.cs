@@ -38,9 +38,15 @@ public class DataBuildingTests
 	static UINpcActionJobSelectSlotPanelScript JobEntry(Npc npc, StatusController status, BuildComponent building, NpcJobManager.NPCJOB_ICONTYPE icon)
 	{
 		Rows.First(r => r.Npc == npc).ButtonActionNpcName();
-		MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, null, status, building, null, null);
 		List<UINpcActionJobSelectSlotPanelScript> slots = Part<List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts");
-		UINpcActionJobSelectSlotPanelScript slot = slots.FirstOrDefault(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == icon);
+		UINpcActionJobSelectSlotPanelScript slot = null;
+		// a creature that has just come (a herd's animal rises from the ground) is offered once it stands
+		for (int tries = 0; tries < 50 && slot == null; tries++)
+		{
+			if (tries > 0) { WorldFixture.RunFrames(5); }
+			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, null, status, building, null, null);
+			slot = slots.FirstOrDefault(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == icon);
+		}
 		Assert.True(slot != null, icon + " not offered: " + string.Join(",", slots.Where(s => s.gameObject.activeSelf).Select(s => s.JobSelectInfo.JobInfo.NpcJobIconType + ":" + s.JobSelectInfo.IsValid + ":" + s.JobSelectInfo.Msg)));
 		return slot;
 	}
@@ -184,6 +190,7 @@ public class DataBuildingTests
 			UITopNpcSectionMainPanelScript row = Rows.First(r => r.Npc == hunter);
 			if (!hunter.CreatureCombatController.IsInCombatState) { row.ButtonActionCombatMode(); }
 			WorldFixture.RunFramesUntil(() => hunter.CreatureCombatController.IsInCombatState, 20);
+			Assert.True(hunter.CreatureCombatController.IsInCombatState, "DIAG combat refused " + hunter.CreatureControlInfo.FirstName + " blocked=" + hunter.IsInteractionBlocked() + " bd=" + hunter.NpcStatusController.IsInBreakDown() + " all=" + hunter.NpcStatusController.IsBlockedAll() + " job=" + hunter.NpcJobController.CurrentJob);
 			Console("ff 20");
 			try
 			{

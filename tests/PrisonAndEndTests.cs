@@ -59,7 +59,7 @@ public class PrisonAndEndTests
 		}
 		try
 		{
-			Assert.Same(raider, bed.BedSlots[0].ReferencedNpc);
+			Assert.True(raider == bed.BedSlots[0].ReferencedNpc, "DIAG " + string.Join(" | ", NpcManager.NpcsMainPlayer.Select(n => n.CreatureControlInfo.FirstName + " dead=" + n.NpcStatusController.IsDead() + " imm=" + n.NpcStatusController.IsImmobilized() + " job=" + n.NpcJobController.CurrentJob)) + " raider=" + raider + " " + raider?.NpcStatusController.IsDead() + " " + NTTimeManager.TimeAndDateString);
 			Assert.True(raider.NpcPrisonerController.IsNpcImprisoned());
 			// the bed's slot opens the prisoner's panel: meal level, medicine level, a feeding time
 			NpcPrisonerController prisoner = raider.NpcPrisonerController;

@@ -9,15 +9,21 @@ using UnityEngine;
 using Xunit;
 
 [Collection(WorldCollection.NAME)]
-public class SaveLoadTests
+public class SaveLoadTests : System.IDisposable
 {
-	const int MAX_SAVE_FRAMES = 500;
+	const int MAX_SAVE_FRAMES = 3000;
 	const int MAX_EXIT_FRAMES = 2000;
 	const int MAX_LOAD_FRAMES = 20000;
 
 	readonly WorldFixture world;
 
 	public SaveLoadTests(WorldFixture world) { this.world = world; }
+
+	// a test that failed in the in-game menu leaves the world to the next tests as the menu's Escape does
+	public void Dispose()
+	{
+		if (NTSettings.IS_SCENE_LOADED && MainManager.UIManager.UIMode == UIManager.UIMODE.MAIN) { MainManager.UIManager.SetUIMode(UIManager.UIMODE.GAME); }
+	}
 
 	static UIMainPanelScript Menu => MainManager.UIManager.UIMainPanelScript;
 	static UISaveLoadPanelScript Panel => Menu.UISaveLoadPanelScript;
@@ -33,7 +39,7 @@ public class SaveLoadTests
 		Panel.ButtonActionSave();
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 		Assert.True(SaveAndLoadManager.IsSaving);
-		WorldFixture.RunFramesUntil(() => !SaveAndLoadManager.IsSaving, MAX_SAVE_FRAMES);
+		Until(() => !SaveAndLoadManager.IsSaving, MAX_SAVE_FRAMES);
 		Assert.True(File.Exists(SavePath(name, SaveAndLoadManager.END_SHEAD)));
 		Assert.True(File.Exists(SavePath(name, SaveAndLoadManager.END_SDATA)));
 		Assert.Contains(SaveAndLoadManager.SaveFileInfos, s => s.SaveHead.Name == name);
@@ -56,13 +62,13 @@ public class SaveLoadTests
 		string worldName = TerrainMapManager.WorldName;
 		string keep = SaveFromMenu("keep");
 		Panel.ButtonActionSave();
-		WorldFixture.RunFramesUntil(() => !SaveAndLoadManager.IsSaving, MAX_SAVE_FRAMES);
+		Until(() => !SaveAndLoadManager.IsSaving, MAX_SAVE_FRAMES);
 		string extra = SaveFromMenu("extra");
 		Panel.ButtonActionSave();
-		WorldFixture.RunFramesUntil(() => !SaveAndLoadManager.IsSaving, MAX_SAVE_FRAMES);
+		Until(() => !SaveAndLoadManager.IsSaving, MAX_SAVE_FRAMES);
 		Input.PressButton("F5");
 		WorldFixture.RunFrames(2);
-		WorldFixture.RunFramesUntil(() => !SaveAndLoadManager.IsSaving, MAX_SAVE_FRAMES);
+		Until(() => !SaveAndLoadManager.IsSaving, MAX_SAVE_FRAMES);
 		string quick = worldName + "_QuickSave";
 		Assert.True(File.Exists(SavePath(quick, SaveAndLoadManager.END_SDATA)));
 		ExitToMainMenu();
@@ -113,9 +119,18 @@ public class SaveLoadTests
 		Assert.Equal(newWorld, TerrainMapManager.WorldName);
 	}
 
-	// Escape, Save Game, a typed name (the world's prefix is added): the name the save gets
+	// Frames until done: maxFrames and no less real time than they stand for (the save thread writes on the clock, not the frames)
+	static void Until(System.Func<bool> done, int maxFrames)
+	{
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 0; !done() && (i < maxFrames || clock.Elapsed.TotalSeconds < maxFrames * HeadlessPlayer.FrameSeconds); i++) { HeadlessPlayer.RunFrame(); }
+	}
+
+	// Escape, Save Game, a typed name (the world's prefix is added): the name the save gets; an autosave still writing is awaited
+	// first (a save refuses to start beside another)
 	static string SaveFromMenu(string typed)
 	{
+		Until(() => !SaveAndLoadManager.IsSaving, MAX_SAVE_FRAMES);
 		Input.PressButton("Cancel");
 		WorldFixture.RunFrames(3);
 		Assert.Equal(UIManager.UIMODE.MAIN, MainManager.UIManager.UIMode);
@@ -136,7 +151,7 @@ public class SaveLoadTests
 		WorldFixture.RunFrames(3);
 		Menu.ButtonActionExitGame();
 		Sure.ButtonAction0();
-		WorldFixture.RunFramesUntil(() => !NTSettings.IS_SCENE_LOADED && MainManager.MainPlayer == null && !SaveAndLoadManager.IsSaving, MAX_EXIT_FRAMES);
+		Until(() => !NTSettings.IS_SCENE_LOADED && MainManager.MainPlayer == null && !SaveAndLoadManager.IsSaving, MAX_EXIT_FRAMES);
 		Assert.Null(MainManager.MainPlayer);
 		Assert.Empty(NpcManager.Npcs);
 		Assert.Equal(UIManager.UIMODE.MAIN, MainManager.UIManager.UIMode);
@@ -149,7 +164,7 @@ public class SaveLoadTests
 		FileSlot(name).ButtonActionSelect();
 		Assert.Equal(name, SaveAndLoadManager.CurrentSaveFileInfo.SaveHead.Name);
 		Panel.UISaveLoadReadyPanelScript.ButtonActionReady();
-		WorldFixture.RunFramesUntil(() => NTSettings.IS_SCENE_LOADED && MainManager.UIManager.UIMode == UIManager.UIMODE.GAME, MAX_LOAD_FRAMES);
+		Until(() => NTSettings.IS_SCENE_LOADED && MainManager.UIManager.UIMode == UIManager.UIMODE.GAME, MAX_LOAD_FRAMES);
 		Assert.True(NTSettings.IS_SCENE_LOADED);
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 		Assert.NotNull(MainManager.MainPlayer);

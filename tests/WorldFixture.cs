@@ -198,6 +198,11 @@ public class WorldFixture
 		RunFrames(2);
 	}
 
+	// The colonists as a failed wait's message shows them: job, and down, dead, hungry, asleep or in a breakdown
+	public static string Colonists => string.Join(", ", NpcManager.NpcsMainPlayer.Select(n => n.CreatureControlInfo.FirstName + ":" + n.NpcJobController.CurrentJob
+		+ (n.NpcStatusController.IsDead() ? " dead" : "") + (n.NpcStatusController.IsImmobilized() ? " down" : "") + (n.NpcStatusController.StatusFoodController.IsHungryNpc() ? " hungry" : "")
+		+ (n.NpcStatusController.StatusSleepController.IsSleeping() ? " asleep" : "") + (n.NpcStatusController.IsInBreakDown() ? " breakdown" : ""))) + " at " + NTTimeManager.TimeAndDateString;
+
 	// A colonist up and about (not asleep, down or resting in a bed): the night run to morning, then the first of them.
 	public static Npc ColonistUp()
 	{

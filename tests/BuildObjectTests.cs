@@ -2,7 +2,6 @@
 // with Fire1 through PlayerBuildController and NetworkBuildingManager's message to the host; a power grid's switch
 // panel; a built bed's panel.
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -218,7 +217,7 @@ public class BuildObjectTests
 		panel.UIBedPanelScript.ButtonActionSelect(0);
 		MainManager.UIManager.UINpcSelectionPanelScript.ButtonActionSlot(owner);
 		WorldFixture.RunFrames(5);
-		Assert.True(owner == bed.BedSlots[0].ReferencedNpc, "DIAG " + string.Join(" | ", NpcManager.NpcsMainPlayer.Select(n => n.CreatureControlInfo.FirstName + " dead=" + n.NpcStatusController.IsDead() + " imm=" + n.NpcStatusController.IsImmobilized() + " job=" + n.NpcJobController.CurrentJob + " owner=" + n.NTIdentity.OwnerID + " bed=" + (n.NpcStatusController.BedNpcSlotLinked?.BuildComponent?.name))) + " bedWFSV=" + bed.IsWFSV() + " type=" + bed.Type + " bedowner=" + bed.NTIdentity.OwnerID);
+		Assert.True(owner == bed.BedSlots[0].ReferencedNpc, "not the bed's owner; " + WorldFixture.Colonists);
 		MainManager.ModeChangeManager.SetModeNull();
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}

@@ -37,7 +37,7 @@ public class ColonyCareTests
 			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, null, target, null, null, null);
 			slot = slots.FirstOrDefault(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == icon);
 		}
-		Assert.True(slot != null, icon + " not offered: " + string.Join(",", slots.Where(s => s.gameObject.activeSelf).Select(s => s.JobSelectInfo.JobInfo.NpcJobIconType + ":" + s.JobSelectInfo.IsValid + ":" + s.JobSelectInfo.Msg)) + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
+		Assert.True(slot != null, icon + " not offered: " + string.Join(",", slots.Where(s => s.gameObject.activeSelf).Select(s => s.JobSelectInfo.JobInfo.NpcJobIconType + ":" + s.JobSelectInfo.IsValid + ":" + s.JobSelectInfo.Msg)) + "; " + WorldFixture.Colonists);
 		return slot;
 	}
 
@@ -70,8 +70,8 @@ public class ColonyCareTests
 		// herbal medicine on the test's plot (the host drops console commands while it still finishes loading the world)
 		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
 		WorldFixture.ReadyColonists(1400, 5);
-		// the patient: a colonist with nothing to treat yet (an earlier raid may have wounded one)
-		RunFast(() => NpcManager.NpcsMainPlayer.Any(n => !n.NpcStatusController.IsToMedicate()), 3000);
+		// the patient: a colonist with nothing to treat yet (an earlier raid may have wounded one); all three up (no one asleep)
+		RunFast(() => NpcManager.NpcsMainPlayer.Any(n => !n.NpcStatusController.IsToMedicate()) && NpcManager.NpcsMainPlayer.All(n => !(n.NpcJobController.CurrentJob is CreatureJobOffState)), 3000);
 		Npc patient = NpcManager.NpcsMainPlayer.First(n => !n.NpcStatusController.IsToMedicate());
 		Npc[] others = NpcManager.NpcsMainPlayer.Where(n => n != patient).ToArray();
 		Npc attacker = others[0], doctor = others[1];

@@ -103,7 +103,7 @@ public class ColonyTests
 			board.ButtonActionSelect(0);
 			MainManager.UIManager.UINpcSelectionPanelScript.ButtonActionSlot(npc);
 			WorldFixture.RunFrames(3);
-			Assert.True(AIMedicalManager.IsContainNpcDoctor(npc));
+			Assert.True(AIMedicalManager.IsContainNpcDoctor(npc), "not a doctor; " + WorldFixture.Colonists);
 			Assert.True(AIMedicalManager.IsNpcDoctorEnabled(npc));
 
 			board.ButtonActionLetAlliedMedicate(null);

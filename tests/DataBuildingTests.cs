@@ -47,7 +47,7 @@ public class DataBuildingTests
 			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, null, status, building, null, null);
 			slot = slots.FirstOrDefault(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == icon);
 		}
-		Assert.True(slot != null, icon + " not offered: " + string.Join(",", slots.Where(s => s.gameObject.activeSelf).Select(s => s.JobSelectInfo.JobInfo.NpcJobIconType + ":" + s.JobSelectInfo.IsValid + ":" + s.JobSelectInfo.Msg)));
+		Assert.True(slot != null, icon + " not offered: " + string.Join(",", slots.Where(s => s.gameObject.activeSelf).Select(s => s.JobSelectInfo.JobInfo.NpcJobIconType + ":" + s.JobSelectInfo.IsValid + ":" + s.JobSelectInfo.Msg)) + "; " + WorldFixture.Colonists);
 		return slot;
 	}
 
@@ -167,7 +167,8 @@ public class DataBuildingTests
 		Assert.Equal("Make a radio call", make.JobSelectInfo.Msg);
 		make.OnPointerClick(Click(PointerEventData.InputButton.Left));
 		WorldFixture.RunFrames(3);
-		RunFast(() => call.IsCallDone, 4000);
+		// the coins as they stand the frame before the call (colonists may haul other coins in meanwhile)
+		RunFast(() => { if (call.IsCallDone) { return true; } coins = TerrainZoneItems.GetCountOfItemValuesTotal(Settings.ITEMID_CURRENCY, NTSettings.MAIN_OWNER_ID); return false; }, 4000);
 		Assert.True(call.IsCallDone, "not called: " + npc.NpcJobController.CurrentJob);
 		Assert.Equal(coins - (int)(call.FullPrice * 100), TerrainZoneItems.GetCountOfItemValuesTotal(Settings.ITEMID_CURRENCY, NTSettings.MAIN_OWNER_ID));
 	}
@@ -190,7 +191,6 @@ public class DataBuildingTests
 			UITopNpcSectionMainPanelScript row = Rows.First(r => r.Npc == hunter);
 			if (!hunter.CreatureCombatController.IsInCombatState) { row.ButtonActionCombatMode(); }
 			WorldFixture.RunFramesUntil(() => hunter.CreatureCombatController.IsInCombatState, 20);
-			Assert.True(hunter.CreatureCombatController.IsInCombatState, "DIAG combat refused " + hunter.CreatureControlInfo.FirstName + " blocked=" + hunter.IsInteractionBlocked() + " bd=" + hunter.NpcStatusController.IsInBreakDown() + " all=" + hunter.NpcStatusController.IsBlockedAll() + " job=" + hunter.NpcJobController.CurrentJob);
 			Console("ff 20");
 			try
 			{

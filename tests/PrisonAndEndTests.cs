@@ -29,13 +29,13 @@ public class PrisonAndEndTests
 		MainManager.ModeChangeManager.SetModeNull();
 		Assert.Equal(BuildComponentBed.BED_TYPE.PRISON, bed.Type);
 
-		// a raider from the console, downed
+		// a colonist up and about to carry him; a raider from the console, downed
+		Npc colonist = WorldFixture.ColonistUp();
 		MainCommandManager.TryApplyCommand("uc1234");
 		int raids = AINpcManager.aiControllersAttack.Count;
 		MainCommandManager.TryApplyCommand("aievent enemyattack 0");
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 		Npc raider = null;
-		Npc colonist = NpcManager.NpcsMainPlayer[1];
 		UINpcActionJobSelectPanelScript jobPanel = MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript;
 		var slots = Part<List<UINpcActionJobSelectSlotPanelScript>>(jobPanel, "uiNpcActionJobSelectSlotPanelScripts");
 		try
@@ -59,7 +59,7 @@ public class PrisonAndEndTests
 		}
 		try
 		{
-			Assert.True(raider == bed.BedSlots[0].ReferencedNpc, "DIAG " + string.Join(" | ", NpcManager.NpcsMainPlayer.Select(n => n.CreatureControlInfo.FirstName + " dead=" + n.NpcStatusController.IsDead() + " imm=" + n.NpcStatusController.IsImmobilized() + " job=" + n.NpcJobController.CurrentJob)) + " raider=" + raider + " " + raider?.NpcStatusController.IsDead() + " " + NTTimeManager.TimeAndDateString);
+			Assert.True(raider == bed.BedSlots[0].ReferencedNpc, "not in the prison bed; " + WorldFixture.Colonists);
 			Assert.True(raider.NpcPrisonerController.IsNpcImprisoned());
 			// the bed's slot opens the prisoner's panel: meal level, medicine level, a feeding time
 			NpcPrisonerController prisoner = raider.NpcPrisonerController;

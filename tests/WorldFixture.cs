@@ -340,7 +340,9 @@ public class Plot
 		}
 		if (pres.Count > 0 || built.Count > 0) { BuildStructureManager.DestroyBuildComponentsAndPresServer(pres, built); }
 		WorldFixture.RunFrames(2);
-		List<ItemContainer> lying = MainManager.ItemContainerManager.itemContainers.Values.Where(i => i != null && i.TerrainBlock != null && Contains(i.TerrainBlock.TerrainBlockIndex)).ToList();
+		// (a body stays: its creature keeps its container, and the host's status update reads its decay each frame)
+		List<ItemContainer> lying = MainManager.ItemContainerManager.itemContainers.Values.Where(i => i != null && i.TerrainBlock != null && Contains(i.TerrainBlock.TerrainBlockIndex)
+			&& !(i.ItemSlot.ItemUnit.ReferencedObject is Creature)).ToList();
 		if (lying.Count > 0) { ItemCreator.DestroyItemContainerServer(lying); }
 		WorldFixture.RunFrames(2);
 	}

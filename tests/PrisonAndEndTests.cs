@@ -50,7 +50,7 @@ public class PrisonAndEndTests
 			UINpcActionJobSelectSlotPanelScript imprison = slots.Find(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.IMPRISON);
 			Assert.NotNull(imprison);
 			imprison.OnPointerClick(null);
-			WorldFixture.WorkUntil(() => bed.BedSlots[0].ReferencedNpc == raider, 4000);
+			WorldFixture.WorkUntil(() => bed.BedSlots[0].ReferencedNpc == raider && raider.NpcPrisonerController.IsNpcImprisoned(), 4000);
 		}
 		finally
 		{

@@ -290,7 +290,7 @@ public class TradeQuestTests
 				// the task: the wood brought into the stockpile (the console's item command)
 				Console("item " + task.ItemID + " " + (task.Count - wood) + " " + p.x + " " + p.y + " " + p.z);
 			}
-			WorldFixture.RunFramesUntil(() => quest.CompleteState == AIQuestController.COMPLETE_STATE.COMPLETED, 300);
+			WorldFixture.WorkUntil(() => quest.CompleteState == AIQuestController.COMPLETE_STATE.COMPLETED, 1000);
 			Assert.Equal(AIQuestController.COMPLETE_STATE.COMPLETED, quest.CompleteState);
 
 			// Complete: the wood is handed over (taken from the stockpile), the coins laid down, the quest gone

@@ -43,9 +43,12 @@ public class ColonyCareTests
 
 	static void SetCombatMode(Npc npc, bool on)
 	{
-		if (npc.CreatureCombatController.IsInCombatState != on) { Rows.First(r => r.Npc == npc).ButtonActionCombatMode(); }
-		// the host's answer sets the state
-		WorldFixture.RunFramesUntil(() => npc.CreatureCombatController.IsInCombatState == on, 20);
+		// the host's answer sets the state (a colonist busy with a blocking job is refused: asked again)
+		for (int tries = 0; tries < 10 && npc.CreatureCombatController.IsInCombatState != on; tries++)
+		{
+			Rows.First(r => r.Npc == npc).ButtonActionCombatMode();
+			WorldFixture.RunFramesUntil(() => npc.CreatureCombatController.IsInCombatState == on, 20);
+		}
 		WorldFixture.RunFramesUntil(() => npc.CreatureCombatController.IsInCombatState == on, 20);
 	}
 

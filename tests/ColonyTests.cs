@@ -261,7 +261,7 @@ public class ColonyTests
 		// a new job under way, then its run cancelled: the colonist stops and the progress starts over
 		add(13000, 0);
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-		try { WorldFixture.WorkUntil(() => bench.NTProgressController.GetProgressValue01() > 0f, 3000); }
+		try { WorldFixture.WorkUntil(() => bench.NTProgressController.GetProgressValue01() > 0f && MainManager.NpcJobManager.GetAllNpcsAffectedByBuildComponentCraftJob(bench).Any(), 3000); }
 		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
 		Assert.True(bench.NTProgressController.GetProgressValue01() > 0f);
 		Npc crafter = (Npc)MainManager.NpcJobManager.GetAllNpcsAffectedByBuildComponentCraftJob(bench).First();

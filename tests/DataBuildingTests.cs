@@ -189,8 +189,11 @@ public class DataBuildingTests
 			Animal goat = NpcManager.Animals.Skip(animals).First(a => a.ItemCreature.PSIItem.ID == 55);
 			Npc hunter = WorldFixture.ColonistUp();
 			UITopNpcSectionMainPanelScript row = Rows.First(r => r.Npc == hunter);
-			if (!hunter.CreatureCombatController.IsInCombatState) { row.ButtonActionCombatMode(); }
-			WorldFixture.RunFramesUntil(() => hunter.CreatureCombatController.IsInCombatState, 20);
+			for (int tries = 0; tries < 10 && !hunter.CreatureCombatController.IsInCombatState; tries++)
+			{
+				row.ButtonActionCombatMode();
+				WorldFixture.RunFramesUntil(() => hunter.CreatureCombatController.IsInCombatState, 20);
+			}
 			Console("ff 20");
 			try
 			{

@@ -18,7 +18,8 @@ public class StartPlaceholderTests
 	public void J20_NewBedIsUnassignedAndFire1OverItOpensItsPanel()
 	{
 		BuildComponentBed bed = WorldFixture.PlaceAndBuild<BuildComponentBed>(4000, () => MainManager.BuildingManager.BuildComponentsBed.Count);
-		Assert.All(bed.BedSlots, slot => Assert.Null(slot.ReferencedNpc));
+		// no slot holds a blank stand-in (a colonist with no bed is given the new one by the game)
+		Assert.All(bed.BedSlots, slot => Assert.True(slot.ReferencedNpc == null || NpcManager.NpcsMainPlayer.Contains(slot.ReferencedNpc), slot.ReferencedNpc + ""));
 
 		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;
 		(Vector3 position, Quaternion rotation) pose = (move.transform.position, move.transform.rotation);

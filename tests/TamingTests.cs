@@ -92,7 +92,13 @@ public class TamingTests
 			if (!DebugSettings.INF_CAGERANGE) { MainCommandManager.TryApplyCommand("debug cagerange"); }
 			WorldFixture.RunFramesUntil(() => NpcManager.Animals.Count > wild, 50);
 
+			// the herd's goats rise from the ground at the map's edge: the lure is valid once one stands
 			UINpcActionJobSelectSlotPanelScript lure = RightClickCage(cage, NpcJobManager.NPCJOB_ICONTYPE.LURE_ANIMAL);
+			for (int tries = 0; tries < 50 && lure != null && !lure.JobSelectInfo.IsValid; tries++)
+			{
+				WorldFixture.RunFrames(5);
+				lure = RightClickCage(cage, NpcJobManager.NPCJOB_ICONTYPE.LURE_ANIMAL);
+			}
 			Assert.NotNull(lure);
 			Assert.True(lure.JobSelectInfo.IsValid);
 			JobList.ButtonActionSelectJob(lure, 0);

@@ -24,23 +24,6 @@ public class ColonyCareTests
 
 	static List<UITopNpcSectionMainPanelScript> Rows => MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts;
 
-	// the colonist selected from its row, its job list on a creature (a right click on it: no block, its status)
-	static UINpcActionJobSelectSlotPanelScript JobEntry(Npc npc, StatusController target, NpcJobManager.NPCJOB_ICONTYPE icon)
-	{
-		Rows.First(r => r.Npc == npc).ButtonActionNpcName();
-		List<UINpcActionJobSelectSlotPanelScript> slots = Part<List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts");
-		UINpcActionJobSelectSlotPanelScript slot = null;
-		// a creature that has just come (a herd's animal rises from the ground) is offered once it stands
-		for (int tries = 0; tries < 50 && slot == null; tries++)
-		{
-			if (tries > 0) { WorldFixture.RunFrames(5); }
-			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, null, target, null, null, null);
-			slot = slots.FirstOrDefault(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == icon);
-		}
-		Assert.True(slot != null, icon + " not offered: " + string.Join(",", slots.Where(s => s.gameObject.activeSelf).Select(s => s.JobSelectInfo.JobInfo.NpcJobIconType + ":" + s.JobSelectInfo.IsValid + ":" + s.JobSelectInfo.Msg)) + "; " + WorldFixture.Colonists);
-		return slot;
-	}
-
 	static void SetCombatMode(Npc npc, bool on)
 	{
 		// the host's answer sets the state (a colonist busy with a blocking job is refused: asked again)
@@ -49,7 +32,6 @@ public class ColonyCareTests
 			Rows.First(r => r.Npc == npc).ButtonActionCombatMode();
 			WorldFixture.RunFramesUntil(() => npc.CreatureCombatController.IsInCombatState == on, 20);
 		}
-		WorldFixture.RunFramesUntil(() => npc.CreatureCombatController.IsInCombatState == on, 20);
 	}
 
 	// the debug panel's "Attack own C" toggle
@@ -87,7 +69,7 @@ public class ColonyCareTests
 			foreach (Npc npc in new[] { attacker, doctor })
 			{
 				SetCombatMode(npc, true);
-				UINpcActionJobSelectSlotPanelScript attack = JobEntry(npc, status, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
+				UINpcActionJobSelectSlotPanelScript attack = WorldFixture.JobEntry(npc, status, null, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
 				Assert.True(attack.JobSelectInfo.IsValid);
 				attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
 				WorldFixture.RunFrames(3);
@@ -117,7 +99,7 @@ public class ColonyCareTests
 		Assert.False(status.IsDead());
 
 		// the doctor's job list on the downed colonist: treat with herbal medicine
-		UINpcActionJobSelectSlotPanelScript treat = JobEntry(doctor, status, NpcJobManager.NPCJOB_ICONTYPE.MEDICATE_HERBS);
+		UINpcActionJobSelectSlotPanelScript treat = WorldFixture.JobEntry(doctor, status, null, NpcJobManager.NPCJOB_ICONTYPE.MEDICATE_HERBS);
 		Assert.True(treat.JobSelectInfo.IsValid, treat.JobSelectInfo.Msg);
 		treat.OnPointerClick(Click(PointerEventData.InputButton.Left));
 		WorldFixture.RunFrames(3);
@@ -214,7 +196,7 @@ public class ColonyCareTests
 		Console("ff 20");
 		try
 		{
-			UINpcActionJobSelectSlotPanelScript attack = JobEntry(hunter, goat.AnimalStatusController, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
+			UINpcActionJobSelectSlotPanelScript attack = WorldFixture.JobEntry(hunter, goat.AnimalStatusController, null, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
 			Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
 			attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
 			WorldFixture.RunFrames(3);
@@ -223,7 +205,7 @@ public class ColonyCareTests
 			// a goat left downed: the same order on it finishes it off (given again if the hunter left it for another need)
 			for (int tries = 0; tries < 3 && !goat.AnimalStatusController.IsDead(); tries++)
 			{
-				attack = JobEntry(hunter, goat.AnimalStatusController, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
+				attack = WorldFixture.JobEntry(hunter, goat.AnimalStatusController, null, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
 				Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
 				attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
 				WorldFixture.RunFrames(3);

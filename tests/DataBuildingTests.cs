@@ -33,24 +33,6 @@ public class DataBuildingTests
 		finally { MainCommandManager.TryApplyCommand("lc"); }
 	}
 
-	// the colonist selected from its row, its job list on a target (a right click on a building: its build component; on a
-	// creature: its status)
-	static UINpcActionJobSelectSlotPanelScript JobEntry(Npc npc, StatusController status, BuildComponent building, NpcJobManager.NPCJOB_ICONTYPE icon)
-	{
-		Rows.First(r => r.Npc == npc).ButtonActionNpcName();
-		List<UINpcActionJobSelectSlotPanelScript> slots = Part<List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts");
-		UINpcActionJobSelectSlotPanelScript slot = null;
-		// a creature that has just come (a herd's animal rises from the ground) is offered once it stands
-		for (int tries = 0; tries < 50 && slot == null; tries++)
-		{
-			if (tries > 0) { WorldFixture.RunFrames(5); }
-			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, null, status, building, null, null);
-			slot = slots.FirstOrDefault(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == icon);
-		}
-		Assert.True(slot != null, icon + " not offered: " + string.Join(",", slots.Where(s => s.gameObject.activeSelf).Select(s => s.JobSelectInfo.JobInfo.NpcJobIconType + ":" + s.JobSelectInfo.IsValid + ":" + s.JobSelectInfo.Msg)) + "; " + WorldFixture.Colonists);
-		return slot;
-	}
-
 	static void RunFast(System.Func<bool> done, int maxFrames)
 	{
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
@@ -113,7 +95,7 @@ public class DataBuildingTests
 		Assert.True(npc.NpcLookController.IsToChange());
 
 		// the job list on the wardrobe: change clothes (its entry in English); the colonist goes there and puts the shirt on
-		UINpcActionJobSelectSlotPanelScript change = JobEntry(npc, null, wardrobe, NpcJobManager.NPCJOB_ICONTYPE.CHANGE_CLOTHES);
+		UINpcActionJobSelectSlotPanelScript change = WorldFixture.JobEntry(npc, null, wardrobe, NpcJobManager.NPCJOB_ICONTYPE.CHANGE_CLOTHES);
 		Assert.True(change.JobSelectInfo.IsValid, change.JobSelectInfo.Msg);
 		Assert.Equal("Change clothes", change.JobSelectInfo.Msg);
 		change.OnPointerClick(Click(PointerEventData.InputButton.Left));
@@ -162,7 +144,7 @@ public class DataBuildingTests
 
 		// a colonist's job list on the station: make the radio call (its entry in English); the call is made and paid
 		Npc npc = WorldFixture.ColonistUp();
-		UINpcActionJobSelectSlotPanelScript make = JobEntry(npc, null, station, NpcJobManager.NPCJOB_ICONTYPE.MAKE_RADIOCALL);
+		UINpcActionJobSelectSlotPanelScript make = WorldFixture.JobEntry(npc, null, station, NpcJobManager.NPCJOB_ICONTYPE.MAKE_RADIOCALL);
 		Assert.True(make.JobSelectInfo.IsValid, make.JobSelectInfo.Msg);
 		Assert.Equal("Make a radio call", make.JobSelectInfo.Msg);
 		make.OnPointerClick(Click(PointerEventData.InputButton.Left));
@@ -199,7 +181,7 @@ public class DataBuildingTests
 			{
 				for (int tries = 0; tries < 4 && !goat.AnimalStatusController.IsDead(); tries++)
 				{
-					UINpcActionJobSelectSlotPanelScript attack = JobEntry(hunter, goat.AnimalStatusController, null, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
+					UINpcActionJobSelectSlotPanelScript attack = WorldFixture.JobEntry(hunter, goat.AnimalStatusController, null, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
 					Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
 					attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
 					WorldFixture.RunFrames(3);

@@ -198,6 +198,24 @@ public class WorldFixture
 		RunFrames(2);
 	}
 
+	// the colonist selected from its row, its job list on a target (a right click on a building: its build component; on a
+	// creature: its status)
+	public static UINpcActionJobSelectSlotPanelScript JobEntry(Npc npc, StatusController status, BuildComponent building, NpcJobManager.NPCJOB_ICONTYPE icon)
+	{
+		MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts.First(r => r.Npc == npc).ButtonActionNpcName();
+		List<UINpcActionJobSelectSlotPanelScript> slots = (List<UINpcActionJobSelectSlotPanelScript>)typeof(UINpcActionJobSelectPanelScript).GetField("uiNpcActionJobSelectSlotPanelScripts", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript);
+		UINpcActionJobSelectSlotPanelScript slot = null;
+		// a creature that has just come (a herd's animal rises from the ground) is offered once it stands
+		for (int tries = 0; tries < 50 && slot == null; tries++)
+		{
+			if (tries > 0) { RunFrames(5); }
+			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, null, status, building, null, null);
+			slot = slots.FirstOrDefault(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == icon);
+		}
+		Assert.True(slot != null, icon + " not offered: " + string.Join(",", slots.Where(s => s.gameObject.activeSelf).Select(s => s.JobSelectInfo.JobInfo.NpcJobIconType + ":" + s.JobSelectInfo.IsValid + ":" + s.JobSelectInfo.Msg)) + "; " + WorldFixture.Colonists);
+		return slot;
+	}
+
 	// The colonists as a failed wait's message shows them: job, and down, dead, hungry, asleep or in a breakdown
 	public static string Colonists => string.Join(", ", NpcManager.NpcsMainPlayer.Select(n => n.CreatureControlInfo.FirstName + ":" + n.NpcJobController.CurrentJob
 		+ (n.NpcStatusController.IsDead() ? " dead" : "") + (n.NpcStatusController.IsImmobilized() ? " down" : "") + (n.NpcStatusController.StatusFoodController.IsHungryNpc() ? " hungry" : "")

@@ -95,6 +95,22 @@ public class ThreatAndWorldTests
 		finally { WorldFixture.KillHerd(animals, null); }
 	}
 
+	// The global schedule's SCAVENGER event at corpses (as AISF's spawn info gives their block) spawns the carrion info's
+	// animals; without its data it threw every frame and stopped the AI managers after it (events, quests, taming).
+	[Fact]
+	public void ScavengerEventSpawnsItsCarrionAnimals()
+	{
+		int animals = NpcManager.Animals.Count;
+		try
+		{
+			AIIS at = new AIIS() { TerrainBlockStart = WorldFixture.Plot.Ground(4, 4), SpawnPositionType = AIIS.SPAWN_POSITION_TYPE.TERRAINBLOCK_START };
+			Assert.True(AIEventManager.TryAddAIEventAnimalCarrion(NTSettings.MAIN_OWNER_ID, at));
+			WorldFixture.RunFrames(5);
+			Assert.NotEmpty(Assert.Single(AIAnimalManager.aiControllersAnimalCarrion).Creatures);
+		}
+		finally { WorldFixture.KillHerd(animals, null); }
+	}
+
 	[Fact]
 	public void DayTurnsToNightAndTheTemperatureFollowsTheTimeOfDay()
 	{

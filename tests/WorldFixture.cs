@@ -188,7 +188,20 @@ public class WorldFixture
 		MainCommandManager.TryApplyCommand("uc1234");
 		try { MainCommandManager.TryApplyCommand("item " + itemID + " " + count + " " + at.x + " " + at.y + " " + at.z); }
 		finally { MainCommandManager.TryApplyCommand("lc"); }
+		Feed();
 		Morning();
+	}
+
+	// Berries laid at the home square's corner (the console's item) when a colonist is hungry: the start's food runs out
+	// within the game days that the earlier tests ran, and a hungry colonist leaves his work or starves.
+	static void Feed()
+	{
+		if (!NpcManager.NpcsMainPlayer.Any(n => !n.NpcStatusController.IsDead() && n.NpcStatusController.StatusFoodController.IsHungryNpc())) { return; }
+		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
+		Vector3Int at = new Plot(start.x - Plot.SIZE / 2, start.y - Plot.SIZE / 2, 0).Above(0, 0).TerrainBlockIndex;
+		MainCommandManager.TryApplyCommand("uc1234");
+		try { MainCommandManager.TryApplyCommand("item 1200 20 " + at.x + " " + at.y + " " + at.z); }
+		finally { MainCommandManager.TryApplyCommand("lc"); }
 	}
 
 	// At night, when the colonists sleep, the clock run on to the morning; the time then stopped.
@@ -224,6 +237,7 @@ public class WorldFixture
 	// A colonist up and about (not asleep, down or resting in a bed): the night run to morning, then the first of them.
 	public static Npc ColonistUp()
 	{
+		Feed();
 		Morning();
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
 		try { WorkUntil(() => NpcManager.NpcsMainPlayer.Any(n => !(n.NpcJobController.CurrentJob is CreatureJobOffState)), 3000); }

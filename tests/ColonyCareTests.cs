@@ -189,6 +189,8 @@ public class ColonyCareTests
 		Console("aievent 75 0 0");
 		WorldFixture.RunFrames(3);
 		Animal goat = NpcManager.Animals.Skip(animals).First(a => a.ItemCreature.PSIItem.ID == 55);
+		// the rest of its herd gone: the hunter meets one goat, not a herd that defends it (three goats down a lone colonist)
+		WorldFixture.KillHerd(animals, goat);
 		Npc hunter = WorldFixture.ColonistUp();
 		int meat = Meat(table);
 		SetCombatMode(hunter, true);
@@ -205,6 +207,8 @@ public class ColonyCareTests
 			// a goat left downed: the same order on it finishes it off (given again if the hunter left it for another need)
 			for (int tries = 0; tries < 3 && !goat.AnimalStatusController.IsDead(); tries++)
 			{
+				// a hunter that the goat downed: a colonist up takes the order
+				if (hunter.NpcStatusController.IsImmobilized() || hunter.NpcStatusController.IsDead()) { hunter = WorldFixture.ColonistUp(); SetCombatMode(hunter, true); }
 				attack = WorldFixture.JobEntry(hunter, goat.AnimalStatusController, null, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
 				Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
 				attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
@@ -217,8 +221,8 @@ public class ColonyCareTests
 		finally
 		{
 			Console("ff 5");
-			SetCombatMode(hunter, false);
-			WorldFixture.KillHerd(animals, goat);
+			if (!hunter.NpcStatusController.IsDead()) { SetCombatMode(hunter, false); }
+			WorldFixture.KillHerd(animals, null);
 		}
 		Assert.True(goat.AnimalStatusController.IsDead(), "goat alive: " + goat.AnimalStatusController.State + " " + hunter.NpcJobController.CurrentJob);
 		Assert.True(Meat(table) > meat, "no meat; jobs " + table.CraftInfo.CraftJobs.Count + " " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));

@@ -169,18 +169,29 @@ public class DataBuildingTests
 			Console("aievent 75 0 0");
 			WorldFixture.RunFrames(3);
 			Animal goat = NpcManager.Animals.Skip(animals).First(a => a.ItemCreature.PSIItem.ID == 55);
-			Npc hunter = WorldFixture.ColonistUp();
-			UITopNpcSectionMainPanelScript row = Rows.First(r => r.Npc == hunter);
-			for (int tries = 0; tries < 10 && !hunter.CreatureCombatController.IsInCombatState; tries++)
+			// the rest of its herd gone: the hunter meets one goat, not a herd that defends it
+			WorldFixture.KillHerd(animals, goat);
+			Npc hunter = null;
+			UITopNpcSectionMainPanelScript row = null;
+			// a colonist up, in combat mode (asked again while the host refuses a busy colonist)
+			System.Action takeHunter = () =>
 			{
-				row.ButtonActionCombatMode();
-				WorldFixture.RunFramesUntil(() => hunter.CreatureCombatController.IsInCombatState, 20);
-			}
+				hunter = WorldFixture.ColonistUp();
+				row = Rows.First(r => r.Npc == hunter);
+				for (int tries = 0; tries < 10 && !hunter.CreatureCombatController.IsInCombatState; tries++)
+				{
+					row.ButtonActionCombatMode();
+					WorldFixture.RunFramesUntil(() => hunter.CreatureCombatController.IsInCombatState, 20);
+				}
+			};
+			takeHunter();
 			Console("ff 20");
 			try
 			{
 				for (int tries = 0; tries < 4 && !goat.AnimalStatusController.IsDead(); tries++)
 				{
+					// a hunter that the goat downed: a colonist up takes the order
+					if (hunter.NpcStatusController.IsImmobilized() || hunter.NpcStatusController.IsDead()) { takeHunter(); }
 					UINpcActionJobSelectSlotPanelScript attack = WorldFixture.JobEntry(hunter, goat.AnimalStatusController, null, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
 					Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
 					attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
@@ -191,8 +202,8 @@ public class DataBuildingTests
 			finally
 			{
 				Console("ff 5");
-				if (hunter.CreatureCombatController.IsInCombatState) { row.ButtonActionCombatMode(); }
-				WorldFixture.KillHerd(animals, goat);
+				if (!hunter.NpcStatusController.IsDead() && hunter.CreatureCombatController.IsInCombatState) { row.ButtonActionCombatMode(); }
+				WorldFixture.KillHerd(animals, null);
 			}
 			Assert.True(goat.AnimalStatusController.IsDead(), "goat alive: " + goat.AnimalStatusController.State + " " + hunter.NpcJobController.CurrentJob);
 		}

@@ -132,14 +132,28 @@ public class ColonyCareTests
 		UITopNpcSectionMainPanelScript row = Rows.First(r => r.Npc == npc);
 		row.UITopNpcSectionWeaponsPanelScript.ButtonSelect.onClick.Invoke();
 		Assert.Same(npc, MainManager.MainPlayer.PlayerNpcController.CreatureCurrentSelected);
-		MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, shield.TerrainBlock, null, null, null, null);
-		UINpcActionJobSelectSlotPanelScript equip = Part<List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts")
-			.First(slot => slot.gameObject.activeSelf && slot.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.EQUIP);
-		Assert.True(equip.JobSelectInfo.IsValid, equip.JobSelectInfo.Msg);
-		equip.OnPointerClick(Click(PointerEventData.InputButton.Left));
+		System.Func<UINpcActionJobSelectSlotPanelScript> equip = () =>
+		{
+			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, shield.TerrainBlock, null, null, null, null);
+			return Part<List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts")
+				.First(slot => slot.gameObject.activeSelf && slot.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.EQUIP);
+		};
+		UINpcActionJobSelectSlotPanelScript order = equip();
+		Assert.True(order.JobSelectInfo.IsValid, order.JobSelectInfo.Msg);
+		order.OnPointerClick(Click(PointerEventData.InputButton.Left));
 		WorldFixture.RunFrames(3);
 		Assert.IsType<NpcJobEquip>(npc.NpcJobController.CurrentJob);
-		RunFast(() => npc.NpcItemUseController.ItemUnitWeaponBlock.Item?.PSIItem.ID == 13500, 3000);
+		System.Func<bool> equipped = () => npc.NpcItemUseController.ItemUnitWeaponBlock.Item?.PSIItem.ID == 13500;
+		RunFast(() => equipped() || !(npc.NpcJobController.CurrentJob is NpcJobEquip), 3000);
+		// the order given again if the colonist left it for another need (food, sleep)
+		for (int tries = 0; tries < 3 && !equipped(); tries++)
+		{
+			order = equip();
+			if (order.JobSelectInfo.IsValid) { order.OnPointerClick(Click(PointerEventData.InputButton.Left)); }
+			WorldFixture.RunFrames(3);
+			RunFast(() => equipped() || !(npc.NpcJobController.CurrentJob is NpcJobEquip), 3000);
+		}
+		Assert.True(equipped(), "no shield: " + WorldFixture.Colonists);
 		Assert.Equal("Wooden shield", npc.NpcItemUseController.ItemUnitWeaponBlock.Item.PSIItem.Title);
 		// the weapon column's second slot shows the shield
 		UINpcItemUsePanelScript column = row.UITopNpcSectionWeaponsPanelScript.UINpcItemUsePanelScript;

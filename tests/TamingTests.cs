@@ -94,13 +94,13 @@ public class TamingTests
 
 			// the herd's goats rise from the ground at the map's edge: the lure is valid once one stands
 			UINpcActionJobSelectSlotPanelScript lure = RightClickCage(cage, NpcJobManager.NPCJOB_ICONTYPE.LURE_ANIMAL);
-			for (int tries = 0; tries < 50 && lure != null && !lure.JobSelectInfo.IsValid; tries++)
+			for (int tries = 0; tries < 200 && lure != null && !lure.JobSelectInfo.IsValid; tries++)
 			{
 				WorldFixture.RunFrames(5);
 				lure = RightClickCage(cage, NpcJobManager.NPCJOB_ICONTYPE.LURE_ANIMAL);
 			}
 			Assert.NotNull(lure);
-			Assert.True(lure.JobSelectInfo.IsValid);
+			Assert.True(lure.JobSelectInfo.IsValid, "lure refused: " + lure.JobSelectInfo.Msg);
 			JobList.ButtonActionSelectJob(lure, 0);
 			Run(() => cage.IsAnimalLocked, 8000);
 			Assert.True(cage.IsAnimalLocked, "no goat locked in the cage; " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));

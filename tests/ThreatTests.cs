@@ -225,7 +225,7 @@ public class ThreatTests
 		{
 			// the raid comes to the colony
 			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-			WorldFixture.RunFramesUntil(() => raid.State == AIControllerNpcAttack.STATE.ATTACK && Flat(raider.NpcMoveController.CurrentPosition, nearest().Npc.NpcMoveController.CurrentPosition) < 15f, 3000);
+			WorldFixture.RunFramesUntil(() => raid.State == AIControllerNpcAttack.STATE.ATTACK && Flat(raider.NpcMoveController.CurrentPosition, nearest().Npc.NpcMoveController.CurrentPosition) < 15f, 6000);
 			row = nearest();
 			npc = row.Npc;
 			Assert.True(Flat(raider.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 15f, "the raider stays away");

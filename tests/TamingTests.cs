@@ -92,15 +92,21 @@ public class TamingTests
 			if (!DebugSettings.INF_CAGERANGE) { MainCommandManager.TryApplyCommand("debug cagerange"); }
 			WorldFixture.RunFramesUntil(() => NpcManager.Animals.Count > wild, 50);
 
-			// the herd's goats rise from the ground at the map's edge: the lure is valid once one stands
+			// the herd's goats rise from the ground at the map's edge: the lure is valid once one stands; a herd that no path
+			// from its place reaches the cage (or none placed) is killed and another called
 			UINpcActionJobSelectSlotPanelScript lure = RightClickCage(cage, NpcJobManager.NPCJOB_ICONTYPE.LURE_ANIMAL);
 			for (int tries = 0; tries < 200 && lure != null && !lure.JobSelectInfo.IsValid; tries++)
 			{
+				if (tries % 50 == 49)
+				{
+					WorldFixture.KillHerd(wild, null);
+					MainCommandManager.TryApplyCommand("aievent 75 0 0");
+				}
 				WorldFixture.RunFrames(5);
 				lure = RightClickCage(cage, NpcJobManager.NPCJOB_ICONTYPE.LURE_ANIMAL);
 			}
 			Assert.NotNull(lure);
-			Assert.True(lure.JobSelectInfo.IsValid, "lure refused: " + lure.JobSelectInfo.Msg);
+			Assert.True(lure.JobSelectInfo.IsValid, "lure refused: " + lure.JobSelectInfo.Msg + "; goats " + string.Join(",", NpcManager.Animals.Skip(wild).Select(a => a.transform.position + " dead " + a.AnimalStatusController.IsDead())));
 			JobList.ButtonActionSelectJob(lure, 0);
 			Run(() => cage.IsAnimalLocked, 8000);
 			Assert.True(cage.IsAnimalLocked, "no goat locked in the cage; " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));

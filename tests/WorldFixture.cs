@@ -143,21 +143,22 @@ public class WorldFixture
 		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 		for (int i = 0; !done() && (i < maxFrames || clock.Elapsed.TotalSeconds < maxFrames * HeadlessPlayer.FrameSeconds); i++)
 		{
-			if (MainManager.WeatherManager.DayManager.IsNightTime) { RunNight(NTTimeManager.CurrentSpeedMode); }
-			HeadlessPlayer.RunFrame();
+			if (MainManager.WeatherManager.DayManager.IsNightTime) { RunNight(NTTimeManager.CurrentSpeedMode, done); }
+			else { HeadlessPlayer.RunFrame(); }
 		}
 	}
 
-	// The night run on to the morning at fast speed, sped up by the console's ff (as J36 speeds it); then the speed `after`, and
-	// the ff factor and the console's lock as the test had them.
-	static void RunNight(NTTimeManager.SPEEDMODE after)
+	// The night run on to the morning at fast speed, sped up by the console's ff (as J36 speeds it), or until what a test
+	// awaits comes (a prisoner in a bed in the open runs off within the fast night); then the speed `after`, and the ff
+	// factor and the console's lock as the test had them.
+	static void RunNight(NTTimeManager.SPEEDMODE after, Func<bool> done = null)
 	{
 		int ff = Mathf.RoundToInt(Settings.SPEED_MODIFIER_FF);
 		bool locked = MainCommandManager.IS_CONSOLE_LOCKED;
 		MainCommandManager.TryApplyCommand("uc1234");
 		MainCommandManager.TryApplyCommand("ff 100");
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-		try { RunFramesUntil(() => !MainManager.WeatherManager.DayManager.IsNightTime, 2000); }
+		try { RunFramesUntil(() => !MainManager.WeatherManager.DayManager.IsNightTime || (done != null && done()), 2000); }
 		finally
 		{
 			MainCommandManager.TryApplyCommand("ff " + ff);

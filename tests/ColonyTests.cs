@@ -93,7 +93,8 @@ public class ColonyTests
 	[Fact]
 	public void J25_MedicalBoardDoctorSlotAndLetAlliesMedicate()
 	{
-		Npc npc = NpcManager.NpcsMainPlayer[1];
+		// a colonist alive (one may have died in an earlier test's raid or fight)
+		Npc npc = NpcManager.NpcsMainPlayer.Last(n => !n.NpcStatusController.IsDead());
 		UIBCNoticeboardMBPanelScript board = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.UIBCNoticeBoardPanelScript.UIBCNoticeboardMBPanelScript;
 		AIPlayerMedicalInfo medical = AIMedicalManager.AIPlayerMedicalInfos[NTSettings.MAIN_OWNER_ID];
 		bool allies = medical.IsLetAlliedMedicate;

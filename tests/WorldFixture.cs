@@ -194,14 +194,18 @@ public class WorldFixture
 	}
 
 	// Berries laid at the home square's corner (the console's item) when a colonist is hungry: the start's food runs out
-	// within the game days that the earlier tests ran, and a hungry colonist leaves his work or starves.
+	// within the game days that the earlier tests ran, and a hungry colonist leaves his work or starves. A colonist that an
+	// earlier test's raid or fight killed is brought back with the console's alive: the world's tests need all three.
 	static void Feed()
 	{
-		if (!NpcManager.NpcsMainPlayer.Any(n => !n.NpcStatusController.IsDead() && n.NpcStatusController.StatusFoodController.IsHungryNpc())) { return; }
 		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
 		Vector3Int at = new Plot(start.x - Plot.SIZE / 2, start.y - Plot.SIZE / 2, 0).Above(0, 0).TerrainBlockIndex;
 		MainCommandManager.TryApplyCommand("uc1234");
-		try { MainCommandManager.TryApplyCommand("item 1200 20 " + at.x + " " + at.y + " " + at.z); }
+		try
+		{
+			foreach (Npc dead in NpcManager.NpcsMainPlayer.Where(n => n.NpcStatusController.IsDead()).ToList()) { MainCommandManager.TryApplyCommand("alive " + dead.NTIdentity.ID); }
+			if (NpcManager.NpcsMainPlayer.Any(n => n.NpcStatusController.StatusFoodController.IsHungryNpc())) { MainCommandManager.TryApplyCommand("item 1200 20 " + at.x + " " + at.y + " " + at.z); }
+		}
 		finally { MainCommandManager.TryApplyCommand("lc"); }
 	}
 

@@ -100,13 +100,15 @@ public class ThreatAndWorldTests
 	[Fact]
 	public void ScavengerEventSpawnsItsCarrionAnimals()
 	{
-		int animals = NpcManager.Animals.Count;
+		// the schedule's own scavenger events may have left carrion groups before
+		int animals = NpcManager.Animals.Count, groups = AIAnimalManager.aiControllersAnimalCarrion.Count;
 		try
 		{
 			AIIS at = new AIIS() { TerrainBlockStart = WorldFixture.Plot.Ground(4, 4), SpawnPositionType = AIIS.SPAWN_POSITION_TYPE.TERRAINBLOCK_START };
 			Assert.True(AIEventManager.TryAddAIEventAnimalCarrion(NTSettings.MAIN_OWNER_ID, at));
 			WorldFixture.RunFrames(5);
-			Assert.NotEmpty(Assert.Single(AIAnimalManager.aiControllersAnimalCarrion).Creatures);
+			Assert.Equal(groups + 1, AIAnimalManager.aiControllersAnimalCarrion.Count);
+			Assert.NotEmpty(AIAnimalManager.aiControllersAnimalCarrion.Last().Creatures);
 		}
 		finally { WorldFixture.KillHerd(animals, null); }
 	}

@@ -272,8 +272,8 @@ public static class SceneBuilder
 				object current = f.GetValue(target);
 				// a designer's layer mask (the layers a raycast sees) sees every layer: no project settings name them; the plants' layer is
 				// LAYERMASK_PLANTS alone and stays out of the combat masks (the game adds LAYERMASK_PLANTS to them where shots meet plants)
-				// and of the build and roof tools' masks (a plant before a block would turn the pointed block to the air in front of it)
-				if (current is LayerMask mask && mask.value == 0) { f.SetValue(target, (LayerMask)(f.Name == "LAYERMASK_PLANTS" ? 1 << PLANT_LAYER : f.Name.StartsWith("LAYERMASK_COMBAT") || f.Name.StartsWith("LAYERMASK_PLAYER_BUILD") || f.Name == "LAYERMASK_PLAYER_ROOF" ? ~(1 << PLANT_LAYER) : ~0)); continue; }
+				// and of the build, roof and colonist-command masks (a plant before a block would turn the pointed block to the air in front of it)
+				if (current is LayerMask mask && mask.value == 0) { f.SetValue(target, (LayerMask)(f.Name == "LAYERMASK_PLANTS" ? 1 << PLANT_LAYER : f.Name.StartsWith("LAYERMASK_COMBAT") || f.Name.StartsWith("LAYERMASK_PLAYER_BUILD") || f.Name == "LAYERMASK_PLAYER_ROOF" || f.Name == "LAYERMASK_PLAYER_NPC_COMMAND" ? ~(1 << PLANT_LAYER) : ~0)); continue; }
 				// a component the script made with new has no object (Unity counts it null): the field is one
 				// the scene sets, public or not
 				bool detached = current is Component part && part.gameObject == null;

@@ -49,7 +49,8 @@ public class AnimalPrisonAndEndTests
 			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
 			MainCommandManager.IS_CONSOLE_LOCKED = locked;
 		}
-		Assert.True(MainManager.BuildingManager.BuildComponentsNest.Count > nests);
+		Assert.True(MainManager.BuildingManager.BuildComponentsNest.Count > nests, "no nest: hour " + NTTimeManager.GetHour() + ", " + string.Join("; ", AIAnimalManager.aiControllersAnimalNest.Select(c => c.State
+			+ " " + c.Creatures.Count(x => x.LinkedCreatureStatusController.IsImmobilized()) + "/" + c.Creatures.Count + " immobilized")));
 		Assert.Equal(7500, MainManager.BuildingManager.BuildComponentsNest.Last().ItemBuildComponent.PSIItem.ID);
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}

@@ -221,8 +221,9 @@ public class ColonyCareTests
 			// a goat left downed: the same order on it finishes it off (given again if the hunter left it for another need)
 			for (int tries = 0; tries < 3 && !goat.AnimalStatusController.IsDead(); tries++)
 			{
-				// a hunter that the goat downed: a colonist up takes the order
-				if (hunter.NpcStatusController.IsImmobilized() || hunter.NpcStatusController.IsDead()) { hunter = WorldFixture.ColonistUp(); SetCombatMode(hunter, true); }
+				// a hunter that the goat downed: a colonist up takes the order; one that left combat mode meanwhile is put back in it
+				if (hunter.NpcStatusController.IsImmobilized() || hunter.NpcStatusController.IsDead()) { hunter = WorldFixture.ColonistUp(); }
+				SetCombatMode(hunter, true);
 				attack = WorldFixture.JobEntry(hunter, goat.AnimalStatusController, null, NpcJobManager.NPCJOB_ICONTYPE.ATTACK_MELEE);
 				Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
 				attack.OnPointerClick(Click(PointerEventData.InputButton.Left));

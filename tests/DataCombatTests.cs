@@ -54,7 +54,9 @@ public class DataCombatTests
 	[Fact]
 	public void J34_StartPetDefendsFromThePetsPanelAndMayBeSentToABlock()
 	{
-		UITopPetSectionMainPanelScript row = MainManager.UIManager.UITopMainPanelScript.UITopPetPanelScript.UITopPetSectionMainPanelScripts.First(r => r.Animal != null);
+		// the start pet (a pet lured since may not trust the colony enough to defend), up and about
+		UITopPetSectionMainPanelScript row = MainManager.UIManager.UITopMainPanelScript.UITopPetPanelScript.UITopPetSectionMainPanelScripts.First(r => r.Animal != null && !r.Animal.IsInteractionBlocked()
+			&& AITameManager.GetNpcTrustActionByTrustActionType(r.Animal, AITameManager.TRUST_ACTION_TYPE.DEFEND_MODE, r.Animal.NTIdentity.OwnerID) != null);
 		Animal pet = row.Animal;
 		bool defending = pet.CreatureCombatController.IsInCombatState;
 		try

@@ -211,6 +211,8 @@ public class ThreatTests
 	public void J29_AttackOrderFromTheJobListWoundsARaider()
 	{
 		EnsureColonyBuilt();
+		// the colonists alive, fed and up by day (earlier tests' raids and game time may have left them down, hungry or asleep)
+		WorldFixture.ColonistUp();
 		// an earlier raid's controller may end in the same frames
 		HashSet<AIControllerNpcAttack> earlier = new HashSet<AIControllerNpcAttack>(AINpcManager.aiControllersAttack);
 		Console("aievent enemyattack 0");
@@ -225,10 +227,11 @@ public class ThreatTests
 		{
 			// the raid comes to the colony
 			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-			WorldFixture.RunFramesUntil(() => raid.State == AIControllerNpcAttack.STATE.ATTACK && Flat(raider.NpcMoveController.CurrentPosition, nearest().Npc.NpcMoveController.CurrentPosition) < 15f, 6000);
+			WorldFixture.WorkUntil(() => raid.State == AIControllerNpcAttack.STATE.ATTACK && Flat(raider.NpcMoveController.CurrentPosition, nearest().Npc.NpcMoveController.CurrentPosition) < 15f, 6000);
 			row = nearest();
 			npc = row.Npc;
-			Assert.True(Flat(raider.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 15f, "the raider stays away");
+			Assert.True(Flat(raider.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 15f, "the raider stays away: " + raid.State + " at " + raider.NpcMoveController.CurrentPosition + ", " + npc.CreatureControlInfo.FirstName + " at " + npc.NpcMoveController.CurrentPosition
+				+ ", hour " + NTTimeManager.GetHour() + ", immobilized " + raid.Npcs.Count(n => n.NpcStatusController.IsImmobilized()) + "/" + raid.Npcs.Count);
 
 			// the colonist in combat mode, selected from the bar, a right click on the raider: attack
 			row.ButtonActionCombatMode();

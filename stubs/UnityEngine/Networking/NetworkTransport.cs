@@ -220,7 +220,9 @@ namespace UnityEngine.Networking
 						Socket socket = l.AcceptSocket();
 						NetworkConnection conn = new NetworkConnection { address = ((IPEndPoint)socket.RemoteEndPoint).Address.ToString() };
 						conn.link = new SocketLink(socket);
-						// Joined before any of its packets, which are read only from now on.
+						// Its stream is open before it joins (the server sends on it at once); joined before any of its
+						// packets, which are read only from now on.
+						OpenStream(conn);
 						Enqueue(new Packet { To = conn, Run = () => NetworkServer.AddRemoteConnection(conn, l == listener) });
 						StartReading(conn);
 					}
@@ -257,16 +259,22 @@ namespace UnityEngine.Networking
 					Lost(conn, link);
 					return;
 				}
+				OpenStream(conn);
 				Enqueue(new Packet { To = conn, Bytes = SystemMessage(MsgType.Connect) });
 				StartReading(conn);
 			});
 		}
 
+		/// <summary>Makes conn's stream ready to send on; what arrives on it is read once StartReading runs.</summary>
+		private static void OpenStream(NetworkConnection conn)
+		{
+			conn.link.Socket.NoDelay = true;
+			conn.link.Stream = new NetworkStream(conn.link.Socket);
+		}
+
 		private static void StartReading(NetworkConnection conn)
 		{
 			SocketLink link = conn.link;
-			link.Socket.NoDelay = true;
-			link.Stream = new NetworkStream(link.Socket);
 			new Thread(() =>
 			{
 				try

@@ -149,10 +149,11 @@ public class DataBuildingTests
 		Assert.Equal("Make a radio call", make.JobSelectInfo.Msg);
 		make.OnPointerClick(Click(PointerEventData.InputButton.Left));
 		WorldFixture.RunFrames(3);
-		// the coins as they stand the frame before the call (colonists may haul other coins in meanwhile)
-		RunFast(() => { if (call.IsCallDone) { return true; } coins = TerrainZoneItems.GetCountOfItemValuesTotal(Settings.ITEMID_CURRENCY, NTSettings.MAIN_OWNER_ID); return false; }, 4000);
+		// the coins as they stand the frame before the call, counted wherever they lie or are carried: colonists haul earlier
+		// tests' coins into and between the zones meanwhile, and a haul may end in the call's own frame
+		RunFast(() => { if (call.IsCallDone) { return true; } coins = WorldFixture.Coins(); return false; }, 4000);
 		Assert.True(call.IsCallDone, "not called: " + npc.NpcJobController.CurrentJob);
-		Assert.Equal(coins - (int)(call.FullPrice * 100), TerrainZoneItems.GetCountOfItemValuesTotal(Settings.ITEMID_CURRENCY, NTSettings.MAIN_OWNER_ID));
+		Assert.Equal(coins - (int)(call.FullPrice * 100), WorldFixture.Coins());
 	}
 
 	[Fact]

@@ -238,11 +238,6 @@ public class TradeQuestTests
 		}
 	}
 
-	// the coins lying anywhere in the world (the reward is laid down beside the quest giver or in a trade zone)
-	static int CoinsLying() => MainManager.ItemContainerManager.itemContainers.Values
-		.Where(c => c != null && c.ItemSlot != null && c.ItemSlot.ItemUnit.Item != null && c.ItemSlot.ItemUnit.Item.PSIItem.ID == Settings.ITEMID_CURRENCY)
-		.Sum(c => c.ItemSlot.ItemUnit.Count);
-
 	[Fact]
 	public void J33_VisitorsQuestAcceptedFromQuestPanelShowsTasksAndIsCompletedWithStockpileWoodForItsCoinReward()
 	{
@@ -295,12 +290,12 @@ public class TradeQuestTests
 
 			// Complete: the wood is handed over (taken from the stockpile), the coins laid down, the quest gone
 			wood = TerrainZoneItems.GetCountOfItemValuesTotal(task.ItemID, NTSettings.MAIN_OWNER_ID);
-			int coins = CoinsLying();
+			int coins = WorldFixture.Coins();
 			quests.ButtonActionAccept();
 			WorldFixture.RunFramesUntil(() => !AIQuestManager.AIQuestControllers.Contains(quest), 50);
 			Assert.DoesNotContain(quest, AIQuestManager.AIQuestControllers);
 			Assert.Equal(wood - task.Count, TerrainZoneItems.GetCountOfItemValuesTotal(task.ItemID, NTSettings.MAIN_OWNER_ID));
-			Assert.Equal(coins + quest.CurrencyCount, CoinsLying());
+			Assert.Equal(coins + quest.CurrencyCount, WorldFixture.Coins());
 		}
 		finally
 		{

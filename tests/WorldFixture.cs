@@ -134,6 +134,14 @@ public class WorldFixture
 
 	public static void RunFrames(int frames) => RunFramesUntil(() => false, frames);
 
+	// Every coin of the world: the piles anywhere (a reward laid beside its giver or in a trade zone, a stockpile's) and the
+	// units the colonists carry, so a haul of earlier tests' coins, which only moves them, leaves the count as it was.
+	public static int Coins() => MainManager.ItemContainerManager.itemContainers.Values
+		.Where(c => c != null && c.ItemSlot != null && c.ItemSlot.ItemUnit.Item != null && c.ItemSlot.ItemUnit.Item.PSIItem.ID == Settings.ITEMID_CURRENCY)
+		.Sum(c => c.ItemSlot.ItemUnit.Count)
+		+ NpcManager.NpcsMainPlayer.Where(n => n.NpcItemUseController.ItemUnitTransport.Item != null && n.NpcItemUseController.ItemUnitTransport.Item.PSIItem.ID == Settings.ITEMID_CURRENCY)
+		.Sum(n => n.NpcItemUseController.ItemUnitTransport.Count);
+
 	// Frames at the speed a test set until the colonists' work is done; a night that falls meanwhile (game time follows
 	// the real clock, so a slow machine reaches it sooner) is run on to the morning with the console's ff, as ReadyColonists does.
 	// The limit is maxFrames frames and no less real time than they stand for (HeadlessPlayer.FrameSeconds each), so a fast

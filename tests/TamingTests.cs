@@ -93,7 +93,9 @@ public class TamingTests
 			WorldFixture.RunFramesUntil(() => NpcManager.Animals.Count > wild, 50);
 
 			// the herd's goats rise from the ground at the map's edge: the lure is valid once one stands; a herd that no path
-			// from its place reaches the cage (or none placed) is killed and another called
+			// from its place reaches the cage (or none placed) is killed and another called. A creature in the cage or its door
+			// refuses it too (the list's lure check meets the door first and names no animal in range); at the stopped speed it
+			// would stand there for good, so the game runs on until the door is clear
 			UINpcActionJobSelectSlotPanelScript lure = RightClickCage(cage, NpcJobManager.NPCJOB_ICONTYPE.LURE_ANIMAL);
 			for (int tries = 0; tries < 200 && lure != null && !lure.JobSelectInfo.IsValid; tries++)
 			{
@@ -102,13 +104,26 @@ public class TamingTests
 					WorldFixture.KillHerd(wild, null);
 					MainCommandManager.TryApplyCommand("aievent 75 0 0");
 				}
+				if (AITameManager.IsBuildComponentAnimalCageCloseCageBlocked(cage) != null) { Run(() => AITameManager.IsBuildComponentAnimalCageCloseCageBlocked(cage) == null, 1000); }
 				WorldFixture.RunFrames(5);
 				lure = RightClickCage(cage, NpcJobManager.NPCJOB_ICONTYPE.LURE_ANIMAL);
 			}
 			Assert.NotNull(lure);
 			Assert.True(lure.JobSelectInfo.IsValid, "lure refused: " + lure.JobSelectInfo.Msg + "; goats " + string.Join(",", NpcManager.Animals.Skip(wild).Select(a => a.transform.position + " dead " + a.AnimalStatusController.IsDead())));
-			JobList.ButtonActionSelectJob(lure, 0);
-			Run(() => cage.IsAnimalLocked, 8000);
+			// the colonist's call at the cage lures the nearest goat; a creature in the cage or its door as the call ends (a
+			// colonist or the pet that walks by) blocks it, and the call ends with no goat on its way: the order again, once the
+			// door is clear
+			for (int calls = 0; calls < 5 && !cage.IsAnimalLocked; calls++)
+			{
+				if (calls > 0)
+				{
+					Run(() => AITameManager.IsBuildComponentAnimalCageCloseCageBlocked(cage) == null, 1000);
+					lure = RightClickCage(cage, NpcJobManager.NPCJOB_ICONTYPE.LURE_ANIMAL);
+					Assert.True(lure != null && lure.JobSelectInfo.IsValid, "lure refused again: " + lure?.JobSelectInfo.Msg);
+				}
+				JobList.ButtonActionSelectJob(lure, 0);
+				Run(() => cage.IsAnimalLocked || (!cage.IsFeedSlotLocked() && !NpcManager.NpcsMainPlayer.Any(n => n.NpcJobController.CurrentJob is NpcJobBuildComponentAction job && job.Type == NpcJobBuildComponentAction.TYPE.LURE_ANIMAL)), 8000);
+			}
 			Assert.True(cage.IsAnimalLocked, "no goat locked in the cage; " + string.Join(",", NpcManager.NpcsMainPlayer.Select(n => n.NpcJobController.CurrentJob + "")));
 			goat = NTIdentityManager.GetObjectAs<Animal>(cage.AnimalLockedID);
 			Assert.Equal(55, goat.ItemCreature.PSIItem.ID);

@@ -225,9 +225,28 @@ public class ThreatTests
 		Npc npc = null;
 		try
 		{
-			// the raid comes to the colony
+			// the raid comes to the colony: the raider walks to one of the colony's buildings (the AI map point it picks at random)
+			// and waits there (its attack job's wait)
 			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-			WorldFixture.WorkUntil(() => raid.State == AIControllerNpcAttack.STATE.ATTACK && Flat(raider.NpcMoveController.CurrentPosition, nearest().Npc.NpcMoveController.CurrentPosition) < 15f, 6000);
+			System.Func<float> near = () => Flat(raider.NpcMoveController.CurrentPosition, nearest().Npc.NpcMoveController.CurrentPosition);
+			System.Func<bool> waits = () => raider.NpcJobController.CurrentJob is CreatureJobGoToTerrainBlock go && go.JobType == (byte)CreatureJobGoToTerrainBlock.JOBTYPE_NPC.ATTACKING
+				&& go.ProgressState == CreatureJobGoToTerrainBlock.PROGESSSTATE.WAIT;
+			WorldFixture.WorkUntil(() => raid.State == AIControllerNpcAttack.STATE.ATTACK && (near() < 15f || waits()), 6000);
+			// a building away from the colonists' work (earlier tests' buildings stand on their plots around the home): no colonist
+			// comes into the raider's sight, it waits there until the raid's time (900 game seconds, a night's fast run or slow
+			// frames use it up) ends the raid and it leaves the map. The nearest colonist is sent there: a right click on the
+			// raider's block, go there
+			if (raid.State == AIControllerNpcAttack.STATE.ATTACK && near() >= 15f)
+			{
+				UITopNpcSectionMainPanelScript walker = nearest();
+				walker.ButtonActionNpcName();
+				MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(walker.Npc, raider.NpcMoveController.GetCurrentTerrainBlock(), null, null, null, null);
+				UINpcActionJobSelectSlotPanelScript goThere = Part<List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts")
+					.FirstOrDefault(slot => slot.gameObject.activeSelf && slot.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.GO_THERE);
+				Assert.True(goThere != null && goThere.JobSelectInfo.IsValid, "no go-there order for " + walker.Npc.CreatureControlInfo.FirstName + " to the raider at " + raider.NpcMoveController.CurrentPosition + "; " + WorldFixture.Colonists);
+				MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript.ButtonActionSelectJob(goThere, 0);
+				WorldFixture.WorkUntil(() => raid.State != AIControllerNpcAttack.STATE.ATTACK || near() < 15f, 3000);
+			}
 			row = nearest();
 			npc = row.Npc;
 			Assert.True(Flat(raider.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 15f, "the raider stays away: " + raid.State + " at " + raider.NpcMoveController.CurrentPosition + ", " + npc.CreatureControlInfo.FirstName + " at " + npc.NpcMoveController.CurrentPosition

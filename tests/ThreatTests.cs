@@ -238,12 +238,8 @@ public class ThreatTests
 			// raider's block, go there
 			if (raid.State == AIControllerNpcAttack.STATE.ATTACK && near() >= 15f)
 			{
-				UITopNpcSectionMainPanelScript walker = nearest();
-				walker.ButtonActionNpcName();
-				MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(walker.Npc, raider.NpcMoveController.GetCurrentTerrainBlock(), null, null, null, null);
-				UINpcActionJobSelectSlotPanelScript goThere = Part<List<UINpcActionJobSelectSlotPanelScript>>(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript, "uiNpcActionJobSelectSlotPanelScripts")
-					.FirstOrDefault(slot => slot.gameObject.activeSelf && slot.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.GO_THERE);
-				Assert.True(goThere != null && goThere.JobSelectInfo.IsValid, "no go-there order for " + walker.Npc.CreatureControlInfo.FirstName + " to the raider at " + raider.NpcMoveController.CurrentPosition + "; " + WorldFixture.Colonists);
+				UINpcActionJobSelectSlotPanelScript goThere = WorldFixture.JobEntry(nearest().Npc, null, null, NpcJobManager.NPCJOB_ICONTYPE.GO_THERE, raider.NpcMoveController.GetCurrentTerrainBlock());
+				Assert.True(goThere.JobSelectInfo.IsValid, goThere.JobSelectInfo.Msg);
 				MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript.ButtonActionSelectJob(goThere, 0);
 				WorldFixture.WorkUntil(() => raid.State != AIControllerNpcAttack.STATE.ATTACK || near() < 15f, 3000);
 			}

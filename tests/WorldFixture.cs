@@ -225,8 +225,8 @@ public class WorldFixture
 	}
 
 	// the colonist selected from its row, its job list on a target (a right click on a building: its build component; on a
-	// creature: its status)
-	public static UINpcActionJobSelectSlotPanelScript JobEntry(Npc npc, StatusController status, BuildComponent building, NpcJobManager.NPCJOB_ICONTYPE icon)
+	// creature: its status; on the ground: its block)
+	public static UINpcActionJobSelectSlotPanelScript JobEntry(Npc npc, StatusController status, BuildComponent building, NpcJobManager.NPCJOB_ICONTYPE icon, TerrainBlock block = null)
 	{
 		MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts.First(r => r.Npc == npc).ButtonActionNpcName();
 		List<UINpcActionJobSelectSlotPanelScript> slots = (List<UINpcActionJobSelectSlotPanelScript>)typeof(UINpcActionJobSelectPanelScript).GetField("uiNpcActionJobSelectSlotPanelScripts", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript);
@@ -235,7 +235,7 @@ public class WorldFixture
 		for (int tries = 0; tries < 50 && slot == null; tries++)
 		{
 			if (tries > 0) { RunFrames(5); }
-			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, null, status, building, null, null);
+			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, block, status, building, null, null);
 			slot = slots.FirstOrDefault(s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == icon);
 		}
 		Assert.True(slot != null, icon + " not offered: " + string.Join(",", slots.Where(s => s.gameObject.activeSelf).Select(s => s.JobSelectInfo.JobInfo.NpcJobIconType + ":" + s.JobSelectInfo.IsValid + ":" + s.JobSelectInfo.Msg)) + "; " + WorldFixture.Colonists);

@@ -521,6 +521,8 @@ public static class SceneBuilder
 		{ "UISquadMenuPanelScript.uiSquadSlots", 6 },
 		// the space program's crew seats: every seat must be filled for the launch
 		{ "SPNpcsInfo.SPNpcSlots", 2 },
+		// the build data's one bed is a single bed: one sleeper's slot (a double bed has two, IsDoubleBed)
+		{ "BuildComponentBed.BedSlots", 1 },
 	};
 
 	// The designer's points by holder and field: a roof side's connector heights (left, middle, right) by side type,

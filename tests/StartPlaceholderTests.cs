@@ -48,6 +48,16 @@ public class StartPlaceholderTests
 		}
 	}
 
+	// The build data's one bed is a single bed: one slot, so the game gives a second colonist no place in a bed that is taken.
+	[Fact]
+	public void J20_BedTakesOneSleeperAndASecondColonistIsNotGivenIt()
+	{
+		BuildComponentBed bed = WorldFixture.PlaceAndBuild<BuildComponentBed>(4000, () => MainManager.BuildingManager.BuildComponentsBed.Count);
+		Assert.Single(bed.BedSlots);
+		bed.LinkNpcAutoServer(NpcManager.NpcsMainPlayer[0], 0, BuildComponentBed.AUTO_ASSIGN_TYPE.SELF);
+		Assert.Null(AIF.SearchFreeBedNpcSlotOfBed(bed, NpcManager.NpcsMainPlayer[1]));
+	}
+
 	// A stored producible item updates the production panel's entries (AIItemProductionManager's late update) without an exception.
 	[Fact]
 	public void J22_StoredItemUpdatesTheProductionPanelWithoutException()

@@ -340,9 +340,9 @@ public static class SceneBuilder
 		if (element.Assembly == GAME && list && element.Name.EndsWith("HitListener") && typeof(Component).IsAssignableFrom(element) && !element.IsAbstract)
 		{
 			IList listeners = f.FieldType.IsArray ? (IList)new List<Component>() : (IList)Activator.CreateInstance(f.FieldType);
-			// a building's colliders are its model's, which no field names: a blank building has one (a unit box), so a
-			// right click finds it (its status controller's listener)
-			if (holder.GetType().Name == "BuildComponentStatusController" && host.GetComponentsInChildren<Collider>(true).Length == 0) { AsInPrefab(host.AddComponent<MeshCollider>()); }
+			// a building's colliders are its model's, which no field names: a blank building, and its blueprint, has one (a unit
+			// box), so a click finds it (its status controller's listener)
+			if (holder.GetType().Name.StartsWith("BuildComponentStatusController") && host.GetComponentsInChildren<Collider>(true).Length == 0) { AsInPrefab(host.AddComponent<MeshCollider>()); }
 			foreach (Collider collider in host.GetComponentsInChildren<Collider>(true))
 			{
 				Component listener = collider.gameObject.AddComponent(element);

@@ -295,6 +295,8 @@ public static class SceneBuilder
 				int length = DESIGNER_LIST_LENGTHS.TryGetValue(t.Name + "." + f.Name, out int designerLength) ? designerLength : DESIGNER_LIST_LENGTH;
 				object value = IsOwnPanel(target, f.FieldType) ? NewInstance(f.FieldType, level) : OnHolder(target, f, level) ?? ValueFor(f.FieldType, depth, level, f.Name, length);
 				if (value != null) { f.SetValue(target, value); }
+				// a menu that its holder is moved into (the settings window's in-game and main menus) is an object of its own, beside the holder
+				if (value is Transform menu && f.Name.EndsWith("Menu")) { menu.SetParent(owner.transform.parent, false); }
 				if (value is MeshCollider top && Array.IndexOf(FLOOR_COLLIDERS, t.Name + "." + f.Name) >= 0) { top.sharedMesh = ZoneTileQuad(1f); }
 				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer)) { SetDesignerValue(panel, designer.field, designer.value); }
 				if (value is Transform content && f.Name.StartsWith("Content") && DESIGNER_LEADING_CHILDREN.TryGetValue(t.Name, out int leading))

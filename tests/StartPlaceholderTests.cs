@@ -85,6 +85,54 @@ public class StartPlaceholderTests
 		}
 	}
 
+	// The top bar's settings button opens the settings in the in-game menu (the window moves into it, out of its own parts).
+	[Fact]
+	public void J03_IngameSettingsOpenInTheIngameMenu()
+	{
+		UITopSettingsPanelScript settings = MainManager.UIManager.UITopMainPanelScript.UITopSettingsPanelScript;
+		try
+		{
+			MainManager.UIManager.UITopMainPanelScript.ButtonActionInagmeSettingsPanel();
+			Assert.True(settings.uiShiftHider.IS_ACTIVE);
+			Assert.Same(settings.ParentIngameMenu, settings.transform.parent);
+		}
+		finally { MainManager.UIManager.UITopMainPanelScript.ButtonActionCloseAll(); }
+	}
+
+	// Fire1 with the mouse over a bed's blueprint opens its blueprint panel: a blueprint is hit as its building is.
+	[Fact]
+	public void J14_Fire1OverABedsBlueprintOpensItsPanel()
+	{
+		BuildComponentPre[] before = MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.ToArray();
+		WorldFixture.Place(4000);
+		BuildComponentPre pre = MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Except(before).Single();
+		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;
+		(Vector3 position, Quaternion rotation) pose = (move.transform.position, move.transform.rotation);
+		Vector3 mouse = Input.mousePosition;
+		bool allowed = UIGameClickAllowedPanel.IS_ON;
+		try
+		{
+			MainManager.ModeChangeManager.SetModeNull();
+			Vector3 at = pre.transform.position;
+			move.JumpToPositionInstant(at, move.transform.rotation);
+			WorldFixture.RunFrames(3);
+			Assert.True(InputScript.RunLine(FormattableString.Invariant($"point {at.x} {at.y + 0.3f} {at.z}")));
+			Assert.True(InputScript.RunLine("click UIGameClickAllowedPanel.OnPointerEnter MainManager.UIManager.pointerEventData"));
+			Assert.True(InputScript.RunLine("press Fire1"));
+			WorldFixture.RunFrames(3);
+			Assert.Same(pre, MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPreInfoPanelScript.buildComponentPre);
+		}
+		finally
+		{
+			MainManager.MainPlayer.PlayerBuildController.DestroyBuildComponentsInfoTotal.ExecuteOnOneBuildComponentPre(pre);
+			MainManager.ModeChangeManager.SetModeNull();
+			UIGameClickAllowedPanel.IS_ON = allowed;
+			Input.SetMousePosition(mouse);
+			move.JumpToPositionInstant(pose.position, pose.rotation);
+			WorldFixture.RunFrames(2);
+		}
+	}
+
 	// The top bar's temperature slot is open and shows the weather's temperature.
 	[Fact]
 	public void J36_TopBarShowsTheTemperature()

@@ -21,22 +21,27 @@ public class StartPlaceholderTests
 		// no slot holds a blank stand-in (a colonist with no bed is given the new one by the game)
 		Assert.All(bed.BedSlots, slot => Assert.True(slot.ReferencedNpc == null || NpcManager.NpcsMainPlayer.Contains(slot.ReferencedNpc), slot.ReferencedNpc + ""));
 
+		Fire1Over(bed.transform.position, () => Assert.Same(bed, MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.BuildComponent));
+	}
+
+	// Fire1 with the mouse over a world object (the build mode left, as the build menu's close does, which blocks the clicks on
+	// the world while it is on), then the check of the panel it opened
+	static void Fire1Over(Vector3 at, Action opened)
+	{
 		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;
 		(Vector3 position, Quaternion rotation) pose = (move.transform.position, move.transform.rotation);
 		Vector3 mouse = Input.mousePosition;
 		bool allowed = UIGameClickAllowedPanel.IS_ON;
 		try
 		{
-			// the build mode left (as the build menu's close does), which blocks the clicks on the world while it is on
 			MainManager.ModeChangeManager.SetModeNull();
-			Vector3 at = bed.transform.position;
 			move.JumpToPositionInstant(at, move.transform.rotation);
 			WorldFixture.RunFrames(3);
 			Assert.True(InputScript.RunLine(FormattableString.Invariant($"point {at.x} {at.y + 0.3f} {at.z}")));
 			Assert.True(InputScript.RunLine("click UIGameClickAllowedPanel.OnPointerEnter MainManager.UIManager.pointerEventData"));
 			Assert.True(InputScript.RunLine("press Fire1"));
 			WorldFixture.RunFrames(3);
-			Assert.Same(bed, MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPanelScript.BuildComponent);
+			opened();
 		}
 		finally
 		{
@@ -106,31 +111,8 @@ public class StartPlaceholderTests
 		BuildComponentPre[] before = MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.ToArray();
 		WorldFixture.Place(4000);
 		BuildComponentPre pre = MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Except(before).Single();
-		PlayerMoveController move = MainManager.MainPlayer.PlayerMoveController;
-		(Vector3 position, Quaternion rotation) pose = (move.transform.position, move.transform.rotation);
-		Vector3 mouse = Input.mousePosition;
-		bool allowed = UIGameClickAllowedPanel.IS_ON;
-		try
-		{
-			MainManager.ModeChangeManager.SetModeNull();
-			Vector3 at = pre.transform.position;
-			move.JumpToPositionInstant(at, move.transform.rotation);
-			WorldFixture.RunFrames(3);
-			Assert.True(InputScript.RunLine(FormattableString.Invariant($"point {at.x} {at.y + 0.3f} {at.z}")));
-			Assert.True(InputScript.RunLine("click UIGameClickAllowedPanel.OnPointerEnter MainManager.UIManager.pointerEventData"));
-			Assert.True(InputScript.RunLine("press Fire1"));
-			WorldFixture.RunFrames(3);
-			Assert.Same(pre, MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPreInfoPanelScript.buildComponentPre);
-		}
-		finally
-		{
-			MainManager.MainPlayer.PlayerBuildController.DestroyBuildComponentsInfoTotal.ExecuteOnOneBuildComponentPre(pre);
-			MainManager.ModeChangeManager.SetModeNull();
-			UIGameClickAllowedPanel.IS_ON = allowed;
-			Input.SetMousePosition(mouse);
-			move.JumpToPositionInstant(pose.position, pose.rotation);
-			WorldFixture.RunFrames(2);
-		}
+		try { Fire1Over(pre.transform.position, () => Assert.Same(pre, MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildComponentPreInfoPanelScript.buildComponentPre)); }
+		finally { MainManager.MainPlayer.PlayerBuildController.DestroyBuildComponentsInfoTotal.ExecuteOnOneBuildComponentPre(pre); }
 	}
 
 	// The top bar's temperature slot is open and shows the weather's temperature.

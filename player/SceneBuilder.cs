@@ -581,14 +581,15 @@ public static class SceneBuilder
 		if (field != null) { field.SetValue(target, converted); } else { property.SetValue(target, converted); }
 	}
 
-	// A UI panel that a panel holds is that holder's own object, unless a manager (a scene part that is not a
-	// UI script) holds that kind too: then all share the scene's one instance; a panel that holds one of the
-	// panels it is part of holds that one.
+	// A UI panel that a panel holds, or a data container inside a panel holds (a statistics section's title row), is that
+	// holder's own object, unless a manager (a scene part that is not a UI script) holds that kind too: then all share the
+	// scene's one instance; a panel that holds one of the panels it is part of holds that one.
 	static HashSet<Type> managerHeldPanels;
 
 	static bool IsOwnPanel(object holder, Type type)
 	{
-		if (!IsUIScript(holder.GetType()) || !IsUIScript(type) || type.IsAbstract || building.Contains(type)) { return false; }
+		bool inPanel = IsUIScript(holder.GetType()) || !(holder is Component) && owner != null && Array.Exists(owner.GetComponents<Component>(), c => IsUIScript(c.GetType()));
+		if (!inPanel || !IsUIScript(type) || type.IsAbstract || building.Contains(type)) { return false; }
 		if (managerHeldPanels == null)
 		{
 			managerHeldPanels = new HashSet<Type>();

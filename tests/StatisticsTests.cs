@@ -1,4 +1,6 @@
 // J38: counts of the main player go into the running totals, which the debounced save writes to statistics.json.
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -49,6 +51,42 @@ public class StatisticsTests
 			if (existed) { AIStatisticsManager.AddAIPlayerStatisticCreature(total, ANIMAL_ID, -1, -2); }
 			else { total.CreatureStatistics.Remove(ANIMAL_ID); }
 			SaveAndLoadManager.SaveStatistics();
+		}
+	}
+}
+
+// J38 in the world: the statistics panel, opened from the top bar, shows each section's totals in that section's own title row.
+[Collection(WorldCollection.NAME)]
+public class StatisticsPanelTests
+{
+	const int ANIMAL_ID = 25;
+
+	public StatisticsPanelTests(WorldFixture world) { }
+
+	static string TitleTotal(UITopStatisticsWorldPanelScript panel, string section) =>
+		((UITopStatisticsWorldPanelScript.UITextContainer)typeof(UITopStatisticsWorldPanelScript).GetField(section, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel)).uiTextTitle.Texts[2].text;
+
+	[Fact]
+	public void SectionTotalsShowTheirOwnCounts()
+	{
+		UITopMainPanelScript top = MainManager.UIManager.UITopMainPanelScript;
+		AIPlayerStatistic total = AIStatisticsManager.AIPlayerStatisticTotal;
+		bool existed = total.CreatureStatistics.ContainsKey(ANIMAL_ID);
+		AIStatisticsManager.AddAIPlayerStatisticCreature(total, ANIMAL_ID, 0, 1);
+		top.ButtonActionStatisticsPanel();
+		try
+		{
+			WorldFixture.RunFrames(2);
+			Assert.True(top.UITopStatisticsPanelScript.uiShiftHider.IS_ACTIVE);
+			UITopStatisticsWorldPanelScript panel = top.UITopStatisticsPanelScript.UITopStatisticsWorldPanelScript;
+			Assert.Equal(total.CreatureStatistics.Values.Sum(c => c.KilledCount).ToString(), TitleTotal(panel, "uiTextContainerPlayerTotalCreatures"));
+			Assert.Equal(total.ItemTradeStatistics.Values.Sum(t => t.BarterSold).ToString(), TitleTotal(panel, "uiTextContainerPlayerTotalTrade"));
+		}
+		finally
+		{
+			top.ButtonActionStatisticsPanel();
+			if (existed) { AIStatisticsManager.AddAIPlayerStatisticCreature(total, ANIMAL_ID, 0, -1); }
+			else { total.CreatureStatistics.Remove(ANIMAL_ID); }
 		}
 	}
 }

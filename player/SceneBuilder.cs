@@ -298,6 +298,7 @@ public static class SceneBuilder
 				// a menu that its holder is moved into (the settings window's in-game and main menus) is an object of its own, beside the holder
 				if (value is Transform menu && f.Name.EndsWith("Menu")) { menu.SetParent(owner.transform.parent, false); }
 				if (value is MeshCollider top && Array.IndexOf(FLOOR_COLLIDERS, t.Name + "." + f.Name) >= 0) { top.sharedMesh = ZoneTileQuad(1f); }
+				if (value is Transform point && host != null && Array.Find(host.GetComponents<Component>(), c => DESIGNER_AIM_POINTS.ContainsKey(c.GetType().Name + "." + t.Name + "." + f.Name)) is Component aimed) { point.localPosition = DESIGNER_AIM_POINTS[aimed.GetType().Name + "." + t.Name + "." + f.Name]; }
 				if (value is Component panel && DESIGNER_VALUES.TryGetValue(t.Name + "." + f.Name, out var designer)) { SetDesignerValue(panel, designer.field, designer.value); }
 				if (value is Transform content && f.Name.StartsWith("Content") && DESIGNER_LEADING_CHILDREN.TryGetValue(t.Name, out int leading))
 				{
@@ -532,6 +533,13 @@ public static class SceneBuilder
 	static readonly Dictionary<string, Vector3Int[]> DESIGNER_POINTS = new Dictionary<string, Vector3Int[]>
 	{
 		{ "BuildRoofManager.SIDETILETYPE_CONNECTORPOINTS", new[] { new Vector3Int(0, 0, 0), new Vector3Int(0, 1, 2), new Vector3Int(0, 1, 2), new Vector3Int(2, 1, 0), new Vector3Int(2, 2, 2), new Vector3Int(0, 0, 0) } },
+	};
+
+	// The designer's aim points by world prefab's kind, holder and field: a turret's muzzle at its gun's height, as its eye (turrets.json's AimPosition), so its
+	// shots and view pass over what lies on the ground (an item, a downed colonist) to a raider's feet
+	static readonly Dictionary<string, Vector3> DESIGNER_AIM_POINTS = new Dictionary<string, Vector3>
+	{
+		{ "BuildComponentTurret.TBulletOutput.TransformOutput", new Vector3(0f, 1.5f, 0f) },
 	};
 
 	// A zone tile's mesh (the roof zone over a room's walls, which the mouse points at to lay a roof) is the designer's

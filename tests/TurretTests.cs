@@ -1,5 +1,6 @@
 // J29: a turret picked from the build menu's Defence tab, placed on the test's plot and built (the instant-build setting
-// stands in for the colonists' work), takes a raider within its range as its target (a plant between them hides nothing), shoots it and wounds it.
+// stands in for the colonists' work), takes a raider within its range as its target (a plant between them hides nothing), shoots it and wounds it
+// while he walks on (nothing holds him).
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -109,9 +110,12 @@ public class TurretTests
 			// the turret takes it as its target, aims and fires; its bullets wound the raider
 			WorldFixture.RunFramesUntil(() => turret.BCCombatController.StatusControllerTarget == raider.NpcStatusController, 300);
 			Assert.Same(raider.NpcStatusController, turret.BCCombatController.StatusControllerTarget);
-			// the raider held where he was set down (his walk stopped each frame, as a command stops it), so he stays in range on a slow machine
-			WorldFixture.RunFramesUntil(() => { raider.NpcJobController.SetNewNpcJob(null, JobBase.JOB_FINISHREASON_PLAYERCOMMAND); return wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(); }, 600);
-			Assert.True(wounds() > before || raider.NpcStatusController.CurrentHealth < health || raider.NpcStatusController.IsDead(), "the raider was not hit: health " + health + " -> " + raider.NpcStatusController.CurrentHealth
+			// the raider walks on as he would (to a colony building); the wait ends when the turret has hit him (his last hitter) or he
+			// has walked out of its range
+			float range = turret.BCCombatController.CombatViewController.ViewRange;
+			WorldFixture.RunFramesUntil(() => raider.NpcStatusController.NTIdentityIDLastHit == turret.NTIdentity.ID
+				|| Vector3.Distance(raider.transform.position, turret.transform.position) > range + 1f, 3000);
+			Assert.True(raider.NpcStatusController.NTIdentityIDLastHit == turret.NTIdentity.ID && wounds() > before, "the raider was not hit by the turret: health " + health + " -> " + raider.NpcStatusController.CurrentHealth
 				+ ", " + Vector3.Distance(raider.transform.position, turret.transform.position) + " blocks from the turret, its target " + turret.BCCombatController.StatusControllerTarget);
 		}
 		finally

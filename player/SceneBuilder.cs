@@ -456,6 +456,10 @@ public static class SceneBuilder
 			+ "\"RoofTileSidePartR\":{\"SideTileType\":3,\"RotationType\":270},\"RoofTileSidePartL\":{\"SideTileType\":4,\"RotationType\":90}}" },
 		// a battlement takes no block of the footprint: BuildBattlementsManager lists it on its own block and the one below
 		{ "BuildComponentPreBattlement.TerrainBlockBuildInfo", "{}" },
+		// a fence takes its block (no step: colonists walk round it); its block is a fence joint, which a fence door beside it needs
+		{ "BuildComponentPreFence.TerrainBlockBuildInfo", "{\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":16}]}" },
+		// a fence door hangs in a fence's line on the fence in front of it (turned with Q): it blocks no block, as a door, passed by its pass mask
+		{ "BuildComponentPreFenceDoor.TerrainBlockBuildInfo", "{\"IsRotateEnabled\":true,\"TerrainBlockConnectorInfos\":[{\"TerrainBlockConnectorIndex\":{\"x\":0,\"y\":0,\"z\":0},\"ConnectorType\":17}]}" },
 		// a fallen tree's trunk lies on the block above its ground block; colonists cut it from the ground in front of it
 		{ "TerrainTree.TerrainBlockBuildInfoFallen", "{\"TerrainBlocksBlocked\":[{\"x\":0,\"y\":0,\"z\":0}],\"TerrainBlocksNpcJob\":[{\"x\":0,\"y\":-1,\"z\":-1}],\"TerrainDirectionNpcJob\":[{\"x\":0,\"y\":0,\"z\":1}]}" },
 		{ "BuildComponentPrePowerCable.TerrainBlockBuildInfo", "{\"TerrainBlocksNpcBuild\":[{\"x\":1,\"y\":0,\"z\":0},{\"x\":-1,\"y\":0,\"z\":0},{\"x\":0,\"y\":0,\"z\":1},{\"x\":0,\"y\":0,\"z\":-1}],"

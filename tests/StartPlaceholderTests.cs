@@ -71,6 +71,64 @@ public class StartPlaceholderTests
 		MainManager.UIManager.UIItemProductionPanelScript.TryUpdateEntryFromTerrainZoneChange(NTSettings.MAIN_OWNER_ID, stone);
 	}
 
+	// A built fence takes its block (no step, and the ground under it is walked round); a fence door beside it, turned with Q onto
+	// the fence, is a door: the ground under it is walked through by the door's pass mask.
+	[Fact]
+	public void J15_FenceBlocksItsBlockAndItsDoorTurnedWithQIsPassedAsADoor()
+	{
+		WorldFixture.ReadyColonists(1000, 30);
+		Plot plot = WorldFixture.Plot;
+		PlayerBuildController build = MainManager.MainPlayer.PlayerBuildController;
+		PressPlaneController press = MainManager.MainPlayer.PressPlaneController;
+		UIBuildMenuPanelScript menu = MainManager.UIManager.UIMainActionMenusPanelScript.UIBuildMenuPanelScript;
+		var fences = (System.Collections.Generic.List<UIBuildSelectSlotPanelScript>)typeof(UIBuildMenuTabConstructionPanelScript)
+			.GetField("uiSelectButtonsFences", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(menu.UIBuildMenuTabConstructionPanelScript);
+		int blueprints = MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count;
+		bool allowed = UIGameClickAllowedPanel.IS_ON;
+		try
+		{
+			// build menu, construction tab, the fences' slots; the mouse above the horizon (a hover over the world would set the
+			// blocks again), the blocks set as its drag sets them
+			UIGameClickAllowedPanel.IS_ON = true;
+			Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
+			MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetBuildMenu();
+			menu.ButtonActionBuildComponentsConstruction();
+			menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFences(fences[0]);
+			press.TerrainBlockStart = plot.Above(3, 3);
+			press.TerrainBlockEnd = plot.Above(4, 3);
+			WorldFixture.RunFrames(2);
+			build.OnFire1Down();
+			build.OnFire1Up();
+			// the fence door west of the fence: unturned it would hang on the block north of it
+			menu.UIBuildMenuTabConstructionPanelScript.ButtonActionFences(fences[1]);
+			press.TerrainBlockStart = press.TerrainBlockEnd = plot.Above(2, 3);
+			WorldFixture.RunFrames(2);
+			Assert.True(InputScript.RunLine("press Q"));
+			WorldFixture.RunFrames(2);
+			Assert.Equal(BuildComponentBase.ROATATION_TYPE.DEG_90, build.BuildFurnitureInfoTotal.RotationType);
+			build.OnFire1Down();
+			build.OnFire1Up();
+			WorldFixture.RunFrames(3);
+			Assert.Equal(blueprints + 3, MainManager.BuildingManager.BuildPreManager.BuildComponentsPre.Count);
+		}
+		finally
+		{
+			menu.ButtonActionClose();
+			UIGameClickAllowedPanel.IS_ON = allowed;
+		}
+		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
+		try { WorldFixture.WorkUntil(() => MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentFenceDoor>(plot.Above(2, 3)) != null, 6000); }
+		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); WorldFixture.RunFrames(2); }
+		BuildComponentFenceDoor door = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentFenceDoor>(plot.Above(2, 3));
+		Assert.True(door != null, "no fence door; " + WorldFixture.Colonists);
+		Assert.NotNull(MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentFence>(plot.Above(3, 3)));
+		Assert.False(plot.Above(3, 3).IsWalkable);
+		Assert.Null(plot.Ground(3, 3).TerrainNavLevel);
+		Assert.Same(plot.Ground(2, 3), door.TerrainBlockDoorTrigger);
+		Assert.True(door.TerrainBlockDoorTrigger.TerrainNavLevel.IsTPNL);
+		Assert.Equal(door.TPNL, door.TerrainBlockDoorTrigger.TerrainNavLevel.TPNL);
+	}
+
 	// The move speed's slider takes the setting's range: 30 set through it is the setting.
 	[Fact]
 	public void J03_MoveSpeedSliderSetsASpeedAboveOne()

@@ -102,11 +102,13 @@ public class TurretTests
 			WorldFixture.RunFrames(3);
 			Assert.Equal(attacks + 1, AINpcManager.aiControllersAttack.Count);
 			raider = AINpcManager.aiControllersAttack.Last().Npcs[0];
+			// the game's normal speed, a game second a real one (the fast speed's frames of a slow machine let a raider walk out of range in two or three)
+			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
+			WorldFixture.RunFramesUntil(() => NTTimeManager.CurrentSpeedMode == NTTimeManager.SPEEDMODE.PLAY, 100);
 			Assert.True(SetDownBehindAPlant(raider, turret), "no block around the turret behind a plant in its sight");
 			float health = raider.NpcStatusController.CurrentHealth;
 			System.Func<int> wounds = () => raider.NpcStatusController.SEs.Values.OfType<SEInjury>().Count();
 			int before = wounds();
-			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 			// the turret takes it as its target, aims and fires; its bullets wound the raider
 			WorldFixture.RunFramesUntil(() => turret.BCCombatController.StatusControllerTarget == raider.NpcStatusController, 300);
 			Assert.Same(raider.NpcStatusController, turret.BCCombatController.StatusControllerTarget);

@@ -271,6 +271,8 @@ public class ColonyTests
 		WorldFixture.RunFrames(5);
 		Assert.Equal(0f, bench.NTProgressController.GetProgressValue01());
 		Assert.NotSame(crafting, crafter.NpcJobController.CurrentJob);
+		// the bench's panel opened again (the player's selection may have moved on while the game ran)
+		MainManager.MainPlayer.PlayerBuildComponentController.SetBuildComponent(bench);
 		rows[0].ButtonActionDelete();
 		WorldFixture.RunFrames(5);
 		Assert.Empty(craft.CraftJobs);

@@ -243,7 +243,6 @@ public class TradeQuestTests
 	{
 		TerrainZoneItems stockpile = Stockpile();
 		TerrainBlock pile = stockpile.TerrainBlockZoneAreaDict.Keys.First();
-		Vector3Int p = TF.TerrainBlockTopBlock(pile).TerrainBlockIndex;
 		NTTimeManager.SPEEDMODE speed = NTTimeManager.CurrentSpeedMode;
 		UIQuestMainPanelScript quests = MainManager.UIManager.UIQuestMainPanelScript;
 		Npc npc = null;
@@ -282,7 +281,9 @@ public class TradeQuestTests
 				WorldFixture.RunFrames(5);
 				Assert.Contains(quest, AIQuestManager.AIQuestControllers);
 				Assert.Equal(AIQuestController.COMPLETE_STATE.NULL, quest.CompleteState);
-				// the task: the wood brought into the stockpile (the console's item command)
+				// the task: the wood brought into the stockpile (the console's item command) on a free block of it (the colonists haul
+				// what earlier tests left lying into the new stockpile; beside a taken block the command may lay it outside)
+				Vector3Int p = TF.TerrainBlockTopBlock(stockpile.TerrainBlockZoneAreaDict.Keys.FirstOrDefault(k => ItemCreator.IsTerrainBlockValidForItem(k, NTSettings.MAIN_OWNER_ID)) ?? pile).TerrainBlockIndex;
 				Console("item " + task.ItemID + " " + (task.Count - wood) + " " + p.x + " " + p.y + " " + p.z);
 			}
 			WorldFixture.WorkUntil(() => quest.CompleteState == AIQuestController.COMPLETE_STATE.COMPLETED, 1000);

@@ -53,6 +53,15 @@ public class AnimalPrisonAndEndTests
 			+ " " + c.Creatures.Count(x => x.LinkedCreatureStatusController.IsImmobilized()) + "/" + c.Creatures.Count + " immobilized")));
 		Assert.Equal(7500, MainManager.BuildingManager.BuildComponentsNest.Last().ItemBuildComponent.PSIItem.ID);
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+		// the nest events' rabbits killed (as KillHerd kills a herd's) and the nest taken down: they defend it and fought the
+		// colonists of the later tests (one dead, one down in J36's wait)
+		foreach (Creature rabbit in AIAnimalManager.aiControllersAnimalNest.SelectMany(c => c.Creatures).Where(c => !Creature.TryGetStatusControllerOfCreature(c).IsDead()).ToList())
+		{
+			typeof(StatusManager).GetMethod("KillCreatureServer", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { Creature.TryGetStatusControllerOfCreature(rabbit), -1, StatusManager.KILLTYPE.DEFAULT });
+		}
+		MainManager.BuildingManager.DestroyBuildComponentWithOutCheck(MainManager.BuildingManager.BuildComponentsNest.Last(), NTTimeManager.NTTimeGame, null);
+		WorldFixture.RunFrames(3);
+		Assert.Empty(AIAnimalManager.aiControllersAnimalNest);
 	}
 
 	static T Part<T>(object panel, string field) => (T)panel.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(panel);

@@ -203,9 +203,11 @@ public class WorldFixture
 
 	// Berries laid at the home square's corner (the console's item) when a colonist is hungry: the start's food runs out
 	// within the game days that the earlier tests ran, and a hungry colonist leaves his work or starves. A colonist that an
-	// earlier test's raid or fight killed is brought back with the console's alive: the world's tests need all three.
+	// earlier test's raid or fight killed is brought back with the console's alive, and a breakdown (low mood, a quarrel, the
+	// J30 test's) ends as its event ends: the world's tests need all three.
 	static void Feed()
 	{
+		foreach (AIEventColonistBreakDown breakdown in AIEventManager.AIEvents.OfType<AIEventColonistBreakDown>().ToList()) { AIEventManager.NT_TryAIEventRemoveServer(breakdown.EventID, AIEvent.REMOVE_REASON.ENDED); }
 		Vector2Int start = NpcMainManager.GetMainPlayerStartPosition();
 		Vector3Int at = new Plot(start.x - Plot.SIZE / 2, start.y - Plot.SIZE / 2, 0).Above(0, 0).TerrainBlockIndex;
 		MainCommandManager.TryApplyCommand("uc1234");

@@ -55,8 +55,9 @@ public class ColonyCareTests
 		// herbal medicine on the test's plot (the host drops console commands while it still finishes loading the world)
 		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
 		WorldFixture.ReadyColonists(1400, 5);
-		// the patient: a colonist with nothing to treat yet (an earlier raid may have wounded one); all three up (no one asleep)
-		RunFast(() => NpcManager.NpcsMainPlayer.Any(n => !n.NpcStatusController.IsToMedicate()) && NpcManager.NpcsMainPlayer.All(n => !(n.NpcJobController.CurrentJob is CreatureJobOffState)), 3000);
+		// the patient: a colonist with nothing to treat yet (an earlier raid may have wounded one); all three up (no one asleep
+		// or in a breakdown)
+		RunFast(() => NpcManager.NpcsMainPlayer.Any(n => !n.NpcStatusController.IsToMedicate()) && NpcManager.NpcsMainPlayer.All(n => !(n.NpcJobController.CurrentJob is CreatureJobOffState) && !n.NpcStatusController.IsInBreakDown()), 3000);
 		Npc patient = NpcManager.NpcsMainPlayer.First(n => !n.NpcStatusController.IsToMedicate());
 		Npc[] others = NpcManager.NpcsMainPlayer.Where(n => n != patient).ToArray();
 		Npc attacker = others[0], doctor = others[1];

@@ -249,15 +249,17 @@ public class WorldFixture
 		+ (n.NpcStatusController.IsDead() ? " dead" : "") + (n.NpcStatusController.IsImmobilized() ? " down" : "") + (n.NpcStatusController.StatusFoodController.IsHungryNpc() ? " hungry" : "")
 		+ (n.NpcStatusController.StatusSleepController.IsSleeping() ? " asleep" : "") + (n.NpcStatusController.IsInBreakDown() ? " breakdown" : ""))) + " at " + NTTimeManager.TimeAndDateString;
 
-	// A colonist up and about (not asleep, down or resting in a bed): the night run to morning, then the first of them.
+	// A colonist up and about (not asleep, down, resting in a bed or in a breakdown, which a low mood may start again at
+	// once): the night run to morning, then the first of them.
 	public static Npc ColonistUp()
 	{
 		Feed();
 		Morning();
+		Func<Npc, bool> up = n => !(n.NpcJobController.CurrentJob is CreatureJobOffState) && !n.NpcStatusController.IsInBreakDown();
 		NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.FAST);
-		try { WorkUntil(() => NpcManager.NpcsMainPlayer.Any(n => !(n.NpcJobController.CurrentJob is CreatureJobOffState)), 3000); }
+		try { WorkUntil(() => NpcManager.NpcsMainPlayer.Any(up), 3000); }
 		finally { NTTimeManager.SendSyncTimeClient(NTTimeManager.SPEEDMODE.STOP); RunFrames(2); }
-		return NpcManager.NpcsMainPlayer.First(n => !(n.NpcJobController.CurrentJob is CreatureJobOffState));
+		return NpcManager.NpcsMainPlayer.First(up);
 	}
 
 	// The wild animals that a test's herd event brought, but the one it keeps, killed as the console's kill kills a colonist

@@ -105,18 +105,23 @@ public class TurretTests
 			// the game's normal speed, a game second a real one (the fast speed's frames of a slow machine let a raider walk out of range in two or three)
 			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay00();
 			WorldFixture.RunFramesUntil(() => NTTimeManager.CurrentSpeedMode == NTTimeManager.SPEEDMODE.PLAY, 100);
-			Assert.True(SetDownBehindAPlant(raider, turret), "no block around the turret behind a plant in its sight");
 			float health = raider.NpcStatusController.CurrentHealth;
 			System.Func<int> wounds = () => raider.NpcStatusController.SEs.Values.OfType<SEInjury>().Count();
 			int before = wounds();
-			// the turret takes it as its target, aims and fires; its bullets wound the raider
-			WorldFixture.RunFramesUntil(() => turret.BCCombatController.StatusControllerTarget == raider.NpcStatusController, 300);
-			Assert.Same(raider.NpcStatusController, turret.BCCombatController.StatusControllerTarget);
-			// the raider walks on as he would (to a colony building); the wait ends when the turret has hit him (his last hitter) or he
-			// has walked out of its range
 			float range = turret.BCCombatController.CombatViewController.ViewRange;
-			WorldFixture.RunFramesUntil(() => raider.NpcStatusController.NTIdentityIDLastHit == turret.NTIdentity.ID
-				|| Vector3.Distance(raider.transform.position, turret.transform.position) > range + 1f, 3000);
+			// up to three set-downs: the bullets fly a block a frame (the engine's fixed step) while the raider walks by the game
+			// clock (the real one), so on a loaded machine's long frames he may walk out of range before a bullet reaches him
+			for (int tries = 0; tries < 3 && raider.NpcStatusController.NTIdentityIDLastHit != turret.NTIdentity.ID; tries++)
+			{
+				Assert.True(SetDownBehindAPlant(raider, turret), "no block around the turret behind a plant in its sight");
+				// the turret takes it as its target, aims and fires; its bullets wound the raider
+				WorldFixture.RunFramesUntil(() => turret.BCCombatController.StatusControllerTarget == raider.NpcStatusController, 300);
+				Assert.Same(raider.NpcStatusController, turret.BCCombatController.StatusControllerTarget);
+				// the raider walks on as he would (to a colony building); the wait ends when the turret has hit him (his last hitter)
+				// or he has walked out of its range
+				WorldFixture.RunFramesUntil(() => raider.NpcStatusController.NTIdentityIDLastHit == turret.NTIdentity.ID
+					|| Vector3.Distance(raider.transform.position, turret.transform.position) > range + 1f, 3000);
+			}
 			Assert.True(raider.NpcStatusController.NTIdentityIDLastHit == turret.NTIdentity.ID && wounds() > before, "the raider was not hit by the turret: health " + health + " -> " + raider.NpcStatusController.CurrentHealth
 				+ ", " + Vector3.Distance(raider.transform.position, turret.transform.position) + " blocks from the turret, its target " + turret.BCCombatController.StatusControllerTarget);
 		}

@@ -55,9 +55,9 @@ public class AnimalPrisonAndEndTests
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 		// the nest events' rabbits killed (as KillHerd kills a herd's) and the nest taken down: they defend it and fought the
 		// colonists of the later tests (one dead, one down in J36's wait)
-		foreach (Creature rabbit in AIAnimalManager.aiControllersAnimalNest.SelectMany(c => c.Creatures).Where(c => !Creature.TryGetStatusControllerOfCreature(c).IsDead()).ToList())
+		foreach (CreatureStatusController rabbit in AIAnimalManager.aiControllersAnimalNest.SelectMany(c => c.Creatures).Select(Creature.TryGetStatusControllerOfCreature).Where(s => !s.IsDead()).ToList())
 		{
-			typeof(StatusManager).GetMethod("KillCreatureServer", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { Creature.TryGetStatusControllerOfCreature(rabbit), -1, StatusManager.KILLTYPE.DEFAULT });
+			WorldFixture.Kill(rabbit);
 		}
 		MainManager.BuildingManager.DestroyBuildComponentWithOutCheck(MainManager.BuildingManager.BuildComponentsNest.Last(), NTTimeManager.NTTimeGame, null);
 		WorldFixture.RunFrames(3);

@@ -268,9 +268,11 @@ public class WorldFixture
 	{
 		foreach (Animal animal in NpcManager.Animals.Skip(animalsBefore).Where(a => a != keep && !NpcManager.AnimalsMainPlayer.Contains(a) && !a.AnimalStatusController.IsDead()).ToList())
 		{
-			typeof(StatusManager).GetMethod("KillCreatureServer", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { animal.AnimalStatusController, -1, StatusManager.KILLTYPE.DEFAULT });
+			Kill(animal.AnimalStatusController);
 		}
 	}
+
+	public static void Kill(StatusController creature) => typeof(StatusManager).GetMethod("KillCreatureServer", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { creature, -1, StatusManager.KILLTYPE.DEFAULT });
 
 	// A building placed as the build menu's slot and the mouse's Fire1 place it: build mode for the item, the hovered
 	// block's placement (the first of the test's plot's spots that the preview takes), the blueprint sent to the host.

@@ -149,13 +149,13 @@ public static class AIAT
 		{
 			return;
 		}
-		// Group animals hostile to the attacker's owner do not alert or flee.
+		// Group animals hostile to the attacker's owner alert the group but do not flee.
+		AIAT.CheckOnSENpcGroup(animal, statusControllerOfObject);
 		bool flag = AIF.IsAIControllerHostileToAIPlayerID(animal, statusControllerOfObject.GetNTIdentity().OwnerID);
 		if (flag)
 		{
 			return;
 		}
-		AIAT.CheckOnSENpcGroup(animal, statusControllerOfObject);
 		if (animal.CreatureCombatController.IsInCombatState)
 		{
 			return;

@@ -91,12 +91,14 @@ public class AICItemsController
 
 	public BuildComponentPre GetValidBuildComponentPre()
 	{
-		// Always the first entry; it may be null when that slot already holds a finished
-		// component.
-		if (AICBuildComponentInfos.Count == 0)
-			return null;
-		var result = AICBuildComponentInfos[0].BuildComponentPre;
-		return result;
+		// The first entry that still holds a pre-build; null when no entry holds one.
+		foreach (AICBuildComponentInfo a in AICBuildComponentInfos)
+		{
+			if (a.BuildComponentPre != null)
+				return a.BuildComponentPre;
+		}
+
+		return null;
 	}
 
 	public BuildComponent GetBuildComponentToRepair()

@@ -72,8 +72,13 @@ public class AIControllerAnimalPet : AIControllerBase {
         StateType = (STATE)save.StateType;
         ItemAnimal = ItemDataBase.GetItemByID<ItemCreature>(save.ItemAnimalID) as ItemAnimal;
         IsTamed = save.IsTamed;
-        // Needs a loaded alpha creature. If the alpha is missing, this throws.
-        StoneInfo = GetStoneInfoEnemy(CreatureAlpha.AnimalMoveController.GetTerrainBlockCurrent());
+        // Needs a loaded alpha creature. If the alpha is missing, the stone info starts empty.
+        if (CreatureAlpha == null) {
+            StoneInfo = new AIStoneCreateInfo();
+            StoneInfo.InitAsEmpty();
+        } else {
+            StoneInfo = GetStoneInfoEnemy(CreatureAlpha.AnimalMoveController.GetTerrainBlockCurrent());
+        }
     }
     #endregion
 
@@ -99,7 +104,7 @@ public class AIControllerAnimalPet : AIControllerBase {
             return;
         }
         if (StateType == STATE.MOVE && !IsIdle()) {
-            if (TimeStampLastCommandMove + GetWaitTimeAfterLastMove() < NTTimeManager.NTTimeGame) {
+            if (TimeStampLastCommandMove + GetWaitTimeAfterLastMove() >= NTTimeManager.NTTimeGame) {
                 return;
             }
         }

@@ -45,12 +45,11 @@ public static class AIDF
         }
         else if (aTYPE == AIDialogManager.ACTION_TYPE.ASSIGN_COLONIST)
         {
-            // This cast runs before the type check below and throws if the target's controller is
-            // not an AIControllerNpcGroup.
-            AIFactionManager.TryAddFRColonistRequestJoinServer(((AIControllerNpcGroup)npcTarget.AIController).GetAIPlayerIDThis(), ownerID);
+            // The join request is only added when the target's controller is an AIControllerNpcGroup.
             int locNewAT = 0;
             if (npcTarget.AIController is AIControllerNpcGroup)
             {
+                AIFactionManager.TryAddFRColonistRequestJoinServer(((AIControllerNpcGroup)npcTarget.AIController).GetAIPlayerIDThis(), ownerID);
                 locNewAT = AINpcManager.NT_AIReAssignNpcsOwnerServer(npcInteractor, ((AIControllerNpcGroup)npcTarget.AIController).Npcs, ownerID, AINpcManager.ASSIGN_TYPE.NEW_MEMBER, AINpcManager.SCHEDULE_TYPE.MAIN_PLAYER);
             }
             // The charism gain is derived from the count returned by the reassignment; it stays 0

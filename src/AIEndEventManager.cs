@@ -208,6 +208,11 @@ public static class AIEndEventManager
 			// new ID, or UpdateServer would treat them as finished.
 			a.Value.AIEndEventDefendController.TryRelinkEventServer(oldEventID, newEventID);
 		}
+
+		foreach (var d in AIDemoEndEventControllers)
+		{
+			d.Value.AIEndEventDefendController.TryRelinkEventServer(oldEventID, newEventID);
+		}
 	}
 
 	public static void OnBuildComponentSpaceProgramDestroyed(BuildComponentSpaceProgram buildComponent)
@@ -671,6 +676,10 @@ public static class AIEndEventManager
 		PlayerBuildComponentController.TryReInitBuildComponent(bcsp_);
 		foreach (var spSlot in bcsp_.SPNpcsInfoAll.SPNpcSlots)
 		{
+			if (spSlot.ReferencedNpc == null)
+			{
+				continue;
+			}
 			// Crew members are blocked as soon as the launch starts, so they cannot be given other
 			// work while on board.
 			spSlot.ReferencedNpc.NpcStatusController.SetIsBlockedAll(true);

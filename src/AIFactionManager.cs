@@ -969,7 +969,7 @@ public static class AIFactionManager
     /// <summary>
     /// Accumulates traded currency into one relation per trader controller and source player. The
     /// diplomacy value is scaled from the running total against MAX_CURRENCY_TRADE, using the
-    /// barter item's value range, while the relation itself is stored under the trade item id. A
+    /// trade item's value range, and the relation itself is stored under the trade item id. A
     /// value of 0 does nothing.
     /// </summary>
     public static void AddFRTradeServer(int aiControllerID, int aiPlayerIDTo, int aiPlayerIDFrom, int value, long timeStamp)
@@ -983,7 +983,7 @@ public static class AIFactionManager
         {
             return;
         }
-        ItemFRExpire itemFR = ItemDataBase.GetItemFRByID<ItemFRExpire>(FRID_INTERACT_BARTER);
+        ItemFRExpire itemFR = ItemDataBase.GetItemFRByID<ItemFRExpire>(FRID_INTERACT_TRADE);
         if (itemFR == null)
         {
             return;
@@ -1518,7 +1518,7 @@ public static class AIFactionManager
     }
     /// <summary>
     /// Returns a multiplier for the trader's starting currency. The last matching effect wins
-    /// rather than summing. With influence -0.3 the result is 1.3, with 0.12 it is 0.88; with no
+    /// rather than summing. With influence -0.3 the result is 0.7, with 0.12 it is 1.12; with no
     /// faction or no effect it is 1.
     /// </summary>
     public static float GetTradeInfluenceOnStartCurrency(int aiplayerIDYou, int aiPlayerIDTrader)
@@ -1536,7 +1536,7 @@ public static class AIFactionManager
                 currency = (float)frc.GetInfluence();
             }
         }
-        return (1f - currency);
+        return (1f + currency);
     }
     public static decimal GetBarterInfluencesDicountMod(Npc npcYou, int aiPlayerIDTrader, float influence)
     {

@@ -337,9 +337,9 @@ public static partial class AIMapManager
                     break;
                 tb = TF.TerrainBlockBottomBlock(tb);
             }
-            // The downward walk can stop on an invalid block. Only a missing nav level is rejected
-            // here, and anything else is returned as found. After 30 misses the result is null.
-            if (tb.TerrainNavLevel == null)
+            // The downward walk stops on a valid block or on the bottom layer, which is never
+            // valid, so reaching the bottom layer is rejected. After 30 misses the result is null.
+            if (tb.TerrainBlockIndex.y == 0)
                 continue;
             Log.Writeln("T found for animal: " + selectedSection.Index + " " + selectedSection.DangerValue + " " + tb.TerrainBlockIndex );
             return tb;

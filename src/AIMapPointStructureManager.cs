@@ -58,6 +58,12 @@ public static class AIMapPointStructureManager
 			a.Value.Destroy();
 		}
 		AIMapPointsDefault.Clear();
+
+		foreach(var a in AIMapPointsSiege)
+		{
+			a.Value.Destroy();
+		}
+		AIMapPointsSiege.Clear();
 	}
 
 	/// <summary>

@@ -547,8 +547,14 @@ public static class AINpcManager
         NTIdentityManager.SetNTIdentityID_CLIENT(nts.NTIdentiyIDInitCLIENT);
 
         Npc npcSpawn = NTAISpawnNpc(nts);
-        // Reports the created identity id back to the server. This dereferences npcSpawn, so it
-        // assumes creation did not fail on the client.
+
+        if (npcSpawn == null)
+        {
+            return;
+        }
+
+        // Reports the created identity id back to the server. Nothing is reported when creation
+        // failed on the client.
         NetworkAISpawnManager.SendAISpawnCreaturesFinishedClient(npcSpawn.NTIdentity.ID);
     }
     private static Npc NTAISpawnNpc(NTS_AISpawnNpc nts)

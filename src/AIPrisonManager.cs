@@ -1264,6 +1264,10 @@ public static partial class AIPrisonManager
         {
             return null;
         }
+        if (!AIPrisonManager.IsRoomValid(npc0))
+        {
+            return null;
+        }
         Room referencedRoom = npc0.NpcStatusController.BedNpcSlotLinked.BuildComponent.ReferencedRoom;
         List<Npc> npcs = new List<Npc>();
         List<int> aiPlayerIDs = new List<int>();

@@ -272,8 +272,11 @@ public class AIQuestController
             IsFailed = this.IsFailed      
         };
 
-        // Every linked creature needs an NTIdentity; a null entry throws here.
+        // Every linked creature needs an NTIdentity; null entries are skipped here.
         foreach(Creature aiQuestCreature in AIQuestCreatures){
+            if(aiQuestCreature == null){
+                continue;
+            }
             save.AIQuestCreatures.Add(aiQuestCreature.NTIdentity.ID);
         }
 

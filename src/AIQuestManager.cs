@@ -360,6 +360,11 @@ public static class AIQuestManager
                 SendAIEventQuestAcceptServer(ntsClient, aiQuestController, aiPlayerID, QUEST_EXECUTE_TYPE.ACCEPT);
             }
         }
+        else if (aiQuestController.State == AIQuestController.STATE.MP_INVITE)
+        {
+            SendAIEventQuestInvalidServer(ntsClient, aiPlayerID, QUEST_SELECT_INVALID.ALREADY_ACTIVE);
+            return;
+        }
         // This is not an else branch: a valid MP accept has already run above without returning,
         // and then skips this block because the state is no longer INACTIVE.
         if (aiQuestController.State == AIQuestController.STATE.INACTIVE)

@@ -3158,9 +3158,8 @@ public static partial class AIRelationShipManager {
             return true;
         }
 
-        // A rejected breakup sends the MARRIAGE type, so it logs a marriage denial and arms
-        // marriage timers.
-        NTAIRSManagerNpcRelationShipPartnerServer(npc0, npc1, NTS_RS_TYPE.MARRIAGE);
+        // A rejected breakup sends the BREAKUP type, so only the relationship timers are rearmed.
+        NTAIRSManagerNpcRelationShipPartnerServer(npc0, npc1, NTS_RS_TYPE.BREAKUP);
         return false;
     }
 
@@ -3197,8 +3196,8 @@ public static partial class AIRelationShipManager {
         NTS_RS_TYPE type = (NTS_RS_TYPE)nts.Type;
         if (type == NTS_RS_TYPE.PARTNER || type == NTS_RS_TYPE.MARRIAGE)
         {
-            // Only partner and marriage rejections add the rejected effect. BREAKUP never reaches
-            // this point.
+            // Only partner and marriage rejections add the rejected effect; a rejected breakup adds
+            // none.
             NTAddSRExpireSelf(npc0, npc1, ID_RSPARTNER_REJECTED, nts.TimeStamp);
         }
 

@@ -393,7 +393,8 @@ public static class AISF
 
     public static TerrainBlock AAPTryCreateNewTargetTerrainBlock(Creature creature)
     {
-        // terrainZonesPlantsSearch is not cleared here, unlike in AAPTryCreate.
+        // terrainZonesPlantsSearch is cleared here, as in AAPTryCreate.
+        terrainZonesPlantsSearch.Clear();
         terrainZonesPlantsMain.Clear(); 
 
         foreach (TerrainZonePlants terrainZonePlants in MainManager.TerrainZoneManager.TerrainZonesPlants)

@@ -980,6 +980,12 @@ public static class AITF
                 return;
             }
 
+            if (aiInfo.AIPlayerReceive == null || aiInfo.AIPlayerReceive.OwnerID != aiPlayerID)
+            {
+                SendAIEventPlayerTradeActionFromServerInvalid(aiPlayerOffer, aiPlayerReceive, aiPlayerID, PLAYER_TRADE_INVALID.UNKNOWN);
+                return;
+            }
+
             AIPlayerTradeController ctrl = AITradeManager.AIPlayerTradeControllerNTSCheck;
             ctrl.ReInitFromAIPlayerCancelOffer(aiInfo, false);
             ctrl.UpdateItemsFromAIPlayerTarget(aiPlayerReceive.OwnerID);

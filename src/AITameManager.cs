@@ -1605,7 +1605,7 @@ public static class AITameManager
         Animal animal = NTIdentityManager.GetObjectAs<Animal>(nts.NTIdentityIDCreature0);
         Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTIdentityIDCreature1);
 
-        if (!IsLinkAsOwnerAllowed(animal, npc))
+        if (!IsLinkAsOwnerAllowed(animal, npc) || animal.NTIdentity.OwnerID != nts.AIPlayerIDRequest || (npc != null && npc.NTIdentity.OwnerID != nts.AIPlayerIDRequest))
         {
             SendAITameLinkOwnerInvalidServer(nts);
             return;

@@ -217,9 +217,10 @@ public static class AITradeManager {
         // Fixed options go back in at the front, in their given order, so they always come before
         // the random picks. A fixed option whose tech keys fail for this player is skipped, so the
         // list can end up shorter than the requested count.
+        int insertIndex = 0;
         for (int i = 0; i < fixedOptions.Count; i++) {
             if (AIPlayerManager.IsAITechKeyValid(AIPlayerManager.GetAIPlayer(aiPlayerID), aiInfo.AITradeBarterActions[fixedOptions[i]].AITechKeys)) {
-                itemRealList.Insert(i, aiInfo.AITradeBarterActions[fixedOptions[i]]);
+                itemRealList.Insert(insertIndex++, aiInfo.AITradeBarterActions[fixedOptions[i]]);
             }
         }
         return itemRealList;

@@ -124,6 +124,7 @@ public class AmmoUseController
             // Fuel burned so far is folded into the stored units before the refill is added, so
             // topping up while the flamethrower is active doesn't lose the elapsed drain.
             this.currentUnitsFuel = this.GetCurrentUnitsAtTimeStamp(timeStamp);
+            this.timeStampStartFuel = timeStamp;
             // The refill is capped at the matched capacity. With 3.5 units left, adding 10 against
             // a max of 10 gives 10, not 13.5.
             this.currentUnitsFuel = Mathf.Clamp(this.currentUnitsFuel + itemUnit.Count, 0f, this.maxCount);

@@ -137,8 +137,8 @@ public class AnimalAnimationContoller : CreatureAnimationController
 
     public void SetInstantFromUnderGround(int index)
     {
-        // Plays the hatch state, not STATE_FROM_UNDERGROUND.
-        Animator.Play(STATE_HATCH + index, 0, 0);
+        // Plays STATE_FROM_UNDERGROUND from its start.
+        Animator.Play(STATE_FROM_UNDERGROUND + index, 0, 0);
     }
 
     public void SetInstantFromUnderGroundWithOffset(int index, float normalizedTime)

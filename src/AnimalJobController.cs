@@ -42,12 +42,15 @@ public class AnimalJobController : CreatureJobController
             return;
         }
 
-        // With no job, searching happens every tick and the invalid-wait timer is skipped.
+        // With no job, searching happens every tick and the invalid-wait timer is skipped when a job is found.
         if (CurrentJob == null &&
             Animal.AIController != null)
         {
             Animal.AIController.SeachNewJobForServer(Animal);
-            return;
+            if (CurrentJob != null)
+            {
+                return;
+            }
         }
 
         // Otherwise SearchUpdate runs only when the 3-second cooldown expires.

@@ -21,8 +21,8 @@ public class AnimationController : MonoBehaviour
 
         public void Update()
         {
-            // Stops only on exact 0 or 1; the value is not clamped, so a step past either end
-            // leaves it outside that range and it keeps moving.
+            // Stops only on exact 0 or 1; the value is clamped to that range, so a step past either end
+            // lands exactly on it and it stops moving.
             if (CurrentTransition == 0 && IsUp == false)
             {
                 return;
@@ -32,9 +32,8 @@ public class AnimationController : MonoBehaviour
             {
                 return;
             }
-            // The operator binds so that only the downward step is scaled by DELTA; the upward
-            // step adds Speed unscaled.
-            CurrentTransition += IsUp ? Speed : -Speed * NTTimeManager.DELTA;
+            // Both the upward and the downward step are scaled by DELTA.
+            CurrentTransition = Mathf.Clamp01(CurrentTransition + (IsUp ? Speed : -Speed) * NTTimeManager.DELTA);
         }
     }
 }

@@ -97,21 +97,23 @@ public class TerrainJobReplaceBuildComponent : TerrainJobBase
 		foreach (PSIItemUnit salvaged in salvagedUnits)
 		{
 			bool isRequired = false;
+			int surplus = salvaged.Count;
 			foreach (PSIItemUnit required in ItemBuildComponentReplace.PSIBuildInfo.RequiredItemUnits)
 			{
 				if (salvaged.IDItem == required.IDItem)
 				{
 					isRequired = true;
+					surplus -= required.Count - Mathf.Clamp(required.Count - salvaged.Count, 1, required.Count);
 					break;
 				}
 			}
-			// A salvaged item type the new part also needs is not dropped; its amount was already
+			// A salvaged item type the new part also needs only drops the amount that was not
 			// deducted from the required counts in InitBCIB.
-			if (isRequired)
+			if (isRequired && surplus <= 0)
 			{
 				continue;
 			}
-			BuildStructureManager.AddItemUnitSpawn(ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(salvaged.IDItem), salvaged.Count, null, default(ItemUnitResource.StatusX)), BuildComponent.TerrainBlock, BuildComponent.NTIdentity.OwnerID);
+			BuildStructureManager.AddItemUnitSpawn(ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(salvaged.IDItem), surplus, null, default(ItemUnitResource.StatusX)), BuildComponent.TerrainBlock, BuildComponent.NTIdentity.OwnerID);
 		}
 	}
 

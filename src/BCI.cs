@@ -52,7 +52,7 @@ public class BCI
         {
             // Before the callback, ReferencedObject holds the boxed int id of the special item,
             // which is then swapped for the real object and its visual created.
-            if (bcis.ItemUnit.ReferencedObject!= null
+            if (bcis.ItemUnit.ReferencedObject is int
                 && (int)bcis.ItemUnit.ReferencedObject == id)
             {
                 bcis.ItemUnit.ReferencedObject = referencedObject;

@@ -1162,7 +1162,10 @@ public class BCM
     void NTUpdateStateBuildForbidModuleAction(NTS_StateUpdateBuildForbidModule nts)
     {
         BCMForbidController.IsForbid = nts.IsForbid;
-        UIIconFuelRequiredPanelScript.SetIsForbid(BCMForbidController.IsForbid);
+        if (UIIconFuelRequiredPanelScript != null)
+        {
+            UIIconFuelRequiredPanelScript.SetIsForbid(BCMForbidController.IsForbid);
+        }
         PlayerBuildComponentController.TryReInitBuildComponentOpen(buildComponent);
 
         // Only the server reassigns colonists whose jobs use a now forbidden building.

@@ -146,9 +146,8 @@ public class BCMPowerGeneratorController : BCMPowerController
     public void SetFullProducingUnits(float producingUnits)
     {
         this.MaxProducingUnits = producingUnits;
-        // The allowed cap is kept as it was, so the output is clamped to the old cap rather than
-        // the new maximum.
-        this.AllowedProducingUnits = this.AllowedProducingUnits;
+        // The allowed cap is raised to the new maximum, so the output runs at full capacity.
+        this.AllowedProducingUnits = producingUnits;
         this.ProducingUnits = Mathf.Clamp(producingUnits, 0f, this.AllowedProducingUnits);
     }
 

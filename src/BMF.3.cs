@@ -141,16 +141,15 @@ public static partial class BMF
             SetPCConnectorTypeClosed(ref buildPowerCableInfoSingle.PowerCableConnectorInfo.ConnectorTypeL);
         }
 
-        // This check compares bDTb, the back-side block, against the placed down neighbour. It
-        // does not compare bUTb. So ConnectorTypeU only closes for a placed down cable when that
-        // cable also sits on the back block.
-        if (bDd != null && bDTb == bDd.TerrainBlock || bDDummy != null && bUTb == bDDummy.TerrainBlock)
+        // This check compares bUTb against the placed down neighbour, the same way as the preview
+        // case.
+        if (bDd != null && bUTb == bDd.TerrainBlock || bDDummy != null && bUTb == bDDummy.TerrainBlock)
         {
             SetPCConnectorTypeClosed(ref buildPowerCableInfoSingle.PowerCableConnectorInfo.ConnectorTypeU);
         }
-        // This check compares bLTb, the left-side block, against the placed up neighbour. So
-        // ConnectorTypeD only closes for it when the cable sits on the left block.
-        if (bUu != null && bLTb == bUu.TerrainBlock || bUDummy != null && bDTbDummy == bUDummy.TerrainBlock)
+        // This check compares bDTbDummy against the placed up neighbour, the same way as the
+        // preview case.
+        if (bUu != null && bDTbDummy == bUu.TerrainBlock || bUDummy != null && bDTbDummy == bUDummy.TerrainBlock)
         {
             SetPCConnectorTypeClosed(ref buildPowerCableInfoSingle.PowerCableConnectorInfo.ConnectorTypeD);
         }

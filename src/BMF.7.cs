@@ -364,11 +364,10 @@ public static partial class BMF
     public static void ReAssignBuildComponent(BuildComponent buildComponent, int ownerID = -1)
     {
         // Removing before the owner reset and adding back afterwards lets the structure manager
-        // re-file the component under its new owner. The ownerID argument is not used; the owner
-        // is always reset to -1.
+        // re-file the component under its new owner. The owner is set to the given ownerID.
         int pev = buildComponent.NTIdentity.OwnerID;
         AIMapPointStructureManager.RemoveBuildComponent(buildComponent);
-        buildComponent.NTIdentity.ResetOwnerID(-1);
+        buildComponent.NTIdentity.ResetOwnerID(ownerID);
         AIMapPointStructureManager.AddBuildComponent(buildComponent);
     }
 

@@ -297,15 +297,16 @@ public abstract class BuildComponent : BuildComponentBase
 
     /// <summary>
     /// Flags the status controller as destroyed last, after the modules and the player registry are
-    /// torn down; this assumes a status controller exists, which InitBuildComponent does not
-    /// require.
+    /// torn down; the flag is skipped when no status controller exists, which InitBuildComponent
+    /// allows.
     /// </summary>
     public virtual void DestroyBuildComponent(long timeStamp)
     {
         BCI.DestroyBCI();
         BCM.DestroyBCM();
         PlayerBuildComponentController.TryDestroyBuildComponent(this);
-        BuildComponentStatusController.IsDestroyed = true;
+        if (BuildComponentStatusController != null)
+            BuildComponentStatusController.IsDestroyed = true;
     }
     /// <summary>
     /// Skips the path check, so the tile may be unreachable. endRotation is left unchanged when the

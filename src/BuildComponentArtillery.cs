@@ -414,7 +414,7 @@ public class BuildComponentArtillery : BuildComponent {
 
     // Paths of weapons that the local player does not own are shown in the disabled color; this
     // takes precedence over the unreachable color.
-    if (!MainManager.MainPlayer.PlayerBuildComponentController.CurrentBuildComponentArtillery.NTIdentity.IsMainOwner()) {
+    if (!this.NTIdentity.IsMainOwner()) {
       c = MainManager.Constants.COLOR_FLIGHTPATH_DISABLED;
     }
 
@@ -815,7 +815,7 @@ public class BuildComponentArtillery : BuildComponent {
   public TerrainBlock GetValidTerrainBlockArtillery(MoveController moveController, ref float endRotation) {
     // A rocket battery always uses the first NPC spot, whatever the aim.
     if (Type == TYPE.ROCKETBATTERY) {
-      endRotation = Quaternion.Euler(this.TerrainBlockBuildResultInfo.TerrainBlockNpcJobActionsDo[0].EndRotation).y;
+      endRotation = Quaternion.LookRotation(this.TerrainBlockBuildResultInfo.TerrainBlockNpcJobActionsDo[0].EndRotation, Vector3.up).eulerAngles.y;
       return this.TerrainBlockBuildResultInfo.TerrainBlockNpcJobActionsDo[0].TerrainBlock;
     }
 

@@ -171,7 +171,7 @@ public class BuildComponentBed : BuildComponent {
         nts.TimeStamp = NTTimeManager.NTTimeGame;
 
         LinkNpc(npc, slotIndex, (AUTO_ASSIGN_TYPE)nts.AutoAssignType, nts.TimeStamp);
-        MainManager.NetworkMainManager.NetworkBuildComponentManager.SendBuildComponentLinkNpcClient(nts);
+        MainManager.NetworkMainManager.NetworkBuildComponentManager.SendBuildComponentLinkNpcServer(nts);
     }
 
     public void LinkNpcClient(NTS_BuildComponentLinkNpc nts)

@@ -21,8 +21,9 @@ public class BuildComponentChunkFoundation
         this.BuildComponentsFoundation.Clear();
         if (this.MeshFilter != null)
         {
+            Mesh sharedMesh = this.MeshFilter.sharedMesh;
             UnityEngine.Object.DestroyImmediate(this.MeshFilter.mesh);
-            UnityEngine.Object.DestroyImmediate(this.MeshFilter.sharedMesh);
+            UnityEngine.Object.DestroyImmediate(sharedMesh);
             UnityEngine.Object.DestroyImmediate(this.MeshFilter.gameObject);
         }
     }

@@ -244,7 +244,7 @@ public class BuildComponentChunkStairTotal : BuildComponentChunkTotal
         }
         foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkStair> kvp2 in this.BuildComponentChunksStairT)
         {
-            this.SetMeshRendererEnabled(kvp2.Value.MaterialT, kvp2.Value.MaterialT, kvp2.Value.MeshRenderer, TransparentLayerManager.GetBuildTransparentMode(kvp2.Key), true);
+            this.SetMeshRendererEnabled(kvp2.Value.MaterialN, kvp2.Value.MaterialT, kvp2.Value.MeshRenderer, TransparentLayerManager.GetBuildTransparentMode(kvp2.Key), true);
         }
         foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp3 in this.BuildComponentChunksPreStair)
         {

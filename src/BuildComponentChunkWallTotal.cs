@@ -394,7 +394,6 @@ public class BuildComponentChunkWall
 
 		if (MeshFilter != null)
 		{
-			Object.DestroyImmediate(MeshFilter.mesh);
 			Object.DestroyImmediate(MeshFilter.sharedMesh);
 			Object.DestroyImmediate(MeshFilter.gameObject);
 		}
@@ -417,7 +416,6 @@ public class BuildComponentChunkPreWall
 
 		if (MeshFilter != null)
 		{
-			Object.DestroyImmediate(MeshFilter.mesh);
 			Object.DestroyImmediate(MeshFilter.sharedMesh);
 			Object.DestroyImmediate(MeshFilter.gameObject);
 		}

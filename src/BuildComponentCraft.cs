@@ -855,7 +855,7 @@ public class BuildComponentCraft : BuildComponentConsumer
             else if (CraftInfo.CurrentCraftJob.CraftItem.CraftType == CRAFT_TYPE.UPGRADE)
             {
                 // The transported item is checked against the currently searched upgrade quality.
-                if (!ItemQualityManager.IsQualityItemInRangeINVALID(iu, CraftInfo.CurrentCraftJob.CurrentQualitySearch))
+                if (ItemQualityManager.IsQualityItemInRangeINVALID(iu, CraftInfo.CurrentCraftJob.CurrentQualitySearch))
                 {
                     NpcJobManager.FinishJobServer(npc, JobBase.JOB_FINISHREASON_JOBINVALID);
                     return;
@@ -1865,7 +1865,11 @@ public class BuildComponentCraft : BuildComponentConsumer
         }
         else if (CraftInfo.CurrentCraftJob.CraftItem.CraftType == CRAFT_TYPE.UPGRADE)
         {
-
+            ItemUnitResource iu = CraftInfo.CurrentCraftJob.CraftItem.ItemUnitsCraft[0];
+            if (BCI.BCItemSlots[slotIndex].ItemUnit.Item == iu.Item && !ItemQualityManager.IsQualityItemInRangeINVALID(BCI.BCItemSlots[slotIndex].ItemUnit, CraftInfo.CurrentCraftJob.CurrentQualitySearch))
+            {
+                rest = BCI.BCItemSlots[slotIndex].ItemUnit.Count - iu.Count;
+            }
         }
         else
         {

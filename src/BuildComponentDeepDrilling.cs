@@ -315,9 +315,9 @@ public class BuildComponentDeepDrilling : BuildComponentConsumer
             IsEmpty = save.IsEmpty;
             WhenToPickUpCount = save.WhenToPickUpCount;
             TimeStampStart = save.TimeStampStart;
-            // TimeRequired is always taken from the item data, not from the saved value, so
-            // changed item data applies to old saves.
-            TimeRequired = ItemMineralResource.ItemTimeGet;
+            // TimeRequired is taken from the item data when a resource is linked, not from the
+            // saved value, so changed item data applies to old saves.
+            TimeRequired = ItemMineralResource == null ? save.TimeRequired : ItemMineralResource.ItemTimeGet;
             Value = save.Value;
             IsActive = save.IsActive;
         }

@@ -75,7 +75,7 @@ public class BuildComponentDoor : BuildComponent
 				num |= 1u << NTSettings.GetLoadMappedOwnerID(i);
 			}
 		}
-		this.TPNL |= (this.TPNL & 4294901760u);
+		this.TPNL = num | (this.TPNL & 4294901760u);
 		this.TPNLWant = this.TPNL;
 	}
 

@@ -104,6 +104,9 @@ public class BuildComponentFoundation : BuildComponentConstructionFloor {
 
         BMF.SetUpBuildModeInfoConstructionSingle(ref this.BuildConstructionInfoSingle, this, false, true);
 
+        this.BuildConstructionInfoSingle.TerrainBlock = this.TerrainBlock;
+        this.BuildConstructionInfoSingle.OffSet = this.ItemBuildComponent.PSIBuildGeneral.OffSet;
+
         RecalculateMesh(this);
 
         MainManager.BuildingManager.BuildMeshManager.AddBuildComponent(this);

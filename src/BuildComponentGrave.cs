@@ -223,16 +223,16 @@ public class BuildComponentGrave : BuildComponent
 	}
 
 	/// <summary>
-	/// ReInit runs twice for a creature: the bury time is set, then always overwritten with 25.
+	/// ReInit uses the creature's bury time for a creature, otherwise 25.
 	/// </summary>
 	public override void OnAddItem (ItemUnitResource itemUnit)
 	{
 		Creature creature = (itemUnit.ReferencedObject as Creature);
 		if (creature != null) {
 			NTProgressController.ReInit (creature.ItemCreature.PSICreatureStatusInfo.BuryTime);
+		} else {
+			NTProgressController.ReInit (25);
 		}
-
-		NTProgressController.ReInit (25);
 	}
 
 	//Server

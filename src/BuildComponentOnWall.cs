@@ -99,12 +99,18 @@ public class BuildComponentOnWall : BuildComponent
 	public override void SetMaterialBurned(Material mB)
 	{
 		base.SetMaterialBurned(mB);
-		PictureController.ResetPictureMaterial(this);
+		if (Type == ONWALL_TYPE.PICTURE)
+		{
+			PictureController.ResetPictureMaterial(this);
+		}
 	}
 	public override void SetMaterialNormal()
 	{
 		base.SetMaterialNormal();
-		PictureController.ResetPictureMaterial(this);
+		if (Type == ONWALL_TYPE.PICTURE)
+		{
+			PictureController.ResetPictureMaterial(this);
+		}
 	}
 
 	public override void DestroyBuildComponent(long timeStamp)

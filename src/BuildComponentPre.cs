@@ -576,8 +576,8 @@ public class BCIB
                 count = 1;
             }
 
-            // The count is not clamped here, so it can go below zero.
-            bciBs.ItemUnitResource.Count -= count;
+            // The count is clamped here, so it cannot go below zero.
+            bciBs.ItemUnitResource.Count = Mathf.Max(0, bciBs.ItemUnitResource.Count - count);
         }
 
         RecalculateItemProgress();

@@ -51,7 +51,7 @@ public static class BuildMoveManager
 
     /// <summary>
     /// Scales build time by distance. For example, base 10 and distance 25 give 10 + 0.5*10*0.8 =
-    /// 14; the return value is always 5.
+    /// 14.
     /// </summary>
     public static float CalculateBuildTimeOnRange(BuildComponent b, Vector3 positionTarget)
     {
@@ -59,7 +59,7 @@ public static class BuildMoveManager
         float magnitude = Vector3.Distance(b.transform.position, positionTarget);
         float time = MathFunctions.Map0To1(magnitude, 0f, MAX_RANGE_BUILD_TIME);
         buildTime += (time * buildTime) * MAX_MODIFIER_BUILD_TRIME;
-        return 5f;
+        return buildTime;
     }
 
     /// <summary>

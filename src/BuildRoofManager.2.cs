@@ -286,9 +286,9 @@ public class BuildRoofManager : MonoBehaviour
     {
         b.BuildRoofInfosSingle.Clear();
 
-        // CUSTOM uses the manager's current height and tile type for the mesh pick, which may
-        // differ from b's RoofHeightType and RoofTileType written to the same entry.
-        Vector3 roofOffSet = new Vector3(0.5f, BuildRoofManager.GetOffSetOfRoofHeightType(MainManager.BuildingManager.BuildRoofManager.CurrentRoofHeightType), 0.5f);
+        // CUSTOM uses b's RoofHeightType and RoofTileType for the mesh pick, the same values
+        // written to the entry.
+        Vector3 roofOffSet = new Vector3(0.5f, BuildRoofManager.GetOffSetOfRoofHeightType(b.RoofHeightType), 0.5f);
         Vector3 baseOffSet = new Vector3(0.5f, 0.17000002f, 0.5f);
 
         for (int i = 0; i < b.RoofModeAreaInfo.SizeX; i++)
@@ -305,7 +305,7 @@ public class BuildRoofManager : MonoBehaviour
                     RoofOffSet = roofOffSet,
                     BaseOffSet = baseOffSet,
                     IsBase = true,
-                    RoofTileInfo = MainManager.BuildingManager.BuildRoofManager.RoofTilesInfoTotalDeg22_5.GetRightRoofTileInfoFromRoofTileType(MainManager.BuildingManager.BuildRoofManager.CurrentRoofTileType),
+                    RoofTileInfo = MainManager.BuildingManager.BuildRoofManager.RoofTilesInfoTotalDeg22_5.GetRightRoofTileInfoFromRoofTileType(b.RoofTileType),
                     RoofTileBaseVisibleInfo = new RoofTileBaseVisibleInfo()
                     {
                         IsVisibleB = true,

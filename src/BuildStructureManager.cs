@@ -160,7 +160,7 @@ public static class BuildStructureManager
             {
                 if(cjc.CurrentJob.TerrainPathNavigator.LastTerrainBlockTargetAIPath == null)
                 {
-                    return BUILDBLOCKTYPE.NULL;
+                    return BUILDBLOCKTYPE.WAIT;
                 }
                 
                 else if (cjc.CurrentJob.TerrainPathNavigator.LastTerrainBlockTargetAIPath.TerrainBlockIndex.x == terrainBlock.TerrainBlockIndex.x
@@ -2261,7 +2261,7 @@ public static class BuildStructureManager
             if (bc.GetType() == typeof(BuildComponentDoor) || bc.GetType() == typeof(BuildComponentPreDoor))
             {
                 BuildComponentBase tt = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentBase>(TF.TerrainBlockTopBlock(terrainBlock));
-                if ((tt != null && !(tt as BuildComponentDoorFrame)) || !(tt as BuildComponentPreDoorFrame))
+                if (!(tt as BuildComponentDoorFrame) && !(tt as BuildComponentPreDoorFrame))
                 {
                     if (!buildComponentsDestroyedNormal.Contains(bc))
                     {

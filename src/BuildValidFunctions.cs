@@ -33,6 +33,13 @@ public static class BuildValidFunctions
             terrainBlock = TF.TerrainBlockBottomBlock(terrainBlock);
         }
 
+        //nich im Spiel-Bereich
+        if (terrainBlock == null)
+        {
+            BIC.Add(BIC.BUILD_INVALID_REASON.MAP_BORDER);
+            return false;
+        }
+
         BuildComponentBase currentBlock = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentBase>(terrainBlock);
         BuildComponentBase rightBlock = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentBase>(TF.GetTerrainBlockAtIndex(BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(1, 0, 0), rotationType) + terrainBlock.TerrainBlockIndex));
         BuildComponentBase leftBlock = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentBase>(TF.GetTerrainBlockAtIndex(BuildingManager.GetRotatetTerrainBlockIndex(new Vector3Int(-1, 0, 0), rotationType) + terrainBlock.TerrainBlockIndex));

@@ -3609,7 +3609,7 @@ public static partial class CombatManager
 
             if (sc is CreatureStatusController)
             {
-                StatusManager.BurnStatusControllerServer(sc as CreatureStatusController, damageDealer, finalFireDamage, hit.point, combatInfo.IngniteDamage, combatInfo.BurnTime);
+                StatusManager.BurnStatusControllerServer(sc as CreatureStatusController, damageDealer, finalFireDamage, hit.point, finalIgniteDamage, combatInfo.BurnTime);
                 AIAT.AGCheckCreatureActionAfterSEServer(sc.ReferencedObject, damageDealer);
             }
             if (sc is BuildComponentStatusController)
@@ -3749,7 +3749,7 @@ public static partial class CombatManager
 
                 if (sc is CreatureStatusController)
                 {
-                    StatusManager.BurnStatusControllerServer(sc as CreatureStatusController, damageDealer, finalFireDamage, hit.point, combatInfo.IngniteDamage, combatInfo.BurnTime);
+                    StatusManager.BurnStatusControllerServer(sc as CreatureStatusController, damageDealer, finalFireDamage, hit.point, finalIgniteDamage, combatInfo.BurnTime);
                     AIAT.AGCheckCreatureActionAfterSEServer(sc.ReferencedObject, damageDealer);
                 }
                 if (sc is BuildComponentStatusController)

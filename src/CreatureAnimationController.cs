@@ -60,14 +60,13 @@ public class CreatureAnimationController : MonoBehaviour
 
             save.SaveStates[layer].Layer = layer;
             save.SaveStates[layer].NormalizedTime = state.normalizedTime;
-            // Only Name, Layer and NormalizedTime are read back by Load. The hashes are stored but
-            // not used when restoring.
+            // Only Hash, Layer and NormalizedTime are read back by Load. The other hashes and the
+            // name are stored but not used when restoring.
             save.SaveStates[layer].Hash = state.fullPathHash; // Full Path Hash
             save.SaveStates[layer].Hash1 = state.tagHash;
             save.SaveStates[layer].Hash2 = state.shortNameHash; // ShortName
-            // The state is restored by clip name, so this assumes each layer has at least one
-            // current clip. An empty clip array throws here.
-            save.SaveStates[layer].Name = clips[0].clip.name;
+            // The name of the first current clip, or empty when the state has no clip.
+            save.SaveStates[layer].Name = clips.Length > 0 ? clips[0].clip.name : string.Empty;
         }
 
         return save;
@@ -101,9 +100,8 @@ public class CreatureAnimationController : MonoBehaviour
         }
         for (int i = 0; i < save.SaveStates.Length; i++)
         {
-            // Play is given the clip name rather than the state hash, so it only finds the state
-            // when the two names match.
-            this.Animator.Play(save.SaveStates[i].Name, save.SaveStates[i].Layer, save.SaveStates[i].NormalizedTime);
+            // Play is given the saved full path hash of the state.
+            this.Animator.Play(save.SaveStates[i].Hash, save.SaveStates[i].Layer, save.SaveStates[i].NormalizedTime);
         }
         // The speed is zeroed, then a manual Update of 0.1 seconds applies the Play calls at once
         // instead of waiting for the next frame.

@@ -42,12 +42,16 @@ namespace UnityEngine
 		public int parameterCount => m_Params.Count;
 		public AnimatorControllerParameter[] parameters => m_Params.ToArray();
 
+		// the names of the states hashed so far, so that a state can be played by its hash
+		static readonly Dictionary<int, string> s_Names = new Dictionary<int, string>();
+
 		static int Hash(string name)
 		{
 			unchecked
 			{
 				uint h = 2166136261;
 				foreach (char c in name ?? "") h = (h ^ c) * 16777619;
+				s_Names[(int)h] = name;
 				return (int)h;
 			}
 		}
@@ -75,6 +79,11 @@ namespace UnityEngine
 			Layer l = L(layer < 0 ? 0 : layer);
 			if (l.state != stateName) { l.state = stateName; l.clip = null; l.time = 0f; }
 			if (!float.IsNegativeInfinity(normalizedTime)) l.time = normalizedTime;
+		}
+		// as Unity, a hash of no known state plays nothing
+		public void Play(int stateNameHash, int layer, float normalizedTime)
+		{
+			if (s_Names.TryGetValue(stateNameHash, out string name)) Play(name, layer, normalizedTime);
 		}
 		// the state is entered at once (there is no blend to wait for)
 		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) => Play(stateName, layer, float.NegativeInfinity);

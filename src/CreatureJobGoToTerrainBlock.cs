@@ -177,6 +177,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
 
     void ReInitWaitTimer(float waitTime)
     {
+        this.waitTime = waitTime;
         ntTimerCD.ReInit(NTTimeManager.NTTimeGame, (long)(waitTime * 1000f));
         ntTimerCD.SetMin();
     }
@@ -995,7 +996,9 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
         MoveController mc = Creature.TryGetMoveControllerOfCreature(creature);
         AITameManager.TRUST_ACTION_TYPE trustActionType = (AITameManager.TRUST_ACTION_TYPE)nts.TrustActionType;
 
-        if (nts.IsInstantForce)
+        // Only the host's own forced moves (connection 0, e.g. a fall) skip the checks; another
+        // sender's request is checked and turned into a normal move.
+        if (nts.IsInstantForce && ownerID == 0)
         {
             return true;
         }

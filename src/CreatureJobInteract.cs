@@ -224,7 +224,7 @@ public class CreatureJobInteract : CreatureJob {
 	public void ReInitBackTableInteraction(Creature creature, NTS_CreatureJobInteractInit nts) {
 		this.NpcInteract.NpcInteractController.LockInteraction(this.CurrentCreature, false, this.CurrentCreature.NTIdentity.OwnerID);
 		this.NpcInteract = null;
-		if (BMF.IsBCDestroyed(this.BuildComponentInteraction)) {
+		if (!BMF.IsBCDestroyed(this.BuildComponentInteraction)) {
 			this.BuildComponentInteraction.SetUpFromNpcTrader(this.CurrentNpc);
 		}
 

@@ -615,7 +615,9 @@ public class CreatureJobStay : CreatureJob
 
         #endregion
 
-        if (forceType == FORCE_TYPE.FORCED)
+        // Only the host's own forced stay (connection 0, an exhausted creature) skips the checks;
+        // another sender's request takes the checks below.
+        if (forceType == FORCE_TYPE.FORCED && ownerID == 0)
         {
             nts = CreateNTS(
                 creature,

@@ -525,7 +525,7 @@ public class EnvironmentManager : MonoBehaviour
                     EnvironmentPixel environmentPixel = new EnvironmentPixel();
 
                     // Set Colors.
-                    environmentPixel.ColorBase = colors[i + j * MainManager.TerrainManager.TerrainBlocksSize.z];
+                    environmentPixel.ColorBase = colors[i + j * MainManager.TerrainManager.TerrainBlocksSize.x];
                     // ColorFinal starts as the base map color. The burn channels later overwrite
                     // its red and green.
                     environmentPixel.ColorFinal = environmentPixel.ColorBase;

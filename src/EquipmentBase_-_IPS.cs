@@ -43,7 +43,7 @@ public partial class EquipmentBase : MonoBehaviour
 	{
 		// Enum.Parse needs the upper-cased key to match a member name exactly; a null key or an
 		// unknown name lands in the catch and returns NULL.
-		try { return (AIEQUIPMENTTYPE)System.Enum.Parse(typeof(AIEQUIPMENTTYPE), key.ToUpper()); }
+		try { return (AIEQUIPMENTTYPE)System.Enum.Parse(typeof(AIEQUIPMENTTYPE), key.ToUpperInvariant()); }
 		catch { return AIEQUIPMENTTYPE.NULL; }
 	}
 

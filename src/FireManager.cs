@@ -385,6 +385,8 @@ public class FireManager : MonoBehaviour
             }
         }
 
+        EnvironmentManager.TryAddUpdateChunksFromUpdatedFireBlocks(fireBlocksEnvironmentUpdate);
+        fireBlocksEnvironmentUpdate.Clear();
         // Spawns are moved into fireBlockUpdateInfos before the single network send. Both
         // dictionaries are keyed by TerrainBlock, so a block that already has a pending state
         // change and also receives a spawn throws on Add.

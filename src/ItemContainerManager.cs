@@ -842,9 +842,9 @@ public class ItemContainerManager : MonoBehaviour {
 			//Count
 			count += itemContainer.ItemSlot.ItemUnit.Count;
 
-			// At most NPCJOB_MAX_ITEMCONTAINERS piles per job. When this cap is hit, fitMaxCount
-			// stays false, so a mustFitMaxCount request returns null.
-			if (neededItemContainers.Count >= Settings.NPCJOB_MAX_ITEMCONTAINERS) break;
+			// At most NPCJOB_MAX_ITEMCONTAINERS piles per job. When this cap is hit before maxCount
+			// is reached, fitMaxCount stays false, so a mustFitMaxCount request returns null.
+			if (neededItemContainers.Count >= Settings.NPCJOB_MAX_ITEMCONTAINERS && count < maxCount) break;
 
 			if (count >= maxCount) {
 				fitMaxCount = true;
@@ -905,7 +905,7 @@ public class ItemContainerManager : MonoBehaviour {
 
 			// Same cap on piles per job as TryCreateICC_2. Hitting the cap before reaching
 			// maxCount counts as not fitting.
-			if (neededItemContainers.Count >= Settings.NPCJOB_MAX_ITEMCONTAINERS) break;
+			if (neededItemContainers.Count >= Settings.NPCJOB_MAX_ITEMCONTAINERS && count < maxCount) break;
 			
 			if (count >= maxCount) {
 				fitMaxCount = true;
@@ -1471,9 +1471,8 @@ public class ItemContainerManager : MonoBehaviour {
 
 		//Count Throw 
 		if (itemContainer.ItemSlot.ItemUnit.Item is ItemWeaponRangeThrow && npc.NpcItemUseController.ItemUnitWeapon.IsNull() == false && npc.NpcItemUseController.ItemUnitWeapon.Item == itemContainer.ItemSlot.ItemUnit.Item) {
-			// The new unit adds equipCount to the count of the pile being equipped from, not to
-			// the count already held in the NPC's weapon slot.
-			itemUnit.Count = itemContainer.ItemSlot.ItemUnit.Count + equipCount;
+			// The new unit adds equipCount to the count already held in the NPC's weapon slot.
+			itemUnit.Count = npc.NpcItemUseController.ItemUnitWeapon.Count + equipCount;
 		}
 			ntsClient.NTS_ItemUnitResource = NTS_ItemUnitResource.ConvertFrom(itemUnit);
 		ntsClient.NTS_ItemContainersDestroy = ItemCreator.DestroyItemContainerServerWithoutSend(itemContainersEquipToDestroy, ntsClient.TimeStamp, ItemCreator.DESTROY_TYPE.NULL);
@@ -1667,7 +1666,7 @@ public class ItemContainerManager : MonoBehaviour {
 		} else if (nts.Type == 2) {
 			npc.NpcItemUseController.UnEquipWeaponBlock(nts.TimeStamp);
 			npc.NpcItemUseController.SetWFSVBlock(false);
-		} else if (nts.Type == 4) {
+		} else if (nts.Type == 3) {
 			npc.NpcItemUseController.UnequipAmmo(nts.TimeStamp);
 			npc.NpcItemUseController.SetWFSVBlock(false);
 		} else if (nts.Type == 5) {

@@ -75,7 +75,8 @@ public class ItemContainerTerrainZoneTarget {
 
     public SaveItemContainerTerrainZoneTarget Save() {
         var save = new SaveItemContainerTerrainZoneTarget();
-        save.TerrainBlock = NTIdentityManager.GetTerrainBlockNTID(TerrainZoneItemSlot.TerrainBlock);
+        if (TerrainZoneItemSlot != null)
+            save.TerrainBlock = NTIdentityManager.GetTerrainBlockNTID(TerrainZoneItemSlot.TerrainBlock);
 
         return save;
     }

@@ -782,7 +782,7 @@ public static class ItemExplorationManager
                 // exists is kept while the UI refresh and log message are skipped.
                 if (!NTSettings.IS_SCENE_LOADED)
                 {
-                    return;
+                    continue;
                 }
 
                 UpdateUIs();

@@ -119,8 +119,8 @@ public static partial class ItemLoader
                 MaterialIconKey = jWall.MaterialIconKey,
 
                 MatItemInfoStraight = JsonPSI.Convert(jWall.JsonPSIMatInfosStraight),
-                MatItemInfoRight = JsonPSI.Convert(jWall.JsonPSIMatInfosStraight),
-                MatItemInfoLeft = JsonPSI.Convert(jWall.JsonPSIMatInfosStraight),
+                MatItemInfoRight = JsonPSI.Convert(jWall.JsonPSIMatInfosRight),
+                MatItemInfoLeft = JsonPSI.Convert(jWall.JsonPSIMatInfosLeft),
                 ConstructionMaterial = BuildComponent.GetConstructionMaterialOfKey(jWall.ConstructionMaterial),
                 MaterialColorInfoTotal = JsonMaterialColorInfoTotal.Convert(jWall.MaterialColorInfoTotal)
             };

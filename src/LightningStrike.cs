@@ -64,7 +64,6 @@ public class LightningStrike : MonoBehaviour
         }
         
         oldStartIndex = index;
-        index = 1;
         LightingPlaneInfo l0 = LightingPlaneInfosEnd[index];
         MeshRenderersLightingBolts[0].sharedMaterial = l0.Material;
         MeshRenderersLightingBolts[0].transform.localScale = new Vector3(Scale, Scale, Scale);

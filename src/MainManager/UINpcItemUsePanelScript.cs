@@ -249,6 +249,9 @@ using TMPro;
 			this.imageTraitMelee.gameObject.SetActive(false);
 			this.imageTraitRange.gameObject.SetActive(false);
 			this.imageTraitFire.gameObject.SetActive(false);
+			this.imageTraitMelee.enabled = true;
+			this.imageTraitRange.enabled = true;
+			this.imageTraitFire.enabled = true;
 			this.imageRightTraitWeapon.enabled = false;
 			if(npcItemUseController == null){
 				return;

@@ -73,7 +73,7 @@ public static class MoodFunctions
             // Turrets that need power count only while their power is valid.
             if (buildComponentTurret.ItemBuildComponent.PSIBuildDefenceInfo.IsRequirePower && !buildComponentTurret.BCM.IsPowerValid())
                 continue;
-            if (buildComponentTurret.NTIdentity.OwnerID == ownerID && buildComponentTurret.ItemBuildComponent.PSIBuildDefenceInfo.IsRequirePower && buildComponentTurret)
+            if (buildComponentTurret.NTIdentity.OwnerID == ownerID && buildComponentTurret)
             {
                 globalDefenceInfo.BuildComponentsDefenceValue += NpcAttributeManager.GetFinalNpcAttributeInfosValue((BuildComponent)buildComponentTurret, NpcAttributeManager.ATT_MOD.GLOBAL_DEFENCE);
             }
@@ -95,7 +95,7 @@ public static class MoodFunctions
         // info toward this owner, and animals with no trust info add nothing.
         globalDefenceInfo.PetDefenceValue = 0;
         List<Animal> animals = NpcManager.GetAllAlivePetsOfOwner(ownerID);
-        foreach (Animal animal in NpcManager.Animals)
+        foreach (Animal animal in animals)
         {
             NpcTrustInfo npcTrustInfo = AITameManager.GetCurrentNpcTrustInfo(animal, ownerID);
             if (npcTrustInfo != null)

@@ -112,10 +112,9 @@ public static class MoodIDs
 	public const int ID_PET_DIED = 217;
 	public const int ID_PET_BURRIED_CHEAP = 218;
 	/// <summary>
-	/// This value is 119, the same as ID_COLONISTOWN_DESTROYED_BUTCHER, so the two constants cannot
-	/// be told apart by value; the neighbouring pet ids run 217, 218, 220, 221.
+	/// This value is 219, continuing the pet sequence; the neighbouring pet ids run 217, 218, 220, 221.
 	/// </summary>
-	public const int ID_PET_BURRIED_ACCEPTABLE = 119;
+	public const int ID_PET_BURRIED_ACCEPTABLE = 219;
 	public const int ID_PET_DESTROYED_BUTCHER = 220;
 	public const int ID_PET_DESTROYED_RB = 221;
 }

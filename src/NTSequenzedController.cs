@@ -53,6 +53,7 @@ public class NTSequenzedControllerBase
 public class NTSequenzedControllerGeneral : NTSequenzedControllerBase
 {
     private static int NpcWaiterID = -1;
+    private static NTSequenzedControllerGeneral activeController;
     public static int NTSequenzID { get; private set; }
 
     public static int NTCurrentIndex = 0;
@@ -86,6 +87,7 @@ public class NTSequenzedControllerGeneral : NTSequenzedControllerBase
     public override void TryExecuteInOrder()
     {
         base.TryExecuteInOrder();
+        activeController = this;
 
         if (NTSequenzedInfos.Count > 1)
             Log.Writeln(Log.INFO, "Msgs Waiting: " + (NTSequenzedInfos.Count - 1) + " | " + NTSequenzedInfos[0].Index + "," + NTCurrentIndex);
@@ -147,6 +149,10 @@ public class NTSequenzedControllerGeneral : NTSequenzedControllerBase
         {
             Log.Writeln(Log.WARN, "Npc waiter created -> " + npcIndex);
         }
+        else if (activeController != null)
+        {
+            activeController.TryExecuteInOrder();
+        }
     }
 
     public static bool IsNpcWaiting(NTSequenzedControllerNpc ntSequenzSequenzedControllerNpc, int npcIndex)
@@ -169,6 +175,7 @@ public class NTSequenzedControllerGeneral : NTSequenzedControllerBase
 
         NTCurrentIndex = 0;
         NTSequenzID = 0;
+        NpcWaiterID = -1;
         NTSequenzWaiterNpcs.Clear();
     }
 }

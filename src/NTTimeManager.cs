@@ -882,7 +882,7 @@ public static class NTTimeManager
     {
         if (WantSpeedMode == SPEEDMODE.STOP)
         {
-            long nextTime = NTTimeGame + ntSyncTimePlus;
+            long nextTime = NTTimeGame + (CurrentSpeedMode == SPEEDMODE.FAST ? ntSyncTimePlus * (int)Settings.SPEED_MODIFIER_FF : ntSyncTimePlus);
             // The frame that would cross the stop point is shortened so the game time lands
             // exactly on ntTimeGameSync. Example: game 10000, step 700, sync 10500 gives a last
             // step of 500.

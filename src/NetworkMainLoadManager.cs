@@ -1498,7 +1498,7 @@ public class NetworkMainLoadManager : MonoBehaviour
 
             if (walkableTerrainBlocks.Count == 0)
             {
-                return;
+                continue;
             }
 
             TerrainBlock tbCenter = TF.GetWalkableTerrainBlockInYMinus(MainManager.TerrainManager.TerrainBlocks[x, 40, z]);

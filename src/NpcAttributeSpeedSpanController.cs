@@ -93,8 +93,8 @@ public class NpcAttributeSpeedSpanController
             long tEnd = 0;
 
 
-			// Segments that end before start add nothing.
-			if (start>nextStamp)
+			// Segments that end before start, or begin after end, add nothing.
+			if (start>nextStamp || curStamp>end)
 			{
 				continue;
 			}

@@ -45,6 +45,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 			{
 				CurrentNpc.NpcJobController.CreartureJobRecommendationController.AddReJobExtinguishFire(FireBlock.TerrainBlock);
 			}
+			return false;
 		}
 		if (Type == TYPE.CLEAN_BUILDCOMPONENT && BMF.IsBCDestroyed(BuildComponent))
 		{

@@ -429,8 +429,13 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		{
 			return false;
 		}
-		// A missing cut job is tolerated here because burning trees may be cut without a mark;
+		// A missing cut job is tolerated only for trees on a fire block, which may be cut without a mark;
 		// when a job exists it must still be valid for this colonist.
+		if (terrainJobCutTree == null && !NpcJobBuildComponentAction.IsNotMarkedAllowed(objectAs2))
+		{
+			invalid = JVF.INVALID.UNKNOWN;
+			return false;
+		}
 		if (terrainJobCutTree != null && !JVF.CheckTerrainJobValid(objectAs, terrainJobCutTree, ref invalid))
 		{
 			return false;

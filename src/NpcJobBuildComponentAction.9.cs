@@ -172,7 +172,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
         FireBlock fireBlock = b.GetBlockedByFireBlock();
         if (fireBlock != null)
         {
-            return CreateJobSelectInfoCleanGround(npc, fireBlock.TerrainBlock, b, CHECK_TYPE.NORMAL, false);
+            return CreateJobSelectInfoCleanGround(npc, fireBlock.TerrainBlock, b, CHECK_TYPE.NORMAL, true);
         }
 
         return JobSelectInfo.Null();

@@ -31,6 +31,9 @@ public class NpcJobFinishController
             return;
         }
 
+        this.NpcFallingStructs.Remove(n);
+        this.NpcInvalidStructs.Remove(n);
+        this.NpcNewPathStructs.Remove(n);
         this.NpcFallBedStructs.Add(n, new CreeatureJobFinishStruct() { Creature = n, JobFinishReason = j });
     }
 
@@ -50,6 +53,8 @@ public class NpcJobFinishController
             return;
         }
 
+        this.NpcInvalidStructs.Remove(n);
+        this.NpcNewPathStructs.Remove(n);
         this.NpcFallingStructs.Add(n, new CreeatureJobFinishStruct() { Creature = n, JobFinishReason = j });
     }
 

@@ -225,7 +225,7 @@ public class NpcJobTerrainPlantHarvest : CreatureJob
         // This runs on the server alone, because only the server added the worker.
         if (ProgressState != PROGESSSTATE.FINISHED)
         {
-            if (NTSettings.IsServer())
+            if (NTSettings.IsServer() && TerrainPlant != null)
             {
                 NpcAttributeManager.NTProgressControllerRemoveWorkerServer(TerrainPlant.NTIdentity.ID,
                     TerrainPlant.NTProgressController, NpcAttributeManager.NTP_OBJECTTYPE.TERRAINPLANT);

@@ -146,9 +146,9 @@ public class PORocket : PoolObject
     protected void FixedUpdateTransform()
     {
         transform.position = nextPosition;
-        // Moves by fixedDeltaTime even though it is called from Update, so the distance per frame
+        // Moves by the frame's deltaTime since it is called from Update, so the distance over time
         // does not depend on frame rate. The catch-up offset is applied only once.
-        nextPosition += direction * Time.fixedDeltaTime * NTTimeManager.SPEED_MODIFIER + firstoffSet;
+        nextPosition += direction * Time.deltaTime * NTTimeManager.SPEED_MODIFIER + firstoffSet;
         firstoffSet = Vector3.zero;
         transform.rotation = Quaternion.LookRotation(direction, Vector3.up);
     }

@@ -112,6 +112,7 @@ public class POTreeBurning : PoolObject
 
         // The trunk is scaled uniformly by ScaleToMain to match the burned tree item.
         TerrainMeshCreator.ReCreateTerrainTreeForPOTreeBurningTrunk(this, 1, new Vector3(itemTerrainTreeBurnedScale, itemTerrainTreeBurnedScale, itemTerrainTreeBurnedScale));
+        this.MeshRendererBurned.enabled = true;
         this.MaterialThisBurned.SetTexture("_MainTex", this.TerrainTree.ItemTerrainTree.PSITerrainTree.MatTree.GetTexture("_MainTex"));
         this.MaterialThisBurned.SetTexture("_MainTexBurned", itemTerrainTreeBurned.PSITerrainTree.MatTree.GetTexture("_MainTex"));
     }

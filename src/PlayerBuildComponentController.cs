@@ -425,6 +425,9 @@ public partial class PlayerBuildComponentController : MonoBehaviour {
         // This must come after the artillery field is cleared, so each artillery sees that none is
         // selected when it checks its flight path.
         this.CheckAllArtilleryVisFlightPaths();
+        if (this.BCArtilleryMode == BCARTILLERY_MODE.SET_TARGET) {
+            MainManager.VisualisationManager.VisualizerPathTarget.SetNull();
+        }
         // The mode is assigned directly rather than through SetBCArtilleryMode, which would exit
         // at its null-artillery guard.
         this.BCArtilleryMode = BCARTILLERY_MODE.NULL;

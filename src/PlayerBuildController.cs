@@ -866,8 +866,12 @@ public class PlayerBuildController : MonoBehaviour
                     BuildMeshVisualisationZone.FuncDeepDrillingPre();
                     // Deep drilling checks a fixed radius of 7 blocks around the bottom block
                     // under the start.
-                    this.BuildMeshVisualisationZone.RecheckInRadius(TF.TerrainBlockBottomBlock(this.Player.PressPlaneController.TerrainBlockStart), 7, this.BuildMeshVisualisationZone.FuncDeepDrilling);
-                    BuildMeshVisualisationZone.FuncDeepDrillingAfter(TF.TerrainBlockBottomBlock(this.Player.PressPlaneController.TerrainBlockStart).TerrainBlockIndex.y);
+                    TerrainBlock bottomBlock = TF.TerrainBlockBottomBlock(this.Player.PressPlaneController.TerrainBlockStart);
+                    this.BuildMeshVisualisationZone.RecheckInRadius(bottomBlock, 7, this.BuildMeshVisualisationZone.FuncDeepDrilling);
+                    if (bottomBlock != null)
+                    {
+                        BuildMeshVisualisationZone.FuncDeepDrillingAfter(bottomBlock.TerrainBlockIndex.y);
+                    }
                 }
 
                 if (this.BuildFurnitureInfoTotal.Mode == BuildFurnitureInfoTotal.MODE.RESOURCESCANNER)
@@ -876,7 +880,10 @@ public class PlayerBuildController : MonoBehaviour
                     // 4 blocks around the center.
                     this.BuildMeshVisualisationZone.RecheckInRadius(TF.TerrainBlockBottomBlock(this.Player.PressPlaneController.TerrainBlockStart), ((ItemBuildComponentResourceScanner)this.BuildFurnitureInfoTotal.ItemBuildComponent).PSIBuildComponentResourceScanner.MaxRadius - 1, this.BuildMeshVisualisationZone.FuncDeepResourceScanner);
                     MainManager.TerrainManager.TerrainMineralResourceManager.SetVisible(true);
-                    MainManager.TerrainManager.TerrainMineralResourceManager.SetHeight(TF.GetTerrainBlockGlobalBottomMiddlePosition(this.Player.PressPlaneController.TerrainBlockStart).y);
+                    if (this.Player.PressPlaneController.TerrainBlockStart != null)
+                    {
+                        MainManager.TerrainManager.TerrainMineralResourceManager.SetHeight(TF.GetTerrainBlockGlobalBottomMiddlePosition(this.Player.PressPlaneController.TerrainBlockStart).y);
+                    }
                     MainManager.UIManager.UIIconsOverviewPanel.UpdateUIMineralResourcePanels();
                 }
 
@@ -892,11 +899,11 @@ public class PlayerBuildController : MonoBehaviour
 
                 if (this.BuildFurnitureInfoTotal.Mode == BuildFurnitureInfoTotal.MODE.CIRCLE_SINGLE)
                 {
-                    if (this.BuildFurnitureInfoTotal.ItemBuildComponent is ItemBuildComponentAnimalCage)
+                    if (this.BuildFurnitureInfoTotal.ItemBuildComponent is ItemBuildComponentAnimalCage && this.Player.PressPlaneController.TerrainBlockStart != null)
                     {
                         PSIBuildComponentAnimalCage psiBuildComponentAnimalCage = ((ItemBuildComponentAnimalCage)this.BuildFurnitureInfoTotal.ItemBuildComponent).PSIBuildComponentAnimalCage;
                         // The animal cage circle is centered one unit below the top middle of the
-                        // start block. This branch does not check the start block for null.
+                        // start block.
                         Vector3 protectionPoint = this.Player.PressPlaneController.TerrainBlockStart.GlobalTopMiddlePosition - new Vector3(0, 1, 0);
                         VisualizerCircleAG.ReInit(protectionPoint, psiBuildComponentAnimalCage.MaxLureRange, 1, 0);
                     }
@@ -1395,6 +1402,7 @@ public class PlayerBuildController : MonoBehaviour
         }
         if (!MouseDownInFire1)
         {
+            this.Player.PressPlaneController.IsPressingValidJobFire1 = false;
             return;
         }
         MouseDownInFire1 = false;

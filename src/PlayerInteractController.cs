@@ -508,11 +508,11 @@ public class PlayerInteractController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Null is passed in when a neighbour block has no room tile. The set then stores a single null
-    /// entry, which the copy loop in CreateRoomVisMesh carries into the sorted list.
+    /// Null is passed in when a neighbour block has no room tile. Such a null is skipped, so only
+    /// real tiles reach the set.
     /// </summary>
     private void AddTile(RoomZoneTile r) {
-        if(roomZoneTiles.Contains(r) == false) {
+        if(r != null && roomZoneTiles.Contains(r) == false) {
             roomZoneTiles.Add(r);
         }
     }

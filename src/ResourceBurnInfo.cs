@@ -118,6 +118,7 @@ public class ResourceBurnInfo
     {
         RecourceBurnJobSetT.RecourceBurnItem = recourceBurnItem;
         RecourceBurnJobSetT.Count = 1;
+        RecourceBurnJobSetT.IsInfinity = false;
         RecourceBurnJobSetT.ItemInfos.Clear();
         RecourceBurnJobSetT.IsSpecial = isSpecial;
         RecourceBurnJobSetT.QualityRange = new Vector2Byte(0, 1);

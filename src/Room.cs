@@ -338,10 +338,10 @@ public class Room
 
         //set the rooms roof and floor to true if true
         IsRoof = RoofsRequired == RoofsCurrent ? true : false;
-        // IsFloor compares against FloorsCurrent and IsFloorClosed against FloorsClosed, but both
-        // roof flags compare against RoofsCurrent, so IsRoofClosed always equals IsRoof here.
+        // IsFloor compares against FloorsCurrent and IsFloorClosed against FloorsClosed, and the
+        // roof flags likewise compare against RoofsCurrent and RoofsClosed.
         IsFloor = FloorsRequired == FloorsCurrent ? true : false;
-        IsRoofClosed = RoofsRequired == RoofsCurrent ? true : false;
+        IsRoofClosed = RoofsRequired == RoofsClosed ? true : false;
         IsFloorClosed = FloorsRequired == FloorsClosed ? true : false;
 
 

@@ -128,7 +128,7 @@ public class SEBurning : SEBase
 
     public override float GetRecoverTime(long timeStamp)
     {
-        return GetFinalDamageAtTimeStamp(timeStamp) * RecoverFactor;
+        return GetFinalDamageAtTimeStamp(timeStamp) / RecoverFactor;
     }
 
     public override bool IsRecover()

@@ -68,10 +68,10 @@ public class SEExpire : SEBase {
 
     public override void UpdateHealingFactor(float healingFactor, ref float removedValue, long timeStamp) {
         float curEValue = GetEffectValue01(timeStamp);
-        long curTime = TimeStampStart + TimeRecover - timeStamp;
+        long newRecover = (long)(TimeRecover * healingFactor);
 
-        TimeStampStart = timeStamp;
-        TimeRecover = (long)(curTime * curEValue * healingFactor);
+        TimeStampStart = timeStamp + (long)(newRecover * curEValue) - newRecover;
+        TimeRecover = newRecover;
 
         RecaluclateState(timeStamp);
     }

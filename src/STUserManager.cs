@@ -185,31 +185,31 @@ public static class STUserManager
         STUser stUser = TryGetSTUser(callback.m_ulSteamID);
         if (stUser == null) return;
 
-        // Compares the whole flag value, so a callback that combines several change bits matches
-        // none of these branches.
-        if (callback.m_nChangeFlags == EPersonaChange.k_EPersonaChangeName
-        ||  callback.m_nChangeFlags == EPersonaChange.k_EPersonaChangeStatus
-        ||  callback.m_nChangeFlags == EPersonaChange.k_EPersonaChangeComeOnline
-        ||  callback.m_nChangeFlags == EPersonaChange.k_EPersonaChangeGoneOffline)
+        // Tests each change bit, so a callback that combines several change bits matches every
+        // branch whose bit is set.
+        if ((callback.m_nChangeFlags & EPersonaChange.k_EPersonaChangeName) != 0
+        ||  (callback.m_nChangeFlags & EPersonaChange.k_EPersonaChangeStatus) != 0
+        ||  (callback.m_nChangeFlags & EPersonaChange.k_EPersonaChangeComeOnline) != 0
+        ||  (callback.m_nChangeFlags & EPersonaChange.k_EPersonaChangeGoneOffline) != 0)
         {
             stUser.ReInitValues();
             ReInitSTUser(stUser, true);
         }
 
-        if (callback.m_nChangeFlags == EPersonaChange.k_EPersonaChangeName)
+        if ((callback.m_nChangeFlags & EPersonaChange.k_EPersonaChangeName) != 0)
         {
             stUser.ReInitValues();
             ReInitSTUser(stUser, true);
         }
 
-        if (callback.m_nChangeFlags == EPersonaChange.k_EPersonaChangeAvatar)
+        if ((callback.m_nChangeFlags & EPersonaChange.k_EPersonaChangeAvatar) != 0)
         {
             // Shows the default avatar until the queued refresh in UpdateSTUserManager runs.
             stUser.SpriteAvatarMedium = MainManager.Constants.SPRITE_AVATAR_DEFAULT;
             stUsersToCheckUpdate.Add(stUser);
         }
 
-        if (callback.m_nChangeFlags == EPersonaChange.k_EPersonaChangeName)
+        if ((callback.m_nChangeFlags & EPersonaChange.k_EPersonaChangeName) != 0)
         {
             MainManager.NetworkMainManager.NetworkClientManager.TryUpdateNTClientServer(callback.m_ulSteamID, stUser.Name);
         }

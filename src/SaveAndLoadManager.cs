@@ -91,6 +91,7 @@ public static class SaveAndLoadManager {
     private static Thread saveThread = null;
     public static bool IsSaving = false;
     private static bool treadIsSavingFinished = true;
+    private static bool treadIsSavingFailed = false;
 
     //CLOUD
     private static byte[] threadFileData = null;
@@ -1113,7 +1114,7 @@ public static class SaveAndLoadManager {
     /// Save file by file manual THREAD Method, should not be called directly only from other methods!
     /// </summary>
     public static void SaveThread() {
-
+        try {
 
         //SAVE FILE
 
@@ -1148,12 +1149,19 @@ public static class SaveAndLoadManager {
         }
 
 
-        // The worker sets the finished flag only after both compressed buffers are assigned.
-        // UpdateSaveThreadStatus treats the flag as its signal that threadFileHead and
-        // threadFileData can be read for the cloud upload.
+        // The worker sets the finished flag only after both compressed buffers are assigned, or
+        // after a failed write, which turns the cloud upload off. UpdateSaveThreadStatus treats
+        // the flag as its signal that threadFileHead and threadFileData can be read for the cloud
+        // upload.
         threadFileData = gzip_Data;
         threadFileHead = gzip;
-        treadIsSavingFinished = true;
+        } catch (Exception e) {
+            isCloudWriting = false;
+            treadIsSavingFailed = true;
+            Debug.LogException(e);
+        } finally {
+            treadIsSavingFinished = true;
+        }
 
     }
     /// <summary>
@@ -1168,6 +1176,14 @@ public static class SaveAndLoadManager {
         //Is cloud stuff finished?
         if (UpdateCloudStatus())
             return;
+
+        // A save whose files could not be written is neither listed nor shown as saved.
+        if (treadIsSavingFailed) {
+            treadIsSavingFailed = false;
+            IsSaving = false;
+            saveThread = null;
+            return;
+        }
 
         //Update SaveInfo
         SaveFileInfo check = CheckIfSaveInfoExists(threadSaveName);

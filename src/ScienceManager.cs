@@ -67,7 +67,8 @@ public class ScienceManager : MonoBehaviour
 
     public void ReloadScienceFields()
     {
-        // The dictionary is not cleared here, so it throws if fields are already loaded.
+        // The dictionary is cleared first, so fields already loaded are replaced.
+        ScienceFieldsDict.Clear();
         foreach (var dbE in ItemDataBase.DataBaseSF)
         {
             ScienceFieldsDict.Add(dbE.Value.ID, dbE.Value);

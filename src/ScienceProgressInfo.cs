@@ -88,9 +88,10 @@ public class ScienceFieldProgressInfosTotal
         // The owner ID is remapped before anything else, because the unlock pass and the final
         // manager call below are keyed by the mapped ID.
         OwnerID = NTSettings.GetLoadMappedOwnerID(save.OwnerID);
-        // The saved current field ID must exist in this dictionary; only -1 is treated as "none",
-        // so an unknown ID throws here.
-        CurrentScienceFieldProgressInfo = save.SaveScienceInfoCurrent == -1
+        // The saved current field ID is looked up in this dictionary; -1 or an ID that is no
+        // longer present is treated as "none".
+        CurrentScienceFieldProgressInfo = save.SaveScienceInfoCurrent == -1 ||
+                                          !ScienceFieldProgressInfosDict.ContainsKey(save.SaveScienceInfoCurrent)
             ? null
             : ScienceFieldProgressInfosDict[save.SaveScienceInfoCurrent];
         AttributeSpeedSpanControllerCrossProject.Load(save.SaveNpcAttributeSpeedSpanController);

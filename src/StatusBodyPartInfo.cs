@@ -115,12 +115,20 @@ public class StatusBodyPartInfo
         }
 
 
+        float remainder = Mathf.Max(0, 1 - val);
+        float notCriticalSum = 0;
+        for (int i = 0; i < statusBodyPartHitInfosNotCritical.Count; i++)
+        {
+            notCriticalSum += statusBodyPartHitInfosNotCritical[i].Probability;
+        }
+
         for (int i = 0; i < statusBodyPartHitInfosNotCritical.Count; i++)
         {
             var sbphi = statusBodyPartHitInfosNotCritical[i];
-            // Each non-critical part gets the whole remainder 1 - val, not a share; the result
-            // goes negative if the critical sum passes 1.
-            statusBodyPartHitInfosNotCritical[i] = new StatusBodyPartHitInfo() { StatusBodyPart = sbphi.StatusBodyPart, Probability = 1 - val };
+            // Each non-critical part gets a share of the remainder 1 - val weighted by its own
+            // probability; the remainder is clamped to 0 if the critical sum passes 1.
+            float share = notCriticalSum > 0 ? sbphi.Probability / notCriticalSum : 1.0f / statusBodyPartHitInfosNotCritical.Count;
+            statusBodyPartHitInfosNotCritical[i] = new StatusBodyPartHitInfo() { StatusBodyPart = sbphi.StatusBodyPart, Probability = remainder * share };
         }
 
 

@@ -696,9 +696,9 @@ public static class StatusManager
         }
 
 
-        // This cap subtracts the explosion cap and not the explosion damage. With a value of 50 it
-        // gives 50 - 40 - 10 = 0, so acid takes nothing.
-        int tempValue = statusController.StatusCorpseController.CurrentValue - maxDamageByExplosion - MAX_MIN_CORPSE_VALUE;
+        // This cap subtracts the explosion damage dealt. With a value of 50 and an explosion of 30
+        // it gives 50 - 15 - 10 = 25 left for acid.
+        int tempValue = statusController.StatusCorpseController.CurrentValue - damageByExplosion - MAX_MIN_CORPSE_VALUE;
         if (tempValue < 0) { tempValue = 0; }
         int maxDamageByAcid = tempValue;
 

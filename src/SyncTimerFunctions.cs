@@ -30,10 +30,10 @@ public static class SyncTimerFunctions
 
     public static string ConvertFloatToTimeStringOnlyRealValues(float time)
     {
-        // A day is counted as 3600 minutes here, and hours are not reduced by the days, so 3700
-        // gives "1d 61h 40m".
-        int day1 = (int)(time / 3600);
-        int hours = (int)(time / 60.0f);
+        // A day is counted as 1440 minutes here, and hours are reduced by the days, so 3700
+        // gives "2d 13h 40m".
+        int day1 = (int)(time / 1440);
+        int hours = (int)(time / 60.0f) - day1 * 24;
         int minutes = (int)(time % 60.0f);
 
         if (hours == 0 && day1 == 0) return minutes.ToString() + "m"; 

@@ -67,7 +67,7 @@ public class TPool<T> where T : TPoolMember, new() {
     }
 
     public T GetRandomT() {
-        // Picks from the slots below CurrentIndex, which hold null while their items are out.
-        return TMemory[UnityEngine.Random.Range(0, CurrentIndex)];
+        // Picks from the slots at or above CurrentIndex, which hold the items still in the pool.
+        return TMemory[UnityEngine.Random.Range(CurrentIndex, TMemory.Length)];
     }
 }

@@ -90,11 +90,11 @@ public class TerrainChunkItemTerrainGrass
         {
             TerrainMeshInfosPlants.Destroy();
         }
-        // The Out mesh is not destroyed here; only the grass dictionary is cleared, and only when
-        // the Out mesh exists.
+        // The Out mesh is destroyed here too, and the grass dictionary is always cleared.
         if (TerrainMeshInfosPlantsOut != null)
         {
-            this.TerrainGrass.Clear();
+            TerrainMeshInfosPlantsOut.Destroy();
         }
+        this.TerrainGrass.Clear();
     }
 }

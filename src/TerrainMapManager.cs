@@ -1923,10 +1923,9 @@ public partial class TerrainMapManager : MonoBehaviour
         }
 
         terrainMapPixelsResources.Clear();
-        for (int i0 = 0; i0 < RESOURCE_CHUNK_DENSITY; i0++)
+        for (int i0 = 0; i0 < RESOURCE_CHUNK_DENSITY && terrainMapPixelsValidResoures.Count != 0; i0++)
         {
-            // If no pixel qualifies, the list is empty and indexing it throws. The count check
-            // only runs after the first pick.
+            // The loop stops once no valid pixel remains, including when none qualified at all.
             int terrainMapPixelIndex = UnityEngine.Random.Range(0, terrainMapPixelsValidResoures.Count);
             terrainMapPixelsResources.Add(terrainMapPixelsValidResoures[terrainMapPixelIndex]);
             terrainMapPixelsValidResoures.RemoveAt(terrainMapPixelIndex);

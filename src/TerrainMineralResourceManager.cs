@@ -74,6 +74,13 @@ public class TerrainMineralResourceManager : MonoBehaviour
             tmp_start.MineralResource = 255;
             terrainMapPixelsToBeDestroyed.Add(tmp_start);
             terrainMapPixels.Remove(tmp_start);
+            TerrainMineralResourceSourceTile tmp_startTile = new TerrainMineralResourceSourceTile()
+            {
+                TerrainBlock = TF.GetTerrainBlockAtIndex(new Vector3Int(tmp_start.Index.x, 0, tmp_start.Index.y)),
+                TerrainMineralResourceSource = terrainMineralResourceSource
+            };
+            TerrainMineralResourceSourceTilesDict.Add(tmp_startTile.TerrainBlock, tmp_startTile);
+            terrainMineralResourceSource.TerrainMineralResourceSourceTiles.Add(tmp_startTile);
             // The list grows while it is iterated, so this works as a breadth-first queue. A plain
             // foreach would throw here.
             for (int i = 0; i < terrainMapPixelsToBeDestroyed.Count; i++)
@@ -97,8 +104,8 @@ public class TerrainMineralResourceManager : MonoBehaviour
                             TerrainBlock = TF.GetTerrainBlockAtIndex(new Vector3Int(tmp_neighbour.Index.x, 0, tmp_neighbour.Index.y)),
                             TerrainMineralResourceSource = terrainMineralResourceSource
                         };
-                        // Only neighbours found in the scan get a tile; the seed pixel itself is
-                        // not added here. Add throws if the block is already a key.
+                        // Each neighbour found in the scan gets a tile; the seed pixel itself is
+                        // added before the loop. Add throws if the block is already a key.
                         TerrainMineralResourceSourceTilesDict.Add(terrainMineralResourceSourceTile.TerrainBlock, terrainMineralResourceSourceTile);
                         terrainMineralResourceSource.TerrainMineralResourceSourceTiles.Add(terrainMineralResourceSourceTile);
                         terrainMapPixels.Remove(tmp_tmpd);

@@ -739,7 +739,8 @@ public static class TerrainNavigationManager
 
     public static TerrainNavLevel GetHighestTerrainNavLevel(TerrainNavLevel terrainNavLevel)
     {
-        return GetRequiredTerrainNavLeveFromLevel(MAX_NAV_LEVELS, terrainNavLevel);
+        TerrainNavLevel levelBelowTop = GetRequiredTerrainNavLeveFromLevel(MAX_NAV_LEVELS, terrainNavLevel);
+        return levelBelowTop == null ? null : levelBelowTop.TerrainNavLevelParent;
     }
 
     private static int GetLevelDeep(int level)
@@ -1234,6 +1235,12 @@ public static class TerrainNavigationManager
         TryCreateTerrainPathNodesToTarget(terrainNavLevelStart, terrainNavLevelTarget, ref terrainPathNodeStart, ref terrainPathNodeTarget, targetPosition, level - 1, tpnl);
 
         HashSetValidTerrainLevelParents.Clear();
+
+        if (terrainPathNodeTarget.TerrainPathNodeParent == null && terrainNavLevelStart != terrainNavLevelTarget)
+        {
+            TerrainPath.Clear();
+            return;
+        }
 
         ReCreateTerrainPathFromTerrainPathNodes(terrainPathNodeStart, terrainPathNodeTarget);
     }

@@ -28,9 +28,11 @@ public class TerrainVegetationManager : MonoBehaviour
 
 
     /// <summary>
-    /// Only one array is kept; each grass item rebuilds it and destroys the previous one.
+    /// Most recently built array; each grass item builds its own, and arrays from an earlier
+    /// load are destroyed when the grass shader reloads.
     /// </summary>
     private static Texture2DArray texArray = null;
+    private static readonly List<Texture2DArray> grassTexArrays = new List<Texture2DArray>();
 
     public TerrainTexColorMap TerrainTexColorMapGrass = new TerrainTexColorMap();
     public TerrainTexColorMap TerrainTexColorMapPlants = new TerrainTexColorMap();
@@ -292,6 +294,11 @@ public class TerrainVegetationManager : MonoBehaviour
     public static IEnumerator ReloadGrassShader()
     {
         var items = ItemDataBase.GetSpecificItemListSL(typeof(ItemTerrainGrass));
+        foreach (var old in grassTexArrays)
+        {
+            if (old != null) UnityEngine.Object.DestroyImmediate(old);
+        }
+        grassTexArrays.Clear();
         foreach (var item in items)
         {
             TerrainGrassMaterials.Add(((ItemTerrainGrass)item).PSITerrainGrass.MatPlant);
@@ -299,7 +306,7 @@ public class TerrainVegetationManager : MonoBehaviour
             // Always true for items of this list; the cast above already requires it.
             if (item is ItemTerrainGrass)
             {
-                if (texArray != null)
+                if (texArray != null && !grassTexArrays.Contains(texArray))
                 {
                     UnityEngine.Object.DestroyImmediate(texArray);
                 }
@@ -309,6 +316,7 @@ public class TerrainVegetationManager : MonoBehaviour
                 // Fixed 256 by 128 with mipmaps; each source texture must match that size for
                 // SetPixels to work, and the layer count follows the item's texture count.
                 texArray = new Texture2DArray(256, 128, itemTerrainGrass.PSITerrainGrass.Textures.Count, TextureFormat.RGBA32, true, false);
+                grassTexArrays.Add(texArray);
                 texArray.filterMode = FilterMode.Bilinear;
                 texArray.wrapMode = TextureWrapMode.Clamp;
                 for (var i = 0; i < itemTerrainGrass.PSITerrainGrass.Textures.Count; i++)

@@ -37,7 +37,7 @@ public static partial class TerrainZoneBorderCreator
 
     /// <summary>
     /// Static scratch lists shared by every call, so rebuilding is not reentrant and both lists
-    /// must be empty on entry.
+    /// are emptied on entry.
     /// </summary>
     static List<TerrainZoneBorderCornerInfo> TerrainZoneBorderCornerInfos = new List<TerrainZoneBorderCornerInfo>(256);
     static List<TerrainZoneBorderCorner> TerrainZoneBorderCorners = new List<TerrainZoneBorderCorner>(256);
@@ -45,6 +45,9 @@ public static partial class TerrainZoneBorderCreator
     public static void RecalculateTerrainZoneBorders(TerrainZone terrainZone, float borderWidth, float borderSelectedHeight, float borderSelectedNormalInDist)
     {
         if (terrainZone.TerrainZoneMeshInfo.MeshFilterBorder == null) return;
+
+        TerrainZoneBorderCornerInfos.Clear();
+        TerrainZoneBorderCorners.Clear();
 
         // A block whose two side neighbours both lie outside the zone has an outer corner there;
         // an inner corner has both sides inside and only the diagonal outside.

@@ -67,6 +67,10 @@ public class UIAICPSlotPanelScript : MonoBehaviour, IPointerClickHandler, IPoint
     {
         // The owning panel decides what the slot does; ReInit must have run first or
         // UIAICPPanelScript is null here.
+        if (!IsEnabled)
+        {
+            return;
+        }
         UIAICPPanelScript.ButtonActionSlot(this);
     }
 

@@ -60,9 +60,8 @@ public class UIBCColonyStonePanelScript : MonoBehaviour
             uiSlot.ReInit(this.BuildComponentColonyStone.BCI.BCItemSlots[i].ItemUnit);
         }
 
-        // This setting can be overridden by UpdateStuff, which ran earlier, so the colonist-count
-        // lock is not applied here.
-        inputFieldColonyName.SetEnabled(buildComponent.NTIdentity.IsMainOwner());
+        // UpdateStuff ran earlier, so its colonist-count lock (shown by textInfo) is kept here.
+        inputFieldColonyName.SetEnabled(buildComponent.NTIdentity.IsMainOwner() && !textInfo.enabled);
 
         UpdateDemoButton();
 

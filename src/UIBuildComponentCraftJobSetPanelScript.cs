@@ -131,6 +131,11 @@ public class UIBuildComponentCraftJobSetPanelScript : MonoBehaviour
         ReInitDefault(buildComponentCraft, craftItem);
         
         textRequired.text = LanguageManager.GetEntry("ui_ingame_bccraftmenu_title_requires");
+
+        foreach (UIItemSlotPanelScript uiItemSlotPanelScript in uiItemSlotPanelScripts)
+        {
+            uiItemSlotPanelScript.SetNull();
+        }
         
         for (int i = 0; i < craftItem.ItemUnitsCraft.Count; i++)
         {

@@ -24,6 +24,9 @@ public class UIButtonClick : MonoBehaviour, IPointerDownHandler, IPointerEnterHa
     [SerializeField]
     Image imageMark;
 
+    Material imageImageMaterial;
+    Material imageMarkMaterial;
+
     public bool Start;
 
     [System.Serializable]
@@ -118,9 +121,8 @@ public class UIButtonClick : MonoBehaviour, IPointerDownHandler, IPointerEnterHa
 
             if (imageImage != null)
             {
-                // Writes to the material property; if the material is shared, every image using it
-                // changes too.
-                imageImage.material.SetInt("_IsGrayScale", 0);
+                // Writes to this button's own copy of the material, so other images are unaffected.
+                OwnMaterial(imageImage, ref imageImageMaterial).SetInt("_IsGrayScale", 0);
             }
 
             if (imageMark != null)
@@ -130,7 +132,7 @@ public class UIButtonClick : MonoBehaviour, IPointerDownHandler, IPointerEnterHa
 
             if (imageMark != null)
             {
-                imageMark.material.SetInt("_IsGrayScale", 0);
+                OwnMaterial(imageMark, ref imageMarkMaterial).SetInt("_IsGrayScale", 0);
             }
         }
         else
@@ -142,14 +144,24 @@ public class UIButtonClick : MonoBehaviour, IPointerDownHandler, IPointerEnterHa
 
             if (imageImage != null)
             {
-                imageImage.material.SetInt("_IsGrayScale",1);
+                OwnMaterial(imageImage, ref imageImageMaterial).SetInt("_IsGrayScale",1);
             }
 
             if (imageMark != null)
             {
-                imageMark.material.SetInt("_IsGrayScale",1);
+                OwnMaterial(imageMark, ref imageMarkMaterial).SetInt("_IsGrayScale",1);
             }
         }
+    }
+
+    private static Material OwnMaterial(Image image, ref Material own)
+    {
+        if (own == null || image.material != own)
+        {
+            own = new Material(image.material);
+            image.material = own;
+        }
+        return own;
     }
 
     public MyOwnEvent onMyOwnEvent

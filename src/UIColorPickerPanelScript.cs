@@ -81,7 +81,7 @@ public class UIColorPickerPanelScript : MonoBehaviour
         // The offset is applied in the trigger's space. Reparenting with the default
         // world-position-stays keeps the panel in place on screen under the final parent.
         transform.SetParent(rectTransformParent.transform);
-        rectTransform.anchoredPosition = rectTransformParent.anchoredPosition + offset;
+        rectTransform.anchoredPosition = offset;
         transform.SetParent(parent);
     }
 

@@ -395,7 +395,7 @@ public class UIContructionInfoPanelScript : MonoBehaviour {
         int count = 0;
 
         if ( matType == BuildingManager.BUILD_MAT_TYPE.REPLACE ) {
-            foreach ( var ci in BuildWallManager.ReplaceMaterialInfos0[BuildWallManager.CurrentReplaceMat1].MaterialColorInfoTotal.MaterialColorInfos ) {
+            foreach ( var ci in BuildWallManager.ReplaceMaterialInfos1[BuildWallManager.CurrentReplaceMat1].MaterialColorInfoTotal.MaterialColorInfos ) {
                 if ( !BuildWallManager.IsReplaceColor1Unlocked(BuildWallManager.CurrentReplaceMat1, ci.Value.ID) ) {
                     continue;
                 }
@@ -406,7 +406,7 @@ public class UIContructionInfoPanelScript : MonoBehaviour {
         }
 
         if ( matType == BuildingManager.BUILD_MAT_TYPE.WALLS ) {
-            foreach ( var ci in BuildWallManager.WallMaterialInfos0[BuildWallManager.CurrentWallMat1].MaterialColorInfoTotal.MaterialColorInfos ) {
+            foreach ( var ci in BuildWallManager.WallMaterialInfos1[BuildWallManager.CurrentWallMat1].MaterialColorInfoTotal.MaterialColorInfos ) {
                 if ( ItemExplorationManager.IsMaterialColorLocked(ItemExplorationManager.ITEM_LOCK_TYPE.COLOR_WALL, BuildWallManager.CurrentWallMat1, ci.Value.ID) ) {
                     continue;
                 }

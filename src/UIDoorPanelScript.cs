@@ -51,6 +51,7 @@ public class UIDoorPanelScript : MonoBehaviour
         foreach (UIDoorButtonPanelScript d in uiButtonsPlayers)
         {
             d.UIButtonCheckMark.SetEnabled(MainManager.MainPlayer.PlayerBuildComponentController.CurrentBuildComponentDoor.NTIdentity.IsMainOwner());
+            d.UIButtonCheckMarkPet.SetEnabled(MainManager.MainPlayer.PlayerBuildComponentController.CurrentBuildComponentDoor.NTIdentity.IsMainOwner());
         }
         foreach (UIDoorButtonPanelScript d in uiButtonsPlayersPets)
         {

@@ -1258,8 +1258,8 @@ public class UIEventInfoPanelScript : MonoBehaviour
         textTitle.text = title;
         textInfo0.text = desc;
 
-        ReBuildBase();
         TryReInitHint(hint);
+        ReBuildBase();
 
         // Each newline-separated line of the list text becomes its own row. An empty list text
         // adds no rows and leaves the list in its previous state.
@@ -1329,8 +1329,8 @@ public class UIEventInfoPanelScript : MonoBehaviour
         textTitle.text = title;
         textInfo0.text = desc;
 
-        ReBuildBase();
         TryReInitHint(hint);
+        ReBuildBase();
 
 
         // Without a space program for the owner, this returns before the list is laid out and
@@ -1527,6 +1527,8 @@ public class UIEventInfoPanelScript : MonoBehaviour
                 ui.gameObject.SetActive(false);
             }
         }
+
+        lastOptionCount = itemAIEventAnswerOptions.Count;
 
         int length = itemAIEventAnswerOptions.Count;
         for (int i = 0; i < length; i++)

@@ -231,13 +231,25 @@ public class UIMainSelectButtonPanelScript : MonoBehaviour, IPointerClickHandler
         }
         else if (!IsInteractable)
         {
-            // Only bordered buttons change colour here; any other style keeps whatever colour it
-            // had before it became non-interactable.
+            // Every style shows its plain, unhovered colour here.
             if (IS_BORDERPX)
             {
                 // Adding colors in Unity adds each channel and does not clamp, so colorFactor
                 // shifts every tone, e.g. (0.2,0.2,0.2,1) + (0.1,0,0,0) gives (0.3,0.2,0.2,1).
                 imagePanel.color = MainManager.Constants.COLOR_PANEL_DEFAULT_40 + colorFactor;
+            }
+            else if (IS_BORDERPX_DARK)
+            {
+                imagePanel.color = MainManager.Constants.COLOR_PANEL_DEFAULT_25 + colorFactor;
+            }
+            else
+            {
+                imagePanel.color = MainManager.Constants.COLOR_MAINMENU_BUTTON_NORMAL + colorFactor;
+            }
+
+            if (textButton != null)
+            {
+                textButton.SetColor(MainManager.Constants.COLOR_TEXT_GENERAL);
             }
         }
         else

@@ -136,15 +136,15 @@ public class UINetworkReadyPanelScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Refreshes the ready marks and the "waiting for" text; skipped when the slot count and client
-    /// count differ, which UpdateFromNTClients makes equal.
+    /// Refreshes the ready marks and the "waiting for" text; skipped when there are fewer slots than
+    /// clients, which UpdateFromNTClients prevents.
     /// </summary>
     private void CreateWaitMsg() {
         if (NTSettings.IsSinglePlayer()) {
             return;
         }
 
-        if (uiReadySlots.Count != MainManager.NetworkMainManager.NetworkMainClient.NTClientPool.NTClients.Count) {
+        if (uiReadySlots.Count < MainManager.NetworkMainManager.NetworkMainClient.NTClientPool.NTClients.Count) {
             return;
         }
 

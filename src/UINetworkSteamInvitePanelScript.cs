@@ -78,10 +78,11 @@ public class UINetworkSteamInvitePanelScript : MonoBehaviour {
     public void RemoveSTUser(STUser stUser) {
         for (int i = 0; i < uiNetworkSteamInviteSlotPanelScripts.Count; i++) {
             if (uiNetworkSteamInviteSlotPanelScripts[i].STUser == stUser) {
-                // Returns at once after removing, so the refresh below only runs when no slot
-                // matched.
+                // Stops at the first match; the refresh below then runs.
+                uiNetworkSteamInviteSlotPanelScripts[i].gameObject.SetActive(false);
+                Destroy(uiNetworkSteamInviteSlotPanelScripts[i].gameObject);
                 uiNetworkSteamInviteSlotPanelScripts.RemoveAt(i--);
-                return;
+                break;
             }
         }
 
@@ -126,6 +127,8 @@ public class UINetworkSteamInvitePanelScript : MonoBehaviour {
         this.sortedSTUsersOnline.Clear();
         this.sortedSTUsersAway.Clear();
         this.sortedSTUsersOffline.Clear();
+
+        ReShowUsersBySearch();
     }
 
     //####################################################################################

@@ -35,13 +35,6 @@ public class UIQuestTaskSlotPanelScript : MonoBehaviour
 			imageWasCompleted.enabled = true;
 		}
 
-		// This hides the point set just above for EMPTY, so an empty task ends with no marker
-		// shown.
-		if (state == AIQuestController.TASK_COMPLETE_STATE.EMPTY)
-		{
-			imagePoint.enabled = false;
-		}
-
 		TextTask.text = msg;
 
 		// The text must be laid out before its height is read; the slot becomes text height plus

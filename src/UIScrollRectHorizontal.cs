@@ -105,8 +105,9 @@ public partial class UIScrollRectHorizontal : MonoBehaviour, IPointerEnterHandle
         Vector2 contentSize = RectTransformContent.sizeDelta;
 
         // Example: x -300 with content 1000 and view 400 gives 0.5; when content equals view width
-        // this divides by zero.
-        float fac = currentPos.x / -((contentSize.x - viewSize.x));
+        // the bar is treated as being at the start.
+        float range = contentSize.x - viewSize.x;
+        float fac = range != 0 ? currentPos.x / -range : 0;
 
         if (Scrollbar != null)
         {

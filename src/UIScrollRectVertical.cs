@@ -102,9 +102,10 @@ public partial class UIScrollRectVertical : MonoBehaviour, IPointerEnterHandler,
 
         Vector2 contentSize = RectTransformContent.sizeDelta;
 
-        // Example: y 150 with content 1000 and view 400 gives 0.25, so the bar shows 0.75; equal
-        // sizes divide by zero.
-        float fac = currentPos.y / (contentSize.y - viewSize.y);
+        // Example: y 150 with content 1000 and view 400 gives 0.25, so the bar shows 0.75; when
+        // content equals view height the bar is treated as being at the top.
+        float range = contentSize.y - viewSize.y;
+        float fac = range != 0 ? currentPos.y / range : 0;
 
         if (Scrollbar != null)
         {

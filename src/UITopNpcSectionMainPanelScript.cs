@@ -367,13 +367,13 @@ public class UITopNpcSectionMainPanelScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Indexes job sections by slot count, so there must be at least as many sections as slots.
+	/// Refreshes only as many slots as both lists allow; surplus UI slots are left untouched.
 	/// Doctor or guard duty locks a slot here.
 	/// </summary>
 	public void RecheckJobButtons()
 	{
 		UITopNpcSectionJobsPanelScript.ButtonSwitch.SetOnOff(Npc.NpcJobController.JobSelectionType == NpcJobManager.JOB_SELECTION_TYPE.BY_IS_ON);
-		for (int i = 0; i < UITopNpcSectionJobsPanelScript.uiSlots.Count; i++)
+		for (int i = 0; i < UITopNpcSectionJobsPanelScript.uiSlots.Count && i < Npc.NpcJobController.NpcJobSections.Count; i++)
 		{
 			UITopNpcSectionJobsPanelScript.uiSlots[i].ReInit(Npc.NpcJobController.NpcJobSections[i], Npc.NpcJobController.JobSelectionType, AIMedicalManager.IsJobSectionLockedDoctor(Npc, Npc.NpcJobController.NpcJobSections[i]) || AIPrisonManager.IsJobSectionLockedGuard(Npc, Npc.NpcJobController.NpcJobSections[i]));
 		}

@@ -86,7 +86,7 @@ public class UITopSlotDefenceInfoPanelScript : MonoBehaviour
 
     public void ButtonActionClose()
     {
-        gameObject.SetActive(false);
+        SetVisible(false);
     }
 
     private void Update()

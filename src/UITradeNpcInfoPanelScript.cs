@@ -67,7 +67,12 @@ public class UITradeNpcInfoPanelScript : MonoBehaviour
         // Traits fill slots from the front; more traits than trait slots throws.
         foreach (var item in npc.NpcAttributeController.NpcTraitInfos)
         {
+            uiSlotsTrait[i].gameObject.SetActive(true);
             uiSlotsTrait[i++].ReInitTrait(item.Title, decimal.Round((decimal)item.Price, 2));
+        }
+        for (; i < uiSlotsTrait.Count; i++)
+        {
+            uiSlotsTrait[i].gameObject.SetActive(false);
         }
 
         decimal priceAge = AITF.CaluclateNpcPrice(npc, true);
@@ -103,7 +108,12 @@ public class UITradeNpcInfoPanelScript : MonoBehaviour
         i = 0;
         foreach (var item in npc.NpcAttributeController.NpcTraitInfos)
         {
+            uiSlotsTrait[i].gameObject.SetActive(true);
             uiSlotsTrait[i++].ReInitTrait(item.Title, decimal.Round((decimal)item.Price, 2));
+        }
+        for (; i < uiSlotsTrait.Count; i++)
+        {
+            uiSlotsTrait[i].gameObject.SetActive(false);
         }
 
         uiSlotAgeMod.ReInitAgeSkill(LanguageManager.GetEntry("ui_ingame_tradingmenu_npcinfo_age"), npc.NpcStatusController.StatusAgeController.Age);

@@ -97,6 +97,8 @@ public class PrisonAndEndTests
 			MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(colonist, null, raider.NpcStatusController, null, null, null);
 			Assert.Contains(slots, s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.INTERACT_PRISONER_LETFREE);
 			Assert.Contains(slots, s => s.gameObject.activeSelf && s.JobSelectInfo.JobInfo.NpcJobIconType == NpcJobManager.NPCJOB_ICONTYPE.INTERACT_PRISONER_JOIN);
+			// a fight among inmates tried for him: his bed in the open lies in no room, so none starts
+			Assert.Null(AIPrisonManager.TryAddAIEventPrisonFightInmates(raider, raider));
 		}
 		finally
 		{

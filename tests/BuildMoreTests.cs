@@ -94,6 +94,29 @@ public class BuildMoreTests
 	}
 
 	[Fact]
+	public void J19_MovedBedsBlueprintTakesAtLeastTheBedsBuildTime()
+	{
+		BuildComponentBed bed = WorldFixture.PlaceAndBuild<BuildComponentBed>(4000, () => MainManager.BuildingManager.BuildComponentsBed.Count);
+		Assert.NotNull(bed);
+		// selected, Move, a click on a spot across the test's plot: the blueprint's build time grows from the bed's own with the
+		// distance
+		UIGameClickAllowedPanel.IS_ON = true;
+		MainManager.ModeChangeManager.SetModeBuildComponent(bed);
+		Panel.ButtonActionMoveBuildComponent();
+		TerrainBlock to = WorldFixture.Plot.Above(6, 6);
+		Click(to);
+		BuildComponentPre blueprint = Blueprints.Find(b => b.TerrainBlock == to);
+		Assert.NotNull(blueprint);
+		float required = blueprint.NTProgressController.RequiredUnits;
+		MainManager.ModeChangeManager.SetModeBuildComponent(bed);
+		Panel.ButtonActionMoveBuildComponentCancel();
+		MainManager.ModeChangeManager.SetModeNull();
+		UIGameClickAllowedPanel.IS_ON = false;
+		WorldFixture.RunFrames(5);
+		Assert.True(required > bed.ItemBuildComponent.PSIBuildInfo.BuildTime, "move time " + required + ", build time " + bed.ItemBuildComponent.PSIBuildInfo.BuildTime);
+	}
+
+	[Fact]
 	public void J15_StairFromConstructionTabIsSuppliedAndBuiltByColonists()
 	{
 		WorldFixture.ReadyColonists(1000, 30);

@@ -338,6 +338,42 @@ public class ColonyTests
 		Assert.Equal(jobs, burn.RecourceBurnJobs.Count);
 	}
 
+	// J27: the wood a crafting job fetches lies in as many piles as a job takes, and only the last pile makes up the count
+	// asked for (a slot's worth): the search finds that count, whether it must be met or not
+	[Fact]
+	public void J27_WoodWhoseLastPileAJobTakesMakesUpTheCountIsFound()
+	{
+		ItemResource wood = ItemDataBase.GetItemByID<ItemResource>(1000);
+		// (side by side, four a row: the search keeps the piles near the nearest one)
+		int piles = Settings.NPCJOB_MAX_ITEMCONTAINERS, asked = wood.PSIResource.MaxPerSlot, each = (asked - 1) / (piles - 1);
+		for (int x = 0; x < piles; x++)
+		{
+			ItemCreator.TrySpawnItemUnitServer(ItemUnitResource.NewItemUnitResource(wood, each, null, default(ItemUnitResource.StatusX)), WorldFixture.Plot.Above(2 + x % 4, 2 + x / 4), NTSettings.MAIN_OWNER_ID, ItemFunctions.ITEM_TRANSPORT_TYPE.DEFAULT);
+		}
+		System.Func<System.Collections.Generic.List<ItemContainer>> onPlot = () => MainManager.ItemContainerManager.itemContainers.Values
+			.Where(ic => ic != null && ic.TerrainBlock != null && WorldFixture.Plot.Contains(ic.TerrainBlock.TerrainBlockIndex) && ic.ItemSlot.ItemUnit.Item == wood).ToList();
+		WorldFixture.RunFramesUntil(() => onPlot().Count == piles, 50);
+		Assert.Equal(piles, onPlot().Count);
+		try
+		{
+			// (as a colonist's craft job searches: from where he stands)
+			TerrainBlock from = NpcManager.NpcsMainPlayer[0].NpcMoveController.GetCurrentTerrainBlock();
+			uint tpnl = NpcManager.NpcsMainPlayer[0].NpcMoveController.TPNL;
+			System.Func<ItemContainer, Item, int, bool> plotOnly = (ic, item, owner) => ItemContainerManager.ICValidFunctionAll(ic, item, owner) && WorldFixture.Plot.Contains(ic.TerrainBlock.TerrainBlockIndex);
+			ItemContainerCollector mustFit = MainManager.ItemContainerManager.TryCreateItemContainerCollectorForItem(from, tpnl, wood, NTSettings.MAIN_OWNER_ID, true, plotOnly, asked);
+			Assert.NotNull(mustFit);
+			Assert.Equal(asked, mustFit.RemoveCount);
+			ItemContainerCollector found = MainManager.ItemContainerManager.TryCreateItemContainerCollectorForItem(from, tpnl, wood, NTSettings.MAIN_OWNER_ID, false, plotOnly, asked);
+			Assert.Equal(asked, found.RemoveCount);
+			Assert.Equal(piles, found.ItemContainers.Count);
+		}
+		finally
+		{
+			ItemCreator.DestroyItemContainerServer(onPlot());
+			WorldFixture.RunFrames(2);
+		}
+	}
+
 	[Fact]
 	public void J28_FieldResearchedLockedFieldRefusedResearchCancelledThenScientistsFinishIt()
 	{

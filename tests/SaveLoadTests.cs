@@ -119,6 +119,31 @@ public class SaveLoadTests : System.IDisposable
 		Assert.Equal(newWorld, TerrainMapManager.WorldName);
 	}
 
+	[Fact]
+	public void SaveWhoseFileCannotBeWrittenEndsUnlistedAndTheNextSaveIsWritten()
+	{
+		// a folder stands where the save's data file goes: the write fails, as on a full disk or a locked file
+		string failed = TerrainMapManager.WorldName + "_failed";
+		Directory.CreateDirectory(SavePath(failed, SaveAndLoadManager.END_SDATA));
+		try
+		{
+			Assert.Equal(failed, SaveFromMenu("failed"));
+			Panel.ButtonActionSave();
+			Until(() => !SaveAndLoadManager.IsSaving, MAX_SAVE_FRAMES);
+			Assert.False(SaveAndLoadManager.IsSaving);
+			Assert.DoesNotContain(SaveAndLoadManager.SaveFileInfos, s => s.SaveHead.Name == failed);
+		}
+		finally
+		{
+			Directory.Delete(SavePath(failed, SaveAndLoadManager.END_SDATA));
+		}
+		string next = SaveFromMenu("next");
+		Panel.ButtonActionSave();
+		Until(() => !SaveAndLoadManager.IsSaving, MAX_SAVE_FRAMES);
+		Assert.True(File.Exists(SavePath(next, SaveAndLoadManager.END_SHEAD)));
+		Assert.Contains(SaveAndLoadManager.SaveFileInfos, s => s.SaveHead.Name == next);
+	}
+
 	// Frames until done: maxFrames and no less real time than they stand for (the save thread writes on the clock, not the frames)
 	static void Until(System.Func<bool> done, int maxFrames)
 	{

@@ -58,6 +58,32 @@ public class TamingTests
 	}
 
 	[Fact]
+	public void J34_CageChosenInTheBuildMenuWithTheMouseOverNoBlockLogsNoException()
+	{
+		List<string> exceptions = new List<string>();
+		Application.LogCallback collect = (condition, stackTrace, type) => { if (type == LogType.Exception) { exceptions.Add(condition + "\n" + stackTrace); } };
+		Vector3 mouse = Input.mousePosition;
+		Application.logMessageReceived += collect;
+		try
+		{
+			// the mouse above the horizon, so no block is under it; the build menu's mode change clears the start block
+			Input.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height * 100f, 0f));
+			MainManager.ModeChangeManager.SetModeBuildMenuMode(PlayerBuildController.MODE.BUILD, BuildingManager.BUILD_TYPE_SECTION.CONSTRUCTION);
+			MainManager.MainPlayer.PlayerBuildController.SetBuildMode((ItemBuildComponent)ItemDataBase.dataBase[4320]);
+			WorldFixture.RunFrames(3);
+			Assert.Null(MainManager.MainPlayer.PressPlaneController.TerrainBlockStart);
+		}
+		finally
+		{
+			Application.logMessageReceived -= collect;
+			MainManager.ModeChangeManager.SetModeNull();
+			Input.SetMousePosition(mouse);
+			WorldFixture.RunFrames(2);
+		}
+		Assert.Empty(exceptions);
+	}
+
+	[Fact]
 	public void J34_LureOrderFromTheCagesJobListEndsWithATamedPet()
 	{
 		List<BuildComponentAnimalCage> cages = MainManager.BuildingManager.BuildComponentsAnimalCage;

@@ -1718,7 +1718,7 @@ public static class AITameManager
                 }
                 else if (type == MoodFunctions.NPC_DESTROY_TYPE.BURRIED_ACCEPTABLE)
                 {
-                    MoodManager.NTAddSMExpireSelf(npc.NpcStatusController, 119, timeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, int.MinValue, float.MinValue);
+                    MoodManager.NTAddSMExpireSelf(npc.NpcStatusController, 219, timeStamp, SMBase.CAUSEOBJECTTYPE.NULL, -1, int.MinValue, float.MinValue);
                 }
                 else if (type == MoodFunctions.NPC_DESTROY_TYPE.BUTCHERED)
                 {

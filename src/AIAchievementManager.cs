@@ -42,7 +42,7 @@ public static class AIAchievementManager
 	{
 		try
 		{
-			return (ACHIEVEMENT_GOAL)Enum.Parse(typeof(ACHIEVEMENT_GOAL), key.ToUpper());
+			return (ACHIEVEMENT_GOAL)Enum.Parse(typeof(ACHIEVEMENT_GOAL), key.ToUpperInvariant());
 		}
 		catch
 		{
@@ -58,7 +58,7 @@ public static class AIAchievementManager
 	{
 		try
 		{
-			return (ACHIEVEMENT_VERIFY_TYPE)Enum.Parse(typeof(ACHIEVEMENT_VERIFY_TYPE), key.ToUpper());
+			return (ACHIEVEMENT_VERIFY_TYPE)Enum.Parse(typeof(ACHIEVEMENT_VERIFY_TYPE), key.ToUpperInvariant());
 		}
 		catch
 		{

@@ -213,7 +213,7 @@ public class AICEventTriggerController
 	{
 		try
 		{
-			return (TRIGGER_ACTION) System.Enum.Parse(typeof(TRIGGER_ACTION), key.ToUpper());
+			return (TRIGGER_ACTION) System.Enum.Parse(typeof(TRIGGER_ACTION), key.ToUpperInvariant());
 		}
 		catch
 		{
@@ -228,7 +228,7 @@ public class AICEventTriggerController
 	{
 		try
 		{
-			return (TURN_TO_ACTION) System.Enum.Parse(typeof(TURN_TO_ACTION), key.ToUpper());
+			return (TURN_TO_ACTION) System.Enum.Parse(typeof(TURN_TO_ACTION), key.ToUpperInvariant());
 		}
 		catch
 		{
@@ -240,7 +240,7 @@ public class AICEventTriggerController
 	{
 		try
 		{
-			return (TRIGGER_TYPE) System.Enum.Parse(typeof(TRIGGER_TYPE), key.ToUpper());
+			return (TRIGGER_TYPE) System.Enum.Parse(typeof(TRIGGER_TYPE), key.ToUpperInvariant());
 		}
 		catch
 		{

@@ -41,7 +41,7 @@ public class AIControllerNpcBreakDown : AIControllerBase
     {
         try
         {
-            return (AIControllerNpcBreakDown.TYPE)Enum.Parse(typeof(AIControllerNpcBreakDown.TYPE), key.ToUpper());
+            return (AIControllerNpcBreakDown.TYPE)Enum.Parse(typeof(AIControllerNpcBreakDown.TYPE), key.ToUpperInvariant());
         }
         catch
         {

@@ -29,7 +29,7 @@ public class AIControllerNpcPlayerGroup : AIControllerBase
 		{
 			// Matching is on the upper-cased key, so "attack_eachother_range" selects
 			// ATTACK_EACHOTHER_RANGE.
-			return (TYPE)Enum.Parse(typeof(TYPE), key.ToUpper());
+			return (TYPE)Enum.Parse(typeof(TYPE), key.ToUpperInvariant());
 		}
 		catch
 		{

@@ -57,7 +57,7 @@ public static class AIDialogManager
         try
         {
             // Enum.Parse also takes numeric strings, so a key like "3" parses to a value.
-            return (AIDialogManager.ANSWER_CONDITION_TYPE)Enum.Parse(typeof(AIDialogManager.ANSWER_CONDITION_TYPE), key.ToUpper());
+            return (AIDialogManager.ANSWER_CONDITION_TYPE)Enum.Parse(typeof(AIDialogManager.ANSWER_CONDITION_TYPE), key.ToUpperInvariant());
         }
         catch
         {
@@ -68,7 +68,7 @@ public static class AIDialogManager
     {
         try
         {
-            return (AIDialogManager.ANSWER_COLOR_TYPE)Enum.Parse(typeof(AIDialogManager.ANSWER_COLOR_TYPE), key.ToUpper());
+            return (AIDialogManager.ANSWER_COLOR_TYPE)Enum.Parse(typeof(AIDialogManager.ANSWER_COLOR_TYPE), key.ToUpperInvariant());
         }
         catch
         {
@@ -80,7 +80,7 @@ public static class AIDialogManager
     {
         try
         {
-            return (AIDialogManager.TEXT_REPLACE_TYPE)Enum.Parse(typeof(AIDialogManager.TEXT_REPLACE_TYPE), key.ToUpper());
+            return (AIDialogManager.TEXT_REPLACE_TYPE)Enum.Parse(typeof(AIDialogManager.TEXT_REPLACE_TYPE), key.ToUpperInvariant());
         }
         catch
         {
@@ -92,7 +92,7 @@ public static class AIDialogManager
     {
         try
         {
-            return (AIDialogManager.ACTION_TYPE)Enum.Parse(typeof(AIDialogManager.ACTION_TYPE), key.ToUpper());
+            return (AIDialogManager.ACTION_TYPE)Enum.Parse(typeof(AIDialogManager.ACTION_TYPE), key.ToUpperInvariant());
         }
         catch
         {
@@ -104,7 +104,7 @@ public static class AIDialogManager
     {
         try
         {
-            return (AIDialogManager.FIELD_ACTION_TYPE)Enum.Parse(typeof(AIDialogManager.FIELD_ACTION_TYPE), key.ToUpper());
+            return (AIDialogManager.FIELD_ACTION_TYPE)Enum.Parse(typeof(AIDialogManager.FIELD_ACTION_TYPE), key.ToUpperInvariant());
         }
         catch
         {

@@ -50,7 +50,7 @@ public class AIETAIPlayerController
 	{
 		try
 		{
-			return (EVENT_TYPE)Enum.Parse(typeof(EVENT_TYPE), key.ToUpper());
+			return (EVENT_TYPE)Enum.Parse(typeof(EVENT_TYPE), key.ToUpperInvariant());
 		}
 		catch
 		{

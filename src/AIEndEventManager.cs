@@ -1437,7 +1437,7 @@ public static class AIEndEventManager
 			{
 				// Keys are matched without regard to case. An unknown or null key becomes NULL and
 				// spawns nothing.
-				return (TYPE)(Enum.Parse(typeof(TYPE), key.ToUpper()));
+				return (TYPE)(Enum.Parse(typeof(TYPE), key.ToUpperInvariant()));
 			}
 			catch
 			{
@@ -1459,7 +1459,7 @@ public static class AIEndEventManager
 			{
 				// An unknown target gives NULL, and SpawnEvent then skips the wave. It stays
 				// RUNNING with no linked event and then finishes.
-				return (TARGET)(Enum.Parse(typeof(TARGET), key.ToUpper()));
+				return (TARGET)(Enum.Parse(typeof(TARGET), key.ToUpperInvariant()));
 			}
 			catch
 			{

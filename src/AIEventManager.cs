@@ -178,7 +178,7 @@ public static class AIEventManager
     {
         try
         {
-            return (COLORTYPE)Enum.Parse(typeof(COLORTYPE), key.ToUpper()); 
+            return (COLORTYPE)Enum.Parse(typeof(COLORTYPE), key.ToUpperInvariant()); 
         }
         catch
         {

@@ -1886,7 +1886,7 @@ public static class AIFactionManager
     {
         try
         {
-            return (FACTION_TYPE)Enum.Parse(typeof(FACTION_TYPE), key.ToUpper());
+            return (FACTION_TYPE)Enum.Parse(typeof(FACTION_TYPE), key.ToUpperInvariant());
         }
         catch
         {
@@ -1897,7 +1897,7 @@ public static class AIFactionManager
     {
         try
         {
-            return (FRC_TYPE)Enum.Parse(typeof(FRC_TYPE), key.ToUpper());
+            return (FRC_TYPE)Enum.Parse(typeof(FRC_TYPE), key.ToUpperInvariant());
         }
         catch
         {

@@ -200,7 +200,7 @@ public static class AIPlayerManager
     {
         try
         {
-            AIPlayerManager.DIPLOMACY_TYPE d = (AIPlayerManager.DIPLOMACY_TYPE)Enum.Parse(typeof(AIPlayerManager.DIPLOMACY_TYPE), key.ToUpper());
+            AIPlayerManager.DIPLOMACY_TYPE d = (AIPlayerManager.DIPLOMACY_TYPE)Enum.Parse(typeof(AIPlayerManager.DIPLOMACY_TYPE), key.ToUpperInvariant());
             return d;
         }
         catch

@@ -92,7 +92,7 @@ public static class AIQuestManager
         {
             // Parsing ignores case; any key that does not match a value returns NULL instead of
             // throwing.
-            return (QUEST_TYPE)System.Enum.Parse(typeof(QUEST_TYPE), key.ToUpper());
+            return (QUEST_TYPE)System.Enum.Parse(typeof(QUEST_TYPE), key.ToUpperInvariant());
         }
         catch
         {
@@ -104,7 +104,7 @@ public static class AIQuestManager
     {
         try
         {
-            return (REWARD_TYPE)System.Enum.Parse(typeof(REWARD_TYPE), key.ToUpper());
+            return (REWARD_TYPE)System.Enum.Parse(typeof(REWARD_TYPE), key.ToUpperInvariant());
         }
         catch
         {

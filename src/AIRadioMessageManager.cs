@@ -40,7 +40,7 @@ public static class AIRadioMessageManager
         {
             // Keys are matched to enum names ignoring case; any key that does not match falls back
             // to TRADING_CARAVAN and does not throw.
-            return (MESSAGE_TYPE)System.Enum.Parse(typeof(MESSAGE_TYPE), key.ToUpper());
+            return (MESSAGE_TYPE)System.Enum.Parse(typeof(MESSAGE_TYPE), key.ToUpperInvariant());
         }catch
         {
             return MESSAGE_TYPE.TRADING_CARAVAN;

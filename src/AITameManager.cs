@@ -2104,7 +2104,7 @@ public static class AITameManager
     {
         try
         {
-            return (TRUST_ACTION_TYPE)System.Enum.Parse(typeof(TRUST_ACTION_TYPE), key.ToUpper());
+            return (TRUST_ACTION_TYPE)System.Enum.Parse(typeof(TRUST_ACTION_TYPE), key.ToUpperInvariant());
         }
         catch
         {

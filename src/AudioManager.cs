@@ -45,7 +45,7 @@ public partial class AudioManager : MonoBehaviour
 		AudioManager.AMG result;
 		try
 		{
-			result = (AudioManager.AMG)Enum.Parse(typeof(AudioManager.AMG), key.ToUpper());
+			result = (AudioManager.AMG)Enum.Parse(typeof(AudioManager.AMG), key.ToUpperInvariant());
 		}
 		catch
 		{

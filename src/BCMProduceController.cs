@@ -39,7 +39,7 @@ public class BCMProduceController
     {
         try
         {
-            return (TYPE)Enum.Parse(typeof(TYPE), key.ToUpper());
+            return (TYPE)Enum.Parse(typeof(TYPE), key.ToUpperInvariant());
         }
         catch (Exception)
         {

@@ -17,7 +17,7 @@ public abstract class BuildComponent : BuildComponentBase
     {
         try
         {
-            return (BC_EFFECT_TYPE)Enum.Parse(typeof(BC_EFFECT_TYPE), key.ToUpper());
+            return (BC_EFFECT_TYPE)Enum.Parse(typeof(BC_EFFECT_TYPE), key.ToUpperInvariant());
         }
         catch
         {
@@ -57,7 +57,7 @@ public abstract class BuildComponent : BuildComponentBase
     {
         try
         {
-            return (CONSTRUCTION_MATERIAL)Enum.Parse(typeof(CONSTRUCTION_MATERIAL), key.ToUpper());
+            return (CONSTRUCTION_MATERIAL)Enum.Parse(typeof(CONSTRUCTION_MATERIAL), key.ToUpperInvariant());
         }
         catch
         {
@@ -68,7 +68,7 @@ public abstract class BuildComponent : BuildComponentBase
     {
         try
         {
-            return (FENCE_MATERIAL)Enum.Parse(typeof(FENCE_MATERIAL), key.ToUpper());
+            return (FENCE_MATERIAL)Enum.Parse(typeof(FENCE_MATERIAL), key.ToUpperInvariant());
         }
         catch
         {

@@ -36,7 +36,7 @@ public class BuildComponentBed : BuildComponent {
     }
     public static BuildComponentBed.BED_TYPE GetBedTypeSectionByKey(string key) {
         try {
-            return (BuildComponentBed.BED_TYPE)Enum.Parse(typeof(BuildComponentBed.BED_TYPE), key.ToUpper());
+            return (BuildComponentBed.BED_TYPE)Enum.Parse(typeof(BuildComponentBed.BED_TYPE), key.ToUpperInvariant());
 
         }
         catch {

@@ -28,7 +28,7 @@ public class BuildComponentEntertainment : BuildComponent
         // exception is caught.
         try
         {
-            return (ENTERTAINMENT_TYPE)System.Enum.Parse(typeof(ENTERTAINMENT_TYPE), key.ToUpper());
+            return (ENTERTAINMENT_TYPE)System.Enum.Parse(typeof(ENTERTAINMENT_TYPE), key.ToUpperInvariant());
         }
         catch
         {

@@ -27,7 +27,7 @@ public class BuildComponentGrave : BuildComponent
 	public static GRAVE_TYPE GetGraveTypeOfKey (string key)
 	{
 		try{
-			return (GRAVE_TYPE)Enum.Parse(typeof(GRAVE_TYPE), key.ToUpper() );
+			return (GRAVE_TYPE)Enum.Parse(typeof(GRAVE_TYPE), key.ToUpperInvariant() );
 		}catch{
 			return GRAVE_TYPE.CHEAP;
 		}

@@ -80,7 +80,7 @@ public class BuildPictureManager : MonoBehaviour
         {
             // Parsing is case-insensitive because the key is upper-cased. A key that does not
             // parse falls back to DEFAULT.
-            return (PICTURE_SECTION) Enum.Parse(typeof(PICTURE_SECTION), key.ToUpper());
+            return (PICTURE_SECTION) Enum.Parse(typeof(PICTURE_SECTION), key.ToUpperInvariant());
         }
         catch
         {
@@ -93,7 +93,7 @@ public class BuildPictureManager : MonoBehaviour
         try
         {
             // A key that does not parse falls back to NORMAL.
-            return (PICTURE_TYPE) Enum.Parse(typeof(PICTURE_TYPE), key.ToUpper());
+            return (PICTURE_TYPE) Enum.Parse(typeof(PICTURE_TYPE), key.ToUpperInvariant());
         }
         catch
         {

@@ -21,7 +21,7 @@ public static class BuildReactorManager
     {
         try
         {
-            return (COMPONENT_TYPE)Enum.Parse(typeof(COMPONENT_TYPE), key.ToUpper());
+            return (COMPONENT_TYPE)Enum.Parse(typeof(COMPONENT_TYPE), key.ToUpperInvariant());
         }
         catch
         {

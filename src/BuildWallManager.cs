@@ -41,7 +41,7 @@ public class BuildWallManager : MonoBehaviour {
         // turns each of them into NULL.
         try
         {
-            return (FIRE_TEX_TYPE)Enum.Parse(typeof(FIRE_TEX_TYPE), key.ToUpper());
+            return (FIRE_TEX_TYPE)Enum.Parse(typeof(FIRE_TEX_TYPE), key.ToUpperInvariant());
         }
         catch
         {

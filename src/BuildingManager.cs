@@ -127,7 +127,7 @@ public class BuildingManager : MonoBehaviour
     {
         try
         {
-            return (BuildingManager.BUILD_TYPE_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_SECTION), key.ToUpper());
+            return (BuildingManager.BUILD_TYPE_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_SECTION), key.ToUpperInvariant());
         }
         catch
         {
@@ -148,7 +148,7 @@ public class BuildingManager : MonoBehaviour
     {
         try
         {
-            return (BuildingManager.BUILD_TYPE_WINDOW_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_WINDOW_SECTION), key.ToUpper());
+            return (BuildingManager.BUILD_TYPE_WINDOW_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_WINDOW_SECTION), key.ToUpperInvariant());
         }
         catch
         {
@@ -181,7 +181,7 @@ public class BuildingManager : MonoBehaviour
     {
         try
         {
-            return (BuildingManager.BUILD_TYPE_FURNITURE_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_FURNITURE_SECTION), key.ToUpper());
+            return (BuildingManager.BUILD_TYPE_FURNITURE_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_FURNITURE_SECTION), key.ToUpperInvariant());
         }
         catch
         {
@@ -210,7 +210,7 @@ public class BuildingManager : MonoBehaviour
     {
         try
         {
-            return (BuildingManager.BUILD_TYPE_ENTERTAINMENT_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_ENTERTAINMENT_SECTION), key.ToUpper());
+            return (BuildingManager.BUILD_TYPE_ENTERTAINMENT_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_ENTERTAINMENT_SECTION), key.ToUpperInvariant());
         }
         catch
         {
@@ -241,7 +241,7 @@ public class BuildingManager : MonoBehaviour
     {
         try
         {
-            return (BuildingManager.BUILD_TYPE_POWER_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_POWER_SECTION), key.ToUpper());
+            return (BuildingManager.BUILD_TYPE_POWER_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_POWER_SECTION), key.ToUpperInvariant());
         }
         catch
         {
@@ -268,7 +268,7 @@ public class BuildingManager : MonoBehaviour
     {
         try
         {
-            return (BuildingManager.BUILD_TYPE_DEFENCE_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_DEFENCE_SECTION), key.ToUpper());
+            return (BuildingManager.BUILD_TYPE_DEFENCE_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_DEFENCE_SECTION), key.ToUpperInvariant());
         }
         catch
         {
@@ -294,7 +294,7 @@ public class BuildingManager : MonoBehaviour
     {
         try
         {
-            return (BuildingManager.BUILD_TYPE_ANIMALS_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_ANIMALS_SECTION), key.ToUpper());
+            return (BuildingManager.BUILD_TYPE_ANIMALS_SECTION)System.Enum.Parse(typeof(BuildingManager.BUILD_TYPE_ANIMALS_SECTION), key.ToUpperInvariant());
         }
         catch
         {
@@ -2417,7 +2417,7 @@ public class BuildingManager : MonoBehaviour
     {
         try
         {
-            return (BuildingManager.FURNITURE_TYPE)System.Enum.Parse(typeof(BuildingManager.FURNITURE_TYPE), key.ToUpper());
+            return (BuildingManager.FURNITURE_TYPE)System.Enum.Parse(typeof(BuildingManager.FURNITURE_TYPE), key.ToUpperInvariant());
         }
         catch
         {

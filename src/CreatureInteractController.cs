@@ -38,7 +38,7 @@ public class CreatureInteractController : MonoBehaviour
         try
         {
             // Unknown, empty or null keys all fall back to DEFAULT through the catch.
-            return (INTERACT_TYPE)System.Enum.Parse(typeof(INTERACT_TYPE), key.ToUpper());
+            return (INTERACT_TYPE)System.Enum.Parse(typeof(INTERACT_TYPE), key.ToUpperInvariant());
         }
         catch
         {

@@ -92,7 +92,7 @@ public class EVEventVolcano : EVEvent {
         /// </summary>
         public static VolcanoChunkSpawnController.TYPE GetypeByKey(string key) {
             try {
-                return (VolcanoChunkSpawnController.TYPE)System.Enum.Parse(typeof(VolcanoChunkSpawnController.TYPE), key.ToUpper());
+                return (VolcanoChunkSpawnController.TYPE)System.Enum.Parse(typeof(VolcanoChunkSpawnController.TYPE), key.ToUpperInvariant());
             }
             catch {
                 return VolcanoChunkSpawnController.TYPE.DEFAULT;

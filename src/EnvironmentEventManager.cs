@@ -28,7 +28,7 @@ public class EnvironmentEventManager : MonoBehaviour
     {
         try
         {
-            return (EnvironmentEventManager.EVENT_TYPE)System.Enum.Parse(typeof(EnvironmentEventManager.EVENT_TYPE), key.ToUpper());
+            return (EnvironmentEventManager.EVENT_TYPE)System.Enum.Parse(typeof(EnvironmentEventManager.EVENT_TYPE), key.ToUpperInvariant());
         }
         catch
         {

@@ -239,7 +239,7 @@ public static class ItemExplorationManager
     {
         try
         {
-            return (ITEM_LOCK_TYPE)Enum.Parse(typeof(ITEM_LOCK_TYPE), key.ToUpper());
+            return (ITEM_LOCK_TYPE)Enum.Parse(typeof(ITEM_LOCK_TYPE), key.ToUpperInvariant());
         }
         catch
         {

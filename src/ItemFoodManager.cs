@@ -60,7 +60,7 @@ public class ItemFoodManager : MonoBehaviour
     {
         try
         {
-            return (CONSUME_TYPE)Enum.Parse(typeof(CONSUME_TYPE), key.ToUpper());
+            return (CONSUME_TYPE)Enum.Parse(typeof(CONSUME_TYPE), key.ToUpperInvariant());
         }
         catch
         {
@@ -72,7 +72,7 @@ public class ItemFoodManager : MonoBehaviour
     {
         try
         {
-            return (BUTCHER_TYPE)Enum.Parse(typeof(BUTCHER_TYPE), key.ToUpper());
+            return (BUTCHER_TYPE)Enum.Parse(typeof(BUTCHER_TYPE), key.ToUpperInvariant());
         }
         catch
         {
@@ -84,7 +84,7 @@ public class ItemFoodManager : MonoBehaviour
     {
         try
         {
-            return (FOOD_TYPE)Enum.Parse(typeof(FOOD_TYPE), key.ToUpper());
+            return (FOOD_TYPE)Enum.Parse(typeof(FOOD_TYPE), key.ToUpperInvariant());
         }
         catch
         {

@@ -53,7 +53,7 @@ public static class ItemFunctions
 		{
 			// Parsing ignores case by upper-casing the key, so "food" maps to FOOD; unknown or
 			// null keys fall back to NULL instead of throwing.
-			return (ITEM_RESOURCE_TYPE)Enum.Parse(typeof(ITEM_RESOURCE_TYPE), key.ToUpper());
+			return (ITEM_RESOURCE_TYPE)Enum.Parse(typeof(ITEM_RESOURCE_TYPE), key.ToUpperInvariant());
 		}
 		catch
 		{

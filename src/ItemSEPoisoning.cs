@@ -37,7 +37,7 @@ public class ItemSEPoisoning : ItemSE {
     public static TYPE GetTypeOfKey(string key) {
         try
         {
-            return (TYPE)System.Enum.Parse(typeof(TYPE), key.ToUpper());
+            return (TYPE)System.Enum.Parse(typeof(TYPE), key.ToUpperInvariant());
         }
         catch
         {

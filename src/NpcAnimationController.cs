@@ -121,7 +121,7 @@ public class NpcAnimationController : CreatureAnimationController
 		{
 			// Matching ignores case because of ToUpper. An unknown, empty or null key makes
 			// Enum.Parse or ToUpper throw, and that becomes NULL.
-			result = (NpcAnimationController.ANIM_TYPE_TOOL_ACTION)Enum.Parse(typeof(NpcAnimationController.ANIM_TYPE_TOOL_ACTION), key.ToUpper());
+			result = (NpcAnimationController.ANIM_TYPE_TOOL_ACTION)Enum.Parse(typeof(NpcAnimationController.ANIM_TYPE_TOOL_ACTION), key.ToUpperInvariant());
 		}
 		catch
 		{
@@ -135,7 +135,7 @@ public class NpcAnimationController : CreatureAnimationController
 		NpcAnimationController.ANIM_TYPE_TOOL_IDLE result;
 		try
 		{
-			result = (NpcAnimationController.ANIM_TYPE_TOOL_IDLE)Enum.Parse(typeof(NpcAnimationController.ANIM_TYPE_TOOL_IDLE), key.ToUpper());
+			result = (NpcAnimationController.ANIM_TYPE_TOOL_IDLE)Enum.Parse(typeof(NpcAnimationController.ANIM_TYPE_TOOL_IDLE), key.ToUpperInvariant());
 		}
 		catch
 		{

@@ -11,7 +11,7 @@ public class NpcAttributeManager : MonoBehaviour {
 
 	public static SKILL_TYPE GetSkillTypeByKey(string key) {
 		try {
-			return (SKILL_TYPE)Enum.Parse(typeof(SKILL_TYPE),key.ToUpper());
+			return (SKILL_TYPE)Enum.Parse(typeof(SKILL_TYPE),key.ToUpperInvariant());
 		} catch {
 			return SKILL_TYPE.FORESTER;
 		}

@@ -30,7 +30,7 @@ public partial class NpcCustomizationManager : MonoBehaviour
         {
             // A numeric string such as "3" also parses, to the member with that value, even though
             // it is not a name.
-            return (FACESET)Enum.Parse(typeof(FACESET), key.ToUpper());
+            return (FACESET)Enum.Parse(typeof(FACESET), key.ToUpperInvariant());
         }
         catch
         {

@@ -78,7 +78,7 @@ public class NpcEffectController : CreatureEffectController
 			// Keys are matched case-insensitively by upper-casing them, so "cut_tree" gives
 			// CUT_TREE. Any key that does not parse, including null, falls back to NULL instead of
 			// throwing.
-			return (NpcEffectController.TYPE)System.Enum.Parse(typeof(NpcEffectController.TYPE), key.ToUpper());
+			return (NpcEffectController.TYPE)System.Enum.Parse(typeof(NpcEffectController.TYPE), key.ToUpperInvariant());
 		}
 		catch
 		{

@@ -1261,7 +1261,7 @@ public static class NpcExpectationManager
 	{
 		try
 		{
-			return (NpcExpectationManager.EXPECTATION_TYPE)Enum.Parse(typeof(NpcExpectationManager.EXPECTATION_TYPE), key.ToUpper());
+			return (NpcExpectationManager.EXPECTATION_TYPE)Enum.Parse(typeof(NpcExpectationManager.EXPECTATION_TYPE), key.ToUpperInvariant());
 		}
 		catch
 		{

@@ -559,7 +559,7 @@ public class NpcJobManager : MonoBehaviour
 	{
 		try
 		{
-			return (NPCJOB_SUB_SECTION)Enum.Parse(typeof(NPCJOB_SUB_SECTION), key.ToUpper());
+			return (NPCJOB_SUB_SECTION)Enum.Parse(typeof(NPCJOB_SUB_SECTION), key.ToUpperInvariant());
 		}
 		catch
 		{

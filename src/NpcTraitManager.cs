@@ -19,7 +19,7 @@ public static class NpcTraitManager
         {
             // The key is upper-cased before parsing, so matching against enum names is
             // case-insensitive in effect. Any parse failure, including a null key, maps to NULL.
-            TRAIT_TYPE res = (TRAIT_TYPE)Enum.Parse(typeof(TRAIT_TYPE), key.ToUpper());
+            TRAIT_TYPE res = (TRAIT_TYPE)Enum.Parse(typeof(TRAIT_TYPE), key.ToUpperInvariant());
             return res;
         }
         catch

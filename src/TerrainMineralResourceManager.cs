@@ -29,7 +29,7 @@ public class TerrainMineralResourceManager : MonoBehaviour
     {
         try
         {
-            return ((TYPE)Enum.Parse(typeof(TYPE), key.ToUpper()));
+            return ((TYPE)Enum.Parse(typeof(TYPE), key.ToUpperInvariant()));
         }
         catch
         {

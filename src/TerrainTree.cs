@@ -39,7 +39,7 @@ public partial class TerrainTree : MonoBehaviour {
 	/// </summary>
 	public static TREE_TYPE GetTreeTypeOfKey(string key) {
 		try {
-			return (TREE_TYPE)Enum.Parse(typeof(TREE_TYPE), key.ToUpper());
+			return (TREE_TYPE)Enum.Parse(typeof(TREE_TYPE), key.ToUpperInvariant());
 		} catch {
 			return TREE_TYPE.NORMAL;
 		}

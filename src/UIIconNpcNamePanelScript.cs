@@ -220,7 +220,7 @@ public class UIIconNpcNamePanelScript : MonoBehaviour
 	{
 		try
 		{
-			return (DIALOG_ICON_TYPE)Enum.Parse(typeof(DIALOG_ICON_TYPE), key.ToUpper());
+			return (DIALOG_ICON_TYPE)Enum.Parse(typeof(DIALOG_ICON_TYPE), key.ToUpperInvariant());
 		}
 		catch
 		{

@@ -868,7 +868,7 @@ public class AIControllerAnimalNest : AIControllerBase
             if (bcp != null)
             {
                 tempJobSelectInfo = NpcJobBuildBuildComponentPre.CreateJobSelectInfoAIServer(
-                    (Animal)creature, this.AICItemsController.AICBuildComponentInfos[0].BuildComponentPre);
+                    (Animal)creature, bcp);
                 if (!tempJobSelectInfo.IsInvalid())
                 {
                     MainManager.NpcJobManager.NpcJobsSelectInfo.SelectNpcJob(tempJobSelectInfo);

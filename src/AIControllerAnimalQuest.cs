@@ -237,10 +237,10 @@ public class AIControllerAnimalQuest : AIControllerBase {
         if (GetTerrainBlockTarget() == null) {
             return;
         }
-        // While moving and busy, sending stops once the wait time after the last move command has
-        // passed.
+        // While moving and busy, no new command is sent until the wait time after the last move
+        // command has passed.
         if (StateType == STATE.MOVE && !IsIdle()) {
-            if (TimeStampLastCommandMove + GetWaitTimeAfterLastMove() < NTTimeManager.NTTimeGame) {
+            if (TimeStampLastCommandMove + GetWaitTimeAfterLastMove() >= NTTimeManager.NTTimeGame) {
                 return;
             }
         }

@@ -263,15 +263,14 @@ public class BuildComponentChunkDoorFrame
     public List<BuildComponentDoorFrame> BuildComponentsDoorFrame = new List<BuildComponentDoorFrame>();
 
     /// <summary>
-    /// Reading MeshFilter.mesh can make a per-filter copy of the shared mesh, so both it and
-    /// sharedMesh are destroyed before the object to avoid leaving mesh assets in memory.
+    /// Reading MeshFilter.mesh would make a per-filter copy of the shared mesh, so only
+    /// sharedMesh is destroyed before the object to avoid leaving mesh assets in memory.
     /// </summary>
     public void DestroyAll()
     {
         this.BuildComponentsDoorFrame.Clear();
         if (this.MeshFilter != null)
         {
-            GameObject.DestroyImmediate(this.MeshFilter.mesh);
             GameObject.DestroyImmediate(this.MeshFilter.sharedMesh);
             GameObject.DestroyImmediate(this.MeshFilter.gameObject);
         }
@@ -285,14 +284,13 @@ public class BuildComponentChunkPreDoorFrame
     public List<BuildComponentPreDoorFrame> BuildComponentsPreDoorFrame = new List<BuildComponentPreDoorFrame>();
 
     /// <summary>
-    /// Same teardown as the placed group: mesh copy, shared mesh, then the object itself.
+    /// Same teardown as the placed group: shared mesh, then the object itself.
     /// </summary>
     public void DestroyAll()
     {
         this.BuildComponentsPreDoorFrame.Clear();
         if (this.MeshFilter != null)
         {
-            GameObject.DestroyImmediate(this.MeshFilter.mesh);
             GameObject.DestroyImmediate(this.MeshFilter.sharedMesh);
             GameObject.DestroyImmediate(this.MeshFilter.gameObject);
         }

@@ -71,9 +71,8 @@ public class BuildComponentChunkMeshFence {
 
     public void DestroyAll() {
         if (MeshFilter != null) {
-            // Reading .mesh may create an instance copy, so both it and the shared mesh are
+            // .mesh is not read, as that would create an instance copy; the shared mesh is
             // destroyed before the GameObject.
-            GameObject.DestroyImmediate(MeshFilter.mesh);
             GameObject.DestroyImmediate(MeshFilter.sharedMesh);
             GameObject.DestroyImmediate(MeshFilter.gameObject);
         }

@@ -19,7 +19,6 @@ public class BuildComponentChunkMeshBattlement
         // before the GameObject that owns it.
         if (MeshFilter != null)
         {
-            UnityEngine.Object.DestroyImmediate(MeshFilter.mesh);
             UnityEngine.Object.DestroyImmediate(MeshFilter.sharedMesh);
             UnityEngine.Object.DestroyImmediate(MeshFilter.gameObject);
         }

@@ -12,8 +12,8 @@ public class BuildComponentChunkPreFoundation
     public List<BuildComponentPreFoundation> BuildComponentsPreFoundation = new List<BuildComponentPreFoundation>();
 
     /// <summary>
-    /// MeshFilter.mesh may create an instance copy, so both it and sharedMesh are destroyed before
-    /// the GameObject. A repeat call does nothing, since the destroyed MeshFilter compares equal to
+    /// MeshFilter.mesh would create an instance copy, so only sharedMesh is destroyed before the
+    /// GameObject. A repeat call does nothing, since the destroyed MeshFilter compares equal to
     /// null.
     /// </summary>
     public void DestroyAll()
@@ -21,7 +21,6 @@ public class BuildComponentChunkPreFoundation
         this.BuildComponentsPreFoundation.Clear();
         if (this.MeshFilter != null)
         {
-            UnityEngine.Object.DestroyImmediate(this.MeshFilter.mesh);
             UnityEngine.Object.DestroyImmediate(this.MeshFilter.sharedMesh);
             UnityEngine.Object.DestroyImmediate(this.MeshFilter.gameObject);
         }

@@ -19,7 +19,6 @@ public class BuildComponentChunkStair
         this.BuildComponents.Clear();
         if (this.MeshFilter != null)
         {
-            UnityEngine.Object.DestroyImmediate(this.MeshFilter.mesh);
             UnityEngine.Object.DestroyImmediate(this.MeshFilter.sharedMesh);
             UnityEngine.Object.DestroyImmediate(this.MeshFilter.gameObject);
         }

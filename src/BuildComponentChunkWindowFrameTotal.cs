@@ -384,9 +384,8 @@ public class BuildComponentChunkWindowFrame
         // treats a destroyed component as null.
         if (MeshFilter != null)
         {
-            // Reading .mesh in edit mode may leak or create an instance copy. Both it and
-            // sharedMesh are destroyed so neither outlives the GameObject.
-            Object.DestroyImmediate(MeshFilter.mesh);
+            // .mesh is not read: reading it would make an instance copy and leave the shared
+            // mesh behind. The shared mesh is destroyed so it does not outlive the GameObject.
             Object.DestroyImmediate(MeshFilter.sharedMesh);
             Object.DestroyImmediate(MeshFilter.gameObject);
         }
@@ -406,7 +405,6 @@ public class BuildComponentChunkPreWindowFrame
         BuildComponentsPreWindowFrames.Clear();
         if (MeshFilter != null)
         {
-            Object.DestroyImmediate(MeshFilter.mesh);
             Object.DestroyImmediate(MeshFilter.sharedMesh);
             Object.DestroyImmediate(MeshFilter.gameObject);
         }

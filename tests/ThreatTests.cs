@@ -71,6 +71,7 @@ public class ThreatTests
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 		WorldFixture.RunFrames(2);
 		int attacks = AINpcManager.aiControllersAttack.Count;
+		AIEvent breakdown = null;
 		try
 		{
 			Console("aievent enemyattack 0");
@@ -84,10 +85,19 @@ public class ThreatTests
 			Assert.Equal(NTTimeManager.SPEEDMODE.STOP, NTTimeManager.CurrentSpeedMode);
 
 			UIEventPanelScript panel = MainManager.UIManager.UIEventPanelScript;
+			// a colonist's breakdown (one answer) opened first: the raid's panel, with none, shows no answer of it
+			AIEventManager.TrySpawnAIEventColonistBreakDownServerFromCommand(NpcManager.NpcsMainPlayer.Last(), -1, 0f);
+			WorldFixture.RunFrames(20);
+			breakdown = AIEventManager.AIEvents.OfType<AIEventColonistBreakDown>().Last();
+			panel.UIEventSlotPanelScripts.Single(s => s.AIEvent == breakdown).OnPointerClick(null);
+			WorldFixture.RunFrames(2);
+			Assert.Contains(Part<List<UIEventInfoOptionSlotPanelScript>>(panel.UIEventInfoPanelScript, "uiOptionsSlots"), s => s.gameObject.activeSelf);
 			panel.UIEventSlotPanelScripts.Single(s => s.AIEvent == announced).OnPointerClick(null);
 			WorldFixture.RunFrames(2);
 			Assert.Same(announced, panel.UIEventInfoPanelScript.AIEvent);
 			Assert.True(panel.UIEventInfoPanelScript.uiShiftHider.IS_ACTIVE);
+			Assert.DoesNotContain(Part<List<UIEventInfoOptionSlotPanelScript>>(panel.UIEventInfoPanelScript, "uiOptionsSlots"), s => s.gameObject.activeSelf);
+			AIEventManager.NT_TryAIEventRemoveServer(breakdown.EventID, AIEvent.REMOVE_REASON.ENDED);
 			// go to location: the view jumps towards the raider (the camera rig keeps its offset)
 			Vector3 raider = raid.Npcs[0].NpcMoveController.CurrentPosition;
 			float before = Flat(MainManager.MainPlayer.PlayerMoveController.transform.position, raider);
@@ -111,6 +121,7 @@ public class ThreatTests
 		finally
 		{
 			if (Settings.IS_STOP_ON_EVENTS_SP != stopBefore) { settings.ButtonActionIsStopOnEventsSP(null); }
+			if (breakdown != null && AIEventManager.AIEvents.Contains(breakdown)) { AIEventManager.NT_TryAIEventRemoveServer(breakdown.EventID, AIEvent.REMOVE_REASON.ENDED); }
 			Console("aievent remove enemyattack");
 			MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
 			WorldFixture.RunFrames(2);

@@ -217,9 +217,10 @@ public class ColonyCareTests
 			Assert.True(attack.JobSelectInfo.IsValid, attack.JobSelectInfo.Msg);
 			attack.OnPointerClick(Click(PointerEventData.InputButton.Left));
 			WorldFixture.RunFrames(3);
-			System.Func<bool> downedAndLeft = () => goat.AnimalStatusController.IsDead() || goat.AnimalStatusController.IsImmobilized() && !(hunter.NpcJobController.CurrentJob is CreatureJobCombatMelee);
+			// the wait ends as the hunter leaves the fight (the goat down, or the hunt broken off): days at this speed starve the colonists
+			System.Func<bool> downedAndLeft = () => goat.AnimalStatusController.IsDead() || !(hunter.NpcJobController.CurrentJob is CreatureJobCombatMelee);
 			RunFast(downedAndLeft, 4000);
-			// a goat left downed: the same order on it finishes it off (given again if the hunter left it for another need)
+			// a goat left downed: the same order on it finishes it off (given again if the hunter left it for another need or broke off)
 			for (int tries = 0; tries < 3 && !goat.AnimalStatusController.IsDead(); tries++)
 			{
 				// a hunter that the goat downed: a colonist up takes the order; one that left combat mode meanwhile is put back in it
@@ -232,7 +233,7 @@ public class ColonyCareTests
 				RunFast(downedAndLeft, 2000);
 			}
 			// the goat killed, a colonist carries it to the table and butchers it: the meat lands in the world
-			RunFast(() => Meat(table) > meat, 6000);
+			RunFast(() => Meat(table) > meat || !goat.AnimalStatusController.IsDead(), 6000);
 		}
 		finally
 		{

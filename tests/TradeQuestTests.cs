@@ -102,7 +102,9 @@ public class TradeQuestTests
 		UITopNpcSectionMainPanelScript row = MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.UITopNpcSectionMainPanelScripts.First(r => r.Npc != null);
 		Npc npc = row.Npc;
 		MainManager.UIManager.UISpeedPanelScript.ButtonActionPlay01();
-		WorldFixture.RunFramesUntil(() => Vector3.Distance(trader.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 16f, 1500);
+		// two game hours at most: a slow machine's 1500 frames outlast the caravan's visit (the event's MinTime, 15 game hours)
+		long until = NTTimeManager.NTTimeGame + 120 * NTTimeManager.MINUTE_IN_MS;
+		WorldFixture.RunFramesUntil(() => Vector3.Distance(trader.NpcMoveController.CurrentPosition, npc.NpcMoveController.CurrentPosition) < 16f || NTTimeManager.NTTimeGame > until, 1500);
 		row.ButtonActionNpcName();
 		MainManager.NpcJobManager.ReInitNpcJobsSelectInfoNpc(npc, trader.NpcMoveController.GetCurrentTerrainBlock(), trader.NpcStatusController, null, null, null);
 		UINpcActionJobSelectPanelScript list = MainManager.UIManager.UINpcActionPanelScript.UINpcActionJobSelectPanelScript;

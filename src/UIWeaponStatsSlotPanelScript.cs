@@ -171,7 +171,7 @@ public class UIWeaponStatsSlotPanelScript : MonoBehaviour
     {
         float time1 = time + timeBurst * additionalBursts;
         float damageOfShot = bleedingTime * bleedingSpeed;
-        float damageOfBurst = damageOfShot * bulletsPerShot + (damageOfShot + bulletsPerShot) * additionalBursts;
+        float damageOfBurst = damageOfShot * bulletsPerShot + (damageOfShot * bulletsPerShot) * additionalBursts;
         float DPM = damageOfBurst / bleedingTime  * 60;
         return V(DPM);
     }
@@ -184,7 +184,7 @@ public class UIWeaponStatsSlotPanelScript : MonoBehaviour
     string CaluclateDPM(float time, float timeBurst, int additionalBursts, float damage, int bulletsPerShot)
     {
         float time1 = time + timeBurst * additionalBursts;
-        float damageOfBurst = damage * bulletsPerShot + (damage + bulletsPerShot) * additionalBursts;
+        float damageOfBurst = damage * bulletsPerShot + (damage * bulletsPerShot) * additionalBursts;
         float DPM = damageOfBurst / time1 ;
 
         return V(DPM);

@@ -534,7 +534,7 @@ public class UIZoneMenuItemsPanelScript : MonoBehaviour
     {
         zoneSlotsItemCount.Clear();
 
-        foreach (TerrainZoneItemCountInfo kvp in MainManager.MainPlayer.PlayerZoneController.CurrentTerrainZoneItems.TerrainZoneItemCountInfosLocal.TerrainZoneItemCountInfos)
+        foreach (TerrainZoneItemCountInfo kvp in terrainZoneItems.TerrainZoneItemCountInfosLocal.TerrainZoneItemCountInfos)
         {
             if (kvp.Count != 0)
             {

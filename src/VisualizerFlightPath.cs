@@ -252,9 +252,8 @@ public partial class VisualizerFlightPath : MonoBehaviour
                 //No intersection to the end of the flightPath, then it has to be intersecting later
                 if (intersectableDist > magn) { Points.Add(p1); continue; }
 
-                // The split fraction is measured to planePoint itself, not to the intersection, so
-                // it only matches the crossing when planePoint lies on this segment.
-                float distB = Vector3.Magnitude(v1 - planePoint);
+                // The split fraction is measured to the intersection along this segment.
+                float distB = intersectableDist;
                 float percentageB = distB / magn;
 
                 Vector2 newPosition = p1 + (p2 - p1).normalized * magn * percentageB;

@@ -65,6 +65,7 @@ public class ZoneAndOrderTests
 		Assert.True(Player.PlayerZoneController.TrySetTerrainZoneSelectedFromTerrainBlock(Ground(2, 3)));
 		ZoneMenu.UIZoneMenuItemsPanelScript.ButtonActionPriorityUp();
 		Assert.Equal(1, stockpile.BCMPriorityController.Priority);
+		ZoneMenu.UIZoneMenuItemsPanelScript.ButtonActionSwitchMode();
 
 		TerrainZonePlants field = PlantField(Ground(5, 2), Ground(7, 4), false);
 		TerrainZonePlants forbidden = PlantField(Ground(5, 6), Ground(6, 7), true);
@@ -72,6 +73,11 @@ public class ZoneAndOrderTests
 		Assert.True(forbidden.BCMForbidController.IsForbid);
 		Assert.False(field.BCMForbidController.IsForbid);
 		Assert.Equal("Berry bush", forbidden.ItemTerrainPlantAllowed.PSIItem.Title);
+		// the count view keeps the stockpile while a field is selected: the stockpile's count change redraws it, no exception
+		Assert.Null(Player.PlayerZoneController.CurrentTerrainZoneItems);
+		ZoneMenu.UIZoneMenuItemsPanelScript.TryReInitItemCountSlots(stockpile);
+		ZoneMenu.UIZoneMenuItemsPanelScript.ButtonActionSwitchMode();
+		Assert.Equal(UIZoneMenuItemsPanelScript.MODE.NORMAL, ZoneMenu.UIZoneMenuItemsPanelScript.Mode);
 		MainManager.ModeChangeManager.SetModeNull();
 		// a block may hold a wild plant already: what counts is what the colonists sow
 		int sownBefore = field.GetPlantCount();

@@ -1,4 +1,4 @@
-// Issue 18: the game starts headless as player/ starts it and reaches its main menu with the data loaded.
+// The game starts headless as player/ starts it and reaches its main menu with the data loaded.
 using System.IO;
 using System.Linq;
 using System.Text.Json;

@@ -18,7 +18,7 @@ public class CloudSyncTests
 
 	static string LocalFile(string name) => Application.dataPath + SaveAndLoadManager.LOC_SAVE_PATTERNS + name + SaveAndLoadManager.END_PCOLONISTS;
 
-	// The cloud part of MainManager.LoadMain's step 14, run as the boot runs it.
+	// The cloud part of MainManager.LoadMain, run as the boot runs it.
 	static IEnumerator SyncOnStart(Action done)
 	{
 		yield return STCloudManager.InitSTCloudManagerOnStart();

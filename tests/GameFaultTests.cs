@@ -1,4 +1,4 @@
-// Faults in the game's code that the job runs showed (issue 38), each through the path the program joins.
+// Faults in the game's code that the job runs showed, each through the path the program joins.
 // J32: the diplomacy panel lists the Traders and Raiders (type "faction") under the factions' own parent; a slot opens its info.
 using System.Collections.Generic;
 using System.Linq;

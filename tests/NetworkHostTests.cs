@@ -1,4 +1,4 @@
-// Issue 6: on the in-process host, a message the server sends reaches the game's own client handler.
+// On the in-process host, a message the server sends reaches the game's own client handler.
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 8: each message writes its fields with its own Serialize and reads back the same values.
+// Each message writes its fields with its own Serialize and reads back the same values.
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;

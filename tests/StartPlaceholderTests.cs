@@ -1,4 +1,4 @@
-// Issue 36: the start's placeholders and designer values that made jobs fall short (player/SceneBuilder.cs, the input runner):
+// The start's placeholders and designer values that made jobs fall short (player/SceneBuilder.cs, the input runner):
 // a new bed's slots (J20), the item production panel's sections (J22), the settings sliders' ranges (J03), the top bar's
 // temperature slot (J36), the colonists' hair colours (J26) and a focused input field after a click (J40).
 using System;

@@ -1,4 +1,4 @@
-// Issue 9: a setting changed through NetworkStateUpdateManager travels through the host and is applied.
+// A setting changed through NetworkStateUpdateManager travels through the host and is applied.
 using UnityEngine;
 using Xunit;
 

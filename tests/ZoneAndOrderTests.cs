@@ -69,7 +69,7 @@ public class ZoneAndOrderTests
 
 		TerrainZonePlants field = PlantField(Ground(5, 2), Ground(7, 4), false);
 		TerrainZonePlants forbidden = PlantField(Ground(5, 6), Ground(6, 7), true);
-		// issue 31: the forbid reaches the zone through the host's state update
+		// the forbid reaches the zone through the host's state update
 		Assert.True(forbidden.BCMForbidController.IsForbid);
 		Assert.False(field.BCMForbidController.IsForbid);
 		Assert.Equal("Berry bush", forbidden.ItemTerrainPlantAllowed.PSIItem.Title);

@@ -2588,7 +2588,7 @@ public static partial class AIPrisonManager
         {
             return false;
         }
-        if (npc.NpcLookController.ClothesLookSlot0.WantItemClothes.CurrentValue == null || npc.NpcLookController.ClothesLookSlot0.WantItemClothes.CurrentValue.PSIItem.ID != 15100)
+        if (npc.NpcLookController.ClothesLookSlot0.WantItemClothes.CurrentValue == null || npc.NpcLookController.ClothesLookSlot0.WantItemClothes.CurrentValue.PSIItem.ID != PRISON_CLOTH_C0_ID)
         {
             return false;
         }
@@ -2596,7 +2596,7 @@ public static partial class AIPrisonManager
         {
             return false;
         }
-        if (npc.NpcLookController.ClothesLookSlot1.WantItemClothes.CurrentValue == null || npc.NpcLookController.ClothesLookSlot1.WantItemClothes.CurrentValue.PSIItem.ID != 15203)
+        if (npc.NpcLookController.ClothesLookSlot1.WantItemClothes.CurrentValue == null || npc.NpcLookController.ClothesLookSlot1.WantItemClothes.CurrentValue.PSIItem.ID != PRISON_CLOTH_C1_ID)
         {
             return false;
         }
@@ -2614,7 +2614,7 @@ public static partial class AIPrisonManager
         }
         if (npc.NpcAttributeController.HasTrait(NpcTraitManager.TRAIT_TYPE.SHORTSIGHTED))
         {
-            if (npc.NpcLookController.ClothesLookSlotS.WantItemClothes.CurrentValue == null || npc.NpcLookController.ClothesLookSlotS.WantItemClothes.CurrentValue.PSIItem.ID != 15400)
+            if (npc.NpcLookController.ClothesLookSlotS.WantItemClothes.CurrentValue == null || npc.NpcLookController.ClothesLookSlotS.WantItemClothes.CurrentValue.PSIItem.ID != PRISON_CLOTH_S_ID)
             {
                 return false;
             }
@@ -2637,15 +2637,15 @@ public static partial class AIPrisonManager
     {
         npc.NpcLookController.ClothesLookSlotH.WantItemClothes.CurrentValue = null;
         npc.NpcLookController.ClothesLookSlotS.WantItemClothes.CurrentValue = null;
-        npc.NpcLookController.ClothesLookSlot0.WantItemClothes.CurrentValue = ItemDataBase.GetItemByID(15100);
+        npc.NpcLookController.ClothesLookSlot0.WantItemClothes.CurrentValue = ItemDataBase.GetItemByID(PRISON_CLOTH_C0_ID);
         npc.NpcLookController.ClothesLookSlot0.WantColorR.CurrentValue = NpcCustomizationManager.NpcColorSets["default_clothes"].Colors[11];
-        npc.NpcLookController.ClothesLookSlot1.WantItemClothes.CurrentValue = ItemDataBase.GetItemByID(15203);
+        npc.NpcLookController.ClothesLookSlot1.WantItemClothes.CurrentValue = ItemDataBase.GetItemByID(PRISON_CLOTH_C1_ID);
         npc.NpcLookController.ClothesLookSlot1.WantColorR.CurrentValue = NpcCustomizationManager.NpcColorSets["default_clothes"].Colors[65];
         npc.NpcLookController.ClothesLookSlot1.WantColorG.CurrentValue = NpcCustomizationManager.NpcColorSets["default_clothes"].Colors[11];
         npc.NpcLookController.WantBoolIsC0Out.CurrentValue = true;
         if (npc.NpcAttributeController.HasTrait(NpcTraitManager.TRAIT_TYPE.SHORTSIGHTED))
         {
-            npc.NpcLookController.ClothesLookSlotS.WantItemClothes.CurrentValue = ItemDataBase.GetItemByID(15400);
+            npc.NpcLookController.ClothesLookSlotS.WantItemClothes.CurrentValue = ItemDataBase.GetItemByID(PRISON_CLOTH_S_ID);
             npc.NpcLookController.ClothesLookSlotS.WantColorR.CurrentValue = NpcCustomizationManager.NpcColorSets["default_clothes"].Colors[0];
         }
         npc.NpcLookController.ResetLookPrisoner();

@@ -331,9 +331,8 @@ public class AIControllerNpcPrisoner : AIControllerBase
 		{
 			return false;
 		}
-		// About 90% of calls go on, and then only during free-time hours; 0.9 matches
-		// CHANCE_ENTERTAINMENT_JOB.
-		if (!TRandom.GetRandomCheck01(0.9f))
+		// About 90% of calls go on, and then only during free-time hours.
+		if (!TRandom.GetRandomCheck01(CHANCE_ENTERTAINMENT_JOB))
 		{
 			return false;
 		}
@@ -343,8 +342,8 @@ public class AIControllerNpcPrisoner : AIControllerBase
 
 	private bool SearchLayAroundJob(Npc npc)
 	{
-		// About 10% of calls, matching CHANCE_LAYAROUND_JOB.
-		if (!TRandom.GetRandomCheck01(0.1f))
+		// About 10% of calls.
+		if (!TRandom.GetRandomCheck01(CHANCE_LAYAROUND_JOB))
 		{
 			return false;
 		}

@@ -428,9 +428,8 @@ public class FireManager : MonoBehaviour
 
     private static void UpdateFireBlockOnStateFire(FireBlock fb, float delta)
     {
-        // The fire phase always lasts 4.5 seconds whatever the power. This literal matches
-        // MAX_BURN_TIME, and the two are kept separate.
-        fb.CurrentFireFactor -= (1 / 4.5f) * delta;
+        // The fire phase always lasts MAX_BURN_TIME seconds whatever the power.
+        fb.CurrentFireFactor -= (1 / MAX_BURN_TIME) * delta;
     }
 
     private static bool CheckFireBlockOnStateFire(FireBlock fb)

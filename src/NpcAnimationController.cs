@@ -4,7 +4,7 @@ using UnityEngine;
 public class NpcAnimationController : CreatureAnimationController
 {
 	/// <summary>
-	/// Animator layer indices. The literals in the calls below must match these.
+	/// Animator layer indices.
 	/// </summary>
 	private const int LAYER_WEAPON = 1;
 	private const int LAYER_TOOL = 2;
@@ -223,7 +223,7 @@ public class NpcAnimationController : CreatureAnimationController
 	{
 		if (animType == NpcAnimationController.ANIM_TYPE_TOOL_IDLE.IDLE)
 		{
-			Animator.Play("npc_t_" + animState, 2, 0f);
+			Animator.Play("npc_t_" + animState, LAYER_TOOL, 0f);
 		}
 		ResetToolFrameChekcer();
 		LayerWeighterTools.IsUp = true;
@@ -245,7 +245,7 @@ public class NpcAnimationController : CreatureAnimationController
 		}
 		if (animType == NpcAnimationController.ANIM_TYPE_TOOL_ACTION.DEFAULT)
 		{
-			Animator.CrossFade("npc_t_" + animState, 0f, 2);
+			Animator.CrossFade("npc_t_" + animState, 0f, LAYER_TOOL);
 		}
 		LayerWeighterTools.IsUp = true;
 		UpdateToolTransform();
@@ -264,103 +264,103 @@ public class NpcAnimationController : CreatureAnimationController
 		// clip, and an unlisted type such as MINIGUN starts no attack.
 		if (equipmentType == EquipmentBase.EQUIPMENTTYPE.NULL || equipmentType == EquipmentBase.EQUIPMENTTYPE.MELEE)
 		{
-			Animator.CrossFade("npc_w_melee_attack_" + index, 0f, 1);
+			Animator.CrossFade("npc_w_melee_attack_" + index, 0f, LAYER_WEAPON);
 		}
 		else if (equipmentType == EquipmentBase.EQUIPMENTTYPE.MELEETB)
 		{
-			Animator.CrossFade("npc_w_meleetb_attack_" + index, 0f, 1);
+			Animator.CrossFade("npc_w_meleetb_attack_" + index, 0f, LAYER_WEAPON);
 		}
 		else if (equipmentType == EquipmentBase.EQUIPMENTTYPE.BOW)
 		{
-			Animator.CrossFade("npc_w_bow_melee_0", 0f, 1);
+			Animator.CrossFade("npc_w_bow_melee_0", 0f, LAYER_WEAPON);
 		}
 		else if (equipmentType == EquipmentBase.EQUIPMENTTYPE.CROSSBOW)
 		{
-			Animator.CrossFade("npc_w_crossbow_melee_0", 0f, 1);
+			Animator.CrossFade("npc_w_crossbow_melee_0", 0f, LAYER_WEAPON);
 		}
 		else if (equipmentType == EquipmentBase.EQUIPMENTTYPE.MODERNCROSSBOW)
 		{
-			Animator.CrossFade("npc_w_moderncrossbow_melee_0", 0f, 1);
+			Animator.CrossFade("npc_w_moderncrossbow_melee_0", 0f, LAYER_WEAPON);
 		}
 		else if (equipmentType == EquipmentBase.EQUIPMENTTYPE.PISTOL)
 		{
-			Animator.CrossFade("npc_w_pistol_melee_0", 0f, 1);
+			Animator.CrossFade("npc_w_pistol_melee_0", 0f, LAYER_WEAPON);
 		}
 		else if (equipmentType == EquipmentBase.EQUIPMENTTYPE.SHOTGUN)
 		{
-			Animator.CrossFade("npc_w_machinegun_melee_0", 0f, 1);
+			Animator.CrossFade("npc_w_machinegun_melee_0", 0f, LAYER_WEAPON);
 		}
 		else if (equipmentType == EquipmentBase.EQUIPMENTTYPE.MACHINEGUN)
 		{
-			Animator.CrossFade("npc_w_machinegun_melee_0", 0f, 1);
+			Animator.CrossFade("npc_w_machinegun_melee_0", 0f, LAYER_WEAPON);
 		}
 		else if (equipmentType == EquipmentBase.EQUIPMENTTYPE.ROCKETLAUNCHER)
 		{
-			Animator.CrossFade("npc_w_rpg_melee_0", 0f, 1);
+			Animator.CrossFade("npc_w_rpg_melee_0", 0f, LAYER_WEAPON);
 		}
 		else if (equipmentType == EquipmentBase.EQUIPMENTTYPE.FLAMETHROWER)
 		{
-			Animator.CrossFade("npc_w_flamethrower_melee_0", 0f, 1);
+			Animator.CrossFade("npc_w_flamethrower_melee_0", 0f, LAYER_WEAPON);
 		}
 		else if (equipmentType == EquipmentBase.EQUIPMENTTYPE.THROW)
 		{
-			Animator.CrossFade("npc_w_athrow_melee_0", 0f, 1);
+			Animator.CrossFade("npc_w_athrow_melee_0", 0f, LAYER_WEAPON);
 		}
 	}
 
 	public void SetStateWeaponMelee00()
 	{
-		Animator.CrossFade("npc_w_melee_backed", 0f, 1);
+		Animator.CrossFade("npc_w_melee_backed", 0f, LAYER_WEAPON);
 	}
 
 	public void SetStateWeaponMeleeTB00()
 	{
-		Animator.CrossFade("npc_w_meleetb_backed", 0f, 1);
+		Animator.CrossFade("npc_w_meleetb_backed", 0f, LAYER_WEAPON);
 	}
 
 	public void SetStateWeaponBow00()
 	{
-		Animator.CrossFade("npc_w_bow_backed", 0f, 1);
+		Animator.CrossFade("npc_w_bow_backed", 0f, LAYER_WEAPON);
 	}
 
 	public void SetStateWeaponCrossBow00()
 	{
-		Animator.CrossFade("npc_w_crossbow_backed", 0f, 1);
+		Animator.CrossFade("npc_w_crossbow_backed", 0f, LAYER_WEAPON);
 	}
 
 	public void SetStateWeaponModernCrossBow00()
 	{
-		Animator.CrossFade("npc_w_moderncrossbow_backed", 0f, 1);
+		Animator.CrossFade("npc_w_moderncrossbow_backed", 0f, LAYER_WEAPON);
 	}
 
 	public void SetStateWeaponPistol00()
 	{
-		Animator.CrossFade("npc_w_pistol_backed", 0f, 1);
+		Animator.CrossFade("npc_w_pistol_backed", 0f, LAYER_WEAPON);
 	}
 
 	public void SetStateWeaponFlameThrower00()
 	{
-		Animator.CrossFade("npc_w_flamethrower_backed", 0f, 1);
+		Animator.CrossFade("npc_w_flamethrower_backed", 0f, LAYER_WEAPON);
 	}
 
 	public void SetStateWeaponMP5()
 	{
-		Animator.CrossFade("npc_w_machinegun_backed", 0f, 1);
+		Animator.CrossFade("npc_w_machinegun_backed", 0f, LAYER_WEAPON);
 	}
 
 	public void SetStateWeaponRocketLauncher00()
 	{
-		Animator.CrossFade("npc_w_rpg_backed", 0f, 1);
+		Animator.CrossFade("npc_w_rpg_backed", 0f, LAYER_WEAPON);
 	}
 
 	public void SetStateWeaponMiniGun()
 	{
-		Animator.CrossFade("npc_w_minigun_backed", 0f, 1);
+		Animator.CrossFade("npc_w_minigun_backed", 0f, LAYER_WEAPON);
 	}
 
 	public void SetStateWeaponThrow()
 	{
-		Animator.CrossFade("npc_w_athrow_backed", 0f, 1);
+		Animator.CrossFade("npc_w_athrow_backed", 0f, LAYER_WEAPON);
 	}
 
 	public void SetModeWeaponArmed00(bool value)
@@ -384,13 +384,13 @@ public class NpcAnimationController : CreatureAnimationController
 		// both cases.
 		if (index == -1)
 		{
-			Animator.SetLayerWeight(3, 0f);
-			Animator.CrossFade("npc_w_melee_backed", 0f, 1, 0f, 0f);
+			Animator.SetLayerWeight(LAYER_AS_ITEM, 0f);
+			Animator.CrossFade("npc_w_melee_backed", 0f, LAYER_WEAPON, 0f, 0f);
 		}
 		else
 		{
-			Animator.SetLayerWeight(3, 0f);
-			Animator.CrossFade("npc_w_melee_backed", 0f, 1, 0f, 0f);
+			Animator.SetLayerWeight(LAYER_AS_ITEM, 0f);
+			Animator.CrossFade("npc_w_melee_backed", 0f, LAYER_WEAPON, 0f, 0f);
 		}
 	}
 
@@ -402,13 +402,13 @@ public class NpcAnimationController : CreatureAnimationController
 	{
 		if (index == -1)
 		{
-			Animator.SetLayerWeight(3, 1f);
-			Animator.CrossFade("npc_i_wounded", 0f, 3);
+			Animator.SetLayerWeight(LAYER_AS_ITEM, 1f);
+			Animator.CrossFade("npc_i_wounded", 0f, LAYER_AS_ITEM);
 		}
 		else
 		{
-			Animator.SetLayerWeight(3, 1f);
-			Animator.CrossFade("npc_i_wounded_" + index, 0f, 3);
+			Animator.SetLayerWeight(LAYER_AS_ITEM, 1f);
+			Animator.CrossFade("npc_i_wounded_" + index, 0f, LAYER_AS_ITEM);
 		}
 	}
 
@@ -416,13 +416,13 @@ public class NpcAnimationController : CreatureAnimationController
 	{
 		if (index == -1)
 		{
-			Animator.SetLayerWeight(3, 1f);
-			Animator.CrossFade("npc_i_die", 0f, 3, 0f, 0f);
+			Animator.SetLayerWeight(LAYER_AS_ITEM, 1f);
+			Animator.CrossFade("npc_i_die", 0f, LAYER_AS_ITEM, 0f, 0f);
 		}
 		else
 		{
-			Animator.SetLayerWeight(3, 1f);
-			Animator.CrossFade("npc_i_die_" + index, 0f, 3, 0f, 0f);
+			Animator.SetLayerWeight(LAYER_AS_ITEM, 1f);
+			Animator.CrossFade("npc_i_die_" + index, 0f, LAYER_AS_ITEM, 0f, 0f);
 		}
 	}
 
@@ -433,40 +433,40 @@ public class NpcAnimationController : CreatureAnimationController
 		{
 			if (value)
 			{
-				Animator.SetLayerWeight(3, 1f);
+				Animator.SetLayerWeight(LAYER_AS_ITEM, 1f);
 				if (sleepState == CreatureAnimationController.SLEEP_STATE.NULL)
 				{
-					Animator.CrossFade("npc_i_sleep", 0f, 3);
+					Animator.CrossFade("npc_i_sleep", 0f, LAYER_AS_ITEM);
 				}
 				else if (sleepState == CreatureAnimationController.SLEEP_STATE.DB_LEFT_0)
 				{
-					Animator.CrossFade("npc_i_sleep_db_left_0", 0f, 3);
+					Animator.CrossFade("npc_i_sleep_db_left_0", 0f, LAYER_AS_ITEM);
 				}
 				else if (sleepState == CreatureAnimationController.SLEEP_STATE.DB_RIGHT_0)
 				{
-					Animator.CrossFade("npc_i_sleep_db_right_0", 0f, 3);
+					Animator.CrossFade("npc_i_sleep_db_right_0", 0f, LAYER_AS_ITEM);
 				}
 				else if (sleepState == CreatureAnimationController.SLEEP_STATE.SPACESHIP)
 				{
-					Animator.CrossFade("npc_i_spaceship", 0f, 3);
+					Animator.CrossFade("npc_i_spaceship", 0f, LAYER_AS_ITEM);
 				}
 			}
 			else
 			{
 				// The default sleep clip is set before the layer is hidden, so the layer sits
 				// ready with that clip. A numbered sleep only drops the weight.
-				Animator.CrossFade("npc_i_sleep", 0f, 3);
-				Animator.SetLayerWeight(3, 0f);
+				Animator.CrossFade("npc_i_sleep", 0f, LAYER_AS_ITEM);
+				Animator.SetLayerWeight(LAYER_AS_ITEM, 0f);
 			}
 		}
 		else if (value)
 		{
-			Animator.SetLayerWeight(3, 1f);
-			Animator.CrossFade("npc_i_sleep_" + index, 0f, 3);
+			Animator.SetLayerWeight(LAYER_AS_ITEM, 1f);
+			Animator.CrossFade("npc_i_sleep_" + index, 0f, LAYER_AS_ITEM);
 		}
 		else
 		{
-			Animator.SetLayerWeight(3, 0f);
+			Animator.SetLayerWeight(LAYER_AS_ITEM, 0f);
 		}
 	}
 
@@ -562,15 +562,14 @@ public class NpcAnimationController : CreatureAnimationController
 		Vector3 eulerAngles2 = transformBody.localRotation.eulerAngles;
 		eulerAngles.x += headRotationXCurrent;
 		Vector3 localPosition = transformHead.localPosition;
-		// The head moves forward with its tilt. The full 10 degrees shifts it 10 / 10 * 0.025 =
-		// 0.025 units (MAX_HEAD_X_SHIFT).
-		localPosition.z += headRotationXCurrent / 10f * 0.025f;
+		// The head moves forward with its tilt. The full 10 degrees shifts it MAX_HEAD_X_SHIFT units.
+		localPosition.z += headRotationXCurrent / 10f * MAX_HEAD_X_SHIFT;
 		rotationRecoilCurrent = Tools.NearToValue(rotationRecoilCurrent, rotationRecoilWant, 0.3f);
-		// The factor of 0 matches MAX_RECOIL_Y_HEAD, so recoil does not turn the head.
-		eulerAngles.y += rotationRecoilCurrent * 0f;
+		// MAX_RECOIL_Y_HEAD is 0, so recoil does not turn the head.
+		eulerAngles.y += rotationRecoilCurrent * MAX_RECOIL_Y_HEAD;
 		// The body yaw is assigned, not added, so the animated body yaw is dropped here. For
 		// example, full recoil while aiming gives 1 * 1.5 + 3.9 = 5.4 degrees.
-		eulerAngles2.y = rotationRecoilCurrent * 1.5f + aimRotationYCurrent;
+		eulerAngles2.y = rotationRecoilCurrent * MAX_RECAIL_Y_BODY + aimRotationYCurrent;
 		transformHead.localRotation = Quaternion.Euler(eulerAngles);
 		transformBody.localRotation = Quaternion.Euler(eulerAngles2);
 		transformHead.localPosition = localPosition;

@@ -451,10 +451,8 @@ public class FireManager : MonoBehaviour
 
     private static void UpdateFireBlockStateRecover(FireBlock fb, float delta)
     {
-        // Recovery lasts 3600 seconds, the same value as MAX_RECOVER_TIME. RecaluclateFireBlock
-        // uses MAX_RECOVER_TIME for the ground fade, so changing only one of the two moves where
-        // the fade starts.
-        fb.CurrentRecoverFactor -= (1 / 3600.0f) * delta;
+        // Recovery lasts MAX_RECOVER_TIME seconds; RecaluclateFireBlock uses it for the ground fade.
+        fb.CurrentRecoverFactor -= (1 / MAX_RECOVER_TIME) * delta;
     }
 
     private static bool CheckFireBlockOnStateRecover(FireBlock fb)

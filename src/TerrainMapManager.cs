@@ -1227,7 +1227,7 @@ public partial class TerrainMapManager : MonoBehaviour
 
     /// <summary>
     /// Each chunk covers an 8x8 block of pixels, so the pixel map must be exactly 8 times the chunk
-    /// grid in each direction. The literal 8 matches MAP_CHUNK_SIZE.
+    /// grid in each direction.
     /// </summary>
     private void ApplyChunks()
     {
@@ -1236,11 +1236,11 @@ public partial class TerrainMapManager : MonoBehaviour
             for (int j0 = 0; j0 < TerrainMap.HeightChunk; j0++)
             {
                 TerrainMap.TerrainMapChunk terrainMapChunk = TerrainMap.TerrainMapChunks[i0, j0];
-                for (int w = 0; w < 8; w++)
+                for (int w = 0; w < MAP_CHUNK_SIZE; w++)
                 {
-                    for (int h = 0; h < 8; h++)
+                    for (int h = 0; h < MAP_CHUNK_SIZE; h++)
                     {
-                        TerrainMap.TerrainMapPixel terrainMapPixel = TerrainMap.TerrainMapPixels[w + i0 * 8, h + j0 * 8];
+                        TerrainMap.TerrainMapPixel terrainMapPixel = TerrainMap.TerrainMapPixels[w + i0 * MAP_CHUNK_SIZE, h + j0 * MAP_CHUNK_SIZE];
                         terrainMapPixel.HillHeight = terrainMapChunk.HillHeight;
                         terrainMapPixel.IsCave = terrainMapChunk.IsCave;
                     }

@@ -301,13 +301,13 @@ public static class ItemFunctions
 
 	public static void NTChangeAllItemContainersQuestMarked(int aiPlayerID)
 	{
-		// 4 is ITEM_TRANSPORT_TYPE.QUESTMARKED; matching containers go back to DEFAULT (0).
-		byte questMarkedType = 4;
+		// Quest-marked containers go back to DEFAULT.
+		byte questMarkedType = (byte)ITEM_TRANSPORT_TYPE.QUESTMARKED;
 		foreach (KeyValuePair<TerrainBlock, ItemContainer> itemContainer in MainManager.ItemContainerManager.itemContainers)
 		{
 			if (!itemContainer.Value.ItemSlot.ItemUnit.IsNull() && itemContainer.Value.NTIdentity.OwnerID == aiPlayerID && itemContainer.Value.ItemSlot.ItemUnit.Status.TransportType == questMarkedType)
 			{
-				itemContainer.Value.ItemSlot.ItemUnit.Status.TransportType = 0;
+				itemContainer.Value.ItemSlot.ItemUnit.Status.TransportType = (byte)ITEM_TRANSPORT_TYPE.DEFAULT;
 				itemContainer.Value.UpdateUI();
 			}
 		}

@@ -3460,16 +3460,14 @@ public static class AIEventManager
                 }
             }
 
-            // Item ids 0, 1 and 4 are the same values as EVENTID_LIGHTINGSTRIKE_BC, _BCLP and
-            // EVENTID_SHORTCIRCUIT above, and must stay in step with them.
-            int itemAIEventID = 0;
+            int itemAIEventID = EVENTID_LIGHTINGSTRIKE_BC;
             if (type == AIEventLightingStrike.TYPE.COMPONENTS_LP)
             {
-                itemAIEventID = 1;
+                itemAIEventID = EVENTID_LIGHTINGSTRIKE_BCLP;
             }
             if (type == AIEventLightingStrike.TYPE.SHORT_CIRCUIT)
             {
-                itemAIEventID = 4;
+                itemAIEventID = EVENTID_SHORTCIRCUIT;
             }
             AddAIEvent(aiEvent, nts.EventID, itemAIEventID, nts.TimeStamp, ownerIdsLightingStrike);
             // The event lasts at least 60, or longer when the longest overpower time among the

@@ -76,17 +76,17 @@ public partial class AudioManager : MonoBehaviour
 	/// </summary>
 	public static List<TBgmInfo> GetTBgmInfosIndexSorted()
 	{
-		List<TBgmInfo> list = new List<TBgmInfo>();
+		List<TBgmInfo> sortedInfos = new List<TBgmInfo>();
 		using (Dictionary<string, TBgmInfo>.Enumerator enumerator = AudioManager.TBgmInfos.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				KeyValuePair<string, TBgmInfo> keyValuePair = enumerator.Current;
-				list.Add(keyValuePair.Value);
+				sortedInfos.Add(keyValuePair.Value);
 			}
 		}
-		list.Sort((TBgmInfo x, TBgmInfo y) => x.Index.CompareTo(y.Index));
-		return list;
+		sortedInfos.Sort((TBgmInfo x, TBgmInfo y) => x.Index.CompareTo(y.Index));
+		return sortedInfos;
 	}
 	/// <summary>
 	/// Dictionary.Add throws on a duplicate key, so each clip key may be loaded only once until the
@@ -133,9 +133,9 @@ public partial class AudioManager : MonoBehaviour
 	{
 		for (int i = 0; i < this.maxAudioSources; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.mAudioSourcePrefab, Vector3.zero, Quaternion.identity, base.transform);
-			gameObject.GetComponent<TAudioSource>().ID = i;
-			AudioManager.tAudioSources.Add(gameObject.GetComponent<TAudioSource>());
+			GameObject sourceObject = UnityEngine.Object.Instantiate<GameObject>(this.mAudioSourcePrefab, Vector3.zero, Quaternion.identity, base.transform);
+			sourceObject.GetComponent<TAudioSource>().ID = i;
+			AudioManager.tAudioSources.Add(sourceObject.GetComponent<TAudioSource>());
 		}
 		AudioManager.TAudioSourceBackGround = UnityEngine.Object.Instantiate<GameObject>(this.mAudioSourcePrefab, Vector3.zero, Quaternion.identity, base.transform).GetComponent<TAudioSource>();
 		AudioManager.TAudioSourceBackGround.AudioSource.loop = true;
@@ -144,9 +144,9 @@ public partial class AudioManager : MonoBehaviour
 			while (enumerator.MoveNext())
 			{
 				TSas tSas = enumerator.Current;
-				TAudioSource component = UnityEngine.Object.Instantiate<GameObject>(this.mAudioSourcePrefab, Vector3.zero, Quaternion.identity, base.transform).GetComponent<TAudioSource>();
-				component.name = "TSAS_" + tSas.Key;
-				tSas.TAudioSource = component;
+				TAudioSource sasSource = UnityEngine.Object.Instantiate<GameObject>(this.mAudioSourcePrefab, Vector3.zero, Quaternion.identity, base.transform).GetComponent<TAudioSource>();
+				sasSource.name = "TSAS_" + tSas.Key;
+				tSas.TAudioSource = sasSource;
 				tSas.TAudioSource.TAudioClip = tSas.TAudioClip;
 				// Throws if the TSas has no TAudioClip, so ambient entries need a clip before
 				// Init.
@@ -165,11 +165,11 @@ public partial class AudioManager : MonoBehaviour
 	/// </summary>
 	public TAudioSource CreateStaticTAudioSource(string name)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.mAudioSourcePrefab, Vector3.zero, Quaternion.identity, base.transform);
-		gameObject.gameObject.name = "TAudioSourceFix" + name;
-		TAudioSource component = gameObject.GetComponent<TAudioSource>();
-		AudioManager.tAudioSourcesS.Add(component);
-		return component;
+		GameObject sourceObject = UnityEngine.Object.Instantiate<GameObject>(this.mAudioSourcePrefab, Vector3.zero, Quaternion.identity, base.transform);
+		sourceObject.gameObject.name = "TAudioSourceFix" + name;
+		TAudioSource tAudioSource = sourceObject.GetComponent<TAudioSource>();
+		AudioManager.tAudioSourcesS.Add(tAudioSource);
+		return tAudioSource;
 	}
 	public static void StartBGMusicMainMenu()
 	{
@@ -355,78 +355,78 @@ public partial class AudioManager : MonoBehaviour
 	{
 		foreach (TSas tSas in AudioManager.tSass)
 		{
-			float num = 0f;
-			float num2 = 0f;
-			float num3 = 0f;
+			float maxLevel = 0f;
+			float maxRightWeight = 0f;
+			float maxLeftWeight = 0f;
 			foreach (BCMEffectAudioStatic bcmeffectAudioStatic in tSas.BCMs)
 			{
 				if (bcmeffectAudioStatic.IsInUse)
 				{
 					// Range.y is the audible radius. Comparing squared distances avoids a square
 					// root for emitters out of range.
-					float num4 = bcmeffectAudioStatic.Range.y * bcmeffectAudioStatic.Range.y;
-					float num5 = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - bcmeffectAudioStatic.transform.position);
-					if (num5 <= num4)
+					float sqrRange = bcmeffectAudioStatic.Range.y * bcmeffectAudioStatic.Range.y;
+					float sqrDistance = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - bcmeffectAudioStatic.transform.position);
+					if (sqrDistance <= sqrRange)
 					{
-						float num6 = Mathf.Sqrt(num5);
+						float distance = Mathf.Sqrt(sqrDistance);
 						// Loudness falls from 1 at Range.x to 0 at Range.y, then passes through
 						// the tSasAC curve.
-						float num7 = 1f - MathFunctions.Map0To1(num6, bcmeffectAudioStatic.Range);
-						num7 = MainManager.AudioManager.tSasAC.Evaluate(num7);
-						if (num7 != 0f)
+						float level = 1f - MathFunctions.Map0To1(distance, bcmeffectAudioStatic.Range);
+						level = MainManager.AudioManager.tSasAC.Evaluate(level);
+						if (level != 0f)
 						{
-							if (num7 > num)
+							if (level > maxLevel)
 							{
-								num = num7;
+								maxLevel = level;
 							}
 							Vector3 right = MainManager.MainCamera.transform.right;
-							Vector3 vector = -right;
+							Vector3 left = -right;
 							Vector3 normalized = (bcmeffectAudioStatic.transform.position - MainManager.MainCamera.transform.position).normalized;
 							// With d = right·dir, an emitter straight to the right gives d = 1, so
 							// the right weight is 0 and the left weight is 1. Each weight is later
 							// the opposite side's level.
-							float num8 = Vector3.Dot(right, normalized);
-							float num9 = Vector3.Dot(vector, normalized);
-							float num10 = (num8 >= 0f) ? (1f - num8) : 1f;
-							float num11 = (num9 >= 0f) ? (1f - num9) : 1f;
-							num10 = MathFunctions.MapVectorBy(new Vector2(0.35f, 1f).normalized, num10);
-							num11 = MathFunctions.MapVectorBy(new Vector2(0.35f, 1f).normalized, num11);
-							if (num10 * num7 > num2)
+							float rightDot = Vector3.Dot(right, normalized);
+							float leftDot = Vector3.Dot(left, normalized);
+							float rightWeight = (rightDot >= 0f) ? (1f - rightDot) : 1f;
+							float leftWeight = (leftDot >= 0f) ? (1f - leftDot) : 1f;
+							rightWeight = MathFunctions.MapVectorBy(new Vector2(0.35f, 1f).normalized, rightWeight);
+							leftWeight = MathFunctions.MapVectorBy(new Vector2(0.35f, 1f).normalized, leftWeight);
+							if (rightWeight * level > maxRightWeight)
 							{
-								num2 = num10 * num7;
+								maxRightWeight = rightWeight * level;
 							}
-							if (num11 * num7 > num3)
+							if (leftWeight * level > maxLeftWeight)
 							{
-								num3 = num11 * num7;
+								maxLeftWeight = leftWeight * level;
 							}
 						}
 					}
 				}
 			}
-			if (num != 0f)
+			if (maxLevel != 0f)
 			{
 				// Dividing by the loudest level normalises the weights, so pan depends on
 				// direction and not on distance.
-				num2 /= num;
-				num3 /= num;
-				num2 = Mathf.Clamp01(num2);
-				num3 = Mathf.Clamp01(num3);
+				maxRightWeight /= maxLevel;
+				maxLeftWeight /= maxLevel;
+				maxRightWeight = Mathf.Clamp01(maxRightWeight);
+				maxLeftWeight = Mathf.Clamp01(maxLeftWeight);
 				float panStereo = 0f;
-				if (num2 > num3)
+				if (maxRightWeight > maxLeftWeight)
 				{
 					// When the weights are equal, pan stays 0 (centred). The clamp keeps some
 					// sound in both ears.
-					panStereo = -(1f - num3);
+					panStereo = -(1f - maxLeftWeight);
 				}
-				else if (num3 > num2)
+				else if (maxLeftWeight > maxRightWeight)
 				{
-					panStereo = 1f - num2;
+					panStereo = 1f - maxRightWeight;
 				}
 				panStereo = Mathf.Clamp(panStereo, -0.92f, 0.92f);
 				tSas.TAudioSource.AudioSource.panStereo = panStereo;
 			}
-			// Runs even when nothing is in range, so with num = 0 the source is silenced.
-			tSas.TAudioSource.AudioSource.volume = num * tSas.Volume * AudioManager.GetEffectVolume();
+			// Runs even when nothing is in range, so with maxLevel = 0 the source is silenced.
+			tSas.TAudioSource.AudioSource.volume = maxLevel * tSas.Volume * AudioManager.GetEffectVolume();
 		}
 	}
 	public static void AddTSAS(BCMEffectAudioStatic bcm)
@@ -456,23 +456,23 @@ public partial class AudioManager : MonoBehaviour
 	/// </summary>
 	private static bool CheckIfAudioClipSpacerIsActive(TAudioClip audioClip, bool isGlobal, Vector3 position)
 	{
-		bool flag = false;
+		bool isActive = false;
 		foreach (AudioManager.AudioClipSpacer audioClipSpacer in AudioManager.audioClipSpacers)
 		{
 			if (isGlobal)
 			{
 				if (audioClipSpacer.AudioClip == audioClip && audioClipSpacer.IsGlobal)
 				{
-					flag = true;
+					isActive = true;
 					break;
 				}
 			}
 		}
-		if (!flag)
+		if (!isActive)
 		{
 			AudioManager.audioClipSpacers.Add(new AudioManager.AudioClipSpacer(audioClip, isGlobal, position));
 		}
-		return flag;
+		return isActive;
 	}
 	public static void PlayTSfxInfoWithOutRandom(string key, Vector3 position)
 	{
@@ -541,8 +541,7 @@ public partial class AudioManager : MonoBehaviour
 		{
 			if (isTryAvoidMultiply)
 			{
-				bool flag = AudioManager.CheckTAudioSpacers(tAudioClip, psi, position);
-				if (!flag)
+				if (!AudioManager.CheckTAudioSpacers(tAudioClip, psi, position))
 				{
 					return null;
 				}
@@ -557,14 +556,13 @@ public partial class AudioManager : MonoBehaviour
 	/// </summary>
 	private static bool CheckTAudioSpacers(TAudioClip tAudioClip, PSIAudioInfo psi, Vector3 position)
 	{
-		float num = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - position);
+		float sqrDistance = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - position);
 		foreach (TAudioSource tAudioSource in AudioManager.tAudioSources)
 		{
-			bool flag = tAudioSource.IsInUse && tAudioSource.TAudioClip == tAudioClip && tAudioSource.TimeLastUpdated >= Time.time - AudioManager.TAUDIOSPACER_LIMIT;
-			if (flag)
+			if (tAudioSource.IsInUse && tAudioSource.TAudioClip == tAudioClip && tAudioSource.TimeLastUpdated >= Time.time - AudioManager.TAUDIOSPACER_LIMIT)
 			{
-				float num2 = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - tAudioSource.transform.position);
-				if (num2 <= num)
+				float sourceSqrDistance = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - tAudioSource.transform.position);
+				if (sourceSqrDistance <= sqrDistance)
 				{
 					if (!AudioManager.IS_TAUDIOSPACER_MODE)
 					{
@@ -574,35 +572,34 @@ public partial class AudioManager : MonoBehaviour
 				}
 			}
 		}
-		TAudioSource tAudioSource2 = null;
+		TAudioSource nearestFartherSource = null;
 		// Starts at float.MaxValue so the first farther source always becomes the candidate.
-		float num3 = 3.40282347E+38f;
-		foreach (TAudioSource tAudioSource3 in AudioManager.tAudioSources)
+		float nearestFartherSqrDistance = 3.40282347E+38f;
+		foreach (TAudioSource otherSource in AudioManager.tAudioSources)
 		{
-			bool flag2 = tAudioSource3.IsInUse && tAudioSource3.TAudioClip == tAudioClip && tAudioSource3.TimeLastUpdated >= Time.time - AudioManager.TAUDIOSPACER_LIMIT;
-			if (flag2)
+			if (otherSource.IsInUse && otherSource.TAudioClip == tAudioClip && otherSource.TimeLastUpdated >= Time.time - AudioManager.TAUDIOSPACER_LIMIT)
 			{
-				float num4 = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - tAudioSource3.transform.position);
-				if (num4 > num && num4 < num3)
+				float sourceSqrDistance = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - otherSource.transform.position);
+				if (sourceSqrDistance > sqrDistance && sourceSqrDistance < nearestFartherSqrDistance)
 				{
-					num3 = num4;
-					tAudioSource2 = tAudioSource3;
+					nearestFartherSqrDistance = sourceSqrDistance;
+					nearestFartherSource = otherSource;
 				}
 			}
 		}
-		if (tAudioSource2 != null)
+		if (nearestFartherSource != null)
 		{
-			float num5 = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - tAudioSource2.transform.position);
-			if (num5 > num)
+			float fartherSqrDistance = Vector3.SqrMagnitude(MainManager.MainCamera.transform.position - nearestFartherSource.transform.position);
+			if (fartherSqrDistance > sqrDistance)
 			{
 				// The threshold is compared with the difference of squared distances. Below it the
 				// farther copy is moved to the new position instead of playing twice.
-				if (num5 - num < AudioManager.TAUDIOSPACER_TRESHOLD)
+				if (fartherSqrDistance - sqrDistance < AudioManager.TAUDIOSPACER_TRESHOLD)
 				{
-					tAudioSource2.transform.position = position;
+					nearestFartherSource.transform.position = position;
 					return false;
 				}
-				tAudioSource2.ForceStop();
+				nearestFartherSource.ForceStop();
 				return true;
 			}
 			else

@@ -79,15 +79,15 @@ public static class NpcExpectationManager
 
 	public static int GetNotMetExpectationsOfNpc(Npc npc)
 	{
-		int num = 0;
+		int notMetCount = 0;
 		foreach (NpcExpectationInfoContainer current in npc.NpcAttributeController.NpcExpectationInfos)
 		{
 			if (!current.IsMet)
 			{
-				num++;
+				notMetCount++;
 			}
 		}
-		return num;
+		return notMetCount;
 	}
 
 	/// <summary>
@@ -156,35 +156,35 @@ public static class NpcExpectationManager
 		TRandom.SaveStateAndInitNew(ref randomSeed);
 		// The list is copied so that callbacks triggered by the rechecks cannot change the
 		// collection while it is being iterated.
-		List<Npc> list = new List<Npc>(NpcManager.GetAllAliveNpcsOfOwner(ownerID));
-		bool flag = false;
-		foreach (Npc current in list)
+		List<Npc> aliveNpcs = new List<Npc>(NpcManager.GetAllAliveNpcsOfOwner(ownerID));
+		bool isAnyRaised = false;
+		foreach (Npc current in aliveNpcs)
 		{
 			int count = current.NpcAttributeController.NpcExpectationInfos.Count;
 			// The settler count is the level: every living settler gets expectations unlocked up
 			// to that many entries. For example, with 6 settlers each one gets entries 0 through
 			// 5.
-			NpcExpectationManager.ReInitNpcExpectations(current, timeStamp, list.Count);
+			NpcExpectationManager.ReInitNpcExpectations(current, timeStamp, aliveNpcs.Count);
 			// Settlers who had no expectations before (count 0) are excluded, so that newly
 			// spawned settlers do not produce a "raised" message.
 			if (checkMsg && count != 0 && count < current.NpcAttributeController.NpcExpectationInfos.Count)
 			{
-				flag = true;
+				isAnyRaised = true;
 				MoodIndicationManager.TryAddMoodIndicatorToNpc(current, MoodIndicationManager.MI_TYPE.EXPECTATIONS_RAISED, true);
 			}
 		}
-		if (flag && ownerID == NTSettings.MAIN_OWNER_ID)
+		if (isAnyRaised && ownerID == NTSettings.MAIN_OWNER_ID)
 		{
 			LogInfo.AddMsg(LanguageManager.CreateMsg("ui_ingame_logmsg_expectations_raised", MainManager.Constants.COLOR_LM_YELLOW, new string[0]));
 		}
 		// Six settlers is the level that unlocks the community room expectation (id 5). Eight
 		// settlers unlocks the hospital expectation (id 7), which is why the tutorials fire at
 		// these exact counts.
-		if (ownerID == NTSettings.MAIN_OWNER_ID && list.Count == 6)
+		if (ownerID == NTSettings.MAIN_OWNER_ID && aliveNpcs.Count == 6)
 		{
 			TutorialManager.CheckTutorialSectionTriggeredByFirstCommunityRoom();
 		}
-		if (ownerID == NTSettings.MAIN_OWNER_ID && list.Count == 8)
+		if (ownerID == NTSettings.MAIN_OWNER_ID && aliveNpcs.Count == 8)
 		{
 			TutorialManager.CheckTutorialSectionTriggeredByFirstHospitalRoom();
 		}
@@ -423,8 +423,8 @@ public static class NpcExpectationManager
 		}
 		// The upper bound is exclusive, so adding 1 makes CountRange.y reachable. For example, a
 		// range of (1,3) gives 1, 2 or 3.
-		int num = TRandom.Range(npcExpectationKeyProbabilityInfoX2.CountRange.x, npcExpectationKeyProbabilityInfoX2.CountRange.y + 1);
-		if (num < 1)
+		int constructionsCount = TRandom.Range(npcExpectationKeyProbabilityInfoX2.CountRange.x, npcExpectationKeyProbabilityInfoX2.CountRange.y + 1);
+		if (constructionsCount < 1)
 		{
 			return false;
 		}
@@ -432,7 +432,7 @@ public static class NpcExpectationManager
 		{
 			NpcExpectationInfo = npcExpectationInfo,
 			FurnitureType = buildFurnitureTypeByKey2,
-			ConstructionsCount = num,
+			ConstructionsCount = constructionsCount,
 			ConstructionItemID = TRandom.GetRandomValueOfList<Item>(itemsBuildComponentWithFurnitureTypeSL).PSIItem.ID
 		};
 		NpcExpectationManager.AddNpcExpectionContainer(npc, n, timeStamp, -1);
@@ -483,20 +483,20 @@ public static class NpcExpectationManager
 		{
 			return;
 		}
-		bool flag = true;
+		bool isAllMet = true;
 		foreach (NpcExpectationInfoContainer current in npc.NpcAttributeController.NpcExpectationInfos)
 		{
 			if (!current.IsMet)
 			{
-				flag = false;
+				isAllMet = false;
 				break;
 			}
 		}
 		if (npc.NpcAttributeController.NpcExpectationInfos.Count == 0)
 		{
-			flag = false;
+			isAllMet = false;
 		}
-		if (flag)
+		if (isAllMet)
 		{
 			if (!npc.NpcStatusController.ContainsSMByClientID(517))
 			{
@@ -638,33 +638,33 @@ public static class NpcExpectationManager
 			NpcExpectationManager.AddSMsFromList(npc, n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDsWhenNotBedRoom, n.EXPID, timeStamp, NpcExpectationController.TYPE.ROOMINFO, int.MinValue);
 		}
 		// A wanted size of zero would make this division produce infinity or NaN.
-		float num = (float)referencedRoom.TotalRoomInfo.FloorsTotal / (float)npc.NpcAttributeController.NpcExpectationController.GetWantRoomSize();
-		if (num < NpcExpectationManager.ROOMSIZE_MIN_BORDER.y)
+		float sizeRatio = (float)referencedRoom.TotalRoomInfo.FloorsTotal / (float)npc.NpcAttributeController.NpcExpectationController.GetWantRoomSize();
+		if (sizeRatio < NpcExpectationManager.ROOMSIZE_MIN_BORDER.y)
 		{
 			ItemSMTemporary itemSMByID = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomSizeSmall);
-			float mappedWeight = 1f - MathFunctions.Map0To1(num, NpcExpectationManager.ROOMSIZE_MIN_BORDER.x, NpcExpectationManager.ROOMSIZE_MIN_BORDER.y);
+			float mappedWeight = 1f - MathFunctions.Map0To1(sizeRatio, NpcExpectationManager.ROOMSIZE_MIN_BORDER.x, NpcExpectationManager.ROOMSIZE_MIN_BORDER.y);
 			int moodValue = MathFunctions.MapIntsBy(itemSMByID.MoodValues[0], itemSMByID.MoodValues[1], mappedWeight);
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomSizeSmall, timeStamp, moodValue);
 		}
-		else if (num > NpcExpectationManager.ROOMSIZE_MAX_BORDER.x)
+		else if (sizeRatio > NpcExpectationManager.ROOMSIZE_MAX_BORDER.x)
 		{
 			ItemSMTemporary itemSMByID2 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomSizeLarge);
-			float mappedWeight2 = MathFunctions.Map0To1(num, NpcExpectationManager.ROOMSIZE_MAX_BORDER.x, NpcExpectationManager.ROOMSIZE_MAX_BORDER.y);
+			float mappedWeight2 = MathFunctions.Map0To1(sizeRatio, NpcExpectationManager.ROOMSIZE_MAX_BORDER.x, NpcExpectationManager.ROOMSIZE_MAX_BORDER.y);
 			int moodValue2 = MathFunctions.MapIntsBy(itemSMByID2.MoodValues[0], itemSMByID2.MoodValues[1], mappedWeight2);
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomSizeLarge, timeStamp, moodValue2);
 		}
-		float num2 = referencedRoom.TotalRoomInfo.TotalBeatuyValue / (float)npc.NpcAttributeController.NpcExpectationController.GetWantRoomBeauty();
-		if (num2 < NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y)
+		float beautyRatio = referencedRoom.TotalRoomInfo.TotalBeatuyValue / (float)npc.NpcAttributeController.NpcExpectationController.GetWantRoomBeauty();
+		if (beautyRatio < NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y)
 		{
 			ItemSMTemporary itemSMByID3 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomBeautyLow);
-			float mappedWeight3 = 1f - MathFunctions.Map0To1(num2, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y);
+			float mappedWeight3 = 1f - MathFunctions.Map0To1(beautyRatio, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y);
 			int moodValue3 = MathFunctions.MapIntsBy(itemSMByID3.MoodValues[0], itemSMByID3.MoodValues[1], mappedWeight3);
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomBeautyLow, timeStamp, moodValue3);
 		}
-		else if (num2 > NpcExpectationManager.ROOMBEAUTY_MAX_BORDER.x)
+		else if (beautyRatio > NpcExpectationManager.ROOMBEAUTY_MAX_BORDER.x)
 		{
 			ItemSMTemporary itemSMByID4 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomBeautyHigh);
-			float mappedWeight4 = MathFunctions.Map0To1(num2, NpcExpectationManager.ROOMBEAUTY_MAX_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MAX_BORDER.y);
+			float mappedWeight4 = MathFunctions.Map0To1(beautyRatio, NpcExpectationManager.ROOMBEAUTY_MAX_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MAX_BORDER.y);
 			int moodValue4 = MathFunctions.MapIntsBy(itemSMByID4.MoodValues[0], itemSMByID4.MoodValues[1], mappedWeight4);
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomBeautyHigh, timeStamp, moodValue4);
 		}
@@ -719,8 +719,8 @@ public static class NpcExpectationManager
 				}
 				else
 				{
-					int num = NpcExpectationManager.CheckRoomEntertainmentDifferentItemsCount(noticeBoard.ReferencedRoom, npc.NTIdentity.OwnerID);
-					if (num >= npcExpectationInfoContainer.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.MinDifferentConstruction)
+					int differentItemsCount = NpcExpectationManager.CheckRoomEntertainmentDifferentItemsCount(noticeBoard.ReferencedRoom, npc.NTIdentity.OwnerID);
+					if (differentItemsCount >= npcExpectationInfoContainer.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.MinDifferentConstruction)
 					{
 						npcExpectationInfoContainer.IsMet = true;
 					}
@@ -755,15 +755,15 @@ public static class NpcExpectationManager
 
 	public static int GetWantEntertainmentItems(Npc npc)
 	{
-		int num = 0;
+		int wantedItemsCount = 0;
 		foreach (NpcExpectationInfoContainer npcExpectationInfoContainer in npc.NpcAttributeController.NpcExpectationInfos)
 		{
 			if (npcExpectationInfoContainer.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.COMMUNITYROOMITEMS)
 			{
-				num += npcExpectationInfoContainer.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.MinDifferentConstruction;
+				wantedItemsCount += npcExpectationInfoContainer.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.MinDifferentConstruction;
 			}
 		}
-		return num;
+		return wantedItemsCount;
 	}
 
 	private static List<ItemBuildComponent> itemsEntertainment = new List<ItemBuildComponent>();
@@ -779,8 +779,8 @@ public static class NpcExpectationManager
 			return 0;
 		}
 		NpcExpectationManager.itemsEntertainment.Clear();
-		List<BuildComponent> list = Room.RoomTotalInfo.CreateFullBuildComponentListSL(room.TotalRoomInfo);
-		foreach (BuildComponent buildComponent in list)
+		List<BuildComponent> buildComponents = Room.RoomTotalInfo.CreateFullBuildComponentListSL(room.TotalRoomInfo);
+		foreach (BuildComponent buildComponent in buildComponents)
 		{
 			if (buildComponent is BuildComponentEntertainment && buildComponent.NTIdentity.OwnerID == aiPlayerID && !NpcExpectationManager.itemsEntertainment.Contains(buildComponent.ItemBuildComponent))
 			{
@@ -858,29 +858,29 @@ public static class NpcExpectationManager
 		{
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.COMMUNITYROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomUnfinished, timeStamp, int.MinValue);
 		}
-		float num = (float)referencedRoom.TotalRoomInfo.FloorsTotal / (float)npc.NpcAttributeController.NpcExpectationController.GetWantCommunityRoomSize();
-		if (num < NpcExpectationManager.ROOMSIZE_MIN_BORDER.y)
+		float sizeRatio = (float)referencedRoom.TotalRoomInfo.FloorsTotal / (float)npc.NpcAttributeController.NpcExpectationController.GetWantCommunityRoomSize();
+		if (sizeRatio < NpcExpectationManager.ROOMSIZE_MIN_BORDER.y)
 		{
 			ItemSMTemporary itemSMByID = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomSizeSmall);
-			float mappedWeight = 1f - MathFunctions.Map0To1(num, NpcExpectationManager.ROOMSIZE_MIN_BORDER.x, NpcExpectationManager.ROOMSIZE_MIN_BORDER.y);
+			float mappedWeight = 1f - MathFunctions.Map0To1(sizeRatio, NpcExpectationManager.ROOMSIZE_MIN_BORDER.x, NpcExpectationManager.ROOMSIZE_MIN_BORDER.y);
 			int moodValue = MathFunctions.MapIntsBy(itemSMByID.MoodValues[0], itemSMByID.MoodValues[1], mappedWeight);
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.COMMUNITYROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomSizeSmall, timeStamp, moodValue);
 		}
-		float num2 = referencedRoom.TotalRoomInfo.TotalBeatuyValue / (float)npc.NpcAttributeController.NpcExpectationController.GetWantCommunityRoomBeauty();
-		if (num2 < NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y)
+		float beautyRatio = referencedRoom.TotalRoomInfo.TotalBeatuyValue / (float)npc.NpcAttributeController.NpcExpectationController.GetWantCommunityRoomBeauty();
+		if (beautyRatio < NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y)
 		{
 			ItemSMTemporary itemSMByID2 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomBeautyLow);
-			float mappedWeight2 = 1f - MathFunctions.Map0To1(num2, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y);
+			float mappedWeight2 = 1f - MathFunctions.Map0To1(beautyRatio, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y);
 			int moodValue2 = MathFunctions.MapIntsBy(itemSMByID2.MoodValues[0], itemSMByID2.MoodValues[1], mappedWeight2);
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.COMMUNITYROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomBeautyLow, timeStamp, moodValue2);
 		}
 		// With zero living settlers the wanted value is 0, and this division would produce
 		// infinity or NaN.
-		float num3 = Room.RoomTotalInfo.GetTotalEntertainmentValueAIPlayer(referencedRoom.TotalRoomInfo, npc.NTIdentity.OwnerID) / entertainmentValueWanted;
-		if (num3 < NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y)
+		float entertainmentRatio = Room.RoomTotalInfo.GetTotalEntertainmentValueAIPlayer(referencedRoom.TotalRoomInfo, npc.NTIdentity.OwnerID) / entertainmentValueWanted;
+		if (entertainmentRatio < NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y)
 		{
 			ItemSMTemporary itemSMByID3 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomEntertainmentLow);
-			float mappedWeight3 = 1f - MathFunctions.Map0To1(num3, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.x, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y);
+			float mappedWeight3 = 1f - MathFunctions.Map0To1(entertainmentRatio, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.x, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y);
 			int moodValue3 = MathFunctions.MapIntsBy(itemSMByID3.MoodValues[0], itemSMByID3.MoodValues[1], mappedWeight3);
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.COMMUNITYROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomEntertainmentLow, timeStamp, moodValue3);
 		}
@@ -963,28 +963,28 @@ public static class NpcExpectationManager
 		{
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.HOSPITALROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomUnfinished, timeStamp, int.MinValue);
 		}
-		float num = (float)referencedRoom.TotalRoomInfo.FloorsTotal / (float)npc.NpcAttributeController.NpcExpectationController.GetWantHospitalRoomSize();
-		if (num < NpcExpectationManager.ROOMSIZE_MIN_BORDER.y)
+		float sizeRatio = (float)referencedRoom.TotalRoomInfo.FloorsTotal / (float)npc.NpcAttributeController.NpcExpectationController.GetWantHospitalRoomSize();
+		if (sizeRatio < NpcExpectationManager.ROOMSIZE_MIN_BORDER.y)
 		{
 			ItemSMTemporary itemSMByID = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomSizeSmall);
-			float mappedWeight = 1f - MathFunctions.Map0To1(num, NpcExpectationManager.ROOMSIZE_MIN_BORDER.x, NpcExpectationManager.ROOMSIZE_MIN_BORDER.y);
+			float mappedWeight = 1f - MathFunctions.Map0To1(sizeRatio, NpcExpectationManager.ROOMSIZE_MIN_BORDER.x, NpcExpectationManager.ROOMSIZE_MIN_BORDER.y);
 			int moodValue = MathFunctions.MapIntsBy(itemSMByID.MoodValues[0], itemSMByID.MoodValues[1], mappedWeight);
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.HOSPITALROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomSizeSmall, timeStamp, moodValue);
 		}
-		float num2 = referencedRoom.TotalRoomInfo.TotalBeatuyValue / (float)npc.NpcAttributeController.NpcExpectationController.GetWantHospitalRoomBeauty();
-		if (num2 < NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y)
+		float beautyRatio = referencedRoom.TotalRoomInfo.TotalBeatuyValue / (float)npc.NpcAttributeController.NpcExpectationController.GetWantHospitalRoomBeauty();
+		if (beautyRatio < NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y)
 		{
 			ItemSMTemporary itemSMByID2 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomBeautyLow);
-			float mappedWeight2 = 1f - MathFunctions.Map0To1(num2, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y);
+			float mappedWeight2 = 1f - MathFunctions.Map0To1(beautyRatio, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y);
 			int moodValue2 = MathFunctions.MapIntsBy(itemSMByID2.MoodValues[0], itemSMByID2.MoodValues[1], mappedWeight2);
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.HOSPITALROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomBeautyLow, timeStamp, moodValue2);
 		}
 		// With few enough settlers that the wanted beds truncate to 0, this divides by zero.
-		float num3 = (float)currentBeds / (float)wantedbeds;
-		if (num3 < NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y)
+		float bedsRatio = (float)currentBeds / (float)wantedbeds;
+		if (bedsRatio < NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y)
 		{
 			ItemSMTemporary itemSMByID3 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomBedsLow);
-			float mappedWeight3 = 1f - MathFunctions.Map0To1(num3, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.x, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y);
+			float mappedWeight3 = 1f - MathFunctions.Map0To1(bedsRatio, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.x, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y);
 			int moodValue3 = MathFunctions.MapIntsBy(itemSMByID3.MoodValues[0], itemSMByID3.MoodValues[1], mappedWeight3);
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.HOSPITALROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomBedsLow, timeStamp, moodValue3);
 		}
@@ -1027,7 +1027,7 @@ public static class NpcExpectationManager
 
 	private static int GetValidTableSlotsInAllRooms(int ownerID)
 	{
-		int num = 0;
+		int validSlotsCount = 0;
 		foreach (BuildComponentTable buildComponentTable in MainManager.BuildingManager.BuildComponentsTable)
 		{
 			if (buildComponentTable.NTIdentity.OwnerID == ownerID)
@@ -1038,12 +1038,12 @@ public static class NpcExpectationManager
 					// toward seating.
 					if (!buildComponentTable.ReferencedRoom.TotalRoomInfo.IsConnectedOutDoors && !buildComponentTable.ReferencedRoom.TotalRoomInfo.IsOutDoors)
 					{
-						num += buildComponentTable.TableSlotController.GetValidTableSlotCount();
+						validSlotsCount += buildComponentTable.TableSlotController.GetValidTableSlotCount();
 					}
 				}
 			}
 		}
-		return num;
+		return validSlotsCount;
 	}
 
 	private static void ReCheckNpcExpectationsEatingRoom(Npc npc, bool valid, long timeStamp)
@@ -1113,15 +1113,15 @@ public static class NpcExpectationManager
 	private static bool CheckRoomFurniture(Npc npc, BuildingManager.FURNITURE_TYPE furnitureType, int requiredCount)
 	{
 		Room referencedRoom = npc.NpcStatusController.BedNpcSlotLinked.BuildComponent.ReferencedRoom;
-		List<BuildComponent> list = Room.RoomTotalInfo.CreateFullBuildComponentListSL(referencedRoom.TotalRoomInfo);
-		int num = 0;
-		foreach (BuildComponent buildComponent in list)
+		List<BuildComponent> buildComponents = Room.RoomTotalInfo.CreateFullBuildComponentListSL(referencedRoom.TotalRoomInfo);
+		int furnitureCount = 0;
+		foreach (BuildComponent buildComponent in buildComponents)
 		{
 			if (buildComponent.ItemBuildComponent.PSIBuildGeneral.FurnitureType == furnitureType)
 			{
-				num++;
+				furnitureCount++;
 			}
-			if (num >= requiredCount)
+			if (furnitureCount >= requiredCount)
 			{
 				return true;
 			}
@@ -1136,16 +1136,16 @@ public static class NpcExpectationManager
 			return 0;
 		}
 		Room referencedRoom = npc.NpcStatusController.BedNpcSlotLinked.BuildComponent.ReferencedRoom;
-		List<BuildComponent> list = Room.RoomTotalInfo.CreateFullBuildComponentListSL(referencedRoom.TotalRoomInfo);
-		int num = 0;
-		foreach (BuildComponent buildComponent in list)
+		List<BuildComponent> buildComponents = Room.RoomTotalInfo.CreateFullBuildComponentListSL(referencedRoom.TotalRoomInfo);
+		int furnitureCount = 0;
+		foreach (BuildComponent buildComponent in buildComponents)
 		{
 			if (buildComponent.ItemBuildComponent.PSIBuildGeneral.FurnitureType == furnitureType)
 			{
-				num++;
+				furnitureCount++;
 			}
 		}
-		return num;
+		return furnitureCount;
 	}
 
 	/// <summary>
@@ -1271,65 +1271,64 @@ public static class NpcExpectationManager
 
 	public static string CreateNpcExpectionInfoTitle(NpcExpectationInfoContainer n, string replaceText = null)
 	{
-		string text = (replaceText == null) ? n.NpcExpectationInfo.Title : replaceText;
+		string title = (replaceText == null) ? n.NpcExpectationInfo.Title : replaceText;
 		if (n.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.ROOMFURNITURE)
 		{
-			text = LanguageManager.ReplaceValues(text, new string[]
+			title = LanguageManager.ReplaceValues(title, new string[]
 			{
 				BuildingManager.GetNameOfFurnitureType(n.FurnitureType)
 			});
 			if (n.ConstructionsCount > 1)
 			{
-				text = text + " (x" + n.ConstructionsCount + ")";
+				title = title + " (x" + n.ConstructionsCount + ")";
 			}
 		}
-		return text;
+		return title;
 	}
 
 	public static string CreateNpcExpectionInfoDescription(NpcExpectationInfoContainer n, string replaceText = null)
 	{
-		string text = (replaceText == null) ? n.NpcExpectationInfo.Description : replaceText;
+		string description = (replaceText == null) ? n.NpcExpectationInfo.Description : replaceText;
 		// Only the first influencing trait is named in the description.
 		if (n.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.OWNROOM || n.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.ROOMSIZE0 || n.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.ROOMBEAUTY0)
 		{
-			List<NpcTraitInfo> list = NpcTraitManager.IsRoomInfluencedByTrait(n.npcTraitInfos);
-			if (list.Count != 0)
+			List<NpcTraitInfo> influencingTraits = NpcTraitManager.IsRoomInfluencedByTrait(n.npcTraitInfos);
+			if (influencingTraits.Count != 0)
 			{
-				string text2 = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_KEY_TEXT);
-				string text3 = text;
-				text = string.Concat(new string[]
+				string colorHex = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_KEY_TEXT);
+				description = string.Concat(new string[]
 				{
-					text3,
+					description,
 					"\n<color=#",
-					text2,
+					colorHex,
 					">[",
 					LanguageManager.GetEntryAndReplaceValues("ui_ingame_expectationinfo_influenced_trait", new string[]
 					{
-						"'" + list[0].Title + "']</color>"
+						"'" + influencingTraits[0].Title + "']</color>"
 					})
 				});
 			}
 		}
 		if (n.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.ROOMFURNITURE)
 		{
-			text = LanguageManager.ReplaceValues(text, new string[]
+			description = LanguageManager.ReplaceValues(description, new string[]
 			{
 				BuildingManager.GetNameOfFurnitureType(n.FurnitureType)
 			});
 			if (n.ConstructionsCount > 1)
 			{
-				text = text + " (x" + n.ConstructionsCount + ")";
+				description = description + " (x" + n.ConstructionsCount + ")";
 			}
 		}
 		if (n.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.HOSPITALROOM)
 		{
 			// The hospital percentage is a fixed text and is not taken from BedsPerColonitsFactor.
-			text = LanguageManager.ReplaceValues(text, new string[]
+			description = LanguageManager.ReplaceValues(description, new string[]
 			{
 				"40%"
 			});
 		}
-		return text;
+		return description;
 	}
 
 	/// <summary>
@@ -1340,52 +1339,50 @@ public static class NpcExpectationManager
 	{
 		if (n.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.OWNROOM)
 		{
-			string text2 = NpcExpectationManager.GetWantedRoomSizeOwnRoom(n) + "m²";
-			string text3 = NpcExpectationManager.GetWantedRoomBeautyOwnRoom(n).ToString("0.#");
-			bool flag = NpcTraitManager.IsRoomSizeInfluencedByTrait(n.npcTraitInfos).Count != 0;
-			bool flag2 = NpcTraitManager.IsRoomBeautyInfluencedByTrait(n.npcTraitInfos).Count != 0;
-			if (flag)
+			string wantedSize = NpcExpectationManager.GetWantedRoomSizeOwnRoom(n) + "m²";
+			string wantedBeauty = NpcExpectationManager.GetWantedRoomBeautyOwnRoom(n).ToString("0.#");
+			bool isSizeInfluenced = NpcTraitManager.IsRoomSizeInfluencedByTrait(n.npcTraitInfos).Count != 0;
+			bool isBeautyInfluenced = NpcTraitManager.IsRoomBeautyInfluencedByTrait(n.npcTraitInfos).Count != 0;
+			if (isSizeInfluenced)
 			{
-				string text4 = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_KEY_TEXT);
-				text2 = "<color=#" + text4 + ">" + text2 + "</color>";
+				string colorHex = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_KEY_TEXT);
+				wantedSize = "<color=#" + colorHex + ">" + wantedSize + "</color>";
 			}
-			if (flag2)
+			if (isBeautyInfluenced)
 			{
-				string text5 = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_KEY_TEXT);
-				text3 = "<color=#" + text5 + ">" + text3 + "</color>";
+				string colorHex = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_KEY_TEXT);
+				wantedBeauty = "<color=#" + colorHex + ">" + wantedBeauty + "</color>";
 			}
 			text = LanguageManager.ReplaceValues(text, new string[]
 			{
-				text2,
-				text3
+				wantedSize,
+				wantedBeauty
 			});
 		}
 		else if (n.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.ROOMSIZE0)
 		{
-			string text6 = NpcExpectationManager.GetWantedRoomSize0(n) + "m²";
-			bool flag3 = NpcTraitManager.IsRoomSizeInfluencedByTrait(n.npcTraitInfos).Count != 0;
-			if (flag3)
+			string wantedSize = NpcExpectationManager.GetWantedRoomSize0(n) + "m²";
+			if (NpcTraitManager.IsRoomSizeInfluencedByTrait(n.npcTraitInfos).Count != 0)
 			{
-				string text7 = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_KEY_TEXT);
-				text6 = "<color=#" + text7 + ">" + text6 + "</color>";
+				string colorHex = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_KEY_TEXT);
+				wantedSize = "<color=#" + colorHex + ">" + wantedSize + "</color>";
 			}
 			text = LanguageManager.ReplaceValues(text, new string[]
 			{
-				text6
+				wantedSize
 			});
 		}
 		else if (n.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.ROOMBEAUTY0)
 		{
-			string text8 = NpcExpectationManager.GetWantedRoomBeauty0(n).ToString("0.#");
-			bool flag4 = NpcTraitManager.IsRoomBeautyInfluencedByTrait(n.npcTraitInfos).Count != 0;
-			if (flag4)
+			string wantedBeauty = NpcExpectationManager.GetWantedRoomBeauty0(n).ToString("0.#");
+			if (NpcTraitManager.IsRoomBeautyInfluencedByTrait(n.npcTraitInfos).Count != 0)
 			{
-				string text9 = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_KEY_TEXT);
-				text8 = "<color=#" + text9 + ">" + text8 + "</color>";
+				string colorHex = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_KEY_TEXT);
+				wantedBeauty = "<color=#" + colorHex + ">" + wantedBeauty + "</color>";
 			}
 			text = LanguageManager.ReplaceValues(text, new string[]
 			{
-				text8
+				wantedBeauty
 			});
 		}
 		else if (n.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.ROOMFURNITURE)
@@ -1401,30 +1398,30 @@ public static class NpcExpectationManager
 		}
 		else if (n.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.COMMUNITYROOM)
 		{
-			string replaceValue = n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.WantedSize + "m²";
-			string replaceValue2 = n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.WantedBeautyFactor.ToString("0.#");
-			string replaceValue3 = "+" + n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.WantedEntertainmentValuePerColonist.ToString("0.#");
+			string wantedSize = n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.WantedSize + "m²";
+			string wantedBeauty = n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.WantedBeautyFactor.ToString("0.#");
+			string wantedEntertainment = "+" + n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.WantedEntertainmentValuePerColonist.ToString("0.#");
 			text = LanguageManager.ReplaceValues(text, new string[]
 			{
-				replaceValue,
-				replaceValue2,
-				replaceValue3
+				wantedSize,
+				wantedBeauty,
+				wantedEntertainment
 			});
 		}
 		else if (n.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.COMMUNITYROOMITEMS)
 		{
-			string replaceValue4 = n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.MinDifferentConstruction.ToString();
+			string minDifferentConstructions = n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.MinDifferentConstruction.ToString();
 			text = LanguageManager.ReplaceValues(text, new string[]
 			{
-				replaceValue4
+				minDifferentConstructions
 			});
 		}
 		else if (n.NpcExpectationInfo.ExpectationType == NpcExpectationManager.EXPECTATION_TYPE.HOSPITALROOM)
 		{
-			string replaceValue5 = n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.WantedSize + "m²";
+			string wantedSize = n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.WantedSize + "m²";
 			text = LanguageManager.ReplaceValues(text, new string[]
 			{
-				replaceValue5,
+				wantedSize,
 				"40%"
 			});
 		}

@@ -101,11 +101,10 @@ public static class AIAT
 		{
 			return;
 		}
-		bool flag = npc.AIController is AIControllerNpcPrisoner;
-		if (flag && !npc.NpcPrisonerController.IsNpcImprisoned())
+		bool isPrisoner = npc.AIController is AIControllerNpcPrisoner;
+		if (isPrisoner && !npc.NpcPrisonerController.IsNpcImprisoned())
 		{
-			bool flag2 = AIF.IsAIControllerHostileToAIPlayerID(npc, statusControllerOfObject.GetNTIdentity().OwnerID);
-			if (flag2)
+			if (AIF.IsAIControllerHostileToAIPlayerID(npc, statusControllerOfObject.GetNTIdentity().OwnerID))
 			{
 				return;
 			}
@@ -151,8 +150,7 @@ public static class AIAT
 		}
 		// Group animals hostile to the attacker's owner alert the group but do not flee.
 		AIAT.CheckOnSENpcGroup(animal, statusControllerOfObject);
-		bool flag = AIF.IsAIControllerHostileToAIPlayerID(animal, statusControllerOfObject.GetNTIdentity().OwnerID);
-		if (flag)
+		if (AIF.IsAIControllerHostileToAIPlayerID(animal, statusControllerOfObject.GetNTIdentity().OwnerID))
 		{
 			return;
 		}
@@ -252,8 +250,7 @@ public static class AIAT
 			return false;
 		}
 		// A nest animal that is already someone's combat target keeps its current behaviour.
-		bool flag = AIF.IsCreatureCombatControllerTarget(animal);
-		if (flag)
+		if (AIF.IsCreatureCombatControllerTarget(animal))
 		{
 			return false;
 		}
@@ -359,13 +356,13 @@ public static class AIAT
 				return false;
 			}
 			ItemCreature itemCreature = animal.ItemCreature;
-			float num = global::TRandom.Random01();
+			float roll = global::TRandom.Random01();
 			if (aicontrollerAnimalHerd.Type != AIControllerAnimalHerd.TYPE.NEST)
 			{
 				// The fight-back chance is the item's attack-back chance times the difficulty
 				// modifier, clamped to 0..1. For example, 0.4 times 1.5 gives 0.6. Otherwise the
 				// animal flees.
-				if (num < global::UnityEngine.Mathf.Clamp01(itemCreature.PSICreatureCombatInfo.PSICreatureAIHitInfo.ChanceHCDefaultAttackBackGroup * AIDifficultyManager.DIFF_MODIFIER_ANIMAL_FIGHTBACK_PROBABILITY))
+				if (roll < global::UnityEngine.Mathf.Clamp01(itemCreature.PSICreatureCombatInfo.PSICreatureAIHitInfo.ChanceHCDefaultAttackBackGroup * AIDifficultyManager.DIFF_MODIFIER_ANIMAL_FIGHTBACK_PROBABILITY))
 				{
 					if (aicontrollerAnimalHerd.Type == AIControllerAnimalHerd.TYPE.DEFAULT)
 					{
@@ -498,9 +495,9 @@ public static class AIAT
 			return false;
 		}
 		// Flee trust takes precedence over defend trust. A pet with neither does nothing.
-		bool flag = AITameManager.IsTrustTypeValid(animal, AITameManager.TRUST_ACTION_TYPE.FLEES_ON_ATTACK, animal.NTIdentity.OwnerID);
-		bool flag2 = AITameManager.IsTrustTypeValid(animal, AITameManager.TRUST_ACTION_TYPE.DEFENDS_ON_ATTACK, animal.NTIdentity.OwnerID);
-		if (flag)
+		bool isFleeTrustValid = AITameManager.IsTrustTypeValid(animal, AITameManager.TRUST_ACTION_TYPE.FLEES_ON_ATTACK, animal.NTIdentity.OwnerID);
+		bool isDefendTrustValid = AITameManager.IsTrustTypeValid(animal, AITameManager.TRUST_ACTION_TYPE.DEFENDS_ON_ATTACK, animal.NTIdentity.OwnerID);
+		if (isFleeTrustValid)
 		{
 			if (animal.CreatureCombatController.IsFleeingActiveRunning)
 			{
@@ -512,7 +509,7 @@ public static class AIAT
 			}
 			return AIAT.AGTryFlee(animal, statusControllerDamageDealer);
 		}
-		else if (flag2)
+		else if (isDefendTrustValid)
 		{
 			if (animal.CreatureCombatController.IsFleeingActiveRunning)
 			{
@@ -603,8 +600,7 @@ public static class AIAT
 
 	public static bool TryAttackMeleeHuntDirectServer(Npc npc, Creature creatureTarget)
 	{
-		bool flag = !AIF.IsCreateCombatAttackFromBreakDownAllowed(creatureTarget);
-		if (flag)
+		if (!AIF.IsCreateCombatAttackFromBreakDownAllowed(creatureTarget))
 		{
 			return false;
 		}
@@ -619,8 +615,7 @@ public static class AIAT
 
 	public static bool TryAttackRangeHuntDirectServer(Npc npc, Creature creatureTarget)
 	{
-		bool flag = !AIF.IsCreateCombatAttackFromBreakDownAllowed(creatureTarget);
-		if (flag)
+		if (!AIF.IsCreateCombatAttackFromBreakDownAllowed(creatureTarget))
 		{
 			return false;
 		}
@@ -938,11 +933,11 @@ public static class AIAT
 				{
 					if (terrainBlock.TerrainNavLevel != null)
 					{
-						foreach (StatusController item in creatureCombatController.CombatViewController.StatusControllerTargets)
+						foreach (StatusController target in creatureCombatController.CombatViewController.StatusControllerTargets)
 						{
-							if (item.GetTerrainBlockOfStatusController() == terrainBlock)
+							if (target.GetTerrainBlockOfStatusController() == terrainBlock)
 							{
-								AIAT.statusControllersAOE.Add(item);
+								AIAT.statusControllersAOE.Add(target);
 							}
 						}
 					}
@@ -955,18 +950,18 @@ public static class AIAT
 		}
 		// The swing heading is taken toward the target with the smallest angle from the creature's
 		// facing. Only the yaw of that direction is used.
-		Vector3 vector = creatureCombatController.transform.forward;
-		float num = 3.40282347E+38f;
+		Vector3 heading = creatureCombatController.transform.forward;
+		float minAngle = 3.40282347E+38f;
 		foreach (StatusController statusController in AIAT.statusControllersAOE)
 		{
-			float num2 = Vector3.Angle(creatureCombatController.transform.forward, statusController.transform.position - creatureCombatController.transform.position);
-			if (num2 < num)
+			float angle = Vector3.Angle(creatureCombatController.transform.forward, statusController.transform.position - creatureCombatController.transform.position);
+			if (angle < minAngle)
 			{
-				num = num2;
-				vector = statusController.transform.position - creatureCombatController.transform.position;
+				minAngle = angle;
+				heading = statusController.transform.position - creatureCombatController.transform.position;
 			}
 		}
-		float y = Quaternion.LookRotation(vector).eulerAngles.y;
+		float y = Quaternion.LookRotation(heading).eulerAngles.y;
 		JobSelectInfo jobSelectInfo = CreatureJobCombatMelee.CreateJobSelectInfoAOE(creature, y);
 		if (jobSelectInfo.IsValid)
 		{
@@ -1155,11 +1150,9 @@ public static class AIAT
 			}
 			// Range and visibility are measured from the block's top centre, raised by the
 			// creature's local Y offset, so the check matches where the shooter's aim sits.
-			bool flag = CombatManager.IsStatusControllerInRange(TF.GetTerrainBlockGlobalTopMiddlePosition(terrainNavLevelsPath[i].TerrainBlock) + new Vector3(0f, creatureStatusController.GetLocalYOffset(), 0f), statusControllerTarget, creatureCombatController.CombatInfoRangeFinal.RangeMax);
-			if (flag)
+			if (CombatManager.IsStatusControllerInRange(TF.GetTerrainBlockGlobalTopMiddlePosition(terrainNavLevelsPath[i].TerrainBlock) + new Vector3(0f, creatureStatusController.GetLocalYOffset(), 0f), statusControllerTarget, creatureCombatController.CombatInfoRangeFinal.RangeMax))
 			{
-				bool flag2 = CombatManager.IsStatusControllerVisible(TF.GetTerrainBlockGlobalTopMiddlePosition(terrainNavLevelsPath[i].TerrainBlock) + new Vector3(0f, creatureStatusController.GetLocalYOffset(), 0f), statusControllerTarget);
-				if (flag2)
+				if (CombatManager.IsStatusControllerVisible(TF.GetTerrainBlockGlobalTopMiddlePosition(terrainNavLevelsPath[i].TerrainBlock) + new Vector3(0f, creatureStatusController.GetLocalYOffset(), 0f), statusControllerTarget))
 				{
 					JobSelectInfo jobSelectInfo = NpcJobCombatRange.CreateJobSelectInfoAI(creature, terrainNavLevelsPath[i].TerrainBlock, statusControllerTarget, false, -1f, false, false);
 					if (jobSelectInfo.IsValid)
@@ -1196,33 +1189,29 @@ public static class AIAT
 	public static bool AIC_GENERAL_TryAttackColonistsFromAIController(Creature creature, int aiControllerIDTarget, float waitTime, bool isExecute)
 	{
 		MoveController moveController = Creature.TryGetMoveControllerOfCreature(creature);
-		List<Npc> list = TDistanceSearch.CreateSortedNpcsListSL(creature.transform.position, NpcManager.GetAllNpcsOfAIController(aiControllerIDTarget));
-		foreach (Npc npc in list)
+		List<Npc> sortedNpcs = TDistanceSearch.CreateSortedNpcsListSL(creature.transform.position, NpcManager.GetAllNpcsOfAIController(aiControllerIDTarget));
+		foreach (Npc npc in sortedNpcs)
 		{
-			bool flag = (!isExecute) ? AIAT.TrySearchRangeAttackDirectJobServer(creature, null, npc.NpcStatusController) : AIAT.TrySearchRangeAttackDirectJobExecuteServer(creature, null, npc.NpcStatusController);
-			if (flag)
+			if ((!isExecute) ? AIAT.TrySearchRangeAttackDirectJobServer(creature, null, npc.NpcStatusController) : AIAT.TrySearchRangeAttackDirectJobExecuteServer(creature, null, npc.NpcStatusController))
 			{
 				return true;
 			}
 		}
 		// When the combat jump roll succeeds, the creature either jumps or does nothing. It never
 		// falls through to melee or door attacks in the same call.
-		bool flag2 = AIAT.TryGetJumpProbablitlityCombat(creature);
-		if (flag2)
+		if (AIAT.TryGetJumpProbablitlityCombat(creature))
 		{
-			bool flag3 = !AIAT.AIC_CheckCreatureJumpAgain(creature);
-			if (flag3)
+			if (!AIAT.AIC_CheckCreatureJumpAgain(creature))
 			{
 				return false;
 			}
-			foreach (Npc npc2 in list)
+			foreach (Npc npc2 in sortedNpcs)
 			{
 				// Targets still recovering from immobilization are not jumped on.
 				if (!npc2.NpcStatusController.IsAfterImmobilized())
 				{
 					// Jump searches cover up to 25 candidate landing blocks.
-					bool flag4 = AIAT.TrySearchJumpToBlockAttackServer(creature, npc2.NpcStatusController, waitTime, 25, false);
-					if (flag4)
+					if (AIAT.TrySearchJumpToBlockAttackServer(creature, npc2.NpcStatusController, waitTime, 25, false))
 					{
 						return true;
 					}
@@ -1230,22 +1219,20 @@ public static class AIAT
 			}
 			return false;
 		}
-		foreach (Npc npc3 in list)
+		foreach (Npc npc3 in sortedNpcs)
 		{
-			bool flag5 = (!isExecute) ? AIAT.TrySearchMeleeAttackDirectJobServer(creature, npc3.NpcStatusController) : AIAT.TrySearchMeleeAttackDirectJobExecuteServer(creature, npc3.NpcStatusController);
-			if (flag5)
+			if ((!isExecute) ? AIAT.TrySearchMeleeAttackDirectJobServer(creature, npc3.NpcStatusController) : AIAT.TrySearchMeleeAttackDirectJobExecuteServer(creature, npc3.NpcStatusController))
 			{
 				return true;
 			}
 		}
 		// The door pass runs only after direct attacks on every NPC have failed.
-		foreach (Npc npc4 in list)
+		foreach (Npc npc4 in sortedNpcs)
 		{
 			BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(moveController.GetCurrentTerrainBlock(), npc4.NpcMoveController.GetCurrentTerrainBlock());
 			if (!(buildComponent == null))
 			{
-				bool flag6 = AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController);
-				if (flag6)
+				if (AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController))
 				{
 					return true;
 				}
@@ -1257,8 +1244,8 @@ public static class AIAT
 	public static bool AIC_GENERAL_TryAttackColonist(Creature creature, AIPlayer aiPlayerTarget, float waitTime)
 	{
 		MoveController moveController = Creature.TryGetMoveControllerOfCreature(creature);
-		List<Npc> list = TDistanceSearch.CreateSortedNpcsListSL(creature.transform.position, NpcManager.GetAllAliveAndNotImmobilizedNpcsOfOwner(aiPlayerTarget.OwnerID));
-		using (List<Npc>.Enumerator enumerator = list.GetEnumerator())
+		List<Npc> sortedNpcs = TDistanceSearch.CreateSortedNpcsListSL(creature.transform.position, NpcManager.GetAllAliveAndNotImmobilizedNpcsOfOwner(aiPlayerTarget.OwnerID));
+		using (List<Npc>.Enumerator enumerator = sortedNpcs.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
@@ -1272,15 +1259,13 @@ public static class AIAT
 				}
 			}
 		}
-		bool flag = AIAT.TryGetJumpProbablitlityCombat(creature);
-		if (flag)
+		if (AIAT.TryGetJumpProbablitlityCombat(creature))
 		{
-			bool flag2 = !AIAT.AIC_CheckCreatureJumpAgain(creature);
-			if (flag2)
+			if (!AIAT.AIC_CheckCreatureJumpAgain(creature))
 			{
 				return false;
 			}
-			foreach (Npc npc2 in list)
+			foreach (Npc npc2 in sortedNpcs)
 			{
 				if (!npc2.NpcStatusController.IsAfterImmobilized())
 				{
@@ -1292,7 +1277,7 @@ public static class AIAT
 			}
 			return false;
 		}
-		foreach (Npc npc3 in list)
+		foreach (Npc npc3 in sortedNpcs)
 		{
 			if (!npc3.NpcStatusController.IsAfterImmobilized())
 			{
@@ -1302,15 +1287,14 @@ public static class AIAT
 				}
 			}
 		}
-		foreach (Npc npc4 in list)
+		foreach (Npc npc4 in sortedNpcs)
 		{
 			if (!npc4.NpcStatusController.IsAfterImmobilized())
 			{
 				BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(moveController.GetCurrentTerrainBlock(), npc4.NpcMoveController.GetCurrentTerrainBlock());
 				if (!(buildComponent == null))
 				{
-					bool flag3 = AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController);
-					if (flag3)
+					if (AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController))
 					{
 						return true;
 					}
@@ -1466,8 +1450,7 @@ public static class AIAT
 		{
 			return false;
 		}
-		bool flag = !AIAT.AIC_CheckCreatureJumpAgain(creature);
-		if (flag)
+		if (!AIAT.AIC_CheckCreatureJumpAgain(creature))
 		{
 			return false;
 		}
@@ -1534,8 +1517,8 @@ public static class AIAT
 		}
 		AIAT.buildComponentsNestAttack.Clear();
 		AIAT.AIC_GENERAL_BCAttackCheckLowPriorityAttack(moveController.GetCurrentTerrainBlock(), aiPlayerIDs, AIAT.buildComponentsNestAttack, 5, 100);
-		List<BuildComponent> list = TDistanceSearch.CreateSortedBuildComponentsListSL<BuildComponent>(TF.GetTerrainBlockGlobalTopMiddlePosition(moveController.GetCurrentTerrainBlock()), AIAT.buildComponentsNestAttack);
-		foreach (BuildComponent buildComponent in list)
+		List<BuildComponent> sortedBuildComponents = TDistanceSearch.CreateSortedBuildComponentsListSL<BuildComponent>(TF.GetTerrainBlockGlobalTopMiddlePosition(moveController.GetCurrentTerrainBlock()), AIAT.buildComponentsNestAttack);
+		foreach (BuildComponent buildComponent in sortedBuildComponents)
 		{
 			if (AIAT.TrySearchRangeAttackDirectJobServer(creature, null, buildComponent.BuildComponentStatusController))
 			{
@@ -1555,19 +1538,18 @@ public static class AIAT
 		{
 			return;
 		}
-		List<AIMapPoint> list = AIMF.CreateAIMapPointsDefaultListOnlyWithBCs(aiPlayerIDs);
-		List<AIMapPoint> list2 = TDistanceSearch.CreateSortedAIMapPointListSL(TF.GetTerrainBlockGlobalTopMiddlePosition(tStart), list);
+		List<AIMapPoint> aiMapPoints = AIMF.CreateAIMapPointsDefaultListOnlyWithBCs(aiPlayerIDs);
+		List<AIMapPoint> sortedAIMapPoints = TDistanceSearch.CreateSortedAIMapPointListSL(TF.GetTerrainBlockGlobalTopMiddlePosition(tStart), aiMapPoints);
 		// At most limitAIPoints map points are visited, nearest first. Collection stops early once
 		// the shared list reaches limitBuildComponents. For example, with 5 and 100, scanning ends
 		// after 5 points or at 100 components.
 		for (int i = 0; i < limitAIPoints; i++)
 		{
-			if (i >= list2.Count)
+			if (i >= sortedAIMapPoints.Count)
 			{
 				break;
 			}
-			bool flag = AIAT.AIC_GENERAL_BCAttackGetBuildCOmponentsByAIMapPoint(list2[i], buildComponents, aiPlayerIDs, ref limitBuildComponents);
-			if (flag)
+			if (AIAT.AIC_GENERAL_BCAttackGetBuildCOmponentsByAIMapPoint(sortedAIMapPoints[i], buildComponents, aiPlayerIDs, ref limitBuildComponents))
 			{
 				return;
 			}
@@ -1584,12 +1566,12 @@ public static class AIAT
 		Vector2Int xrange = aiMapPoint.GetXRange();
 		Vector2Int yrange = aiMapPoint.GetYRange();
 		Vector2Int zrange = aiMapPoint.GetZRange();
-		int num = yrange.x + 1;
+		int layerY = yrange.x + 1;
 		for (int i = xrange.x; i < xrange.y; i++)
 		{
 			for (int j = zrange.x; j < zrange.y; j++)
 			{
-				TerrainBlock terrainBlockAtIndex = TF.GetTerrainBlockAtIndex(new Vector3Int(i, num, j));
+				TerrainBlock terrainBlockAtIndex = TF.GetTerrainBlockAtIndex(new Vector3Int(i, layerY, j));
 				if (!(terrainBlockAtIndex == null))
 				{
 					if (!terrainBlockAtIndex.IsActive)
@@ -1676,14 +1658,14 @@ public static class AIAT
 		}
 		foreach (StatusController sController in AIAT.statusControllerTargetsFound)
 		{
-			bool flag = false;
-			flag = AIAT.TrySearchRangeAttackDirectJobServer(npc, null, sController);
-			if (flag)
+			bool isAttackStarted = false;
+			isAttackStarted = AIAT.TrySearchRangeAttackDirectJobServer(npc, null, sController);
+			if (isAttackStarted)
 			{
 				return true;
 			}
-			flag = AIAT.TrySearchMeleeAttackDirectJobServer(npc, sController);
-			if (flag)
+			isAttackStarted = AIAT.TrySearchMeleeAttackDirectJobServer(npc, sController);
+			if (isAttackStarted)
 			{
 				return true;
 			}
@@ -1714,8 +1696,8 @@ public static class AIAT
 		}
 		AIAT.buildComponentsNestDefend.Clear();
 		AIAT.AIC_AnimalNest_CheckLowPriorityDefend(moveController.GetCurrentTerrainBlock(), tSearch, 20f, aiPlayerIDs, AIAT.buildComponentsNestDefend, 5, 100);
-		List<BuildComponent> list = TDistanceSearch.CreateSortedBuildComponentsListSL<BuildComponent>(TF.GetTerrainBlockGlobalTopMiddlePosition(moveController.GetCurrentTerrainBlock()), AIAT.buildComponentsNestDefend);
-		foreach (BuildComponent buildComponent in list)
+		List<BuildComponent> sortedBuildComponents = TDistanceSearch.CreateSortedBuildComponentsListSL<BuildComponent>(TF.GetTerrainBlockGlobalTopMiddlePosition(moveController.GetCurrentTerrainBlock()), AIAT.buildComponentsNestDefend);
+		foreach (BuildComponent buildComponent in sortedBuildComponents)
 		{
 			if (AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController))
 			{
@@ -1735,16 +1717,15 @@ public static class AIAT
 		{
 			return;
 		}
-		List<AIMapPoint> list = AIMF.CreateAIMapPointsDefaultInAreaListOnlyWithBCs(tSearch, range, aiPlayerIDs);
-		List<AIMapPoint> list2 = TDistanceSearch.CreateSortedAIMapPointListSL(TF.GetTerrainBlockGlobalTopMiddlePosition(tStart), list);
+		List<AIMapPoint> aiMapPoints = AIMF.CreateAIMapPointsDefaultInAreaListOnlyWithBCs(tSearch, range, aiPlayerIDs);
+		List<AIMapPoint> sortedAIMapPoints = TDistanceSearch.CreateSortedAIMapPointListSL(TF.GetTerrainBlockGlobalTopMiddlePosition(tStart), aiMapPoints);
 		for (int i = 0; i < limitAIPoints; i++)
 		{
-			if (i >= list2.Count)
+			if (i >= sortedAIMapPoints.Count)
 			{
 				break;
 			}
-			bool flag = AIAT.AIC_GENERAL_BCAttackGetBuildCOmponentsByAIMapPoint(list2[i], buildComponents, aiPlayerIDs, ref limitBuildComponents);
-			if (flag)
+			if (AIAT.AIC_GENERAL_BCAttackGetBuildCOmponentsByAIMapPoint(sortedAIMapPoints[i], buildComponents, aiPlayerIDs, ref limitBuildComponents))
 			{
 				return;
 			}
@@ -1763,44 +1744,41 @@ public static class AIAT
 			while (enumerator.MoveNext())
 			{
 				ItemResource itemFood = enumerator.Current;
-				List<ItemContainer> list = MainManager.ItemContainerManager.CreateSortedItemContainerListOfItemWithoutTPNLAndPriorityCheckCheck(moveController.GetCurrentTerrainBlock(), itemFood, aiPlayerTarget.OwnerID, new Func<ItemContainer, Item, int, bool>(ItemContainerManager.ICValidFunctionAll), 1000f, true);
-				int num = 10;
-				int num2 = 0;
+				List<ItemContainer> sortedContainers = MainManager.ItemContainerManager.CreateSortedItemContainerListOfItemWithoutTPNLAndPriorityCheckCheck(moveController.GetCurrentTerrainBlock(), itemFood, aiPlayerTarget.OwnerID, new Func<ItemContainer, Item, int, bool>(ItemContainerManager.ICValidFunctionAll), 1000f, true);
+				int checkLimit = 10;
+				int index = 0;
 				// Containers that are already being attacked increase the limit instead of using
 				// up one of the 10 checks, so up to 10 free containers are examined.
-				while (num2 < num && num2 < list.Count)
+				while (index < checkLimit && index < sortedContainers.Count)
 				{
-					if (list[num2].ItemContainerStatusController.LinkedAttackObject != null)
+					if (sortedContainers[index].ItemContainerStatusController.LinkedAttackObject != null)
 					{
-						num++;
+						checkLimit++;
 					}
 					else
 					{
 						// A container that cannot be reached directly is attacked through the door
 						// on the way, if there is one.
-						bool flag = TerrainPathManager.IsTerrainPathValidOnly(moveController, list[num2].TerrainBlock);
-						if (flag)
+						if (TerrainPathManager.IsTerrainPathValidOnly(moveController, sortedContainers[index].TerrainBlock))
 						{
-							bool flag2 = AIAT.TrySearchMeleeAttackDirectJobServer(creature, list[num2].ItemContainerStatusController);
-							if (flag2)
+							if (AIAT.TrySearchMeleeAttackDirectJobServer(creature, sortedContainers[index].ItemContainerStatusController))
 							{
 								return true;
 							}
 						}
 						else
 						{
-							BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(moveController.GetCurrentTerrainBlock(), list[num2].TerrainBlock);
+							BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(moveController.GetCurrentTerrainBlock(), sortedContainers[index].TerrainBlock);
 							if (!(buildComponent == null))
 							{
-								bool flag3 = AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController);
-								if (flag3)
+								if (AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController))
 								{
 									return true;
 								}
 							}
 						}
 					}
-					num2++;
+					index++;
 				}
 			}
 		}
@@ -1824,8 +1802,8 @@ public static class AIAT
 	/// </summary>
 	public static bool AIC_AnimalNest_TryMakeMainActionDefendFromDamageDealers(List<object> damageDealers, Creature creature, float waitTime)
 	{
-		List<StatusController> list = TDistanceSearch.CreateSortedStatusControllerListSL(Creature.TryGetStatusControllerOfCreature(creature).GetAimMiddlePosition(), damageDealers);
-		foreach (StatusController statusController in list)
+		List<StatusController> sortedDamageDealers = TDistanceSearch.CreateSortedStatusControllerListSL(Creature.TryGetStatusControllerOfCreature(creature).GetAimMiddlePosition(), damageDealers);
+		foreach (StatusController statusController in sortedDamageDealers)
 		{
 			if (!(statusController == null))
 			{
@@ -1854,10 +1832,9 @@ public static class AIAT
 				}
 			}
 		}
-		bool flag = AIAT.TryGetJumpProbablitlityCombat(creature);
-		if (flag)
+		if (AIAT.TryGetJumpProbablitlityCombat(creature))
 		{
-			foreach (StatusController statusController2 in list)
+			foreach (StatusController statusController2 in sortedDamageDealers)
 			{
 				if (!(statusController2 == null))
 				{
@@ -1888,7 +1865,7 @@ public static class AIAT
 		{
 			return false;
 		}
-		foreach (StatusController statusController3 in list)
+		foreach (StatusController statusController3 in sortedDamageDealers)
 		{
 			if (!(statusController3 == null))
 			{
@@ -1905,8 +1882,7 @@ public static class AIAT
 									BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(moveController.GetCurrentTerrainBlock(), statusController3.GetTerrainBlockOfStatusController());
 									if (!(buildComponent == null))
 									{
-										bool flag2 = AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController);
-										if (flag2)
+										if (AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController))
 										{
 											return true;
 										}
@@ -1918,7 +1894,7 @@ public static class AIAT
 				}
 			}
 		}
-		foreach (StatusController statusController4 in list)
+		foreach (StatusController statusController4 in sortedDamageDealers)
 		{
 			if (!(statusController4 == null))
 			{
@@ -1986,8 +1962,8 @@ public static class AIAT
 	/// </summary>
 	public static bool AIC_AnimalNest_TryMakeMainActionDefendFromDamageDealersIsStatic(List<object> damageDealers, Creature creature, float waitTime)
 	{
-		List<StatusController> list = TDistanceSearch.CreateSortedStatusControllerListSL(Creature.TryGetStatusControllerOfCreature(creature).GetAimMiddlePosition(), damageDealers);
-		foreach (StatusController statusController in list)
+		List<StatusController> sortedDamageDealers = TDistanceSearch.CreateSortedStatusControllerListSL(Creature.TryGetStatusControllerOfCreature(creature).GetAimMiddlePosition(), damageDealers);
+		foreach (StatusController statusController in sortedDamageDealers)
 		{
 			if (!(statusController == null))
 			{
@@ -2012,7 +1988,7 @@ public static class AIAT
 				}
 			}
 		}
-		foreach (StatusController statusController2 in list)
+		foreach (StatusController statusController2 in sortedDamageDealers)
 		{
 			if (!(statusController2 == null))
 			{
@@ -2037,7 +2013,7 @@ public static class AIAT
 				}
 			}
 		}
-		foreach (StatusController statusController3 in list)
+		foreach (StatusController statusController3 in sortedDamageDealers)
 		{
 			if (!(statusController3 == null))
 			{
@@ -2054,8 +2030,8 @@ public static class AIAT
 									// Inner loops retry the same dealer once per nearby structure.
 									// The structures gate how many attempts are made but are never
 									// targeted themselves.
-									List<BuildComponent> list2 = AIAT.AIC_GENERAL_GetBuildComponentToDefend(creature, statusController3.GetTerrainBlockOfStatusController(), AIPlayerManager.GetAllAIPlayerIDs());
-									using (List<BuildComponent>.Enumerator enumerator = list2.GetEnumerator())
+									List<BuildComponent> buildComponentsToDefend = AIAT.AIC_GENERAL_GetBuildComponentToDefend(creature, statusController3.GetTerrainBlockOfStatusController(), AIPlayerManager.GetAllAIPlayerIDs());
+									using (List<BuildComponent>.Enumerator enumerator = buildComponentsToDefend.GetEnumerator())
 									{
 										while (enumerator.MoveNext())
 										{
@@ -2065,7 +2041,7 @@ public static class AIAT
 											}
 										}
 									}
-									foreach (BuildComponent buildComponent in list2)
+									foreach (BuildComponent buildComponent in buildComponentsToDefend)
 									{
 										if (AIAT.TrySearchJumpToBlockAttackServer(creature, statusController3, waitTime, 25, false))
 										{
@@ -2189,14 +2165,14 @@ public static class AIAT
 	/// </summary>
 	public static TerrainBlock AIC_GENERAL_SPM_SearchTerrainBlockAroundTerrainBlock(TerrainBlock terrainBlockStart, Creature creature, int rangeNav, int rangeDefault, int maxSearch, bool isSearch3D = false)
 	{
-		List<TerrainBlock> list = AIAT.AIC_GENERAL_SPM_CreateTerrainBlocksOnNavMesh(terrainBlockStart, rangeNav, creature.IsCanBreakThroughConstructions());
-		TerrainBlock terrainBlock = AIAT.AIC_GENERAL_SPM_SearchTerrainBlocksInList(list, maxSearch);
+		List<TerrainBlock> terrainBlocks = AIAT.AIC_GENERAL_SPM_CreateTerrainBlocksOnNavMesh(terrainBlockStart, rangeNav, creature.IsCanBreakThroughConstructions());
+		TerrainBlock terrainBlock = AIAT.AIC_GENERAL_SPM_SearchTerrainBlocksInList(terrainBlocks, maxSearch);
 		if (terrainBlock != null)
 		{
 			return terrainBlock;
 		}
-		list = AIAT.AIC_GENERAL_SPM_CreateTerrainBlocks(terrainBlockStart, rangeDefault, creature.IsCanBreakThroughConstructions(), isSearch3D);
-		terrainBlock = AIAT.AIC_GENERAL_SPM_SearchTerrainBlocksInList(list, maxSearch);
+		terrainBlocks = AIAT.AIC_GENERAL_SPM_CreateTerrainBlocks(terrainBlockStart, rangeDefault, creature.IsCanBreakThroughConstructions(), isSearch3D);
+		terrainBlock = AIAT.AIC_GENERAL_SPM_SearchTerrainBlocksInList(terrainBlocks, maxSearch);
 		if (terrainBlock != null)
 		{
 			return terrainBlock;
@@ -2206,22 +2182,22 @@ public static class AIAT
 
 	public static List<TerrainBlock> AIC_GENERAL_SPM_SearchTerrainBlocksAroundTerrainBlock(TerrainBlock terrainBlockStart, int rangeDefault, int maxSearch, int maxCount, bool isSearch3D = false)
 	{
-		List<TerrainBlock> list = AIAT.AIC_GENERAL_SPM_CreateTerrainBlocks(terrainBlockStart, rangeDefault, false, isSearch3D);
-		TRandom.ShuffleListRandom<TerrainBlock>(list);
+		List<TerrainBlock> terrainBlocks = AIAT.AIC_GENERAL_SPM_CreateTerrainBlocks(terrainBlockStart, rangeDefault, false, isSearch3D);
+		TRandom.ShuffleListRandom<TerrainBlock>(terrainBlocks);
 		AIAT.AIC_SMP_PriorityInfos.Clear();
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < terrainBlocks.Count; i++)
 		{
 			if (i >= maxSearch)
 			{
 				break;
 			}
-			int num = AIAT.AIC_SPM_GetTerrainBlockValidForFromUnderGroundPriority(list[i]);
-			if (num != -1)
+			int priority = AIAT.AIC_SPM_GetTerrainBlockValidForFromUnderGroundPriority(terrainBlocks[i]);
+			if (priority != -1)
 			{
 				AIAT.AIC_SMP_PriorityInfos.Add(new AIAT.AIC_SMP_PriorityInfo
 				{
-					TerrainBlock = list[i],
-					Priority = num
+					TerrainBlock = terrainBlocks[i],
+					Priority = priority
 				});
 			}
 		}
@@ -2229,12 +2205,12 @@ public static class AIAT
 		// priority come out in random order, and only the first maxSearch shuffled blocks are ever
 		// scored.
 		AIAT.AIC_SMP_PriorityInfos.Sort((AIAT.AIC_SMP_PriorityInfo x, AIAT.AIC_SMP_PriorityInfo y) => y.Priority.CompareTo(x.Priority));
-		list.Clear();
+		terrainBlocks.Clear();
 		for (int j = 0; j < AIAT.AIC_SMP_PriorityInfos.Count && j < maxCount; j++)
 		{
-			list.Add(AIAT.AIC_SMP_PriorityInfos[j].TerrainBlock);
+			terrainBlocks.Add(AIAT.AIC_SMP_PriorityInfos[j].TerrainBlock);
 		}
-		return list;
+		return terrainBlocks;
 	}
 
 	private static TerrainBlock AIC_GENERAL_SPM_SearchTerrainBlocksInList(List<TerrainBlock> terrainBlocks, int maxSearch)
@@ -2247,13 +2223,13 @@ public static class AIAT
 			{
 				break;
 			}
-			int num = AIAT.AIC_SPM_GetTerrainBlockValidForFromUnderGroundPriority(terrainBlocks[i]);
-			if (num != -1)
+			int priority = AIAT.AIC_SPM_GetTerrainBlockValidForFromUnderGroundPriority(terrainBlocks[i]);
+			if (priority != -1)
 			{
 				AIAT.AIC_SMP_PriorityInfos.Add(new AIAT.AIC_SMP_PriorityInfo
 				{
 					TerrainBlock = terrainBlocks[i],
-					Priority = num
+					Priority = priority
 				});
 			}
 		}
@@ -2329,29 +2305,29 @@ public static class AIAT
 		{
 			return -1;
 		}
-		bool flag = TerrainPlantManager.GetTerrainPlantOnTerrainBlock(terrainBlock) != null;
-		bool flag2 = AIPathManager.IsTerrainPathEndUsed(terrainBlock);
-		bool flag3 = true;
+		bool hasPlant = TerrainPlantManager.GetTerrainPlantOnTerrainBlock(terrainBlock) != null;
+		bool isPathEndUsed = AIPathManager.IsTerrainPathEndUsed(terrainBlock);
+		bool isNavRingFull = true;
 		List<TerrainBlock> terrainBlocksInYRadiusBorder = TF.GetTerrainBlocksInYRadiusBorder(terrainBlock, 1);
 		foreach (TerrainBlock terrainBlock2 in terrainBlocksInYRadiusBorder)
 		{
 			if (terrainBlock2.TerrainNavLevel == null)
 			{
-				flag3 = false;
+				isNavRingFull = false;
 				break;
 			}
 		}
-		if (flag3)
+		if (isNavRingFull)
 		{
-			if (!flag && !flag2)
+			if (!hasPlant && !isPathEndUsed)
 			{
 				return 10;
 			}
-			if (!flag2)
+			if (!isPathEndUsed)
 			{
 				return 8;
 			}
-			if (!flag)
+			if (!hasPlant)
 			{
 				return 6;
 			}
@@ -2359,15 +2335,15 @@ public static class AIAT
 		}
 		else
 		{
-			if (!flag && !flag2)
+			if (!hasPlant && !isPathEndUsed)
 			{
 				return 9;
 			}
-			if (!flag2)
+			if (!isPathEndUsed)
 			{
 				return 7;
 			}
-			if (!flag)
+			if (!hasPlant)
 			{
 				return 5;
 			}
@@ -2382,8 +2358,7 @@ public static class AIAT
 	/// </summary>
 	public static TerrainBlock AIC_SMP_CheckTerrainBlockStillValidOnFinishJump(Creature creature, TerrainBlock terrainBlock)
 	{
-		bool flag = AIAT.CheckTerrainBlockValidForJump(terrainBlock, creature.IsCanBreakThroughConstructions(), true);
-		if (flag)
+		if (AIAT.CheckTerrainBlockValidForJump(terrainBlock, creature.IsCanBreakThroughConstructions(), true))
 		{
 			return terrainBlock;
 		}
@@ -2495,8 +2470,8 @@ public static class AIAT
 				}
 			}
 		}
-		List<ItemFood> list = ItemFoodManager.CreatuedSortedItemFoodListPet(animal, animal.NTIdentity.OwnerID);
-		foreach (ItemFood itemFoodDirect in list)
+		List<ItemFood> sortedFoods = ItemFoodManager.CreatuedSortedItemFoodListPet(animal, animal.NTIdentity.OwnerID);
+		foreach (ItemFood itemFoodDirect in sortedFoods)
 		{
 			if (creature.IsStatic())
 			{
@@ -2554,11 +2529,9 @@ public static class AIAT
 						{
 							if (AICF.AICF_IsInNoCombatAction(creature))
 							{
-								bool flag = CombatManager.IsCombatControllerTargetInRangeAndVisible(creature.LinkedCreatureCombatController.CombatViewController, animal.LinkedCreatureStatusController);
-								if (flag)
+								if (CombatManager.IsCombatControllerTargetInRangeAndVisible(creature.LinkedCreatureCombatController.CombatViewController, animal.LinkedCreatureStatusController))
 								{
-									bool flag2 = TerrainPathManager.IsTerrainPathValidOnly(creature.LinkedMoveController, animal.LinkedMoveController.GetCurrentTerrainBlock());
-									if (flag2)
+									if (TerrainPathManager.IsTerrainPathValidOnly(creature.LinkedMoveController, animal.LinkedMoveController.GetCurrentTerrainBlock()))
 									{
 										return animal;
 									}
@@ -2781,8 +2754,7 @@ public static class AIAT
 			{
 				// Targets are tried in random order, and the first one the artillery accepts is
 				// used.
-				bool flag = ((BuildComponentArtillery)aicBI.BuildComponent).NTSetNewTargetAIServer(buildComponent.BuildComponentStatusController.GetAimMiddlePosition());
-				if (flag)
+				if (((BuildComponentArtillery)aicBI.BuildComponent).NTSetNewTargetAIServer(buildComponent.BuildComponentStatusController.GetAimMiddlePosition()))
 				{
 					return true;
 				}
@@ -2793,26 +2765,26 @@ public static class AIAT
 
 	public static void AIC_PrepareSiege_TryCreateItems(AIPlayer aiPlayerThis, AINpcGroupAttackInfo a, TerrainBlock terrainBlock, long timeStamp)
 	{
-		int num = 1;
-		for (int i = 0; i < num; i++)
+		int repeatCount = 1;
+		for (int i = 0; i < repeatCount; i++)
 		{
 			// Only the first siege blueprint is used. This spawns its build materials plus 15
 			// rounds of its first ammo at the block.
 			ItemBuildComponent itemBuildComponent = a.ItemsBuildComponentStrategySiege[0];
-			List<ItemUnitResource> list = new List<ItemUnitResource>();
+			List<ItemUnitResource> itemUnits = new List<ItemUnitResource>();
 			foreach (PSIItemUnit psiitemUnit in itemBuildComponent.PSIBuildInfo.RequiredItemUnits)
 			{
-				list.Add(ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(psiitemUnit.IDItem), psiitemUnit.Count, null, default(ItemUnitResource.StatusX)));
+				itemUnits.Add(ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(psiitemUnit.IDItem), psiitemUnit.Count, null, default(ItemUnitResource.StatusX)));
 			}
-			list.Add(ItemUnitResource.NewItemUnitResource(((ItemBuildComponentArtillery)itemBuildComponent).PSIWeaponAmmoItemsInfo.AmmoItems[0].Item, 15, null, default(ItemUnitResource.StatusX)));
-			ItemCreator.ItemContainerActionAfterAfterNTInitBoth(list, terrainBlock, aiPlayerThis.OwnerID, timeStamp);
+			itemUnits.Add(ItemUnitResource.NewItemUnitResource(((ItemBuildComponentArtillery)itemBuildComponent).PSIWeaponAmmoItemsInfo.AmmoItems[0].Item, 15, null, default(ItemUnitResource.StatusX)));
+			ItemCreator.ItemContainerActionAfterAfterNTInitBoth(itemUnits, terrainBlock, aiPlayerThis.OwnerID, timeStamp);
 		}
 	}
 
-	public static void AIC_PrepareSiege_TryAddSiegeBluePrints(AIControllerNpcAttack aiController, ItemBuildComponent item, TerrainBlock terrainBlock, long timeStamp)
+	public static void AIC_PrepareSiege_TryAddSiegeBluePrints(AIControllerNpcAttack aiController, ItemBuildComponent itemBuildComponent, TerrainBlock terrainBlock, long timeStamp)
 	{
 		AIAT.aicBuildFurnitureInfoTotal.OwnerID = aiController.AIPlayerThis.OwnerID;
-		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = item;
+		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = itemBuildComponent;
 		List<TerrainBlock> terrainBlocksInYRadius = TF.GetTerrainBlocksInYRadius(TF.TerrainBlockTopBlock(terrainBlock), 4);
 		// The instant-build flag is forced off so the placement becomes a blueprint and not a
 		// finished building. It is restored afterwards, and any exception in between would leave
@@ -2842,25 +2814,25 @@ public static class AIAT
 	{
 		AIAT.aicTerrainBlocksSiege.Clear();
 		AIAT.aicPointsSiege.Clear();
-		float num = 12f;
-		float num2 = 360f / num;
+		float spokeCount = 12f;
+		float angleStep = 360f / spokeCount;
 		// Sampling starts at height 47 and later drops down to the first walkable block below each
 		// ring point. Ring points therefore need only X and Z to be meaningful.
 		Vector3 a = new Vector3(position.x, 47f, position.z);
-		float num3 = 0f;
+		float angle = 0f;
 		// This builds 12 spokes 30 degrees apart (360 / 12), with four radii on each spoke (75,
 		// 65, 55 and 45), giving 48 candidate points around the position. For example, the spoke
 		// at 90 degrees puts its first point 75 units along +X.
 		for (int i = 0; i < 12; i++)
 		{
-			float f = num3 * 0.017453292f;
-			Vector3 a2 = Quaternion.Euler(0f, num3, 0f) * Vector3.forward;
+			float f = angle * 0.017453292f;
+			Vector3 a2 = Quaternion.Euler(0f, angle, 0f) * Vector3.forward;
 			a2.Normalize();
 			AIAT.aicPointsSiege.Add(a + a2 * 75f);
 			AIAT.aicPointsSiege.Add(a + a2 * 65f);
 			AIAT.aicPointsSiege.Add(a + a2 * 55f);
 			AIAT.aicPointsSiege.Add(a + a2 * 45f);
-			num3 += num2;
+			angle += angleStep;
 		}
 		for (int j = 0; j < AIAT.aicPointsSiege.Count; j++)
 		{
@@ -2912,7 +2884,7 @@ public static class AIAT
 		List<TerrainBlock> terrainBlocksInYRadius = TF.GetTerrainBlocksInYRadius(terrainBlock, 4);
 		foreach (TerrainBlock terrainBlock2 in terrainBlocksInYRadius)
 		{
-			bool flag = true;
+			bool isLayerFree = true;
 			using (List<Vector3Int>.Enumerator enumerator2 = points.GetEnumerator())
 			{
 				while (enumerator2.MoveNext())
@@ -2921,17 +2893,17 @@ public static class AIAT
 					TerrainBlock terrainBlockAtIndex = TF.GetTerrainBlockAtIndex(terrainBlock2.TerrainBlockIndex + b);
 					if (!terrainBlockAtIndex.IsActive)
 					{
-						flag = false;
+						isLayerFree = false;
 						break;
 					}
 					if (!terrainBlockAtIndex.IsWalkable)
 					{
-						flag = false;
+						isLayerFree = false;
 						break;
 					}
 				}
 			}
-			if (flag)
+			if (isLayerFree)
 			{
 				return true;
 			}
@@ -2950,8 +2922,8 @@ public static class AIAT
 		// The horizontal distance is clamped to the shoot range and mapped linearly onto the angle
 		// range. For example, with a range of 10 to 50 and angles of 20 to 60, a target 30 away
 		// gives 40 degrees.
-		float num = Mathf.Clamp(forward.magnitude, buildComponent.MaxShootRange.x, buildComponent.MaxShootRange.y);
-		tflightPath.Angle = Mathf.Lerp(buildComponent.MaxShootAngles.x, buildComponent.MaxShootAngles.y, MathFunctions.Map0To1(num, buildComponent.MaxShootRange.x, buildComponent.MaxShootRange.y));
+		float shootDistance = Mathf.Clamp(forward.magnitude, buildComponent.MaxShootRange.x, buildComponent.MaxShootRange.y);
+		tflightPath.Angle = Mathf.Lerp(buildComponent.MaxShootAngles.x, buildComponent.MaxShootAngles.y, MathFunctions.Map0To1(shootDistance, buildComponent.MaxShootRange.x, buildComponent.MaxShootRange.y));
 		tflightPath.Speed = Mathf.Clamp(TFlightPath.GetShootSpeed(tflightPath.FTargetPoint, tflightPath.Angle), buildComponent.MaxShootSpeed.x, buildComponent.MaxShootSpeed.y);
 		Quaternion rotation = Quaternion.Euler(0f, quaternion.eulerAngles.y, 0f);
 		tflightPath.Rotation = rotation;
@@ -2983,14 +2955,14 @@ public static class AIAT
 
 	public static void AIC_ObjectiveDestruction_TryAddDoneDamageServer(AICAttackTargetsController aicT, BuildComponent b, float value)
 	{
-		float num = 1f;
+		float damageFactor = 1f;
 		// Structural pieces count 5% of the damage dealt toward the destruction objective. For
 		// example, 200 damage to a wall adds 10.
 		if (b is BuildComponentFoundation || b is BuildComponentRoof || b is BuildComponentWall || b is BuildComponentWindowFrame || b is BuildComponentFence || b is BuildComponentStair)
 		{
-			num = 0.05f;
+			damageFactor = 0.05f;
 		}
-		aicT.DestructionValueCurrent += value * num;
+		aicT.DestructionValueCurrent += value * damageFactor;
 	}
 
 	/// <summary>
@@ -3000,16 +2972,16 @@ public static class AIAT
 	/// </summary>
 	public static bool AIC_ObjectiveDestruction_RecheckTargets(AICAttackTargetsController aicT, AIPlayer aiPlayerTarget)
 	{
-		bool flag = true;
+		bool isAllDestroyed = true;
 		foreach (BuildComponent b in aicT.BuildComponents)
 		{
 			if (!BMF.IsBCDestroyed(b))
 			{
-				flag = false;
+				isAllDestroyed = false;
 				break;
 			}
 		}
-		if (!flag)
+		if (!isAllDestroyed)
 		{
 			return true;
 		}
@@ -3041,13 +3013,11 @@ public static class AIAT
 	public static void AIC_ObjectiveDestruction_TryGetTargetForNpc(AICCreatureStateController aicC, AICAttackTargetsController aicT, Npc npc, AIPlayer aiPlayerTarget)
 	{
 		AIAT.AIC_ObjectiveDestruction_SortBuildComponents(AIAT.destructionBuildComponents, aicT, npc.NpcStatusController.GetAimMiddlePosition());
-		bool flag = AIAT.AIC_ObjectiveDestruction_CheckBCListValid(AIAT.destructionBuildComponents, aicC, aicT, npc, aiPlayerTarget);
-		if (flag)
+		if (AIAT.AIC_ObjectiveDestruction_CheckBCListValid(AIAT.destructionBuildComponents, aicC, aicT, npc, aiPlayerTarget))
 		{
 			return;
 		}
-		bool flag2 = AIAT.AIC_ObjectiveDestruction_CheckLowPriorityAttck(aicC, aicT, npc, aiPlayerTarget, 15);
-		if (flag2)
+		if (AIAT.AIC_ObjectiveDestruction_CheckLowPriorityAttck(aicC, aicT, npc, aiPlayerTarget, 15))
 		{
 			return;
 		}
@@ -3058,18 +3028,18 @@ public static class AIAT
 	/// Otherwise the melee search result is stored as the target, even when it is null, which
 	/// clears any previous target.
 	/// </summary>
-	private static bool AIC_ObjectiveDestruction_CheckBCListValid(List<BuildComponent> list, AICCreatureStateController aicC, AICAttackTargetsController aicT, Npc npc, AIPlayer aiPlayerTarget)
+	private static bool AIC_ObjectiveDestruction_CheckBCListValid(List<BuildComponent> buildComponents, AICCreatureStateController aicC, AICAttackTargetsController aicT, Npc npc, AIPlayer aiPlayerTarget)
 	{
 		if (npc.CreatureCombatController.IsRangeAttack())
 		{
-			BuildComponent buildComponent = AIAT.AIC_ObjectiveDestruction_TrySearchBuildComponentRange(list, npc, aicC.GetTerrainBlockTarget(npc), 15, npc.NpcMoveController.TPNL);
+			BuildComponent buildComponent = AIAT.AIC_ObjectiveDestruction_TrySearchBuildComponentRange(buildComponents, npc, aicC.GetTerrainBlockTarget(npc), 15, npc.NpcMoveController.TPNL);
 			if (buildComponent != null)
 			{
 				aicC.SetBuildComponentTarget(npc, buildComponent);
 				return true;
 			}
 		}
-		BuildComponent buildComponent2 = AIAT.AIC_ObjectiveDestruction_TrySearchBuildComponentMelee(list, npc.NpcMoveController.GetCurrentTerrainBlock(), 15, npc.NpcMoveController.TPNL);
+		BuildComponent buildComponent2 = AIAT.AIC_ObjectiveDestruction_TrySearchBuildComponentMelee(buildComponents, npc.NpcMoveController.GetCurrentTerrainBlock(), 15, npc.NpcMoveController.TPNL);
 		aicC.SetBuildComponentTarget(npc, buildComponent2);
 		return buildComponent2 != null;
 	}
@@ -3081,37 +3051,37 @@ public static class AIAT
 	/// </summary>
 	private static bool AIC_ObjectiveDestruction_CheckLowPriorityAttck(AICCreatureStateController aicC, AICAttackTargetsController aicT, Npc npc, AIPlayer aiPlayerTarget, int limit)
 	{
-		List<AIMapPoint> list = AIAT.AIC_ObjectiveDestruction_GetAllAIMapPointsSorted(aicT, npc.NpcStatusController.GetAimMiddlePosition(), aiPlayerTarget);
-		bool flag = false;
+		List<AIMapPoint> sortedAIMapPoints = AIAT.AIC_ObjectiveDestruction_GetAllAIMapPointsSorted(aicT, npc.NpcStatusController.GetAimMiddlePosition(), aiPlayerTarget);
+		bool isTargetFound = false;
 		for (int i = 0; i < limit; i++)
 		{
-			if (i >= list.Count)
+			if (i >= sortedAIMapPoints.Count)
 			{
 				break;
 			}
-			AIAT.AIC_ObjectiveDestruction_GetBuildComponentOfAIPoint<BuildComponentWindowFrame>(AIAT.destructionBuildComponents, list[i]);
-			flag = AIAT.AIC_ObjectiveDestruction_CheckBCListValid(AIAT.destructionBuildComponents, aicC, aicT, npc, aiPlayerTarget);
-			if (flag)
+			AIAT.AIC_ObjectiveDestruction_GetBuildComponentOfAIPoint<BuildComponentWindowFrame>(AIAT.destructionBuildComponents, sortedAIMapPoints[i]);
+			isTargetFound = AIAT.AIC_ObjectiveDestruction_CheckBCListValid(AIAT.destructionBuildComponents, aicC, aicT, npc, aiPlayerTarget);
+			if (isTargetFound)
 			{
-				return flag;
+				return isTargetFound;
 			}
-			AIAT.AIC_ObjectiveDestruction_GetBuildComponentOfAIPoint<BuildComponentWall>(AIAT.destructionBuildComponents, list[i]);
-			flag = AIAT.AIC_ObjectiveDestruction_CheckBCListValid(AIAT.destructionBuildComponents, aicC, aicT, npc, aiPlayerTarget);
-			if (flag)
+			AIAT.AIC_ObjectiveDestruction_GetBuildComponentOfAIPoint<BuildComponentWall>(AIAT.destructionBuildComponents, sortedAIMapPoints[i]);
+			isTargetFound = AIAT.AIC_ObjectiveDestruction_CheckBCListValid(AIAT.destructionBuildComponents, aicC, aicT, npc, aiPlayerTarget);
+			if (isTargetFound)
 			{
-				return flag;
+				return isTargetFound;
 			}
-			AIAT.AIC_ObjectiveDestruction_GetBuildComponentOfAIPoint<BuildComponentFence>(AIAT.destructionBuildComponents, list[i]);
-			flag = AIAT.AIC_ObjectiveDestruction_CheckBCListValid(AIAT.destructionBuildComponents, aicC, aicT, npc, aiPlayerTarget);
-			if (flag)
+			AIAT.AIC_ObjectiveDestruction_GetBuildComponentOfAIPoint<BuildComponentFence>(AIAT.destructionBuildComponents, sortedAIMapPoints[i]);
+			isTargetFound = AIAT.AIC_ObjectiveDestruction_CheckBCListValid(AIAT.destructionBuildComponents, aicC, aicT, npc, aiPlayerTarget);
+			if (isTargetFound)
 			{
-				return flag;
+				return isTargetFound;
 			}
-			AIAT.AIC_ObjectiveDestruction_GetBuildComponentOfAIPoint<BuildComponentStair>(AIAT.destructionBuildComponents, list[i]);
-			flag = AIAT.AIC_ObjectiveDestruction_CheckBCListValid(AIAT.destructionBuildComponents, aicC, aicT, npc, aiPlayerTarget);
-			if (flag)
+			AIAT.AIC_ObjectiveDestruction_GetBuildComponentOfAIPoint<BuildComponentStair>(AIAT.destructionBuildComponents, sortedAIMapPoints[i]);
+			isTargetFound = AIAT.AIC_ObjectiveDestruction_CheckBCListValid(AIAT.destructionBuildComponents, aicC, aicT, npc, aiPlayerTarget);
+			if (isTargetFound)
 			{
-				return flag;
+				return isTargetFound;
 			}
 		}
 		return false;
@@ -3119,38 +3089,38 @@ public static class AIAT
 
 	private static List<AIMapPoint> AIC_ObjectiveDestruction_GetAllAIMapPointsSorted(AICAttackTargetsController aicT, Vector3 position, AIPlayer aiPlayerTarget)
 	{
-		List<AIMapPoint> list = AIMF.CreateAiMapPointsDefaultListOnlyWithBCs(aiPlayerTarget.OwnerID);
-		List<AIMapPoint> list2 = new List<AIMapPoint>();
+		List<AIMapPoint> aiMapPoints = AIMF.CreateAiMapPointsDefaultListOnlyWithBCs(aiPlayerTarget.OwnerID);
+		List<AIMapPoint> sortedAIMapPoints = new List<AIMapPoint>();
 		TDistanceSearch.Clear();
-		foreach (AIMapPoint aimapPoint in list)
+		foreach (AIMapPoint aimapPoint in aiMapPoints)
 		{
 			TDistanceSearch.Add(aimapPoint, aimapPoint.GetMiddlePoint(), 0f);
 		}
 		TDistanceSearch.SearchSL(position, TDistanceSearch.MODE.SEARCH_3D, false);
 		foreach (TDistanceMember tdistanceMember in TDistanceSearch.TDistanceMembers)
 		{
-			list2.Add((AIMapPoint)tdistanceMember.ReferencedObject);
+			sortedAIMapPoints.Add((AIMapPoint)tdistanceMember.ReferencedObject);
 		}
 		TDistanceSearch.Clear();
-		return list2;
+		return sortedAIMapPoints;
 	}
 
 	/// <summary>
 	/// This clears the list first, then gathers unique components of type T on the layer one above
 	/// the point's minimum Y. It uses the same inactive, nav-less block rule as the attack scan.
 	/// </summary>
-	private static void AIC_ObjectiveDestruction_GetBuildComponentOfAIPoint<T>(List<BuildComponent> list, AIMapPoint aiMapPoint) where T : BuildComponent
+	private static void AIC_ObjectiveDestruction_GetBuildComponentOfAIPoint<T>(List<BuildComponent> buildComponents, AIMapPoint aiMapPoint) where T : BuildComponent
 	{
-		list.Clear();
+		buildComponents.Clear();
 		Vector2Int xrange = aiMapPoint.GetXRange();
 		Vector2Int yrange = aiMapPoint.GetYRange();
 		Vector2Int zrange = aiMapPoint.GetZRange();
-		int num = yrange.x + 1;
+		int layerY = yrange.x + 1;
 		for (int i = xrange.x; i < xrange.y; i++)
 		{
 			for (int j = zrange.x; j < zrange.y; j++)
 			{
-				TerrainBlock terrainBlockAtIndex = TF.GetTerrainBlockAtIndex(new Vector3Int(i, num, j));
+				TerrainBlock terrainBlockAtIndex = TF.GetTerrainBlockAtIndex(new Vector3Int(i, layerY, j));
 				if (!(terrainBlockAtIndex == null))
 				{
 					if (!terrainBlockAtIndex.IsActive)
@@ -3160,9 +3130,9 @@ public static class AIAT
 							BuildComponent buildComponent = (BuildComponent)MainManager.TerrainBlockInfoDataBase.GetEntryOfType<T>(terrainBlockAtIndex);
 							if (buildComponent != null)
 							{
-								if (!list.Contains(buildComponent))
+								if (!buildComponents.Contains(buildComponent))
 								{
-									list.Add(buildComponent);
+									buildComponents.Add(buildComponent);
 								}
 							}
 						}
@@ -3172,15 +3142,15 @@ public static class AIAT
 		}
 	}
 
-	private static BuildComponent AIC_ObjectiveDestruction_TrySearchBuildComponentRange(List<BuildComponent> list, Npc npc, TerrainBlock terrainBlock, int limit, uint tpnl)
+	private static BuildComponent AIC_ObjectiveDestruction_TrySearchBuildComponentRange(List<BuildComponent> buildComponents, Npc npc, TerrainBlock terrainBlock, int limit, uint tpnl)
 	{
 		for (int i = 0; i < limit; i++)
 		{
-			if (i >= list.Count)
+			if (i >= buildComponents.Count)
 			{
 				break;
 			}
-			BuildComponent buildComponent = AIAT.AIC_ObjectiveDestruction_CaluclateRangePositionToBuildComponent(npc, terrainBlock, list[i], npc.CreatureCombatController.CombatViewController.ViewRange);
+			BuildComponent buildComponent = AIAT.AIC_ObjectiveDestruction_CaluclateRangePositionToBuildComponent(npc, terrainBlock, buildComponents[i], npc.CreatureCombatController.CombatViewController.ViewRange);
 			if (buildComponent != null)
 			{
 				return buildComponent;
@@ -3195,13 +3165,11 @@ public static class AIAT
 		{
 			return null;
 		}
-		bool flag = CombatManager.IsStatusControllerInRange(TF.GetTerrainBlockGlobalTopMiddlePosition(terrainBlockTarget) + new Vector3(0f, npc.NpcStatusController.GetLocalYOffset(), 0f), buildComponent.BuildComponentStatusController, maxRange);
-		if (!flag)
+		if (!CombatManager.IsStatusControllerInRange(TF.GetTerrainBlockGlobalTopMiddlePosition(terrainBlockTarget) + new Vector3(0f, npc.NpcStatusController.GetLocalYOffset(), 0f), buildComponent.BuildComponentStatusController, maxRange))
 		{
 			return null;
 		}
-		bool flag2 = CombatManager.IsStatusControllerVisible(TF.GetTerrainBlockGlobalTopMiddlePosition(terrainBlockTarget) + new Vector3(0f, npc.NpcStatusController.GetLocalYOffset(), 0f), buildComponent.BuildComponentStatusController);
-		if (!flag2)
+		if (!CombatManager.IsStatusControllerVisible(TF.GetTerrainBlockGlobalTopMiddlePosition(terrainBlockTarget) + new Vector3(0f, npc.NpcStatusController.GetLocalYOffset(), 0f), buildComponent.BuildComponentStatusController))
 		{
 			return null;
 		}
@@ -3213,35 +3181,35 @@ public static class AIAT
 	/// mask to find a path, then accepts a door on that path only if the door itself is reachable
 	/// with the mask. Both passes look at no more than limit entries.
 	/// </summary>
-	private static BuildComponent AIC_ObjectiveDestruction_TrySearchBuildComponentMelee(List<BuildComponent> list, TerrainBlock terrainBlock, int limit, uint tpnl)
+	private static BuildComponent AIC_ObjectiveDestruction_TrySearchBuildComponentMelee(List<BuildComponent> buildComponents, TerrainBlock terrainBlock, int limit, uint tpnl)
 	{
-		Vector3 vector = Vector3.zero;
+		Vector3 endRotation = Vector3.zero;
 		for (int i = 0; i < limit; i++)
 		{
-			if (i >= list.Count)
+			if (i >= buildComponents.Count)
 			{
 				break;
 			}
-			TerrainBlock terrainBlock2 = AIAT.AIC_GetValidTerrainBlockForNpcJobActionAttack(list[i], terrainBlock, tpnl, ref vector);
+			TerrainBlock terrainBlock2 = AIAT.AIC_GetValidTerrainBlockForNpcJobActionAttack(buildComponents[i], terrainBlock, tpnl, ref endRotation);
 			if (terrainBlock2 != null)
 			{
-				return list[i];
+				return buildComponents[i];
 			}
 		}
 		for (int j = 0; j < limit; j++)
 		{
-			if (j >= list.Count)
+			if (j >= buildComponents.Count)
 			{
 				break;
 			}
-			TerrainBlock terrainBlock3 = AIAT.AIC_GetValidTerrainBlockForNpcJobActionAttack(list[j], terrainBlock, uint.MaxValue, ref vector);
+			TerrainBlock terrainBlock3 = AIAT.AIC_GetValidTerrainBlockForNpcJobActionAttack(buildComponents[j], terrainBlock, uint.MaxValue, ref endRotation);
 			if (terrainBlock3 != null)
 			{
 				BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(terrainBlock, terrainBlock3);
 				if (buildComponent != null)
 				{
 					Log.Writeln("DOOR FOUND");
-					TerrainBlock terrainBlock4 = AIAT.AIC_GetValidTerrainBlockForNpcJobActionAttack(buildComponent, terrainBlock, tpnl, ref vector);
+					TerrainBlock terrainBlock4 = AIAT.AIC_GetValidTerrainBlockForNpcJobActionAttack(buildComponent, terrainBlock, tpnl, ref endRotation);
 					if (terrainBlock4 != null)
 					{
 						return buildComponent;
@@ -3273,15 +3241,14 @@ public static class AIAT
 		}
 		// On success this returns without clearing the distance search. Later users here call
 		// Clear before adding.
-		List<TDistanceMember> list = TDistanceSearch.SearchSL(TF.GetTerrainBlockGlobalPosition(t), TDistanceSearch.MODE.SEARCH_3D, false);
-		using (List<TDistanceMember>.Enumerator enumerator2 = list.GetEnumerator())
+		List<TDistanceMember> sortedMembers = TDistanceSearch.SearchSL(TF.GetTerrainBlockGlobalPosition(t), TDistanceSearch.MODE.SEARCH_3D, false);
+		using (List<TDistanceMember>.Enumerator enumerator2 = sortedMembers.GetEnumerator())
 		{
 			while (enumerator2.MoveNext())
 			{
 				TDistanceMember tdistanceMember = enumerator2.Current;
 				TerrainBlocKNpcJobAction terrainBlocKNpcJobAction2 = (TerrainBlocKNpcJobAction)tdistanceMember.ReferencedObject;
-				bool flag = TerrainPathManager.IsTerrainPathValidOnly(t, terrainBlocKNpcJobAction2.TerrainBlock, tpnl);
-				if (flag)
+				if (TerrainPathManager.IsTerrainPathValidOnly(t, terrainBlocKNpcJobAction2.TerrainBlock, tpnl))
 				{
 					endRotation = terrainBlocKNpcJobAction2.EndRotation;
 					return terrainBlocKNpcJobAction2.TerrainBlock;
@@ -3292,9 +3259,9 @@ public static class AIAT
 		return null;
 	}
 
-	private static void AIC_ObjectiveDestruction_SortBuildComponents(List<BuildComponent> list, AICAttackTargetsController aicT, Vector3 position)
+	private static void AIC_ObjectiveDestruction_SortBuildComponents(List<BuildComponent> sortedBuildComponents, AICAttackTargetsController aicT, Vector3 position)
 	{
-		list.Clear();
+		sortedBuildComponents.Clear();
 		TDistanceSearch.Clear();
 		foreach (BuildComponent buildComponent in aicT.BuildComponents)
 		{
@@ -3306,14 +3273,14 @@ public static class AIAT
 		TDistanceSearch.SearchSL(position, TDistanceSearch.MODE.SEARCH_3D, false);
 		foreach (TDistanceMember tdistanceMember in TDistanceSearch.TDistanceMembers)
 		{
-			list.Add(tdistanceMember.ReferencedObject as BuildComponent);
+			sortedBuildComponents.Add(tdistanceMember.ReferencedObject as BuildComponent);
 		}
 		TDistanceSearch.Clear();
 	}
 
-	private static void AIC_ObjectiveDestruction_SortBuildComponents(List<BuildComponent> list, List<BuildComponent> listToSearch, Vector3 position)
+	private static void AIC_ObjectiveDestruction_SortBuildComponents(List<BuildComponent> sortedBuildComponents, List<BuildComponent> listToSearch, Vector3 position)
 	{
-		list.Clear();
+		sortedBuildComponents.Clear();
 		TDistanceSearch.Clear();
 		foreach (BuildComponent buildComponent in listToSearch)
 		{
@@ -3325,7 +3292,7 @@ public static class AIAT
 		TDistanceSearch.SearchSL(position, TDistanceSearch.MODE.SEARCH_3D, false);
 		foreach (TDistanceMember tdistanceMember in TDistanceSearch.TDistanceMembers)
 		{
-			list.Add(tdistanceMember.ReferencedObject as BuildComponent);
+			sortedBuildComponents.Add(tdistanceMember.ReferencedObject as BuildComponent);
 		}
 		TDistanceSearch.Clear();
 	}
@@ -3389,8 +3356,7 @@ public static class AIAT
 		}
 		// Defend mode is set only when the group is hostile to the attacker's owner and the
 		// attacker is a creature.
-		bool flag = !AIF.IsAIControllerHostileToAIPlayerID(creature, statusControllerDamageDealer.GetNTIdentity().OwnerID);
-		if (flag)
+		if (!AIF.IsAIControllerHostileToAIPlayerID(creature, statusControllerDamageDealer.GetNTIdentity().OwnerID))
 		{
 			return;
 		}
@@ -3412,8 +3378,7 @@ public static class AIAT
 		{
 			return;
 		}
-		bool flag = !AIF.IsAIControllerHostileToAIPlayerID(creature, statusControllerDamageDealer.GetNTIdentity().OwnerID);
-		if (flag)
+		if (!AIF.IsAIControllerHostileToAIPlayerID(creature, statusControllerDamageDealer.GetNTIdentity().OwnerID))
 		{
 			return;
 		}
@@ -3444,9 +3409,9 @@ public static class AIAT
 	{
 		// The search radius is a fifth-and-a-half of the most dangerous section value, divided by
 		// 2.5 and clamped to 25..115. For example, a value of 100 gives 40.
-		float num = AIMapManager.GetMostDangerousSection() / 2.5f;
-		num = Mathf.Clamp(num, 25f, 115f);
-		List<AIMapManager.AIMapSection> aimapSectionsSorted = AIMapManager.GetAIMapSectionsSorted(num, null, sortMode, sortMode2);
+		float searchRadius = AIMapManager.GetMostDangerousSection() / 2.5f;
+		searchRadius = Mathf.Clamp(searchRadius, 25f, 115f);
+		List<AIMapManager.AIMapSection> aimapSectionsSorted = AIMapManager.GetAIMapSectionsSorted(searchRadius, null, sortMode, sortMode2);
 		AIMF_Info aimf_Info = AIAT.AIC_AnimalNest_SearchAIMF_Info(aimapSectionsSorted, sortedIterations, tpnl, 5, false);
 		if (aimf_Info != null)
 		{
@@ -3470,20 +3435,20 @@ public static class AIAT
 		return allExistingInsectAttackMealItems.Count != 0 || allAliveAndNotImmobilizedNpcsOfOwner.Count != 0;
 	}
 
-	public static AIMF_Info AIC_AnimalNest_SearchBuildComponentPlace(ItemBuildComponent item, int aiPlayerID, uint tpnl, int sortedIterations, int randomIterations, BuildComponentBase.ROATATION_TYPE rotationType, AIMapManager.SORT_MODE sortMode, AIMapManager.SORT_MODE2 sortMode2)
+	public static AIMF_Info AIC_AnimalNest_SearchBuildComponentPlace(ItemBuildComponent itemBuildComponent, int aiPlayerID, uint tpnl, int sortedIterations, int randomIterations, BuildComponentBase.ROATATION_TYPE rotationType, AIMapManager.SORT_MODE sortMode, AIMapManager.SORT_MODE2 sortMode2)
 	{
-		if (item == null)
+		if (itemBuildComponent == null)
 		{
 			return null;
 		}
 		AIAT.aicBuildFurnitureInfoTotal.OwnerID = aiPlayerID;
-		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = item;
+		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = itemBuildComponent;
 		AIAT.aicBuildFurnitureInfoTotal.RotationType = rotationType;
 		// Nest placement uses a floor of 40 instead of 25, so a danger value of 50 gives 40, not
 		// 20.
-		float num = AIMapManager.GetMostDangerousSection() / 2.5f;
-		num = Mathf.Clamp(num, 40f, 115f);
-		List<AIMapManager.AIMapSection> aimapSectionsSorted = AIMapManager.GetAIMapSectionsSorted(num, null, sortMode, sortMode2);
+		float searchRadius = AIMapManager.GetMostDangerousSection() / 2.5f;
+		searchRadius = Mathf.Clamp(searchRadius, 40f, 115f);
+		List<AIMapManager.AIMapSection> aimapSectionsSorted = AIMapManager.GetAIMapSectionsSorted(searchRadius, null, sortMode, sortMode2);
 		AIMF_Info aimf_Info = AIAT.AIC_AnimalNest_SearchAIMF_Info(aimapSectionsSorted, sortedIterations, tpnl, 4, true);
 		if (aimf_Info != null)
 		{
@@ -3586,22 +3551,22 @@ public static class AIAT
 	private static TerrainBlock AIC_AnimalNest_SearchBuildComponentPlaceInAIMapSection(AIMapManager.AIMapSection aiMapSection, uint tpnl, int range, float rangeNests, bool isSearchBuildComponent)
 	{
 		AIAT.aicTerrainBlocksSearchBuildComponentPlaceInAIMapSection.Clear();
-		int num = (int)aiMapSection.PositionXZ.x;
-		int num2 = (int)aiMapSection.PositionXZ.y;
-		int num3 = 0;
+		int ringStartX = (int)aiMapSection.PositionXZ.x;
+		int ringStartZ = (int)aiMapSection.PositionXZ.y;
+		int ringSize = 0;
 		for (int i = 0; i < 10; i++)
 		{
-			for (int j = 0; j < num3; j += 2)
+			for (int j = 0; j < ringSize; j += 2)
 			{
-				for (int k = 0; k < num3; k += 2)
+				for (int k = 0; k < ringSize; k += 2)
 				{
 					// Only cells on the ring's perimeter are sampled, so interior cells of a
 					// larger ring, which were covered by smaller rings, are not tested again.
-					if (k == 0 || k == num3 - 2 || j == 0 || j == num3 - 2)
+					if (k == 0 || k == ringSize - 2 || j == 0 || j == ringSize - 2)
 					{
-						int num4 = num + j;
-						int num5 = num2 + k;
-						TerrainBlock terrainBlockAtIndex = TF.GetTerrainBlockAtIndex(new Vector3Int(num4, 47, num5));
+						int blockX = ringStartX + j;
+						int blockZ = ringStartZ + k;
+						TerrainBlock terrainBlockAtIndex = TF.GetTerrainBlockAtIndex(new Vector3Int(blockX, 47, blockZ));
 						TerrainBlock walkableTerrainBlockInYMinus = TF.GetWalkableTerrainBlockInYMinus(terrainBlockAtIndex);
 						if (walkableTerrainBlockInYMinus != null)
 						{
@@ -3613,12 +3578,12 @@ public static class AIAT
 					}
 				}
 			}
-			num -= 2;
-			num2 -= 2;
-			num3 += 4;
+			ringStartX -= 2;
+			ringStartZ -= 2;
+			ringSize += 4;
 			// The size reaches 20 after the fifth pass, so the loop stops well before its 10
 			// iterations.
-			if (num3 > 16)
+			if (ringSize > 16)
 			{
 				break;
 			}
@@ -3648,11 +3613,11 @@ public static class AIAT
 		return null;
 	}
 
-	public static void AIC_AnimalNest_TryAddNestBluePrints(AIControllerAnimalQuest aiController, ItemBuildComponent item, TerrainBlock terrainBlock, BuildComponentBase.ROATATION_TYPE rotationType, long timeStamp)
+	public static void AIC_AnimalNest_TryAddNestBluePrints(AIControllerAnimalQuest aiController, ItemBuildComponent itemBuildComponent, TerrainBlock terrainBlock, BuildComponentBase.ROATATION_TYPE rotationType, long timeStamp)
 	{
 		TerrainBlock terrainBlock2 = TF.TerrainBlockTopBlock(terrainBlock);
 		AIAT.aicBuildFurnitureInfoTotal.OwnerID = aiController.AIPlayerThis.OwnerID;
-		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = item;
+		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = itemBuildComponent;
 		AIAT.aicBuildFurnitureInfoTotal.RotationType = rotationType;
 		bool is_INSTANT_BUILD = DebugSettings.IS_INSTANT_BUILD;
 		DebugSettings.IS_INSTANT_BUILD = false;
@@ -3667,11 +3632,11 @@ public static class AIAT
 		DebugSettings.IS_INSTANT_BUILD = is_INSTANT_BUILD;
 	}
 
-	public static void AIC_AnimalNest_TryAddNestBluePrints(AIControllerAnimalNest aiController, ItemBuildComponent item, TerrainBlock terrainBlock, BuildComponentBase.ROATATION_TYPE rotationType, long timeStamp)
+	public static void AIC_AnimalNest_TryAddNestBluePrints(AIControllerAnimalNest aiController, ItemBuildComponent itemBuildComponent, TerrainBlock terrainBlock, BuildComponentBase.ROATATION_TYPE rotationType, long timeStamp)
 	{
 		TerrainBlock terrainBlock2 = TF.TerrainBlockTopBlock(terrainBlock);
 		AIAT.aicBuildFurnitureInfoTotal.OwnerID = aiController.AIPlayerThis.OwnerID;
-		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = item;
+		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = itemBuildComponent;
 		AIAT.aicBuildFurnitureInfoTotal.RotationType = rotationType;
 		bool is_INSTANT_BUILD = DebugSettings.IS_INSTANT_BUILD;
 		DebugSettings.IS_INSTANT_BUILD = false;
@@ -3688,9 +3653,9 @@ public static class AIAT
 
 	public static bool AIC_AnimalNest_TryMakeMainActionAttack(Creature creature, AIPlayer aiPlayerTarget, float waitTime)
 	{
-		float num = global::TRandom.Random01();
+		float roll = global::TRandom.Random01();
 		// Random01 never exceeds 1, so the containers-first branch is the one taken.
-		if (num <= 1f)
+		if (roll <= 1f)
 		{
 			if (AIAT.AIC_GENERAL_TryAttackItemContainer(creature, aiPlayerTarget))
 			{
@@ -3725,28 +3690,28 @@ public static class AIAT
 		// in no bucket and is never picked.
 		for (int i = 0; i < 10; i++)
 		{
-			float num = 1f - 0.1f * (float)i;
-			float num2 = 1f - 0.1f * ((float)i + 1f);
+			float bucketMax = 1f - 0.1f * (float)i;
+			float bucketMin = 1f - 0.1f * ((float)i + 1f);
 			AIAT.creaturesCheckAttackSection.Clear();
 			foreach (Creature creature in notImmobilizedCreaturesOfType)
 			{
 				float healthValue = Creature.TryGetStatusControllerOfCreature(creature).GetHealthValue01();
-				if (healthValue <= num && healthValue > num2)
+				if (healthValue <= bucketMax && healthValue > bucketMin)
 				{
 					AIAT.creaturesCheckAttackSection.Add(creature);
 				}
 			}
 			global::TRandom.ShuffleListRandom<Creature>(AIAT.creaturesCheckAttackSection);
-			foreach (Creature item in AIAT.creaturesCheckAttackSection)
+			foreach (Creature creature in AIAT.creaturesCheckAttackSection)
 			{
-				AIAT.creaturesCheckAttackTotal.Add(item);
+				AIAT.creaturesCheckAttackTotal.Add(creature);
 			}
 		}
 		// Returns at most count creatures in the shared static list, which the next call, attack
 		// or defend, overwrites.
-		foreach (Creature item2 in AIAT.creaturesCheckAttackTotal)
+		foreach (Creature creature in AIAT.creaturesCheckAttackTotal)
 		{
-			AIAT.creaturesCheckAttackFinal.Add(item2);
+			AIAT.creaturesCheckAttackFinal.Add(creature);
 			if (AIAT.creaturesCheckAttackFinal.Count >= count)
 			{
 				break;
@@ -3762,26 +3727,26 @@ public static class AIAT
 		List<Creature> notImmobilizedCreaturesOfType = aiController.GetNotImmobilizedCreaturesOfType(AIControllerAnimalNest.JOB_STATE.GUARD);
 		for (int i = 0; i < 10; i++)
 		{
-			float num = 1f - 0.1f * (float)i;
-			float num2 = 1f - 0.1f * ((float)i + 1f);
+			float bucketMax = 1f - 0.1f * (float)i;
+			float bucketMin = 1f - 0.1f * ((float)i + 1f);
 			AIAT.creaturesCheckAttackSection.Clear();
 			foreach (Creature creature in notImmobilizedCreaturesOfType)
 			{
 				float healthValue = Creature.TryGetStatusControllerOfCreature(creature).GetHealthValue01();
-				if (healthValue <= num && healthValue > num2)
+				if (healthValue <= bucketMax && healthValue > bucketMin)
 				{
 					AIAT.creaturesCheckAttackSection.Add(creature);
 				}
 			}
 			global::TRandom.ShuffleListRandom<Creature>(AIAT.creaturesCheckAttackSection);
-			foreach (Creature item in AIAT.creaturesCheckAttackSection)
+			foreach (Creature creature in AIAT.creaturesCheckAttackSection)
 			{
-				AIAT.creaturesCheckAttackTotal.Add(item);
+				AIAT.creaturesCheckAttackTotal.Add(creature);
 			}
 		}
-		foreach (Creature item2 in AIAT.creaturesCheckAttackTotal)
+		foreach (Creature creature in AIAT.creaturesCheckAttackTotal)
 		{
-			AIAT.creaturesCheckAttackFinal.Add(item2);
+			AIAT.creaturesCheckAttackFinal.Add(creature);
 			if (AIAT.creaturesCheckAttackFinal.Count >= count)
 			{
 				break;
@@ -3798,8 +3763,7 @@ public static class AIAT
 		{
 			return false;
 		}
-		bool flag = AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController);
-		return flag;
+		return AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController);
 	}
 
 	public static bool AIC_All_GetBuildComponentToAttack(Creature creature, List<int> aiPlayerIDs)
@@ -3811,8 +3775,8 @@ public static class AIAT
 		}
 		AIAT.buildComponentsAllAttack.Clear();
 		AIAT.AIC_GENERAL_BCAttackCheckLowPriorityAttack(moveController.GetCurrentTerrainBlock(), aiPlayerIDs, AIAT.buildComponentsAllAttack, 5, 100);
-		List<BuildComponent> list = TDistanceSearch.CreateSortedBuildComponentsListSL<BuildComponent>(TF.GetTerrainBlockGlobalTopMiddlePosition(moveController.GetCurrentTerrainBlock()), AIAT.buildComponentsAllAttack);
-		foreach (BuildComponent buildComponent in list)
+		List<BuildComponent> sortedBuildComponents = TDistanceSearch.CreateSortedBuildComponentsListSL<BuildComponent>(TF.GetTerrainBlockGlobalTopMiddlePosition(moveController.GetCurrentTerrainBlock()), AIAT.buildComponentsAllAttack);
+		foreach (BuildComponent buildComponent in sortedBuildComponents)
 		{
 			if (AIAT.TrySearchRangeAttackDirectJobServer(creature, null, buildComponent.BuildComponentStatusController))
 			{
@@ -3849,8 +3813,8 @@ public static class AIAT
 		}
 		// Game time is in milliseconds, so dividing by 1000 gives seconds since the last corpse
 		// meal. For example, 45000 ms is 45 s against the limit.
-		float num = (float)(NTTimeManager.NTTimeGame - creatureThis.LinkedCreatureStatusController.StatusCorpseController.TimeStampLastConsumed) / 1000f;
-		if (num < timeLastConsumedLimit)
+		float secondsSinceConsumed = (float)(NTTimeManager.NTTimeGame - creatureThis.LinkedCreatureStatusController.StatusCorpseController.TimeStampLastConsumed) / 1000f;
+		if (secondsSinceConsumed < timeLastConsumedLimit)
 		{
 			return false;
 		}
@@ -4048,11 +4012,11 @@ public static class AIAT
 		return false;
 	}
 
-	public static BuildComponent AIC_AnimalHerdNest_TryAddNestInstant(AIControllerAnimalQuest aiController, ItemBuildComponent item, TerrainBlock terrainBlock, BuildComponentBase.ROATATION_TYPE rotationType, long timeStamp)
+	public static BuildComponent AIC_AnimalHerdNest_TryAddNestInstant(AIControllerAnimalQuest aiController, ItemBuildComponent itemBuildComponent, TerrainBlock terrainBlock, BuildComponentBase.ROATATION_TYPE rotationType, long timeStamp)
 	{
 		TerrainBlock terrainBlock2 = TF.TerrainBlockTopBlock(terrainBlock);
 		AIAT.aicBuildFurnitureInfoTotal.OwnerID = aiController.AIPlayerThis.OwnerID;
-		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = item;
+		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = itemBuildComponent;
 		AIAT.aicBuildFurnitureInfoTotal.RotationType = rotationType;
 		bool is_INSTANT_BUILD = DebugSettings.IS_INSTANT_BUILD;
 		// This variant forces instant build on, so the nest is built at once. The flag is restored
@@ -4071,11 +4035,11 @@ public static class AIAT
 		return result;
 	}
 
-	public static BuildComponent AIC_AnimalHerdNest_TryAddNestInstant(AIControllerAnimalHerd aiController, ItemBuildComponent item, TerrainBlock terrainBlock, BuildComponentBase.ROATATION_TYPE rotationType, long timeStamp, bool isNewGame)
+	public static BuildComponent AIC_AnimalHerdNest_TryAddNestInstant(AIControllerAnimalHerd aiController, ItemBuildComponent itemBuildComponent, TerrainBlock terrainBlock, BuildComponentBase.ROATATION_TYPE rotationType, long timeStamp, bool isNewGame)
 	{
 		TerrainBlock terrainBlock2 = TF.TerrainBlockTopBlock(terrainBlock);
 		AIAT.aicBuildFurnitureInfoTotal.OwnerID = aiController.AIPlayerThis.OwnerID;
-		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = item;
+		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = itemBuildComponent;
 		AIAT.aicBuildFurnitureInfoTotal.RotationType = rotationType;
 		bool is_INSTANT_BUILD = DebugSettings.IS_INSTANT_BUILD;
 		DebugSettings.IS_INSTANT_BUILD = true;
@@ -4115,8 +4079,8 @@ public static class AIAT
 		{
 			return false;
 		}
-		List<BuildComponent> list = Room.RoomTotalInfo.CreateFullBuildComponentListSL(buildComponentNoticeBoard.ReferencedRoom.TotalRoomInfo);
-		foreach (BuildComponent buildComponent in list)
+		List<BuildComponent> roomBuildComponents = Room.RoomTotalInfo.CreateFullBuildComponentListSL(buildComponentNoticeBoard.ReferencedRoom.TotalRoomInfo);
+		foreach (BuildComponent buildComponent in roomBuildComponents)
 		{
 			if (buildComponent is BuildComponentEntertainment)
 			{
@@ -4134,8 +4098,8 @@ public static class AIAT
 		{
 			return false;
 		}
-		List<BuildComponent> list = Room.RoomTotalInfo.CreateFullBuildComponentListSL(npc.NpcStatusController.BedNpcSlotLinked.BuildComponent.ReferencedRoom.TotalRoomInfo);
-		foreach (BuildComponent buildComponent in list)
+		List<BuildComponent> roomBuildComponents = Room.RoomTotalInfo.CreateFullBuildComponentListSL(npc.NpcStatusController.BedNpcSlotLinked.BuildComponent.ReferencedRoom.TotalRoomInfo);
+		foreach (BuildComponent buildComponent in roomBuildComponents)
 		{
 			if (buildComponent is BuildComponentEntertainment)
 			{
@@ -4157,8 +4121,8 @@ public static class AIAT
 		{
 			return false;
 		}
-		List<BuildComponent> list = Room.RoomTotalInfo.CreateFullBuildComponentListSL(npc.NpcStatusController.BedNpcSlotLinked.BuildComponent.ReferencedRoom.TotalRoomInfo);
-		foreach (BuildComponent buildComponent in list)
+		List<BuildComponent> roomBuildComponents = Room.RoomTotalInfo.CreateFullBuildComponentListSL(npc.NpcStatusController.BedNpcSlotLinked.BuildComponent.ReferencedRoom.TotalRoomInfo);
+		foreach (BuildComponent buildComponent in roomBuildComponents)
 		{
 			if (buildComponent is BuildComponentEntertainment)
 			{
@@ -4183,17 +4147,17 @@ public static class AIAT
 			{
 				if (buildComponentEntertainment.ReferencedRoom != null)
 				{
-					List<BuildComponent> list = Room.RoomTotalInfo.CreateFullBuildComponentListSL(buildComponentEntertainment.ReferencedRoom.TotalRoomInfo);
-					bool flag = false;
-					foreach (BuildComponent buildComponent in list)
+					List<BuildComponent> roomBuildComponents = Room.RoomTotalInfo.CreateFullBuildComponentListSL(buildComponentEntertainment.ReferencedRoom.TotalRoomInfo);
+					bool hasBed = false;
+					foreach (BuildComponent buildComponent in roomBuildComponents)
 					{
 						if (buildComponent is BuildComponentBed)
 						{
-							flag = true;
+							hasBed = true;
 							break;
 						}
 					}
-					if (flag)
+					if (hasBed)
 					{
 						AIAT.buildComponentsEntertainment1.Add(buildComponentEntertainment);
 					}
@@ -4222,9 +4186,9 @@ public static class AIAT
 		{
 			if (buildComponentsCheck[i] == npc.NpcAttributeController.NpcEntertainmentController.BuildComponentCheckLastUsed)
 			{
-				BuildComponent item = buildComponentsCheck[i];
+				BuildComponent lastUsed = buildComponentsCheck[i];
 				buildComponentsCheck.RemoveAt(i);
-				buildComponentsCheck.Add(item);
+				buildComponentsCheck.Add(lastUsed);
 				break;
 			}
 		}
@@ -4289,8 +4253,8 @@ public static class AIAT
 			return false;
 		}
 		// Interaction components are tried nearest first.
-		List<BuildComponent> list = TDistanceSearch.CreateSortedBuildComponentsListSL<BuildComponentInteraction>(npc.transform.position, MainManager.BuildingManager.BuildComponentsInteraction);
-		foreach (BuildComponentInteraction buildComponentInteraction in list)
+		List<BuildComponent> sortedInteractions = TDistanceSearch.CreateSortedBuildComponentsListSL<BuildComponentInteraction>(npc.transform.position, MainManager.BuildingManager.BuildComponentsInteraction);
+		foreach (BuildComponentInteraction buildComponentInteraction in sortedInteractions)
 		{
 			JobSelectInfo jobSelectInfo = CreatureJobInteract.CreateJobSelectInfoMarketTableTrader(npc, buildComponentInteraction, aiPlayerIDTarget);
 			if (!jobSelectInfo.IsInvalid())

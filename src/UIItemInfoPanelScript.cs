@@ -251,16 +251,16 @@ public class UIItemInfoPanelScript : MonoBehaviour
         {
             // Only the first poisoning entry's value is shown, scaled to a percentage. For
             // example, 0.3 becomes "30".
-            ItemSubstance item2 = (ItemSubstance)item;
+            ItemSubstance itemSubstance = (ItemSubstance)item;
             //-- SE Injury
-            if (item2.PSIConsume.SEPoisoningInfos.Count > 0)
+            if (itemSubstance.PSIConsume.SEPoisoningInfos.Count > 0)
             {
                 // Hit Attribute Value
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript0.ReInit(null, 
                     LanguageManager.ReplaceValues(
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_consumevalue"), 
-                        new string[] { (item2.PSIConsume.SEPoisoningInfos[0].Value * 100).ToString("0.#") }));
+                        new string[] { (itemSubstance.PSIConsume.SEPoisoningInfos[0].Value * 100).ToString("0.#") }));
 
                 // Consumption Attribute CHARISM
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
@@ -410,62 +410,62 @@ public class UIItemInfoPanelScript : MonoBehaviour
         if (item is ItemWeaponRangeThrow)
         {
             //-- BC
-            ItemWeaponRangeThrow item2 = (ItemWeaponRangeThrow)item;
+            ItemWeaponRangeThrow itemWeaponRangeThrow = (ItemWeaponRangeThrow)item;
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript0.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_shootrange") + " " +
-                item2.PSICombatInfoRange.RangeMax.ToString("0.#"));
+                itemWeaponRangeThrow.PSICombatInfoRange.RangeMax.ToString("0.#"));
 
             //-- BC
-            if (item2.PSIExplosion.ExplosionDamage.y != 0)
+            if (itemWeaponRangeThrow.PSIExplosion.ExplosionDamage.y != 0)
             {
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript1.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosiondamage") + " " +
-                    item2.PSIExplosion.ExplosionDamage.y.ToString("0.#") + " - " +
-                    item2.PSIExplosion.ExplosionDamage.x.ToString("0.#"));
+                    itemWeaponRangeThrow.PSIExplosion.ExplosionDamage.y.ToString("0.#") + " - " +
+                    itemWeaponRangeThrow.PSIExplosion.ExplosionDamage.x.ToString("0.#"));
             }
 
             //-- BC
-            if (item2.PSIExplosion.ExplosionRange != 0)
+            if (itemWeaponRangeThrow.PSIExplosion.ExplosionRange != 0)
             {
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript2.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosionradius") + " " +
-                    item2.PSIExplosion.ExplosionRange.ToString("0.#"));
+                    itemWeaponRangeThrow.PSIExplosion.ExplosionRange.ToString("0.#"));
             }
 
             //-- BC
-            if (item2.PSIExplosion.FireDamage.y != 0)
+            if (itemWeaponRangeThrow.PSIExplosion.FireDamage.y != 0)
             {
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScriptf1 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScriptf1.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedamage") + " " +
-                    item2.PSIExplosion.FireDamage.y.ToString("0.#") + " - " +
-                    item2.PSIExplosion.FireDamage.x.ToString("0.#"));
+                    itemWeaponRangeThrow.PSIExplosion.FireDamage.y.ToString("0.#") + " - " +
+                    itemWeaponRangeThrow.PSIExplosion.FireDamage.x.ToString("0.#"));
             }
 
             //-- BC
-            if (item2.PSIExplosion.FireRange != 0)
+            if (itemWeaponRangeThrow.PSIExplosion.FireRange != 0)
             {
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScriptf2 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScriptf2.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_fireradius") + " " +
-                    item2.PSIExplosion.FireRange.ToString("0.#"));
+                    itemWeaponRangeThrow.PSIExplosion.FireRange.ToString("0.#"));
             }
 
-            if (item2.PSIExplosion.FireBurnTime != 0)
+            if (itemWeaponRangeThrow.PSIExplosion.FireBurnTime != 0)
             {
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScriptf3 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScriptf3.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_burntime") + " " +
-                    NTTimeManager.ConvertToCoolMappedValue(item2.PSIExplosion.FireBurnTime));
+                    NTTimeManager.ConvertToCoolMappedValue(itemWeaponRangeThrow.PSIExplosion.FireBurnTime));
             }
         }
         // MELEE WEAPON
         else if (item is ItemWeaponMelee)
         {
-            ItemWeaponMelee item2 = (ItemWeaponMelee)item;
+            ItemWeaponMelee itemWeaponMelee = (ItemWeaponMelee)item;
 
             //-- NO LEVEL
             if (this.ITEMUNIT.IsNull())
@@ -474,13 +474,13 @@ public class UIItemInfoPanelScript : MonoBehaviour
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript0.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamage") + " " +
-                    item2.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
+                    itemWeaponMelee.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
 
                 //-- BC
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript1.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleeforce") + " " +
-                    item2.PSICombatInfoMelee.WeaponMeleeForce.ToString("0.#"));
+                    itemWeaponMelee.PSICombatInfoMelee.WeaponMeleeForce.ToString("0.#"));
             }
             else
             {
@@ -498,13 +498,13 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript1.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamage") + " " +
-                        item2.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
+                        itemWeaponMelee.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
 
                     //-- BC
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript2.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleeforce") + " " +
-                        item2.PSICombatInfoMelee.WeaponMeleeForce.ToString("0.#"));
+                        itemWeaponMelee.PSICombatInfoMelee.WeaponMeleeForce.ToString("0.#"));
                 }
                 else
                 {
@@ -513,8 +513,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
 
                     // Quality bonuses scale melee values. For example, damage 20 with a bonus of
                     // 0.15 gives 23, shown as "23 (+15%)".
-                    float damageValue = item2.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage * (1 + damageBQLeveled);
-                    float forceValue = item2.PSICombatInfoMelee.WeaponMeleeForce * (1 + forceBQLeveled);
+                    float damageValue = itemWeaponMelee.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage * (1 + damageBQLeveled);
+                    float forceValue = itemWeaponMelee.PSICombatInfoMelee.WeaponMeleeForce * (1 + forceBQLeveled);
 
                     string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE);
 
@@ -543,7 +543,7 @@ public class UIItemInfoPanelScript : MonoBehaviour
         // BLOCK WEAPON
         else if (item is ItemWeaponBlock)
         {
-            ItemWeaponBlock item2 = (ItemWeaponBlock)item;
+            ItemWeaponBlock itemWeaponBlock = (ItemWeaponBlock)item;
 
             //-- NO LEVEL
             if (this.ITEMUNIT.IsNull())
@@ -552,51 +552,51 @@ public class UIItemInfoPanelScript : MonoBehaviour
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript0.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedefence") + " " +
-                    item2.PSICombatInfoDefence.WeaponMeleeShieldDefence.ToString("0.#"));
+                    itemWeaponBlock.PSICombatInfoDefence.WeaponMeleeShieldDefence.ToString("0.#"));
 
                 // BC DEFENCE
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript1.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
-                    item2.PSICombatInfoDefence.WeaponRangeShieldDefence.ToString("0.#"));
+                    itemWeaponBlock.PSICombatInfoDefence.WeaponRangeShieldDefence.ToString("0.#"));
 
                 // BC DAMAGE REDUCTION
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript2.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamagereduction") + " " +
-                    item2.PSICombatInfoDefence.WeaponMeleeShieldDamageReduction.ToString("0.#"));
+                    itemWeaponBlock.PSICombatInfoDefence.WeaponMeleeShieldDamageReduction.ToString("0.#"));
 
                 // BC DAMAGE REDUCTION
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript3.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
-                    item2.PSICombatInfoDefence.WeaponRangeShieldDamageReduction.ToString("0.#"));
+                    itemWeaponBlock.PSICombatInfoDefence.WeaponRangeShieldDamageReduction.ToString("0.#"));
 
                 // BC REGEN ETC.
-                if (item2.PSICombatInfoDefence.WeaponExplosionShieldDefence != 0)
+                if (itemWeaponBlock.PSICombatInfoDefence.WeaponExplosionShieldDefence != 0)
                 {
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript4 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript4.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosiondefence") + " " +
-                        item2.PSICombatInfoDefence.WeaponExplosionShieldDefence.ToString("0.#"));
+                        itemWeaponBlock.PSICombatInfoDefence.WeaponExplosionShieldDefence.ToString("0.#"));
                 }
 
                 // BC REGEN ETC.
-                if (item2.PSICombatInfoDefence.WeaponFireShieldDefence != 0)
+                if (itemWeaponBlock.PSICombatInfoDefence.WeaponFireShieldDefence != 0)
                 {
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript5 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript5.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedefence") + " " +
-                        item2.PSICombatInfoDefence.WeaponFireShieldDefence.ToString("0.#"));
+                        itemWeaponBlock.PSICombatInfoDefence.WeaponFireShieldDefence.ToString("0.#"));
                 }
 
                 // BC REGEN ETC.
-                if (item2.PSICombatInfoDefence.WeaponPoisoningShieldDefence != 0)
+                if (itemWeaponBlock.PSICombatInfoDefence.WeaponPoisoningShieldDefence != 0)
                 {
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript6 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript6.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_poisoningdefence") + " " +
-                        item2.PSICombatInfoDefence.WeaponPoisoningShieldDefence.ToString("0.#"));
+                        itemWeaponBlock.PSICombatInfoDefence.WeaponPoisoningShieldDefence.ToString("0.#"));
                 }
             }
             else
@@ -615,51 +615,51 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript1.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedefence") + " " +
-                        item2.PSICombatInfoDefence.WeaponMeleeShieldDefence.ToString("0.#"));
+                        itemWeaponBlock.PSICombatInfoDefence.WeaponMeleeShieldDefence.ToString("0.#"));
 
                     // BC DEFENCE
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript2.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
-                        item2.PSICombatInfoDefence.WeaponRangeShieldDefence.ToString("0.#"));
+                        itemWeaponBlock.PSICombatInfoDefence.WeaponRangeShieldDefence.ToString("0.#"));
 
                     // BC DAMAGE REDUCTION
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript3.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamagereduction") + " " +
-                        item2.PSICombatInfoDefence.WeaponMeleeShieldDamageReduction.ToString("0.#"));
+                        itemWeaponBlock.PSICombatInfoDefence.WeaponMeleeShieldDamageReduction.ToString("0.#"));
 
                     // BC DAMAGE REDUCTION
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript4 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript4.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
-                        item2.PSICombatInfoDefence.WeaponRangeShieldDamageReduction.ToString("0.#"));
+                        itemWeaponBlock.PSICombatInfoDefence.WeaponRangeShieldDamageReduction.ToString("0.#"));
 
                     // BC REGEN ETC.
-                    if (item2.PSICombatInfoDefence.WeaponExplosionShieldDefence != 0)
+                    if (itemWeaponBlock.PSICombatInfoDefence.WeaponExplosionShieldDefence != 0)
                     {
                         UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript5 = GetUIInfoMsgSlot();
                         uiItemInfoMsgSlotPanelScript5.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosiondefence") + " " +
-                            item2.PSICombatInfoDefence.WeaponExplosionShieldDefence.ToString("0.#"));
+                            itemWeaponBlock.PSICombatInfoDefence.WeaponExplosionShieldDefence.ToString("0.#"));
                     }
 
                     // BC REGEN ETC.
-                    if (item2.PSICombatInfoDefence.WeaponFireShieldDefence != 0)
+                    if (itemWeaponBlock.PSICombatInfoDefence.WeaponFireShieldDefence != 0)
                     {
                         UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript6 = GetUIInfoMsgSlot();
                         uiItemInfoMsgSlotPanelScript6.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedefence") + " " +
-                            item2.PSICombatInfoDefence.WeaponFireShieldDefence.ToString("0.#"));
+                            itemWeaponBlock.PSICombatInfoDefence.WeaponFireShieldDefence.ToString("0.#"));
                     }
 
                     // BC REGEN ETC.
-                    if (item2.PSICombatInfoDefence.WeaponPoisoningShieldDefence != 0)
+                    if (itemWeaponBlock.PSICombatInfoDefence.WeaponPoisoningShieldDefence != 0)
                     {
                         UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript7 = GetUIInfoMsgSlot();
                         uiItemInfoMsgSlotPanelScript7.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_poisoningdefence") + " " +
-                            item2.PSICombatInfoDefence.WeaponPoisoningShieldDefence.ToString("0.#"));
+                            itemWeaponBlock.PSICombatInfoDefence.WeaponPoisoningShieldDefence.ToString("0.#"));
                     }
                 }
                 else
@@ -674,13 +674,13 @@ public class UIItemInfoPanelScript : MonoBehaviour
 
                     // Shield bonuses are added, not multiplied. For example, a defence of 10 with
                     // a bonus of 2.5 shows "12.5 (+2.5)".
-                    float defenceMeleeValue = item2.PSICombatInfoDefence.WeaponMeleeShieldDefence + defenceMeleeBQLeveled;
-                    float defenceRangeValue = item2.PSICombatInfoDefence.WeaponRangeShieldDefence + defenceRangeBQLeveled;
-                    float damageReductionMeleeValue = item2.PSICombatInfoDefence.WeaponMeleeShieldDamageReduction + damageReductionMeleeBQLeveled;
-                    float damageReductionRangeValue = item2.PSICombatInfoDefence.WeaponRangeShieldDamageReduction + damageReductionRangeBQLeveled;
-                    float defenceExplosionValue = item2.PSICombatInfoDefence.WeaponExplosionShieldDefence + defenceExplosionBQLeveled;
-                    float defenceFireValue = item2.PSICombatInfoDefence.WeaponFireShieldDefence + defenceFireBQLeveled;
-                    float defencePoisoningValue = item2.PSICombatInfoDefence.WeaponPoisoningShieldDefence + defencePoisoningBQLeveled;
+                    float defenceMeleeValue = itemWeaponBlock.PSICombatInfoDefence.WeaponMeleeShieldDefence + defenceMeleeBQLeveled;
+                    float defenceRangeValue = itemWeaponBlock.PSICombatInfoDefence.WeaponRangeShieldDefence + defenceRangeBQLeveled;
+                    float damageReductionMeleeValue = itemWeaponBlock.PSICombatInfoDefence.WeaponMeleeShieldDamageReduction + damageReductionMeleeBQLeveled;
+                    float damageReductionRangeValue = itemWeaponBlock.PSICombatInfoDefence.WeaponRangeShieldDamageReduction + damageReductionRangeBQLeveled;
+                    float defenceExplosionValue = itemWeaponBlock.PSICombatInfoDefence.WeaponExplosionShieldDefence + defenceExplosionBQLeveled;
+                    float defenceFireValue = itemWeaponBlock.PSICombatInfoDefence.WeaponFireShieldDefence + defenceFireBQLeveled;
+                    float defencePoisoningValue = itemWeaponBlock.PSICombatInfoDefence.WeaponPoisoningShieldDefence + defencePoisoningBQLeveled;
 
                     string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE);
 
@@ -749,7 +749,7 @@ public class UIItemInfoPanelScript : MonoBehaviour
         // ARMOUR WEARABLE
         else if (item is ItemBodyArmor)
         {
-            ItemBodyArmor item2 = (ItemBodyArmor)item;
+            ItemBodyArmor itemBodyArmor = (ItemBodyArmor)item;
 
             //-- NO LEVEL
             if (this.ITEMUNIT.IsNull())
@@ -758,50 +758,50 @@ public class UIItemInfoPanelScript : MonoBehaviour
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript0.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedefence") + " " +
-                    item2.PSICombatInfoDefence.WeaponMeleeDefence.ToString("0.#"));
+                    itemBodyArmor.PSICombatInfoDefence.WeaponMeleeDefence.ToString("0.#"));
 
                 // BC DEFENCE
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript1.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
-                    item2.PSICombatInfoDefence.WeaponRangeDefence.ToString("0.#"));
+                    itemBodyArmor.PSICombatInfoDefence.WeaponRangeDefence.ToString("0.#"));
 
                 // BC DAMAGE REDUCTION
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript2.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamagereduction") + " " +
-                    item2.PSICombatInfoDefence.WeaponMeleeDamageReduction.ToString("0.#"));
+                    itemBodyArmor.PSICombatInfoDefence.WeaponMeleeDamageReduction.ToString("0.#"));
 
                 // BC DAMAGE REDUCTION
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript3.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
-                    item2.PSICombatInfoDefence.WeaponRangeDamageReduction.ToString("0.#"));
+                    itemBodyArmor.PSICombatInfoDefence.WeaponRangeDamageReduction.ToString("0.#"));
 
                 // BC REGEN ETC.
-                if (item2.PSICombatInfoDefence.WeaponExplosionDefence != 0)
+                if (itemBodyArmor.PSICombatInfoDefence.WeaponExplosionDefence != 0)
                 {
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript4 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript4.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosiondefence") + " " +
-                        item2.PSICombatInfoDefence.WeaponExplosionDefence.ToString("0.#"));
+                        itemBodyArmor.PSICombatInfoDefence.WeaponExplosionDefence.ToString("0.#"));
                 }
 
                 // BC REGEN ETC.
-                if (item2.PSICombatInfoDefence.WeaponFireDefence != 0)
+                if (itemBodyArmor.PSICombatInfoDefence.WeaponFireDefence != 0)
                 {
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript5 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript5.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedefence") + " " +
-                        item2.PSICombatInfoDefence.WeaponFireDefence.ToString("0.#"));
+                        itemBodyArmor.PSICombatInfoDefence.WeaponFireDefence.ToString("0.#"));
                 }
                 // BC REGEN ETC.
-                if (item2.PSICombatInfoDefence.WeaponPoisoningDefence != 0)
+                if (itemBodyArmor.PSICombatInfoDefence.WeaponPoisoningDefence != 0)
                 {
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript6 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript6.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_poisoningdefence") + " " +
-                        item2.PSICombatInfoDefence.WeaponPoisoningDefence.ToString("0.#"));
+                        itemBodyArmor.PSICombatInfoDefence.WeaponPoisoningDefence.ToString("0.#"));
                 }
             }
             else
@@ -820,50 +820,50 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript1.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedefence") + " " +
-                        item2.PSICombatInfoDefence.WeaponMeleeDefence.ToString("0.#"));
+                        itemBodyArmor.PSICombatInfoDefence.WeaponMeleeDefence.ToString("0.#"));
 
                     // BC DEFENCE
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript2.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
-                        item2.PSICombatInfoDefence.WeaponRangeDefence.ToString("0.#"));
+                        itemBodyArmor.PSICombatInfoDefence.WeaponRangeDefence.ToString("0.#"));
 
                     // BC DAMAGE REDUCTION
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript3.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamagereduction") + " " +
-                        item2.PSICombatInfoDefence.WeaponMeleeDamageReduction.ToString("0.#"));
+                        itemBodyArmor.PSICombatInfoDefence.WeaponMeleeDamageReduction.ToString("0.#"));
 
                     // BC DAMAGE REDUCTION
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript4 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript4.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
-                        item2.PSICombatInfoDefence.WeaponRangeDamageReduction.ToString("0.#"));
+                        itemBodyArmor.PSICombatInfoDefence.WeaponRangeDamageReduction.ToString("0.#"));
 
                     // BC REGEN ETC.
-                    if (item2.PSICombatInfoDefence.WeaponExplosionDefence != 0)
+                    if (itemBodyArmor.PSICombatInfoDefence.WeaponExplosionDefence != 0)
                     {
                         UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript5 = GetUIInfoMsgSlot();
                         uiItemInfoMsgSlotPanelScript5.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosiondefence") + " " +
-                            item2.PSICombatInfoDefence.WeaponExplosionDefence.ToString("0.#"));
+                            itemBodyArmor.PSICombatInfoDefence.WeaponExplosionDefence.ToString("0.#"));
                     }
 
                     // BC REGEN ETC.
-                    if (item2.PSICombatInfoDefence.WeaponFireDefence != 0)
+                    if (itemBodyArmor.PSICombatInfoDefence.WeaponFireDefence != 0)
                     {
                         UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript6 = GetUIInfoMsgSlot();
                         uiItemInfoMsgSlotPanelScript6.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedefence") + " " +
-                            item2.PSICombatInfoDefence.WeaponFireDefence.ToString("0.#"));
+                            itemBodyArmor.PSICombatInfoDefence.WeaponFireDefence.ToString("0.#"));
                     }
                     // BC REGEN ETC.
-                    if (item2.PSICombatInfoDefence.WeaponPoisoningDefence != 0)
+                    if (itemBodyArmor.PSICombatInfoDefence.WeaponPoisoningDefence != 0)
                     {
                         UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript7 = GetUIInfoMsgSlot();
                         uiItemInfoMsgSlotPanelScript7.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_poisoningdefence") + " " +
-                            item2.PSICombatInfoDefence.WeaponPoisoningDefence.ToString("0.#"));
+                            itemBodyArmor.PSICombatInfoDefence.WeaponPoisoningDefence.ToString("0.#"));
                     }
                 }
                 else
@@ -878,13 +878,13 @@ public class UIItemInfoPanelScript : MonoBehaviour
 
                     // Armour bonuses are additive like shield bonuses, so the bracket shows an
                     // absolute amount rather than a percentage.
-                    float defenceMeleeValue = item2.PSICombatInfoDefence.WeaponMeleeDefence + defenceMeleeBQLeveled;
-                    float defenceRangeValue = item2.PSICombatInfoDefence.WeaponRangeDefence + defenceRangeBQLeveled;
-                    float damageReductionMeleeValue = item2.PSICombatInfoDefence.WeaponMeleeDamageReduction + damageReductionMeleeBQLeveled;
-                    float damageReductionRangeValue = item2.PSICombatInfoDefence.WeaponRangeDamageReduction + damageReductionRangeBQLeveled;
-                    float defenceExplosionValue = item2.PSICombatInfoDefence.WeaponExplosionDefence + defenceExplosionBQLeveled;
-                    float defenceFireValue = item2.PSICombatInfoDefence.WeaponFireDefence + defenceFireBQLeveled;
-                    float defencePoisoningValue = item2.PSICombatInfoDefence.WeaponPoisoningDefence + defencePoisoningBQLeveled;
+                    float defenceMeleeValue = itemBodyArmor.PSICombatInfoDefence.WeaponMeleeDefence + defenceMeleeBQLeveled;
+                    float defenceRangeValue = itemBodyArmor.PSICombatInfoDefence.WeaponRangeDefence + defenceRangeBQLeveled;
+                    float damageReductionMeleeValue = itemBodyArmor.PSICombatInfoDefence.WeaponMeleeDamageReduction + damageReductionMeleeBQLeveled;
+                    float damageReductionRangeValue = itemBodyArmor.PSICombatInfoDefence.WeaponRangeDamageReduction + damageReductionRangeBQLeveled;
+                    float defenceExplosionValue = itemBodyArmor.PSICombatInfoDefence.WeaponExplosionDefence + defenceExplosionBQLeveled;
+                    float defenceFireValue = itemBodyArmor.PSICombatInfoDefence.WeaponFireDefence + defenceFireBQLeveled;
+                    float defencePoisoningValue = itemBodyArmor.PSICombatInfoDefence.WeaponPoisoningDefence + defencePoisoningBQLeveled;
 
                     string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE);
 
@@ -952,22 +952,22 @@ public class UIItemInfoPanelScript : MonoBehaviour
         // FIRE WEAPON
         else if (item is ItemWeaponRangeFlamethrower)
         {
-            ItemWeaponRangeFlamethrower item2 = (ItemWeaponRangeFlamethrower)item;
+            ItemWeaponRangeFlamethrower itemFlamethrower = (ItemWeaponRangeFlamethrower)item;
             //-- BC
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript0.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedamage") + " " +
-                item2.PSICombatInfoFlame.FireDamage.ToString("0.#"));
+                itemFlamethrower.PSICombatInfoFlame.FireDamage.ToString("0.#"));
 
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript1.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_shootrange") + " " +
-                item2.PSICombatInfoRange.RangeMax.ToString("0.#"));
+                itemFlamethrower.PSICombatInfoRange.RangeMax.ToString("0.#"));
         }
         // HIT WEAPON
         else if (item is ItemWeaponRange)
         {
-            ItemWeaponRange item2 = (ItemWeaponRange)item;
+            ItemWeaponRange itemWeaponRange = (ItemWeaponRange)item;
 
             //-- NO LEVEL
             if (this.ITEMUNIT.IsNull())
@@ -976,19 +976,19 @@ public class UIItemInfoPanelScript : MonoBehaviour
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript0.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamage") + " " +
-                    item2.PSICombatInfoRange.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
+                    itemWeaponRange.PSICombatInfoRange.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
 
                 //-- BC
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript1.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangeforce") + " " +
-                    item2.PSICombatInfoRange.WeaponRangeForce.ToString("0.#"));
+                    itemWeaponRange.PSICombatInfoRange.WeaponRangeForce.ToString("0.#"));
 
                 //-- BC
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript2.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_shootrange") + " " +
-                    item2.PSICombatInfoRange.RangeMax.ToString("0.#"));
+                    itemWeaponRange.PSICombatInfoRange.RangeMax.ToString("0.#"));
             }
             else
             {
@@ -1007,19 +1007,19 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript1.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamage") + " " +
-                        item2.PSICombatInfoRange.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
+                        itemWeaponRange.PSICombatInfoRange.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
 
                     //-- BC
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript2.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangeforce") + " " +
-                        item2.PSICombatInfoRange.WeaponRangeForce.ToString("0.#"));
+                        itemWeaponRange.PSICombatInfoRange.WeaponRangeForce.ToString("0.#"));
 
                     //-- BC
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript3.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_shootrange") + " " +
-                        item2.PSICombatInfoRange.RangeMax.ToString("0.#"));
+                        itemWeaponRange.PSICombatInfoRange.RangeMax.ToString("0.#"));
                 }
                 else
                 {
@@ -1029,8 +1029,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
 
                     // Ranged damage and force are scaled like melee. For example, force 40 with a
                     // bonus of 0.25 gives 50, shown as "(+25%)".
-                    float rangeddamageValue = item2.PSICombatInfoRange.PSICombatSEinjuryInfo.Damage * (1 + rangedDamageBQLeveled);
-                    float rangedforceValue = item2.PSICombatInfoRange.WeaponRangeForce * (1 + rangedForceBQLeveled);
+                    float rangeddamageValue = itemWeaponRange.PSICombatInfoRange.PSICombatSEinjuryInfo.Damage * (1 + rangedDamageBQLeveled);
+                    float rangedforceValue = itemWeaponRange.PSICombatInfoRange.WeaponRangeForce * (1 + rangedForceBQLeveled);
 
                     string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE);
 
@@ -1059,7 +1059,7 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
                     uiItemInfoMsgSlotPanelScript3.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_shootrange") + " " +
-                        item2.PSICombatInfoRange.RangeMax.ToString("0.#"));
+                        itemWeaponRange.PSICombatInfoRange.RangeMax.ToString("0.#"));
                 }
             }
         }
@@ -1219,41 +1219,41 @@ public class UIItemInfoPanelScript : MonoBehaviour
         //-- CRAFTSTATION
         if (item is ItemBuildComponentCraft)
         {
-            ItemBuildComponentCraft item2 = (ItemBuildComponentCraft)item;
+            ItemBuildComponentCraft itemCraft = (ItemBuildComponentCraft)item;
 
             // BC QUALITY
-            if (item2.PSIBuildCraftInfo.MaxUpgradeLevel != 0)
+            if (itemCraft.PSIBuildCraftInfo.MaxUpgradeLevel != 0)
             {
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript.ReInit(null,
                     LanguageManager.ReplaceValues(
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_upgradequality"),
-                        new string[] { ItemQualityManager.CreateQualityLevelStringColored((byte)item2.PSIBuildCraftInfo.MaxUpgradeLevel) }));
+                        new string[] { ItemQualityManager.CreateQualityLevelStringColored((byte)itemCraft.PSIBuildCraftInfo.MaxUpgradeLevel) }));
             }
 
             // BC SPEED
-            if (item2.PSIBuildCraftInfo.CraftSpeedAdd != 0)
+            if (itemCraft.PSIBuildCraftInfo.CraftSpeedAdd != 0)
             {
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript.ReInit(null,
                     LanguageManager.ReplaceValues(
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_workspeed"),
-                        new string[] { NpcAttributeManager.GetValueOfNpcAttributeInfo(NpcAttributeManager.ATT_MOD.CRAFTING_SPEED_GENERAL, item2.PSIBuildCraftInfo.CraftSpeedAdd, true, true) }));
+                        new string[] { NpcAttributeManager.GetValueOfNpcAttributeInfo(NpcAttributeManager.ATT_MOD.CRAFTING_SPEED_GENERAL, itemCraft.PSIBuildCraftInfo.CraftSpeedAdd, true, true) }));
             }
-            else if (item2.PSIBuildCraftInfo.CookingSpeedAdd != 0)
+            else if (itemCraft.PSIBuildCraftInfo.CookingSpeedAdd != 0)
             {
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript.ReInit(null,
                     LanguageManager.ReplaceValues(
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_workspeed"),
-                        new string[] { NpcAttributeManager.GetValueOfNpcAttributeInfo(NpcAttributeManager.ATT_MOD.COOKING_SPEED_GENERAL, item2.PSIBuildCraftInfo.CookingSpeedAdd, true, true) }));
+                        new string[] { NpcAttributeManager.GetValueOfNpcAttributeInfo(NpcAttributeManager.ATT_MOD.COOKING_SPEED_GENERAL, itemCraft.PSIBuildCraftInfo.CookingSpeedAdd, true, true) }));
             }
         }
 
         //-- FEEDER
         if (item is ItemBuildComponentFeeder)
         {
-            ItemBuildComponentFeeder item2 = (ItemBuildComponentFeeder)item;
+            ItemBuildComponentFeeder itemFeeder = (ItemBuildComponentFeeder)item;
 
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_TEXT_KWH_GENERATE);
 
@@ -1262,29 +1262,29 @@ public class UIItemInfoPanelScript : MonoBehaviour
             uiItemInfoMsgSlotPanelScript0.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_trustvalue"),
-                    new string[] { "<color=#" + hexColor + ">+" + (100 * item2.PSIBuildComponentFeeder.TrustValue).ToString("0.##") + "%</color>" }));
+                    new string[] { "<color=#" + hexColor + ">+" + (100 * itemFeeder.PSIBuildComponentFeeder.TrustValue).ToString("0.##") + "%</color>" }));
 
             // BC ACTION POINTS
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript1.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_actionpoints"),
-                    new string[] { "<color=#" + hexColor + ">+" + (100 * item2.PSIBuildComponentFeeder.ActionPoints).ToString("0.##") + "%</color>" }));
+                    new string[] { "<color=#" + hexColor + ">+" + (100 * itemFeeder.PSIBuildComponentFeeder.ActionPoints).ToString("0.##") + "%</color>" }));
         }
 
         // NOTICEBOARD
         if (item is ItemBuildComponentNoticeBoard)
         {
-            ItemBuildComponentNoticeBoard item2 = (ItemBuildComponentNoticeBoard)item;
+            ItemBuildComponentNoticeBoard itemNoticeBoard = (ItemBuildComponentNoticeBoard)item;
             // The prefab must carry a BuildComponentNoticeBoard component. Other define types add
             // no line.
-            if (item2.PSIBuildGeneral.PrefabBuildComponent.GetComponent<BuildComponentNoticeBoard>().DefineType == BuildComponentNoticeBoard.DEFINE_TYPE.COMMUNITY_ROOM)
+            if (itemNoticeBoard.PSIBuildGeneral.PrefabBuildComponent.GetComponent<BuildComponentNoticeBoard>().DefineType == BuildComponentNoticeBoard.DEFINE_TYPE.COMMUNITY_ROOM)
             {
                 // BC TRUST
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript0.ReInit(null, LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_communityroom"));
             }
-            else if (item2.PSIBuildGeneral.PrefabBuildComponent.GetComponent<BuildComponentNoticeBoard>().DefineType == BuildComponentNoticeBoard.DEFINE_TYPE.HOSPITAL_ROOM)
+            else if (itemNoticeBoard.PSIBuildGeneral.PrefabBuildComponent.GetComponent<BuildComponentNoticeBoard>().DefineType == BuildComponentNoticeBoard.DEFINE_TYPE.HOSPITAL_ROOM)
             {
                 // BC TRUST
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
@@ -1297,71 +1297,71 @@ public class UIItemInfoPanelScript : MonoBehaviour
         {
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE);
 
-            ItemBuildComponentInteraction item2 = (ItemBuildComponentInteraction)item;
-            if (item2.PSIBuildInteractionInfo.PriceInfluence != 0)
+            ItemBuildComponentInteraction itemInteraction = (ItemBuildComponentInteraction)item;
+            if (itemInteraction.PSIBuildInteractionInfo.PriceInfluence != 0)
             {
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript0.ReInit(null,
                     LanguageManager.ReplaceValues(
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_discount"),
-                        new string[] { "<color=#" + hexColor + ">" + (100 * item2.PSIBuildInteractionInfo.PriceInfluence).ToString("0.##") + "%</color>" }));
+                        new string[] { "<color=#" + hexColor + ">" + (100 * itemInteraction.PSIBuildInteractionInfo.PriceInfluence).ToString("0.##") + "%</color>" }));
             }
         }
 
         // BATTLEMENT
         if (item is ItemBuildComponentBattlement)
         {
-            ItemBuildComponentBattlement item2 = (ItemBuildComponentBattlement)item;
+            ItemBuildComponentBattlement itemBattlement = (ItemBuildComponentBattlement)item;
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_TEXT_KWH_GENERATE);
 
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript0.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
-                item2.PSIBuildComponentCoverInfo.DefenceValueRange.ToString("0.#"));
+                itemBattlement.PSIBuildComponentCoverInfo.DefenceValueRange.ToString("0.#"));
 
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript1.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
-                item2.PSIBuildComponentCoverInfo.DamageReduction.ToString("0.#"));
+                itemBattlement.PSIBuildComponentCoverInfo.DamageReduction.ToString("0.#"));
 
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript2.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_chance_of_block") + " " +
-                (item2.PSIBuildComponentCoverInfo.MinBlockProbability * 100).ToString("0.#") + " - " +
-                (item2.PSIBuildComponentCoverInfo.MaxBlockProbability * 100).ToString("0.#") + "%");
+                (itemBattlement.PSIBuildComponentCoverInfo.MinBlockProbability * 100).ToString("0.#") + " - " +
+                (itemBattlement.PSIBuildComponentCoverInfo.MaxBlockProbability * 100).ToString("0.#") + "%");
         }
 
         // Fence items get cover lines here and, further down, their attack-react lines as well.
         if (item is ItemBuildComponentFence)
         {
-            ItemBuildComponentFence item2 = (ItemBuildComponentFence)item;
+            ItemBuildComponentFence itemFence = (ItemBuildComponentFence)item;
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_TEXT_KWH_GENERATE);
 
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript0.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
-                item2.PSIBuildComponentCoverInfo.DefenceValueRange.ToString("0.#"));
+                itemFence.PSIBuildComponentCoverInfo.DefenceValueRange.ToString("0.#"));
 
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript1.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
-                item2.PSIBuildComponentCoverInfo.DamageReduction.ToString("0.#"));
+                itemFence.PSIBuildComponentCoverInfo.DamageReduction.ToString("0.#"));
 
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript2.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_chance_of_block") + " " +
-                (item2.PSIBuildComponentCoverInfo.MinBlockProbability * 100).ToString("0.#") + " - " +
-                (item2.PSIBuildComponentCoverInfo.MaxBlockProbability * 100).ToString("0.#") + "%");
+                (itemFence.PSIBuildComponentCoverInfo.MinBlockProbability * 100).ToString("0.#") + " - " +
+                (itemFence.PSIBuildComponentCoverInfo.MaxBlockProbability * 100).ToString("0.#") + "%");
         }
 
         // BED
         if (item is ItemBuildComponentBed)
         {
-            ItemBuildComponentBed item2 = (ItemBuildComponentBed)item;
+            ItemBuildComponentBed itemBed = (ItemBuildComponentBed)item;
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScriptbc0 = GetUIInfoMsgSlot();
             // A plus sign is only added for positive values. For example, 0.15 shows "+15%", and 0
             // shows "0%".
-            float healingFactor = 100 * item2.PSIBuildBedInfo.HealingFactor;
+            float healingFactor = 100 * itemBed.PSIBuildBedInfo.HealingFactor;
             uiItemInfoMsgSlotPanelScriptbc0.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_healingfactor"),
@@ -1371,7 +1371,7 @@ public class UIItemInfoPanelScript : MonoBehaviour
         // DISPOSAL
         if (item is ItemBuildComponentDisposal)
         {
-            ItemBuildComponentDisposal item2 = (ItemBuildComponentDisposal)item;
+            ItemBuildComponentDisposal itemDisposal = (ItemBuildComponentDisposal)item;
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_TEXT_KWH_GENERATE);
 
             // BC TOXIC SLOTS
@@ -1379,28 +1379,28 @@ public class UIItemInfoPanelScript : MonoBehaviour
             uiItemInfoMsgSlotPanelScript0.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_toxicwasteslots"),
-                    new string[] { "<color=#" + hexColor + ">" + item2.PSIBuildComponentDisposal.SlotCount + "</color>" }));
+                    new string[] { "<color=#" + hexColor + ">" + itemDisposal.PSIBuildComponentDisposal.SlotCount + "</color>" }));
 
             // BC TOXIC SPEED
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript1.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_decayspeed"),
-                    new string[] { "<color=#" + hexColor + ">+" + (100 * item2.PSIBuildComponentDisposal.DecayMultiplier).ToString("0.#") + "%</color>" }));
+                    new string[] { "<color=#" + hexColor + ">+" + (100 * itemDisposal.PSIBuildComponentDisposal.DecayMultiplier).ToString("0.#") + "%</color>" }));
         }
 
 
         // RESOURCE SCANNER
         if (item is ItemBuildComponentResourceScanner)
         {
-            ItemBuildComponentResourceScanner item2 = (ItemBuildComponentResourceScanner)item;
+            ItemBuildComponentResourceScanner itemResourceScanner = (ItemBuildComponentResourceScanner)item;
 
             // BC
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript0.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_scanradius"),
-                    new string[] { item2.PSIBuildComponentResourceScanner.MaxRadius.ToString() }));
+                    new string[] { itemResourceScanner.PSIBuildComponentResourceScanner.MaxRadius.ToString() }));
         }
 
 
@@ -1410,13 +1410,13 @@ public class UIItemInfoPanelScript : MonoBehaviour
             // BC MODULE FUEL
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
 
-            Item item2 = ItemDataBase.GetItemByID(item.PSIBuildModules.PSIBuildFuelInfos[i].ItemID);
-            if (item2 != null)
+            Item itemFuel = ItemDataBase.GetItemByID(item.PSIBuildModules.PSIBuildFuelInfos[i].ItemID);
+            if (itemFuel != null)
             {
                 uiItemInfoMsgSlotPanelScript0.ReInit(null,
                     LanguageManager.ReplaceValues(
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_needs_fuel"),
-                        new string[] { item2.PSIItem.Title }));
+                        new string[] { itemFuel.PSIItem.Title }));
             }
         }
 
@@ -1473,7 +1473,7 @@ public class UIItemInfoPanelScript : MonoBehaviour
         // SPRINKLE
         if (item is ItemBuildComponentSprinkler)
         {
-            ItemBuildComponentSprinkler item2 = (ItemBuildComponentSprinkler)item;
+            ItemBuildComponentSprinkler itemSprinkler = (ItemBuildComponentSprinkler)item;
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE);
 
             // BC SPRINKLER RANGE
@@ -1481,61 +1481,61 @@ public class UIItemInfoPanelScript : MonoBehaviour
             uiItemInfoMsgSlotPanelScript0.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_sprinklerrange"),
-                    new string[] { "<color=#" + hexColor + ">" + item2.PSIBuildComponentSprinkler.SprinklePlantRange.ToString("0.#") + "</color>" }));
+                    new string[] { "<color=#" + hexColor + ">" + itemSprinkler.PSIBuildComponentSprinkler.SprinklePlantRange.ToString("0.#") + "</color>" }));
 
             // BC SPRINKLER IMPACT
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript1.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_sprinklerimpact"),
-                    new string[] { "<color=#" + hexColor + ">+" + (100 * item2.PSIBuildComponentSprinkler.PlantGrowSpeedEstimated).ToString("0.#") + "%/d</color>" }));
+                    new string[] { "<color=#" + hexColor + ">+" + (100 * itemSprinkler.PSIBuildComponentSprinkler.PlantGrowSpeedEstimated).ToString("0.#") + "%/d</color>" }));
         }
 
         // TURRET
         if (item is ItemBuildComponentTurret)
         {
-            ItemBuildComponentTurret item2 = (ItemBuildComponentTurret)item;
+            ItemBuildComponentTurret itemTurret = (ItemBuildComponentTurret)item;
 
             // BC
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript0.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamage") + " " +
-                item2.PSICombatInfoRange.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
+                itemTurret.PSICombatInfoRange.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
 
             // BC
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript1.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangeforce") + " " +
-                item2.PSICombatInfoRange.WeaponRangeForce.ToString("0.#"));
+                itemTurret.PSICombatInfoRange.WeaponRangeForce.ToString("0.#"));
 
             // BC
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript2.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_shootrange") + " " +
-                item2.PSICombatInfoRange.RangeMax.ToString("0.#"));
+                itemTurret.PSICombatInfoRange.RangeMax.ToString("0.#"));
         }
 
         // DEFENCE
         if (item is ItemBuildComponentFence)
         {
-            ItemBuildComponentFence item2 = (ItemBuildComponentFence)item;
+            ItemBuildComponentFence itemFence = (ItemBuildComponentFence)item;
 
             // BC DEFENCE
-            if (item2.PSIBuildAttackReactInfo.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage != 0)
+            if (itemFence.PSIBuildAttackReactInfo.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage != 0)
             {
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript0.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_fence_defencedamage") + " " +
-                    item2.PSIBuildAttackReactInfo.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
+                    itemFence.PSIBuildAttackReactInfo.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
             }
 
             // BC DEFENCE
-            if (item2.PSIBuildAttackReactInfo.PSICombatInfoMelee.WeaponMeleeForce != 0)
+            if (itemFence.PSIBuildAttackReactInfo.PSICombatInfoMelee.WeaponMeleeForce != 0)
             {
                 UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
                 uiItemInfoMsgSlotPanelScript1.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_fence_defenceforce") + " " +
-                    (item2.PSIBuildAttackReactInfo.PSICombatInfoMelee.WeaponMeleeForce).ToString("0.#"));
+                    (itemFence.PSIBuildAttackReactInfo.PSICombatInfoMelee.WeaponMeleeForce).ToString("0.#"));
             }
         }
 
@@ -1543,49 +1543,49 @@ public class UIItemInfoPanelScript : MonoBehaviour
         // LIGHTING PROTECTOR
         if (item is ItemBuildComponentLightningProtector)
         {
-            ItemBuildComponentLightningProtector item2 = (ItemBuildComponentLightningProtector)item;
+            ItemBuildComponentLightningProtector itemLightningProtector = (ItemBuildComponentLightningProtector)item;
 
             // BC
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript0.ReInit(null, LanguageManager.GetEntry("ui_ingame_item_info_title_lightningprotector_range") +
-                " " + item2.PSIBuildComponentLightingProtector.ProtectionRange.ToString("0.#"));
+                " " + itemLightningProtector.PSIBuildComponentLightingProtector.ProtectionRange.ToString("0.#"));
 
             // BC
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript1.ReInit(null, LanguageManager.GetEntry("ui_ingame_item_info_title_lightningprotector_height") +
-                " " + item2.PSIBuildComponentLightingProtector.ProtectionHeight.ToString("0.#"));
+                " " + itemLightningProtector.PSIBuildComponentLightingProtector.ProtectionHeight.ToString("0.#"));
         }
 
 
         // ENTERTAINMENT
         if (item is ItemBuildComponentEntertainment)
         {
-            ItemBuildComponentEntertainment item2 = (ItemBuildComponentEntertainment)item;
+            ItemBuildComponentEntertainment itemEntertainment = (ItemBuildComponentEntertainment)item;
 
             // BC
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript0.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_entertainmentevalue"),
-                    new string[] { (item2.PSIBuildEntertainmentInfo.EntertainmentValue > 0 ? "+" : string.Empty) + item2.PSIBuildEntertainmentInfo.EntertainmentValue.ToString("0.#")}));
+                    new string[] { (itemEntertainment.PSIBuildEntertainmentInfo.EntertainmentValue > 0 ? "+" : string.Empty) + itemEntertainment.PSIBuildEntertainmentInfo.EntertainmentValue.ToString("0.#")}));
         }
 
         // ARTILLERY
         if (item is ItemBuildComponentArtillery)
         {
-            ItemBuildComponentArtillery item2 = (ItemBuildComponentArtillery)item;
+            ItemBuildComponentArtillery itemArtillery = (ItemBuildComponentArtillery)item;
 
             // BC RELOAD TIME
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript0.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_reloadtime") + " " +
-                item2.PSIWeaponArtilleryInfo.ReloadingTime.ToString("0.#"));
+                itemArtillery.PSIWeaponArtilleryInfo.ReloadingTime.ToString("0.#"));
 
             // BC AIM TIME
             UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
             uiItemInfoMsgSlotPanelScript1.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firetime") + " " + 
-                item2.PSIWeaponArtilleryInfo.AimingTime.ToString("0.#"));
+                itemArtillery.PSIWeaponArtilleryInfo.AimingTime.ToString("0.#"));
         }
 
         // NPC ATTRIBUTES

@@ -19,16 +19,16 @@ public class NpcAttributeItemSpawnController
 
 	public int Execute(float value)
 	{
-		float num = this.multiplierPerAction * value;
-		int num2 = (int)num;
-		this.overflow += num - (float)num2;
+		float scaled = this.multiplierPerAction * value;
+		int count = (int)scaled;
+		this.overflow += scaled - (float)count;
 		if (this.overflow >= 1f)
 		{
-			int num3 = (int)this.overflow;
-			this.overflow -= (float)num3;
-			num2 += num3;
+			int carried = (int)this.overflow;
+			this.overflow -= (float)carried;
+			count += carried;
 		}
-		return num2;
+		return count;
 	}
 
 	public void ResetForLoop()

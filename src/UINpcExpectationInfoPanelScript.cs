@@ -48,57 +48,57 @@ public class UINpcExpectationInfoPanelScript : MonoBehaviour
 		this.IsActive = true;
 		this.CanvasGroup.alpha = 1f;
 		string description = n.NpcExpectationInfo.Description;
-		string text = n.NpcExpectationInfo.EffectPoints;
+		string pointsText = n.NpcExpectationInfo.EffectPoints;
 		this.TextDescription.text = NpcExpectationManager.CreateNpcExpectionInfoDescription(n, null);
 		// The description is laid out now so its height is known for the final size.
 		LayoutRebuilder.ForceRebuildLayoutImmediate(this.RectTransformText);
-		text = NpcExpectationManager.CreateNpcExpectionInfoPoints(text, n);
-		string[] array = new string[0];
+		pointsText = NpcExpectationManager.CreateNpcExpectionInfoPoints(pointsText, n);
+		string[] lines = new string[0];
 		// An empty points text gives zero rows instead of one empty row.
-		if (!string.IsNullOrEmpty(text))
+		if (!string.IsNullOrEmpty(pointsText))
 		{
-			array = text.Split(new char[]
+			lines = pointsText.Split(new char[]
 			{
 				'\n'
 			});
 		}
-		int num = array.Length;
-		bool flag = true;
-		this.lastCount = num;
-		if (flag)
+		int lineCount = lines.Length;
+		bool toggleSlots = true;
+		this.lastCount = lineCount;
+		if (toggleSlots)
 		{
 			// Slots are reused between calls; all are hidden first and only the ones needed are
 			// shown again.
-			foreach (UIItemInfoMsgSlotPanelScript uiitemInfoMsgSlotPanelScript in this.uiPoints)
+			foreach (UIItemInfoMsgSlotPanelScript slot in this.uiPoints)
 			{
-				uiitemInfoMsgSlotPanelScript.gameObject.SetActive(false);
+				slot.gameObject.SetActive(false);
 			}
 		}
-		float num2 = 0f;
-		for (int i = 0; i < num; i++)
+		float pointsHeight = 0f;
+		for (int i = 0; i < lineCount; i++)
 		{
 			// New slots are created only when there are more lines than ever before.
-			UIItemInfoMsgSlotPanelScript uiitemInfoMsgSlotPanelScript2 = (i < this.uiPoints.Count) ? this.uiPoints[i] : UITools.CreateAndLinkPanelPrefab<UIItemInfoMsgSlotPanelScript>(this.prefabPoints, this.parentPoints, this.uiPoints);
-			if (flag)
+			UIItemInfoMsgSlotPanelScript slot = (i < this.uiPoints.Count) ? this.uiPoints[i] : UITools.CreateAndLinkPanelPrefab<UIItemInfoMsgSlotPanelScript>(this.prefabPoints, this.parentPoints, this.uiPoints);
+			if (toggleSlots)
 			{
-				uiitemInfoMsgSlotPanelScript2.gameObject.SetActive(true);
+				slot.gameObject.SetActive(true);
 			}
-			uiitemInfoMsgSlotPanelScript2.ReInit(null, array[i]);
-			LayoutRebuilder.ForceRebuildLayoutImmediate(uiitemInfoMsgSlotPanelScript2.textMsg.rectTransform);
-			float y = uiitemInfoMsgSlotPanelScript2.textMsg.rectTransform.sizeDelta.y;
-			uiitemInfoMsgSlotPanelScript2.RectTransform.sizeDelta = new Vector2(uiitemInfoMsgSlotPanelScript2.RectTransform.sizeDelta.x, y);
-			num2 += y;
+			slot.ReInit(null, lines[i]);
+			LayoutRebuilder.ForceRebuildLayoutImmediate(slot.textMsg.rectTransform);
+			float y = slot.textMsg.rectTransform.sizeDelta.y;
+			slot.RectTransform.sizeDelta = new Vector2(slot.RectTransform.sizeDelta.x, y);
+			pointsHeight += y;
 			// The gap goes only between rows, so three rows of 20 with spacing 6 give 72.
-			if (i != num - 1)
+			if (i != lineCount - 1)
 			{
-				num2 += this.listSpace;
+				pointsHeight += this.listSpace;
 			}
 		}
 		// With no rows only yOffSet is added; otherwise the list height plus yOffSetWithList, e.g.
 		// 72 + 22 = 94 below the text.
-		float num3 = (num2 == 0f) ? this.yOffSet : (num2 + this.yOffSetWithList);
-		this.parentPoints.sizeDelta = new Vector2(this.parentPoints.sizeDelta.x, num2);
-		this.RectTransform.sizeDelta = new Vector2(this.RectTransform.sizeDelta.x, this.RectTransformText.sizeDelta.y + num3);
+		float bottomOffset = (pointsHeight == 0f) ? this.yOffSet : (pointsHeight + this.yOffSetWithList);
+		this.parentPoints.sizeDelta = new Vector2(this.parentPoints.sizeDelta.x, pointsHeight);
+		this.RectTransform.sizeDelta = new Vector2(this.RectTransform.sizeDelta.x, this.RectTransformText.sizeDelta.y + bottomOffset);
 		LayoutRebuilder.ForceRebuildLayoutImmediate(this.parentPoints);
 	}
 

@@ -32,7 +32,7 @@ public class UITestTargetPanelScript : MonoBehaviour
 	{
 		// Entry 0 is a "null" material with a single "null" type, so index 0 never stands for a
 		// real material.
-		UIMat item = new UIMat
+		UIMat nullMat = new UIMat
 		{
 			Key = "null",
 			SubKeys = 
@@ -42,25 +42,25 @@ public class UITestTargetPanelScript : MonoBehaviour
 		};
 		// Init appends to a static list; calling it again adds duplicate entries behind the first
 		// set.
-		uiMats.Add(item);
-		foreach (KeyValuePair<string, ImpactEffectsTMaterial> item2 in ImpactManager.ImpactEffectsTMaterial)
+		uiMats.Add(nullMat);
+		foreach (KeyValuePair<string, ImpactEffectsTMaterial> material in ImpactManager.ImpactEffectsTMaterial)
 		{
-			UIMat item3 = new UIMat
+			UIMat mat = new UIMat
 			{
-				Key = item2.Key
+				Key = material.Key
 			};
-			foreach (KeyValuePair<string, ImpactEffect> impactEffect in item2.Value.ImpactEffects)
+			foreach (KeyValuePair<string, ImpactEffect> impactEffect in material.Value.ImpactEffects)
 			{
-				item3.SubKeys.Add(impactEffect.Key);
+				mat.SubKeys.Add(impactEffect.Key);
 			}
-			uiMats.Add(item3);
+			uiMats.Add(mat);
 		}
-		List<string> list = new List<string>();
+		List<string> materialKeys = new List<string>();
 		foreach (UIMat uiMat in uiMats)
 		{
-			list.Add(uiMat.Key);
+			materialKeys.Add(uiMat.Key);
 		}
-		uiDropDownMenu.ReInit(0, DropDownActionMaterial, UIDropDownMenu.CreateList(list.ToArray()));
+		uiDropDownMenu.ReInit(0, DropDownActionMaterial, UIDropDownMenu.CreateList(materialKeys.ToArray()));
 	}
 
 	/// <summary>

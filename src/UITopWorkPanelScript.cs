@@ -416,13 +416,13 @@ public class UITopWorkPanelScript : MonoBehaviour
         {
             return;
         }
-        float x2 = XBorderFactor;
-        Vector2 vector2 = RectTransformBackPanel.anchoredPosition;
-        vector2.x = RectTransformBackPanelParent.position.x;
-        vector2.x = vector2.x / Screen.width;
-        vector2.x = vector2.x * UIIconsOverviewPanel.ICON_RECT.rect.width;
-        vector2.x = vector2.x + (x2 - (UIIconsOverviewPanel.ICON_RECT.rect.width - 1920));
-        RectTransformBackPanel.anchoredPosition = vector2;
+        float borderOffset = XBorderFactor;
+        Vector2 backPanelPosition = RectTransformBackPanel.anchoredPosition;
+        backPanelPosition.x = RectTransformBackPanelParent.position.x;
+        backPanelPosition.x = backPanelPosition.x / Screen.width;
+        backPanelPosition.x = backPanelPosition.x * UIIconsOverviewPanel.ICON_RECT.rect.width;
+        backPanelPosition.x = backPanelPosition.x + (borderOffset - (UIIconsOverviewPanel.ICON_RECT.rect.width - 1920));
+        RectTransformBackPanel.anchoredPosition = backPanelPosition;
     }
 
     /// <summary>

@@ -177,39 +177,39 @@ public class AIControllerAnimalDefend : AIControllerBase
 
 	public void CaluclateEventUpdateDefendInfo()
 	{
-		bool flag = true;
-		bool flag2 = true;
+		bool allDestroyed = true;
+		bool allImmobilized = true;
 		foreach (Creature creature in this.Creatures)
 		{
-			flag = false;
+			allDestroyed = false;
 			CreatureStatusController creatureStatusController = Creature.TryGetStatusControllerOfCreature(creature);
 			if (!creatureStatusController.IsImmobilized())
 			{
-				flag2 = false;
+				allImmobilized = false;
 			}
 		}
 		// An empty herd never clears the first flag, so it counts as failed; otherwise the event
 		// fails only when every creature is immobilized. For example, 3 creatures with 2
 		// immobilized is not failed, and 3 of 3 immobilized is failed.
-		this.IsDefendEventFailed = (flag || flag2);
+		this.IsDefendEventFailed = (allDestroyed || allImmobilized);
 	}
 
 	public void CaluclateEventUpdateAttackInfo()
 	{
-		bool flag = true;
-		bool flag2 = true;
+		bool allDestroyed = true;
+		bool allImmobilized = true;
 		foreach (Creature creature in this.Creatures)
 		{
-			flag = false;
+			allDestroyed = false;
 			CreatureStatusController creatureStatusController = Creature.TryGetStatusControllerOfCreature(creature);
 			if (!creatureStatusController.IsImmobilized())
 			{
-				flag2 = false;
+				allImmobilized = false;
 			}
 		}
 		// Same rule as the defend check: the attack event fails with no creatures left, or when
 		// all remaining creatures are immobilized.
-		this.IsAttackEventFailed = (flag || flag2);
+		this.IsAttackEventFailed = (allDestroyed || allImmobilized);
 	}
 
 	public void StartFromMainEventDefend(AIEvent linkedAIEvent, long timeStamp)

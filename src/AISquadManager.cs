@@ -270,21 +270,21 @@ public static class AISquadManager
         if (terrainBlock == null || terrainBlock.TerrainNavLevel == null)
             return terrainBlocksAround;
         openTerrainNavLevels.Clear();
-        int num = 0;
-        // num counts finished BFS rings; num2 is the queue index where the current ring ends. The
+        int ringCount = 0;
+        // ringCount counts finished BFS rings; ringEnd is the queue index where the current ring ends. The
         // start node alone makes ring 0.
-        int num2 = 1;
+        int ringEnd = 1;
         // IsMarkedPathSearch is a flag on the nav level itself. Every node marked here is in
         // openTerrainNavLevels, so the cleanup loop below can reset all of them.
         terrainBlock.TerrainNavLevel.IsMarkedPathSearch = true;
         openTerrainNavLevels.Add(terrainBlock.TerrainNavLevel);
-        int num3 = 1000;
+        int maxVisited = 1000;
         for (int j = 0; j < openTerrainNavLevels.Count; j++)
         {
             TerrainNavLevel terrainNavLevel = openTerrainNavLevels[j];
             // Hard cap on processed nodes, so a large connected area cannot make one search
             // arbitrarily long.
-            if (j > num3)
+            if (j > maxVisited)
             {
                 break;
             }
@@ -296,22 +296,22 @@ public static class AISquadManager
             {
                 break;
             }
-            foreach (TerrainNavLevel terrainNavLevel2 in terrainNavLevel.TerrainNavLevelLinks)
+            foreach (TerrainNavLevel linkedNavLevel in terrainNavLevel.TerrainNavLevelLinks)
             {
-                if (!terrainNavLevel2.IsMarkedPathSearch && TerrainNavigationManager.IsTerrainNavLevelCrossingValid(terrainNavLevel2, tpnl))
+                if (!linkedNavLevel.IsMarkedPathSearch && TerrainNavigationManager.IsTerrainNavLevelCrossingValid(linkedNavLevel, tpnl))
                 {
-                    terrainNavLevel2.IsMarkedPathSearch = true;
-                    openTerrainNavLevels.Add(terrainNavLevel2);
+                    linkedNavLevel.IsMarkedPathSearch = true;
+                    openTerrainNavLevels.Add(linkedNavLevel);
                 }
             }
             // When the last node of a ring is done, everything queued so far is the next ring. For
             // example, with range 1 the loop stops after ring 1, so it covers the start block and
             // its direct neighbours.
-            if (j + 1 == num2)
+            if (j + 1 == ringEnd)
             {
-                num++;
-                num2 = openTerrainNavLevels.Count;
-                if (num == range + 1)
+                ringCount++;
+                ringEnd = openTerrainNavLevels.Count;
+                if (ringCount == range + 1)
                 {
                     break;
                 }

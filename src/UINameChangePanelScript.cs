@@ -142,23 +142,23 @@ public class UINameChangePanelScript : MonoBehaviour
     {
         if (!IsNpcChange)
         {
-            string text = inputField0.InputField.text;
+            string newName = inputField0.InputField.text;
 
             // Empty names are rejected silently, yet the popup still closes below.
-            if (ActionChange != null && !string.IsNullOrEmpty(text))
+            if (ActionChange != null && !string.IsNullOrEmpty(newName))
             {
-                ActionChange.Invoke(LinkedObject, text, null);
+                ActionChange.Invoke(LinkedObject, newName, null);
             }
         }
         else
         {
-            string text0 = inputField0.InputField.text;
-            string text1 = inputField1.InputField.text;
+            string firstName = inputField0.InputField.text;
+            string lastName = inputField1.InputField.text;
 
             // A colonist rename needs both names; if either is empty nothing is applied.
-            if (ActionChange != null && !string.IsNullOrEmpty(text0) && !string.IsNullOrEmpty(text1))
+            if (ActionChange != null && !string.IsNullOrEmpty(firstName) && !string.IsNullOrEmpty(lastName))
             {
-                ActionChange.Invoke(LinkedObject, text0, text1);
+                ActionChange.Invoke(LinkedObject, firstName, lastName);
             }
         }
 

@@ -164,14 +164,14 @@ public class UIScienceSciencePanelScript : MonoBehaviour
 		imageProgress.fillAmount = currentScienceFieldProgressInfo.GetProgressFactor();
 		foreach (ScienceFieldProgressInfo.SciencePointUpdateInfo sciencePointUpdateInfo in currentScienceFieldProgressInfo.SciencePointUpdateInfos)
 		{
-			foreach (UITopSciencePointPanelScript item2 in uiTopSciencePointPanelScript)
+			foreach (UITopSciencePointPanelScript pointPanel in uiTopSciencePointPanelScript)
 			{
 				// A panel is matched by science type; if several panels share one type, all of
 				// them show the same text.
-				if (sciencePointUpdateInfo.ScienceType == item2.ScienceType)
+				if (sciencePointUpdateInfo.ScienceType == pointPanel.ScienceType)
 				{
-					((Component)item2).gameObject.SetActive(value: true);
-					item2.SetText(string.Concat(sciencePointUpdateInfo.CurrentRequiredPoints, "/", sciencePointUpdateInfo.MaxRequiredPoints));
+					((Component)pointPanel).gameObject.SetActive(value: true);
+					pointPanel.SetText(string.Concat(sciencePointUpdateInfo.CurrentRequiredPoints, "/", sciencePointUpdateInfo.MaxRequiredPoints));
 				}
 			}
 		}

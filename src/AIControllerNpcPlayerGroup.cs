@@ -111,41 +111,41 @@ public class AIControllerNpcPlayerGroup : AIControllerBase
 		if (this.Type == TYPE.ATTACK_EACHOTHER_MELEE || this.Type == TYPE.ATTACK_EACHOTHER_RANGE)
 		{
 			// Starts true and is cleared by any incapacitated A member or any able B member.
-			bool flag = true;
+			bool sideAWins = true;
 			// Starts true and is cleared by any member of either side that is still hunting, so
 			// two empty groups count as over.
-			bool flag2 = true;
-			foreach (Npc npc in this.NpcsA)
+			bool noneHunting = true;
+			foreach (Npc npcA in this.NpcsA)
 			{
-				if (npc == null)
+				if (npcA == null)
 				{
 					this.IsEventOverGeneral = true;
 				}
-				if (npc != null && (npc.NpcStatusController.IsDestroyed || npc.NpcStatusController.IsDead() || npc.NpcStatusController.IsImmobilized()))
+				if (npcA != null && (npcA.NpcStatusController.IsDestroyed || npcA.NpcStatusController.IsDead() || npcA.NpcStatusController.IsImmobilized()))
 				{
-					flag = false;
+					sideAWins = false;
 				}
-				if (npc != null && npc.CreatureCombatController.IsInHuntingDirectState)
+				if (npcA != null && npcA.CreatureCombatController.IsInHuntingDirectState)
 				{
-					flag2 = false;
+					noneHunting = false;
 				}
 			}
-			foreach (Npc npc2 in this.NpcsB)
+			foreach (Npc npcB in this.NpcsB)
 			{
-				if (npc2 == null)
+				if (npcB == null)
 				{
 					this.IsEventOverGeneral = true;
 				}
-				if (npc2 != null && !npc2.NpcStatusController.IsDestroyed && !npc2.NpcStatusController.IsDead() && !npc2.NpcStatusController.IsImmobilized())
+				if (npcB != null && !npcB.NpcStatusController.IsDestroyed && !npcB.NpcStatusController.IsDead() && !npcB.NpcStatusController.IsImmobilized())
 				{
-					flag = false;
+					sideAWins = false;
 				}
-				if (npc2 != null && npc2.CreatureCombatController.IsInHuntingDirectState)
+				if (npcB != null && npcB.CreatureCombatController.IsInHuntingDirectState)
 				{
-					flag2 = false;
+					noneHunting = false;
 				}
 			}
-			if (flag || flag2)
+			if (sideAWins || noneHunting)
 			{
 				this.IsEventOverGeneral = true;
 			}

@@ -192,16 +192,16 @@ public class BuildComponentTransparentConroller
         }
         else
         {
-            bool flag2 = IsFoundation && cave_transparent_layer >= TerrainBlock.TerrainChunk3Y.TerrainChunkIndex.y - 1;
+            bool staysVisible = IsFoundation && cave_transparent_layer >= TerrainBlock.TerrainChunk3Y.TerrainChunkIndex.y - 1;
             foreach (Renderer renderer in Renderers)
             {
-                renderer.enabled = flag2;
+                renderer.enabled = staysVisible;
             }
             foreach (Collider collider in Colliders)
             {
-                collider.gameObject.layer = (flag2 ? saveLayer : GetTransparentLayer());
+                collider.gameObject.layer = (staysVisible ? saveLayer : GetTransparentLayer());
             }
-            IsVisible = flag2;
+            IsVisible = staysVisible;
         }
     }
     public void ResetTransparencyRoof()

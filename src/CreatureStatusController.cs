@@ -553,46 +553,46 @@ public class CreatureStatusController : StatusController
 		// Special moods are matched by server ID 1 to 6, which are the same IDs assigned in Init.
 		// An unmatched ID loads into a new SMSpecial. SMs is a list, so duplicates are appended
 		// rather than rejected.
-		for (int num = 0; num < save.SaveSMSpecials.Count; num++)
+		for (int specialIndex = 0; specialIndex < save.SaveSMSpecials.Count; specialIndex++)
 		{
 			SMSpecial sMSpecial = new SMSpecial();
-			if (save.SaveSMSpecials[num].IDServer == 1)
+			if (save.SaveSMSpecials[specialIndex].IDServer == 1)
 			{
 				sMSpecial = SMHungry;
 			}
-			else if (save.SaveSMSpecials[num].IDServer == 2)
+			else if (save.SaveSMSpecials[specialIndex].IDServer == 2)
 			{
 				sMSpecial = SMTired;
 			}
-			else if (save.SaveSMSpecials[num].IDServer == 3)
+			else if (save.SaveSMSpecials[specialIndex].IDServer == 3)
 			{
 				sMSpecial = SMHurt;
 			}
-			else if (save.SaveSMSpecials[num].IDServer == 4)
+			else if (save.SaveSMSpecials[specialIndex].IDServer == 4)
 			{
 				sMSpecial = SMDefence;
 			}
-			else if (save.SaveSMSpecials[num].IDServer == 5)
+			else if (save.SaveSMSpecials[specialIndex].IDServer == 5)
 			{
 				sMSpecial = SMBreakDown;
 			}
-			else if (save.SaveSMSpecials[num].IDServer == 6)
+			else if (save.SaveSMSpecials[specialIndex].IDServer == 6)
 			{
 				sMSpecial = SMCannibal;
 			}
-			sMSpecial.Load(save.SaveSMSpecials[num]);
+			sMSpecial.Load(save.SaveSMSpecials[specialIndex]);
 			SMs.Add(sMSpecial);
 		}
-		for (int num2 = 0; num2 < save.SaveSMTemporarys.Count; num2++)
+		for (int temporaryIndex = 0; temporaryIndex < save.SaveSMTemporarys.Count; temporaryIndex++)
 		{
 			SMTemporary sMTemporary = new SMTemporary();
-			sMTemporary.Load(save.SaveSMTemporarys[num2]);
+			sMTemporary.Load(save.SaveSMTemporarys[temporaryIndex]);
 			SMs.Add(sMTemporary);
 		}
-		for (int num3 = 0; num3 < save.SaveSMExpires.Count; num3++)
+		for (int expireIndex = 0; expireIndex < save.SaveSMExpires.Count; expireIndex++)
 		{
 			SMExpire sMExpire = new SMExpire();
-			sMExpire.Load(save.SaveSMExpires[num3]);
+			sMExpire.Load(save.SaveSMExpires[expireIndex]);
 			SMs.Add(sMExpire);
 		}
 		TParticleSystemFlies.Load(save.TParticleSystemFlies);

@@ -1576,8 +1576,8 @@ public class PlayerBuildController : MonoBehaviour
     {
         // The rounded normal steps one block out from the hit wall. If that block does not exist,
         // the hit block is used.
-        Vector3Int vector3 = new Vector3Int(Mathf.RoundToInt(hit.normal.x), Mathf.RoundToInt(hit.normal.y), Mathf.RoundToInt(hit.normal.z));
-        TerrainBlock otherTerrainBlock = TF.GetTerrainBlockAtIndex(terrainBlock.TerrainBlockIndex + vector3);
+        Vector3Int normalStep = new Vector3Int(Mathf.RoundToInt(hit.normal.x), Mathf.RoundToInt(hit.normal.y), Mathf.RoundToInt(hit.normal.z));
+        TerrainBlock otherTerrainBlock = TF.GetTerrainBlockAtIndex(terrainBlock.TerrainBlockIndex + normalStep);
         if (otherTerrainBlock == null)
         {
             otherTerrainBlock = terrainBlock;
@@ -1588,8 +1588,8 @@ public class PlayerBuildController : MonoBehaviour
 
     private void CheckForBuildComponentBattlement(TerrainBlock terrainBlock, RaycastHit hit)
     {
-        Vector3Int vector3 = new Vector3Int(Mathf.RoundToInt(hit.normal.x), Mathf.RoundToInt(hit.normal.y), Mathf.RoundToInt(hit.normal.z));
-        TerrainBlock otherTerrainBlock = TF.GetTerrainBlockAtIndex(terrainBlock.TerrainBlockIndex + vector3);
+        Vector3Int normalStep = new Vector3Int(Mathf.RoundToInt(hit.normal.x), Mathf.RoundToInt(hit.normal.y), Mathf.RoundToInt(hit.normal.z));
+        TerrainBlock otherTerrainBlock = TF.GetTerrainBlockAtIndex(terrainBlock.TerrainBlockIndex + normalStep);
         if (otherTerrainBlock == null)
         {
             otherTerrainBlock = terrainBlock;

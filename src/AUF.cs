@@ -11,7 +11,7 @@ public static class AUF
 	public static float TryCaluclateNearestForest(Vector3 position)
 	{
 		Vector3Int chunkIndexOfPositon = new Vector3Int((int)position.x / 16, (int)position.y / 3, (int)position.z / 16);
-		float num = float.MaxValue;
+		float nearestSqrDistance = float.MaxValue;
 		for (int i = -2; i <= 2; i++)
 		{
 			for (int j = -12; j <= 12; j++)
@@ -23,16 +23,16 @@ public static class AUF
 					{
 						if (terrainChunkAtIndex.TerrainChunkTreesDict.Count != 0)
 						{
-							foreach (KeyValuePair<ItemTerrainTree, TerrainChunkItemTerrainTrees> keyValuePair in terrainChunkAtIndex.TerrainChunkTreesDict)
+							foreach (KeyValuePair<ItemTerrainTree, TerrainChunkItemTerrainTrees> treesOfKind in terrainChunkAtIndex.TerrainChunkTreesDict)
 							{
-								foreach (KeyValuePair<TerrainBlock, TerrainTree> keyValuePair2 in keyValuePair.Value.TerrainTrees)
+								foreach (KeyValuePair<TerrainBlock, TerrainTree> tree in treesOfKind.Value.TerrainTrees)
 								{
 									// Distances are kept squared while searching, and a single
 									// square root is taken at the end.
-									float num3 = Vector3.SqrMagnitude(position - keyValuePair2.Value.transform.position);
-									if (num3 < num)
+									float sqrDistance = Vector3.SqrMagnitude(position - tree.Value.transform.position);
+									if (sqrDistance < nearestSqrDistance)
 									{
-										num = num3;
+										nearestSqrDistance = sqrDistance;
 									}
 								}
 							}
@@ -41,6 +41,6 @@ public static class AUF
 				}
 			}
 		}
-		return Mathf.Sqrt(num);
+		return Mathf.Sqrt(nearestSqrDistance);
 	}
 }

@@ -20,37 +20,37 @@ public class BCMEffectTypeController
 
     public float GetFullValueOfType(BuildComponent.BC_EFFECT_TYPE effectType)
     {
-        float num = 0f;
-        float num2 = 1f;
+        float fullValue = 0f;
+        float lowestThreshold = 1f;
         // Of the damage thresholds at or above the current health, only the lowest applies. For
         // example, at 0.3 health with thresholds 0.5 and 0.4, the 0.4 entry is used.
-        foreach (BCMEffectTypeController.BCMEffectTypeInfo bcmeffectTypeInfo in this.BCMEffectTypeInfosRepair)
+        foreach (BCMEffectTypeController.BCMEffectTypeInfo repairInfo in this.BCMEffectTypeInfosRepair)
         {
-            if (bcmeffectTypeInfo.DamageEffect == effectType && bcmeffectTypeInfo.WhenValueLower >= this.buildComponent.BCR.GetHealthValue01() && bcmeffectTypeInfo.WhenValueLower < num2)
+            if (repairInfo.DamageEffect == effectType && repairInfo.WhenValueLower >= this.buildComponent.BCR.GetHealthValue01() && repairInfo.WhenValueLower < lowestThreshold)
             {
-                num2 = bcmeffectTypeInfo.WhenValueLower;
-                num = bcmeffectTypeInfo.Value;
+                lowestThreshold = repairInfo.WhenValueLower;
+                fullValue = repairInfo.Value;
             }
         }
-        foreach (BCMEffectTypeController.BCMEffectTypeInfo bcmeffectTypeInfo2 in this.BCMEffectTypeInfosWeather)
+        foreach (BCMEffectTypeController.BCMEffectTypeInfo weatherInfo in this.BCMEffectTypeInfosWeather)
         {
             // Weather effects add up, but only while rain is hitting the building. Their
             // thresholds are ignored.
-            if (this.buildComponent.BCM.BCMWeatherController != null && this.buildComponent.BCM.BCMWeatherController.IsActive() && bcmeffectTypeInfo2.DamageEffect == effectType)
+            if (this.buildComponent.BCM.BCMWeatherController != null && this.buildComponent.BCM.BCMWeatherController.IsActive() && weatherInfo.DamageEffect == effectType)
             {
-                num += bcmeffectTypeInfo2.Value;
+                fullValue += weatherInfo.Value;
             }
         }
         // Craft and cook bonuses from the item data are added on top of the effects.
         if (effectType == BuildComponent.BC_EFFECT_TYPE.CRAFTSPEED && this.buildComponent.ItemBuildComponent is ItemBuildComponentCraft)
         {
-            num += ((ItemBuildComponentCraft)this.buildComponent.ItemBuildComponent).PSIBuildCraftInfo.CraftSpeedAdd;
+            fullValue += ((ItemBuildComponentCraft)this.buildComponent.ItemBuildComponent).PSIBuildCraftInfo.CraftSpeedAdd;
         }
         if (effectType == BuildComponent.BC_EFFECT_TYPE.COOKSPEED && this.buildComponent.ItemBuildComponent is ItemBuildComponentCraft)
         {
-            num += ((ItemBuildComponentCraft)this.buildComponent.ItemBuildComponent).PSIBuildCraftInfo.CookingSpeedAdd;
+            fullValue += ((ItemBuildComponentCraft)this.buildComponent.ItemBuildComponent).PSIBuildCraftInfo.CookingSpeedAdd;
         }
-        return num;
+        return fullValue;
     }
 
     public void RecalcualteEffectTypesWeather()

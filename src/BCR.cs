@@ -107,16 +107,16 @@ public class BCR
 	/// </summary>
 	private void TryReInitBCIB()
 	{
-		float num = this.GetHealthValue01();
-		float num2 = 1f;
+		float health = this.GetHealthValue01();
+		float lowestThreshold = 1f;
 		this.BCIB.IsFull = true;
 		foreach (PSIBuildRepairStageInfo psibuildRepairStageInfo in this.buildComponent.ItemBuildComponent.PSIBuildRepairInfo.PSIBuildRepairStageInfos)
 		{
-			if (psibuildRepairStageInfo.WhenValueLower >= num)
+			if (psibuildRepairStageInfo.WhenValueLower >= health)
 			{
-				if (num2 >= psibuildRepairStageInfo.WhenValueLower)
+				if (lowestThreshold >= psibuildRepairStageInfo.WhenValueLower)
 				{
-					num2 = psibuildRepairStageInfo.WhenValueLower;
+					lowestThreshold = psibuildRepairStageInfo.WhenValueLower;
 					this.BCIB.ReInitExisting(psibuildRepairStageInfo.RequiredItemUnits);
 				}
 			}

@@ -2101,18 +2101,18 @@ public class CreatureJobConsume : CreatureJob
         // The cage's stored end direction is turned into a yaw in degrees, from 0 to 360. For
         // example, a direction of +X gives 90.
         float endRotation = Quaternion.LookRotation(buildComponentCage.TerrainBlockBuildResultInfo.TerrainBlockNpcJobActionsDo[buildComponentCage.TERRAINBLOCK_DO_INDEX_ANIMALFEED].EndRotation, Vector3.up).eulerAngles.y;
-        Vector2 vector2 = AITameManager.GetTameTrustValueRange(npc, animalInside);
+        Vector2 trustValueRange = AITameManager.GetTameTrustValueRange(npc, animalInside);
         float attributeNegativeFactor = AITameManager.GetTameAttributeNegativeFactor(npc, animalInside);
         if (attributeNegativeFactor < 0)
         {
-            retMsg += JobSelectInfo.MSG_PLUS_TRUSTVALUE_RED(vector2.x, vector2.y);
+            retMsg += JobSelectInfo.MSG_PLUS_TRUSTVALUE_RED(trustValueRange.x, trustValueRange.y);
             // The negative factor is shown as a whole percent. For example, -0.25 gives -25.
             retMsg += JobSelectInfo.MSG_PLUS_PERCENTVALUE_RED(Mathf.RoundToInt(attributeNegativeFactor * 100));
             retMsg += JobSelectInfo.MSG_SKILL_LOW_RED(NpcAttributeManager.SKILL_TYPE.TAMING);
         }
         else
         {
-            retMsg += JobSelectInfo.MSG_PLUS_TRUSTVALUE(vector2.x, vector2.y);
+            retMsg += JobSelectInfo.MSG_PLUS_TRUSTVALUE(trustValueRange.x, trustValueRange.y);
         }
         // The slot index is always 0 for taming. Only the cage's feeding action block is used.
         jobSelectInfo.NTS = CreateNTS(npc, itemContainerCollectorBuild, buildComponentCage.TerrainBlockBuildResultInfo.TerrainBlockNpcJobActionsDo[buildComponentCage.TERRAINBLOCK_DO_INDEX_ANIMALFEED].TerrainBlock, buildComponentCage, 0, TYPE.ANIMAL_FOOD_TAME, CHECK_TYPE.NORMAL, endRotation);

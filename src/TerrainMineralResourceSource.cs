@@ -27,38 +27,38 @@ using UnityEngine;
         {
             this.VisibleAmount = 0;
             this.IsDiscovered = false;
-            int num = 0;
-            Vector3 zero = Vector3.zero;
-            foreach (TerrainMineralResourceSourceTile terrainMineralResourceSourceTile in this.TerrainMineralResourceSourceTiles)
+            int discoveredCount = 0;
+            Vector3 centre = Vector3.zero;
+            foreach (TerrainMineralResourceSourceTile tile in this.TerrainMineralResourceSourceTiles)
             {
-                if (terrainMineralResourceSourceTile.DiscoveredByPlayer.Contains(aiPlayerID))
+                if (tile.DiscoveredByPlayer.Contains(aiPlayerID))
                 {
-                    zero += terrainMineralResourceSourceTile.TerrainBlock.TerrainBlockIndex;
+                    centre += tile.TerrainBlock.TerrainBlockIndex;
                     this.IsDiscovered = true;
-                    num++;
+                    discoveredCount++;
                 }
             }
             // Visible share scales with the fraction of tiles this player has discovered. For
             // example, TotalAmount 900 with 2 of 6 tiles discovered gives 300. The clamp keeps it
             // at least 1, even when nothing is discovered.
-            this.VisibleAmount = Mathf.Clamp((int)((float)this.TotalAmount * ((float)num / (float)this.TerrainMineralResourceSourceTiles.Count)), 1, int.MaxValue);
+            this.VisibleAmount = Mathf.Clamp((int)((float)this.TotalAmount * ((float)discoveredCount / (float)this.TerrainMineralResourceSourceTiles.Count)), 1, int.MaxValue);
             // The mean of the discovered tile indices is the deposit's centre as this player sees
             // it.
-            zero /= (float)num;
-            Vector3 vector = default(Vector3);
+            centre /= (float)discoveredCount;
+            Vector3 nearestTileIndex = default(Vector3);
             // Picks the discovered tile nearest that centre, so the icon sits on a real tile even
             // when the discovered tiles form a ring or an L. If no tile is discovered, the vector
             // stays at its default and the icon goes to the offset from the origin.
-            float num2 = float.MaxValue;
-            foreach (TerrainMineralResourceSourceTile terrainMineralResourceSourceTile2 in this.TerrainMineralResourceSourceTiles)
+            float nearestDistance = float.MaxValue;
+            foreach (TerrainMineralResourceSourceTile tile in this.TerrainMineralResourceSourceTiles)
             {
-                if (terrainMineralResourceSourceTile2.DiscoveredByPlayer.Contains(aiPlayerID))
+                if (tile.DiscoveredByPlayer.Contains(aiPlayerID))
                 {
-                    float magnitude = (zero - terrainMineralResourceSourceTile2.TerrainBlock.TerrainBlockIndex).magnitude;
-                    if (magnitude < num2)
+                    float magnitude = (centre - tile.TerrainBlock.TerrainBlockIndex).magnitude;
+                    if (magnitude < nearestDistance)
                     {
-                        vector = terrainMineralResourceSourceTile2.TerrainBlock.TerrainBlockIndex;
-                        num2 = magnitude;
+                        nearestTileIndex = tile.TerrainBlock.TerrainBlockIndex;
+                        nearestDistance = magnitude;
                     }
                 }
             }
@@ -66,7 +66,7 @@ using UnityEngine;
             // for this player.
             this.UIIconMineralResourceInfoPanelScript.ReInit(this);
             // The offset places the icon at the middle of the tile, slightly above it.
-            this.UIIconMineralResourceInfoPanelScript.LinkedPosition = vector + new Vector3(0.5f, 0.1f, 0.5f);
+            this.UIIconMineralResourceInfoPanelScript.LinkedPosition = nearestTileIndex + new Vector3(0.5f, 0.1f, 0.5f);
         }
 
         public void SetUIIconPanelVisible(bool isVisible)

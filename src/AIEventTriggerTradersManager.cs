@@ -63,17 +63,17 @@ public static class AIEventTriggerTradersManager
 	/// </summary>
 	public static float GetProbability(int diplomacyPoints0, int diplomacyPoints1)
 	{
-		int num = Mathf.Abs(diplomacyPoints0 - diplomacyPoints1);
-		if (num > MAX_DIPLOMACYPOINT_DIFF)
+		int pointDiff = Mathf.Abs(diplomacyPoints0 - diplomacyPoints1);
+		if (pointDiff > MAX_DIPLOMACYPOINT_DIFF)
 		{
-			num = MAX_DIPLOMACYPOINT_DIFF;
+			pointDiff = MAX_DIPLOMACYPOINT_DIFF;
 		}
-		float num2 = (float)num / (float)MAX_DIPLOMACYPOINT_DIFF * MAX_PERCENT_WHEN_REACH_LIMIT;
+		float offset = (float)pointDiff / (float)MAX_DIPLOMACYPOINT_DIFF * MAX_PERCENT_WHEN_REACH_LIMIT;
 		if (diplomacyPoints0 > diplomacyPoints1)
 		{
-			return 0.5f + num2;
+			return 0.5f + offset;
 		}
-		return 0.5f - num2;
+		return 0.5f - offset;
 	}
 
 	/// <summary>

@@ -172,10 +172,10 @@ public class UIBCMFuelRodInfoPanelScript : MonoBehaviour
 			return;
 		}
 		// Count and percent are truncated, e.g. limit 0.355 of 200 gives "71" and "35%".
-		int num = (int)(bcm.RefuelLimit * bcm.ItemDefault.PSIResourceSecond.Value);
-		float num2 = bcm.RefuelLimit * 100f;
-		textCurrentChangeLimitCount.text = num.ToString();
-		textCurrentChangeLimitCountPercent.text = (int)num2 + "%";
+		int limitCount = (int)(bcm.RefuelLimit * bcm.ItemDefault.PSIResourceSecond.Value);
+		float limitPercent = bcm.RefuelLimit * 100f;
+		textCurrentChangeLimitCount.text = limitCount.ToString();
+		textCurrentChangeLimitCountPercent.text = (int)limitPercent + "%";
 		textCurrentChangeLimitTime.text = NTTimeManager.ConvertToCoolMappedValue(bcm.GetTimeRefuel());
 	}
 

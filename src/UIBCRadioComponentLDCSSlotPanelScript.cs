@@ -82,12 +82,12 @@ public class UIBCRadioComponentLDCSSlotPanelScript : MonoBehaviour
     /// </summary>
     private float CalculateSpaceShipDistanceLaunched()
     {
-        float num = (NTTimeManager.NTTimeGame - AIEndEventSpaceShipInfo.TimeStampLaunched) / 1000f;
-        if (num < boostTime)
+        float secondsSinceLaunch = (NTTimeManager.NTTimeGame - AIEndEventSpaceShipInfo.TimeStampLaunched) / 1000f;
+        if (secondsSinceLaunch < boostTime)
         {
-            float num2 = num / boostTime;
-            return startDistance + boostTime * num2 * startBoost + boostTime * num2 * (maxBoost - startBoost) * num2 / 2f;
+            float boostFraction = secondsSinceLaunch / boostTime;
+            return startDistance + boostTime * boostFraction * startBoost + boostTime * boostFraction * (maxBoost - startBoost) * boostFraction / 2f;
         }
-        return startDistance + boostTime * startBoost + boostTime * (maxBoost - startBoost) / 2f + (num - boostTime) * maxBoost;
+        return startDistance + boostTime * startBoost + boostTime * (maxBoost - startBoost) / 2f + (secondsSinceLaunch - boostTime) * maxBoost;
     }
 }

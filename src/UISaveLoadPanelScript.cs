@@ -195,7 +195,7 @@ public class UISaveLoadPanelScript : MonoBehaviour
 
         // Slots are filled in order: one header slot for each world, then its save files. The
         // count must match the pool size computed above or the indexing runs past the end.
-        foreach(SaveDictInfo item in SaveAndLoadManager.SaveDictInfos)
+        foreach(SaveDictInfo saveDictInfo in SaveAndLoadManager.SaveDictInfos)
         {
             // Clients never see local saves. When the host is saving, only the current world's
             // group is shown, so a save cannot be filed under another world.
@@ -203,20 +203,20 @@ public class UISaveLoadPanelScript : MonoBehaviour
             if(isShowLocal && isSaveGameMode)
             {
                 // is world save possible in terms of world
-                isShowLocal = TerrainMapManager.WorldName == item.WorldName;
+                isShowLocal = TerrainMapManager.WorldName == saveDictInfo.WorldName;
             }
 
             uiSaveLoadSlotPanels[count].SetActive(isShowLocal);
-            uiSaveLoadSlotPanels[count].ReInitHeader(item);
+            uiSaveLoadSlotPanels[count].ReInitHeader(saveDictInfo);
             uiSaveLoadSlotPanels[count].SetDictSaveMode(isSaveGameMode);
 
             count++;
-            foreach (SaveFileInfo item2 in item.SaveFileInfos)
+            foreach (SaveFileInfo saveFileInfo in saveDictInfo.SaveFileInfos)
             {
                 // A file row shows only while its world group is expanded and the group itself is
                 // visible.
-                uiSaveLoadSlotPanels[count].SetActive(item.IsDictionaryOpen && isShowLocal);
-                uiSaveLoadSlotPanels[count].ReInit(item2);
+                uiSaveLoadSlotPanels[count].SetActive(saveDictInfo.IsDictionaryOpen && isShowLocal);
+                uiSaveLoadSlotPanels[count].ReInit(saveFileInfo);
                 count++;
             }
 

@@ -164,10 +164,10 @@ public class UITopNpcSectionMainPanelScript : MonoBehaviour
 	/// </summary>
 	public void RecheckSwitchButtons()
 	{
-		int num = UITopNpcSectionGeneralPanelScript.transform.GetSiblingIndex() - MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.uiTopIndexMod;
-		int num2 = UITopNpcSectionGeneralPanelScript.transform.parent.childCount - MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.uiTopIndexMod;
-		UITopNpcSectionToolsPanelScript.UIButtonSwitchUp.SetOnOff(num > 0);
-		UITopNpcSectionToolsPanelScript.UIButtonSwitchDown.SetOnOff(num < num2 - 1);
+		int row = UITopNpcSectionGeneralPanelScript.transform.GetSiblingIndex() - MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.uiTopIndexMod;
+		int rowCount = UITopNpcSectionGeneralPanelScript.transform.parent.childCount - MainManager.UIManager.UITopMainPanelScript.UITopWorkPanelScript.uiTopIndexMod;
+		UITopNpcSectionToolsPanelScript.UIButtonSwitchUp.SetOnOff(row > 0);
+		UITopNpcSectionToolsPanelScript.UIButtonSwitchDown.SetOnOff(row < rowCount - 1);
 	}
 
 	public void RecheckFace()

@@ -570,8 +570,8 @@ public class BuildComponentTurret : BuildComponentConsumer
 
     private bool CheckIfInShootAngles(StatusController statusController)
     {
-        Vector2 vector2 = GetShootAnglesToTarget(statusController);
-        if (vector2.x < MaxXAngles.x || vector2.x > MaxXAngles.y)
+        Vector2 shootAngles = GetShootAnglesToTarget(statusController);
+        if (shootAngles.x < MaxXAngles.x || shootAngles.x > MaxXAngles.y)
         {
             return false;
         }

@@ -1381,8 +1381,8 @@ public class BuildPowerManager : MonoBehaviour
         buildPowerSystem.LinkedConnectorBuildPowerSystems.Clear();
 
         //Change first
-        List<BuildPowerSystem> list = buildPowerSystemSearchIDLink.LinkedBuildPowerSystems[0];
-        foreach (BuildPowerSystem link in list)
+        List<BuildPowerSystem> firstFragmentLinks = buildPowerSystemSearchIDLink.LinkedBuildPowerSystems[0];
+        foreach (BuildPowerSystem link in firstFragmentLinks)
         {
             LinkBuildPowerSystems(buildPowerSystem, link);
         }
@@ -1404,8 +1404,8 @@ public class BuildPowerManager : MonoBehaviour
 
             BuildPowerSystem b = CreateBuildPowerSystem();
             b.SetCheckUpdate(true);
-            List<BuildPowerSystem> list2 = buildPowerSystemSearchIDLink.LinkedBuildPowerSystems[i];
-            foreach (BuildPowerSystem link in list2)
+            List<BuildPowerSystem> fragmentLinks = buildPowerSystemSearchIDLink.LinkedBuildPowerSystems[i];
+            foreach (BuildPowerSystem link in fragmentLinks)
             {
                 LinkBuildPowerSystems(b, link);
             }

@@ -60,24 +60,24 @@ public class DebugManagerVisualisation : MonoBehaviour
 
                 // A radius of 5 around the hit block; the sampled volume grows with the cube of
                 // this value.
-                List<Vector3Int> block2 = TF.GetTerrainBlockIndicesInCubicVolume(terrainBlock.TerrainBlockIndex, 5);
+                List<Vector3Int> blockIndices = TF.GetTerrainBlockIndicesInCubicVolume(terrainBlock.TerrainBlockIndex, 5);
 
-                foreach (Vector3Int item in block2)
+                foreach (Vector3Int blockIndex in blockIndices)
                 {
-                    TerrainBlock terrainBlock22 = TF.GetTerrainBlockAtIndex(item);
+                    TerrainBlock nearbyBlock = TF.GetTerrainBlockAtIndex(blockIndex);
 
-                    if (terrainBlock22 != null && terrainBlock22.TerrainNavLevel != null)
+                    if (nearbyBlock != null && nearbyBlock.TerrainNavLevel != null)
                     {
                         // Blocks whose nav level has IsTPNL set get full weight 1, all others get
                         // 0.1, so those levels stand out in the mesh.
-                        TerrainBlocksWeights.Add(terrainBlock22.TerrainNavLevel.IsTPNL == true ? 1f : 0.1f);
-                        TerrainBlocksVisualisation.Add(terrainBlock22);
+                        TerrainBlocksWeights.Add(nearbyBlock.TerrainNavLevel.IsTPNL == true ? 1f : 0.1f);
+                        TerrainBlocksVisualisation.Add(nearbyBlock);
 
-                        if (terrainBlock22.TerrainNavLevel.IsTPNL == true)
+                        if (nearbyBlock.TerrainNavLevel.IsTPNL == true)
                         {
-                            Log.Writeln("TPNL FOUND: " + terrainBlock22.TerrainBlockIndex);
+                            Log.Writeln("TPNL FOUND: " + nearbyBlock.TerrainBlockIndex);
 
-                            TerrainNavLevel down = terrainBlock22.TerrainNavLevel;
+                            TerrainNavLevel down = nearbyBlock.TerrainNavLevel;
 
                             // The walk up the parent chain is capped at 100 steps so a cyclic
                             // parent link cannot hang the frame.
@@ -104,9 +104,9 @@ public class DebugManagerVisualisation : MonoBehaviour
         {
             // All pooled construction labels are hidden first, and then only the ones used this
             // frame are shown again.
-            foreach (DebugConstructionViszualizer item in DebugConstructionViszualizers)
+            foreach (DebugConstructionViszualizer label in DebugConstructionViszualizers)
             {
-                item.gameObject.SetActive(false);
+                label.gameObject.SetActive(false);
             }
 
             if (IsVisualizeStructureWeight)
@@ -120,15 +120,15 @@ public class DebugManagerVisualisation : MonoBehaviour
                     if (terrainBlock == null) { return; }
 
                     // The construction overlay samples a wider radius of 10.
-                    List<Vector3Int> block2 = TF.GetTerrainBlockIndicesInCubicVolume(terrainBlock.TerrainBlockIndex, 10);
+                    List<Vector3Int> blockIndices = TF.GetTerrainBlockIndicesInCubicVolume(terrainBlock.TerrainBlockIndex, 10);
 
                     int c = 0;
-                    foreach (Vector3Int item in block2)
+                    foreach (Vector3Int blockIndex in blockIndices)
                     {
-                        TerrainBlock terrainBlock22 = TF.GetTerrainBlockAtIndex(item);
-                        if (terrainBlock22 == null) { continue; }
+                        TerrainBlock nearbyBlock = TF.GetTerrainBlockAtIndex(blockIndex);
+                        if (nearbyBlock == null) { continue; }
 
-                        ConstructionZoneTile constructionZoneTile = MainManager.BuildingManager.BuildConstructionManager.GetConstructionZoneTileOfDict(terrainBlock22);
+                        ConstructionZoneTile constructionZoneTile = MainManager.BuildingManager.BuildConstructionManager.GetConstructionZoneTileOfDict(nearbyBlock);
 
                         // Tiles with no floor, pre-floor or wall are skipped, so labels appear
                         // only where something is built or planned.
@@ -147,7 +147,7 @@ public class DebugManagerVisualisation : MonoBehaviour
                         }
 
                         DebugConstructionViszualizers[c].gameObject.SetActive(true);
-                        DebugConstructionViszualizers[c].transform.position = TF.GetTerrainBlockGlobalTopMiddlePosition(terrainBlock22);
+                        DebugConstructionViszualizers[c].transform.position = TF.GetTerrainBlockGlobalTopMiddlePosition(nearbyBlock);
                         // The text reads "base/basePre | bc/bcPre", for example "2/3 | 1/1".
                         DebugConstructionViszualizers[c].TextValue.text = constructionZoneTile.ConstructionBASEDepth + "/" + constructionZoneTile.ConstructionBASEDepthPre + " | " + constructionZoneTile.ConstructionBCDepth + "/" + constructionZoneTile.ConstructionBCDepthPre;
 
@@ -166,7 +166,7 @@ public class DebugManagerVisualisation : MonoBehaviour
                             }
 
                             DebugConstructionViszualizers[c].gameObject.SetActive(true);
-                            DebugConstructionViszualizers[c].transform.position = TF.GetTerrainBlockGlobalTopMiddlePosition(terrainBlock22) + new Vector3(0f, 1.5f, 0f);
+                            DebugConstructionViszualizers[c].transform.position = TF.GetTerrainBlockGlobalTopMiddlePosition(nearbyBlock) + new Vector3(0f, 1.5f, 0f);
                             DebugConstructionViszualizers[c].TextValue.text =  constructionZoneTile.ConstructionBCWallDepth + "/" + constructionZoneTile.ConstructionBCWallDepthPre ;
 
                             c++;
@@ -183,24 +183,24 @@ public class DebugManagerVisualisation : MonoBehaviour
                     TerrainBlock terrainBlock = TF.GetTerrainBlockByGlobalPosition(hit.point + hit.normal * -0.1f);
                     if (terrainBlock == null) { return; }
 
-                    List<Vector3Int> block2 = TF.GetTerrainBlockIndicesInCubicVolume(terrainBlock.TerrainBlockIndex, 5);
+                    List<Vector3Int> blockIndices = TF.GetTerrainBlockIndicesInCubicVolume(terrainBlock.TerrainBlockIndex, 5);
 
                     HashSet<TerrainNavLevel> terrainNavLevels = new HashSet<TerrainNavLevel>();
 
-                    foreach (DebugTerrainNavigationPathVizualizer item in DebugTerrainNavigationPathVizualizers)
+                    foreach (DebugTerrainNavigationPathVizualizer pathViz in DebugTerrainNavigationPathVizualizers)
                     {
-                        item.gameObject.SetActive(false);
+                        pathViz.gameObject.SetActive(false);
                     }
 
                     int c = 0;
-                    foreach (Vector3Int item in block2)
+                    foreach (Vector3Int blockIndex in blockIndices)
                     {
-                        TerrainBlock terrainBlock22 = TF.GetTerrainBlockAtIndex(item);
-                        if (terrainBlock22 == null) { continue; }
+                        TerrainBlock nearbyBlock = TF.GetTerrainBlockAtIndex(blockIndex);
+                        if (nearbyBlock == null) { continue; }
 
                         // PathLevel is clamped to 0..5 for the lookup; a value of 6 then climbs
                         // one more parent level below.
-                        TerrainNavLevel ttl = TerrainNavigationManager.GetRequiredTerrainNavLeveFromLevel(Mathf.Clamp(PathLevel, 0, 5), terrainBlock22.TerrainNavLevel);
+                        TerrainNavLevel ttl = TerrainNavigationManager.GetRequiredTerrainNavLeveFromLevel(Mathf.Clamp(PathLevel, 0, 5), nearbyBlock.TerrainNavLevel);
 
                         if (ttl == null) { continue; }
                         if (PathLevel == 6) { ttl = ttl.TerrainNavLevelParent; }
@@ -223,9 +223,9 @@ public class DebugManagerVisualisation : MonoBehaviour
                         // The label shows the level ID, then the linked level IDs in brackets,
                         // then the number of links, for example "7\n(3/9/)\n2".
                         string test = ttl.ID.ToString() + "\n(";
-                        foreach (TerrainNavLevel item2 in ttl.TerrainNavLevelLinks)
+                        foreach (TerrainNavLevel linkedLevel in ttl.TerrainNavLevelLinks)
                         {
-                            test += item2.ID +  "/";
+                            test += linkedLevel.ID +  "/";
                         }
 
                         test += ")\n" + ttl.TerrainNavLevelLinks.Count;

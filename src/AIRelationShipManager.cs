@@ -572,11 +572,11 @@ public static partial class AIRelationShipManager {
         {
             NpcRelationShipInfo value = npcRelationShipInfo.Value;
             srsToRemove.Clear();
-            foreach (SRBase item in value.SRs)
+            foreach (SRBase sr in value.SRs)
             {
-                if (item is SRExpire)
+                if (sr is SRExpire)
                 {
-                    SRExpire sRExpire = (SRExpire)item;
+                    SRExpire sRExpire = (SRExpire)sr;
                     // The expiry uses the NPC's own status timestamp, not the global game time.
                     if (timeStamp >= sRExpire.TimeStampEnd)
                     {
@@ -585,9 +585,9 @@ public static partial class AIRelationShipManager {
                 }
             }
 
-            foreach (SRBase item2 in srsToRemove)
+            foreach (SRBase expiredSR in srsToRemove)
             {
-                value.SRs.Remove(item2);
+                value.SRs.Remove(expiredSR);
             }
 
             if (srsToRemove.Count != 0)

@@ -111,9 +111,9 @@ public class BuildComponentBattlement : BuildComponent
     {
         BUILD_TRANSPARENT_MODE key = TransparentLayerManager.GetBuildTransparentMode(TerrainBlockLinked);
         int cave_transparent_layer = TransparentLayerManager.CAVE_TRANSPARENT_LAYER;
-        bool flag1 = TerrainBlockLinked.IsActive && cave_transparent_layer >= TerrainBlockLinked.TerrainChunk3Y.TerrainChunkIndex.y  && !TransparentLayerManager.IsRoofVisible(key);
+        bool linkedBlockVisible = TerrainBlockLinked.IsActive && cave_transparent_layer >= TerrainBlockLinked.TerrainChunk3Y.TerrainChunkIndex.y  && !TransparentLayerManager.IsRoofVisible(key);
 
-        if (TransparentLayerManager.IsRoofVisible(key) || flag1)
+        if (TransparentLayerManager.IsRoofVisible(key) || linkedBlockVisible)
         {
             BuildComponentTransparentConroller.ResetTransparencyDirect(true);
         }

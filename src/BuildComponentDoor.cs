@@ -66,16 +66,16 @@ public class BuildComponentDoor : BuildComponent
 
 	private void RelinkPlayersRight()
 	{
-		uint num = 0u;
+		uint remappedBits = 0u;
 		for (int i = 0; i < 16; i++)
 		{
-			uint num2 = (this.TPNL & 65535u) >> i;
-			if ((num2 & 1u) != 0u)
+			uint playerBits = (this.TPNL & 65535u) >> i;
+			if ((playerBits & 1u) != 0u)
 			{
-				num |= 1u << NTSettings.GetLoadMappedOwnerID(i);
+				remappedBits |= 1u << NTSettings.GetLoadMappedOwnerID(i);
 			}
 		}
-		this.TPNL = num | (this.TPNL & 4294901760u);
+		this.TPNL = remappedBits | (this.TPNL & 4294901760u);
 		this.TPNLWant = this.TPNL;
 	}
 

@@ -188,7 +188,7 @@ public class AIControllerAnimalDefend : AIControllerBase
 				allImmobilized = false;
 			}
 		}
-		// An empty herd never clears the first flag, so it counts as failed; otherwise the event
+		// An empty herd never clears allDestroyed, so it counts as failed; otherwise the event
 		// fails only when every creature is immobilized. For example, 3 creatures with 2
 		// immobilized is not failed, and 3 of 3 immobilized is failed.
 		this.IsDefendEventFailed = (allDestroyed || allImmobilized);

@@ -138,14 +138,14 @@ public class AIControllerAnimalDefend : AIControllerBase
 			// The recheck timer is advanced every tick, but success is only re-evaluated on the
 			// tick where it fires and resets.
 			this.AICAttackTargetsController.NTTimerRecheck.Update();
-			float num = AIF.CaluclateAIPlayerImmobilizedFactor(this.GetAIPlayerIDTarget());
+			float immobilizedFactor = AIF.CaluclateAIPlayerImmobilizedFactor(this.GetAIPlayerIDTarget());
 			if (!this.AICAttackTargetsController.NTTimerRecheck.CheckWithReset())
 			{
 				return;
 			}
 			// Success needs the target's immobilized factor to be exactly 1, so a target that is
 			// only partly immobilized keeps the event running.
-			this.IsAttackEventSuccess = (num == 1f);
+			this.IsAttackEventSuccess = (immobilizedFactor == 1f);
 		}
 	}
 

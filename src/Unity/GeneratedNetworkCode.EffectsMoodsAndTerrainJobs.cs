@@ -12,7 +12,7 @@ namespace Unity
         /// </summary>
         public static NTS_SEPoisiningInfoMassSingle _ReadNTS_SEPoisiningInfoMassSingle_None(NetworkReader reader)
         {
-            return new NTS_SEPoisiningInfoMassSingle{NTIdentityIDObject=(int) reader.ReadPackedUInt32(),Value=(float) reader.ReadSingle()};
+            return new NTS_SEPoisiningInfoMassSingle{NTIdentityIDObject=(int) reader.ReadPackedUInt32(),Value=reader.ReadSingle()};
         }
         /// <summary>
         /// The count is read as a 16-bit unsigned value, so a list holds at most 65535 entries. A
@@ -39,7 +39,7 @@ namespace Unity
         /// </summary>
         public static NTS_SEPoisiningInfosMass _ReadNTS_SEPoisiningInfosMass_None(NetworkReader reader)
         {
-            return new NTS_SEPoisiningInfosMass{TimeStamp=(long) reader.ReadPackedUInt64(),ItemID=(int) reader.ReadPackedUInt32(),DamageDealer=(int) reader.ReadPackedUInt32(),NTS_SEPoisiningInfoMassSingles=(NTS_SEPoisiningInfoMassSingle[]) _ReadArrayNTS_SEPoisiningInfoMassSingle_None(reader)};
+            return new NTS_SEPoisiningInfosMass{TimeStamp=(long) reader.ReadPackedUInt64(),ItemID=(int) reader.ReadPackedUInt32(),DamageDealer=(int) reader.ReadPackedUInt32(),NTS_SEPoisiningInfoMassSingles=_ReadArrayNTS_SEPoisiningInfoMassSingle_None(reader)};
         }
         /// <summary>
         /// There are no field tags in the stream, so this order must match
@@ -60,7 +60,7 @@ namespace Unity
         }
         public static NTS_SEFireControllerUpdate _ReadNTS_SEFireControllerUpdate_None(NetworkReader reader)
         {
-            return new NTS_SEFireControllerUpdate{TimeStamp=(long) reader.ReadPackedUInt64(),NTIdentityIDObject=(int) reader.ReadPackedUInt32(),IsActive=(bool) reader.ReadBoolean(),BurnTime=(float) reader.ReadSingle(),Seed=(int) reader.ReadPackedUInt32()};
+            return new NTS_SEFireControllerUpdate{TimeStamp=(long) reader.ReadPackedUInt64(),NTIdentityIDObject=(int) reader.ReadPackedUInt32(),IsActive=reader.ReadBoolean(),BurnTime=reader.ReadSingle(),Seed=(int) reader.ReadPackedUInt32()};
         }
         /// <summary>
         /// Two packed IDs are followed by five raw 4-byte floats. An entry whose IDs are both at
@@ -106,7 +106,7 @@ namespace Unity
         }
         public static NTS_SEBurningAddWT _ReadNTS_SEBurningAddWT_None(NetworkReader reader)
         {
-            return new NTS_SEBurningAddWT{SEID=(int) reader.ReadPackedUInt32(),NTIdentityIDCreature=(int) reader.ReadPackedUInt32(),CurrentDamage=(float) reader.ReadSingle(),ShockTime=(float) reader.ReadSingle(),ImmobilizedTime=(float) reader.ReadSingle(),IngniteValue=(float) reader.ReadSingle(),BurnTime=(float) reader.ReadSingle()};
+            return new NTS_SEBurningAddWT{SEID=(int) reader.ReadPackedUInt32(),NTIdentityIDCreature=(int) reader.ReadPackedUInt32(),CurrentDamage=reader.ReadSingle(),ShockTime=reader.ReadSingle(),ImmobilizedTime=reader.ReadSingle(),IngniteValue=reader.ReadSingle(),BurnTime=reader.ReadSingle()};
         }
         public static NTS_SEBurningAddWT[] _ReadArrayNTS_SEBurningAddWT_None(NetworkReader reader)
         {
@@ -127,7 +127,7 @@ namespace Unity
         }
         public static NTS_SEBurningsAdd _ReadNTS_SEBurningsAdd_None(NetworkReader reader)
         {
-            return new NTS_SEBurningsAdd{TimeStamp=(long) reader.ReadPackedUInt64(),NTS_SEBurningAdd=(NTS_SEBurningAddWT[]) _ReadArrayNTS_SEBurningAddWT_None(reader)};
+            return new NTS_SEBurningsAdd{TimeStamp=(long) reader.ReadPackedUInt64(),NTS_SEBurningAdd=_ReadArrayNTS_SEBurningAddWT_None(reader)};
         }
         /// <summary>
         /// This message starts with TimeStampStateStart, while the change-state message puts the
@@ -148,7 +148,7 @@ namespace Unity
         }
         public static NTS_SEVirusAdd _ReadNTS_SEVirusAdd_None(NetworkReader reader)
         {
-            return new NTS_SEVirusAdd{TimeStampStateStart=(long) reader.ReadPackedUInt64(),NTIdentityIDObject=(int) reader.ReadPackedUInt32(),SEID=(int) reader.ReadPackedUInt32(),ItemID=(int) reader.ReadPackedUInt32(),State=(byte) reader.ReadPackedUInt32(),Damage=(float) reader.ReadSingle(),TimeStampStateNext=(long) reader.ReadPackedUInt64()};
+            return new NTS_SEVirusAdd{TimeStampStateStart=(long) reader.ReadPackedUInt64(),NTIdentityIDObject=(int) reader.ReadPackedUInt32(),SEID=(int) reader.ReadPackedUInt32(),ItemID=(int) reader.ReadPackedUInt32(),State=(byte) reader.ReadPackedUInt32(),Damage=reader.ReadSingle(),TimeStampStateNext=(long) reader.ReadPackedUInt64()};
         }
         /// <summary>
         /// The field order differs from NTS_SEVirusAdd, so _ReadNTS_SEVirusChangeState_None must
@@ -166,7 +166,7 @@ namespace Unity
         }
         public static NTS_SEVirusChangeState _ReadNTS_SEVirusChangeState_None(NetworkReader reader)
         {
-            return new NTS_SEVirusChangeState{NTIdentityIDObject=(int) reader.ReadPackedUInt32(),SEID=(int) reader.ReadPackedUInt32(),TimeStampStateStart=(long) reader.ReadPackedUInt64(),TimeStampStateNext=(long) reader.ReadPackedUInt64(),State=(byte) reader.ReadPackedUInt32(),Damage=(float) reader.ReadSingle(),DamageOld=(float) reader.ReadSingle()};
+            return new NTS_SEVirusChangeState{NTIdentityIDObject=(int) reader.ReadPackedUInt32(),SEID=(int) reader.ReadPackedUInt32(),TimeStampStateStart=(long) reader.ReadPackedUInt64(),TimeStampStateNext=(long) reader.ReadPackedUInt64(),State=(byte) reader.ReadPackedUInt32(),Damage=reader.ReadSingle(),DamageOld=reader.ReadSingle()};
         }
         public static void _WriteNTS_SEVirusSetRecover_None(NetworkWriter writer, NTS_SEVirusSetRecover value)
         {
@@ -202,7 +202,7 @@ namespace Unity
         }
         public static NTS_SEMedicate _ReadNTS_SEMedicate_None(NetworkReader reader)
         {
-            return new NTS_SEMedicate{TimeStamp=(long) reader.ReadPackedUInt64(),NTIdentityIDObject=(int) reader.ReadPackedUInt32(),MedicateValue=(float) reader.ReadSingle(),MedicatePoisoningValue=(float) reader.ReadSingle(),SEID=(int) reader.ReadPackedUInt32(),NTS_NpcSkillSyncInfo=(NTS_NpcSkillSyncInfo) _ReadNTS_NpcSkillSyncInfo_None(reader)};
+            return new NTS_SEMedicate{TimeStamp=(long) reader.ReadPackedUInt64(),NTIdentityIDObject=(int) reader.ReadPackedUInt32(),MedicateValue=reader.ReadSingle(),MedicatePoisoningValue=reader.ReadSingle(),SEID=(int) reader.ReadPackedUInt32(),NTS_NpcSkillSyncInfo=_ReadNTS_NpcSkillSyncInfo_None(reader)};
         }
         /// <summary>
         /// Each ID is written as a packed uint after a 16-bit count. Small non-negative IDs take
@@ -220,7 +220,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -236,7 +236,7 @@ namespace Unity
         {
             // _ReadArrayInt32_None has to decode the layout WriteInt32ArrayRestAnimalGroupIDs
             // emits: a ushort count followed by one packed uint per ID.
-            return new NTS_SERestControllerAnimalGroupsUpdate{TimeStamp=(long) reader.ReadPackedUInt64(),Type=(byte) reader.ReadPackedUInt32(),NTIdentityIDs=(int[]) _ReadArrayInt32_None(reader)};
+            return new NTS_SERestControllerAnimalGroupsUpdate{TimeStamp=(long) reader.ReadPackedUInt64(),Type=(byte) reader.ReadPackedUInt32(),NTIdentityIDs=_ReadArrayInt32_None(reader)};
         }
         public static void _WriteNTS_SERestControllerUpdate_None(NetworkWriter writer, NTS_SERestControllerUpdate value)
         {
@@ -251,7 +251,7 @@ namespace Unity
         {
             // Type and Type2 come back through (byte) casts from packed values. IsBurned is a
             // single boolean read before the raw float HealingFactor.
-            return new NTS_SERestControllerUpdate{TimeStamp=(long) reader.ReadPackedUInt64(),NTIdentityIDObject=(int) reader.ReadPackedUInt32(),Type=(byte) reader.ReadPackedUInt32(),Type2=(byte) reader.ReadPackedUInt32(),IsBurned=(bool) reader.ReadBoolean(),HealingFactor=(float) reader.ReadSingle()};
+            return new NTS_SERestControllerUpdate{TimeStamp=(long) reader.ReadPackedUInt64(),NTIdentityIDObject=(int) reader.ReadPackedUInt32(),Type=(byte) reader.ReadPackedUInt32(),Type2=(byte) reader.ReadPackedUInt32(),IsBurned=reader.ReadBoolean(),HealingFactor=reader.ReadSingle()};
         }
         public static void _WriteNTS_SERemove_None(NetworkWriter writer, NTS_SERemove value)
         {
@@ -320,7 +320,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -357,7 +357,7 @@ namespace Unity
         }
         public static NTS_SMSyncMoods _ReadNTS_SMSyncMoods_None(NetworkReader reader)
         {
-            return new NTS_SMSyncMoods{TimeStamp=(long) reader.ReadPackedUInt64(),NTIdentityIDObjects=(int[]) _ReadArrayInt32_None(reader),MoodValues=(float[]) _ReadArraySingle_None(reader)};
+            return new NTS_SMSyncMoods{TimeStamp=(long) reader.ReadPackedUInt64(),NTIdentityIDObjects=_ReadArrayInt32_None(reader),MoodValues=_ReadArraySingle_None(reader)};
         }
         public static void WriteInt32ArraySyncMoralesObjects(NetworkWriter writer, int[] value)
         {
@@ -371,7 +371,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -403,7 +403,7 @@ namespace Unity
         }
         public static NTS_SMSyncMorales _ReadNTS_SMSyncMorales_None(NetworkReader reader)
         {
-            return new NTS_SMSyncMorales{TimeStamp=(long) reader.ReadPackedUInt64(),NTIdentityIDObjects=(int[]) _ReadArrayInt32_None(reader),MoraleValues=(float[]) _ReadArraySingle_None(reader)};
+            return new NTS_SMSyncMorales{TimeStamp=(long) reader.ReadPackedUInt64(),NTIdentityIDObjects=_ReadArrayInt32_None(reader),MoraleValues=_ReadArraySingle_None(reader)};
         }
         public static void _WriteNTS_SRExpire_None(NetworkWriter writer, NTS_SRExpire value)
         {
@@ -447,7 +447,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -463,7 +463,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -486,7 +486,7 @@ namespace Unity
         {
             // The reader mirrors the writer: owner, tree list, job list, then the byte buffer.
             // Both lists come back as empty arrays when their count is 0.
-            return new NTS_TerrainJobCutTreeCreate{OwnerID=(int) reader.ReadPackedUInt32(),NTIdentityIDsTrees=(int[]) _ReadArrayInt32_None(reader),NTIdentityIDsJobs=(int[]) _ReadArrayInt32_None(reader),Types=(byte[]) reader.ReadBytesAndSize()};
+            return new NTS_TerrainJobCutTreeCreate{OwnerID=(int) reader.ReadPackedUInt32(),NTIdentityIDsTrees=_ReadArrayInt32_None(reader),NTIdentityIDsJobs=_ReadArrayInt32_None(reader),Types=reader.ReadBytesAndSize()};
         }
         public static void WriteInt32ArrayCutPlantPlants(NetworkWriter writer, int[] value)
         {
@@ -500,7 +500,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -516,7 +516,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -531,7 +531,7 @@ namespace Unity
         }
         public static NTS_TerrainJobCutPlantCreate _ReadNTS_TerrainJobCutPlantCreate_None(NetworkReader reader)
         {
-            return new NTS_TerrainJobCutPlantCreate{OwnerID=(int) reader.ReadPackedUInt32(),NTIdentityIDsPlants=(int[]) _ReadArrayInt32_None(reader),NTIdentityIDsJobs=(int[]) _ReadArrayInt32_None(reader),Types=(byte[]) reader.ReadBytesAndSize()};
+            return new NTS_TerrainJobCutPlantCreate{OwnerID=(int) reader.ReadPackedUInt32(),NTIdentityIDsPlants=_ReadArrayInt32_None(reader),NTIdentityIDsJobs=_ReadArrayInt32_None(reader),Types=reader.ReadBytesAndSize()};
         }
         public static void WriteInt32ArrayHuntAnimalAnimals(NetworkWriter writer, int[] value)
         {
@@ -545,7 +545,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -561,7 +561,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -576,7 +576,7 @@ namespace Unity
         }
         public static NTS_TerrainJobHuntAnimalCreate _ReadNTS_TerrainJobHuntAnimalCreate_None(NetworkReader reader)
         {
-            return new NTS_TerrainJobHuntAnimalCreate{OwnerID=(int) reader.ReadPackedUInt32(),NTIdentityIDsAnimals=(int[]) _ReadArrayInt32_None(reader),NTIdentityIDsJobs=(int[]) _ReadArrayInt32_None(reader),Types=(byte[]) reader.ReadBytesAndSize()};
+            return new NTS_TerrainJobHuntAnimalCreate{OwnerID=(int) reader.ReadPackedUInt32(),NTIdentityIDsAnimals=_ReadArrayInt32_None(reader),NTIdentityIDsJobs=_ReadArrayInt32_None(reader),Types=reader.ReadBytesAndSize()};
         }
         public static void WriteInt32ArrayDestroyBuildComponents(NetworkWriter writer, int[] value)
         {
@@ -590,7 +590,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -606,7 +606,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -631,7 +631,7 @@ namespace Unity
         {
             // The (byte) cast narrows the packed Type value, while the other header fields return
             // to int. The lists and Types follow in the writer's order.
-            return new NTS_TerrainJobDestroyBuildComponentCreate{OwnerID=(int) reader.ReadPackedUInt32(),Type=(byte) reader.ReadPackedUInt32(),MaterialID0=(int) reader.ReadPackedUInt32(),ColorID0=(int) reader.ReadPackedUInt32(),MaterialID1=(int) reader.ReadPackedUInt32(),ColorID1=(int) reader.ReadPackedUInt32(),Priority=(int) reader.ReadPackedUInt32(),NTIdentityIDsBuildComponents=(int[]) _ReadArrayInt32_None(reader),NTIdentityIDsJobs=(int[]) _ReadArrayInt32_None(reader),Types=(byte[]) reader.ReadBytesAndSize()};
+            return new NTS_TerrainJobDestroyBuildComponentCreate{OwnerID=(int) reader.ReadPackedUInt32(),Type=(byte) reader.ReadPackedUInt32(),MaterialID0=(int) reader.ReadPackedUInt32(),ColorID0=(int) reader.ReadPackedUInt32(),MaterialID1=(int) reader.ReadPackedUInt32(),ColorID1=(int) reader.ReadPackedUInt32(),Priority=(int) reader.ReadPackedUInt32(),NTIdentityIDsBuildComponents=_ReadArrayInt32_None(reader),NTIdentityIDsJobs=_ReadArrayInt32_None(reader),Types=reader.ReadBytesAndSize()};
         }
         public static void WriteInt32ArrayMineBlocksBlocks(NetworkWriter writer, int[] value)
         {
@@ -645,7 +645,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -661,7 +661,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -676,7 +676,7 @@ namespace Unity
         }
         public static NTS_TerrainJobMineBlocksCreate _ReadNTS_TerrainJobMineBlocksCreate_None(NetworkReader reader)
         {
-            return new NTS_TerrainJobMineBlocksCreate{OwnerID=(int) reader.ReadPackedUInt32(),NTIdentityIDsBlocks=(int[]) _ReadArrayInt32_None(reader),NTIdentityIDsJobs=(int[]) _ReadArrayInt32_None(reader),Types=(byte[]) reader.ReadBytesAndSize()};
+            return new NTS_TerrainJobMineBlocksCreate{OwnerID=(int) reader.ReadPackedUInt32(),NTIdentityIDsBlocks=_ReadArrayInt32_None(reader),NTIdentityIDsJobs=_ReadArrayInt32_None(reader),Types=reader.ReadBytesAndSize()};
         }
         public static void WriteInt32ArrayCutTreeRemoveIDs(NetworkWriter writer, int[] value)
         {
@@ -690,7 +690,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }
@@ -708,7 +708,7 @@ namespace Unity
         {
             // The fields are read as owner, one counted ID list, then the length-prefixed Types
             // buffer.
-            return new NTS_TerrainJobCutTreeRemove{OwnerID=(int) reader.ReadPackedUInt32(),NTIdentityIDs=(int[]) _ReadArrayInt32_None(reader),Types=(byte[]) reader.ReadBytesAndSize()};
+            return new NTS_TerrainJobCutTreeRemove{OwnerID=(int) reader.ReadPackedUInt32(),NTIdentityIDs=_ReadArrayInt32_None(reader),Types=reader.ReadBytesAndSize()};
         }
         public static void WriteInt32ArrayCutPlantRemoveIDs(NetworkWriter writer, int[] value)
         {
@@ -722,7 +722,7 @@ namespace Unity
                 writer.Write(num);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
-                    writer.WritePackedUInt32((uint) (int) value[(int) i]);
+                    writer.WritePackedUInt32((uint) value[(int) i]);
                 }
             }
         }

@@ -202,7 +202,7 @@ namespace Unity
 			writer.WritePackedUInt32((uint)value.NTIdentidyItemContainer);
 			// The bool is written as a single byte, not a packed integer. The reader uses
 			// ReadBoolean to match.
-			writer.Write((bool)value.IsValid);
+			writer.Write(value.IsValid);
 			writer.WritePackedUInt32((uint)value.TypeInvalid);
 		}
 
@@ -212,7 +212,7 @@ namespace Unity
 			{
 				OwnerID = (int)reader.ReadPackedUInt32(),
 				NTIdentidyItemContainer = (int)reader.ReadPackedUInt32(),
-				IsValid = (bool)reader.ReadBoolean(),
+				IsValid = reader.ReadBoolean(),
 				TypeInvalid = (byte)reader.ReadPackedUInt32()
 			};
 		}
@@ -472,7 +472,7 @@ namespace Unity
 			// MapSize is a fixed four-byte Int32, not packed, and the reader uses ReadInt32. Both
 			// sides must change together.
 			writer.Write((Int32)value.MapSize);
-			writer.Write((Boolean)value.IsHillBorder);
+			writer.Write(value.IsHillBorder);
 
 			writer.WritePackedUInt32((UInt32)value.SeedHills);
 			writer.WritePackedUInt32((UInt32)value.SeedCliffs);
@@ -490,11 +490,11 @@ namespace Unity
 			writer.WritePackedUInt32((UInt32)value.HillThicknessIterations);
 			// Singles are written as raw four-byte floats between packed integers. The reader uses
 			// ReadSingle at the same positions.
-			writer.Write((Single)value.HillThicknessFactor);
+			writer.Write(value.HillThicknessFactor);
 			writer.WritePackedUInt32((UInt32)value.HillHeight);
-			writer.Write((Single)value.HillHeightFactor);
+			writer.Write(value.HillHeightFactor);
 			writer.WritePackedUInt32((UInt32)value.HillFragmentIterations);
-			writer.Write((Single)value.HillFragmentFactor);
+			writer.Write(value.HillFragmentFactor);
 			writer.WritePackedUInt32((UInt32)value.HillEdgeSmoothIterations);
 			writer.WritePackedUInt32((UInt32)value.HillSmoothIterations);
 
@@ -528,7 +528,7 @@ namespace Unity
 				Name = reader.ReadString(),
 				Seed = (Int32)reader.ReadPackedUInt32(),
 				MapSize = (TerrainMapManager.MAPSIZE)reader.ReadInt32(),
-				IsHillBorder = (Boolean)reader.ReadBoolean(),
+				IsHillBorder = reader.ReadBoolean(),
 
 				SeedHills = (Int32)reader.ReadPackedUInt32(),
 				SeedCliffs = (Int32)reader.ReadPackedUInt32(),
@@ -543,11 +543,11 @@ namespace Unity
 				HillDensity = (Int32)reader.ReadPackedUInt32(),
 				HillRange = (Int32)reader.ReadPackedUInt32(),
 				HillThicknessIterations = (Int32)reader.ReadPackedUInt32(),
-				HillThicknessFactor = (Single)reader.ReadSingle(),
+				HillThicknessFactor = reader.ReadSingle(),
 				HillHeight = (Int32)reader.ReadPackedUInt32(),
-				HillHeightFactor = (Single)reader.ReadSingle(),
+				HillHeightFactor = reader.ReadSingle(),
 				HillFragmentIterations = (Int32)reader.ReadPackedUInt32(),
-				HillFragmentFactor = (Single)reader.ReadSingle(),
+				HillFragmentFactor = reader.ReadSingle(),
 				HillEdgeSmoothIterations = (Int32)reader.ReadPackedUInt32(),
 				HillSmoothIterations = (Int32)reader.ReadPackedUInt32(),
 
@@ -597,33 +597,33 @@ namespace Unity
 			writer.WritePackedUInt32((UInt32)value.ItemIDH);
 			// Each Color32 is written as its four byte components, so one slot's colours take 12
 			// bytes.
-			writer.Write((Color32)value.ColorHR);
-			writer.Write((Color32)value.ColorHG);
-			writer.Write((Color32)value.ColorHB);
+			writer.Write(value.ColorHR);
+			writer.Write(value.ColorHG);
+			writer.Write(value.ColorHB);
 
 			writer.WritePackedUInt32((UInt32)value.ItemIDS);
-			writer.Write((Color32)value.ColorSR);
-			writer.Write((Color32)value.ColorSG);
-			writer.Write((Color32)value.ColorSB);
+			writer.Write(value.ColorSR);
+			writer.Write(value.ColorSG);
+			writer.Write(value.ColorSB);
 
 			writer.WritePackedUInt32((UInt32)value.ItemIDT);
-			writer.Write((Color32)value.ColorTR);
-			writer.Write((Color32)value.ColorTG);
-			writer.Write((Color32)value.ColorTB);
+			writer.Write(value.ColorTR);
+			writer.Write(value.ColorTG);
+			writer.Write(value.ColorTB);
 
 			writer.WritePackedUInt32((UInt32)value.ItemID0);
-			writer.Write((Color32)value.Color0R);
-			writer.Write((Color32)value.Color0G);
-			writer.Write((Color32)value.Color0B);
+			writer.Write(value.Color0R);
+			writer.Write(value.Color0G);
+			writer.Write(value.Color0B);
 
 			writer.WritePackedUInt32((UInt32)value.ItemID1);
-			writer.Write((Color32)value.Color1R);
-			writer.Write((Color32)value.Color1G);
-			writer.Write((Color32)value.Color1B);
+			writer.Write(value.Color1R);
+			writer.Write(value.Color1G);
+			writer.Write(value.Color1B);
 
 			// The trailing bool is read last by the reader. Anything added after it must be added
 			// after it on both sides.
-			writer.Write((Boolean)value.IsC0Out);
+			writer.Write(value.IsC0Out);
 		}
 
 		public static void WriteInt32ArrayNpcMentalValues_None(NetworkWriter writer, Int32[] value)
@@ -687,12 +687,12 @@ namespace Unity
 			writer.Write(value.FirstName);
 			writer.Write(value.LastName);
 			// Age is a raw four-byte float.
-			writer.Write((Single)value.Age);
+			writer.Write(value.Age);
 
-			writer.Write((Color32)value.ColorSkin);
-			writer.Write((Color32)value.ColorSkinDiseased);
-			writer.Write((Color32)value.ColorSkinDead);
-			writer.Write((Color32)value.ColorHeadHair);
+			writer.Write(value.ColorSkin);
+			writer.Write(value.ColorSkinDiseased);
+			writer.Write(value.ColorSkinDead);
+			writer.Write(value.ColorHeadHair);
 
 			writer.WritePackedUInt32((UInt32)value.NpcAppearanceID);
 			writer.WritePackedUInt32((UInt32)value.NpcHairSetID);
@@ -742,9 +742,9 @@ namespace Unity
 		/// </summary>
 		public static void _WriteNTS_AnimalColorSetInfo_None(NetworkWriter writer, NTS_AnimalColorSetInfo value)
 		{
-			writer.Write((Color32)value.ColorR);
-			writer.Write((Color32)value.ColorG);
-			writer.Write((Color32)value.ColorB);
+			writer.Write(value.ColorR);
+			writer.Write(value.ColorG);
+			writer.Write(value.ColorB);
 		}
 
 		/// <summary>
@@ -755,7 +755,7 @@ namespace Unity
 		{
 			writer.WritePackedUInt32((UInt32)value.ItemID);
 			writer.Write(value.FirstName);
-			writer.Write((Single)value.Age);
+			writer.Write(value.Age);
 			writer.Write((Int32)value.Gender);
 
 			writer.WritePackedUInt32((UInt32)value.CreatureOwnerID);
@@ -842,7 +842,7 @@ namespace Unity
 				Color1G = reader.ReadColor32(),
 				Color1B = reader.ReadColor32(),
 
-				IsC0Out = (Boolean)reader.ReadBoolean()
+				IsC0Out = reader.ReadBoolean()
 			};
 		}
 
@@ -885,7 +885,7 @@ namespace Unity
 			{
 				FirstName = reader.ReadString(),
 				LastName = reader.ReadString(),
-				Age = (Single)reader.ReadSingle(),
+				Age = reader.ReadSingle(),
 
 				ColorSkin = reader.ReadColor32(),
 				ColorSkinDiseased = reader.ReadColor32(),

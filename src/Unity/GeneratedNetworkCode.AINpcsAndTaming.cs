@@ -501,7 +501,7 @@ namespace Unity
                 Seed = (int)reader.ReadPackedUInt32(),
                 IsExecuted = reader.ReadBoolean(),
                 IsImprisonedAgain = reader.ReadBoolean(),
-                Morale = (float)reader.ReadSingle(),
+                Morale = reader.ReadSingle(),
                 NTS_NpcSkillSyncInfo = _ReadNTS_NpcSkillSyncInfo_None(reader)
             };
         }
@@ -660,9 +660,9 @@ namespace Unity
                 Type = (byte)reader.ReadPackedUInt32(),
                 TimeNextTameInteraction = (long)reader.ReadPackedUInt64(),
                 Seed = (int)reader.ReadPackedUInt32(),
-                FullTrustValue = (float)reader.ReadSingle(),
-                FullActionPoints = (float)reader.ReadSingle(),
-                FirstName = (string)reader.ReadString(),
+                FullTrustValue = reader.ReadSingle(),
+                FullActionPoints = reader.ReadSingle(),
+                FirstName = reader.ReadString(),
                 NTS_NpcSkillSyncInfo = _ReadNTS_NpcSkillSyncInfo_None(reader)
             };
         }
@@ -696,9 +696,9 @@ namespace Unity
                 Type = (byte)reader.ReadPackedUInt32(),
                 AIPlayerID = (int)reader.ReadPackedUInt32(),
                 NTIdentityIDCreature = (int)reader.ReadPackedUInt32(),
-                FullTrustValue = (float)reader.ReadSingle(),
-                FullActionPoints = (float)reader.ReadSingle(),
-                Time = (float)reader.ReadSingle(),
+                FullTrustValue = reader.ReadSingle(),
+                FullActionPoints = reader.ReadSingle(),
+                Time = reader.ReadSingle(),
                 UnitsInUse = (int)reader.ReadPackedUInt32()
             };
         }
@@ -731,8 +731,8 @@ namespace Unity
                 NTIdetntiyIDBuildComponent = (int)reader.ReadPackedUInt32(),
                 NTIdentityIDCreature = (int)reader.ReadPackedUInt32(),
                 AIPlayerID = (int)reader.ReadPackedUInt32(),
-                FullTrustValue = (float)reader.ReadSingle(),
-                Time = (float)reader.ReadSingle()
+                FullTrustValue = reader.ReadSingle(),
+                Time = reader.ReadSingle()
             };
         }
 

@@ -146,10 +146,10 @@ public partial class GeneratedNetworkCode
     {
         NTS_AIEventBuildComponentElectricalDamageInfo instance = new NTS_AIEventBuildComponentElectricalDamageInfo();
         instance.NTID = (int)reader.ReadPackedUInt32();
-        instance.CurrentHealth = (float)reader.ReadSingle();
-        instance.OverpoweredTime = (float)reader.ReadSingle();
-        instance.BatteryValue = (float)reader.ReadSingle();
-        instance.FireDamage = (float)reader.ReadSingle();
+        instance.CurrentHealth = reader.ReadSingle();
+        instance.OverpoweredTime = reader.ReadSingle();
+        instance.BatteryValue = reader.ReadSingle();
+        instance.FireDamage = reader.ReadSingle();
         return instance;
     }
 
@@ -212,7 +212,7 @@ public partial class GeneratedNetworkCode
         instance.TimeStamp = (long)reader.ReadPackedUInt64();
         instance.Seed = (int)reader.ReadPackedUInt32();
         // ReadVector3 consumes the three floats written by writer.Write(Vector3).
-        instance.Position = (Vector3)reader.ReadVector3();
+        instance.Position = reader.ReadVector3();
         instance.EventID = (int)reader.ReadPackedUInt32();
         instance.Type = (byte)reader.ReadPackedUInt32();
         instance.NTS_AIEventBuildComponentElectricalDamageInfos = _ReadArrayNTS_AIEventBuildComponentElectricalDamageInfo_None(reader);
@@ -341,7 +341,7 @@ public partial class GeneratedNetworkCode
         instance.Type = (byte)reader.ReadPackedUInt32();
         instance.NTIdentityIDNpc = (int)reader.ReadPackedUInt32();
         instance.OwnerID = (int)reader.ReadPackedUInt32();
-        instance.Time = (float)reader.ReadSingle();
+        instance.Time = reader.ReadSingle();
         instance.ReferencedIDs = _ReadArrayInt32_None(reader);
         return instance;
     }
@@ -418,7 +418,7 @@ public partial class GeneratedNetworkCode
         instance.OwnerID = (int)reader.ReadPackedUInt32();
         instance.NTIdentityIDsA = _ReadArrayInt32_None(reader);
         instance.NTIdentityIDsB = _ReadArrayInt32_None(reader);
-        instance.Time = (float)reader.ReadSingle();
+        instance.Time = reader.ReadSingle();
         return instance;
     }
 
@@ -594,7 +594,7 @@ public partial class GeneratedNetworkCode
         instance.OwnerIDs = _ReadArrayInt32_None(reader);
         instance.NTIdentityReferencedObject = (int)reader.ReadPackedUInt32();
         instance.MaxPlantsToDestroy = (int)reader.ReadPackedUInt32();
-        instance.Time = (float)reader.ReadSingle();
+        instance.Time = reader.ReadSingle();
         return instance;
     }
 
@@ -828,7 +828,7 @@ public partial class GeneratedNetworkCode
         instance.Type = (byte)reader.ReadPackedUInt32();
         instance.AIControllerID = (int)reader.ReadPackedUInt32();
         instance.OwnerIDs = _ReadArrayInt32_None(reader);
-        instance.Time = (float)reader.ReadSingle();
+        instance.Time = reader.ReadSingle();
         return instance;
     }
 

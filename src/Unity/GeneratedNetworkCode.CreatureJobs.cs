@@ -28,21 +28,21 @@ namespace Unity
 		{
 			// The count is a fixed two-byte ushort, matching the (ushort) count the array writers
 			// emit.
-			int num = (int)reader.ReadUInt16();
+			int count = (int)reader.ReadUInt16();
 			// A zero count returns a fresh empty array, so callers always get a non-null array.
-			if (num == 0)
+			if (count == 0)
 			{
 				return new NTS_AnimalInitInfo[0];
 			}
-			NTS_AnimalInitInfo[] array = new NTS_AnimalInitInfo[num];
-			for (int i = 0; i < num; i++)
+			NTS_AnimalInitInfo[] result = new NTS_AnimalInitInfo[count];
+			for (int i = 0; i < count; i++)
 			{
-				// Assigning through the ref is the same as array[i] = .... Each entry consumes its
+				// Assigning through the ref is the same as result[i] = .... Each entry consumes its
 				// fields and its nested colour set from the stream in turn.
-				ref NTS_AnimalInitInfo ptr = ref array[i];
-				ptr = GeneratedNetworkCode._ReadNTS_AnimalInitInfo_None(reader);
+				ref NTS_AnimalInitInfo entry = ref result[i];
+				entry = GeneratedNetworkCode._ReadNTS_AnimalInitInfo_None(reader);
 			}
-			return array;
+			return result;
 		}
 
 		public static NTS_PetInitInfoSequenz _ReadNTS_PetInitInfoSequenz_None(NetworkReader reader)
@@ -55,17 +55,17 @@ namespace Unity
 
 		public static NTS_ItemUnitResource[] _ReadArrayNTS_ItemUnitResource_None(NetworkReader reader)
 		{
-			int num = (int)reader.ReadUInt16();
-			if (num == 0)
+			int count = (int)reader.ReadUInt16();
+			if (count == 0)
 			{
 				return new NTS_ItemUnitResource[0];
 			}
-			NTS_ItemUnitResource[] array = new NTS_ItemUnitResource[num];
-			for (int i = 0; i < num; i++)
+			NTS_ItemUnitResource[] result = new NTS_ItemUnitResource[count];
+			for (int i = 0; i < count; i++)
 			{
-				array[i] = GeneratedNetworkCode._ReadNTS_ItemUnitResource_None(reader);
+				result[i] = GeneratedNetworkCode._ReadNTS_ItemUnitResource_None(reader);
 			}
-			return array;
+			return result;
 		}
 
 		public static NTS_ItemUnitSequenz _ReadNTS_ItemUnitSequenz_None(NetworkReader reader)
@@ -120,16 +120,16 @@ namespace Unity
 				writer.Write((ushort)0);
 				return;
 			}
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
-			ushort num2 = 0;
-			while ((int)num2 < value.Length)
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
+			ushort index = 0;
+			while ((int)index < value.Length)
 			{
 				// The cast to uint keeps the bit pattern. A value of -1 goes out as 4294967295 and
 				// reads back as -1 through the (int) cast. The packed size grows with magnitude,
 				// so negatives take the longest form.
-				writer.WritePackedUInt32((uint)value[(int)num2]);
-				num2 += 1;
+				writer.WritePackedUInt32((uint)value[(int)index]);
+				index += 1;
 			}
 		}
 
@@ -246,13 +246,13 @@ namespace Unity
 				writer.Write((ushort)0);
 				return;
 			}
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
-			ushort num2 = 0;
-			while ((int)num2 < value.Length)
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
+			ushort index = 0;
+			while ((int)index < value.Length)
 			{
-				GeneratedNetworkCode._WriteNTS_NTProgressControllerSync_None(writer, value[(int)num2]);
-				num2 += 1;
+				GeneratedNetworkCode._WriteNTS_NTProgressControllerSync_None(writer, value[(int)index]);
+				index += 1;
 			}
 		}
 
@@ -263,17 +263,17 @@ namespace Unity
 
 		public static NTS_NTProgressControllerSync[] _ReadArrayNTS_NTProgressControllerSync_None(NetworkReader reader)
 		{
-			int num = (int)reader.ReadUInt16();
-			if (num == 0)
+			int count = (int)reader.ReadUInt16();
+			if (count == 0)
 			{
 				return new NTS_NTProgressControllerSync[0];
 			}
-			NTS_NTProgressControllerSync[] array = new NTS_NTProgressControllerSync[num];
-			for (int i = 0; i < num; i++)
+			NTS_NTProgressControllerSync[] result = new NTS_NTProgressControllerSync[count];
+			for (int i = 0; i < count; i++)
 			{
-				array[i] = GeneratedNetworkCode._ReadNTS_NTProgressControllerSync_None(reader);
+				result[i] = GeneratedNetworkCode._ReadNTS_NTProgressControllerSync_None(reader);
 			}
-			return array;
+			return result;
 		}
 
 		public static NTS_NTProgressControllerMultiSync _ReadNTS_NTProgressControllerMultiSync_None(NetworkReader reader)
@@ -451,13 +451,13 @@ namespace Unity
 				writer.Write((ushort)0);
 				return;
 			}
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
-			ushort num2 = 0;
-			while ((int)num2 < value.Length)
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
+			ushort index = 0;
+			while ((int)index < value.Length)
 			{
-				writer.WritePackedUInt32((uint)value[(int)num2]);
-				num2 += 1;
+				writer.WritePackedUInt32((uint)value[(int)index]);
+				index += 1;
 			}
 		}
 
@@ -560,13 +560,13 @@ namespace Unity
 				writer.Write((ushort)0);
 				return;
 			}
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
-			ushort num2 = 0;
-			while ((int)num2 < value.Length)
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
+			ushort index = 0;
+			while ((int)index < value.Length)
 			{
-				GeneratedNetworkCode._WriteNTS_CreatureJobGoToTerrainBlockAnimalPartInit_None(writer, value[(int)num2]);
-				num2 += 1;
+				GeneratedNetworkCode._WriteNTS_CreatureJobGoToTerrainBlockAnimalPartInit_None(writer, value[(int)index]);
+				index += 1;
 			}
 		}
 
@@ -591,17 +591,17 @@ namespace Unity
 
 		public static NTS_CreatureJobGoToTerrainBlockAnimalPartInit[] _ReadArrayNTS_CreatureJobGoToTerrainBlockAnimalPartInit_None(NetworkReader reader)
 		{
-			int num = (int)reader.ReadUInt16();
-			if (num == 0)
+			int count = (int)reader.ReadUInt16();
+			if (count == 0)
 			{
 				return new NTS_CreatureJobGoToTerrainBlockAnimalPartInit[0];
 			}
-			NTS_CreatureJobGoToTerrainBlockAnimalPartInit[] array = new NTS_CreatureJobGoToTerrainBlockAnimalPartInit[num];
-			for (int i = 0; i < num; i++)
+			NTS_CreatureJobGoToTerrainBlockAnimalPartInit[] result = new NTS_CreatureJobGoToTerrainBlockAnimalPartInit[count];
+			for (int i = 0; i < count; i++)
 			{
-				array[i] = GeneratedNetworkCode._ReadNTS_CreatureJobGoToTerrainBlockAnimalPartInit_None(reader);
+				result[i] = GeneratedNetworkCode._ReadNTS_CreatureJobGoToTerrainBlockAnimalPartInit_None(reader);
 			}
-			return array;
+			return result;
 		}
 
 		public static NTS_CreatureJobGoToTerrainBlockAnimalTotalInit _ReadNTS_CreatureJobGoToTerrainBlockAnimalTotalInit_None(NetworkReader reader)
@@ -627,13 +627,13 @@ namespace Unity
 				writer.Write((ushort)0);
 				return;
 			}
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
-			ushort num2 = 0;
-			while ((int)num2 < value.Length)
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
+			ushort index = 0;
+			while ((int)index < value.Length)
 			{
-				GeneratedNetworkCode._WriteNTS_CreatureJobStayAnimalConvertPartInit_None(writer, value[(int)num2]);
-				num2 += 1;
+				GeneratedNetworkCode._WriteNTS_CreatureJobStayAnimalConvertPartInit_None(writer, value[(int)index]);
+				index += 1;
 			}
 		}
 
@@ -652,17 +652,17 @@ namespace Unity
 
 		public static NTS_CreatureJobStayAnimalConvertPartInit[] _ReadArrayNTS_CreatureJobStayAnimalConvertPartInit_None(NetworkReader reader)
 		{
-			int num = (int)reader.ReadUInt16();
-			if (num == 0)
+			int count = (int)reader.ReadUInt16();
+			if (count == 0)
 			{
 				return new NTS_CreatureJobStayAnimalConvertPartInit[0];
 			}
-			NTS_CreatureJobStayAnimalConvertPartInit[] array = new NTS_CreatureJobStayAnimalConvertPartInit[num];
-			for (int i = 0; i < num; i++)
+			NTS_CreatureJobStayAnimalConvertPartInit[] result = new NTS_CreatureJobStayAnimalConvertPartInit[count];
+			for (int i = 0; i < count; i++)
 			{
-				array[i] = GeneratedNetworkCode._ReadNTS_CreatureJobStayAnimalConvertPartInit_None(reader);
+				result[i] = GeneratedNetworkCode._ReadNTS_CreatureJobStayAnimalConvertPartInit_None(reader);
 			}
-			return array;
+			return result;
 		}
 
 		public static NTS_CreatureJobStayAnimalConvertTotalInit _ReadNTS_CreatureJobStayAnimalConvertTotalInit_None(NetworkReader reader)
@@ -705,13 +705,13 @@ namespace Unity
 				writer.Write((ushort)0);
 				return;
 			}
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
-			ushort num2 = 0;
-			while ((int)num2 < value.Length)
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
+			ushort index = 0;
+			while ((int)index < value.Length)
 			{
-				writer.WritePackedUInt32((uint)value[(int)num2]);
-				num2 += 1;
+				writer.WritePackedUInt32((uint)value[(int)index]);
+				index += 1;
 			}
 		}
 

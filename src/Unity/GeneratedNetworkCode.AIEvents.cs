@@ -60,8 +60,8 @@ namespace Unity
 
 			// The count is stored in two bytes, so the array length must stay within 0..65535 to
 			// round-trip.
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
 			for (ushort i = (ushort)0; i < value.Length; i = (ushort)(i + 1))
 			{
 				// Each element is cast to uint, so negative IDs round-trip through the int cast on
@@ -78,8 +78,8 @@ namespace Unity
 				return;
 			}
 
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
 			for (ushort i = (ushort)0; i < value.Length; i = (ushort)(i + 1))
 			{
 				writer.WritePackedUInt32((uint)value[i]);
@@ -237,8 +237,8 @@ namespace Unity
 				return;
 			}
 
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
 			for (ushort i = (ushort)0; i < value.Length; i = (ushort)(i + 1))
 			{
 				writer.WritePackedUInt32((uint)value[i]);
@@ -253,8 +253,8 @@ namespace Unity
 				return;
 			}
 
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
 			for (ushort i = (ushort)0; i < value.Length; i = (ushort)(i + 1))
 			{
 				writer.WritePackedUInt32((uint)value[i]);
@@ -302,8 +302,8 @@ namespace Unity
 				return;
 			}
 
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
 			for (ushort i = (ushort)0; i < value.Length; i = (ushort)(i + 1))
 			{
 				writer.WritePackedUInt32((uint)value[i]);
@@ -348,8 +348,8 @@ namespace Unity
 				return;
 			}
 
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
 			for (ushort i = (ushort)0; i < value.Length; i = (ushort)(i + 1))
 			{
 				writer.WritePackedUInt32((uint)value[i]);
@@ -403,8 +403,8 @@ namespace Unity
 				return;
 			}
 
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
 			for (ushort i = (ushort)0; i < value.Length; i = (ushort)(i + 1))
 			{
 				_WriteNTS_ItemCountInfoQuality_None(writer, value[i]);
@@ -447,14 +447,14 @@ namespace Unity
 		{
 			// Reads the two-byte count written by the item-list writers, so lists of 0..65535
 			// entries are possible.
-			int num = (int)reader.ReadUInt16();
-			if (num == 0) return new NTS_ItemCountInfoQuality[0];
-			NTS_ItemCountInfoQuality[] array = new NTS_ItemCountInfoQuality[num];
-			for (int i = 0; i < num; i++)
+			int count = (int)reader.ReadUInt16();
+			if (count == 0) return new NTS_ItemCountInfoQuality[0];
+			NTS_ItemCountInfoQuality[] result = new NTS_ItemCountInfoQuality[count];
+			for (int i = 0; i < count; i++)
 			{
-				array[i] = _ReadNTS_ItemCountInfoQuality_None(reader);
+				result[i] = _ReadNTS_ItemCountInfoQuality_None(reader);
 			}
-			return array;
+			return result;
 		}
 
 		public static NTS_AIEventTradeActionFromServer _ReadNTS_AIEventTradeActionFromServer_None(NetworkReader reader)
@@ -484,8 +484,8 @@ namespace Unity
 				return;
 			}
 
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
 			for (ushort i = (ushort)0; i < value.Length; i = (ushort)(i + 1))
 			{
 				_WriteNTS_ItemCountInfoQuality_None(writer, value[i]);
@@ -564,8 +564,8 @@ namespace Unity
 				return;
 			}
 
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
 			for (ushort i = (ushort)0; i < value.Length; i = (ushort)(i + 1))
 			{
 				writer.WritePackedUInt32((uint)value[i]);
@@ -580,8 +580,8 @@ namespace Unity
 				return;
 			}
 
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
 			for (ushort i = (ushort)0; i < value.Length; i = (ushort)(i + 1))
 			{
 				writer.WritePackedUInt32((uint)value[i]);
@@ -626,8 +626,8 @@ namespace Unity
 				return;
 			}
 
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
 			for (ushort i = (ushort)0; i < value.Length; i = (ushort)(i + 1))
 			{
 				writer.WritePackedUInt32((uint)value[i]);
@@ -642,8 +642,8 @@ namespace Unity
 				return;
 			}
 
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
 			for (ushort i = (ushort)0; i < value.Length; i = (ushort)(i + 1))
 			{
 				writer.WritePackedUInt32((uint)value[i]);
@@ -876,8 +876,8 @@ namespace Unity
 				return;
 			}
 
-			ushort num = (ushort)value.Length;
-			writer.Write(num);
+			ushort count = (ushort)value.Length;
+			writer.Write(count);
 			for (ushort i = (ushort)0; i < value.Length; i = (ushort)(i + 1))
 			{
 				_WriteNTS_ItemCountInfoQuality_None(writer, value[i]);

@@ -93,32 +93,32 @@ namespace Unity
 		{
 			// The count is a ushort, so at most 65535 elements are allocated here. A zero count
 			// returns a fresh empty array rather than null.
-			int num = reader.ReadUInt16();
-			if (num == 0)
+			int count = reader.ReadUInt16();
+			if (count == 0)
 			{
 				return new NTS_CreatureJobBreakUpInit[0];
 			}
-			NTS_CreatureJobBreakUpInit[] array = new NTS_CreatureJobBreakUpInit[num];
-			for (int i = 0; i < num; i++)
+			NTS_CreatureJobBreakUpInit[] result = new NTS_CreatureJobBreakUpInit[count];
+			for (int i = 0; i < count; i++)
 			{
-				array[i] = _ReadNTS_CreatureJobBreakUpInit_None(reader);
+				result[i] = _ReadNTS_CreatureJobBreakUpInit_None(reader);
 			}
-			return array;
+			return result;
 		}
 
 		public static NTS_CreatureJobNpcInit[] _ReadArrayNTS_CreatureJobNpcInit_None(NetworkReader reader)
 		{
-			int num = reader.ReadUInt16();
-			if (num == 0)
+			int count = reader.ReadUInt16();
+			if (count == 0)
 			{
 				return new NTS_CreatureJobNpcInit[0];
 			}
-			NTS_CreatureJobNpcInit[] array = new NTS_CreatureJobNpcInit[num];
-			for (int i = 0; i < num; i++)
+			NTS_CreatureJobNpcInit[] result = new NTS_CreatureJobNpcInit[count];
+			for (int i = 0; i < count; i++)
 			{
-				array[i] = _ReadNTS_CreatureJobNpcInit_None(reader);
+				result[i] = _ReadNTS_CreatureJobNpcInit_None(reader);
 			}
-			return array;
+			return result;
 		}
 
 		public static NTS_CreatureJobBreakUpAndPathInit _ReadNTS_CreatureJobBreakUpAndPathInit_None(NetworkReader reader)
@@ -483,17 +483,17 @@ namespace Unity
 
 		public static NTS_BuildComponentsPreNpcTargets.NTS_BCMultiInfo[] _ReadArrayNTS_BCMultiInfo_None(NetworkReader reader)
 		{
-			int num = reader.ReadUInt16();
-			if (num == 0)
+			int count = reader.ReadUInt16();
+			if (count == 0)
 			{
 				return new NTS_BuildComponentsPreNpcTargets.NTS_BCMultiInfo[0];
 			}
-			NTS_BuildComponentsPreNpcTargets.NTS_BCMultiInfo[] array = new NTS_BuildComponentsPreNpcTargets.NTS_BCMultiInfo[num];
-			for (int i = 0; i < num; i++)
+			NTS_BuildComponentsPreNpcTargets.NTS_BCMultiInfo[] result = new NTS_BuildComponentsPreNpcTargets.NTS_BCMultiInfo[count];
+			for (int i = 0; i < count; i++)
 			{
-				array[i] = _ReadNTS_BCMultiInfo_NTS_BuildComponentsPreNpcTargets(reader);
+				result[i] = _ReadNTS_BCMultiInfo_NTS_BuildComponentsPreNpcTargets(reader);
 			}
-			return array;
+			return result;
 		}
 
 		public static NTS_BuildComponentsPreNpcTargets _ReadNTS_BuildComponentsPreNpcTargets_None(NetworkReader reader)

@@ -195,19 +195,19 @@ namespace Unity
         {
             // The count is read as a fixed two-byte UInt16, not packed, to match the (UInt16)
             // write. Reading it any other way would misalign everything after it.
-            int num = reader.ReadUInt16();
-            if (num == 0)
+            int count = reader.ReadUInt16();
+            if (count == 0)
             {
                 // A zero count gives a new empty array instead of null, so callers can loop over
                 // the result without a null check.
                 return new NTS_BuildComponentSprinklerUpdate[0];
             }
-            var v = new NTS_BuildComponentSprinklerUpdate[num];
-            for (int i = 0; i < num; i++)
+            var result = new NTS_BuildComponentSprinklerUpdate[count];
+            for (int i = 0; i < count; i++)
             {
-                v[i] = _ReadNTS_BuildComponentSprinklerUpdate_None(reader);
+                result[i] = _ReadNTS_BuildComponentSprinklerUpdate_None(reader);
             }
-            return v;
+            return result;
         }
         public static NTS_BuildComponentSprinklerUpdates _ReadNTS_BuildComponentSprinklerUpdates_None(NetworkReader reader)
         {
@@ -537,17 +537,17 @@ namespace Unity
         }
         public static NTS_BuildWallInfoSingle[] _ReadArrayNTS_BuildWallInfoSingle_None(NetworkReader reader)
         {
-            int num = reader.ReadUInt16();
-            if (num == 0)
+            int count = reader.ReadUInt16();
+            if (count == 0)
             {
                 return new NTS_BuildWallInfoSingle[0];
             }
-            var v = new NTS_BuildWallInfoSingle[num];
-            for (int i = 0; i < num; i++)
+            var result = new NTS_BuildWallInfoSingle[count];
+            for (int i = 0; i < count; i++)
             {
-                v[i] = _ReadNTS_BuildWallInfoSingle_None(reader);
+                result[i] = _ReadNTS_BuildWallInfoSingle_None(reader);
             }
-            return v;
+            return result;
         }
         public static NTS_BuildWallInfoTotal _ReadNTS_BuildWallInfoTotal_None(NetworkReader reader)
         {
@@ -605,17 +605,17 @@ namespace Unity
         }
         public static NTS_BuildBattlementInfoSingle[] _ReadArrayNTS_BuildBattlementInfoSingle_None(NetworkReader reader)
         {
-            int num = reader.ReadUInt16();
-            if (num == 0)
+            int count = reader.ReadUInt16();
+            if (count == 0)
             {
                 return new NTS_BuildBattlementInfoSingle[0];
             }
-            var v = new NTS_BuildBattlementInfoSingle[num];
-            for (int i = 0; i < num; i++)
+            var result = new NTS_BuildBattlementInfoSingle[count];
+            for (int i = 0; i < count; i++)
             {
-                v[i] = _ReadNTS_BuildBattlementInfoSingle_None(reader);
+                result[i] = _ReadNTS_BuildBattlementInfoSingle_None(reader);
             }
-            return v;
+            return result;
         }
         public static NTS_BuildBattlementInfoTotal _ReadNTS_BuildBattlementInfoTotal_None(NetworkReader reader)
         {

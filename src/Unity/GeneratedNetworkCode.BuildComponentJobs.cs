@@ -77,8 +77,8 @@ namespace Unity
                 // The count is written as an unsigned 16-bit value ahead of the elements, and the
                 // reader allocates exactly that many entries. Arrays are therefore expected to
                 // stay within 0 to 65535 elements.
-                ushort num = (ushort) value.Length;
-                writer.Write(num);
+                ushort count = (ushort) value.Length;
+                writer.Write(count);
                 ushort index = 0;
                 while (index < value.Length)
                 {
@@ -226,8 +226,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort) value.Length;
-                writer.Write(num);
+                ushort count = (ushort) value.Length;
+                writer.Write(count);
                 ushort index = 0;
                 while (index < value.Length)
                 {
@@ -268,15 +268,15 @@ namespace Unity
         /// </summary>
         public static ResourceBurnInfo.BurnItemInfo[] _ReadArrayBurnItemInfo_None(NetworkReader reader)
         {
-            int num = reader.ReadUInt16();
-            if (num == 0)
+            int count = reader.ReadUInt16();
+            if (count == 0)
             {
                 return new ResourceBurnInfo.BurnItemInfo[0];
             }
             // The allocation size comes straight from the wire count, which is at most 65535.
-            ResourceBurnInfo.BurnItemInfo[] infoArray = new ResourceBurnInfo.BurnItemInfo[num];
+            ResourceBurnInfo.BurnItemInfo[] infoArray = new ResourceBurnInfo.BurnItemInfo[count];
             int index = 0;
-            while (index < num)
+            while (index < count)
             {
                 infoArray[index] = _ReadBurnItemInfo_ResourceBurnInfo(reader);
                 index++;
@@ -324,8 +324,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort) value.Length;
-                writer.Write(num);
+                ushort count = (ushort) value.Length;
+                writer.Write(count);
                 ushort index = 0;
                 while (index < value.Length)
                 {
@@ -603,8 +603,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort) value.Length;
-                writer.Write(num);
+                ushort count = (ushort) value.Length;
+                writer.Write(count);
                 ushort index = 0;
                 while (index < value.Length)
                 {

@@ -60,8 +60,8 @@ namespace Unity
             }
             // The count is carried in 16 bits. Readers take it back with ReadUInt16, so the prefix
             // can only express 0 to 65535 elements.
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 // Each element is packed on its own. Small non-negative ids take one byte, and
@@ -130,8 +130,8 @@ namespace Unity
                 writer.Write((ushort) 0);
                 return;
             }
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 writer.WritePackedUInt32((System.UInt32)value[i]);
@@ -163,8 +163,8 @@ namespace Unity
                 writer.Write((ushort) 0);
                 return;
             }
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 writer.WritePackedUInt32((System.UInt32)value[i]);
@@ -190,8 +190,8 @@ namespace Unity
                 writer.Write((ushort) 0);
                 return;
             }
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 GeneratedNetworkCode._WriteNTS_NTIdentity_None(writer, value[i]);
@@ -204,8 +204,8 @@ namespace Unity
                 writer.Write((ushort) 0);
                 return;
             }
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 writer.WritePackedUInt32((System.UInt32)value[i]);
@@ -222,8 +222,8 @@ namespace Unity
                 writer.Write((ushort) 0);
                 return;
             }
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 writer.Write(value[i]);
@@ -240,8 +240,8 @@ namespace Unity
                 writer.Write((ushort) 0);
                 return;
             }
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 writer.Write(value[i]);
@@ -263,8 +263,8 @@ namespace Unity
                 writer.Write((ushort) 0);
                 return;
             }
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 GeneratedNetworkCode._WriteNTS_MoveFuelInfo_NTS_MoveBuildComponentInfo(writer, value[i]);
@@ -294,8 +294,8 @@ namespace Unity
                 writer.Write((ushort) 0);
                 return;
             }
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 GeneratedNetworkCode._WriteCraftItemInfo_CraftInfo(writer, value[i]);
@@ -325,8 +325,8 @@ namespace Unity
                 writer.Write((ushort) 0);
                 return;
             }
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 GeneratedNetworkCode._WriteNTS_MoveCraftInfo_NTS_MoveBuildComponentInfo(writer, value[i]);
@@ -383,22 +383,22 @@ namespace Unity
             };
         }
         /// <summary>
-        /// The count is read as UInt16 and widened to int, so Length0 is always between 0 and 65535
+        /// The count is read as UInt16 and widened to int, so count is always between 0 and 65535
         /// and never negative.
         /// </summary>
         public static NTS_NTIdentity[] _ReadArrayNTS_NTIdentity_None(UnityEngine.Networking.NetworkReader reader)
         {
-            int Length0 = reader.ReadUInt16();
+            int count = reader.ReadUInt16();
             // Count 0 yields a fresh empty array, not null, so callers can iterate without a null
             // check.
-            if (Length0 == 0)
+            if (count == 0)
             {
                 return new NTS_NTIdentity[0];
             }
             // The array is allocated at the full declared count before any element is read. A
             // message that ends early fails partway through the loop.
-            NTS_NTIdentity[] value = new NTS_NTIdentity[Length0];
-            for (int i = 0; i < Length0; i++)
+            NTS_NTIdentity[] value = new NTS_NTIdentity[count];
+            for (int i = 0; i < count; i++)
             {
                 value[i] = GeneratedNetworkCode._ReadNTS_NTIdentity_None(reader);
             }
@@ -409,13 +409,13 @@ namespace Unity
         /// </summary>
         public static string[] _ReadArrayString_None(UnityEngine.Networking.NetworkReader reader)
         {
-            int Length0 = reader.ReadUInt16();
-            if (Length0 == 0)
+            int count = reader.ReadUInt16();
+            if (count == 0)
             {
                 return new string[0];
             }
-            string[] value = new string[Length0];
-            for (int i = 0; i < Length0; i++)
+            string[] value = new string[count];
+            for (int i = 0; i < count; i++)
             {
                 value[i] = reader.ReadString();
             }
@@ -426,13 +426,13 @@ namespace Unity
         /// </summary>
         public static bool[] _ReadArrayBoolean_None(UnityEngine.Networking.NetworkReader reader)
         {
-            int Length0 = reader.ReadUInt16();
-            if (Length0 == 0)
+            int count = reader.ReadUInt16();
+            if (count == 0)
             {
                 return new bool[0];
             }
-            bool[] value = new bool[Length0];
-            for (int i = 0; i < Length0; i++)
+            bool[] value = new bool[count];
+            for (int i = 0; i < count; i++)
             {
                 value[i] = reader.ReadBoolean();
             }
@@ -448,13 +448,13 @@ namespace Unity
         }
         public static NTS_MoveBuildComponentInfo.NTS_MoveFuelInfo[] _ReadArrayNTS_MoveFuelInfo_None(UnityEngine.Networking.NetworkReader reader)
         {
-            int Length0 = reader.ReadUInt16();
-            if (Length0 == 0)
+            int count = reader.ReadUInt16();
+            if (count == 0)
             {
                 return new NTS_MoveBuildComponentInfo.NTS_MoveFuelInfo[0];
             }
-            NTS_MoveBuildComponentInfo.NTS_MoveFuelInfo[] value = new NTS_MoveBuildComponentInfo.NTS_MoveFuelInfo[Length0];
-            for (int i = 0; i < Length0; i++)
+            NTS_MoveBuildComponentInfo.NTS_MoveFuelInfo[] value = new NTS_MoveBuildComponentInfo.NTS_MoveFuelInfo[count];
+            for (int i = 0; i < count; i++)
             {
                 value[i] = GeneratedNetworkCode._ReadNTS_MoveFuelInfo_NTS_MoveBuildComponentInfo(reader);
             }
@@ -486,13 +486,13 @@ namespace Unity
         /// </summary>
         public static CraftInfo.CraftItemInfo[] _ReadArrayCraftItemInfo_None(UnityEngine.Networking.NetworkReader reader)
         {
-            int Length0 = reader.ReadUInt16();
-            if (Length0 == 0)
+            int count = reader.ReadUInt16();
+            if (count == 0)
             {
                 return new CraftInfo.CraftItemInfo[0];
             }
-            CraftInfo.CraftItemInfo[] value = new CraftInfo.CraftItemInfo[Length0];
-            for (int i = 0; i < Length0; i++)
+            CraftInfo.CraftItemInfo[] value = new CraftInfo.CraftItemInfo[count];
+            for (int i = 0; i < count; i++)
             {
                 value[i] = GeneratedNetworkCode._ReadCraftItemInfo_CraftInfo(reader);
             }
@@ -513,13 +513,13 @@ namespace Unity
         }
         public static NTS_MoveBuildComponentInfo.NTS_MoveCraftInfo[] _ReadArrayNTS_MoveCraftInfo_None(UnityEngine.Networking.NetworkReader reader)
         {
-            int Length0 = reader.ReadUInt16();
-            if (Length0 == 0)
+            int count = reader.ReadUInt16();
+            if (count == 0)
             {
                 return new NTS_MoveBuildComponentInfo.NTS_MoveCraftInfo[0];
             }
-            NTS_MoveBuildComponentInfo.NTS_MoveCraftInfo[] value = new NTS_MoveBuildComponentInfo.NTS_MoveCraftInfo[Length0];
-            for (int i = 0; i < Length0; i++)
+            NTS_MoveBuildComponentInfo.NTS_MoveCraftInfo[] value = new NTS_MoveBuildComponentInfo.NTS_MoveCraftInfo[count];
+            for (int i = 0; i < count; i++)
             {
                 value[i] = GeneratedNetworkCode._ReadNTS_MoveCraftInfo_NTS_MoveBuildComponentInfo(reader);
             }
@@ -583,8 +583,8 @@ namespace Unity
                 writer.Write((ushort) 0);
                 return;
             }
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 writer.WritePackedUInt32((System.UInt32)value[i]);
@@ -689,8 +689,8 @@ namespace Unity
                 writer.Write((ushort) 0);
                 return;
             }
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 GeneratedNetworkCode._WriteNTS_BuildComponentBCIBAddItem_None(writer, value[i]);
@@ -742,13 +742,13 @@ namespace Unity
         }
         public static NTS_BuildComponentBCIBAddItem[] _ReadArrayNTS_BuildComponentBCIBAddItem_None(UnityEngine.Networking.NetworkReader reader)
         {
-            int Length0 = reader.ReadUInt16();
-            if (Length0 == 0)
+            int count = reader.ReadUInt16();
+            if (count == 0)
             {
                 return new NTS_BuildComponentBCIBAddItem[0];
             }
-            NTS_BuildComponentBCIBAddItem[] value = new NTS_BuildComponentBCIBAddItem[Length0];
-            for (int i = 0; i < Length0; i++)
+            NTS_BuildComponentBCIBAddItem[] value = new NTS_BuildComponentBCIBAddItem[count];
+            for (int i = 0; i < count; i++)
             {
                 value[i] = GeneratedNetworkCode._ReadNTS_BuildComponentBCIBAddItem_None(reader);
             }
@@ -818,8 +818,8 @@ namespace Unity
                 writer.Write((ushort) 0);
                 return;
             }
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 writer.Write(value[i]);
@@ -896,8 +896,8 @@ namespace Unity
                 writer.Write((ushort) 0);
                 return;
             }
-            UInt16 Length0 = (UInt16) value.Length;
-            writer.Write(Length0);
+            UInt16 count = (UInt16) value.Length;
+            writer.Write(count);
             for (UInt16 i = 0; i < value.Length; i++)
             {
                 GeneratedNetworkCode._WriteCraftItemInfo_CraftInfo(writer, value[i]);

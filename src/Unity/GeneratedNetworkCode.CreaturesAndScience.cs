@@ -386,8 +386,8 @@ public partial class GeneratedNetworkCode
             writer.Write((ushort)0);
             return;
         }
-        var num = (ushort)value.Length;
-        writer.Write(num);
+        var count = (ushort)value.Length;
+        writer.Write(count);
         // The loop runs over value.Length, not the ushort count. The two agree only while the
         // length fits in 16 bits.
         for (ushort i = 0; i < value.Length; i++)
@@ -412,17 +412,17 @@ public partial class GeneratedNetworkCode
 
     public static NTS_PowerSystemBatteryUpdate[] _ReadArrayNTS_PowerSystemBatteryUpdate_None(NetworkReader reader)
     {
-        // The count is a plain 2-byte ushort, not packed. It matches the unpacked Write(num) in
+        // The count is a plain 2-byte ushort, not packed. It matches the unpacked Write(count) in
         // the array writer.
-        var num = reader.ReadUInt16();
+        var count = reader.ReadUInt16();
         // A zero count yields a new empty array, so callers can iterate the result without a null
         // check.
-        if (num == 0)
+        if (count == 0)
             return new NTS_PowerSystemBatteryUpdate[0];
 
         // The count comes from the stream and sizes the allocation directly, up to 65535 entries.
-        var value = new NTS_PowerSystemBatteryUpdate[num];
-        for (var i = 0; i < num; i++)
+        var value = new NTS_PowerSystemBatteryUpdate[count];
+        for (var i = 0; i < count; i++)
         {
             value[i] = GeneratedNetworkCode._ReadNTS_PowerSystemBatteryUpdate_None(reader);
         }
@@ -464,8 +464,8 @@ public partial class GeneratedNetworkCode
             writer.Write((ushort)0);
             return;
         }
-        var num = (ushort)value.Length;
-        writer.Write(num);
+        var count = (ushort)value.Length;
+        writer.Write(count);
         for (ushort i = 0; i < value.Length; i++)
         {
             GeneratedNetworkCode._WriteNTS_NpcSkillSyncInfo_None(writer, value[i]);
@@ -486,12 +486,12 @@ public partial class GeneratedNetworkCode
 
     public static NTS_NpcSkillSyncInfo[] _ReadArrayNTS_NpcSkillSyncInfo_None(NetworkReader reader)
     {
-        var num = reader.ReadUInt16();
-        if (num == 0)
+        var count = reader.ReadUInt16();
+        if (count == 0)
             return new NTS_NpcSkillSyncInfo[0];
 
-        var value = new NTS_NpcSkillSyncInfo[num];
-        for (var i = 0; i < num; i++)
+        var value = new NTS_NpcSkillSyncInfo[count];
+        for (var i = 0; i < count; i++)
         {
             value[i] = GeneratedNetworkCode._ReadNTS_NpcSkillSyncInfo_None(reader);
         }
@@ -639,8 +639,8 @@ public partial class GeneratedNetworkCode
             writer.Write((ushort)0);
             return;
         }
-        var num = (ushort)value.Length;
-        writer.Write(num);
+        var count = (ushort)value.Length;
+        writer.Write(count);
         for (ushort i = 0; i < value.Length; i++)
         {
             GeneratedNetworkCode._WriteNTS_StateUpdateTerrainZoneItemAllowed_None(writer, value[i]);
@@ -659,12 +659,12 @@ public partial class GeneratedNetworkCode
 
     public static NTS_StateUpdateTerrainZoneItemAllowed[] _ReadArrayNTS_StateUpdateTerrainZoneItemAllowed_None(NetworkReader reader)
     {
-        var num = reader.ReadUInt16();
-        if (num == 0)
+        var count = reader.ReadUInt16();
+        if (count == 0)
             return new NTS_StateUpdateTerrainZoneItemAllowed[0];
 
-        var value = new NTS_StateUpdateTerrainZoneItemAllowed[num];
-        for (var i = 0; i < num; i++)
+        var value = new NTS_StateUpdateTerrainZoneItemAllowed[count];
+        for (var i = 0; i < count; i++)
         {
             value[i] = GeneratedNetworkCode._ReadNTS_StateUpdateTerrainZoneItemAllowed_None(reader);
         }

@@ -262,13 +262,13 @@ public partial class GeneratedNetworkCode
 
 	public static NTS_SEPoisoning[] _ReadArrayNTS_SEPoisoning_None(NetworkReader reader)
 	{
-		int num = reader.ReadUInt16();
-		NTS_SEPoisoning[] array = new NTS_SEPoisoning[num];
-		for (int i = 0; i < num; i++)
+		int count = reader.ReadUInt16();
+		NTS_SEPoisoning[] result = new NTS_SEPoisoning[count];
+		for (int i = 0; i < count; i++)
 		{
-			array[i] = _ReadNTS_SEPoisoning_None(reader);
+			result[i] = _ReadNTS_SEPoisoning_None(reader);
 		}
-		return array;
+		return result;
 	}
 
 	public static void _WriteNTS_SEPoisoningInfos_None(NetworkWriter writer, NTS_SEPoisoningInfos value)

@@ -400,21 +400,21 @@ namespace Unity
 		public static NTS_FireBlockUpdate[] _ReadArrayNTS_FireBlockUpdate_None(NetworkReader reader)
 		{
 			// The count is read as a 16-bit value, so one message yields at most 65535 elements.
-			int num = (int)reader.ReadUInt16();
-			if (num == 0)
+			int count = (int)reader.ReadUInt16();
+			if (count == 0)
 			{
 				// A count of zero yields an empty array, which is also what a null array on the
 				// sending side becomes.
 				return new NTS_FireBlockUpdate[0];
 			}
-			NTS_FireBlockUpdate[] array = new NTS_FireBlockUpdate[num];
-			// checked only guards the index increment, since num is already bounded by the 16-bit
-			// count.
-			for (int i = 0; i < num; i = checked(i + 1))
+			NTS_FireBlockUpdate[] result = new NTS_FireBlockUpdate[count];
+			// checked only guards the index increment, since count is already bounded by the 16-bit
+			// read.
+			for (int i = 0; i < count; i = checked(i + 1))
 			{
-				array[i] = _ReadNTS_FireBlockUpdate_None(reader);
+				result[i] = _ReadNTS_FireBlockUpdate_None(reader);
 			}
-			return array;
+			return result;
 		}
 		
 		public static NTS_FireBlocksUpdate _ReadNTS_FireBlocksUpdate_None(NetworkReader reader)
@@ -625,17 +625,17 @@ namespace Unity
 		
 		public static NTS_WeatherChangeEntry[] _ReadArrayNTS_WeatherChangeEntry_None(NetworkReader reader)
 		{
-			int num = (int)reader.ReadUInt16();
-			if (num == 0)
+			int count = (int)reader.ReadUInt16();
+			if (count == 0)
 			{
 				return new NTS_WeatherChangeEntry[0];
 			}
-			NTS_WeatherChangeEntry[] array = new NTS_WeatherChangeEntry[num];
-			for (int i = 0; i < num; i = checked(i + 1))
+			NTS_WeatherChangeEntry[] result = new NTS_WeatherChangeEntry[count];
+			for (int i = 0; i < count; i = checked(i + 1))
 			{
-				array[i] = _ReadNTS_WeatherChangeEntry_None(reader);
+				result[i] = _ReadNTS_WeatherChangeEntry_None(reader);
 			}
-			return array;
+			return result;
 		}
 		
 		public static NTS_WeatherUpdateWeatherChangeEntries _ReadNTS_WeatherUpdateWeatherChangeEntries_None(NetworkReader reader)
@@ -796,17 +796,17 @@ namespace Unity
 		
 		public static NTS_LoadOwnerIDMapper[] _ReadArrayNTS_LoadOwnerIDMapper_None(NetworkReader reader)
 		{
-			int num = (int)reader.ReadUInt16();
-			if (num == 0)
+			int count = (int)reader.ReadUInt16();
+			if (count == 0)
 			{
 				return new NTS_LoadOwnerIDMapper[0];
 			}
-			NTS_LoadOwnerIDMapper[] array = new NTS_LoadOwnerIDMapper[num];
-			for (int i = 0; i < num; i = checked(i + 1))
+			NTS_LoadOwnerIDMapper[] result = new NTS_LoadOwnerIDMapper[count];
+			for (int i = 0; i < count; i = checked(i + 1))
 			{
-				array[i] = _ReadNTS_LoadOwnerIDMapper_None(reader);
+				result[i] = _ReadNTS_LoadOwnerIDMapper_None(reader);
 			}
-			return array;
+			return result;
 		}
 		
 		public static NTS_LoadOwnerIDMappersB _ReadNTS_LoadOwnerIDMappersB_None(NetworkReader reader)

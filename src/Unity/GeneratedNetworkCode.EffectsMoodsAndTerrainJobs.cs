@@ -21,17 +21,17 @@ namespace Unity
         /// </summary>
         public static NTS_SEPoisiningInfoMassSingle[] _ReadArrayNTS_SEPoisiningInfoMassSingle_None(NetworkReader reader)
         {
-            int num = (int)reader.ReadUInt16();
-            if (num == 0)
+            int count = (int)reader.ReadUInt16();
+            if (count == 0)
             {
                 return new NTS_SEPoisiningInfoMassSingle[0];
             }
-            NTS_SEPoisiningInfoMassSingle[] array = new NTS_SEPoisiningInfoMassSingle[num];
-            for (int i = 0; i < num; i++)
+            NTS_SEPoisiningInfoMassSingle[] result = new NTS_SEPoisiningInfoMassSingle[count];
+            for (int i = 0; i < count; i++)
             {
-                array[i] = _ReadNTS_SEPoisiningInfoMassSingle_None(reader);
+                result[i] = _ReadNTS_SEPoisiningInfoMassSingle_None(reader);
             }
-            return array;
+            return result;
         }
         /// <summary>
         /// The fields are read as timestamp, item, damage dealer, then the counted entry list. A
@@ -88,8 +88,8 @@ namespace Unity
             {
                 // The length is narrowed to 16 bits to form the count prefix, so this format has
                 // room for at most 65535 entries.
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     // Entries go out back to back with no per-entry size or tag, so
@@ -113,17 +113,17 @@ namespace Unity
             // The count is read with ReadUInt16 to match the plain ushort that
             // _WriteArrayNTS_SEBurningAddWT_None writes. Reading it as a packed value would shift
             // the stream.
-            int num = (int)reader.ReadUInt16();
-            if (num == 0)
+            int count = (int)reader.ReadUInt16();
+            if (count == 0)
             {
                 return new NTS_SEBurningAddWT[0];
             }
-            NTS_SEBurningAddWT[] array = new NTS_SEBurningAddWT[num];
-            for (int i = 0; i < num; i++)
+            NTS_SEBurningAddWT[] result = new NTS_SEBurningAddWT[count];
+            for (int i = 0; i < count; i++)
             {
-                array[i] = _ReadNTS_SEBurningAddWT_None(reader);
+                result[i] = _ReadNTS_SEBurningAddWT_None(reader);
             }
-            return array;
+            return result;
         }
         public static NTS_SEBurningsAdd _ReadNTS_SEBurningsAdd_None(NetworkReader reader)
         {
@@ -216,8 +216,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -316,8 +316,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -336,8 +336,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.Write(value[(int) i]);
@@ -367,8 +367,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -383,8 +383,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.Write(value[(int) i]);
@@ -443,8 +443,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -459,8 +459,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -496,8 +496,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -512,8 +512,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -541,8 +541,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -557,8 +557,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -586,8 +586,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -602,8 +602,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -641,8 +641,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -657,8 +657,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -686,8 +686,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);
@@ -718,8 +718,8 @@ namespace Unity
             }
             else
             {
-                ushort num = (ushort)value.Length;
-                writer.Write(num);
+                ushort count = (ushort)value.Length;
+                writer.Write(count);
                 for (ushort i = 0; i < value.Length; i = (ushort)(i + 1))
                 {
                     writer.WritePackedUInt32((uint) value[(int) i]);

@@ -14,75 +14,75 @@ public static partial class TerrainMeshCreator
 	/// </summary>
 	private static void CreateBigFaces(Vector2Int xBounds, Vector2Int yBounds, Vector2Int zBounds, ref int faceCounter, int layer)
 	{
-		TerrainMeshCreator.TerrainCombinedFaceInfo terrainCombinedFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
-		terrainCombinedFaceInfo.Clear();
-		TerrainMeshCreator.TerrainCombinedFaceInfo terrainCombinedFaceInfo2 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
-		terrainCombinedFaceInfo2.Clear();
+		TerrainMeshCreator.TerrainCombinedFaceInfo topFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+		topFaceInfo.Clear();
+		TerrainMeshCreator.TerrainCombinedFaceInfo bottomFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+		bottomFaceInfo.Clear();
 		// Top/bottom pass: one y slice at a time, x rows, runs growing along z. Rows are merged
 		// across x later, so quads never span slices.
-		for (int num = yBounds.x; num < yBounds.y; num++)
+		for (int y = yBounds.x; y < yBounds.y; y++)
 		{
-			for (int num2 = xBounds.x; num2 < xBounds.y; num2++)
+			for (int x = xBounds.x; x < xBounds.y; x++)
 			{
-				for (int num3 = zBounds.x; num3 < zBounds.y; num3++)
+				for (int z = zBounds.x; z < zBounds.y; z++)
 				{
-					TerrainBlock terrainBlock = MainManager.TerrainManager.TerrainBlocks[num2, num, num3];
+					TerrainBlock terrainBlock = MainManager.TerrainManager.TerrainBlocks[x, y, z];
 					if (terrainBlock.CaveTransparentLayer == layer)
 					{
 						// Foundation tops are left out here, while foundation bottoms are still
 						// merged.
 						if (terrainBlock.VisibleTop && !terrainBlock.IsFoundation)
 						{
-							if (!terrainCombinedFaceInfo.IsInit)
+							if (!topFaceInfo.IsInit)
 							{
-								terrainCombinedFaceInfo.Init(terrainBlock);
+								topFaceInfo.Init(terrainBlock);
 							}
-							else if (!terrainCombinedFaceInfo.IsNextZValid(terrainBlock))
+							else if (!topFaceInfo.IsNextZValid(terrainBlock))
 							{
-								TerrainMeshCreator.terrainBlockCombinedFaceInfosTop.Add(terrainCombinedFaceInfo);
-								terrainCombinedFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
-								terrainCombinedFaceInfo.Init(terrainBlock);
+								TerrainMeshCreator.terrainBlockCombinedFaceInfosTop.Add(topFaceInfo);
+								topFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+								topFaceInfo.Init(terrainBlock);
 							}
 						}
 						if (terrainBlock.VisibleBottom)
 						{
-							if (!terrainCombinedFaceInfo2.IsInit)
+							if (!bottomFaceInfo.IsInit)
 							{
-								terrainCombinedFaceInfo2.Init(terrainBlock);
+								bottomFaceInfo.Init(terrainBlock);
 							}
-							else if (!terrainCombinedFaceInfo2.IsNextZValid(terrainBlock))
+							else if (!bottomFaceInfo.IsNextZValid(terrainBlock))
 							{
-								TerrainMeshCreator.terrainBlockCombinedFaceInfosBottom.Add(terrainCombinedFaceInfo2);
-								terrainCombinedFaceInfo2 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
-								terrainCombinedFaceInfo2.Init(terrainBlock);
+								TerrainMeshCreator.terrainBlockCombinedFaceInfosBottom.Add(bottomFaceInfo);
+								bottomFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+								bottomFaceInfo.Init(terrainBlock);
 							}
 						}
 					}
 				}
 				// Runs end at the end of each row, so a run never wraps from one x row into the
 				// next.
-				if (terrainCombinedFaceInfo.IsInit)
+				if (topFaceInfo.IsInit)
 				{
-					TerrainMeshCreator.terrainBlockCombinedFaceInfosTop.Add(terrainCombinedFaceInfo);
-					terrainCombinedFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+					TerrainMeshCreator.terrainBlockCombinedFaceInfosTop.Add(topFaceInfo);
+					topFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
 				}
-				if (terrainCombinedFaceInfo2.IsInit)
+				if (bottomFaceInfo.IsInit)
 				{
-					TerrainMeshCreator.terrainBlockCombinedFaceInfosBottom.Add(terrainCombinedFaceInfo2);
-					terrainCombinedFaceInfo2 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+					TerrainMeshCreator.terrainBlockCombinedFaceInfosBottom.Add(bottomFaceInfo);
+					bottomFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
 				}
 			}
 			// Always false here, since the row end above already flushed both runs. It is kept as
 			// a guard.
-			if (terrainCombinedFaceInfo.IsInit)
+			if (topFaceInfo.IsInit)
 			{
-				TerrainMeshCreator.terrainBlockCombinedFaceInfosTop.Add(terrainCombinedFaceInfo);
-				terrainCombinedFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+				TerrainMeshCreator.terrainBlockCombinedFaceInfosTop.Add(topFaceInfo);
+				topFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
 			}
-			if (terrainCombinedFaceInfo2.IsInit)
+			if (bottomFaceInfo.IsInit)
 			{
-				TerrainMeshCreator.terrainBlockCombinedFaceInfosBottom.Add(terrainCombinedFaceInfo2);
-				terrainCombinedFaceInfo2 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+				TerrainMeshCreator.terrainBlockCombinedFaceInfosBottom.Add(bottomFaceInfo);
+				bottomFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
 			}
 			// Row merging needs every run of the whole slice in the list first, so it runs only
 			// after the slice is scanned.
@@ -109,166 +109,166 @@ public static partial class TerrainMeshCreator
 			TerrainMeshCreator.terrainBlockCombinedFaceInfosTop.Clear();
 			TerrainMeshCreator.terrainBlockCombinedFaceInfosBottom.Clear();
 		}
-		TerrainMeshCreator.TerrainCombinedFaceInfo terrainCombinedFaceInfo3 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
-		terrainCombinedFaceInfo3.Clear();
-		TerrainMeshCreator.TerrainCombinedFaceInfo terrainCombinedFaceInfo4 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
-		terrainCombinedFaceInfo4.Clear();
+		TerrainMeshCreator.TerrainCombinedFaceInfo rightFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+		rightFaceInfo.Clear();
+		TerrainMeshCreator.TerrainCombinedFaceInfo leftFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+		leftFaceInfo.Clear();
 		// Right/left pass: one x slice at a time, y rows, runs along z. Rows merge across y.
-		for (int k = xBounds.x; k < xBounds.y; k++)
+		for (int x = xBounds.x; x < xBounds.y; x++)
 		{
-			for (int l = yBounds.x; l < yBounds.y; l++)
+			for (int y = yBounds.x; y < yBounds.y; y++)
 			{
-				for (int m = zBounds.x; m < zBounds.y; m++)
+				for (int z = zBounds.x; z < zBounds.y; z++)
 				{
-					TerrainBlock terrainBlock2 = MainManager.TerrainManager.TerrainBlocks[k, l, m];
-					if (terrainBlock2.CaveTransparentLayer == layer)
+					TerrainBlock terrainBlock = MainManager.TerrainManager.TerrainBlocks[x, y, z];
+					if (terrainBlock.CaveTransparentLayer == layer)
 					{
-						if (terrainBlock2.VisibleRight)
+						if (terrainBlock.VisibleRight)
 						{
-							if (!terrainCombinedFaceInfo3.IsInit)
+							if (!rightFaceInfo.IsInit)
 							{
-								terrainCombinedFaceInfo3.Init(terrainBlock2);
+								rightFaceInfo.Init(terrainBlock);
 							}
-							else if (!terrainCombinedFaceInfo3.IsNextZValid(terrainBlock2))
+							else if (!rightFaceInfo.IsNextZValid(terrainBlock))
 							{
-								TerrainMeshCreator.terrainBlockCombinedFaceInfosRight.Add(terrainCombinedFaceInfo3);
-								terrainCombinedFaceInfo3 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
-								terrainCombinedFaceInfo3.Init(terrainBlock2);
+								TerrainMeshCreator.terrainBlockCombinedFaceInfosRight.Add(rightFaceInfo);
+								rightFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+								rightFaceInfo.Init(terrainBlock);
 							}
 						}
-						if (terrainBlock2.VisibleLeft)
+						if (terrainBlock.VisibleLeft)
 						{
-							if (!terrainCombinedFaceInfo4.IsInit)
+							if (!leftFaceInfo.IsInit)
 							{
-								terrainCombinedFaceInfo4.Init(terrainBlock2);
+								leftFaceInfo.Init(terrainBlock);
 							}
-							else if (!terrainCombinedFaceInfo4.IsNextZValid(terrainBlock2))
+							else if (!leftFaceInfo.IsNextZValid(terrainBlock))
 							{
-								TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft.Add(terrainCombinedFaceInfo4);
-								terrainCombinedFaceInfo4 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
-								terrainCombinedFaceInfo4.Init(terrainBlock2);
+								TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft.Add(leftFaceInfo);
+								leftFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+								leftFaceInfo.Init(terrainBlock);
 							}
 						}
 					}
 				}
-				if (terrainCombinedFaceInfo3.IsInit)
+				if (rightFaceInfo.IsInit)
 				{
-					TerrainMeshCreator.terrainBlockCombinedFaceInfosRight.Add(terrainCombinedFaceInfo3);
-					terrainCombinedFaceInfo3 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+					TerrainMeshCreator.terrainBlockCombinedFaceInfosRight.Add(rightFaceInfo);
+					rightFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
 				}
-				if (terrainCombinedFaceInfo4.IsInit)
+				if (leftFaceInfo.IsInit)
 				{
-					TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft.Add(terrainCombinedFaceInfo4);
-					terrainCombinedFaceInfo4 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+					TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft.Add(leftFaceInfo);
+					leftFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
 				}
 			}
-			if (terrainCombinedFaceInfo3.IsInit)
+			if (rightFaceInfo.IsInit)
 			{
-				TerrainMeshCreator.terrainBlockCombinedFaceInfosRight.Add(terrainCombinedFaceInfo3);
-				terrainCombinedFaceInfo3 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+				TerrainMeshCreator.terrainBlockCombinedFaceInfosRight.Add(rightFaceInfo);
+				rightFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
 			}
-			if (terrainCombinedFaceInfo4.IsInit)
+			if (leftFaceInfo.IsInit)
 			{
-				TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft.Add(terrainCombinedFaceInfo4);
-				terrainCombinedFaceInfo4 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+				TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft.Add(leftFaceInfo);
+				leftFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
 			}
 			TerrainMeshCreator.CombineTerrainCombinedFaceInfos(TerrainMeshCreator.terrainBlockCombinedFaceInfosRight, TerrainBlock.INDEX_RIGHT);
 			TerrainMeshCreator.CombineTerrainCombinedFaceInfos(TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft, TerrainBlock.INDEX_LEFT);
-			for (int n = 0; n < TerrainMeshCreator.terrainBlockCombinedFaceInfosRight.Count; n++)
+			for (int i = 0; i < TerrainMeshCreator.terrainBlockCombinedFaceInfosRight.Count; i++)
 			{
-				if (!TerrainMeshCreator.terrainBlockCombinedFaceInfosRight[n].IsCombined)
+				if (!TerrainMeshCreator.terrainBlockCombinedFaceInfosRight[i].IsCombined)
 				{
-					TerrainMeshCreator.AddTerrainBlockCombinedFace(TerrainBlock.INDEX_RIGHT, TerrainMeshCreator.terrainBlockCombinedFaceInfosRight[n], ref faceCounter, false);
+					TerrainMeshCreator.AddTerrainBlockCombinedFace(TerrainBlock.INDEX_RIGHT, TerrainMeshCreator.terrainBlockCombinedFaceInfosRight[i], ref faceCounter, false);
 				}
 			}
-			for (int num4 = 0; num4 < TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft.Count; num4++)
+			for (int j = 0; j < TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft.Count; j++)
 			{
-				if (!TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft[num4].IsCombined)
+				if (!TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft[j].IsCombined)
 				{
-					TerrainMeshCreator.AddTerrainBlockCombinedFace(TerrainBlock.INDEX_LEFT, TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft[num4], ref faceCounter, false);
+					TerrainMeshCreator.AddTerrainBlockCombinedFace(TerrainBlock.INDEX_LEFT, TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft[j], ref faceCounter, false);
 				}
 			}
 			TerrainMeshCreator.terrainBlockCombinedFaceInfosRight.Clear();
 			TerrainMeshCreator.terrainBlockCombinedFaceInfosLeft.Clear();
 		}
-		TerrainMeshCreator.TerrainCombinedFaceInfo terrainCombinedFaceInfo5 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
-		terrainCombinedFaceInfo5.Clear();
-		TerrainMeshCreator.TerrainCombinedFaceInfo terrainCombinedFaceInfo6 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
-		terrainCombinedFaceInfo6.Clear();
+		TerrainMeshCreator.TerrainCombinedFaceInfo frontFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+		frontFaceInfo.Clear();
+		TerrainMeshCreator.TerrainCombinedFaceInfo backFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+		backFaceInfo.Clear();
 		// Front/back pass: one z slice at a time, y rows, runs along x, which is why IsNextXValid
 		// is used here. Rows merge across y.
-		for (int num5 = zBounds.x; num5 < zBounds.y; num5++)
+		for (int z = zBounds.x; z < zBounds.y; z++)
 		{
-			for (int num6 = yBounds.x; num6 < yBounds.y; num6++)
+			for (int y = yBounds.x; y < yBounds.y; y++)
 			{
-				for (int num7 = xBounds.x; num7 < xBounds.y; num7++)
+				for (int x = xBounds.x; x < xBounds.y; x++)
 				{
-					TerrainBlock terrainBlock3 = MainManager.TerrainManager.TerrainBlocks[num7, num6, num5];
-					if (terrainBlock3.CaveTransparentLayer == layer)
+					TerrainBlock terrainBlock = MainManager.TerrainManager.TerrainBlocks[x, y, z];
+					if (terrainBlock.CaveTransparentLayer == layer)
 					{
-						if (terrainBlock3.VisibleFront)
+						if (terrainBlock.VisibleFront)
 						{
-							if (!terrainCombinedFaceInfo5.IsInit)
+							if (!frontFaceInfo.IsInit)
 							{
-								terrainCombinedFaceInfo5.Init(terrainBlock3);
+								frontFaceInfo.Init(terrainBlock);
 							}
-							else if (!terrainCombinedFaceInfo5.IsNextXValid(terrainBlock3))
+							else if (!frontFaceInfo.IsNextXValid(terrainBlock))
 							{
-								TerrainMeshCreator.terrainBlockCombinedFaceInfosFront.Add(terrainCombinedFaceInfo5);
-								terrainCombinedFaceInfo5 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
-								terrainCombinedFaceInfo5.Init(terrainBlock3);
+								TerrainMeshCreator.terrainBlockCombinedFaceInfosFront.Add(frontFaceInfo);
+								frontFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+								frontFaceInfo.Init(terrainBlock);
 							}
 						}
-						if (terrainBlock3.VisibleBack)
+						if (terrainBlock.VisibleBack)
 						{
-							if (!terrainCombinedFaceInfo6.IsInit)
+							if (!backFaceInfo.IsInit)
 							{
-								terrainCombinedFaceInfo6.Init(terrainBlock3);
+								backFaceInfo.Init(terrainBlock);
 							}
-							else if (!terrainCombinedFaceInfo6.IsNextXValid(terrainBlock3))
+							else if (!backFaceInfo.IsNextXValid(terrainBlock))
 							{
-								TerrainMeshCreator.terrainBlockCombinedFaceInfosBack.Add(terrainCombinedFaceInfo6);
-								terrainCombinedFaceInfo6 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
-								terrainCombinedFaceInfo6.Init(terrainBlock3);
+								TerrainMeshCreator.terrainBlockCombinedFaceInfosBack.Add(backFaceInfo);
+								backFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+								backFaceInfo.Init(terrainBlock);
 							}
 						}
 					}
 				}
-				if (terrainCombinedFaceInfo5.IsInit)
+				if (frontFaceInfo.IsInit)
 				{
-					TerrainMeshCreator.terrainBlockCombinedFaceInfosFront.Add(terrainCombinedFaceInfo5);
-					terrainCombinedFaceInfo5 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+					TerrainMeshCreator.terrainBlockCombinedFaceInfosFront.Add(frontFaceInfo);
+					frontFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
 				}
-				if (terrainCombinedFaceInfo6.IsInit)
+				if (backFaceInfo.IsInit)
 				{
-					TerrainMeshCreator.terrainBlockCombinedFaceInfosBack.Add(terrainCombinedFaceInfo6);
-					terrainCombinedFaceInfo6 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+					TerrainMeshCreator.terrainBlockCombinedFaceInfosBack.Add(backFaceInfo);
+					backFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
 				}
 			}
-			if (terrainCombinedFaceInfo5.IsInit)
+			if (frontFaceInfo.IsInit)
 			{
-				TerrainMeshCreator.terrainBlockCombinedFaceInfosFront.Add(terrainCombinedFaceInfo5);
-				terrainCombinedFaceInfo5 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+				TerrainMeshCreator.terrainBlockCombinedFaceInfosFront.Add(frontFaceInfo);
+				frontFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
 			}
-			if (terrainCombinedFaceInfo6.IsInit)
+			if (backFaceInfo.IsInit)
 			{
-				TerrainMeshCreator.terrainBlockCombinedFaceInfosBack.Add(terrainCombinedFaceInfo6);
-				terrainCombinedFaceInfo6 = new TerrainMeshCreator.TerrainCombinedFaceInfo();
+				TerrainMeshCreator.terrainBlockCombinedFaceInfosBack.Add(backFaceInfo);
+				backFaceInfo = new TerrainMeshCreator.TerrainCombinedFaceInfo();
 			}
 			TerrainMeshCreator.CombineTerrainCombinedFaceInfos(TerrainMeshCreator.terrainBlockCombinedFaceInfosFront, TerrainBlock.INDEX_FRONT);
 			TerrainMeshCreator.CombineTerrainCombinedFaceInfos(TerrainMeshCreator.terrainBlockCombinedFaceInfosBack, TerrainBlock.INDEX_BACK);
-			for (int num8 = 0; num8 < TerrainMeshCreator.terrainBlockCombinedFaceInfosFront.Count; num8++)
+			for (int i = 0; i < TerrainMeshCreator.terrainBlockCombinedFaceInfosFront.Count; i++)
 			{
-				if (!TerrainMeshCreator.terrainBlockCombinedFaceInfosFront[num8].IsCombined)
+				if (!TerrainMeshCreator.terrainBlockCombinedFaceInfosFront[i].IsCombined)
 				{
-					TerrainMeshCreator.AddTerrainBlockCombinedFace(TerrainBlock.INDEX_FRONT, TerrainMeshCreator.terrainBlockCombinedFaceInfosFront[num8], ref faceCounter, false);
+					TerrainMeshCreator.AddTerrainBlockCombinedFace(TerrainBlock.INDEX_FRONT, TerrainMeshCreator.terrainBlockCombinedFaceInfosFront[i], ref faceCounter, false);
 				}
 			}
-			for (int num9 = 0; num9 < TerrainMeshCreator.terrainBlockCombinedFaceInfosBack.Count; num9++)
+			for (int j = 0; j < TerrainMeshCreator.terrainBlockCombinedFaceInfosBack.Count; j++)
 			{
-				if (!TerrainMeshCreator.terrainBlockCombinedFaceInfosBack[num9].IsCombined)
+				if (!TerrainMeshCreator.terrainBlockCombinedFaceInfosBack[j].IsCombined)
 				{
-					TerrainMeshCreator.AddTerrainBlockCombinedFace(TerrainBlock.INDEX_BACK, TerrainMeshCreator.terrainBlockCombinedFaceInfosBack[num9], ref faceCounter, false);
+					TerrainMeshCreator.AddTerrainBlockCombinedFace(TerrainBlock.INDEX_BACK, TerrainMeshCreator.terrainBlockCombinedFaceInfosBack[j], ref faceCounter, false);
 				}
 			}
 			TerrainMeshCreator.terrainBlockCombinedFaceInfosFront.Clear();
@@ -292,26 +292,26 @@ public static partial class TerrainMeshCreator
 			{
 				for (int j = i + 1; j < terrainBlockCombinedFaceInfos.Count; j++)
 				{
-					TerrainMeshCreator.TerrainCombinedFaceInfo terrainCombinedFaceInfo2 = terrainBlockCombinedFaceInfos[j];
-					if (!terrainCombinedFaceInfo2.IsCombined)
+					TerrainMeshCreator.TerrainCombinedFaceInfo candidateFaceInfo = terrainBlockCombinedFaceInfos[j];
+					if (!candidateFaceInfo.IsCombined)
 					{
 						// Merging compares the last block of each run as the representative of its
 						// type, foundation flag and unknown flag. The runs themselves were already
 						// split wherever IsNextZValid/IsNextXValid failed.
-						if (!(terrainCombinedFaceInfo.LastTerrainBlock.TerrainBlockTypeInfo != terrainCombinedFaceInfo2.LastTerrainBlock.TerrainBlockTypeInfo) && terrainCombinedFaceInfo.LastTerrainBlock.IsFoundation == terrainCombinedFaceInfo2.LastTerrainBlock.IsFoundation && terrainCombinedFaceInfo.LastTerrainBlock.IsUnknown == terrainCombinedFaceInfo2.LastTerrainBlock.IsUnknown)
+						if (!(terrainCombinedFaceInfo.LastTerrainBlock.TerrainBlockTypeInfo != candidateFaceInfo.LastTerrainBlock.TerrainBlockTypeInfo) && terrainCombinedFaceInfo.LastTerrainBlock.IsFoundation == candidateFaceInfo.LastTerrainBlock.IsFoundation && terrainCombinedFaceInfo.LastTerrainBlock.IsUnknown == candidateFaceInfo.LastTerrainBlock.IsUnknown)
 						{
-							if (terrainCombinedFaceInfo.Size.x == terrainCombinedFaceInfo2.Size.x)
+							if (terrainCombinedFaceInfo.Size.x == candidateFaceInfo.Size.x)
 							{
 								if (faceIndex == TerrainBlock.INDEX_FRONT || faceIndex == TerrainBlock.INDEX_BACK)
 								{
 									// For front/back the row axis is y, so the candidate must
 									// begin exactly Size.y rows above the start of this run.
-									if (terrainCombinedFaceInfo.StartIndex.x == terrainCombinedFaceInfo2.StartIndex.x && terrainCombinedFaceInfo.StartIndex.y == terrainCombinedFaceInfo2.StartIndex.y - terrainCombinedFaceInfo.Size.y)
+									if (terrainCombinedFaceInfo.StartIndex.x == candidateFaceInfo.StartIndex.x && terrainCombinedFaceInfo.StartIndex.y == candidateFaceInfo.StartIndex.y - terrainCombinedFaceInfo.Size.y)
 									{
 										terrainCombinedFaceInfo.Size.y++;
-										terrainCombinedFaceInfo2.IsCombined = true;
+										candidateFaceInfo.IsCombined = true;
 										terrainBlockCombinedFaceInfos[i] = terrainCombinedFaceInfo;
-										terrainBlockCombinedFaceInfos[j] = terrainCombinedFaceInfo2;
+										terrainBlockCombinedFaceInfos[j] = candidateFaceInfo;
 										// The continue only skips the later face checks for this
 										// j. The loop then moves on to the next candidate.
 										continue;
@@ -320,22 +320,22 @@ public static partial class TerrainMeshCreator
 								if (faceIndex == TerrainBlock.INDEX_TOP || faceIndex == TerrainBlock.INDEX_BOTTOM)
 								{
 									// For top/bottom the row axis is x.
-									if (terrainCombinedFaceInfo.StartIndex.z == terrainCombinedFaceInfo2.StartIndex.z && terrainCombinedFaceInfo.StartIndex.x == terrainCombinedFaceInfo2.StartIndex.x - terrainCombinedFaceInfo.Size.y)
+									if (terrainCombinedFaceInfo.StartIndex.z == candidateFaceInfo.StartIndex.z && terrainCombinedFaceInfo.StartIndex.x == candidateFaceInfo.StartIndex.x - terrainCombinedFaceInfo.Size.y)
 									{
 										terrainCombinedFaceInfo.Size.y++;
-										terrainCombinedFaceInfo2.IsCombined = true;
+										candidateFaceInfo.IsCombined = true;
 										terrainBlockCombinedFaceInfos[i] = terrainCombinedFaceInfo;
-										terrainBlockCombinedFaceInfos[j] = terrainCombinedFaceInfo2;
+										terrainBlockCombinedFaceInfos[j] = candidateFaceInfo;
 										continue;
 									}
 								}
 								// For right/left the row axis is y, with matching z starts.
-								if ((faceIndex == TerrainBlock.INDEX_RIGHT || faceIndex == TerrainBlock.INDEX_LEFT) && terrainCombinedFaceInfo.StartIndex.z == terrainCombinedFaceInfo2.StartIndex.z && terrainCombinedFaceInfo.StartIndex.y == terrainCombinedFaceInfo2.StartIndex.y - terrainCombinedFaceInfo.Size.y)
+								if ((faceIndex == TerrainBlock.INDEX_RIGHT || faceIndex == TerrainBlock.INDEX_LEFT) && terrainCombinedFaceInfo.StartIndex.z == candidateFaceInfo.StartIndex.z && terrainCombinedFaceInfo.StartIndex.y == candidateFaceInfo.StartIndex.y - terrainCombinedFaceInfo.Size.y)
 								{
 									terrainCombinedFaceInfo.Size.y++;
-									terrainCombinedFaceInfo2.IsCombined = true;
+									candidateFaceInfo.IsCombined = true;
 									terrainBlockCombinedFaceInfos[i] = terrainCombinedFaceInfo;
-									terrainBlockCombinedFaceInfos[j] = terrainCombinedFaceInfo2;
+									terrainBlockCombinedFaceInfos[j] = candidateFaceInfo;
 								}
 							}
 						}
@@ -357,15 +357,15 @@ public static partial class TerrainMeshCreator
 		// 4n to 4n+3.
 		for (int i = index * 4; i < index * 4 + 4; i++)
 		{
-			Vector3 vector = TerrainBlock.VERTICES[i];
-			Vector2 vector2 = TerrainBlock.UVS[i];
-			Vector2 vector3 = new Vector2(0f, 0f);
+			Vector3 vertex = TerrainBlock.VERTICES[i];
+			Vector2 uv = TerrainBlock.UVS[i];
+			Vector2 uvOffset = new Vector2(0f, 0f);
 			// Foundation side faces are squashed to 0.67 of the height, and their UV is squashed
 			// to match so the texture is not stretched.
 			if (terrainBlockCombinedFaceInfo.LastTerrainBlock.IsFoundation && index != TerrainBlock.INDEX_TOP && index != TerrainBlock.INDEX_BOTTOM)
 			{
-				vector.y *= 0.67f;
-				vector2.y *= 0.67f;
+				vertex.y *= 0.67f;
+				uv.y *= 0.67f;
 			}
 			// A half-UV offset from the parity of the run position shifts the texture by half a
 			// tile on odd cells. Back, right and bottom take the parity from the last block and
@@ -373,33 +373,33 @@ public static partial class TerrainMeshCreator
 			// grows.
 			if (index == TerrainBlock.INDEX_BACK)
 			{
-				vector3.x = 0.5f * (float)(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockIndex.x % 2);
-				vector3.y = 0.5f * (float)(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockIndex.y % 2);
+				uvOffset.x = 0.5f * (float)(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockIndex.x % 2);
+				uvOffset.y = 0.5f * (float)(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockIndex.y % 2);
 			}
 			else if (index == TerrainBlock.INDEX_FRONT)
 			{
-				vector3.x = 0.5f * (float)(terrainBlockCombinedFaceInfo.StartIndex.x % 2);
-				vector3.y = 0.5f * (float)(terrainBlockCombinedFaceInfo.StartIndex.y % 2);
+				uvOffset.x = 0.5f * (float)(terrainBlockCombinedFaceInfo.StartIndex.x % 2);
+				uvOffset.y = 0.5f * (float)(terrainBlockCombinedFaceInfo.StartIndex.y % 2);
 			}
 			else if (index == TerrainBlock.INDEX_LEFT)
 			{
-				vector3.x = 0.5f * (float)(terrainBlockCombinedFaceInfo.StartIndex.z % 2);
-				vector3.y = 0.5f * (float)(terrainBlockCombinedFaceInfo.StartIndex.y % 2);
+				uvOffset.x = 0.5f * (float)(terrainBlockCombinedFaceInfo.StartIndex.z % 2);
+				uvOffset.y = 0.5f * (float)(terrainBlockCombinedFaceInfo.StartIndex.y % 2);
 			}
 			else if (index == TerrainBlock.INDEX_RIGHT)
 			{
-				vector3.x = 0.5f * (float)(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockIndex.z % 2);
-				vector3.y = 0.5f * (float)(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockIndex.y % 2);
+				uvOffset.x = 0.5f * (float)(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockIndex.z % 2);
+				uvOffset.y = 0.5f * (float)(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockIndex.y % 2);
 			}
 			else if (index == TerrainBlock.INDEX_TOP)
 			{
-				vector3.x = 0.5f * (float)(terrainBlockCombinedFaceInfo.StartIndex.z % 2);
-				vector3.y = 0.5f * (float)(terrainBlockCombinedFaceInfo.StartIndex.x % 2);
+				uvOffset.x = 0.5f * (float)(terrainBlockCombinedFaceInfo.StartIndex.z % 2);
+				uvOffset.y = 0.5f * (float)(terrainBlockCombinedFaceInfo.StartIndex.x % 2);
 			}
 			else if (index == TerrainBlock.INDEX_BOTTOM)
 			{
-				vector3.x = 0.5f * (float)(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockIndex.z % 2);
-				vector3.y = 0.5f * (float)(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockIndex.x % 2);
+				uvOffset.x = 0.5f * (float)(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockIndex.z % 2);
+				uvOffset.y = 0.5f * (float)(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockIndex.x % 2);
 			}
 			if (index == TerrainBlock.INDEX_FRONT || index == TerrainBlock.INDEX_BACK)
 			{
@@ -407,8 +407,8 @@ public static partial class TerrainMeshCreator
 				// onto its own world axes, and UVs are scaled by the same numbers so the texture
 				// tiles once per block. For example, a 3×2 front quad has UVs reaching 3 and 2
 				// before the offset.
-				Vertices.Add(Vector3.Scale(vector, new Vector3((float)terrainBlockCombinedFaceInfo.Size.x, (float)terrainBlockCombinedFaceInfo.Size.y, 1f)) + localTerrainBlockPosition);
-				UVs.Add(new Vector2(vector2.x * (float)terrainBlockCombinedFaceInfo.Size.x + vector3.x, vector2.y * (float)terrainBlockCombinedFaceInfo.Size.y + vector3.y));
+				Vertices.Add(Vector3.Scale(vertex, new Vector3((float)terrainBlockCombinedFaceInfo.Size.x, (float)terrainBlockCombinedFaceInfo.Size.y, 1f)) + localTerrainBlockPosition);
+				UVs.Add(new Vector2(uv.x * (float)terrainBlockCombinedFaceInfo.Size.x + uvOffset.x, uv.y * (float)terrainBlockCombinedFaceInfo.Size.y + uvOffset.y));
 			}
 			else if (index == TerrainBlock.INDEX_TOP || index == TerrainBlock.INDEX_BOTTOM)
 			{
@@ -417,19 +417,19 @@ public static partial class TerrainMeshCreator
 				Vertices.Add(Vector3.Scale(TerrainBlock.VERTICES[i], new Vector3((float)terrainBlockCombinedFaceInfo.Size.y, 1f, (float)terrainBlockCombinedFaceInfo.Size.x)) + localTerrainBlockPosition);
 				// For top/bottom the axes are swapped relative to the sides, so the parity offsets
 				// are swapped too.
-				UVs.Add(new Vector2(vector2.x * (float)terrainBlockCombinedFaceInfo.Size.y + vector3.y, vector2.y * (float)terrainBlockCombinedFaceInfo.Size.x + vector3.x));
+				UVs.Add(new Vector2(uv.x * (float)terrainBlockCombinedFaceInfo.Size.y + uvOffset.y, uv.y * (float)terrainBlockCombinedFaceInfo.Size.x + uvOffset.x));
 			}
 			else if (index == TerrainBlock.INDEX_RIGHT || index == TerrainBlock.INDEX_LEFT)
 			{
-				Vertices.Add(Vector3.Scale(vector, new Vector3(1f, (float)terrainBlockCombinedFaceInfo.Size.y, (float)terrainBlockCombinedFaceInfo.Size.x)) + localTerrainBlockPosition);
-				UVs.Add(new Vector2(vector2.x * (float)terrainBlockCombinedFaceInfo.Size.x + vector3.x, vector2.y * (float)terrainBlockCombinedFaceInfo.Size.y + vector3.y));
+				Vertices.Add(Vector3.Scale(vertex, new Vector3(1f, (float)terrainBlockCombinedFaceInfo.Size.y, (float)terrainBlockCombinedFaceInfo.Size.x)) + localTerrainBlockPosition);
+				UVs.Add(new Vector2(uv.x * (float)terrainBlockCombinedFaceInfo.Size.x + uvOffset.x, uv.y * (float)terrainBlockCombinedFaceInfo.Size.y + uvOffset.y));
 			}
 			Normals.Add(TerrainBlock.NORMALS[i]);
 			if (!isCaveTop)
 			{
 				// UV2.x carries the texture array slice and UV2.y repeats the vertical parity
 				// offset.
-				UV2s.Add(new Vector2((float)TerrainMeshCreator.ConvertTextArrayIndexUVMap(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockTypeInfo.TEXT_ARRAY_INDICES[index], vector3.y), vector3.y));
+				UV2s.Add(new Vector2((float)TerrainMeshCreator.ConvertTextArrayIndexUVMap(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockTypeInfo.TEXT_ARRAY_INDICES[index], uvOffset.y), uvOffset.y));
 			}
 			else if (terrainBlockCombinedFaceInfo.LastTerrainBlock.IsUnknown)
 			{
@@ -439,11 +439,11 @@ public static partial class TerrainMeshCreator
 			{
 				// Block type IDs of 2 or below keep their own texture, and any other type shows
 				// the rock texture on cave tops.
-				UV2s.Add(new Vector2((float)((terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockTypeInfo.ID <= 2) ? TerrainMeshCreator.ConvertTextArrayIndexUVMap(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockTypeInfo.TEXT_ARRAY_INDICES[index], vector3.y) : TerrainMeshCreator.ConvertTextArrayIndexUVMap(TerrainBlockManager.GetTerrainBlockTypeInfoRock().TEXT_ARRAY_INDICES[index], vector3.y)), vector3.y));
+				UV2s.Add(new Vector2((float)((terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockTypeInfo.ID <= 2) ? TerrainMeshCreator.ConvertTextArrayIndexUVMap(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockTypeInfo.TEXT_ARRAY_INDICES[index], uvOffset.y) : TerrainMeshCreator.ConvertTextArrayIndexUVMap(TerrainBlockManager.GetTerrainBlockTypeInfoRock().TEXT_ARRAY_INDICES[index], uvOffset.y)), uvOffset.y));
 			}
 			else
 			{
-				UV2s.Add(new Vector2((float)TerrainMeshCreator.ConvertTextArrayIndexUVMap(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockTypeInfo.TEXT_ARRAY_INDICES[index], vector3.y), vector3.y));
+				UV2s.Add(new Vector2((float)TerrainMeshCreator.ConvertTextArrayIndexUVMap(terrainBlockCombinedFaceInfo.LastTerrainBlock.TerrainBlockTypeInfo.TEXT_ARRAY_INDICES[index], uvOffset.y), uvOffset.y));
 			}
 		}
 		// Two triangles per quad, rebased to this quad's first vertex.
@@ -502,18 +502,18 @@ public static partial class TerrainMeshCreator
 		TerrainMeshCreator.RotateVector3List(TerrainMeshCreator.VerticesRead, rotation);
 		TerrainMeshCreator.RotateVector3List(TerrainMeshCreator.NormalsRead, rotation);
 		// The returned vertex count is the base index that the pipe indices must start from.
-		int num = TerrainMeshCreator.CreateBuildModeInfoValid(buildModeInfoTotal, rotation, true);
+		int validVertexCount = TerrainMeshCreator.CreateBuildModeInfoValid(buildModeInfoTotal, rotation, true);
 		TerrainMeshCreator.ClearReadLists();
-		TerrainMeshCreator.CreateBuildModeDeepDrillingPipes(buildModeInfoTotal, rotation, num, true);
+		TerrainMeshCreator.CreateBuildModeDeepDrillingPipes(buildModeInfoTotal, rotation, validVertexCount, true);
 		TerrainMeshCreator.CopyToMesh(buildModeInfoTotal.MeshFilterBuildValid.mesh, 1, true);
 		TerrainMeshCreator.ClearReadLists();
 		TerrainMeshCreator.ClearLists();
 		TerrainMeshCreator.CopyMeshToRead(buildModeInfoTotal.MeshBuildMode);
 		TerrainMeshCreator.RotateVector3List(TerrainMeshCreator.VerticesRead, rotation);
 		TerrainMeshCreator.RotateVector3List(TerrainMeshCreator.NormalsRead, rotation);
-		int num2 = TerrainMeshCreator.CreateBuildModeInfoValid(buildModeInfoTotal, rotation, false);
+		int invalidVertexCount = TerrainMeshCreator.CreateBuildModeInfoValid(buildModeInfoTotal, rotation, false);
 		TerrainMeshCreator.ClearReadLists();
-		TerrainMeshCreator.CreateBuildModeDeepDrillingPipes(buildModeInfoTotal, rotation, num2, false);
+		TerrainMeshCreator.CreateBuildModeDeepDrillingPipes(buildModeInfoTotal, rotation, invalidVertexCount, false);
 		TerrainMeshCreator.CopyToMesh(buildModeInfoTotal.MeshFilterBuildInvalid.mesh, 1, true);
 		TerrainMeshCreator.ClearReadLists();
 		TerrainMeshCreator.ClearLists();
@@ -526,7 +526,7 @@ public static partial class TerrainMeshCreator
 	/// </summary>
 	private static int CreateBuildModeInfoValid(BuildFurnitureInfoTotal buildModeInfoTotal, Quaternion rotation, bool valid)
 	{
-		int num = 0;
+		int vertexCount = 0;
 		foreach (BuildModeInfoSingle buildModeInfoSingle in buildModeInfoTotal.BuildModeInfosSingle)
 		{
 			if (buildModeInfoSingle.IsBuildingValid == valid)
@@ -539,12 +539,12 @@ public static partial class TerrainMeshCreator
 				}
 				for (int j = 0; j < TerrainMeshCreator.IndicesRead.Count; j++)
 				{
-					TerrainMeshCreator.Indices.Add(TerrainMeshCreator.IndicesRead[j] + num);
+					TerrainMeshCreator.Indices.Add(TerrainMeshCreator.IndicesRead[j] + vertexCount);
 				}
-				num += TerrainMeshCreator.VerticesRead.Count;
+				vertexCount += TerrainMeshCreator.VerticesRead.Count;
 			}
 		}
-		return num;
+		return vertexCount;
 	}
 
 	private static void RotateVector3List(List<Vector3> vector3List, Quaternion rotation)
@@ -610,10 +610,10 @@ public static partial class TerrainMeshCreator
 		}
 		for (int l = 0; l < terrainZoneBordersCorners.Count; l++)
 		{
-			int num = l;
+			int cornerIndex = l;
 			// Wraps to the first corner to close the outline.
-			int num2 = (l + 1 >= terrainZoneBordersCorners.Count) ? 0 : (l + 1);
-			TerrainMeshCreator.ReCreateTerrainZoneBorderBorderVertices(terrainZoneBordersCorners[num], terrainZoneBordersCorners[num2], borderWidth);
+			int nextCornerIndex = (l + 1 >= terrainZoneBordersCorners.Count) ? 0 : (l + 1);
+			TerrainMeshCreator.ReCreateTerrainZoneBorderBorderVertices(terrainZoneBordersCorners[cornerIndex], terrainZoneBordersCorners[nextCornerIndex], borderWidth);
 			for (int m = 0; m < 4; m++)
 			{
 				TerrainMeshCreator.Vertices.Add(TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[m]);
@@ -669,13 +669,13 @@ public static partial class TerrainMeshCreator
 	/// </summary>
 	private static void ReCreateTerrainZoneBorderBorderVertices(TerrainZoneBorderCreator.TerrainZoneBorderCorner terrainZoneBorderCorner0, TerrainZoneBorderCreator.TerrainZoneBorderCorner terrainZoneBorderCorner1, float borderWidth)
 	{
-		Vector3Int positionIndex = terrainZoneBorderCorner0.PositionIndex;
-		Vector3Int positionIndex2 = terrainZoneBorderCorner1.PositionIndex;
+		Vector3Int positionIndex0 = terrainZoneBorderCorner0.PositionIndex;
+		Vector3Int positionIndex1 = terrainZoneBorderCorner1.PositionIndex;
 		TerrainMeshCreator.ReCrateTerrainZoneBorderCornerVertices(TerrainMeshCreator.VERTICES_TERRAINZONE_CORNER0, TerrainMeshCreator.GetTerrainCornerPosition(terrainZoneBorderCorner0, borderWidth / 2f), borderWidth / 2f);
 		TerrainMeshCreator.ReCrateTerrainZoneBorderCornerVertices(TerrainMeshCreator.VERTICES_TERRAINZONE_CORNER1, TerrainMeshCreator.GetTerrainCornerPosition(terrainZoneBorderCorner1, borderWidth / 2f), borderWidth / 2f);
-		if (positionIndex.z == positionIndex2.z)
+		if (positionIndex0.z == positionIndex1.z)
 		{
-			if (positionIndex.x < positionIndex2.x)
+			if (positionIndex0.x < positionIndex1.x)
 			{
 				TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[0] = TerrainMeshCreator.VERTICES_TERRAINZONE_CORNER0[3];
 				TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[1] = TerrainMeshCreator.VERTICES_TERRAINZONE_CORNER0[2];
@@ -690,7 +690,7 @@ public static partial class TerrainMeshCreator
 				TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[3] = TerrainMeshCreator.VERTICES_TERRAINZONE_CORNER0[0];
 			}
 		}
-		else if (positionIndex.z < positionIndex2.z)
+		else if (positionIndex0.z < positionIndex1.z)
 		{
 			TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[0] = TerrainMeshCreator.VERTICES_TERRAINZONE_CORNER0[1];
 			TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[1] = TerrainMeshCreator.VERTICES_TERRAINZONE_CORNER1[0];
@@ -726,14 +726,14 @@ public static partial class TerrainMeshCreator
 		TerrainMeshCreator.InitTerrainZoneBorderCornerVertices();
 		for (int i = 0; i < terrainZoneBordersCorners.Count; i++)
 		{
-			int num = i;
-			int num2 = (i + 1 >= terrainZoneBordersCorners.Count) ? 0 : (i + 1);
-			Vector3 terrainCornerPosition = TerrainMeshCreator.GetTerrainCornerPosition(terrainZoneBordersCorners[num], normalInDist);
-			Vector3 terrainCornerPosition2 = TerrainMeshCreator.GetTerrainCornerPosition(terrainZoneBordersCorners[num2], normalInDist);
-			TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[2] = terrainCornerPosition;
-			TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[3] = terrainCornerPosition + Vector3.up * height;
-			TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[0] = terrainCornerPosition2 + Vector3.up * height;
-			TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[1] = terrainCornerPosition2;
+			int cornerIndex = i;
+			int nextCornerIndex = (i + 1 >= terrainZoneBordersCorners.Count) ? 0 : (i + 1);
+			Vector3 cornerPosition = TerrainMeshCreator.GetTerrainCornerPosition(terrainZoneBordersCorners[cornerIndex], normalInDist);
+			Vector3 nextCornerPosition = TerrainMeshCreator.GetTerrainCornerPosition(terrainZoneBordersCorners[nextCornerIndex], normalInDist);
+			TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[2] = cornerPosition;
+			TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[3] = cornerPosition + Vector3.up * height;
+			TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[0] = nextCornerPosition + Vector3.up * height;
+			TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[1] = nextCornerPosition;
 			for (int j = 0; j < 4; j++)
 			{
 				TerrainMeshCreator.Vertices.Add(TerrainMeshCreator.VERTICES_TERRAINZONE_BORDER0[j]);

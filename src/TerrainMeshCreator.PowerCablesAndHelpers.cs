@@ -453,43 +453,43 @@ public static partial class TerrainMeshCreator
     /// <summary>
     /// Rotates about the Y axis in 90° steps; an unknown value returns the vector unchanged.
     /// </summary>
-    public static Vector3 GetRotatetVector3ByRT(Vector3 vector3, BuildComponentBase.ROATATION_TYPE rotationType)
+    public static Vector3 GetRotatetVector3ByRT(Vector3 vector, BuildComponentBase.ROATATION_TYPE rotationType)
     {
         switch (rotationType)
         {
             case BuildComponentBase.ROATATION_TYPE.DEG_0:
-                return vector3;
+                return vector;
             case BuildComponentBase.ROATATION_TYPE.DEG_90:
-                return new Vector3(vector3.z, vector3.y, -vector3.x);
+                return new Vector3(vector.z, vector.y, -vector.x);
             case BuildComponentBase.ROATATION_TYPE.DEG_180:
-                return new Vector3(-vector3.x, vector3.y, -vector3.z);
+                return new Vector3(-vector.x, vector.y, -vector.z);
             case BuildComponentBase.ROATATION_TYPE.DEG_270:
-                return new Vector3(-vector3.z, vector3.y, vector3.x);
+                return new Vector3(-vector.z, vector.y, vector.x);
         }
-        return vector3;
+        return vector;
     }
     /// <summary>
     /// TOP and BOTTOM give the same result; the side directions swap axes so a flat plane stands
     /// upright on that face.
     /// </summary>
-    public static Vector3 GetRotatetVector3ByDT(Vector3 vector3, BuildingManager.DIRECTION_TYPE directionType)
+    public static Vector3 GetRotatetVector3ByDT(Vector3 vector, BuildingManager.DIRECTION_TYPE directionType)
     {
         switch (directionType)
         {
             case BuildingManager.DIRECTION_TYPE.TOP:
-                return vector3;
+                return vector;
             case BuildingManager.DIRECTION_TYPE.BOTTOM:
-                return vector3;
+                return vector;
             case BuildingManager.DIRECTION_TYPE.RIGHT:
-                return new Vector3(vector3.y, vector3.z, vector3.x);
+                return new Vector3(vector.y, vector.z, vector.x);
             case BuildingManager.DIRECTION_TYPE.LEFT:
-                return new Vector3(-vector3.y, vector3.z, -vector3.x);
+                return new Vector3(-vector.y, vector.z, -vector.x);
             case BuildingManager.DIRECTION_TYPE.FRONT:
-                return new Vector3(-vector3.x, vector3.z, vector3.y);
+                return new Vector3(-vector.x, vector.z, vector.y);
             case BuildingManager.DIRECTION_TYPE.BACK:
-                return new Vector3(vector3.x, vector3.z, -vector3.y);
+                return new Vector3(vector.x, vector.z, -vector.y);
         }
-        return vector3;
+        return vector;
     }
     #endregion
 

@@ -24,10 +24,10 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		{
 			return jobSelectInfo.RetNull();
 		}
-		int num = -1;
-		// num is filled by the manager and travels as the job ID in the NTS, so the server
+		int radioCallID = -1;
+		// radioCallID is filled by the manager and travels as the job ID in the NTS, so the server
 		// receives which call to place. It stays -1 only when the lookup fills nothing.
-		AIRadioMessageManager.MAKE_CALL_RETURN_TYPE makeRadioCallFirstID = AIRadioMessageManager.GetMakeRadioCallFirstID(buildComponentRadioComponent.NTIdentity.OwnerID, ref num);
+		AIRadioMessageManager.MAKE_CALL_RETURN_TYPE makeRadioCallFirstID = AIRadioMessageManager.GetMakeRadioCallFirstID(buildComponentRadioComponent.NTIdentity.OwnerID, ref radioCallID);
 		// Both of these results hide the option, whereas NOT_ENOUGH_CURRENCY is kept for later so
 		// the player sees why the call cannot be made.
 		if (makeRadioCallFirstID == AIRadioMessageManager.MAKE_CALL_RETURN_TYPE.NOTHING_FOUND || makeRadioCallFirstID == AIRadioMessageManager.MAKE_CALL_RETURN_TYPE.AIPLAYER_NOT_EXISTS)
@@ -70,14 +70,13 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		// terrain block is then path-checked and stored in the NTS, so the server navigates to
 		// exactly the checked block.
 		TerrainBlock validTerrainBlockForNpcJobActionDo = buildComponent.GetValidTerrainBlockForNpcJobActionDo(Creature.TryGetMoveControllerOfCreature(creature), ref endRotation);
-		bool flag = TerrainPathManager.IsTerrainPathValidOnly(Creature.TryGetMoveControllerOfCreature(creature), validTerrainBlockForNpcJobActionDo);
-		if (!flag)
+		if (!TerrainPathManager.IsTerrainPathValidOnly(Creature.TryGetMoveControllerOfCreature(creature), validTerrainBlockForNpcJobActionDo))
 		{
 			return jobSelectInfo.RetInvalidWithMsg(entry + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);
 		}
 		// The final argument is a literal false, so isPlayerCommand is never carried into a
 		// radio-call NTS.
-		jobSelectInfo.NTS = NpcJobBuildComponentAction.CreateNTS(creature, buildComponent, NpcJobBuildComponentAction.TYPE.MAKE_RADIOCALL, checkType, num, validTerrainBlockForNpcJobActionDo, endRotation, false);
+		jobSelectInfo.NTS = NpcJobBuildComponentAction.CreateNTS(creature, buildComponent, NpcJobBuildComponentAction.TYPE.MAKE_RADIOCALL, checkType, radioCallID, validTerrainBlockForNpcJobActionDo, endRotation, false);
 		return jobSelectInfo.RetValidWithMsg(entry);
 	}
 
@@ -89,52 +88,52 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 	/// </summary>
 	private static bool CheckNTSValidServerOpenCloseCage(ref NTS_NpcJobBuildComponentActionInit nts, ref JVF.INVALID invalid, int ownerID)
 	{
-		Creature objectAs = NTIdentityManager.GetObjectAs<Creature>(nts.NTS_NpcJobNpcInit.NTIdentityID);
-		BuildComponentAnimalCage objectAs2 = NTIdentityManager.GetObjectAs<BuildComponentAnimalCage>(nts.NTIdentityIDBuildComponent);
-		NpcJobBuildComponentAction.CHECK_TYPE cHECK_TYPE = (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType;
+		Creature creature = NTIdentityManager.GetObjectAs<Creature>(nts.NTS_NpcJobNpcInit.NTIdentityID);
+		BuildComponentAnimalCage buildComponentAnimalCage = NTIdentityManager.GetObjectAs<BuildComponentAnimalCage>(nts.NTIdentityIDBuildComponent);
+		NpcJobBuildComponentAction.CHECK_TYPE checkType = (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType;
 		// Any CHECK_TYPE other than NORMAL uses the variant that ignores combat, so a creature in
 		// combat can still take the job.
-		if (cHECK_TYPE == NpcJobBuildComponentAction.CHECK_TYPE.NORMAL)
+		if (checkType == NpcJobBuildComponentAction.CHECK_TYPE.NORMAL)
 		{
-			if (!JVF.CheckCreatureGeneralValid(objectAs, ownerID, nts.GetType(), ref invalid, false))
+			if (!JVF.CheckCreatureGeneralValid(creature, ownerID, nts.GetType(), ref invalid, false))
 			{
 				return false;
 			}
 		}
-		else if (!JVF.CheckCreatureGeneralValidIgnoreCombat(objectAs, ownerID, nts.GetType(), ref invalid, false))
+		else if (!JVF.CheckCreatureGeneralValidIgnoreCombat(creature, ownerID, nts.GetType(), ref invalid, false))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentValid(objectAs, objectAs2, ref invalid, true))
+		if (!JVF.CheckBuildComponentValid(creature, buildComponentAnimalCage, ref invalid, true))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentBCMValid(objectAs2, ref invalid))
+		if (!JVF.CheckBuildComponentBCMValid(buildComponentAnimalCage, ref invalid))
 		{
 			return false;
 		}
 		// These mirror the conditions that make CreateJobSelectInfoOpenCage return RetNull.
 		// Failing them returns false without setting invalid, so the caller sees only the default
 		// reason.
-		if (!objectAs2.IsCageClosed())
+		if (!buildComponentAnimalCage.IsCageClosed())
 		{
 			return false;
 		}
-		if (!objectAs2.WantBoolTenseMechanism.WantValue)
+		if (!buildComponentAnimalCage.WantBoolTenseMechanism.WantValue)
 		{
 			return false;
 		}
-		if (objectAs2.BCM.IsForbid())
+		if (buildComponentAnimalCage.BCM.IsForbid())
 		{
 			return false;
 		}
 		// The path submitted by the client must still be valid for the creature's current
 		// navigator. Otherwise the job is refused instead of being re-routed.
-		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, Creature.TryGetMoveControllerOfCreature(objectAs).TPNL, ref invalid))
+		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, Creature.TryGetMoveControllerOfCreature(creature).TPNL, ref invalid))
 		{
 			return false;
 		}
-		nts = NpcJobBuildComponentAction.CreateNTS(objectAs, objectAs2, (NpcJobBuildComponentAction.TYPE)nts.Type, cHECK_TYPE, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, nts.IsPlayerCommand);
+		nts = NpcJobBuildComponentAction.CreateNTS(creature, buildComponentAnimalCage, (NpcJobBuildComponentAction.TYPE)nts.Type, checkType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, nts.IsPlayerCommand);
 		return true;
 	}
 
@@ -193,8 +192,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		// The target is the cage's control spot, TERRAINBLOCK_DO_INDEX_CONTROL, rather than any
 		// nearby block.
 		TerrainBlock validTerrainBlockForNpcJobActionDoAtIndex = buildComponent.GetValidTerrainBlockForNpcJobActionDoAtIndex(Creature.TryGetMoveControllerOfCreature(creature), buildComponentAnimalCage.TERRAINBLOCK_DO_INDEX_CONTROL, ref endRotation);
-		bool flag = TerrainPathManager.IsTerrainPathValidOnly(Creature.TryGetMoveControllerOfCreature(creature), validTerrainBlockForNpcJobActionDoAtIndex);
-		if (!flag)
+		if (!TerrainPathManager.IsTerrainPathValidOnly(Creature.TryGetMoveControllerOfCreature(creature), validTerrainBlockForNpcJobActionDoAtIndex))
 		{
 			return jobSelectInfo.RetInvalidWithMsg(entry + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);
 		}
@@ -210,63 +208,63 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 	/// </summary>
 	private static bool CheckNTSValidServerLureAnimal(ref NTS_NpcJobBuildComponentActionInit nts, ref JVF.INVALID invalid, int ownerID)
 	{
-		Npc objectAs = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
-		BuildComponentAnimalCage objectAs2 = NTIdentityManager.GetObjectAs<BuildComponentAnimalCage>(nts.NTIdentityIDBuildComponent);
-		NpcJobBuildComponentAction.CHECK_TYPE cHECK_TYPE = (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType;
-		if (cHECK_TYPE == NpcJobBuildComponentAction.CHECK_TYPE.NORMAL)
+		Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
+		BuildComponentAnimalCage buildComponentAnimalCage = NTIdentityManager.GetObjectAs<BuildComponentAnimalCage>(nts.NTIdentityIDBuildComponent);
+		NpcJobBuildComponentAction.CHECK_TYPE checkType = (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType;
+		if (checkType == NpcJobBuildComponentAction.CHECK_TYPE.NORMAL)
 		{
-			if (!JVF.CheckCreatureGeneralValid(objectAs, ownerID, nts.GetType(), ref invalid, false))
+			if (!JVF.CheckCreatureGeneralValid(npc, ownerID, nts.GetType(), ref invalid, false))
 			{
 				return false;
 			}
 		}
-		else if (!JVF.CheckCreatureGeneralValidIgnoreCombat(objectAs, ownerID, nts.GetType(), ref invalid, false))
+		else if (!JVF.CheckCreatureGeneralValidIgnoreCombat(npc, ownerID, nts.GetType(), ref invalid, false))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentValid(objectAs, objectAs2, ref invalid, true))
+		if (!JVF.CheckBuildComponentValid(npc, buildComponentAnimalCage, ref invalid, true))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentBCMValid(objectAs2, ref invalid))
+		if (!JVF.CheckBuildComponentBCMValid(buildComponentAnimalCage, ref invalid))
 		{
 			return false;
 		}
-		if (objectAs2.IsAnimalLocked)
+		if (buildComponentAnimalCage.IsAnimalLocked)
 		{
 			return false;
 		}
-		if (objectAs2.Type != BuildComponentAnimalCage.TYPE.LURE)
+		if (buildComponentAnimalCage.Type != BuildComponentAnimalCage.TYPE.LURE)
 		{
 			return false;
 		}
-		if (objectAs2.IsCageClosed())
+		if (buildComponentAnimalCage.IsCageClosed())
 		{
 			return false;
 		}
-		if (objectAs2.ItemAnimalLure == null)
+		if (buildComponentAnimalCage.ItemAnimalLure == null)
 		{
 			return false;
 		}
 		// Lure requests proceed only when IsOverMax is true. The client maps the same failure to
 		// "not enough item".
-		if (!objectAs2.IsOverMax())
+		if (!buildComponentAnimalCage.IsOverMax())
 		{
 			return false;
 		}
-		if (objectAs2.IsFeedSlotLocked())
+		if (buildComponentAnimalCage.IsFeedSlotLocked())
 		{
 			return false;
 		}
-		if (objectAs2.BCM.IsForbid())
+		if (buildComponentAnimalCage.BCM.IsForbid())
 		{
 			return false;
 		}
-		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, Creature.TryGetMoveControllerOfCreature(objectAs).TPNL, ref invalid))
+		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, Creature.TryGetMoveControllerOfCreature(npc).TPNL, ref invalid))
 		{
 			return false;
 		}
-		nts = NpcJobBuildComponentAction.CreateNTS(objectAs, objectAs2, (NpcJobBuildComponentAction.TYPE)nts.Type, cHECK_TYPE, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, nts.IsPlayerCommand);
+		nts = NpcJobBuildComponentAction.CreateNTS(npc, buildComponentAnimalCage, (NpcJobBuildComponentAction.TYPE)nts.Type, checkType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, nts.IsPlayerCommand);
 		return true;
 	}
 
@@ -343,15 +341,14 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		}
 		// A non-null result is the object blocking the cage door, and its description is placed
 		// into the message.
-		object obj = AITameManager.IsBuildComponentAnimalCageCloseCageBlocked(buildComponentAnimalCage);
-		if (obj != null)
+		object blockingObject = AITameManager.IsBuildComponentAnimalCageCloseCageBlocked(buildComponentAnimalCage);
+		if (blockingObject != null)
 		{
-			return jobSelectInfo.RetInvalidWithMsg(entry + JobSelectInfo.MSG_CAGE_BLOCKED(obj), JVF.INVALID.UNKNOWN);
+			return jobSelectInfo.RetInvalidWithMsg(entry + JobSelectInfo.MSG_CAGE_BLOCKED(blockingObject), JVF.INVALID.UNKNOWN);
 		}
 		float endRotation = -1f;
 		TerrainBlock validTerrainBlockForNpcJobActionDoAtIndex = buildComponent.GetValidTerrainBlockForNpcJobActionDoAtIndex(Creature.TryGetMoveControllerOfCreature(npc), buildComponentAnimalCage.TERRAINBLOCK_DO_INDEX_CONTROL, ref endRotation);
-		bool flag = TerrainPathManager.IsTerrainPathValidOnly(Creature.TryGetMoveControllerOfCreature(npc), validTerrainBlockForNpcJobActionDoAtIndex);
-		if (!flag)
+		if (!TerrainPathManager.IsTerrainPathValidOnly(Creature.TryGetMoveControllerOfCreature(npc), validTerrainBlockForNpcJobActionDoAtIndex))
 		{
 			return jobSelectInfo.RetInvalidWithMsg(entry + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);
 		}
@@ -365,45 +362,45 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 	/// </summary>
 	private static bool CheckNTSValidEntertainment(ref NTS_NpcJobBuildComponentActionInit nts, ref JVF.INVALID invalid, int ownerID)
 	{
-		Creature objectAs = NTIdentityManager.GetObjectAs<Creature>(nts.NTS_NpcJobNpcInit.NTIdentityID);
-		BuildComponent objectAs2 = NTIdentityManager.GetObjectAs<BuildComponent>(nts.NTIdentityIDBuildComponent);
-		NpcJobBuildComponentAction.CHECK_TYPE cHECK_TYPE = (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType;
-		if (cHECK_TYPE == NpcJobBuildComponentAction.CHECK_TYPE.NORMAL)
+		Creature creature = NTIdentityManager.GetObjectAs<Creature>(nts.NTS_NpcJobNpcInit.NTIdentityID);
+		BuildComponent buildComponent = NTIdentityManager.GetObjectAs<BuildComponent>(nts.NTIdentityIDBuildComponent);
+		NpcJobBuildComponentAction.CHECK_TYPE checkType = (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType;
+		if (checkType == NpcJobBuildComponentAction.CHECK_TYPE.NORMAL)
 		{
-			if (!JVF.CheckCreatureGeneralValid(objectAs, ownerID, nts.GetType(), ref invalid, false))
+			if (!JVF.CheckCreatureGeneralValid(creature, ownerID, nts.GetType(), ref invalid, false))
 			{
 				return false;
 			}
 		}
-		else if (!JVF.CheckCreatureGeneralValidIgnoreCombat(objectAs, ownerID, nts.GetType(), ref invalid, false))
+		else if (!JVF.CheckCreatureGeneralValidIgnoreCombat(creature, ownerID, nts.GetType(), ref invalid, false))
 		{
 			return false;
 		}
-		bool flag = false;
-		Npc npc = objectAs as Npc;
+		bool isImprisoned = false;
+		Npc npc = creature as Npc;
 		if (npc && npc.NpcPrisonerController.IsNpcImprisoned())
 		{
-			flag = true;
+			isImprisoned = true;
 		}
-		if (!JVF.CheckBuildComponentValidNotHostile(objectAs, objectAs2, ref invalid, !flag))
+		if (!JVF.CheckBuildComponentValidNotHostile(creature, buildComponent, ref invalid, !isImprisoned))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentBCMBurnControllerValid(objectAs2, ref invalid))
+		if (!JVF.CheckBuildComponentBCMBurnControllerValid(buildComponent, ref invalid))
 		{
 			return false;
 		}
 		// nts.JobID is the table slot index chosen by the client, and it is rechecked here against
 		// the furniture.
-		if (!JVF.CheckBuildComponentEntertainmentValid(objectAs, objectAs2, nts.JobID, ref invalid, !flag))
+		if (!JVF.CheckBuildComponentEntertainmentValid(creature, buildComponent, nts.JobID, ref invalid, !isImprisoned))
 		{
 			return false;
 		}
-		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, Creature.TryGetMoveControllerOfCreature(objectAs).TPNL, ref invalid))
+		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, Creature.TryGetMoveControllerOfCreature(creature).TPNL, ref invalid))
 		{
 			return false;
 		}
-		nts = NpcJobBuildComponentAction.CreateNTS(objectAs, objectAs2, (NpcJobBuildComponentAction.TYPE)nts.Type, cHECK_TYPE, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, nts.IsPlayerCommand);
+		nts = NpcJobBuildComponentAction.CreateNTS(creature, buildComponent, (NpcJobBuildComponentAction.TYPE)nts.Type, checkType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, nts.IsPlayerCommand);
 		return true;
 	}
 
@@ -421,14 +418,14 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		}
 		buildComponentEntertainment.CreateJobSelectInfoIcons(jobSelectInfo);
 		string commandString = buildComponentEntertainment.CreateCommandMessage(creature);
-		bool flag = false;
+		bool isImprisoned = false;
 		Npc npc = creature as Npc;
 		if (npc && npc.NpcPrisonerController.IsNpcImprisoned())
 		{
-			flag = true;
+			isImprisoned = true;
 		}
 		// A hostile AI owner hides the option completely unless the creature is an imprisoned NPC.
-		if (!flag && AIF.IsAIControllerHostileToAIPlayerID(creature, buildComponent))
+		if (!isImprisoned && AIF.IsAIControllerHostileToAIPlayerID(creature, buildComponent))
 		{
 			return jobSelectInfo.RetNull();
 		}
@@ -455,8 +452,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		{
 			float endRotation = tableSlotInfo.EndRotation;
 			TerrainBlock terrainBlock = tableSlotInfo.TerrainBlock;
-			bool flag2 = TerrainPathManager.IsTerrainPathValidOnly(Creature.TryGetMoveControllerOfCreature(creature), terrainBlock);
-			if (!flag2)
+			if (!TerrainPathManager.IsTerrainPathValidOnly(Creature.TryGetMoveControllerOfCreature(creature), terrainBlock))
 			{
 				return jobSelectInfo.RetInvalidWithMsg(commandString + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);
 			}
@@ -483,33 +479,33 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 	/// </summary>
 	private static bool CheckNTSValidSpaceProgramBuild(ref NTS_NpcJobBuildComponentActionInit nts, ref JVF.INVALID invalid, int ownerID)
 	{
-		Creature objectAs = NTIdentityManager.GetObjectAs<Creature>(nts.NTS_NpcJobNpcInit.NTIdentityID);
-		BuildComponentSpaceProgram objectAs2 = NTIdentityManager.GetObjectAs<BuildComponentSpaceProgram>(nts.NTIdentityIDBuildComponent);
-		NpcJobBuildComponentAction.CHECK_TYPE cHECK_TYPE = (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType;
-		if (cHECK_TYPE == NpcJobBuildComponentAction.CHECK_TYPE.NORMAL)
+		Creature creature = NTIdentityManager.GetObjectAs<Creature>(nts.NTS_NpcJobNpcInit.NTIdentityID);
+		BuildComponentSpaceProgram buildComponentSpaceProgram = NTIdentityManager.GetObjectAs<BuildComponentSpaceProgram>(nts.NTIdentityIDBuildComponent);
+		NpcJobBuildComponentAction.CHECK_TYPE checkType = (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType;
+		if (checkType == NpcJobBuildComponentAction.CHECK_TYPE.NORMAL)
 		{
-			if (!JVF.CheckCreatureGeneralValid(objectAs, ownerID, nts.GetType(), ref invalid, false))
+			if (!JVF.CheckCreatureGeneralValid(creature, ownerID, nts.GetType(), ref invalid, false))
 			{
 				return false;
 			}
 		}
-		else if (!JVF.CheckCreatureGeneralValidIgnoreCombat(objectAs, ownerID, nts.GetType(), ref invalid, false))
+		else if (!JVF.CheckCreatureGeneralValidIgnoreCombat(creature, ownerID, nts.GetType(), ref invalid, false))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentValid(objectAs, objectAs2, ref invalid, true))
+		if (!JVF.CheckBuildComponentValid(creature, buildComponentSpaceProgram, ref invalid, true))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentSpaceProgramBuildValid(objectAs, objectAs2, nts.JobID, ref invalid))
+		if (!JVF.CheckBuildComponentSpaceProgramBuildValid(creature, buildComponentSpaceProgram, nts.JobID, ref invalid))
 		{
 			return false;
 		}
-		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, Creature.TryGetMoveControllerOfCreature(objectAs).TPNL, ref invalid))
+		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, Creature.TryGetMoveControllerOfCreature(creature).TPNL, ref invalid))
 		{
 			return false;
 		}
-		nts = NpcJobBuildComponentAction.CreateNTS(objectAs, objectAs2, (NpcJobBuildComponentAction.TYPE)nts.Type, cHECK_TYPE, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, false);
+		nts = NpcJobBuildComponentAction.CreateNTS(creature, buildComponentSpaceProgram, (NpcJobBuildComponentAction.TYPE)nts.Type, checkType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, false);
 		return true;
 	}
 
@@ -586,8 +582,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		// The null argument leaves the lookup without its optional extra input. The block found
 		// here is checked for a path before the NTS is created.
 		TerrainBlock validTerrainBlockForNpcJobActionBuild = buildComponentSpaceProgram.GetValidTerrainBlockForNpcJobActionBuild(Creature.TryGetMoveControllerOfCreature(creature), ref endRotation, null);
-		bool flag = TerrainPathManager.IsTerrainPathValidOnly(Creature.TryGetMoveControllerOfCreature(creature), validTerrainBlockForNpcJobActionBuild);
-		if (!flag)
+		if (!TerrainPathManager.IsTerrainPathValidOnly(Creature.TryGetMoveControllerOfCreature(creature), validTerrainBlockForNpcJobActionBuild))
 		{
 			return jobSelectInfo.RetInvalidWithMsg(ti + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);
 		}
@@ -603,29 +598,29 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 	/// </summary>
 	private static bool CheckNTSValidSpaceProgramEnter(ref NTS_NpcJobBuildComponentActionInit nts, ref JVF.INVALID invalid, int ownerID)
 	{
-		Creature objectAs = NTIdentityManager.GetObjectAs<Creature>(nts.NTS_NpcJobNpcInit.NTIdentityID);
-		BuildComponentSpaceProgram objectAs2 = NTIdentityManager.GetObjectAs<BuildComponentSpaceProgram>(nts.NTIdentityIDBuildComponent);
-		NpcJobBuildComponentAction.CHECK_TYPE cHECK_TYPE = (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType;
-		if (cHECK_TYPE == NpcJobBuildComponentAction.CHECK_TYPE.NORMAL)
+		Creature creature = NTIdentityManager.GetObjectAs<Creature>(nts.NTS_NpcJobNpcInit.NTIdentityID);
+		BuildComponentSpaceProgram buildComponentSpaceProgram = NTIdentityManager.GetObjectAs<BuildComponentSpaceProgram>(nts.NTIdentityIDBuildComponent);
+		NpcJobBuildComponentAction.CHECK_TYPE checkType = (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType;
+		if (checkType == NpcJobBuildComponentAction.CHECK_TYPE.NORMAL)
 		{
-			if (!JVF.CheckCreatureGeneralValid(objectAs, ownerID, nts.GetType(), ref invalid, false))
+			if (!JVF.CheckCreatureGeneralValid(creature, ownerID, nts.GetType(), ref invalid, false))
 			{
 				return false;
 			}
 		}
-		else if (!JVF.CheckCreatureGeneralValidIgnoreCombat(objectAs, ownerID, nts.GetType(), ref invalid, false))
+		else if (!JVF.CheckCreatureGeneralValidIgnoreCombat(creature, ownerID, nts.GetType(), ref invalid, false))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentSpaceProgramEnterValid(objectAs as Npc, objectAs2, nts.JobID, ref invalid))
+		if (!JVF.CheckBuildComponentSpaceProgramEnterValid(creature as Npc, buildComponentSpaceProgram, nts.JobID, ref invalid))
 		{
 			return false;
 		}
-		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, Creature.TryGetMoveControllerOfCreature(objectAs).TPNL, ref invalid))
+		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, Creature.TryGetMoveControllerOfCreature(creature).TPNL, ref invalid))
 		{
 			return false;
 		}
-		nts = NpcJobBuildComponentAction.CreateNTS(objectAs, objectAs2, (NpcJobBuildComponentAction.TYPE)nts.Type, cHECK_TYPE, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, false);
+		nts = NpcJobBuildComponentAction.CreateNTS(creature, buildComponentSpaceProgram, (NpcJobBuildComponentAction.TYPE)nts.Type, checkType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, false);
 		return true;
 	}
 

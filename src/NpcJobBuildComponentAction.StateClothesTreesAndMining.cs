@@ -11,68 +11,68 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		// Controller lists are scanned in a fixed priority order, generators first and reactor
 		// components last, and the first valid job wins; a later list is never reached while an
 		// earlier one yields a job.
-		foreach (BCMPowerGeneratorController item in MainManager.BuildingManager.BCMPowerGeneratorControllers)
+		foreach (BCMPowerGeneratorController powerGeneratorController in MainManager.BuildingManager.BCMPowerGeneratorControllers)
 		{
-			JobSelectInfo res = CreateJobSelectInfoChangeState(npc, item.BCM.buildComponent);
-			if (res.IsValid && !res.IsNull)
+			JobSelectInfo jobSelectInfo = CreateJobSelectInfoChangeState(npc, powerGeneratorController.BCM.buildComponent);
+			if (jobSelectInfo.IsValid && !jobSelectInfo.IsNull)
 			{
-				return res;
+				return jobSelectInfo;
 			}
 		}
-		foreach (BCMPowerController item2 in MainManager.BuildingManager.BCMPowerBatteryControllers)
+		foreach (BCMPowerController batteryController in MainManager.BuildingManager.BCMPowerBatteryControllers)
 		{
-			JobSelectInfo res2 = CreateJobSelectInfoChangeState(npc, item2.BCM.buildComponent);
-			if (res2.IsValid && !res2.IsNull)
+			JobSelectInfo jobSelectInfo = CreateJobSelectInfoChangeState(npc, batteryController.BCM.buildComponent);
+			if (jobSelectInfo.IsValid && !jobSelectInfo.IsNull)
 			{
-				return res2;
+				return jobSelectInfo;
 			}
 		}
-		foreach (BCMPowerController item3 in MainManager.BuildingManager.BCMPowerConsumerControllers)
+		foreach (BCMPowerController consumerController in MainManager.BuildingManager.BCMPowerConsumerControllers)
 		{
-			JobSelectInfo res3 = CreateJobSelectInfoChangeState(npc, item3.BCM.buildComponent);
-			if (res3.IsValid && !res3.IsNull)
+			JobSelectInfo jobSelectInfo = CreateJobSelectInfoChangeState(npc, consumerController.BCM.buildComponent);
+			if (jobSelectInfo.IsValid && !jobSelectInfo.IsNull)
 			{
-				return res3;
+				return jobSelectInfo;
 			}
 		}
-		foreach (BuildComponentPowerSwitch item4 in MainManager.BuildingManager.BuildComponentsPowerSwitch)
+		foreach (BuildComponentPowerSwitch powerSwitch in MainManager.BuildingManager.BuildComponentsPowerSwitch)
 		{
-			JobSelectInfo res4 = CreateJobSelectInfoChangeState(npc, item4);
-			if (res4.IsValid && !res4.IsNull)
+			JobSelectInfo jobSelectInfo = CreateJobSelectInfoChangeState(npc, powerSwitch);
+			if (jobSelectInfo.IsValid && !jobSelectInfo.IsNull)
 			{
-				return res4;
+				return jobSelectInfo;
 			}
 		}
-		foreach (BuildComponentTurret item5 in MainManager.BuildingManager.BuildComponentsTurret)
+		foreach (BuildComponentTurret turret in MainManager.BuildingManager.BuildComponentsTurret)
 		{
-			JobSelectInfo res5 = CreateJobSelectInfoChangeState(npc, item5);
-			if (res5.IsValid && !res5.IsNull)
+			JobSelectInfo jobSelectInfo = CreateJobSelectInfoChangeState(npc, turret);
+			if (jobSelectInfo.IsValid && !jobSelectInfo.IsNull)
 			{
-				return res5;
+				return jobSelectInfo;
 			}
 		}
-		foreach (BuildComponentLightningProtector item6 in MainManager.BuildingManager.BuildComponentsLightningProtector)
+		foreach (BuildComponentLightningProtector lightningProtector in MainManager.BuildingManager.BuildComponentsLightningProtector)
 		{
-			JobSelectInfo res6 = CreateJobSelectInfoChangeState(npc, item6);
-			if (res6.IsValid && !res6.IsNull)
+			JobSelectInfo jobSelectInfo = CreateJobSelectInfoChangeState(npc, lightningProtector);
+			if (jobSelectInfo.IsValid && !jobSelectInfo.IsNull)
 			{
-				return res6;
+				return jobSelectInfo;
 			}
 		}
-		foreach (BuildComponentResourceScanner item7 in MainManager.BuildingManager.BuildComponentsMineralResourceSensor)
+		foreach (BuildComponentResourceScanner resourceScanner in MainManager.BuildingManager.BuildComponentsMineralResourceSensor)
 		{
-			JobSelectInfo res7 = CreateJobSelectInfoChangeState(npc, item7);
-			if (res7.IsValid && !res7.IsNull)
+			JobSelectInfo jobSelectInfo = CreateJobSelectInfoChangeState(npc, resourceScanner);
+			if (jobSelectInfo.IsValid && !jobSelectInfo.IsNull)
 			{
-				return res7;
+				return jobSelectInfo;
 			}
 		}
-		foreach (BuildComponentReactorComponent item8 in MainManager.BuildingManager.BuildComponentsReactorComponent)
+		foreach (BuildComponentReactorComponent reactorComponent in MainManager.BuildingManager.BuildComponentsReactorComponent)
 		{
-			JobSelectInfo res8 = CreateJobSelectInfoChangeState(npc, item8);
-			if (res8.IsValid && !res8.IsNull)
+			JobSelectInfo jobSelectInfo = CreateJobSelectInfoChangeState(npc, reactorComponent);
+			if (jobSelectInfo.IsValid && !jobSelectInfo.IsNull)
 			{
-				return res8;
+				return jobSelectInfo;
 			}
 		}
 		// Invalid results from single components are dropped, so the caller sees only a null
@@ -82,36 +82,36 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 
 	public static bool CheckNTSValidServerChangeState(ref NTS_NpcJobBuildComponentActionInit nts, ref JVF.INVALID invalid, int ownerID)
 	{
-		Npc objectAs = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
-		BuildComponent objectAs2 = NTIdentityManager.GetObjectAs<BuildComponent>(nts.NTIdentityIDBuildComponent);
+		Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
+		BuildComponent buildComponent = NTIdentityManager.GetObjectAs<BuildComponent>(nts.NTIdentityIDBuildComponent);
 		NpcJobBuildComponentAction.TYPE type = (NpcJobBuildComponentAction.TYPE)nts.Type;
-		if (!JVF.CheckCreatureGeneralValid(objectAs, ownerID, nts.GetType(), ref invalid))
+		if (!JVF.CheckCreatureGeneralValid(npc, ownerID, nts.GetType(), ref invalid))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentValid(objectAs, objectAs2, ref invalid))
+		if (!JVF.CheckBuildComponentValid(npc, buildComponent, ref invalid))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentBCMBurnControllerValid(objectAs2, ref invalid))
+		if (!JVF.CheckBuildComponentBCMBurnControllerValid(buildComponent, ref invalid))
 		{
 			return false;
 		}
 		// Only CHANGE_STATE is rechecked here; a POWER_ON_OFF request passes without checking that
 		// the power state still needs changing.
-		if (type == NpcJobBuildComponentAction.TYPE.CHANGE_STATE && !objectAs2.IsStateUpdateRequired())
+		if (type == NpcJobBuildComponentAction.TYPE.CHANGE_STATE && !buildComponent.IsStateUpdateRequired())
 		{
 			invalid = JVF.INVALID.SWITCH_STATE_NOT_REQUIRED;
 			return false;
 		}
-		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, objectAs.NpcMoveController.TPNL, ref invalid))
+		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, npc.NpcMoveController.TPNL, ref invalid))
 		{
 			return false;
 		}
 		// The request is rebuilt from live server objects so only the IDs, type, check type, job
 		// ID, target block and end rotation are taken from the client; the final false flag
 		// matches what CreateJobSelectInfoChangeState passes.
-		nts = NpcJobBuildComponentAction.CreateNTS(objectAs, objectAs2, (NpcJobBuildComponentAction.TYPE)nts.Type, (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, false);
+		nts = NpcJobBuildComponentAction.CreateNTS(npc, buildComponent, (NpcJobBuildComponentAction.TYPE)nts.Type, (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, false);
 		return true;
 	}
 
@@ -124,21 +124,21 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		}
 		NpcJobBuildComponentAction.TYPE type = NpcJobBuildComponentAction.TYPE.CHANGE_STATE;
 		bool power_ON = false;
-		bool flag = false;
+		bool isUpdateRequired = false;
 		// Either kind of pending update makes a job; if neither the component nor its BCM needs
 		// one, there is nothing to do and the result is null rather than invalid.
 		if (buildComponent.IsStateUpdateRequired())
 		{
-			flag = true;
+			isUpdateRequired = true;
 		}
 		if (buildComponent.BCM.IsStateUpdateRequired(ref power_ON))
 		{
 			// A pending power change overrides a plain state change: when both are required the
 			// job becomes POWER_ON_OFF and the reactor console check below is skipped.
 			type = NpcJobBuildComponentAction.TYPE.POWER_ON_OFF;
-			flag = true;
+			isUpdateRequired = true;
 		}
-		if (!flag)
+		if (!isUpdateRequired)
 		{
 			return jobSelectInfo.RetNull();
 		}
@@ -205,9 +205,9 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		{
 			return jobSelectInfo.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_USED(buildComponent.ProgressLockInNpcProgress.GetReferencedObject()), JVF.INVALID.UNKNOWN);
 		}
-		// num is filled by the block lookup and becomes the start rotation in the job data; -1
+		// endRotation is filled by the block lookup and becomes the start rotation in the job data; -1
 		// stays only when no block is found, and that case returns before use.
-		float num = -1f;
+		float endRotation = -1f;
 		TerrainBlock terrainBlock = null;
 		if (buildComponent.BCM.BCMBurnController.IsBurning())
 		{
@@ -222,15 +222,15 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		// for everything else.
 		if (buildComponent.ItemBuildComponent.PSIBuildModules.IsTurnOnOffOnBuildAccessPointsAllowed)
 		{
-			terrainBlock = buildComponent.GetValidTerrainBlockForNpcJobActionBuild(npc.NpcMoveController, ref num, null);
+			terrainBlock = buildComponent.GetValidTerrainBlockForNpcJobActionBuild(npc.NpcMoveController, ref endRotation, null);
 		}
 		else if (buildComponent is BuildComponentAnimalCage)
 		{
-			terrainBlock = buildComponent.GetValidTerrainBlockForNpcJobActionDoAtIndex(npc.NpcMoveController, (buildComponent as BuildComponentAnimalCage).TERRAINBLOCK_DO_INDEX_CONTROL, ref num);
+			terrainBlock = buildComponent.GetValidTerrainBlockForNpcJobActionDoAtIndex(npc.NpcMoveController, (buildComponent as BuildComponentAnimalCage).TERRAINBLOCK_DO_INDEX_CONTROL, ref endRotation);
 		}
 		else
 		{
-			terrainBlock = buildComponent.GetValidTerrainBlockForNpcJobActionDo(npc.NpcMoveController, ref num);
+			terrainBlock = buildComponent.GetValidTerrainBlockForNpcJobActionDo(npc.NpcMoveController, ref endRotation);
 		}
 		if (terrainBlock == null)
 		{
@@ -238,7 +238,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		}
 		// The power direction travels in the job ID slot: 1 means turn on, 0 means turn off. The
 		// server check keeps nts.JobID, so this value reaches execution unchanged.
-		jobSelectInfo.NTS = NpcJobBuildComponentAction.CreateNTS(npc, buildComponent, type, NpcJobBuildComponentAction.CHECK_TYPE.NORMAL, power_ON ? 1 : 0, terrainBlock, num, false);
+		jobSelectInfo.NTS = NpcJobBuildComponentAction.CreateNTS(npc, buildComponent, type, NpcJobBuildComponentAction.CHECK_TYPE.NORMAL, power_ON ? 1 : 0, terrainBlock, endRotation, false);
 		return jobSelectInfo.RetValidWithMsg(msg);
 	}
 
@@ -253,9 +253,9 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		{
 			return jobSelectInfo.RetNull();
 		}
-		foreach (BuildComponentClothes item in MainManager.BuildingManager.BuildComponentsClothes)
+		foreach (BuildComponentClothes buildComponentClothes in MainManager.BuildingManager.BuildComponentsClothes)
 		{
-			jobSelectInfo = NpcJobBuildComponentAction.CreateJobSelectInfoChangeClothes(npc, item);
+			jobSelectInfo = NpcJobBuildComponentAction.CreateJobSelectInfoChangeClothes(npc, buildComponentClothes);
 			if (jobSelectInfo.IsValid && !jobSelectInfo.IsNull)
 			{
 				return jobSelectInfo;
@@ -266,25 +266,25 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 
 	public static bool CheckNTSValidServerChangeClothes(ref NTS_NpcJobBuildComponentActionInit nts, ref JVF.INVALID invalid, int ownerID)
 	{
-		Npc objectAs = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
-		BuildComponent objectAs2 = NTIdentityManager.GetObjectAs<BuildComponent>(nts.NTIdentityIDBuildComponent);
-		if (!JVF.CheckCreatureGeneralValid(objectAs, ownerID, nts.GetType(), ref invalid))
+		Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
+		BuildComponent buildComponent = NTIdentityManager.GetObjectAs<BuildComponent>(nts.NTIdentityIDBuildComponent);
+		if (!JVF.CheckCreatureGeneralValid(npc, ownerID, nts.GetType(), ref invalid))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentValid(objectAs, objectAs2, ref invalid))
+		if (!JVF.CheckBuildComponentValid(npc, buildComponent, ref invalid))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentBCMBurnControllerValid(objectAs2, ref invalid))
+		if (!JVF.CheckBuildComponentBCMBurnControllerValid(buildComponent, ref invalid))
 		{
 			return false;
 		}
-		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, objectAs.NpcMoveController.TPNL, ref invalid))
+		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, npc.NpcMoveController.TPNL, ref invalid))
 		{
 			return false;
 		}
-		nts = NpcJobBuildComponentAction.CreateNTS(objectAs, objectAs2, (NpcJobBuildComponentAction.TYPE)nts.Type, (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, false);
+		nts = NpcJobBuildComponentAction.CreateNTS(npc, buildComponent, (NpcJobBuildComponentAction.TYPE)nts.Type, (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, false);
 		return true;
 	}
 
@@ -319,40 +319,40 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		{
 			return jobSelectInfo.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_TOO_DIRTY, JVF.INVALID.TOO_DIRTY);
 		}
-		float num = -1f;
-		TerrainBlock validTerrainBlockForNpcJobActionDo = buildComponent.GetValidTerrainBlockForNpcJobActionDo(npc.NpcMoveController, ref num);
+		float endRotation = -1f;
+		TerrainBlock validTerrainBlockForNpcJobActionDo = buildComponent.GetValidTerrainBlockForNpcJobActionDo(npc.NpcMoveController, ref endRotation);
 		if (validTerrainBlockForNpcJobActionDo == null)
 		{
 			return jobSelectInfo.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);
 		}
-		jobSelectInfo.NTS = NpcJobBuildComponentAction.CreateNTS(npc, buildComponent, NpcJobBuildComponentAction.TYPE.CHANGE_CLOTHES, NpcJobBuildComponentAction.CHECK_TYPE.NORMAL, 0, validTerrainBlockForNpcJobActionDo, num, false);
+		jobSelectInfo.NTS = NpcJobBuildComponentAction.CreateNTS(npc, buildComponent, NpcJobBuildComponentAction.TYPE.CHANGE_CLOTHES, NpcJobBuildComponentAction.CHECK_TYPE.NORMAL, 0, validTerrainBlockForNpcJobActionDo, endRotation, false);
 		return jobSelectInfo.RetValidWithMsg(msg);
 	}
 
 	// CHANGE CLOTHES PRISON
 	public static bool CheckNTSValidServerChangeClothesPrison(ref NTS_NpcJobBuildComponentActionInit nts, ref JVF.INVALID invalid, int ownerID)
 	{
-		Npc objectAs = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
-		BuildComponent objectAs2 = NTIdentityManager.GetObjectAs<BuildComponent>(nts.NTIdentityIDBuildComponent);
-		if (!JVF.CheckCreatureGeneralValid(objectAs, ownerID, nts.GetType(), ref invalid))
+		Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
+		BuildComponent buildComponent = NTIdentityManager.GetObjectAs<BuildComponent>(nts.NTIdentityIDBuildComponent);
+		if (!JVF.CheckCreatureGeneralValid(npc, ownerID, nts.GetType(), ref invalid))
 		{
 			return false;
 		}
 		// The extra false argument relaxes CheckBuildComponentValid for prison clothes; the chosen
 		// component need not pass the same test as a normal clothes change.
-		if (!JVF.CheckBuildComponentValid(objectAs, objectAs2, ref invalid, false))
+		if (!JVF.CheckBuildComponentValid(npc, buildComponent, ref invalid, false))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentBCMBurnControllerValid(objectAs2, ref invalid))
+		if (!JVF.CheckBuildComponentBCMBurnControllerValid(buildComponent, ref invalid))
 		{
 			return false;
 		}
-		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, objectAs.NpcMoveController.TPNL, ref invalid))
+		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, npc.NpcMoveController.TPNL, ref invalid))
 		{
 			return false;
 		}
-		nts = NpcJobBuildComponentAction.CreateNTS(objectAs, objectAs2, (NpcJobBuildComponentAction.TYPE)nts.Type, (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, false);
+		nts = NpcJobBuildComponentAction.CreateNTS(npc, buildComponent, (NpcJobBuildComponentAction.TYPE)nts.Type, (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, false);
 		return true;
 	}
 
@@ -386,13 +386,13 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		{
 			return result.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_TOO_DIRTY, JVF.INVALID.TOO_DIRTY);
 		}
-		float num = -1f;
-		TerrainBlock validTerrainBlockForNpcJobActionDo = buildComponent.GetValidTerrainBlockForNpcJobActionDo(npc.NpcMoveController, ref num);
+		float endRotation = -1f;
+		TerrainBlock validTerrainBlockForNpcJobActionDo = buildComponent.GetValidTerrainBlockForNpcJobActionDo(npc.NpcMoveController, ref endRotation);
 		if (validTerrainBlockForNpcJobActionDo == null)
 		{
 			return result.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);
 		}
-		result.NTS = NpcJobBuildComponentAction.CreateNTS(npc, buildComponent, NpcJobBuildComponentAction.TYPE.CHANGE_CLOTHES_PRISON, NpcJobBuildComponentAction.CHECK_TYPE.NORMAL, 0, validTerrainBlockForNpcJobActionDo, num, false);
+		result.NTS = NpcJobBuildComponentAction.CreateNTS(npc, buildComponent, NpcJobBuildComponentAction.TYPE.CHANGE_CLOTHES_PRISON, NpcJobBuildComponentAction.CHECK_TYPE.NORMAL, 0, validTerrainBlockForNpcJobActionDo, endRotation, false);
 		return result.RetValidWithMsg(msg);
 	}
 
@@ -403,12 +403,12 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		// The manager returns this owner's cut jobs sorted from the colonist's current block, so
 		// the first valid entry is the preferred one.
 		List<TerrainJobCutTree> sortedTerrainJobsCutTreeList = TerrainJobManager.GetSortedTerrainJobsCutTreeList(npc.NpcMoveController.GetCurrentTerrainBlock(), npc.NTIdentity.OwnerID);
-		foreach (TerrainJobCutTree item in sortedTerrainJobsCutTreeList)
+		foreach (TerrainJobCutTree terrainJobCutTree in sortedTerrainJobsCutTreeList)
 		{
-			JobSelectInfo res = CreateJobSelectInfoCutTree(npc, item.TerrainTree);
-			if (res.IsValid && !res.IsNull)
+			JobSelectInfo jobSelectInfo = CreateJobSelectInfoCutTree(npc, terrainJobCutTree.TerrainTree);
+			if (jobSelectInfo.IsValid && !jobSelectInfo.IsNull)
 			{
-				return res;
+				return jobSelectInfo;
 			}
 		}
 		return JobSelectInfo.Null();
@@ -416,45 +416,45 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 
 	public static bool CheckNTSValidServerCutTree(ref NTS_NpcJobBuildComponentActionInit nts, ref JVF.INVALID invalid, int ownerID)
 	{
-		Npc objectAs = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
-		TerrainTree objectAs2 = NTIdentityManager.GetObjectAs<TerrainTree>(nts.NTIdentityIDBuildComponent);
+		Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
+		TerrainTree terrainTree = NTIdentityManager.GetObjectAs<TerrainTree>(nts.NTIdentityIDBuildComponent);
 		// The tree is null-checked before the general creature check because the cut-tree job
 		// lookup below needs a tree.
-		if (objectAs2 == null)
+		if (terrainTree == null)
 		{
 			return false;
 		}
-		TerrainJobCutTree terrainJobCutTree = TerrainJobManager.CheckIfTerrainJobsCutTreeAlreadyExists(objectAs2);
-		if (!JVF.CheckCreatureGeneralValid(objectAs, ownerID, nts.GetType(), ref invalid))
+		TerrainJobCutTree terrainJobCutTree = TerrainJobManager.CheckIfTerrainJobsCutTreeAlreadyExists(terrainTree);
+		if (!JVF.CheckCreatureGeneralValid(npc, ownerID, nts.GetType(), ref invalid))
 		{
 			return false;
 		}
 		// A missing cut job is tolerated only for trees on a fire block, which may be cut without a mark;
 		// when a job exists it must still be valid for this colonist.
-		if (terrainJobCutTree == null && !NpcJobBuildComponentAction.IsNotMarkedAllowed(objectAs2))
+		if (terrainJobCutTree == null && !NpcJobBuildComponentAction.IsNotMarkedAllowed(terrainTree))
 		{
 			invalid = JVF.INVALID.UNKNOWN;
 			return false;
 		}
-		if (terrainJobCutTree != null && !JVF.CheckTerrainJobValid(objectAs, terrainJobCutTree, ref invalid))
+		if (terrainJobCutTree != null && !JVF.CheckTerrainJobValid(npc, terrainJobCutTree, ref invalid))
 		{
 			return false;
 		}
-		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, objectAs.NpcMoveController.TPNL, ref invalid))
+		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, npc.NpcMoveController.TPNL, ref invalid))
 		{
 			return false;
 		}
 		// Burning and locked trees are rejected with false but leave invalid unchanged, so the
 		// caller gets no specific reason for them.
-		if (objectAs2.TerrainTreeStatusController.IsBurning())
+		if (terrainTree.TerrainTreeStatusController.IsBurning())
 		{
 			return false;
 		}
-		if (objectAs2.IsLocked())
+		if (terrainTree.IsLocked())
 		{
 			return false;
 		}
-		nts = NpcJobBuildComponentAction.CreateNTS(objectAs, objectAs2, (NpcJobBuildComponentAction.TYPE)nts.Type, (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation);
+		nts = NpcJobBuildComponentAction.CreateNTS(npc, terrainTree, (NpcJobBuildComponentAction.TYPE)nts.Type, (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation);
 		return true;
 	}
 
@@ -490,18 +490,18 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		});
 		// A tree standing on a fire block may be cut without a mark and regardless of who owns the
 		// mark, which lets colonists clear trees near a fire.
-		bool flag = NpcJobBuildComponentAction.IsNotMarkedAllowed(terrainTree);
+		bool isNotMarkedAllowed = NpcJobBuildComponentAction.IsNotMarkedAllowed(terrainTree);
 		// A tree that is itself burning is refused even though fire next to it allows unmarked
 		// cutting.
 		if (terrainTree.TerrainTreeStatusController.IsBurning())
 		{
 			return jobSelectInfo.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_NOT_POSSIBLE, JVF.INVALID.UNKNOWN);
 		}
-		if (terrainJobCutTree == null && !flag)
+		if (terrainJobCutTree == null && !isNotMarkedAllowed)
 		{
 			return jobSelectInfo.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_NOMARK, JVF.INVALID.UNKNOWN);
 		}
-		if (terrainJobCutTree != null && terrainJobCutTree.NTIdentity.OwnerID != npc.NTIdentity.OwnerID && !flag)
+		if (terrainJobCutTree != null && terrainJobCutTree.NTIdentity.OwnerID != npc.NTIdentity.OwnerID && !isNotMarkedAllowed)
 		{
 			return jobSelectInfo.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_NOMAIN, JVF.INVALID.UNKNOWN);
 		}
@@ -509,13 +509,13 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		{
 			return jobSelectInfo.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_USED(terrainTree.GetLockedObject()), JVF.INVALID.UNKNOWN);
 		}
-		float num = -1f;
-		TerrainBlock validTerrainBlockForNpcJobActionCut = terrainTree.GetValidTerrainBlockForNpcJobActionCut(npc.NpcMoveController, ref num);
+		float endRotation = -1f;
+		TerrainBlock validTerrainBlockForNpcJobActionCut = terrainTree.GetValidTerrainBlockForNpcJobActionCut(npc.NpcMoveController, ref endRotation);
 		if (validTerrainBlockForNpcJobActionCut == null)
 		{
 			return jobSelectInfo.RetInvalidWithMsg(invalidMsg + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);
 		}
-		jobSelectInfo.NTS = NpcJobBuildComponentAction.CreateNTS(npc, terrainTree, NpcJobBuildComponentAction.TYPE.CUT_TREE, NpcJobBuildComponentAction.CHECK_TYPE.NORMAL, 0, validTerrainBlockForNpcJobActionCut, num);
+		jobSelectInfo.NTS = NpcJobBuildComponentAction.CreateNTS(npc, terrainTree, NpcJobBuildComponentAction.TYPE.CUT_TREE, NpcJobBuildComponentAction.CHECK_TYPE.NORMAL, 0, validTerrainBlockForNpcJobActionCut, endRotation);
 		return jobSelectInfo.RetValidWithMsg(msg);
 	}
 
@@ -535,15 +535,15 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 	public static JobSelectInfo SearchNpcJobMineBlocks(Npc npc)
 	{
 		List<TerrainJobMineBlock> sortedTerrainJobsMineBlockList = TerrainJobManager.GetSortedTerrainJobsMineBlockList(npc.NpcMoveController.GetCurrentTerrainBlock(), npc.NTIdentity.OwnerID);
-		foreach (TerrainJobMineBlock item in sortedTerrainJobsMineBlockList)
+		foreach (TerrainJobMineBlock terrainJobMineBlock in sortedTerrainJobsMineBlockList)
 		{
 			// Rock jobs go through the rock's status controller, and the other jobs go through
 			// their block indicator; both overloads find the same TerrainJobMineBlock through the
 			// manager.
-			JobSelectInfo res = item.IsRock ? NpcJobBuildComponentAction.CreateJobSelectInfoMineBlocks(npc, item.TerrainRock.TerrainRockStatusController) : NpcJobBuildComponentAction.CreateJobSelectInfoMineBlocks(npc, item.TerrainBlockIndicator);
-			if (res.IsValid && !res.IsNull)
+			JobSelectInfo jobSelectInfo = terrainJobMineBlock.IsRock ? NpcJobBuildComponentAction.CreateJobSelectInfoMineBlocks(npc, terrainJobMineBlock.TerrainRock.TerrainRockStatusController) : NpcJobBuildComponentAction.CreateJobSelectInfoMineBlocks(npc, terrainJobMineBlock.TerrainBlockIndicator);
+			if (jobSelectInfo.IsValid && !jobSelectInfo.IsNull)
 			{
-				return res;
+				return jobSelectInfo;
 			}
 		}
 		return JobSelectInfo.Null();
@@ -551,21 +551,21 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 
 	public static bool CheckNTSValidServerMineBlocks(ref NTS_NpcJobBuildComponentActionInit nts, ref JVF.INVALID invalid, int ownerID)
 	{
-		Npc objectAs = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
-		TerrainJobMineBlock objectAs2 = NTIdentityManager.GetObjectAs<TerrainJobMineBlock>(nts.NTIdentityIDBuildComponent);
-		if (!JVF.CheckCreatureGeneralValid(objectAs, ownerID, nts.GetType(), ref invalid))
+		Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
+		TerrainJobMineBlock terrainJobMineBlock = NTIdentityManager.GetObjectAs<TerrainJobMineBlock>(nts.NTIdentityIDBuildComponent);
+		if (!JVF.CheckCreatureGeneralValid(npc, ownerID, nts.GetType(), ref invalid))
 		{
 			return false;
 		}
-		if (!JVF.CheckTerrainJobValid(objectAs, objectAs2, ref invalid))
+		if (!JVF.CheckTerrainJobValid(npc, terrainJobMineBlock, ref invalid))
 		{
 			return false;
 		}
-		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, objectAs.NpcMoveController.TPNL, ref invalid))
+		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, npc.NpcMoveController.TPNL, ref invalid))
 		{
 			return false;
 		}
-		nts = NpcJobBuildComponentAction.CreateNTS(objectAs, objectAs2, (NpcJobBuildComponentAction.TYPE)nts.Type, (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation);
+		nts = NpcJobBuildComponentAction.CreateNTS(npc, terrainJobMineBlock, (NpcJobBuildComponentAction.TYPE)nts.Type, (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation);
 		return true;
 	}
 
@@ -649,29 +649,29 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 
 	public static bool CheckNTSValidServerCleanBuildComponent(ref NTS_NpcJobBuildComponentActionInit nts, ref JVF.INVALID invalid, int ownerID)
 	{
-		Npc objectAs = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
+		Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.NTS_NpcJobNpcInit.NTIdentityID);
 		// The component is taken from the live identity registry, so a stale or forged ID fails in
 		// CheckBuildComponentValid before the burn state is read.
-		BuildComponent objectAs2 = NTIdentityManager.GetObjectAs<BuildComponent>(nts.NTIdentityIDBuildComponent);
-		if (!JVF.CheckCreatureGeneralValid(objectAs, ownerID, nts.GetType(), ref invalid))
+		BuildComponent buildComponent = NTIdentityManager.GetObjectAs<BuildComponent>(nts.NTIdentityIDBuildComponent);
+		if (!JVF.CheckCreatureGeneralValid(npc, ownerID, nts.GetType(), ref invalid))
 		{
 			return false;
 		}
-		if (!JVF.CheckBuildComponentValid(objectAs, objectAs2, ref invalid))
+		if (!JVF.CheckBuildComponentValid(npc, buildComponent, ref invalid))
 		{
 			return false;
 		}
 		// A clean job needs the component to be burned; anything else is refused without setting
 		// invalid.
-		if (!objectAs2.BCM.BCMBurnController.IsBurned())
+		if (!buildComponent.BCM.BCMBurnController.IsBurned())
 		{
 			return false;
 		}
-		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, objectAs.NpcMoveController.TPNL, ref invalid))
+		if (!JVF.CheckNTSPathNavigatorInitValid(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit, npc.NpcMoveController.TPNL, ref invalid))
 		{
 			return false;
 		}
-		nts = NpcJobBuildComponentAction.CreateNTS(objectAs, objectAs2, (NpcJobBuildComponentAction.TYPE)nts.Type, (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, false);
+		nts = NpcJobBuildComponentAction.CreateNTS(npc, buildComponent, (NpcJobBuildComponentAction.TYPE)nts.Type, (NpcJobBuildComponentAction.CHECK_TYPE)nts.CheckType, nts.JobID, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), nts.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation, false);
 		return true;
 	}
 }

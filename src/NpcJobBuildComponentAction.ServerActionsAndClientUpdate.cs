@@ -134,8 +134,7 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		if (NTTimerCheckLeaveEntertainment.CheckWithReset())
 		{
 			// The search result alone decides leaving; with no other job found, the settler stays.
-			bool flag = MainManager.NpcJobManager.SearchNpcJobServer(CurrentNpc, false);
-			if (flag)
+			if (MainManager.NpcJobManager.SearchNpcJobServer(CurrentNpc, false))
 			{
 				return true;
 			}
@@ -175,20 +174,20 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		// removed a few lines below.
 		ItemResource itemByID = ItemDataBase.GetItemByID<ItemResource>(TerrainTree.GetPSITerrainTreeObjectObjectGrowStage().ItemUnitsSpawn[0].IDItem);
 		TerrainBlock terrainBlock = TerrainTree.TerrainBlock;
-		TerrainBlock terrainBlock2 = TF.TerrainBlockTopBlock(TerrainTree.TerrainBlock);
+		TerrainBlock terrainBlockAbove = TF.TerrainBlockTopBlock(TerrainTree.TerrainBlock);
 		BuildStructureManager.NTS_NPC_SKILL_SYNC_INFO = NpcAttributeManager.ASV_CutTreeServer(CurrentNpc, TerrainTree);
 		AIStatisticsManager.AddAIPlayerStatisticTerrainTree(CurrentNpc.NTIdentity.OwnerID, TerrainTree.ItemTerrainTree.PSIItem.ID, 0, 1);
 		BuildStructureManager.DestroyTerrainTreesFromNpcJobServer(CurrentNpc, TerrainTree);
-		AICF.AICF_CutTreeServer(terrainBlock2, CurrentNpc.NTIdentity.OwnerID);
+		AICF.AICF_CutTreeServer(terrainBlockAbove, CurrentNpc.NTIdentity.OwnerID);
 		AIEventTriggerManager.TryAddTreeCutValue(CurrentNpc.NTIdentity.OwnerID, 1f, terrainBlock);
-		if (itemByID != null && terrainBlock2 != null)
+		if (itemByID != null && terrainBlockAbove != null)
 		{
 			int count = CurrentNpc.NpcAttributeController.NpcAttributeItemSpawnControllerForester.Execute(TerrainTree.GetPSITerrainTreeObjectObjectGrowStage().ItemUnitsSpawn[0].Count);
 			// Spawning is locked to the tree's own block while the wood is placed on the block
 			// above it; the lock is cleared right after so later spawns elsewhere are not
 			// affected.
 			ItemCreator.SetSpawnLock(terrainBlock);
-			ItemCreator.TrySpawnItemUnitServer(ItemUnitResource.NewItemUnitResource(itemByID, count), terrainBlock2, CurrentCreature.NTIdentity.OwnerID);
+			ItemCreator.TrySpawnItemUnitServer(ItemUnitResource.NewItemUnitResource(itemByID, count), terrainBlockAbove, CurrentCreature.NTIdentity.OwnerID);
 			ItemCreator.SetSpawnLock(null);
 		}
 	}
@@ -226,12 +225,12 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 			foreach (PSIItemUnit itemUnitsSpawn in TerrainJobMineBlocks.TerrainRock.ItemTerrainRock.PSITerrainRock.ItemUnitsSpawn)
 			{
 				ItemResource itemByID = ItemDataBase.GetItemByID<ItemResource>(itemUnitsSpawn.IDItem);
-				int num = itemUnitsSpawn.Count;
+				int count = itemUnitsSpawn.Count;
 				// Rock drops with a missing item or a count of zero or less are skipped, so an
 				// empty entry never becomes a spawned unit.
-				if (!(itemByID == null) && num > 0)
+				if (!(itemByID == null) && count > 0)
 				{
-					itemUnitsToSpawn.Add(ItemUnitResource.NewItemUnitResource(itemByID, num));
+					itemUnitsToSpawn.Add(ItemUnitResource.NewItemUnitResource(itemByID, count));
 				}
 			}
 		}
@@ -239,32 +238,32 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		{
 			for (int i = 0; i < TerrainJobMineBlocks.TerrainBlocks.Count; i++)
 			{
-				ItemResource itemByID2 = ItemDataBase.GetItemByID<ItemResource>(TerrainJobMineBlocks.TerrainBlocks[i].TerrainBlockTypeInfo.SpawnItemID);
+				ItemResource itemByID = ItemDataBase.GetItemByID<ItemResource>(TerrainJobMineBlocks.TerrainBlocks[i].TerrainBlockTypeInfo.SpawnItemID);
 				// When the mining creature has no current block, the first mined block is used as
 				// the drop position, and it stays that position for every later block in the loop.
 				if (terrainBlock == null)
 				{
 					terrainBlock = TerrainJobMineBlocks.TerrainBlocks[i];
 				}
-				if (itemByID2 != null && terrainBlock != null)
+				if (itemByID != null && terrainBlock != null)
 				{
 					int count = CurrentNpc.NpcAttributeController.NpcAttributeItemSpawnControllerMiner.Execute(TerrainJobMineBlocks.TerrainBlocks[i].TerrainBlockTypeInfo.SpawnItemCount);
-					bool flag = false;
-					ItemUnitResource item = ItemUnitResource.NewItemUnitResource(itemByID2, count);
+					bool isMerged = false;
+					ItemUnitResource itemUnit = ItemUnitResource.NewItemUnitResource(itemByID, count);
 					// The list is merged by item, so several blocks that drop the same resource
 					// spawn as one stack whose count is the sum; for example, three blocks giving
 					// 2 stone each after the miner modifier become a single unit of 6.
 					for (int j = 0; j < itemUnitsToSpawn.Count; j++)
 					{
-						if (itemUnitsToSpawn[j].Item == itemByID2)
+						if (itemUnitsToSpawn[j].Item == itemByID)
 						{
-							itemUnitsToSpawn[j] = ItemUnitResource.NewItemUnitResource(itemByID2, itemUnitsToSpawn[j].Count + count);
-							flag = true;
+							itemUnitsToSpawn[j] = ItemUnitResource.NewItemUnitResource(itemByID, itemUnitsToSpawn[j].Count + count);
+							isMerged = true;
 						}
 					}
-					if (!flag)
+					if (!isMerged)
 					{
-						itemUnitsToSpawn.Add(item);
+						itemUnitsToSpawn.Add(itemUnit);
 					}
 				}
 			}

@@ -277,8 +277,8 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		}
 		else if (CurrentAnimal != null)
 		{
-			JobInfo rightJobInfo2 = GetRightJobInfo(CurrentCreature, save.SaveNTIdentityBuildComponent.ID, Type, save.JobID);
-			CurrentAnimal.TryReInitWorkIcon(MainManager.NpcJobManager.GetJobTypeInfo(rightJobInfo2.NpcJobIconType).SpriteValid, MainManager.NpcJobManager.GetJobTypeInfo(rightJobInfo2.NpcJobIconType).SpriteInvalid);
+			JobInfo rightJobInfo = GetRightJobInfo(CurrentCreature, save.SaveNTIdentityBuildComponent.ID, Type, save.JobID);
+			CurrentAnimal.TryReInitWorkIcon(MainManager.NpcJobManager.GetJobTypeInfo(rightJobInfo.NpcJobIconType).SpriteValid, MainManager.NpcJobManager.GetJobTypeInfo(rightJobInfo.NpcJobIconType).SpriteInvalid);
 		}
 		AssignRightObject(save.SaveNTIdentityBuildComponent.ID);
 		LockObjects(CurrentCreature, isLocked: true, CurrentCreature.NTIdentity.OwnerID);
@@ -397,14 +397,14 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 
 	public static JobInfo GetRightJobInfo(Creature creatue, int id, TYPE type, int jobID)
 	{
-		BuildComponent objectAs = NTIdentityManager.GetObjectAs<BuildComponent>(id);
+		BuildComponent buildComponent = NTIdentityManager.GetObjectAs<BuildComponent>(id);
 		if (type == TYPE.CRAFT)
 		{
 			// Only reached for CRAFT, where the id is expected to resolve to a
 			// BuildComponentCraft; the cast throws if the id resolves to some other BuildComponent
 			// subtype. An unlisted craft type falls through every later check and ends at the
 			// default NpcJobInfoCraft.
-			switch (((BuildComponentCraft)objectAs).GetCraftType())
+			switch (((BuildComponentCraft)buildComponent).GetCraftType())
 			{
 			case global::BuildComponentCraft.CRAFT_TYPE.CRAFT:
 				return NpcJobInfoCraft;

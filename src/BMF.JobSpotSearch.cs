@@ -304,10 +304,10 @@ public static partial class BMF
             // check.
             if(invalidTerrainNavLevels != null)
             {
-                TerrainNavLevel tpnl2 = TerrainNavigationManager.GetHighestTerrainNavLevel(tempB.TerrainNavLevel);
-                if(tpnl2 != null)
+                TerrainNavLevel highestNavLevel = TerrainNavigationManager.GetHighestTerrainNavLevel(tempB.TerrainNavLevel);
+                if(highestNavLevel != null)
                 {
-                    if(invalidTerrainNavLevels.Contains(tpnl2))
+                    if(invalidTerrainNavLevels.Contains(highestNavLevel))
                     {
                         continue;
                     }
@@ -319,10 +319,10 @@ public static partial class BMF
             {
                 if (invalidTerrainNavLevels != null)
                 {
-                    TerrainNavLevel tpnl2 = TerrainNavigationManager.GetHighestTerrainNavLevel(tempB.TerrainNavLevel);
-                    if (tpnl2 != null)
+                    TerrainNavLevel highestNavLevel = TerrainNavigationManager.GetHighestTerrainNavLevel(tempB.TerrainNavLevel);
+                    if (highestNavLevel != null)
                     {
-                        invalidTerrainNavLevels.Add(tpnl2);
+                        invalidTerrainNavLevels.Add(highestNavLevel);
                     }
                 }
                 continue;

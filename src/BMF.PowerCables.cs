@@ -532,19 +532,19 @@ public static partial class BMF
 	public static void RecalculateNeighbourPowerCableMeshes(System.Collections.Generic.List<BuildPowerCableInfoSingle> buildPowerCableInfosSingle, System.Collections.Generic.List<BuildPowerCableInfoSingle> bFake)
 	{
 		dictBuildPowerCableInfoSingle.Clear();
-		foreach (BuildPowerCableInfoSingle bpcis1 in buildPowerCableInfosSingle)
+		foreach (BuildPowerCableInfoSingle cableInfo in buildPowerCableInfosSingle)
 		{
 			// Dictionary.Add throws if two entries share a key, so the batch must not hold two
 			// cables on the same block and direction.
-			dictBuildPowerCableInfoSingle.Add(GetPCKey(bpcis1.TerrainBlock, bpcis1.DirectionType), bpcis1);
+			dictBuildPowerCableInfoSingle.Add(GetPCKey(cableInfo.TerrainBlock, cableInfo.DirectionType), cableInfo);
 		}
 		for (int i = 0; i < buildPowerCableInfosSingle.Count; i++)
 		{
-			BuildPowerCableInfoSingle bpcis2 = buildPowerCableInfosSingle[i];
+			BuildPowerCableInfoSingle cableInfo = buildPowerCableInfosSingle[i];
 			// Copied out, recalculated and stored back because the list holds copies. Changing the
 			// element in place would not persist.
-			RecaluclateBuildPowerCableInfoSingleBuildMode(ref bpcis2, bFake);
-			buildPowerCableInfosSingle[i] = bpcis2;
+			RecaluclateBuildPowerCableInfoSingleBuildMode(ref cableInfo, bFake);
+			buildPowerCableInfosSingle[i] = cableInfo;
 		}
 	}
 }

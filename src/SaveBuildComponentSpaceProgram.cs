@@ -1,80 +1,124 @@
+using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Serialised state of the space programme. Field types must match what the component's Load reads.
+/// Space program progress through the build, refuel, test and launch stages.
 /// </summary>
-public class SaveBuildComponentSpaceProgram
+[Serializable]
+public class SaveBuildComponentSpaceProgram : SaveBuildComponent
 {
-    public SaveFieldNTProgressController NTProgressController;
+	public bool IsPaused;
 
-    public AIEndEventManager.SP_STATE State;
+	public SaveNTProgressController NTProgressController = new SaveNTProgressController();
 
-    public bool IsPaused;
+	/// <summary>
+	/// A new program starts at the thruster build stage.
+	/// </summary>
+	public AIEndEventManager.SP_STATE State = AIEndEventManager.SP_STATE.BUILD_THRUSTERS;
 
-    public SaveSPBuildModuleInfo SaveSPBuildModuleInfoThrusters;
-    public SaveSPBuildModuleInfo SaveSPBuildModuleInfoSupplyModule;
-    public SaveSPBuildModuleInfo SaveSPBuildModuleInfoCockpit;
+	/// <summary>
+	/// Thrusters, supply module and cockpit each keep their own step count and delivered items.
+	/// </summary>
+	public SaveBuildComponentSpaceProgram.SaveSPBuildModuleInfo SaveSPBuildModuleInfoThrusters = new SaveBuildComponentSpaceProgram.SaveSPBuildModuleInfo();
 
-    public SaveSPRefuelInfo SaveSPRefuelInfoAll;
+	public SaveBuildComponentSpaceProgram.SaveSPBuildModuleInfo SaveSPBuildModuleInfoSupplyModule = new SaveBuildComponentSpaceProgram.SaveSPBuildModuleInfo();
 
-    public SaveSPNpcsInfo SaveSPNpcsInfoAll;
+	public SaveBuildComponentSpaceProgram.SaveSPBuildModuleInfo SaveSPBuildModuleInfoCockpit = new SaveBuildComponentSpaceProgram.SaveSPBuildModuleInfo();
 
-    public SaveSPTestPrepareInfo SaveSPTestPrepareInfoAll;
+	public SaveBuildComponentSpaceProgram.SaveSPRefuelInfo SaveSPRefuelInfoAll = new SaveBuildComponentSpaceProgram.SaveSPRefuelInfo();
 
-    public int AIEndEventSpaceShipInfoID;
+	public SaveBuildComponentSpaceProgram.SaveSPTestPrepareInfo SaveSPTestPrepareInfoAll = new SaveBuildComponentSpaceProgram.SaveSPTestPrepareInfo();
 
-    public SaveSPLaunchController SaveSPLaunchControllerFinal;
+	public SaveBuildComponentSpaceProgram.SaveSPNpcsInfo SaveSPNpcsInfoAll = new SaveBuildComponentSpaceProgram.SaveSPNpcsInfo();
 
-    public SaveReactorAlarmController SaveReactorAlarmController;
+	public SaveBuildComponentSpaceProgram.SaveSPLaunchController SaveSPLaunchControllerFinal = new SaveBuildComponentSpaceProgram.SaveSPLaunchController();
 
-    /// <summary>
-    /// IsInit tells a real launch save apart from a default one; Load skips restoring when it is
-    /// false.
-    /// </summary>
-    public class SaveSPLaunchController
-    {
-        public bool IsInit;
-        public SaveFieldNTTimer SaveNTTimerLaunch;
+	/// <summary>
+	/// Reuses the reactor alarm record for the launch alarm.
+	/// </summary>
+	public SaveReactorAlarmController SaveReactorAlarmController = new SaveReactorAlarmController();
 
-        public bool IsThrusters;
-        public bool IsGround;
-        public bool IsGroundStop;
-        public bool IsBridge;
+	/// <summary>
+	/// -1 means no spaceship info is linked yet.
+	/// </summary>
+	public int AIEndEventSpaceShipInfoID = -1;
 
-        public bool IsSoundLaunch;
-        public bool IsLaunch;
+	/// <summary>
+	/// Progress of one module. CurrentBuildSteps counts toward MaxBuildSteps, for example 3 of 10.
+	/// </summary>
+	[Serializable]
+	public class SaveSPBuildModuleInfo
+	{
+		public BuildComponentSpaceProgram.SPBuildModuleInfo.STATE State;
 
-        public List<SaveTParticleSystem> TParticleSystemsBridge = new List<SaveTParticleSystem>();
-        public SaveTParticleSystem TParticleSystemThrusters;
-        public SaveTParticleSystem TParticleSystemGround;
-    }
+		public int CurrentBuildSteps;
 
-    public class SaveSPNpcsInfo
-    {
-        //there is no save saved or needed here, because space program building npc set happens via actions that are allways safed in BC_Speceprogram!
-        //thus duplicate save saving is overkill for slots and not needed
-    }
+		public int MaxBuildSteps;
 
-    public class SaveSPBuildModuleInfo
-    {
-        /// <summary>
-        /// Max steps are stored as well, so a loaded module keeps the limit it was started with.
-        /// </summary>
-        public BuildComponentSpaceProgram.SPBuildModuleInfo.STATE State;
+		/// <summary>
+		/// Items delivered to this module.
+		/// </summary>
+		public SaveBCIB BCIB = new SaveBCIB();
+	}
 
-        public SaveBCIB BCIB;
+	/// <summary>
+	/// Refuel stage state together with the fuel delivered so far.
+	/// </summary>
+	[Serializable]
+	public class SaveSPRefuelInfo
+	{
+		public BuildComponentSpaceProgram.SPRefuelInfo.STATE State;
 
-        public int CurrentBuildSteps;
-        public int MaxBuildSteps;
-    }
-    public class SaveSPRefuelInfo
-    {
-        public BuildComponentSpaceProgram.SPRefuelInfo.STATE State;
+		public SaveBCIB BCIB = new SaveBCIB();
+	}
 
-        public SaveBCIB BCIB;
-    }
-    public class SaveSPTestPrepareInfo
-    {
-        public SaveFieldNTTimerExpire NTTimerExpireCoolDown;
-    }
+	/// <summary>
+	/// Cooldown that must expire before the test stage can go on.
+	/// </summary>
+	[Serializable]
+	public class SaveSPTestPrepareInfo
+	{
+		public SaveNTTimerExpire NTTimerExpireCoolDown = new SaveNTTimerExpire();
+	}
+
+	/// <summary>
+	/// Has no fields yet, but is kept so the record layout stays the same.
+	/// </summary>
+	[Serializable]
+	public class SaveSPNpcsInfo
+	{
+	}
+
+	/// <summary>
+	/// Launch sequence flags, each recording one step already played, so a reload does not replay
+	/// them.
+	/// </summary>
+	[Serializable]
+	public class SaveSPLaunchController
+	{
+		public bool IsThrusters;
+
+		public bool IsGround;
+
+		public bool IsGroundStop;
+
+		public bool IsBridge;
+
+		public bool IsSoundLaunch;
+
+		public bool IsLaunch;
+
+		public bool IsInit;
+
+		/// <summary>
+		/// Launch timer plus the effects that are shown while the launch runs.
+		/// </summary>
+		public SaveNTTimerExpire SaveNTTimerLaunch = new SaveNTTimerExpire();
+
+		public SaveTParticleSystem TParticleSystemThrusters = new SaveTParticleSystem();
+
+		public SaveTParticleSystem TParticleSystemGround = new SaveTParticleSystem();
+
+		public List<SaveTParticleSystem> TParticleSystemsBridge = new List<SaveTParticleSystem>();
+	}
 }

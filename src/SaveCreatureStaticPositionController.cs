@@ -1,39 +1,43 @@
-[System.Serializable]
+using System;
+using UnityEngine;
+
+/// <summary>
+/// State of a creature held at a fixed spot: jumps, underground timers, butchering progress and the
+/// linked object.
+/// </summary>
+[Serializable]
 public class SaveCreatureStaticPositionController
 {
-    public CreatureStaticPositionController.TYPE Type;
-    public int UnitsInUse;
-    public int SlotIndex;
-    public float EndRotationY;
-
-    public bool IsInJump;
-    public bool IsInActiveJump;
-    public int MaterialIndex;
-
-    /// <summary>
-    /// -1 means no block; GetTerrainBlockNTID fills these in on save.
-    /// </summary>
-    public int TerrainBlockJumpCurrent = -1;
-    public int TerrainBlockJumpTarget = -1;
-    public int TerrainBlockCSP = -1;
-
-    public float EndRotationJumpTarget;
-
-    public bool IsDespawnOnTrigger;
-
-    public float WaitTimeJobAfter;
-
-    public SaveNTTimer NTTimerJump;
-    public SaveNTTimer NTTimerActiveJump;
-    public SaveNTTimer NTTimerTriggerUnderGound;
-
-    public SaveUndergroundHoleController UndergroundHoleController;
-    public SaveTParticleSystem TParticleSystemUnderGound;
-
-    public SaveNTProgressController NTProgressControllerButcher;
-
-    /// <summary>
-    /// An identity ID of the consume or lure target, worked out again when loaded.
-    /// </summary>
-    public int ReferencedObject;
+	public CreatureStaticPositionController.TYPE Type;
+	/// <summary>
+	/// In this block, -1 is the default when no terrain block is set.
+	/// </summary>
+	public int TerrainBlockJumpCurrent = -1;
+	public int TerrainBlockJumpTarget = -1;
+	public int TerrainBlockCSP = -1;
+	public int SlotIndex;
+	public int UnitsInUse;
+	public float EndRotationY;
+	/// <summary>
+	/// The default of -1 is kept when no jump target rotation is set.
+	/// </summary>
+	public float EndRotationJumpTarget = -1f;
+	public bool IsInJump;
+	public bool IsInActiveJump;
+	public SaveNTTimerCoolDown NTTimerJump = new SaveNTTimerCoolDown();
+	public SaveNTTimerCoolDown NTTimerActiveJump = new SaveNTTimerCoolDown();
+	public int MaterialIndex;
+	/// <summary>
+	/// A new record starts with a wait of 20 after a job.
+	/// </summary>
+	public float WaitTimeJobAfter = 20f;
+	public bool IsDespawnOnTrigger;
+	public SaveNTTimerCoolDown NTTimerTriggerUnderGound = new SaveNTTimerCoolDown();
+	public SaveTParticleSystem TParticleSystemUnderGound = new SaveTParticleSystem();
+	public SaveUndergroundHoleController UndergroundHoleController = new SaveUndergroundHoleController();
+	public SaveNTProgressController NTProgressControllerButcher = new SaveNTProgressController();
+	/// <summary>
+	/// The default of -1 is kept when no object is referenced.
+	/// </summary>
+	public int ReferencedObject = -1;
 }

@@ -1,16 +1,15 @@
 using System;
 
+/// <summary>
+/// Grass removal and underground transition timers for a creature's hole.
+/// </summary>
 [Serializable]
 public class SaveUndergroundHoleController
 {
-    public SaveNTTimer NTTimerFromUnderGround;
-    public SaveNTTimer NTTimerToUnderGround;
-    public SaveNTTimer NTTimerTerrainGrassRemove;
-    public SaveNTTimer NTTimerTerrainGrassAdd;
-
-    /// <summary>
-    /// Grass state is restored as a flag only; Load removes the grass again from it.
-    /// </summary>
-    public bool IsTerrainGrassRemoved;
-    public bool IsUnderGround;
+	public bool IsTerrainGrassRemoved;
+	public bool IsUnderGround;
+	public SaveNTTimerCoolDown NTTimerFromUnderGround = new SaveNTTimerCoolDown();
+	public SaveNTTimerCoolDown NTTimerToUnderGround = new SaveNTTimerCoolDown();
+	public SaveNTTimerCoolDown NTTimerTerrainGrassRemove = new SaveNTTimerCoolDown();
+	public SaveNTTimerCoolDown NTTimerTerrainGrassAdd = new SaveNTTimerCoolDown();
 }

@@ -109,56 +109,56 @@ public static class AIAchievementManager
 		AIPlayerStatistic aIPlayerStatisticTotal = AIStatisticsManager.AIPlayerStatisticTotal;
 		if (a.AchievemenGoal == ACHIEVEMENT_GOAL.KILL_ITEM)
 		{
-			string text = a.CountDefault + "x " + ItemDataBase.TryGetName(a.ItemIDDefault);
+			string countAndName = a.CountDefault + "x " + ItemDataBase.TryGetName(a.ItemIDDefault);
 			// Progress is shown as current over target, for example "3/10".
-			string text2 = (isMet ? a.CountDefault : GetKilledCount(aIPlayerStatisticTotal, a.ItemIDDefault)) + "/" + a.CountDefault;
-			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), text, text2);
+			string progress = (isMet ? a.CountDefault : GetKilledCount(aIPlayerStatisticTotal, a.ItemIDDefault)) + "/" + a.CountDefault;
+			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), countAndName, progress);
 			sValue = string.Empty;
 		}
 		else if (a.AchievemenGoal == ACHIEVEMENT_GOAL.BUTCHER_ITEM)
 		{
-			string text3 = a.CountDefault + "x " + ItemDataBase.TryGetName(a.ItemIDDefault);
-			string text4 = (isMet ? a.CountDefault : GetButcheredCount(aIPlayerStatisticTotal, a.ItemIDDefault)) + "/" + a.CountDefault;
-			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), text3, text4);
+			string countAndName = a.CountDefault + "x " + ItemDataBase.TryGetName(a.ItemIDDefault);
+			string progress = (isMet ? a.CountDefault : GetButcheredCount(aIPlayerStatisticTotal, a.ItemIDDefault)) + "/" + a.CountDefault;
+			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), countAndName, progress);
 			sValue = string.Empty;
 		}
 		else if (a.AchievemenGoal == ACHIEVEMENT_GOAL.BARTER_ITEM_SELL)
 		{
-			string text5 = a.CountDefault + "x " + ItemDataBase.TryGetName(a.ItemIDDefault);
-			string text6 = (isMet ? a.CountDefault : GetBarterSoldCount(aIPlayerStatisticTotal, a.ItemIDDefault)) + "/" + a.CountDefault;
-			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), text5, text6);
+			string countAndName = a.CountDefault + "x " + ItemDataBase.TryGetName(a.ItemIDDefault);
+			string progress = (isMet ? a.CountDefault : GetBarterSoldCount(aIPlayerStatisticTotal, a.ItemIDDefault)) + "/" + a.CountDefault;
+			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), countAndName, progress);
 			sValue = string.Empty;
 		}
 		else if (a.AchievemenGoal == ACHIEVEMENT_GOAL.CHARGE_BATTERIES_BY_LP)
 		{
-			string text7 = a.CountDefault.ToString();
-			string text8 = (isMet ? a.CountDefault : GetBatteriesChargedByLP(aIPlayerStatisticTotal, a.ItemIDDefault)) + "/" + a.CountDefault;
-			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), text7, text8);
+			string count = a.CountDefault.ToString();
+			string progress = (isMet ? a.CountDefault : GetBatteriesChargedByLP(aIPlayerStatisticTotal, a.ItemIDDefault)) + "/" + a.CountDefault;
+			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), count, progress);
 			sValue = string.Empty;
 		}
 		else if (a.AchievemenGoal == ACHIEVEMENT_GOAL.COLONISTS_SE)
 		{
-			string text9 = a.CountDefault.ToString();
+			string count = a.CountDefault.ToString();
 			string title = ItemDataBase.GetItemSEByID(a.ItemIDSE).Title;
 			// ValueSE is a fraction, so 0.25 is displayed as "25%".
-			string text10 = a.ValueSE * 100f + "%";
-			string text11 = (isMet ? a.CountDefault : GetColonistsSEWithOver(aiPlayerID, a.ItemIDSE, a.ValueSE)) + "/" + a.CountDefault;
-			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), text9, title, text10, text11);
+			string threshold = a.ValueSE * 100f + "%";
+			string progress = (isMet ? a.CountDefault : GetColonistsSEWithOver(aiPlayerID, a.ItemIDSE, a.ValueSE)) + "/" + a.CountDefault;
+			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), count, title, threshold, progress);
 			sValue = string.Empty;
 		}
 		else if (a.AchievemenGoal == ACHIEVEMENT_GOAL.CREATURES_IN_ROOM)
 		{
-			string text12 = a.CountDefault + "x " + ItemDataBase.TryGetItemNameCombined(a.ItemIDDefaultCombined);
-			string text13 = ItemDataBase.TryGetName(a.ItemIDBuildComponent);
-			string text14 = (isMet ? a.CountDefault : GetCreaturesInRoomWith(aiPlayerID, a.ItemIDDefaultCombined, a.ItemIDBuildComponent)) + "/" + a.CountDefault;
-			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), text12, text13, text14);
+			string countAndName = a.CountDefault + "x " + ItemDataBase.TryGetItemNameCombined(a.ItemIDDefaultCombined);
+			string buildComponentName = ItemDataBase.TryGetName(a.ItemIDBuildComponent);
+			string progress = (isMet ? a.CountDefault : GetCreaturesInRoomWith(aiPlayerID, a.ItemIDDefaultCombined, a.ItemIDBuildComponent)) + "/" + a.CountDefault;
+			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), countAndName, buildComponentName, progress);
 			sValue = string.Empty;
 		}
 		else if (a.AchievemenGoal == ACHIEVEMENT_GOAL.STORE_DECOMPOSING_SAMEZONE)
 		{
-			string text15 = a.CountDefault.ToString();
-			string text16 = (isMet ? a.CountDefault : GetZonesForDecomposingCorpses(aiPlayerID)) + "/" + a.CountDefault;
-			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), text15, text16);
+			string count = a.CountDefault.ToString();
+			string progress = (isMet ? a.CountDefault : GetZonesForDecomposingCorpses(aiPlayerID)) + "/" + a.CountDefault;
+			sGoal = LanguageManager.ReplaceValues(GetAchivementGoalMsg(a.AchievemenGoal), count, progress);
 			sValue = string.Empty;
 		}
 	}
@@ -201,8 +201,7 @@ public static class AIAchievementManager
 		{
 			if (!achievementGoal.Value.IsMet && achievementGoal.Value.AchievementVerifyType == ACHIEVEMENT_VERIFY_TYPE.GLOBAL)
 			{
-				bool flag = IsAchivementMetGlobal(NTSettings.MAIN_OWNER_ID, achievementGoal.Value);
-				if (flag)
+				if (IsAchivementMetGlobal(NTSettings.MAIN_OWNER_ID, achievementGoal.Value))
 				{
 					UnlockAchievement(achievementGoal.Value);
 				}
@@ -236,8 +235,7 @@ public static class AIAchievementManager
 				if (achievementGoalInfo.AchievemenGoal == ACHIEVEMENT_GOAL.STORE_DECOMPOSING_SAMEZONE)
 				{
 					int zonesForDecomposingCorpses = GetZonesForDecomposingCorpses(ownerID);
-					bool flag = zonesForDecomposingCorpses >= achievementGoalInfo.CountDefault;
-					if (flag)
+					if (zonesForDecomposingCorpses >= achievementGoalInfo.CountDefault)
 					{
 						UnlockAchievement(achievementGoal.Value);
 					}
@@ -266,8 +264,7 @@ public static class AIAchievementManager
 				if (achievementGoalInfo.AchievemenGoal == ACHIEVEMENT_GOAL.COLONISTS_SE && achievementGoalInfo.ItemIDSE == seid)
 				{
 					int colonistsSEWithOver = GetColonistsSEWithOver(ownerID, achievementGoalInfo.ItemIDSE, achievementGoalInfo.ValueSE);
-					bool flag = colonistsSEWithOver >= achievementGoalInfo.CountDefault;
-					if (flag)
+					if (colonistsSEWithOver >= achievementGoalInfo.CountDefault)
 					{
 						UnlockAchievement(achievementGoal.Value);
 					}
@@ -297,8 +294,7 @@ public static class AIAchievementManager
 				if (achievementGoalInfo.AchievemenGoal == ACHIEVEMENT_GOAL.CREATURES_IN_ROOM)
 				{
 					int creaturesInRoomWith = GetCreaturesInRoomWith(ownerID, achievementGoalInfo.ItemIDDefaultCombined, achievementGoalInfo.ItemIDBuildComponent);
-					bool flag = creaturesInRoomWith >= achievementGoalInfo.CountDefault;
-					if (flag)
+					if (creaturesInRoomWith >= achievementGoalInfo.CountDefault)
 					{
 						UnlockAchievement(achievementGoal.Value);
 					}
@@ -328,9 +324,9 @@ public static class AIAchievementManager
 		bool result = true;
 		foreach (AchievementGoalInfo achievementGoalInfo in a.AchievementGoalInfos)
 		{
-			bool flag = IsAchivementGoalInfoMetGlobal(AIStatisticsManager.AIPlayerStatisticTotal, achievementGoalInfo);
-			a.IsMet = flag;
-			if (!flag)
+			bool isPartMet = IsAchivementGoalInfoMetGlobal(AIStatisticsManager.AIPlayerStatisticTotal, achievementGoalInfo);
+			a.IsMet = isPartMet;
+			if (!isPartMet)
 			{
 				result = false;
 				break;
@@ -445,7 +441,7 @@ public static class AIAchievementManager
 	/// </summary>
 	private static int GetZonesForDecomposingCorpses(int ownerID)
 	{
-		int num = 0;
+		int zoneCount = 0;
 		foreach (ItemContainer itemContainersSpecial in MainManager.ItemContainerManager.ItemContainersSpecial)
 		{
 			if (itemContainersSpecial.NTIdentity.OwnerID != ownerID)
@@ -460,9 +456,9 @@ public static class AIAchievementManager
 			{
 				continue;
 			}
-			num++;
+			zoneCount++;
 		}
-		return num;
+		return zoneCount;
 	}
 
 	/// <summary>
@@ -471,19 +467,19 @@ public static class AIAchievementManager
 	/// </summary>
 	private static int GetColonistsSEWithOver(int ownerID, int seid, float value)
 	{
-		int num = 0;
+		int count = 0;
 		List<Npc> allAliveNpcsOfOwner = NpcManager.GetAllAliveNpcsOfOwner(ownerID);
-		foreach (Npc item in allAliveNpcsOfOwner)
+		foreach (Npc npc in allAliveNpcsOfOwner)
 		{
-			foreach (KeyValuePair<int, SEBase> sE in item.NpcStatusController.SEs)
+			foreach (KeyValuePair<int, SEBase> sE in npc.NpcStatusController.SEs)
 			{
 				if (sE.Value.ID == seid && sE.Value is SEPoisoning && ((SEPoisoning)sE.Value).Value >= value)
 				{
-					num++;
+					count++;
 				}
 			}
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -492,7 +488,7 @@ public static class AIAchievementManager
 	/// </summary>
 	private static int GetCreaturesInRoomWith(int ownerID, int creatureCombinedID, int buildComponentItemID)
 	{
-		int num = 0;
+		int count = 0;
 		foreach (Animal animal in NpcManager.Animals)
 		{
 			ItemCombinedInfo itemCombinedInfoByID = ItemDataBase.GetItemCombinedInfoByID(creatureCombinedID);
@@ -500,17 +496,17 @@ public static class AIAchievementManager
 			{
 				continue;
 			}
-			bool flag = false;
+			bool isListedCreature = false;
 			List<int> itemsCombined = itemCombinedInfoByID.ItemsCombined;
-			foreach (int num2 in itemsCombined)
+			foreach (int creatureItemID in itemsCombined)
 			{
-				if (num2 == animal.ItemCreature.PSIItem.ID)
+				if (creatureItemID == animal.ItemCreature.PSIItem.ID)
 				{
-					flag = true;
+					isListedCreature = true;
 					break;
 				}
 			}
-			if (!flag || !animal.AnimalStatusController.IsAlive())
+			if (!isListedCreature || !animal.AnimalStatusController.IsAlive())
 			{
 				continue;
 			}
@@ -526,17 +522,17 @@ public static class AIAchievementManager
 			{
 				continue;
 			}
-			List<BuildComponent> list = Room.RoomTotalInfo.CreateFullBuildComponentListSL(room.TotalRoomInfo);
-			foreach (BuildComponent item in list)
+			List<BuildComponent> buildComponents = Room.RoomTotalInfo.CreateFullBuildComponentListSL(room.TotalRoomInfo);
+			foreach (BuildComponent buildComponent in buildComponents)
 			{
-				if (item.NTIdentity.OwnerID == ownerID && item.ItemBuildComponent.PSIItem.ID == buildComponentItemID)
+				if (buildComponent.NTIdentity.OwnerID == ownerID && buildComponent.ItemBuildComponent.PSIItem.ID == buildComponentItemID)
 				{
-					num++;
+					count++;
 					// Stops after the first matching component, so each animal adds at most one.
 					break;
 				}
 			}
 		}
-		return num;
+		return count;
 	}
 }

@@ -723,11 +723,11 @@ public class NpcJobManager : MonoBehaviour
 		{
 			// Counting down puts the highest priority first. Any priority above 6 is never
 			// matched.
-			for (int num = 6; num > 0; num--)
+			for (int priority = 6; priority > 0; priority--)
 			{
 				foreach (NpcJobSection npcJobSection in npc.NpcJobController.NpcJobSections)
 				{
-					if (npcJobSection.Priority == num)
+					if (npcJobSection.Priority == priority)
 					{
 						npcJobSectionsLook.Add(npcJobSection.Type);
 					}
@@ -736,11 +736,11 @@ public class NpcJobManager : MonoBehaviour
 		}
 		else if (npc.NpcJobController.JobSelectionType == JOB_SELECTION_TYPE.BY_PRIORITY)
 		{
-			for (int num2 = 6; num2 > 0; num2--)
+			for (int priority = 6; priority > 0; priority--)
 			{
 				foreach (NpcJobSection npcJobSection2 in npc.NpcJobController.NpcJobSections)
 				{
-					if (npcJobSection2.Priority == num2)
+					if (npcJobSection2.Priority == priority)
 					{
 						npcJobSectionsLook.Add(npcJobSection2.Type);
 					}
@@ -804,11 +804,11 @@ public class NpcJobManager : MonoBehaviour
 	private static void CreateNpcJobSubSectionForDoctorLook(Npc npc)
 	{
 		npcJobSubSectionsLook.Clear();
-		for (int num = 6; num > 0; num--)
+		for (int priority = 6; priority > 0; priority--)
 		{
 			foreach (NpcJobSubSection npcJobSubSectionDoctor in npc.NpcJobController.NpcJobSubSectionsDoctor)
 			{
-				if (npcJobSubSectionDoctor.Priority == num)
+				if (npcJobSubSectionDoctor.Priority == priority)
 				{
 					npcJobSubSectionsLook.Add(npcJobSubSectionDoctor.SubType);
 				}
@@ -822,11 +822,11 @@ public class NpcJobManager : MonoBehaviour
 	private static void CreateNpcJobSubSectionForPrisonGuardLook(Npc npc)
 	{
 		npcJobSubSectionsLook.Clear();
-		for (int num = 6; num > 0; num--)
+		for (int priority = 6; priority > 0; priority--)
 		{
 			foreach (NpcJobSubSection npcJobSubSectionsPrisonGuard in npc.NpcJobController.NpcJobSubSectionsPrisonGuard)
 			{
-				if (npcJobSubSectionsPrisonGuard.Priority == num)
+				if (npcJobSubSectionsPrisonGuard.Priority == priority)
 				{
 					npcJobSubSectionsLook.Add(npcJobSubSectionsPrisonGuard.SubType);
 				}
@@ -1595,10 +1595,10 @@ public class NpcJobManager : MonoBehaviour
 	private static bool SearchNpcJobRepair(Npc npc)
 	{
 		TDistanceSearch.Clear();
-		List<BuildComponent> list = TDistanceSearch.CreateSortedBuildComponentsListSL(npc.transform.position, MainManager.BuildingManager.BuildComponentsToRepair);
-		foreach (BuildComponent item in list)
+		List<BuildComponent> sortedBuildComponents = TDistanceSearch.CreateSortedBuildComponentsListSL(npc.transform.position, MainManager.BuildingManager.BuildComponentsToRepair);
+		foreach (BuildComponent buildComponent in sortedBuildComponents)
 		{
-			JobSelectInfo jobSelectInfo = NpcJobBuildComponentAction.CreateJobSelectInfoRepair(npc, item);
+			JobSelectInfo jobSelectInfo = NpcJobBuildComponentAction.CreateJobSelectInfoRepair(npc, buildComponent);
 			if (!jobSelectInfo.IsInvalid())
 			{
 				MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobBuildComponentAction((NTS_NpcJobBuildComponentActionInit)jobSelectInfo.NTS, false);
@@ -1606,7 +1606,7 @@ public class NpcJobManager : MonoBehaviour
 			}
 			if (jobSelectInfo.InvalidType == JVF.INVALID.IS_BLOCKED_BY_FIREBLOCK)
 			{
-				jobSelectInfo = NpcJobBuildComponentAction.CreateJobSelectInfoCleanGround(npc, (BuildComponentBase)item);
+				jobSelectInfo = NpcJobBuildComponentAction.CreateJobSelectInfoCleanGround(npc, (BuildComponentBase)buildComponent);
 				if (!jobSelectInfo.IsInvalid())
 				{
 					if (npc.IS_DEBUG_JOBSECTIONS)
@@ -1643,9 +1643,9 @@ public class NpcJobManager : MonoBehaviour
 			// For example, a block at NearnessAIPlayerDist 2 gets priority 4 - 2/2 = 3.
 			TPrioritySearch.Add(blockToClean, maxCleanPriority - blockToClean.NearnessAIPlayerDist / 2, blockToClean.TerrainBlock.GlobalTopMiddlePosition);
 		}
-		for (int num = maxCleanPriority; num >= 0; num--)
+		for (int priority = maxCleanPriority; priority >= 0; priority--)
 		{
-			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(num, npc.transform.position);
+			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(priority, npc.transform.position);
 			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance)
 			{
 				fireBlocksToCleanPriority.Add((FireBlock)priorityMember.ReferencedObject);
@@ -2016,12 +2016,12 @@ public class NpcJobManager : MonoBehaviour
 			TPrioritySearch.Add(buildComponentsPre, buildComponentsPre.BCMPriorityController.Priority, buildComponentsPre.transform.position);
 		}
 		// Only priorities 0 to 9 are read back, so members outside that range are dropped.
-		for (int num = 9; num >= 0; num--)
+		for (int priority = 9; priority >= 0; priority--)
 		{
-			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(num, npc.transform.position);
-			foreach (TPriorityMember item in tPriorityMembersListByDistance)
+			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(priority, npc.transform.position);
+			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance)
 			{
-				buildComponentsPrePriority.Add((BuildComponentPre)item.ReferencedObject);
+				buildComponentsPrePriority.Add((BuildComponentPre)priorityMember.ReferencedObject);
 			}
 		}
 		TPrioritySearch.Clear();
@@ -2081,12 +2081,12 @@ public class NpcJobManager : MonoBehaviour
 			}
 			TPrioritySearch.Add(value, value.BCMPriorityController.Priority, value.BuildComponent.transform.position);
 		}
-		for (int num = 9; num >= 0; num--)
+		for (int priority = 9; priority >= 0; priority--)
 		{
-			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(num, npc.transform.position);
-			foreach (TPriorityMember item in tPriorityMembersListByDistance)
+			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(priority, npc.transform.position);
+			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance)
 			{
-				terrainJobsReplaceBuildComponentsPriority.Add((TerrainJobReplaceBuildComponent)item.ReferencedObject);
+				terrainJobsReplaceBuildComponentsPriority.Add((TerrainJobReplaceBuildComponent)priorityMember.ReferencedObject);
 			}
 		}
 		TPrioritySearch.Clear();
@@ -2120,12 +2120,12 @@ public class NpcJobManager : MonoBehaviour
 				TPrioritySearch.Add(terrainZonesPlant, terrainZonesPlant.BCMPriorityController.Priority, terrainZonesPlant.MiddlePoint);
 			}
 		}
-		for (int num = 9; num >= 0; num--)
+		for (int priority = 9; priority >= 0; priority--)
 		{
-			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(num, npc.transform.position);
-			foreach (TPriorityMember item in tPriorityMembersListByDistance)
+			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(priority, npc.transform.position);
+			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance)
 			{
-				TerrainZonePlants terrainZonePlants = (TerrainZonePlants)item.ReferencedObject;
+				TerrainZonePlants terrainZonePlants = (TerrainZonePlants)priorityMember.ReferencedObject;
 				if (terrainZonePlants.IsPriorizeSeeding)
 				{
 					jobSelectInfo = NpcJobTerrainPlantPrepare.SearchNpcJob(npc, terrainZonePlants);
@@ -2164,9 +2164,9 @@ public class NpcJobManager : MonoBehaviour
 					return true;
 				}
 			}
-			foreach (TPriorityMember item2 in tPriorityMembersListByDistance)
+			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance)
 			{
-				TerrainZonePlants terrainZonePlants2 = (TerrainZonePlants)item2.ReferencedObject;
+				TerrainZonePlants terrainZonePlants2 = (TerrainZonePlants)priorityMember.ReferencedObject;
 				if (terrainZonePlants2.IsPriorizeSeeding)
 				{
 					jobSelectInfo = NpcJobTerrainPlantHarvest.SearchNpcJob(npc, terrainZonePlants2);
@@ -2220,12 +2220,12 @@ public class NpcJobManager : MonoBehaviour
 		}
 		bool result = false;
 		JobSelectInfo jobSelectInfo = new JobSelectInfo();
-		for (int num = 9; num >= 0; num--)
+		for (int priority = 9; priority >= 0; priority--)
 		{
-			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(num, npc.transform.position);
-			foreach (TPriorityMember item in tPriorityMembersListByDistance)
+			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(priority, npc.transform.position);
+			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance)
 			{
-				BuildComponentScience buildComponentScience = item.ReferencedObject as BuildComponentScience;
+				BuildComponentScience buildComponentScience = priorityMember.ReferencedObject as BuildComponentScience;
 				if (buildComponentScience == null)
 				{
 					continue;
@@ -2307,16 +2307,16 @@ public class NpcJobManager : MonoBehaviour
 		{
 			TPrioritySearch.Add(buildComponentsAnimalCage, buildComponentsAnimalCage.BCM.BCMPriorityController.Priority, buildComponentsAnimalCage.transform.position);
 		}
-		for (int num = 9; num >= 0; num--)
+		for (int priority = 9; priority >= 0; priority--)
 		{
-			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(num, npc.transform.position);
-			foreach (TPriorityMember item in tPriorityMembersListByDistance)
+			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(priority, npc.transform.position);
+			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance)
 			{
-				if (!(item.ReferencedObject is BuildComponentAnimalCage))
+				if (!(priorityMember.ReferencedObject is BuildComponentAnimalCage))
 				{
 					continue;
 				}
-				BuildComponentAnimalCage buildComponentAnimalCage = (BuildComponentAnimalCage)item.ReferencedObject;
+				BuildComponentAnimalCage buildComponentAnimalCage = (BuildComponentAnimalCage)priorityMember.ReferencedObject;
 				JobSelectInfo jobSelectInfo = CreatureJobConsume.CreateJobSelectInfoAnimalFoodTame(npc, buildComponentAnimalCage, false);
 				if (!jobSelectInfo.IsInvalid())
 				{
@@ -2357,19 +2357,19 @@ public class NpcJobManager : MonoBehaviour
 		{
 			TPrioritySearch.Add(buildComponentsAnimalCage2, buildComponentsAnimalCage2.BCM.BCMPriorityController.Priority, buildComponentsAnimalCage2.transform.position);
 		}
-		for (int num2 = 9; num2 >= 0; num2--)
+		for (int priority = 9; priority >= 0; priority--)
 		{
-			List<TPriorityMember> tPriorityMembersListByDistance2 = TPrioritySearch.GetTPriorityMembersListByDistance(num2, npc.transform.position);
-			foreach (TPriorityMember item2 in tPriorityMembersListByDistance2)
+			List<TPriorityMember> tPriorityMembersListByDistance2 = TPrioritySearch.GetTPriorityMembersListByDistance(priority, npc.transform.position);
+			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance2)
 			{
-				if (item2.ReferencedObject is BuildComponentCraft)
+				if (priorityMember.ReferencedObject is BuildComponentCraft)
 				{
-					BuildComponentCraft buildComponentCraft = (BuildComponentCraft)item2.ReferencedObject;
+					BuildComponentCraft buildComponentCraft = (BuildComponentCraft)priorityMember.ReferencedObject;
 					if (buildComponentCraft.GetCraftType() != BuildComponentCraft.CRAFT_TYPE.ANIMALFEED)
 					{
 						continue;
 					}
-					if (SearchJobCraftSpecific(npc, buildComponentCraft, num2))
+					if (SearchJobCraftSpecific(npc, buildComponentCraft, priority))
 					{
 						result = true;
 					}
@@ -2378,9 +2378,9 @@ public class NpcJobManager : MonoBehaviour
 						break;
 					}
 				}
-				else if (item2.ReferencedObject is BuildComponentFeeder)
+				else if (priorityMember.ReferencedObject is BuildComponentFeeder)
 				{
-					BuildComponentFeeder buildComponentFeeder = (BuildComponentFeeder)item2.ReferencedObject;
+					BuildComponentFeeder buildComponentFeeder = (BuildComponentFeeder)priorityMember.ReferencedObject;
 					JobSelectInfo jobSelectInfo = NpcJobTransportFuelToBuildComponent.CreateJobSelectInfoFeeder(npc, buildComponentFeeder, true);
 					if (!jobSelectInfo.IsInvalid())
 					{
@@ -2406,11 +2406,11 @@ public class NpcJobManager : MonoBehaviour
 				}
 				else
 				{
-					if (!(item2.ReferencedObject is BuildComponentAnimalCage))
+					if (!(priorityMember.ReferencedObject is BuildComponentAnimalCage))
 					{
 						continue;
 					}
-					BuildComponentAnimalCage buildComponentAnimalCage2 = (BuildComponentAnimalCage)item2.ReferencedObject;
+					BuildComponentAnimalCage buildComponentAnimalCage2 = (BuildComponentAnimalCage)priorityMember.ReferencedObject;
 					JobSelectInfo jobSelectInfo2 = CreatureJobConsume.CreateJobSelectInfoAnimalFoodTame(npc, buildComponentAnimalCage2, false);
 					if (!jobSelectInfo2.IsInvalid())
 					{
@@ -2473,44 +2473,44 @@ public class NpcJobManager : MonoBehaviour
 		{
 			TPrioritySearch.Add(buildComponentsResourceBurner, buildComponentsResourceBurner.BCM.BCMPriorityController.Priority, buildComponentsResourceBurner.transform.position);
 		}
-		bool flag = false;
-		for (int num = 9; num >= 0; num--)
+		bool jobFound = false;
+		for (int priority = 9; priority >= 0; priority--)
 		{
-			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(num, npc.transform.position);
-			foreach (TPriorityMember item in tPriorityMembersListByDistance)
+			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(priority, npc.transform.position);
+			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance)
 			{
-				if (item.ReferencedObject is BuildComponentCraft)
+				if (priorityMember.ReferencedObject is BuildComponentCraft)
 				{
-					BuildComponentCraft buildComponent = (BuildComponentCraft)item.ReferencedObject;
-					if (SearchJobCraftSpecific(npc, buildComponent, num))
+					BuildComponentCraft buildComponent = (BuildComponentCraft)priorityMember.ReferencedObject;
+					if (SearchJobCraftSpecific(npc, buildComponent, priority))
 					{
-						flag = true;
+						jobFound = true;
 					}
-					if (flag)
+					if (jobFound)
 					{
 						break;
 					}
 				}
-				else if (item.ReferencedObject is BuildComponentResourceBurner)
+				else if (priorityMember.ReferencedObject is BuildComponentResourceBurner)
 				{
-					BuildComponentResourceBurner buildComponentResourceBurner = (BuildComponentResourceBurner)item.ReferencedObject;
-					if (SearchJobResourceBurnSpecific(npc, buildComponentResourceBurner, num))
+					BuildComponentResourceBurner buildComponentResourceBurner = (BuildComponentResourceBurner)priorityMember.ReferencedObject;
+					if (SearchJobResourceBurnSpecific(npc, buildComponentResourceBurner, priority))
 					{
-						flag = true;
+						jobFound = true;
 					}
-					if (flag)
+					if (jobFound)
 					{
 						break;
 					}
 				}
 			}
-			if (flag)
+			if (jobFound)
 			{
 				break;
 			}
 		}
 		TPrioritySearch.Clear();
-		return flag;
+		return jobFound;
 	}
 
 	/// <summary>
@@ -2527,46 +2527,46 @@ public class NpcJobManager : MonoBehaviour
 				TPrioritySearch.Add(buildComponentsCraft, buildComponentsCraft.BCM.BCMPriorityController.Priority, buildComponentsCraft.transform.position);
 			}
 		}
-		bool flag = false;
-		for (int num = 9; num >= 0; num--)
+		bool jobFound = false;
+		for (int priority = 9; priority >= 0; priority--)
 		{
-			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(num, npc.transform.position);
-			foreach (TPriorityMember item in tPriorityMembersListByDistance)
+			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(priority, npc.transform.position);
+			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance)
 			{
 				// This cast depends on only craft stations having been added above.
-				BuildComponentCraft buildComponentCraft = (BuildComponentCraft)item.ReferencedObject;
-				if (buildComponentCraft.GetCraftType() == BuildComponentCraft.CRAFT_TYPE.COOK && SearchJobCraftSpecific(npc, buildComponentCraft, num))
+				BuildComponentCraft buildComponentCraft = (BuildComponentCraft)priorityMember.ReferencedObject;
+				if (buildComponentCraft.GetCraftType() == BuildComponentCraft.CRAFT_TYPE.COOK && SearchJobCraftSpecific(npc, buildComponentCraft, priority))
 				{
-					flag = true;
+					jobFound = true;
 				}
-				if (flag)
+				if (jobFound)
 				{
 					break;
 				}
 			}
-			if (flag)
+			if (jobFound)
 			{
 				break;
 			}
-			foreach (TPriorityMember item2 in tPriorityMembersListByDistance)
+			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance)
 			{
-				BuildComponentCraft buildComponentCraft2 = (BuildComponentCraft)item2.ReferencedObject;
-				if (buildComponentCraft2.GetCraftType() == BuildComponentCraft.CRAFT_TYPE.BUTCHER && SearchJobCraftSpecific(npc, buildComponentCraft2, num))
+				BuildComponentCraft buildComponentCraft2 = (BuildComponentCraft)priorityMember.ReferencedObject;
+				if (buildComponentCraft2.GetCraftType() == BuildComponentCraft.CRAFT_TYPE.BUTCHER && SearchJobCraftSpecific(npc, buildComponentCraft2, priority))
 				{
-					flag = true;
+					jobFound = true;
 				}
-				if (flag)
+				if (jobFound)
 				{
 					break;
 				}
 			}
-			if (flag)
+			if (jobFound)
 			{
 				break;
 			}
 		}
 		TPrioritySearch.Clear();
-		return flag;
+		return jobFound;
 	}
 
 	/// <summary>
@@ -2787,19 +2787,19 @@ public class NpcJobManager : MonoBehaviour
 			case NPCJOB_SUB_SECTION.PRISONGUARD_EXECUTER:
 			{
 				List<Npc> allNpcsPrisonerOfAIPlayer = AIPrisonManager.GetAllNpcsPrisonerOfAIPlayer(npc.NTIdentity.OwnerID);
-				foreach (Npc item in allNpcsPrisonerOfAIPlayer)
+				foreach (Npc prisoner in allNpcsPrisonerOfAIPlayer)
 				{
-					if (item.NpcPrisonerController.InteractType != AIPrisonManager.INTERACT_TYPE.EXECUTE)
+					if (prisoner.NpcPrisonerController.InteractType != AIPrisonManager.INTERACT_TYPE.EXECUTE)
 					{
 						continue;
 					}
-					JobSelectInfo jobSelectInfo4 = NpcJobCombatRange.CreateJobSelectInfoHuntExecutePrisoner(npc, item.NpcStatusController);
+					JobSelectInfo jobSelectInfo4 = NpcJobCombatRange.CreateJobSelectInfoHuntExecutePrisoner(npc, prisoner.NpcStatusController);
 					if (!jobSelectInfo4.IsInvalid())
 					{
 						MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobCombatRangeInit((NTS_NpcJobCombatRangeInit)jobSelectInfo4.NTS);
 						return true;
 					}
-					jobSelectInfo4 = CreatureJobCombatMelee.CreateJobSelectInfoHuntExecutePrisoner(npc, item.NpcStatusController);
+					jobSelectInfo4 = CreatureJobCombatMelee.CreateJobSelectInfoHuntExecutePrisoner(npc, prisoner.NpcStatusController);
 					if (!jobSelectInfo4.IsInvalid())
 					{
 						MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobCombatMeleeInit((NTS_CreatureJobCombatMeleeInit)jobSelectInfo4.NTS, false);
@@ -2813,11 +2813,11 @@ public class NpcJobManager : MonoBehaviour
 				List<Npc> allNpcsPrisonerOfAIPlayer2 = AIPrisonManager.GetAllNpcsPrisonerOfAIPlayer(npc.NTIdentity.OwnerID);
 				// Prisoners whose interaction timer started earliest are handled first.
 				allNpcsPrisonerOfAIPlayer2.Sort((Npc x, Npc y) => x.NpcPrisonerController.NTTimerExpireNextInteraction.StartTimeStamp.CompareTo(y.NpcPrisonerController.NTTimerExpireNextInteraction.StartTimeStamp));
-				foreach (Npc item2 in allNpcsPrisonerOfAIPlayer2)
+				foreach (Npc prisoner in allNpcsPrisonerOfAIPlayer2)
 				{
-					if (item2.NpcPrisonerController.InteractType == AIPrisonManager.INTERACT_TYPE.LETFREE)
+					if (prisoner.NpcPrisonerController.InteractType == AIPrisonManager.INTERACT_TYPE.LETFREE)
 					{
-						JobSelectInfo jobSelectInfo3 = CreatureJobInteract.CreateJobSelectInfoPrisoner(npc, item2.NpcStatusController, CreatureJobInteract.SUB_TYPE.PRISONER_LETFREE);
+						JobSelectInfo jobSelectInfo3 = CreatureJobInteract.CreateJobSelectInfoPrisoner(npc, prisoner.NpcStatusController, CreatureJobInteract.SUB_TYPE.PRISONER_LETFREE);
 						if (!jobSelectInfo3.IsInvalid())
 						{
 							MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo3.NTS, false);
@@ -2825,9 +2825,9 @@ public class NpcJobManager : MonoBehaviour
 						}
 						continue;
 					}
-					if (item2.NpcPrisonerController.InteractType == AIPrisonManager.INTERACT_TYPE.JOIN)
+					if (prisoner.NpcPrisonerController.InteractType == AIPrisonManager.INTERACT_TYPE.JOIN)
 					{
-						JobSelectInfo jobSelectInfo2 = CreatureJobInteract.CreateJobSelectInfoPrisoner(npc, item2.NpcStatusController, CreatureJobInteract.SUB_TYPE.PRISONER_JOIN);
+						JobSelectInfo jobSelectInfo2 = CreatureJobInteract.CreateJobSelectInfoPrisoner(npc, prisoner.NpcStatusController, CreatureJobInteract.SUB_TYPE.PRISONER_JOIN);
 						if (!jobSelectInfo2.IsInvalid())
 						{
 							MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo2.NTS, false);
@@ -2835,9 +2835,9 @@ public class NpcJobManager : MonoBehaviour
 						}
 						continue;
 					}
-					if (item2.NpcPrisonerController.InteractType == AIPrisonManager.INTERACT_TYPE.BREAKWILL)
+					if (prisoner.NpcPrisonerController.InteractType == AIPrisonManager.INTERACT_TYPE.BREAKWILL)
 					{
-						JobSelectInfo jobSelectInfo = CreatureJobInteract.CreateJobSelectInfoPrisoner(npc, item2.NpcStatusController, CreatureJobInteract.SUB_TYPE.PRISONER_BREAKWILL);
+						JobSelectInfo jobSelectInfo = CreatureJobInteract.CreateJobSelectInfoPrisoner(npc, prisoner.NpcStatusController, CreatureJobInteract.SUB_TYPE.PRISONER_BREAKWILL);
 						if (!jobSelectInfo.IsInvalid())
 						{
 							MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo.NTS, false);
@@ -3224,9 +3224,9 @@ public class NpcJobManager : MonoBehaviour
 	public static void CheckItemContainersDestroyServer(List<ItemContainerDestroyStruct> icDS)
 	{
 		NpcJobFinishControllerServer.Clear();
-		foreach (ItemContainerDestroyStruct item in icDS)
+		foreach (ItemContainerDestroyStruct destroyStruct in icDS)
 		{
-			foreach (ItemContainer itemContainer in item.ItemContainers)
+			foreach (ItemContainer itemContainer in destroyStruct.ItemContainers)
 			{
 				object lockedObject = itemContainer.GetLockedObject();
 				if (lockedObject != null && lockedObject is Creature)
@@ -3256,12 +3256,12 @@ public class NpcJobManager : MonoBehaviour
 			return;
 		}
 		List<object> referencedObjects = itemContainer.ItemContainerMultiLock.GetReferencedObjects();
-		foreach (object item in referencedObjects)
+		foreach (object referencedObject in referencedObjects)
 		{
-			if (item != null && item is Creature)
+			if (referencedObject != null && referencedObject is Creature)
 			{
 				NpcJobFinishControllerServer.Clear();
-				NpcJobFinishControllerServer.TryAddInvalid((Creature)item, JobBase.JOB_FINISHREASON_ITEMCONTAINER_DESTROYED);
+				NpcJobFinishControllerServer.TryAddInvalid((Creature)referencedObject, JobBase.JOB_FINISHREASON_ITEMCONTAINER_DESTROYED);
 				ExecuteNpcJobFinishController(NpcJobFinishControllerServer);
 			}
 		}

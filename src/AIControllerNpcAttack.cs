@@ -236,12 +236,12 @@ public class AIControllerNpcAttack : AIControllerBase
 		{
 			// Clients recompute the factor locally and refresh the event panel only when the value
 			// changes.
-			float num = AIF.CaluclateAIPlayerImmobilizedFactor(AIPlayerTarget.OwnerID);
-			if (num != FactorImmobilized)
+			float immobilizedFactor = AIF.CaluclateAIPlayerImmobilizedFactor(AIPlayerTarget.OwnerID);
+			if (immobilizedFactor != FactorImmobilized)
 			{
 				MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.TryReInitFromAIController(this);
 			}
-			FactorImmobilized = num;
+			FactorImmobilized = immobilizedFactor;
 		}
 	}
 
@@ -272,18 +272,18 @@ public class AIControllerNpcAttack : AIControllerBase
 		}
 		if (AttackType == ATTACK_TYPE.DESTRUCTION)
 		{
-			bool flag = false;
-			bool flag2 = false;
+			bool noTargetsLeft = false;
+			bool isDestructionComplete = false;
 			if (AICAttackTargetsController.NTTimerRecheck.CheckWithReset())
 			{
 				// Success comes from either path: the recheck finds no targets left (the call
 				// returns false), or the destruction total reaches its maximum.
-				flag = !AIAT.AIC_ObjectiveDestruction_RecheckTargets(AICAttackTargetsController, AIPlayerTarget);
+				noTargetsLeft = !AIAT.AIC_ObjectiveDestruction_RecheckTargets(AICAttackTargetsController, AIPlayerTarget);
 			}
-			flag2 = OBJECTIVE_DESTRCUTION_UpdateSuccess();
+			isDestructionComplete = OBJECTIVE_DESTRCUTION_UpdateSuccess();
 			// Success is reassigned on every tick rather than latched, but the early return at the
 			// top stops further updates once it turns true.
-			IsEventOverSuccess = flag || flag2;
+			IsEventOverSuccess = noTargetsLeft || isDestructionComplete;
 			// Destruction progress goes to clients only when the update controller reports a
 			// pending change. TryUpdateObjectiveDestructionServer flags that change when damage
 			// lands.
@@ -300,13 +300,13 @@ public class AIControllerNpcAttack : AIControllerBase
 		}
 		if (AttackType == ATTACK_TYPE.REVENGE)
 		{
-			float num = AIF.CaluclateAIPlayerImmobilizedFactor(AIPlayerTarget.OwnerID);
-			if (num != FactorImmobilized)
+			float immobilizedFactor = AIF.CaluclateAIPlayerImmobilizedFactor(AIPlayerTarget.OwnerID);
+			if (immobilizedFactor != FactorImmobilized)
 			{
-				FactorImmobilized = num;
+				FactorImmobilized = immobilizedFactor;
 				MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.TryReInitFromAIController(this);
 			}
-			FactorImmobilized = num;
+			FactorImmobilized = immobilizedFactor;
 			if (!AICAttackTargetsController.NTTimerRecheck.CheckWithReset())
 			{
 				return;
@@ -314,17 +314,17 @@ public class AIControllerNpcAttack : AIControllerBase
 			// The check is against exactly 1, so the raid succeeds only when the whole target
 			// player is immobilized. It runs only on timer ticks, while the UI refresh above runs
 			// every frame.
-			IsEventOverSuccess = num == 1f;
+			IsEventOverSuccess = immobilizedFactor == 1f;
 		}
 		else if (AttackType == ATTACK_TYPE.BOUNTY_HUNTERS)
 		{
-			float num2 = AIF.CaluclateAIControllerKilledFactor(ReferencedID0);
-			if (num2 != FactorKilled)
+			float killedFactor = AIF.CaluclateAIControllerKilledFactor(ReferencedID0);
+			if (killedFactor != FactorKilled)
 			{
-				FactorKilled = num2;
+				FactorKilled = killedFactor;
 				MainManager.UIManager.UIEventPanelScript.UIEventInfoPanelScript.TryReInitFromAIController(this);
 			}
-			FactorKilled = num2;
+			FactorKilled = killedFactor;
 			if (!AICAttackTargetsController.NTTimerRecheck.CheckWithReset())
 			{
 				return;
@@ -342,8 +342,8 @@ public class AIControllerNpcAttack : AIControllerBase
 	/// </summary>
 	public void CaluclateEventUpdateInfo()
 	{
-		bool flag = true;
-		bool flag2 = true;
+		bool allImmobilizedOrLeaving = true;
+		bool allDead = true;
 		foreach (Npc npc in Npcs)
 		{
 			// The state is read before any change in this iteration. A raider switched to LEAVEMAP
@@ -359,14 +359,14 @@ public class AIControllerNpcAttack : AIControllerBase
 			}
 			if (!npc.NpcStatusController.IsImmobilized() && state != JOB_STATE.LEAVEMAP)
 			{
-				flag = false;
+				allImmobilizedOrLeaving = false;
 			}
 			if (!npc.NpcStatusController.IsDead())
 			{
-				flag2 = false;
+				allDead = false;
 			}
 		}
-		IsEventOverFailed = flag || flag2;
+		IsEventOverFailed = allImmobilizedOrLeaving || allDead;
 	}
 
 	private void UpdateTriggerController()
@@ -428,22 +428,22 @@ public class AIControllerNpcAttack : AIControllerBase
 		}
 		// The loop runs over a copy, so changes to Npcs while jobs are created cannot break the
 		// enumeration.
-		List<Npc> list = new List<Npc>(Npcs);
-		foreach (Npc item in list)
+		List<Npc> npcsCopy = new List<Npc>(Npcs);
+		foreach (Npc npc in npcsCopy)
 		{
-			AICCreatureStateController.SetTerrainBlockTarget(item, terrainBlockTarget);
-			AICCreatureStateController.SetTerrainBlockCheck(item, terrainBlockTarget);
+			AICCreatureStateController.SetTerrainBlockTarget(npc, terrainBlockTarget);
+			AICCreatureStateController.SetTerrainBlockCheck(npc, terrainBlockTarget);
 			// Siege raids start in PREPARE_SIEGE so that they try the artillery jobs before
 			// waiting at the target.
 			if (PrepareType == PREPARE_TYPE.DEFAULT)
 			{
-				AICCreatureStateController.ChangeState(item, JOB_STATE.PREPARE);
+				AICCreatureStateController.ChangeState(npc, JOB_STATE.PREPARE);
 			}
 			else if (PrepareType == PREPARE_TYPE.SIEGE)
 			{
-				AICCreatureStateController.ChangeState(item, JOB_STATE.PREPARE_SIEGE);
+				AICCreatureStateController.ChangeState(npc, JOB_STATE.PREPARE_SIEGE);
 			}
-			CreateJobBasedOnState(item);
+			CreateJobBasedOnState(npc);
 		}
 	}
 
@@ -454,13 +454,13 @@ public class AIControllerNpcAttack : AIControllerBase
 		{
 			return;
 		}
-		List<Npc> list = new List<Npc>(Npcs);
-		foreach (Npc item in list)
+		List<Npc> npcsCopy = new List<Npc>(Npcs);
+		foreach (Npc npc in npcsCopy)
 		{
-			AICCreatureStateController.SetTerrainBlockTarget(item, terrainBlockTarget);
-			AICCreatureStateController.SetTerrainBlockCheck(item, terrainBlockTarget);
-			AICCreatureStateController.ChangeState(item, JOB_STATE.PREPARE);
-			CreateJobBasedOnState(item);
+			AICCreatureStateController.SetTerrainBlockTarget(npc, terrainBlockTarget);
+			AICCreatureStateController.SetTerrainBlockCheck(npc, terrainBlockTarget);
+			AICCreatureStateController.ChangeState(npc, JOB_STATE.PREPARE);
+			CreateJobBasedOnState(npc);
 		}
 	}
 
@@ -475,20 +475,20 @@ public class AIControllerNpcAttack : AIControllerBase
 		{
 			return;
 		}
-		List<Npc> list = new List<Npc>(Npcs);
-		foreach (Npc item in list)
+		List<Npc> npcsCopy = new List<Npc>(Npcs);
+		foreach (Npc npc in npcsCopy)
 		{
-			TerrainBlock terrainBlock = AIMF.TryGetNearestAIMapPointBorderTerrainBlock(item.NpcMoveController.GetCurrentTerrainBlock(), item.NpcMoveController.TPNL);
-			AICCreatureStateController.SetTerrainBlockTarget(item, terrainBlock);
-			AICCreatureStateController.SetTerrainBlockCheck(item, terrainBlock);
-			AICCreatureStateController.SetTerrainBlockLeave(item, terrainBlock);
+			TerrainBlock terrainBlock = AIMF.TryGetNearestAIMapPointBorderTerrainBlock(npc.NpcMoveController.GetCurrentTerrainBlock(), npc.NpcMoveController.TPNL);
+			AICCreatureStateController.SetTerrainBlockTarget(npc, terrainBlock);
+			AICCreatureStateController.SetTerrainBlockCheck(npc, terrainBlock);
+			AICCreatureStateController.SetTerrainBlockLeave(npc, terrainBlock);
 			// The state is read before it is overwritten. Raiders already leaving keep their
 			// current job instead of having it restarted.
-			bool num = AICCreatureStateController.GetState<JOB_STATE>(item) == JOB_STATE.LEAVEMAP;
-			AICCreatureStateController.ChangeState(item, JOB_STATE.LEAVEMAP);
-			if (!num)
+			bool wasLeaving = AICCreatureStateController.GetState<JOB_STATE>(npc) == JOB_STATE.LEAVEMAP;
+			AICCreatureStateController.ChangeState(npc, JOB_STATE.LEAVEMAP);
+			if (!wasLeaving)
 			{
-				CreateJobBasedOnState(item);
+				CreateJobBasedOnState(npc);
 			}
 		}
 		// Every NPC re-evaluates its combat targets, since these raiders are now leaving.
@@ -511,22 +511,22 @@ public class AIControllerNpcAttack : AIControllerBase
 			// Destruction targets are recalculated once, when the attack begins.
 			AIAT.AIC_ObjectiveDestruction_TryRecalculateRelevantTargets(AICAttackTargetsController, AIPlayerTarget);
 		}
-		List<Npc> list = new List<Npc>(Npcs);
-		foreach (Npc item in list)
+		List<Npc> npcsCopy = new List<Npc>(Npcs);
+		foreach (Npc npc in npcsCopy)
 		{
-			AIMF_Info validAIMapPointColonistSpawn = AIMF.GetValidAIMapPointColonistSpawn(item.NpcMoveController.TPNL, AIPlayerTarget.OwnerID);
+			AIMF_Info validAIMapPointColonistSpawn = AIMF.GetValidAIMapPointColonistSpawn(npc.NpcMoveController.TPNL, AIPlayerTarget.OwnerID);
 			// Without a valid attack point, the raider keeps its old state and target, and a job
 			// is still chosen for that state.
 			if (validAIMapPointColonistSpawn == null)
 			{
 				Log.Writeln(Log.ATTSTS, "AIMF = null | cannot attack...");
-				CreateJobBasedOnState(item);
+				CreateJobBasedOnState(npc);
 				continue;
 			}
-			AICCreatureStateController.SetTerrainBlockTarget(item, validAIMapPointColonistSpawn.TerrainBlockTarget);
-			AICCreatureStateController.SetTerrainBlockCheck(item, validAIMapPointColonistSpawn.TerrainBlockTarget);
-			AICCreatureStateController.ChangeState(item, JOB_STATE.ATTACK);
-			CreateJobBasedOnState(item);
+			AICCreatureStateController.SetTerrainBlockTarget(npc, validAIMapPointColonistSpawn.TerrainBlockTarget);
+			AICCreatureStateController.SetTerrainBlockCheck(npc, validAIMapPointColonistSpawn.TerrainBlockTarget);
+			AICCreatureStateController.ChangeState(npc, JOB_STATE.ATTACK);
+			CreateJobBasedOnState(npc);
 		}
 	}
 
@@ -664,13 +664,13 @@ public class AIControllerNpcAttack : AIControllerBase
 				{
 					// Revenge raiders go for colonists within 5 first, then buildings of the
 					// target player, then walk to their target block.
-					bool flag = AIAT.AIC_GENERAL_TryAttackColonist(npc, AIPlayerTarget, 5f);
-					if (flag)
+					bool attackStarted = AIAT.AIC_GENERAL_TryAttackColonist(npc, AIPlayerTarget, 5f);
+					if (attackStarted)
 					{
 						return;
 					}
-					flag = AIAT.AIC_GENERAL_TryAttackBuildComponentDefault(npc, new List<int> { AIPlayerTarget.OwnerID });
-					if (flag)
+					attackStarted = AIAT.AIC_GENERAL_TryAttackBuildComponentDefault(npc, new List<int> { AIPlayerTarget.OwnerID });
+					if (attackStarted)
 					{
 						return;
 					}
@@ -685,18 +685,18 @@ public class AIControllerNpcAttack : AIControllerBase
 				{
 					// Bounty hunters go first for colonists tied to the referenced AI controller,
 					// then for any colonist of the target, then for buildings.
-					bool flag2 = AIAT.AIC_GENERAL_TryAttackColonistsFromAIController(npc, ReferencedID0, 5f, true);
-					if (flag2)
+					bool attackStarted = AIAT.AIC_GENERAL_TryAttackColonistsFromAIController(npc, ReferencedID0, 5f, true);
+					if (attackStarted)
 					{
 						return;
 					}
-					flag2 = AIAT.AIC_GENERAL_TryAttackColonist(npc, AIPlayerTarget, 5f);
-					if (flag2)
+					attackStarted = AIAT.AIC_GENERAL_TryAttackColonist(npc, AIPlayerTarget, 5f);
+					if (attackStarted)
 					{
 						return;
 					}
-					flag2 = AIAT.AIC_GENERAL_TryAttackBuildComponentDefault(npc, new List<int> { AIPlayerTarget.OwnerID });
-					if (flag2)
+					attackStarted = AIAT.AIC_GENERAL_TryAttackBuildComponentDefault(npc, new List<int> { AIPlayerTarget.OwnerID });
+					if (attackStarted)
 					{
 						return;
 					}
@@ -1006,10 +1006,10 @@ public class AIControllerNpcAttack : AIControllerBase
 		{
 			return;
 		}
-		Npc item = (Npc)removeObject;
-		Npcs.Remove(item);
-		AICCreatureStateController.RemoveEntry(item);
-		AICEventTriggerController.AddDeadDamage(item.NpcStatusController.MaxHealth);
+		Npc npc = (Npc)removeObject;
+		Npcs.Remove(npc);
+		AICCreatureStateController.RemoveEntry(npc);
+		AICEventTriggerController.AddDeadDamage(npc.NpcStatusController.MaxHealth);
 		// Losing the last raider marks the raid as failed.
 		if (IsDestoyed())
 		{

@@ -218,39 +218,39 @@ public partial class UIIconNpcAssignedPanelScript : MonoBehaviour
 					roomInfo = CreateRoomInfo(NpcBedSlot.ReferencedNpc);
 				}
 				// Each requirement that falls short is coloured with the invalid text colour.
-				string text = LanguageManager.GetEntry("ui_ingame_roominfo_roomsize_title") + " " + roomInfo.currentRoomSize + " / " + roomInfo.wantedRoomSize + "m²";
+				string roomSizeLine = LanguageManager.GetEntry("ui_ingame_roominfo_roomsize_title") + " " + roomInfo.currentRoomSize + " / " + roomInfo.wantedRoomSize + "m²";
 				if (roomInfo.currentRoomSize < roomInfo.wantedRoomSize)
 				{
-					text = LanguageManager.ColorText(text, MainManager.Constants.COLOR_TEXT_GENERAL_INVALID, true);
+					roomSizeLine = LanguageManager.ColorText(roomSizeLine, MainManager.Constants.COLOR_TEXT_GENERAL_INVALID, true);
 				}
-				string text2 = LanguageManager.GetEntry("ui_ingame_roominfo_beautyfactor_title") + " " + roomInfo.currentRoomBeauty.ToString("#0.#") + " / " + roomInfo.wantedRoomBeauty.ToString("#0.#");
+				string beautyLine = LanguageManager.GetEntry("ui_ingame_roominfo_beautyfactor_title") + " " + roomInfo.currentRoomBeauty.ToString("#0.#") + " / " + roomInfo.wantedRoomBeauty.ToString("#0.#");
 				if (roomInfo.currentRoomBeauty < roomInfo.wantedRoomBeauty)
 				{
-					text2 = LanguageManager.ColorText(text2, MainManager.Constants.COLOR_TEXT_GENERAL_INVALID, true);
+					beautyLine = LanguageManager.ColorText(beautyLine, MainManager.Constants.COLOR_TEXT_GENERAL_INVALID, true);
 				}
-				string text3 = text + "\n" + text2;
+				string roomInfoText = roomSizeLine + "\n" + beautyLine;
 				for (int i = 0; i < roomInfo.roomFurnitureInfos.Count; i++)
 				{
 					int wantedCount = roomInfo.roomFurnitureInfos[i].wantedCount;
 					int currentCount = roomInfo.roomFurnitureInfos[i].currentCount;
-					string text4 = BuildingManager.GetNameOfFurnitureType(roomInfo.roomFurnitureInfos[i].furnitureType) + ": " + currentCount + " / " + wantedCount;
+					string furnitureLine = BuildingManager.GetNameOfFurnitureType(roomInfo.roomFurnitureInfos[i].furnitureType) + ": " + currentCount + " / " + wantedCount;
 					if (currentCount < wantedCount)
 					{
-						text4 = LanguageManager.ColorText(text4, MainManager.Constants.COLOR_TEXT_GENERAL_INVALID, true);
+						furnitureLine = LanguageManager.ColorText(furnitureLine, MainManager.Constants.COLOR_TEXT_GENERAL_INVALID, true);
 					}
-					text3 = text3 + "\n" + text4;
+					roomInfoText = roomInfoText + "\n" + furnitureLine;
 				}
 				// The window line appears only when some trait wants at least one window.
 				if (roomInfo.wantedWindows != 0)
 				{
-					string text5 = LanguageManager.GetEntryAndReplaceValues("ui_ingame_smpanel_sm_info_room_windows", roomInfo.currentWindows.ToString("#0.#") + " / " + roomInfo.wantedWindows.ToString("#0.#"));
+					string windowsLine = LanguageManager.GetEntryAndReplaceValues("ui_ingame_smpanel_sm_info_room_windows", roomInfo.currentWindows.ToString("#0.#") + " / " + roomInfo.wantedWindows.ToString("#0.#"));
 					if (roomInfo.currentWindows < roomInfo.wantedWindows)
 					{
-						text5 = LanguageManager.ColorText(text5, MainManager.Constants.COLOR_TEXT_GENERAL_INVALID, true);
+						windowsLine = LanguageManager.ColorText(windowsLine, MainManager.Constants.COLOR_TEXT_GENERAL_INVALID, true);
 					}
-					text3 = text3 + "\n" + text5;
+					roomInfoText = roomInfoText + "\n" + windowsLine;
 				}
-				textInfo.text = text3;
+				textInfo.text = roomInfoText;
 				LayoutRebuilder.ForceRebuildLayoutImmediate(textInfo.rectTransform);
 				// The info box height follows the measured text plus the yAdd padding.
 				rectTransformInfo.sizeDelta = new Vector2(rectTransformInfo.sizeDelta.x, textInfo.rectTransform.sizeDelta.y + yAdd);
@@ -298,12 +298,12 @@ public partial class UIIconNpcAssignedPanelScript : MonoBehaviour
 				RoomInfo roomInfo = CreateRoomInfo(NpcBedSlot.ReferencedNpc);
 				// The cell shows current values only, with no wanted targets and no invalid
 				// colouring.
-				string text = LanguageManager.GetEntry("ui_ingame_roominfo_roomsize_title") + " " + roomInfo.currentRoomSize + "m²";
-				string text2 = LanguageManager.GetEntry("ui_ingame_roominfo_beautyfactor_title") + " " + roomInfo.currentRoomBeauty.ToString("#0.#");
-				string text3 = LanguageManager.GetEntry("ui_ingame_roominfo_demoralizefactor_title") + " " + roomInfo.currentRoomDemoralization.ToString("#0.#");
-				string text4 = LanguageManager.GetEntry("ui_ingame_roominfo_roomentertainment_title") + " " + roomInfo.currentRoomEntertainment.ToString("#0.#");
-				string text5 = text + "\n" + text2 + "\n" + text3 + "\n" + text4;
-				textInfo.text = text5;
+				string roomSizeLine = LanguageManager.GetEntry("ui_ingame_roominfo_roomsize_title") + " " + roomInfo.currentRoomSize + "m²";
+				string beautyLine = LanguageManager.GetEntry("ui_ingame_roominfo_beautyfactor_title") + " " + roomInfo.currentRoomBeauty.ToString("#0.#");
+				string demoralizationLine = LanguageManager.GetEntry("ui_ingame_roominfo_demoralizefactor_title") + " " + roomInfo.currentRoomDemoralization.ToString("#0.#");
+				string entertainmentLine = LanguageManager.GetEntry("ui_ingame_roominfo_roomentertainment_title") + " " + roomInfo.currentRoomEntertainment.ToString("#0.#");
+				string roomInfoText = roomSizeLine + "\n" + beautyLine + "\n" + demoralizationLine + "\n" + entertainmentLine;
+				textInfo.text = roomInfoText;
 				LayoutRebuilder.ForceRebuildLayoutImmediate(textInfo.rectTransform);
 				rectTransformInfo.sizeDelta = new Vector2(rectTransformInfo.sizeDelta.x, textInfo.rectTransform.sizeDelta.y + yAdd);
 			}

@@ -383,42 +383,42 @@ public partial class MoveController : MonoBehaviour
 		EndRotationReached = false;
 		NpcAttributeSpeedSpanEvaluateController npcAttributeSpeedSpanEvaluateController = creatureAttributeController.NpcAttributeSpeedModuleRunSpeed.NpcAttributeSpeedSpanEvaluateController;
 		npcAttributeSpeedSpanEvaluateController.CheckReset(creatureAttributeController.NpcAttributeSpeedModuleRunSpeed.NpcAttributeSpeedSpanController, NTTimeManager.NTTimeGame);
-		float num = npcAttributeSpeedSpanEvaluateController.EvaluateSpeed(creatureAttributeController.NpcAttributeSpeedModuleRunSpeed.NpcAttributeSpeedSpanController, NTTimeManager.NTTimeGame);
+		float speedFactor = npcAttributeSpeedSpanEvaluateController.EvaluateSpeed(creatureAttributeController.NpcAttributeSpeedModuleRunSpeed.NpcAttributeSpeedSpanController, NTTimeManager.NTTimeGame);
 		// Elapsed game time since the path start, in seconds; a start stamp in the future gives
 		// zero rather than negative travel.
-		float num2 = (float)(NTTimeManager.NTTimeGame - timeStampStart) / 1000f;
-		if (num2 < 0f)
+		float elapsedSeconds = (float)(NTTimeManager.NTTimeGame - timeStampStart) / 1000f;
+		if (elapsedSeconds < 0f)
 		{
-			num2 = 0f;
+			elapsedSeconds = 0f;
 		}
 		// Path distance the server treats as covered, e.g. 2 s x 1.0 x 2.1 = 4.2 units.
-		float num3 = num2 * num * speed;
+		float targetDistFactor = elapsedSeconds * speedFactor * speed;
 		// The server uses the exact distance; the client steps toward it at a capped rate each
 		// frame so corrections do not jump.
 		if (NTSettings.IsServer())
 		{
-			currentDistFactor = num3;
+			currentDistFactor = targetDistFactor;
 		}
 		else
 		{
-			float num4 = num3 - currentDistFactor;
+			float distToTarget = targetDistFactor - currentDistFactor;
 			// Maximum client correction per frame, proportional to speed and frame delta.
-			float num5 = speed * NTTimeManager.DELTA * NTSettings.NPCJOB_COMPENSATOR_TIME * creatureAttributeController.NpcAttributeSpeedModuleRunSpeed.NpcAttributeSpeedSpanController.GetLastRunSpeedEntry();
-			if (num4 < 0f)
+			float maxStep = speed * NTTimeManager.DELTA * NTSettings.NPCJOB_COMPENSATOR_TIME * creatureAttributeController.NpcAttributeSpeedModuleRunSpeed.NpcAttributeSpeedSpanController.GetLastRunSpeedEntry();
+			if (distToTarget < 0f)
 			{
-				currentDistFactor -= num5;
+				currentDistFactor -= maxStep;
 				// Clamped so the client never steps past the server distance in either direction.
-				if (currentDistFactor < num3)
+				if (currentDistFactor < targetDistFactor)
 				{
-					currentDistFactor = num3;
+					currentDistFactor = targetDistFactor;
 				}
 			}
 			else
 			{
-				currentDistFactor += num5;
-				if (currentDistFactor > num3)
+				currentDistFactor += maxStep;
+				if (currentDistFactor > targetDistFactor)
 				{
-					currentDistFactor = num3;
+					currentDistFactor = targetDistFactor;
 				}
 			}
 		}
@@ -443,7 +443,7 @@ public partial class MoveController : MonoBehaviour
 		eulerAngles.x = 0f;
 		eulerAngles.z = 0f;
 		// No turning before the start time has elapsed.
-		if (num2 > 0f)
+		if (elapsedSeconds > 0f)
 		{
 			base.transform.rotation = Quaternion.Lerp(base.transform.rotation, Quaternion.Euler(eulerAngles), NTTimeManager.DELTA * 10f);
 		}
@@ -550,8 +550,7 @@ public partial class MoveController : MonoBehaviour
 
 	public bool CheckIfPathIsAlreadyValid(TerrainPathNavigator terrainPathNavigator)
 	{
-		bool num = terrainPathNavigator.CheckIfPathAlreadyValid();
-		return num;
+		return terrainPathNavigator.CheckIfPathAlreadyValid();
 	}
 
 	public bool CheckIfPathTPNLIsAlreadyValid(TerrainPathNavigator terrainPathNavigator)
@@ -644,10 +643,10 @@ public partial class MoveController : MonoBehaviour
 		{
 			// Estimated distance to the next door: half the block path distance plus the offset
 			// from the current block center.
-			float num = TF.GetTerrainBlockPathDist(TerrainBlockCurrent, terrainBlockNextDoor) / 2f + Vector3.Distance(TF.GetTerrainBlockGlobalTopMiddlePosition(TerrainBlockCurrent), CurrentPosition);
+			float distToNextDoor = TF.GetTerrainBlockPathDist(TerrainBlockCurrent, terrainBlockNextDoor) / 2f + Vector3.Distance(TF.GetTerrainBlockGlobalTopMiddlePosition(TerrainBlockCurrent), CurrentPosition);
 			// The next door is held only when run speed times the factor exceeds that distance, so
 			// faster walkers open doors earlier.
-			if (DIST_DOOR_OPEN_FACTOR * creatureAttributeController.NpcAttributeSpeedModuleRunSpeed.NpcAttributeSpeedSpanController.GetLastRunSpeedEntry() > num)
+			if (DIST_DOOR_OPEN_FACTOR * creatureAttributeController.NpcAttributeSpeedModuleRunSpeed.NpcAttributeSpeedSpanController.GetLastRunSpeedEntry() > distToNextDoor)
 			{
 				buildComponentDoor3.AddBlockThing(Creature, 1f);
 				DoorCheckLinks.Add(buildComponentDoor3);

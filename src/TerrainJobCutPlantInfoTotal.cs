@@ -68,14 +68,14 @@ public class TerrainJobCutPlantInfoTotal
         TerrainJobCutPlantInfosSingle.Clear();
         TerrainPlantsFound.Clear();
         int terrainJobsCutPlantCount = TerrainJobManager.GetTerrainJobsCutPlantCount(NTSettings.MAIN_OWNER_ID);
-        int num = 0;
-        foreach (TerrainBlock item in TerrainBlockArea)
+        int acceptedCount = 0;
+        foreach (TerrainBlock areaBlock in TerrainBlockArea)
         {
-            if (item == null)
+            if (areaBlock == null)
             {
                 continue;
             }
-            TerrainBlock terrainBlock = TF.TerrainBlockBottomBlock(item);
+            TerrainBlock terrainBlock = TF.TerrainBlockBottomBlock(areaBlock);
             TerrainPlant terrainPlant = null;
             if (terrainBlock != null)
             {
@@ -83,56 +83,56 @@ public class TerrainJobCutPlantInfoTotal
             }
             // A tile counts only when a plant stands on its bottom block and that block's
             // CaveTransparentLayer is not -1.
-            bool flag = terrainPlant != null && terrainPlant.TerrainBlock.CaveTransparentLayer != -1;
-            if (flag)
+            bool isValid = terrainPlant != null && terrainPlant.TerrainBlock.CaveTransparentLayer != -1;
+            if (isValid)
             {
                 TerrainJobCutPlant terrainJobCutPlant = TerrainJobManager.CheckIfTerrainJobsCutPlantAlreadyExists(terrainPlant);
                 if (!MainInputManager.IS_X_PRESSED)
                 {
                     // Creating also needs the plant's zone owner to be valid for the local owner;
-                    // num keeps jobs accepted in this pass within MAX_JOBS_CUTPLANT.
-                    if (terrainJobCutPlant != null || terrainJobsCutPlantCount + num >= Settings.MAX_JOBS_CUTPLANT || !terrainPlant.CheckTerrainZoneOwnerIDValid(NTSettings.MAIN_OWNER_ID))
+                    // acceptedCount keeps jobs accepted in this pass within MAX_JOBS_CUTPLANT.
+                    if (terrainJobCutPlant != null || terrainJobsCutPlantCount + acceptedCount >= Settings.MAX_JOBS_CUTPLANT || !terrainPlant.CheckTerrainZoneOwnerIDValid(NTSettings.MAIN_OWNER_ID))
                     {
-                        flag = false;
+                        isValid = false;
                     }
                     else
                     {
                         // There is no duplicate check here, so a plant reached from two tiles is
                         // added and counted twice.
                         TerrainPlantsFound.Add(terrainPlant);
-                        num++;
+                        acceptedCount++;
                     }
                 }
                 else if (terrainJobCutPlant == null || !terrainJobCutPlant.NTIdentity.IsMainOwner())
                 {
-                    flag = false;
+                    isValid = false;
                 }
                 else
                 {
                     TerrainPlantsFound.Add(terrainPlant);
                 }
             }
-            TerrainBlocksVisualizeDict.Add(item, new TerrainBlockVisualize
+            TerrainBlocksVisualizeDict.Add(areaBlock, new TerrainBlockVisualize
             {
-                TerrainBlock = item,
-                IsValid = flag,
+                TerrainBlock = areaBlock,
+                IsValid = isValid,
                 Color = Color.white
             });
             TerrainJobCutPlantInfosSingle.Add(new TerrainJobCutPlantInfoSingle
             {
-                TerrainBlock = item,
-                IsValid = flag
+                TerrainBlock = areaBlock,
+                IsValid = isValid
             });
         }
         // Visibility is recalculated in a second pass because it reads the whole dictionary, which
         // must first hold every tile of the area.
-        foreach (TerrainBlock item2 in TerrainBlockArea)
+        foreach (TerrainBlock areaBlock in TerrainBlockArea)
         {
-            if (item2 != null)
+            if (areaBlock != null)
             {
-                TerrainBlockVisualize tbv = TerrainBlocksVisualizeDict[item2];
+                TerrainBlockVisualize tbv = TerrainBlocksVisualizeDict[areaBlock];
                 MainManager.TerrainManager.TerrainBlockVisManager.RecalculateVisibility(ref tbv, TerrainBlocksVisualizeDict);
-                TerrainBlocksVisualizeDict[item2] = tbv;
+                TerrainBlocksVisualizeDict[areaBlock] = tbv;
             }
         }
     }
@@ -144,35 +144,35 @@ public class TerrainJobCutPlantInfoTotal
         TryCreateMapBorderMsg();
         // The planned change is signed: held X subtracts the valid tiles from the current total,
         // otherwise they are added.
-        int num = ((!MainInputManager.IS_X_PRESSED) ? 1 : (-1)) * GetNewJobsCount();
+        int jobsCountChange = ((!MainInputManager.IS_X_PRESSED) ? 1 : (-1)) * GetNewJobsCount();
         int terrainJobsCutPlantCount = TerrainJobManager.GetTerrainJobsCutPlantCount(NTSettings.MAIN_OWNER_ID);
-        int num2 = terrainJobsCutPlantCount + num;
+        int projectedJobsCount = terrainJobsCutPlantCount + jobsCountChange;
         // The panel text is rebuilt only when the projected total changes, unless the caller
         // forces it; otherwise the list keeps only the X hint and border message.
-        if (lastJobsCount != num2 || isAlwaysCreating)
+        if (lastJobsCount != projectedJobsCount || isAlwaysCreating)
         {
-            lastJobsCount = num2;
+            lastJobsCount = projectedJobsCount;
             // The warning starts above MAX_JOBS_CUTPLANT times MAX_JOBS_SHOW_MODIFIER; with 50 and
             // 0.8 the threshold is 40, and a total of 45 gives a gradient of 0.5.
-            float num3 = (float)Settings.MAX_JOBS_CUTPLANT * Settings.MAX_JOBS_SHOW_MODIFIER;
-            if ((float)num2 > num3)
+            float warnThreshold = (float)Settings.MAX_JOBS_CUTPLANT * Settings.MAX_JOBS_SHOW_MODIFIER;
+            if ((float)projectedJobsCount > warnThreshold)
             {
-                Color color = MainManager.Constants.GETTEXTGRADINVALID(((float)num2 - num3) / ((float)Settings.MAX_JOBS_CUTPLANT - num3));
-                infoMsgMsgsFound.Add("<color=#" + ColorUtility.ToHtmlStringRGBA(color) + ">" + LanguageManager.GetEntryAndReplaceValues("ui_main_action_terrainjobs_warn_max_count", num2 + "/" + Settings.MAX_JOBS_CUTPLANT) + "</color>");
+                Color color = MainManager.Constants.GETTEXTGRADINVALID(((float)projectedJobsCount - warnThreshold) / ((float)Settings.MAX_JOBS_CUTPLANT - warnThreshold));
+                infoMsgMsgsFound.Add("<color=#" + ColorUtility.ToHtmlStringRGBA(color) + ">" + LanguageManager.GetEntryAndReplaceValues("ui_main_action_terrainjobs_warn_max_count", projectedJobsCount + "/" + Settings.MAX_JOBS_CUTPLANT) + "</color>");
             }
             items.Clear();
-            foreach (TerrainPlant item in TerrainPlantsFound)
+            foreach (TerrainPlant terrainPlant in TerrainPlantsFound)
             {
-                if (items.ContainsKey(item.ItemTerrainPlant))
+                if (items.ContainsKey(terrainPlant.ItemTerrainPlant))
                 {
-                    items[item.ItemTerrainPlant] = items[item.ItemTerrainPlant] + 1;
+                    items[terrainPlant.ItemTerrainPlant] = items[terrainPlant.ItemTerrainPlant] + 1;
                     continue;
                 }
-                items.Add(item.ItemTerrainPlant, 1);
+                items.Add(terrainPlant.ItemTerrainPlant, 1);
             }
-            foreach (KeyValuePair<Item, int> item2 in items)
+            foreach (KeyValuePair<Item, int> itemCount in items)
             {
-                infoMsgMsgsFound.Add(item2.Key.PSIItem.Title + " (x" + item2.Value + ")");
+                infoMsgMsgsFound.Add(itemCount.Key.PSIItem.Title + " (x" + itemCount.Value + ")");
             }
             MainManager.UIManager.UIContructionInfoPanelScript.ReInitTitle(LanguageManager.GetEntry("ui_main_action_terrainjobs_cutplant_button_title"), UIManager.POSITION_CONSTRUCTION_INFO_ZONES, infoMsgMsgsFound);
         }
@@ -188,9 +188,9 @@ public class TerrainJobCutPlantInfoTotal
     /// </summary>
     private void TryCreateMapBorderMsg()
     {
-        foreach (TerrainBlock item in TerrainBlockArea)
+        foreach (TerrainBlock areaBlock in TerrainBlockArea)
         {
-            if (item == null || TF.IsOutSideBorder(item.TerrainBlockIndex))
+            if (areaBlock == null || TF.IsOutSideBorder(areaBlock.TerrainBlockIndex))
             {
                 BIC.Add(BIC.BUILD_INVALID_REASON.MAP_BORDER);
             }
@@ -203,15 +203,15 @@ public class TerrainJobCutPlantInfoTotal
 
     private int GetNewJobsCount()
     {
-        int num = 0;
+        int newJobsCount = 0;
         foreach (TerrainJobCutPlantInfoSingle terrainJobCutPlantInfosSingle in TerrainJobCutPlantInfosSingle)
         {
             if (terrainJobCutPlantInfosSingle.IsValid)
             {
-                num++;
+                newJobsCount++;
             }
         }
-        return num;
+        return newJobsCount;
     }
 
     public void SetCursor()

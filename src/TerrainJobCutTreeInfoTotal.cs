@@ -69,14 +69,14 @@ public class TerrainJobCutTreeInfoTotal
         TerrainJobCutTreeInfosSingle.Clear();
         TerrainTreesFound.Clear();
         int terrainJobsCutTreeCount = TerrainJobManager.GetTerrainJobsCutTreeCount(NTSettings.MAIN_OWNER_ID);
-        int num = 0;
-        foreach (TerrainBlock item in TerrainBlockArea)
+        int acceptedCount = 0;
+        foreach (TerrainBlock areaBlock in TerrainBlockArea)
         {
-            if (item == null)
+            if (areaBlock == null)
             {
                 continue;
             }
-            TerrainBlock terrainBlock = TF.TerrainBlockBottomBlock(item);
+            TerrainBlock terrainBlock = TF.TerrainBlockBottomBlock(areaBlock);
             TerrainTree terrainTree = null;
             if (terrainBlock != null)
             {
@@ -84,61 +84,61 @@ public class TerrainJobCutTreeInfoTotal
             }
             // A tile counts only when a tree stands on its bottom block and that block's
             // CaveTransparentLayer is not -1.
-            bool flag = terrainTree != null && terrainTree.TerrainBlock.CaveTransparentLayer != -1;
-            if (flag)
+            bool isValid = terrainTree != null && terrainTree.TerrainBlock.CaveTransparentLayer != -1;
+            if (isValid)
             {
                 TerrainJobCutTree terrainJobCutTree = TerrainJobManager.CheckIfTerrainJobsCutTreeAlreadyExists(terrainTree);
                 if (!MainInputManager.IS_X_PRESSED)
                 {
-                    // num counts jobs already accepted in this pass, so the limit check covers
+                    // acceptedCount counts jobs already accepted in this pass, so the limit check covers
                     // jobs being added now, not just existing ones; with 3 existing and a limit of
                     // 5, only two more tiles can turn valid.
-                    if (terrainJobCutTree != null || terrainJobsCutTreeCount + num >= Settings.MAX_JOBS_CUTTREE)
+                    if (terrainJobCutTree != null || terrainJobsCutTreeCount + acceptedCount >= Settings.MAX_JOBS_CUTTREE)
                     {
-                        flag = false;
+                        isValid = false;
                     }
                     else
                     {
-                        // Several tiles can resolve to the same tree, so it is sent once; num
+                        // Several tiles can resolve to the same tree, so it is sent once; acceptedCount
                         // still grows per tile, so a shared tree uses up more than one slot of the
                         // limit.
                         if (!TerrainTreesFound.Contains(terrainTree))
                         {
                             TerrainTreesFound.Add(terrainTree);
                         }
-                        num++;
+                        acceptedCount++;
                     }
                 }
                 else if (terrainJobCutTree == null || !terrainJobCutTree.NTIdentity.IsMainOwner())
                 {
-                    flag = false;
+                    isValid = false;
                 }
                 else if (!TerrainTreesFound.Contains(terrainTree))
                 {
                     TerrainTreesFound.Add(terrainTree);
                 }
             }
-            TerrainBlocksVisualizeDict.Add(item, new TerrainBlockVisualize
+            TerrainBlocksVisualizeDict.Add(areaBlock, new TerrainBlockVisualize
             {
-                TerrainBlock = item,
-                IsValid = flag,
+                TerrainBlock = areaBlock,
+                IsValid = isValid,
                 Color = Color.white
             });
             TerrainJobCutTreeInfosSingle.Add(new TerrainJobCutTreeInfoSingle
             {
-                TerrainBlock = item,
-                IsValid = flag
+                TerrainBlock = areaBlock,
+                IsValid = isValid
             });
         }
         // Visibility is recalculated in a second pass because it reads the whole dictionary, which
         // must first hold every tile of the area.
-        foreach (TerrainBlock item2 in TerrainBlockArea)
+        foreach (TerrainBlock areaBlock in TerrainBlockArea)
         {
-            if (item2 != null)
+            if (areaBlock != null)
             {
-                TerrainBlockVisualize tbv = TerrainBlocksVisualizeDict[item2];
+                TerrainBlockVisualize tbv = TerrainBlocksVisualizeDict[areaBlock];
                 MainManager.TerrainManager.TerrainBlockVisManager.RecalculateVisibility(ref tbv, TerrainBlocksVisualizeDict);
-                TerrainBlocksVisualizeDict[item2] = tbv;
+                TerrainBlocksVisualizeDict[areaBlock] = tbv;
             }
         }
     }
@@ -150,36 +150,36 @@ public class TerrainJobCutTreeInfoTotal
         TryCreateMapBorderMsg();
         // The planned change is signed: held X subtracts the valid tiles from the current total,
         // otherwise they are added.
-        int num = ((!MainInputManager.IS_X_PRESSED) ? 1 : (-1)) * GetNewJobsCount();
+        int jobsCountChange = ((!MainInputManager.IS_X_PRESSED) ? 1 : (-1)) * GetNewJobsCount();
         int terrainJobsCutTreeCount = TerrainJobManager.GetTerrainJobsCutTreeCount(NTSettings.MAIN_OWNER_ID);
-        int num2 = terrainJobsCutTreeCount + num;
+        int projectedJobsCount = terrainJobsCutTreeCount + jobsCountChange;
         // The panel text is rebuilt only when the projected total changes, unless the caller
         // forces it; otherwise the list keeps only the X hint and border message.
-        if (lastJobsCount != num2 || isAlwaysCreating)
+        if (lastJobsCount != projectedJobsCount || isAlwaysCreating)
         {
-            lastJobsCount = num2;
+            lastJobsCount = projectedJobsCount;
             // The warning starts above MAX_JOBS_CUTTREE times MAX_JOBS_SHOW_MODIFIER; with 100 and
             // 0.8 the threshold is 80, and a total of 90 gives a gradient of 0.5.
-            float num3 = (float)Settings.MAX_JOBS_CUTTREE * Settings.MAX_JOBS_SHOW_MODIFIER;
-            if ((float)num2 > num3)
+            float warnThreshold = (float)Settings.MAX_JOBS_CUTTREE * Settings.MAX_JOBS_SHOW_MODIFIER;
+            if ((float)projectedJobsCount > warnThreshold)
             {
-                Color color = MainManager.Constants.GETTEXTGRADINVALID(((float)num2 - num3) / ((float)Settings.MAX_JOBS_CUTTREE - num3));
-                infoMsgMsgsFound.Add("<color=#" + ColorUtility.ToHtmlStringRGBA(color) + ">" + LanguageManager.GetEntryAndReplaceValues("ui_main_action_terrainjobs_warn_max_count", num2 + "/" + Settings.MAX_JOBS_CUTTREE) + "</color>");
+                Color color = MainManager.Constants.GETTEXTGRADINVALID(((float)projectedJobsCount - warnThreshold) / ((float)Settings.MAX_JOBS_CUTTREE - warnThreshold));
+                infoMsgMsgsFound.Add("<color=#" + ColorUtility.ToHtmlStringRGBA(color) + ">" + LanguageManager.GetEntryAndReplaceValues("ui_main_action_terrainjobs_warn_max_count", projectedJobsCount + "/" + Settings.MAX_JOBS_CUTTREE) + "</color>");
             }
             items.Clear();
             // Counts the trees to be sent per tree item, one "(xN)" line each.
-            foreach (TerrainTree item in TerrainTreesFound)
+            foreach (TerrainTree terrainTree in TerrainTreesFound)
             {
-                if (items.ContainsKey(item.ItemTerrainTree))
+                if (items.ContainsKey(terrainTree.ItemTerrainTree))
                 {
-                    items[item.ItemTerrainTree] = items[item.ItemTerrainTree] + 1;
+                    items[terrainTree.ItemTerrainTree] = items[terrainTree.ItemTerrainTree] + 1;
                     continue;
                 }
-                items.Add(item.ItemTerrainTree, 1);
+                items.Add(terrainTree.ItemTerrainTree, 1);
             }
-            foreach (KeyValuePair<Item, int> item2 in items)
+            foreach (KeyValuePair<Item, int> itemCount in items)
             {
-                infoMsgMsgsFound.Add(item2.Key.PSIItem.Title + " (x" + item2.Value + ")");
+                infoMsgMsgsFound.Add(itemCount.Key.PSIItem.Title + " (x" + itemCount.Value + ")");
             }
             MainManager.UIManager.UIContructionInfoPanelScript.ReInitTitle(LanguageManager.GetEntry("ui_main_action_terrainjobs_cuttree_button_title"), UIManager.POSITION_CONSTRUCTION_INFO_ZONES, infoMsgMsgsFound);
         }
@@ -195,9 +195,9 @@ public class TerrainJobCutTreeInfoTotal
     /// </summary>
     private void TryCreateMapBorderMsg()
     {
-        foreach (TerrainBlock item in TerrainBlockArea)
+        foreach (TerrainBlock areaBlock in TerrainBlockArea)
         {
-            if (item == null || TF.IsOutSideBorder(item.TerrainBlockIndex))
+            if (areaBlock == null || TF.IsOutSideBorder(areaBlock.TerrainBlockIndex))
             {
                 BIC.Add(BIC.BUILD_INVALID_REASON.MAP_BORDER);
             }
@@ -210,15 +210,15 @@ public class TerrainJobCutTreeInfoTotal
 
     private int GetNewJobsCount()
     {
-        int num = 0;
+        int newJobsCount = 0;
         foreach (TerrainJobCutTreeInfoSingle terrainJobCutTreeInfosSingle in TerrainJobCutTreeInfosSingle)
         {
             if (terrainJobCutTreeInfosSingle.IsValid)
             {
-                num++;
+                newJobsCount++;
             }
         }
-        return num;
+        return newJobsCount;
     }
 
     public void SetCursor()

@@ -71,21 +71,21 @@ public class TerrainJobHuntAnimalInfoTotal
         TerrainJobHuntAnimalInfosSingle.Clear();
         AnimalsFound.Clear();
         int terrainJobsHuntAnimalCount = TerrainJobManager.GetTerrainJobsHuntAnimalCount(NTSettings.MAIN_OWNER_ID);
-        int num = 0;
-        foreach (TerrainBlock item in TerrainBlockArea)
+        int acceptedCount = 0;
+        foreach (TerrainBlock areaBlock in TerrainBlockArea)
         {
-            if (item == null)
+            if (areaBlock == null)
             {
                 continue;
             }
-            TerrainBlock terrainBlock = TF.TerrainBlockBottomBlock(item);
+            TerrainBlock terrainBlock = TF.TerrainBlockBottomBlock(areaBlock);
             Animal animal = null;
             if (terrainBlock != null)
             {
                 animal = MainManager.NpcManager.CheckIfAnimalIsOnTerrainBlock(terrainBlock);
             }
-            bool flag = animal != null;
-            if (flag)
+            bool isValid = animal != null;
+            if (isValid)
             {
                 TerrainJobHuntAnimal terrainJobHuntAnimal = TerrainJobManager.CheckIfTerrainJobsHuntAnimalAlreadyExists(animal);
                 if (!MainInputManager.IS_X_PRESSED)
@@ -93,31 +93,31 @@ public class TerrainJobHuntAnimalInfoTotal
                     // Creating skips animals that already have a job, are dead, would go past
                     // MAX_JOBS_HUNTANIMALS counting jobs accepted in this pass, or fail the hunt
                     // check.
-                    if (terrainJobHuntAnimal != null || (animal != null && animal.AnimalStatusController.IsDead()) || terrainJobsHuntAnimalCount + num >= Settings.MAX_JOBS_HUNTANIMALS || !TerrainJobManager.IsTerrainJobAnimalHuntValid(animal))
+                    if (terrainJobHuntAnimal != null || (animal != null && animal.AnimalStatusController.IsDead()) || terrainJobsHuntAnimalCount + acceptedCount >= Settings.MAX_JOBS_HUNTANIMALS || !TerrainJobManager.IsTerrainJobAnimalHuntValid(animal))
                     {
-                        flag = false;
+                        isValid = false;
                     }
                     else
                     {
                         // With no duplicate check, an animal found on two tiles is added and
                         // counted twice.
                         AnimalsFound.Add(animal);
-                        num++;
+                        acceptedCount++;
                     }
                 }
                 else if (terrainJobHuntAnimal == null || !terrainJobHuntAnimal.NTIdentity.IsMainOwner())
                 {
-                    flag = false;
+                    isValid = false;
                 }
                 else
                 {
                     AnimalsFound.Add(animal);
                 }
             }
-            TerrainBlocksVisualizeDict.Add(item, new TerrainBlockVisualize
+            TerrainBlocksVisualizeDict.Add(areaBlock, new TerrainBlockVisualize
             {
-                TerrainBlock = item,
-                IsValid = flag,
+                TerrainBlock = areaBlock,
+                IsValid = isValid,
                 Color = Color.white
             });
             // The single entry stores the animal, not the tile, because the panel groups its lines
@@ -125,18 +125,18 @@ public class TerrainJobHuntAnimalInfoTotal
             TerrainJobHuntAnimalInfosSingle.Add(new TerrainJobHuntAnimalInfoSingle
             {
                 Animal = animal,
-                IsValid = flag
+                IsValid = isValid
             });
         }
         // Visibility is recalculated in a second pass because it reads the whole dictionary, which
         // must first hold every tile of the area.
-        foreach (TerrainBlock item2 in TerrainBlockArea)
+        foreach (TerrainBlock areaBlock in TerrainBlockArea)
         {
-            if (item2 != null)
+            if (areaBlock != null)
             {
-                TerrainBlockVisualize tbv = TerrainBlocksVisualizeDict[item2];
+                TerrainBlockVisualize tbv = TerrainBlocksVisualizeDict[areaBlock];
                 MainManager.TerrainManager.TerrainBlockVisManager.RecalculateVisibility(ref tbv, TerrainBlocksVisualizeDict);
-                TerrainBlocksVisualizeDict[item2] = tbv;
+                TerrainBlocksVisualizeDict[areaBlock] = tbv;
             }
         }
     }
@@ -147,19 +147,19 @@ public class TerrainJobHuntAnimalInfoTotal
     /// </summary>
     public void CreateInfoMsg(bool isAlwaysCreating = false)
     {
-        int num = ((!MainInputManager.IS_X_PRESSED) ? 1 : (-1)) * GetNewJobsCount();
+        int jobsCountChange = ((!MainInputManager.IS_X_PRESSED) ? 1 : (-1)) * GetNewJobsCount();
         int terrainJobsHuntAnimalCount = TerrainJobManager.GetTerrainJobsHuntAnimalCount(NTSettings.MAIN_OWNER_ID);
-        int num2 = terrainJobsHuntAnimalCount + num;
+        int projectedJobsCount = terrainJobsHuntAnimalCount + jobsCountChange;
         infoMsgAnimalsFound.Clear();
         infoMsgMsgsFound.Clear();
         infoMsgMsgsFound.Add(TKeySpriteDecoder.X_TO_DELETE);
         // The warning starts above MAX_JOBS_HUNTANIMALS times MAX_JOBS_SHOW_MODIFIER; with 20 and
         // 0.5 the threshold is 10, and a total of 15 gives a gradient of 0.5.
-        float num3 = (float)Settings.MAX_JOBS_HUNTANIMALS * Settings.MAX_JOBS_SHOW_MODIFIER;
-        if ((float)num2 > num3)
+        float warnThreshold = (float)Settings.MAX_JOBS_HUNTANIMALS * Settings.MAX_JOBS_SHOW_MODIFIER;
+        if ((float)projectedJobsCount > warnThreshold)
         {
-            Color color = MainManager.Constants.GETTEXTGRADINVALID(((float)num2 - num3) / ((float)Settings.MAX_JOBS_HUNTANIMALS - num3));
-            infoMsgMsgsFound.Add("<color=#" + ColorUtility.ToHtmlStringRGBA(color) + ">" + LanguageManager.GetEntryAndReplaceValues("ui_main_action_terrainjobs_warn_max_count", num2 + "/" + Settings.MAX_JOBS_HUNTANIMALS) + "</color>");
+            Color color = MainManager.Constants.GETTEXTGRADINVALID(((float)projectedJobsCount - warnThreshold) / ((float)Settings.MAX_JOBS_HUNTANIMALS - warnThreshold));
+            infoMsgMsgsFound.Add("<color=#" + ColorUtility.ToHtmlStringRGBA(color) + ">" + LanguageManager.GetEntryAndReplaceValues("ui_main_action_terrainjobs_warn_max_count", projectedJobsCount + "/" + Settings.MAX_JOBS_HUNTANIMALS) + "</color>");
         }
         foreach (TerrainJobHuntAnimalInfoSingle terrainJobHuntAnimalInfosSingle in TerrainJobHuntAnimalInfosSingle)
         {
@@ -174,13 +174,13 @@ public class TerrainJobHuntAnimalInfoTotal
         }
         // The panel is refreshed when the set of creature items, the projected total or the force
         // flag changes; the previous set is copied so the next call can compare against it.
-        if (infoMsgAnimalsFound.Count != infoMsganimalsFoundLast.Count || !infoMsgAnimalsFound.All(infoMsganimalsFoundLast.Contains) || lastJobsCount != num2 || isAlwaysCreating)
+        if (infoMsgAnimalsFound.Count != infoMsganimalsFoundLast.Count || !infoMsgAnimalsFound.All(infoMsganimalsFoundLast.Contains) || lastJobsCount != projectedJobsCount || isAlwaysCreating)
         {
-            lastJobsCount = num2;
+            lastJobsCount = projectedJobsCount;
             infoMsganimalsFoundLast.Clear();
-            foreach (ItemCreature item in infoMsgAnimalsFound)
+            foreach (ItemCreature itemCreature in infoMsgAnimalsFound)
             {
-                infoMsganimalsFoundLast.Add(item);
+                infoMsganimalsFoundLast.Add(itemCreature);
             }
             MainManager.UIManager.UIContructionInfoPanelScript.ReInitTitle(LanguageManager.GetEntry("ui_main_action_terrainjobs_hunt_button_title"), UIManager.POSITION_CONSTRUCTION_INFO_ZONES, infoMsgMsgsFound);
         }
@@ -188,15 +188,15 @@ public class TerrainJobHuntAnimalInfoTotal
 
     private int GetNewJobsCount()
     {
-        int num = 0;
+        int newJobsCount = 0;
         foreach (TerrainJobHuntAnimalInfoSingle terrainJobHuntAnimalInfosSingle in TerrainJobHuntAnimalInfosSingle)
         {
             if (terrainJobHuntAnimalInfosSingle.IsValid)
             {
-                num++;
+                newJobsCount++;
             }
         }
-        return num;
+        return newJobsCount;
     }
 
     public void SetCursor()

@@ -83,35 +83,35 @@ public class BCMEffectSolarPanel : BCMEffectBase
 	{
 		// Cell size along each axis; with the defaults a cell is 0.7825/3 ≈ 0.261 wide and 1.925/7
 		// = 0.275 high.
-		float num = this.PANEL_WIDTH / (float)this.PANELS_IN_WIDTH;
-		float num2 = this.PANEL_HEIGHT / (float)this.PANELS_IN_HEIGHT;
-		float d = num / 2f;
-		float d2 = num2 / 2f;
-		Vector3 vector = base.transform.forward;
-		Vector3 vector2 = base.transform.right;
+		float cellWidth = this.PANEL_WIDTH / (float)this.PANELS_IN_WIDTH;
+		float cellHeight = this.PANEL_HEIGHT / (float)this.PANELS_IN_HEIGHT;
+		float halfCellWidth = cellWidth / 2f;
+		float halfCellHeight = cellHeight / 2f;
+		Vector3 forward = base.transform.forward;
+		Vector3 right = base.transform.right;
 		Vector3 position = base.transform.position;
-		Vector3 vector3 = MainManager.WeatherManager.SunManager.SunLight.transform.forward.normalized;
+		Vector3 sunDirection = MainManager.WeatherManager.SunManager.SunLight.transform.forward.normalized;
 		for (int i = startIndex; i < startIndex + length; i++)
 		{
 			// The index wraps with the modulo, so a start and length that run past the end begin
 			// again at cell 0.
-			int num3 = i % this.PanelsTotal;
-			int num4 = num3 % this.PANELS_IN_WIDTH;
-			int num5 = num3 / this.PANELS_IN_WIDTH;
+			int cellIndex = i % this.PanelsTotal;
+			int widthIndex = cellIndex % this.PANELS_IN_WIDTH;
+			int heightIndex = cellIndex / this.PANELS_IN_WIDTH;
 			// Width steps along forward and height along right, each from the cell centre; the
 			// grid starts at the transform origin and is not centred on it.
-			Vector3 origin = position + vector * (d + num * (float)num4) + vector2 * (d2 + num2 * (float)num5);
+			Vector3 origin = position + forward * (halfCellWidth + cellWidth * (float)widthIndex) + right * (halfCellHeight + cellHeight * (float)heightIndex);
 			// Moves the start 256 units back toward the sun so the ray crosses any blocker before
 			// it reaches the panel.
-			origin -= vector3 * 256f;
-			Ray ray = new Ray(origin, vector3);
+			origin -= sunDirection * 256f;
+			Ray ray = new Ray(origin, sunDirection);
 			// A distance of 256.5 reaches only half a unit past the cell, so geometry behind the
 			// panel is never hit.
-			this.lastValues[num3] = this.RayCast(ray, 256.5f);
+			this.lastValues[cellIndex] = this.RayCast(ray, 256.5f);
 		}
 		// Each lit cell adds 1/21 with the defaults, so ShadowFactor runs from 0 (all shaded) to 1
 		// (all lit) and actually counts lit cells.
-		float num6 = 1f / ((float)this.PANELS_IN_WIDTH * (float)this.PANELS_IN_HEIGHT);
+		float factorPerCell = 1f / ((float)this.PANELS_IN_WIDTH * (float)this.PANELS_IN_HEIGHT);
 		this.shadowFactorUpdated = 0f;
 		this.panelsLightendUpdated = 0;
 		this.panelsShadowedUpated = 0;
@@ -119,7 +119,7 @@ public class BCMEffectSolarPanel : BCMEffectBase
 		{
 			if (this.lastValues[j])
 			{
-				this.shadowFactorUpdated += num6;
+				this.shadowFactorUpdated += factorPerCell;
 				this.panelsLightendUpdated++;
 			}
 			else
@@ -144,8 +144,8 @@ public class BCMEffectSolarPanel : BCMEffectBase
 			// another solar generator there still counts as lit and does not shade this one.
 			if (raycastHit.distance > distance - 1.6f && raycastHit.distance < distance - 0.5f)
 			{
-				BuildComponent x = StatusController.IsHitBuildComponent(raycastHit);
-				if (x != null && x as BuildComponentPowerSolarGenerator != null)
+				BuildComponent hitBuildComponent = StatusController.IsHitBuildComponent(raycastHit);
+				if (hitBuildComponent != null && hitBuildComponent as BuildComponentPowerSolarGenerator != null)
 				{
 					return true;
 				}

@@ -111,9 +111,9 @@ public class BCMEffectTransformUpdater : BCMEffectBase
 			{
 				this.rot -= 360f;
 			}
-			foreach (Transform transform in this.transforms)
+			foreach (Transform partTransform in this.transforms)
 			{
-				transform.localRotation = Quaternion.Euler(this.axies * this.rot);
+				partTransform.localRotation = Quaternion.Euler(this.axies * this.rot);
 			}
 		}
 		else if (this.Type == BCMEffectTransformUpdater.TYPE.ROTATOR_PART)
@@ -123,9 +123,9 @@ public class BCMEffectTransformUpdater : BCMEffectBase
 				return;
 			}
 			this.rot = this.valueMin + speedFactor * (this.valueMax - this.valueMin);
-			foreach (Transform transform2 in this.transforms)
+			foreach (Transform partTransform in this.transforms)
 			{
-				transform2.localRotation = Quaternion.Euler(this.axies * this.rot);
+				partTransform.localRotation = Quaternion.Euler(this.axies * this.rot);
 			}
 		}
 		else if (this.Type == BCMEffectTransformUpdater.TYPE.ROTATOR_FORBACK)
@@ -148,9 +148,9 @@ public class BCMEffectTransformUpdater : BCMEffectBase
 				this.shiftValue += -this.shiftValue;
 			}
 			this.rot = Mathf.Lerp(this.valueMin, this.valueMax, this.shiftValue);
-			foreach (Transform transform3 in this.transforms)
+			foreach (Transform partTransform in this.transforms)
 			{
-				transform3.localRotation = Quaternion.Euler(this.axies * this.rot);
+				partTransform.localRotation = Quaternion.Euler(this.axies * this.rot);
 			}
 		}
 		else if (Type == BCMEffectTransformUpdater.TYPE.SHIFT_FULL)
@@ -161,9 +161,9 @@ public class BCMEffectTransformUpdater : BCMEffectBase
 			}
 			// In this mode speedFactor sets the angle and the moving shiftValue sets the position.
 			rot = this.valueMin + speedFactor * (valueMax - valueMin);
-			foreach (Transform transform4 in transforms)
+			foreach (Transform partTransform in transforms)
 			{
-				transform4.localRotation = Quaternion.Euler(this.axies * this.rot);
+				partTransform.localRotation = Quaternion.Euler(this.axies * this.rot);
 			}
 			this.shiftValue += NTTimeManager.DELTA * this.speed * speedFactor * ((NTTimeManager.CurrentSpeedMode != NTTimeManager.SPEEDMODE.FAST) ? 1f : this.speedWhenFF) * ((!this.isShiftUp) ? -1f : 1f);
 			if (shiftValue >= 1f)
@@ -177,9 +177,9 @@ public class BCMEffectTransformUpdater : BCMEffectBase
 				shiftValue += -shiftValue;
 			}
 			Vector3 localPosition = Vector3.Lerp(positionStart, positionEnd, shiftValue);
-			foreach (Transform transform5 in transforms)
+			foreach (Transform partTransform in transforms)
 			{
-				transform5.localPosition = localPosition;
+				partTransform.localPosition = localPosition;
 			}
 		}
 		else if (Type == BCMEffectTransformUpdater.TYPE.SHIFT_PART)
@@ -200,9 +200,9 @@ public class BCMEffectTransformUpdater : BCMEffectBase
 			// Position follows speedFactor directly; shiftValue is only clamped and saved and does
 			// not move anything here.
 			Vector3 localPosition = Vector3.Lerp(positionStart, positionEnd, speedFactor);
-			foreach (Transform transform5 in transforms)
+			foreach (Transform partTransform in transforms)
 			{
-				transform5.localPosition = localPosition;
+				partTransform.localPosition = localPosition;
 			}
 		}
 		else if (Type == BCMEffectTransformUpdater.TYPE.SHIFT_BY_CURVE)
@@ -216,9 +216,9 @@ public class BCMEffectTransformUpdater : BCMEffectBase
 			// read below 0.
 			shiftValue = shiftValue % 1f;
 			Vector3 localPosition = Vector3.Lerp(positionStart, positionEnd, animCurveTransform.Evaluate(shiftValue));
-			foreach (Transform transform5 in transforms)
+			foreach (Transform partTransform in transforms)
 			{
-				transform5.localPosition = localPosition;
+				partTransform.localPosition = localPosition;
 			}
 		}
 	}

@@ -52,15 +52,15 @@ public static class AIEventTriggerColonistRequestManager
 		{
 			throw new Exception("Colonists per count wrong");
 		}
-		int num = 0;
+		int rowIndex = 0;
 		float[][] cOLONIST_PER_COUN_INFOS = COLONIST_PER_COUN_INFOS;
-		foreach (float[] array in cOLONIST_PER_COUN_INFOS)
+		foreach (float[] row in cOLONIST_PER_COUN_INFOS)
 		{
-			if (array.Length != 2)
+			if (row.Length != 2)
 			{
-				throw new Exception("Colonists per count subinfo wrong " + num);
+				throw new Exception("Colonists per count subinfo wrong " + rowIndex);
 			}
-			num++;
+			rowIndex++;
 		}
 	}
 
@@ -70,13 +70,13 @@ public static class AIEventTriggerColonistRequestManager
 		count++;
 		count--;
 		count = Mathf.Clamp(count, 0, COLONIST_PER_COUN_INFOS.GetLength(0) - 1);
-		float num = TRandom.Range(COLONIST_PER_COUN_INFOS[count][0], COLONIST_PER_COUN_INFOS[count][1]);
+		float days = TRandom.Range(COLONIST_PER_COUN_INFOS[count][0], COLONIST_PER_COUN_INFOS[count][1]);
 		// For example, 7 colonists give row 7, a range of 13 to 16; choosing 14 gives 20160 before
 		// the difficulty factor.
-		float num2 = num * 1440f;
-		num2 *= AIDifficultyManager.DIFF_MODIFIER_ET_NEW_NPC_SPAWNRATE;
-		float num3 = 1f + AIFactionManager.GetColonistRequestInfluencesTime(aiPlayer.OwnerID, 100);
-		return num2;
+		float time = days * 1440f;
+		time *= AIDifficultyManager.DIFF_MODIFIER_ET_NEW_NPC_SPAWNRATE;
+		float influenceFactor = 1f + AIFactionManager.GetColonistRequestInfluencesTime(aiPlayer.OwnerID, 100);
+		return time;
 	}
 
 	public static float CalculateColonistRequestTime(AIPlayer aiPlayer)
@@ -89,19 +89,19 @@ public static class AIEventTriggerColonistRequestManager
 			count++;
 			count--;
 			count = Mathf.Clamp(count, 0, COLONIST_PER_COUN_INFOS.GetLength(0) - 1);
-			float num = TRandom.Range(COLONIST_PER_COUN_INFOS[count][0], COLONIST_PER_COUN_INFOS[count][1]);
-			float num2 = num * 1440f;
-			num2 *= AIDifficultyManager.DIFF_MODIFIER_ET_NEW_NPC_SPAWNRATE;
-			float num3 = 1f + AIFactionManager.GetColonistRequestInfluencesTime(aiPlayer.OwnerID, 100);
-			return num2;
+			float days = TRandom.Range(COLONIST_PER_COUN_INFOS[count][0], COLONIST_PER_COUN_INFOS[count][1]);
+			float time = days * 1440f;
+			time *= AIDifficultyManager.DIFF_MODIFIER_ET_NEW_NPC_SPAWNRATE;
+			float influenceFactor = 1f + AIFactionManager.GetColonistRequestInfluencesTime(aiPlayer.OwnerID, 100);
+			return time;
 		}
-		int count2 = NpcMainManager.ClientStartInfos[aiPlayer.OwnerID].NpcInitInfos.Count;
-		count2--;
-		count2 = Mathf.Clamp(count2, 0, COLONIST_PER_COUN_INFOS.GetLength(0) - 1);
-		float num4 = TRandom.Range(COLONIST_PER_COUN_INFOS[count2][0], COLONIST_PER_COUN_INFOS[count2][1]);
-		float num5 = num4 * 1440f;
-		num5 *= AIDifficultyManager.DIFF_MODIFIER_ET_NEW_NPC_SPAWNRATE;
-		return num5;
+		int startListCount = NpcMainManager.ClientStartInfos[aiPlayer.OwnerID].NpcInitInfos.Count;
+		startListCount--;
+		startListCount = Mathf.Clamp(startListCount, 0, COLONIST_PER_COUN_INFOS.GetLength(0) - 1);
+		float startListDays = TRandom.Range(COLONIST_PER_COUN_INFOS[startListCount][0], COLONIST_PER_COUN_INFOS[startListCount][1]);
+		float startListTime = startListDays * 1440f;
+		startListTime *= AIDifficultyManager.DIFF_MODIFIER_ET_NEW_NPC_SPAWNRATE;
+		return startListTime;
 	}
 
 	public static ColonistRequestSpawnInfo CaluclateAIEventID(AIPlayer aiPlayer)
@@ -115,20 +115,20 @@ public static class AIEventTriggerColonistRequestManager
 			TChance.AddTProbability(aIEventTriggerColonistRequestInfoByAITech.AIEventIDRequest[i], aIEventTriggerColonistRequestInfoByAITech.AIEventPrRequest[i]);
 		}
 		TChance.Calculate();
-		int num = (int)TChance.GetWithProbability();
+		int aiEventID = (int)TChance.GetWithProbability();
 		ColonistRequestSpawnInfo result = new ColonistRequestSpawnInfo
 		{
-			AIEventID = num,
+			AIEventID = aiEventID,
 			AIPlayerID = 100
 		};
 		// Event 66 picks a random spawning player out of 100, 105 and 106.
 		if (result.AIEventID == 66)
 		{
-			List<int> list = new List<int>();
-			list.Add(100);
-			list.Add(105);
-			list.Add(106);
-			result.AIPlayerID = TRandom.GetRandomValueOfList(list);
+			List<int> spawnPlayerIDs = new List<int>();
+			spawnPlayerIDs.Add(100);
+			spawnPlayerIDs.Add(105);
+			spawnPlayerIDs.Add(106);
+			result.AIPlayerID = TRandom.GetRandomValueOfList(spawnPlayerIDs);
 		}
 		return result;
 	}
@@ -142,12 +142,12 @@ public static class AIEventTriggerColonistRequestManager
 		}
 		// If more than 1440s remain, the wait is shortened by 15%, for example 10000s becomes
 		// 8500s, and the added stamp is reset to now. Shorter waits are left unchanged.
-		float num = (float)(colonistRequestEventOfPlayer.TimeStampStart - NTTimeManager.NTTimeGame) / 1000f;
-		if (!(num < PERCENT_IMPACT_COLONIST_DIE_INVALIDTIME_MIN))
+		float remainingTime = (float)(colonistRequestEventOfPlayer.TimeStampStart - NTTimeManager.NTTimeGame) / 1000f;
+		if (!(remainingTime < PERCENT_IMPACT_COLONIST_DIE_INVALIDTIME_MIN))
 		{
-			num *= 1f - PERCENT_IMPACT_COLONIST_DIE;
+			remainingTime *= 1f - PERCENT_IMPACT_COLONIST_DIE;
 			colonistRequestEventOfPlayer.TimeStampAdded = NTTimeManager.NTTimeGame;
-			colonistRequestEventOfPlayer.TimeStampStart = NTTimeManager.NTTimeGame + (long)(num * 1000f);
+			colonistRequestEventOfPlayer.TimeStampStart = NTTimeManager.NTTimeGame + (long)(remainingTime * 1000f);
 			AIEventTriggerBaseManager.SortUpcomingEvents(aiPlayerID);
 		}
 	}
@@ -157,10 +157,10 @@ public static class AIEventTriggerColonistRequestManager
 		AIETUpcomingEventInfo colonistRequestEventOfPlayer = AIEventTriggerBaseManager.GetColonistRequestEventOfPlayer(aiPlayerID, AIETAIPlayerController.EVENT_TYPE.COLONIST_REQUEST);
 		if (colonistRequestEventOfPlayer != null)
 		{
-			float num = (float)(colonistRequestEventOfPlayer.TimeStampStart - NTTimeManager.NTTimeGame) / 1000f;
+			float remainingTime = (float)(colonistRequestEventOfPlayer.TimeStampStart - NTTimeManager.NTTimeGame) / 1000f;
 			// Adds 5040s only while at most 17280s remain, which limits how far repeated joins can
 			// push the request out.
-			if (!(num > TIME_IMPACT_PRISONER_JOIN_INVALIDTIME_MAX))
+			if (!(remainingTime > TIME_IMPACT_PRISONER_JOIN_INVALIDTIME_MAX))
 			{
 				colonistRequestEventOfPlayer.TimeStampStart += (long)(TIME_IMPACT_PRISONER_JOIN * 1000f);
 				AIEventTriggerBaseManager.SortUpcomingEvents(aiPlayerID);

@@ -93,9 +93,9 @@ public partial class UIDoubleRangeSlider : MonoBehaviour
 	{
 		if (min > max)
 		{
-			int num = max;
+			int smaller = max;
 			max = min;
-			min = num;
+			min = smaller;
 		}
 		this.CurrentMin = Mathf.Clamp(min, 0, this.MaxValue);
 		this.CurrentMax = Mathf.Clamp(max, 0, this.MaxValue);
@@ -111,13 +111,13 @@ public partial class UIDoubleRangeSlider : MonoBehaviour
 	/// </summary>
 	private void RecalculateFilledArea()
 	{
-		float num = (float)this.CurrentMin / (float)this.MaxValue;
-		float x = this.ImageBackGround.rectTransform.sizeDelta.x * num;
-		this.ImageFillArea.rectTransform.anchoredPosition = new Vector2(x, 0f);
-		int num2 = this.CurrentMax - this.CurrentMin;
-		float num3 = (float)num2 / (float)this.MaxValue;
-		float x2 = this.ImageBackGround.rectTransform.sizeDelta.x * num3;
-		this.ImageFillArea.rectTransform.sizeDelta = new Vector2(x2, this.ImageFillArea.rectTransform.sizeDelta.y);
+		float minShare = (float)this.CurrentMin / (float)this.MaxValue;
+		float fillOffset = this.ImageBackGround.rectTransform.sizeDelta.x * minShare;
+		this.ImageFillArea.rectTransform.anchoredPosition = new Vector2(fillOffset, 0f);
+		int rangeSize = this.CurrentMax - this.CurrentMin;
+		float rangeShare = (float)rangeSize / (float)this.MaxValue;
+		float fillWidth = this.ImageBackGround.rectTransform.sizeDelta.x * rangeShare;
+		this.ImageFillArea.rectTransform.sizeDelta = new Vector2(fillWidth, this.ImageFillArea.rectTransform.sizeDelta.y);
 	}
 
 	/// <summary>
@@ -126,9 +126,9 @@ public partial class UIDoubleRangeSlider : MonoBehaviour
 	/// </summary>
 	private void SetSliderAtPosition(UIDoubleRangeSliderHandle uiHandle, int postion)
 	{
-		float num = (float)postion / (float)this.MaxValue;
-		float x = this.rectTransformSliders.sizeDelta.x * num;
-		uiHandle.RectTransform.anchoredPosition = new Vector2(x, 0f);
+		float positionShare = (float)postion / (float)this.MaxValue;
+		float handleX = this.rectTransformSliders.sizeDelta.x * positionShare;
+		uiHandle.RectTransform.anchoredPosition = new Vector2(handleX, 0f);
 	}
 
 	public void SetEnabled(bool isEnabled)
@@ -257,27 +257,27 @@ public partial class UIDoubleRangeSlider : MonoBehaviour
 		}
 		// Start minus current, so dragging right gives a negative offset that is subtracted to
 		// increase the value.
-		float num = (this.onBeginHandleDragPosition - this.onDragHandleDragPosition).x;
-		float num2 = this.rectTransformSliders.sizeDelta.x / (float)this.MaxValue;
-		if (num < 0f)
+		float dragOffset = (this.onBeginHandleDragPosition - this.onDragHandleDragPosition).x;
+		float stepWidth = this.rectTransformSliders.sizeDelta.x / (float)this.MaxValue;
+		if (dragOffset < 0f)
 		{
 			// Adding half a step before truncation rounds to the nearest step in either direction.
 			// Step 40, offset -50: -70/40 truncates to -1, so the value rises by one.
-			num -= num2 / 2f;
+			dragOffset -= stepWidth / 2f;
 		}
 		else
 		{
-			num += num2 / 2f;
+			dragOffset += stepWidth / 2f;
 		}
-		int num3 = (int)(num / num2);
+		int steps = (int)(dragOffset / stepWidth);
 		if (this.currentHandleID == 0)
 		{
-			int min = this.ValueDragStart - num3;
+			int min = this.ValueDragStart - steps;
 			this.SetRange(min, this.ValueDragFix);
 		}
 		else
 		{
-			int max = this.ValueDragStart - num3;
+			int max = this.ValueDragStart - steps;
 			this.SetRange(this.ValueDragFix, max);
 		}
         // eventChange fires only when a value changed since last frame, not on every drag frame.

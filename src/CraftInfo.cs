@@ -191,9 +191,9 @@ public class CraftInfo
 				SkillValue = itemByID.PSICraft.SkillValue,
 				ItemUnit = ItemUnitResource.NewItemUnitResource(itemByID, itemByID.PSICraft.ItemCount)
 			};
-			foreach (PSIItemUnit item in itemByID.PSICraft.PropertyStructItemUnitsRequired)
+			foreach (PSIItemUnit requiredUnit in itemByID.PSICraft.PropertyStructItemUnitsRequired)
 			{
-				craftItem.ItemUnitsCraft.Add(ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(item.IDItem), item.Count));
+				craftItem.ItemUnitsCraft.Add(ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(requiredUnit.IDItem), requiredUnit.Count));
 			}
 			CraftItemsCraft.Add(craftItem);
 		}
@@ -226,9 +226,9 @@ public class CraftInfo
 			};
 			// Dismantling consumes the item itself. ItemUnitsDismantle holds what it yields.
 			craftItem3.ItemUnitsCraft.Add(ItemUnitResource.NewItemUnitResource(itemByID3, itemByID3.PSIDismantle.ItemCount));
-			foreach (PSIItemUnit item2 in itemByID3.PSIDismantle.PropertyStructItemUnitsSpawned)
+			foreach (PSIItemUnit spawnedUnit in itemByID3.PSIDismantle.PropertyStructItemUnitsSpawned)
 			{
-				craftItem3.ItemUnitsDismantle.Add(ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(item2.IDItem), item2.Count));
+				craftItem3.ItemUnitsDismantle.Add(ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(spawnedUnit.IDItem), spawnedUnit.Count));
 			}
 			CraftItemsDismantle.Add(craftItem3);
 			if (!(itemByID3 is ItemButcher))
@@ -238,18 +238,18 @@ public class CraftInfo
 			// Butcher recipes carry their allowed-input list; colonist entries are added twice,
 			// once with Type 0 and once with Type 1, so the two kinds can be allowed separately.
 			List<Item> butcherItemListSL = ItemDataBase.GetButcherItemListSL(((ItemButcher)itemByID3).PSIButcher.ButcherType);
-			foreach (Item item3 in butcherItemListSL)
+			foreach (Item butcherItem in butcherItemListSL)
 			{
 				craftItem3.ItemInfos.Add(new CraftItemInfo
 				{
-					ItemID = item3.PSIItem.ID,
+					ItemID = butcherItem.PSIItem.ID,
 					Type = 0
 				});
-				if (item3 is ItemColonist)
+				if (butcherItem is ItemColonist)
 				{
 					craftItem3.ItemInfos.Add(new CraftItemInfo
 					{
-						ItemID = item3.PSIItem.ID,
+						ItemID = butcherItem.PSIItem.ID,
 						Type = 1
 					});
 				}
@@ -264,23 +264,23 @@ public class CraftInfo
 			SaveBuildComponentCraftJob saveBuildComponentCraftJob = save.SaveBuildComponentCraftJobs[i];
 			CraftItem craftItem = new CraftItem();
 			craftItem.Load(saveBuildComponentCraftJob.SaveBuildComponentCraftItem);
-			foreach (CraftItem item in CraftItemsCraft)
+			foreach (CraftItem recipe in CraftItemsCraft)
 			{
 				// A saved craft job takes its required ingredients from the current recipe, so
 				// recipe changes since the save apply to loaded jobs; dismantle and upgrade jobs
 				// keep their saved ingredient lists.
-				if (craftItem.CraftType != BuildComponentCraft.CRAFT_TYPE.DISMANTLE && craftItem.CraftType != BuildComponentCraft.CRAFT_TYPE.UPGRADE && item.CraftType == BuildComponentCraft.CRAFT_TYPE.CRAFT && (object)item.ItemUnit.Item == craftItem.ItemUnit.Item)
+				if (craftItem.CraftType != BuildComponentCraft.CRAFT_TYPE.DISMANTLE && craftItem.CraftType != BuildComponentCraft.CRAFT_TYPE.UPGRADE && recipe.CraftType == BuildComponentCraft.CRAFT_TYPE.CRAFT && (object)recipe.ItemUnit.Item == craftItem.ItemUnit.Item)
 				{
-					craftItem.ItemUnitsCraft = new List<ItemUnitResource>(item.ItemUnitsCraft);
+					craftItem.ItemUnitsCraft = new List<ItemUnitResource>(recipe.ItemUnitsCraft);
 					break;
 				}
 				// Cook and animal-feed jobs also take progress time and skill from the current
 				// recipe. There is no break, so the last matching recipe in the list wins.
-				if ((craftItem.CraftType == BuildComponentCraft.CRAFT_TYPE.COOK || craftItem.CraftType == BuildComponentCraft.CRAFT_TYPE.ANIMALFEED) && (object)item.ItemUnit.Item == craftItem.ItemUnit.Item)
+				if ((craftItem.CraftType == BuildComponentCraft.CRAFT_TYPE.COOK || craftItem.CraftType == BuildComponentCraft.CRAFT_TYPE.ANIMALFEED) && (object)recipe.ItemUnit.Item == craftItem.ItemUnit.Item)
 				{
-					craftItem.ItemUnitsCraft = new List<ItemUnitResource>(item.ItemUnitsCraft);
-					craftItem.ProgressTime = item.ProgressTime;
-					craftItem.SkillValue = item.SkillValue;
+					craftItem.ItemUnitsCraft = new List<ItemUnitResource>(recipe.ItemUnitsCraft);
+					craftItem.ProgressTime = recipe.ProgressTime;
+					craftItem.SkillValue = recipe.SkillValue;
 				}
 			}
 			CraftJob craftJob = new CraftJob
@@ -296,11 +296,11 @@ public class CraftInfo
 			// recipe and take its full allowed-input list. The saved ItemInfos are discarded.
 			if (save.IsBeforeCheck && craftItem.ItemUnit.Item is ItemButcher)
 			{
-				foreach (CraftItem item2 in CraftItemsDismantle)
+				foreach (CraftItem dismantleRecipe in CraftItemsDismantle)
 				{
-					if ((object)item2.ItemUnit.Item == craftItem.ItemUnit.Item)
+					if ((object)dismantleRecipe.ItemUnit.Item == craftItem.ItemUnit.Item)
 					{
-						craftJob.CraftItem = item2.GetCopy();
+						craftJob.CraftItem = dismantleRecipe.GetCopy();
 						craftJob.ItemInfos = new List<CraftItemInfo>(craftJob.CraftItem.ItemInfos);
 					}
 				}
@@ -316,7 +316,7 @@ public class CraftInfo
 				// j is still checked.
 				for (int j = 0; j < craftJob.ItemInfos.Count; j++)
 				{
-					bool flag = false;
+					bool isInFoodTypes = false;
 					for (int k = 0; k < ((ItemFood)craftJob.CraftItem.ItemUnit.Item).PSIFood.PSIFoodCookInfos.Count; k++)
 					{
 						PSIFoodCookInfo pSIFoodCookInfo = ((ItemFood)craftJob.CraftItem.ItemUnit.Item).PSIFood.PSIFoodCookInfos[k];
@@ -325,16 +325,16 @@ public class CraftInfo
 						{
 							if (craftJob.ItemInfos[j].ItemID == foodTypeItemListSL[l].PSIItem.ID)
 							{
-								flag = true;
+								isInFoodTypes = true;
 								break;
 							}
 						}
-						if (flag)
+						if (isInFoodTypes)
 						{
 							break;
 						}
 					}
-					if (!flag)
+					if (!isInFoodTypes)
 					{
 						Log.Writeln("Removed Forbidden Cook Item: " + craftJob.ItemInfos[j].ItemID + " " + craftJob.CraftItem.ItemUnit.Item.PSIItem.ID);
 						craftJob.ItemInfos.RemoveAt(j--);
@@ -403,30 +403,30 @@ public class CraftInfo
 	/// </summary>
 	public void ChangeCraftJobSetCookItems(int idSet, byte type)
 	{
-		List<int> list = new List<int> { idSet };
+		List<int> itemIDs = new List<int> { idSet };
 		ItemCombinedInfo itemCombinedInfoByID = ItemDataBase.GetItemCombinedInfoByID(idSet);
 		if (itemCombinedInfoByID != null)
 		{
-			list = itemCombinedInfoByID.ItemsCombined;
+			itemIDs = itemCombinedInfoByID.ItemsCombined;
 		}
-		foreach (int item in list)
+		foreach (int itemID in itemIDs)
 		{
-			bool flag = false;
-			for (int num = 0; num < CraftJobSetT.ItemInfos.Count; num++)
+			bool wasRemoved = false;
+			for (int i = 0; i < CraftJobSetT.ItemInfos.Count; i++)
 			{
-				CraftItemInfo craftItemInfo = CraftJobSetT.ItemInfos[num];
-				if (craftItemInfo.ItemID == item && craftItemInfo.Type == type)
+				CraftItemInfo craftItemInfo = CraftJobSetT.ItemInfos[i];
+				if (craftItemInfo.ItemID == itemID && craftItemInfo.Type == type)
 				{
-					CraftJobSetT.ItemInfos.RemoveAt(num);
-					flag = true;
+					CraftJobSetT.ItemInfos.RemoveAt(i);
+					wasRemoved = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!wasRemoved)
 			{
 				CraftJobSetT.ItemInfos.Add(new CraftItemInfo
 				{
-					ItemID = item,
+					ItemID = itemID,
 					Type = type
 				});
 			}
@@ -499,30 +499,30 @@ public class CraftInfo
 	/// </summary>
 	public void SetCraftJobEditItemIdForbidden(int idSet, byte type)
 	{
-		List<int> list = new List<int> { idSet };
+		List<int> itemIDs = new List<int> { idSet };
 		ItemCombinedInfo itemCombinedInfoByID = ItemDataBase.GetItemCombinedInfoByID(idSet);
 		if (itemCombinedInfoByID != null)
 		{
-			list = itemCombinedInfoByID.ItemsCombined;
+			itemIDs = itemCombinedInfoByID.ItemsCombined;
 		}
-		foreach (int item in list)
+		foreach (int itemID in itemIDs)
 		{
-			bool flag = false;
-			for (int num = 0; num < CraftJobSetE.ItemInfos.Count; num++)
+			bool wasRemoved = false;
+			for (int i = 0; i < CraftJobSetE.ItemInfos.Count; i++)
 			{
-				CraftItemInfo craftItemInfo = CraftJobSetE.ItemInfos[num];
-				if (craftItemInfo.ItemID == item && craftItemInfo.Type == type)
+				CraftItemInfo craftItemInfo = CraftJobSetE.ItemInfos[i];
+				if (craftItemInfo.ItemID == itemID && craftItemInfo.Type == type)
 				{
-					CraftJobSetE.ItemInfos.RemoveAt(num);
-					flag = true;
+					CraftJobSetE.ItemInfos.RemoveAt(i);
+					wasRemoved = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!wasRemoved)
 			{
 				CraftJobSetE.ItemInfos.Add(new CraftItemInfo
 				{
-					ItemID = item,
+					ItemID = itemID,
 					Type = type
 				});
 			}
@@ -837,12 +837,12 @@ public class CraftInfo
 	/// </summary>
 	public CraftJob GetCraftJobUpDown(CraftJob craftJob, bool isUp)
 	{
-		int num = GetIndexOfCraftJob(craftJob) + ((!isUp) ? 1 : (-1));
-		if (num < 0 || num >= CraftJobs.Count)
+		int neighbourIndex = GetIndexOfCraftJob(craftJob) + ((!isUp) ? 1 : (-1));
+		if (neighbourIndex < 0 || neighbourIndex >= CraftJobs.Count)
 		{
 			return null;
 		}
-		return CraftJobs[num];
+		return CraftJobs[neighbourIndex];
 	}
 
 	/// <summary>

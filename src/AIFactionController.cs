@@ -77,29 +77,29 @@ public class AIFactionRelationController
 	/// </summary>
 	public void Load(SaveAIFactionRelationController save)
 	{
-		foreach (SaveFRSpecial save2 in save.SaveFRsSpecial)
+		foreach (SaveFRSpecial saveFRSpecial in save.SaveFRsSpecial)
 		{
-			FRSpecial item = new FRSpecial();
-			item.Load(save2);
-			this.FRs.Add(item);
+			FRSpecial frSpecial = new FRSpecial();
+			frSpecial.Load(saveFRSpecial);
+			this.FRs.Add(frSpecial);
 		}
-		foreach (SaveFRExpire save3 in save.SaveFRsExpire)
+		foreach (SaveFRExpire saveFRExpire in save.SaveFRsExpire)
 		{
-			FRExpire item2 = new FRExpire();
-			item2.Load(save3);
-			this.FRs.Add(item2);
+			FRExpire frExpire = new FRExpire();
+			frExpire.Load(saveFRExpire);
+			this.FRs.Add(frExpire);
 		}
-		foreach (SaveFRCSpecial save4 in save.SaveFRCsSpecial)
+		foreach (SaveFRCSpecial saveFRCSpecial in save.SaveFRCsSpecial)
 		{
-			FRCSpecial item3 = new FRCSpecial();
-			item3.Load(save4);
-			this.FRCs.Add(item3);
+			FRCSpecial frcSpecial = new FRCSpecial();
+			frcSpecial.Load(saveFRCSpecial);
+			this.FRCs.Add(frcSpecial);
 		}
-		foreach (SaveFRCExpire save5 in save.SaveFRCsExpire)
+		foreach (SaveFRCExpire saveFRCExpire in save.SaveFRCsExpire)
 		{
-			FRCExpire item4 = new FRCExpire();
-			item4.Load(save5);
-			this.FRCs.Add(item4);
+			FRCExpire frcExpire = new FRCExpire();
+			frcExpire.Load(saveFRCExpire);
+			this.FRCs.Add(frcExpire);
 		}
 	}
 
@@ -214,7 +214,7 @@ public class AIFactionRelationController
 	{
 		this.valueTrade = 0;
 		this.valueBarter = 0;
-		int num = 0;
+		int totalDiplomacyValue = 0;
 		for (int i = 0; i < this.FRs.Count; i++)
 		{
 			if (this.FRs[i].Type == FRBase.TYPE.TRADE)
@@ -227,19 +227,19 @@ public class AIFactionRelationController
 			}
 			else if (this.FRs[i].AIPlayerIDFrom == aiPlayerIDFrom)
 			{
-				num += this.FRs[i].GetDimplomacyValue();
+				totalDiplomacyValue += this.FRs[i].GetDimplomacyValue();
 			}
 		}
 		// Skipping zero totals avoids adding whatever the conversion yields for an empty sum.
 		if (this.valueTrade != 0)
 		{
-			num += AIFactionManager.CaluclateDiplomacyValueTrade(this.valueTrade, 10000, ItemDataBase.GetItemFRByID(201));
+			totalDiplomacyValue += AIFactionManager.CaluclateDiplomacyValueTrade(this.valueTrade, 10000, ItemDataBase.GetItemFRByID(201));
 		}
 		if (this.valueBarter != 0)
 		{
-			num += AIFactionManager.CaluclateDiplomacyValueTrade(this.valueBarter, 10000, ItemDataBase.GetItemFRByID(201));
+			totalDiplomacyValue += AIFactionManager.CaluclateDiplomacyValueTrade(this.valueBarter, 10000, ItemDataBase.GetItemFRByID(201));
 		}
-		return num;
+		return totalDiplomacyValue;
 	}
 
 	public void RemoveFRByID(int id)

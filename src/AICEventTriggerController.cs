@@ -414,16 +414,16 @@ public class AICEventTriggerController
 	/// </summary>
 	public List<int> GetDamageDealers()
 	{
-		var list = new List<DamageByAIPlayer>();
+		var damageInfos = new List<DamageByAIPlayer>();
 		foreach (KeyValuePair<int, DamageByAIPlayer> a in DamageDealerInfos)
 		{
-			list.Add(a.Value);
+			damageInfos.Add(a.Value);
 		}
 
-		list.Sort((x, y) => x.DamageDealed.CompareTo(y.DamageDealed));
+		damageInfos.Sort((x, y) => x.DamageDealed.CompareTo(y.DamageDealed));
 
 		var result = new List<int>();
-		foreach (DamageByAIPlayer dbap in list)
+		foreach (DamageByAIPlayer dbap in damageInfos)
 		{
 			result.Add(dbap.AIPlayerID);
 		}

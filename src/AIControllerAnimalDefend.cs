@@ -286,7 +286,7 @@ public class AIControllerAnimalDefend : AIControllerBase
 		{
 			return false;
 		}
-		bool flag = false;
+		bool creatureInRange = false;
 		float triggerRangeCutTree = this.GetAIInfo().TriggerRangeCutTree;
 		foreach (Creature creature in this.Creatures)
 		{
@@ -301,13 +301,13 @@ public class AIControllerAnimalDefend : AIControllerBase
 					// range of 5 means a squared distance under 25.
 					if ((creature.transform.position - TF.GetTerrainBlockGlobalTopMiddlePosition(t)).sqrMagnitude < triggerRangeCutTree * triggerRangeCutTree)
 					{
-						flag = true;
+						creatureInRange = true;
 						break;
 					}
 				}
 			}
 		}
-		if (!flag)
+		if (!creatureInRange)
 		{
 			return false;
 		}
@@ -485,13 +485,13 @@ public class AIControllerAnimalDefend : AIControllerBase
 			AICF.AICF_TryResetTerrainBlockLeaveDefault(creature, this.AICCreatureStateController, this.AICCreatureStateController.GetTerrainBlockLeave(creature));
 			if (state == AIControllerAnimalDefend.JOB_STATE.LEAVEMAP)
 			{
-				bool flag = AICF.AICF_TryCreateLeaveJobDefault(creature, this.AICCreatureStateController.GetTerrainBlockLeave(creature));
-				if (flag)
+				bool jobCreated = AICF.AICF_TryCreateLeaveJobDefault(creature, this.AICCreatureStateController.GetTerrainBlockLeave(creature));
+				if (jobCreated)
 				{
 					return;
 				}
-				flag = AICF.AICF_CreateDefaultJobAroundBlockWatch(creature, this.AICCreatureStateController.GetTerrainBlockTarget(creature), this.GetJobDistance(creature), this.GetJobWaitTime(creature), default(Vector2), false);
-				if (flag)
+				jobCreated = AICF.AICF_CreateDefaultJobAroundBlockWatch(creature, this.AICCreatureStateController.GetTerrainBlockTarget(creature), this.GetJobDistance(creature), this.GetJobWaitTime(creature), default(Vector2), false);
+				if (jobCreated)
 				{
 					return;
 				}
@@ -626,7 +626,7 @@ public class AIControllerAnimalDefend : AIControllerBase
 
 	public static bool TrySearchAttackJobMeleeAttackFromMeleeJobServer(Creature creature, StatusController statusControllerTarget)
 	{
-		bool flag = false;
+		bool isMeleeTarget = false;
 		// Only building components, except turrets, and item containers lead to a melee job here;
 		// any other target returns false.
 		if (statusControllerTarget is BuildComponentStatusController)
@@ -635,13 +635,13 @@ public class AIControllerAnimalDefend : AIControllerBase
 			{
 				return false;
 			}
-			flag = true;
+			isMeleeTarget = true;
 		}
 		else if (statusControllerTarget is ItemContainerStatusController)
 		{
-			flag = true;
+			isMeleeTarget = true;
 		}
-		if (!flag)
+		if (!isMeleeTarget)
 		{
 			return false;
 		}

@@ -122,12 +122,12 @@ public class AIETAIPlayerController
 			{
 				// Read before executing, so the reschedule decision does not depend on side
 				// effects of the event itself.
-				bool flag = IsAddNewUpcomingEvent(aIETUpcomingEventInfo);
+				bool addSuccessor = IsAddNewUpcomingEvent(aIETUpcomingEventInfo);
 				EXECUTE_RETURN eXECUTE_RETURN = ExecuteUpcomingEventServer(aIETUpcomingEventInfo);
 				// The event is removed whatever the result, BLOCKED included; the successor is
 				// what keeps the type recurring.
 				AIETUpcomingEventInfos.RemoveAt(i--);
-				if (flag)
+				if (addSuccessor)
 				{
 					TryAddNewUpcomingEvent(aIETUpcomingEventInfo.EventType, eXECUTE_RETURN);
 				}
@@ -223,18 +223,18 @@ public class AIETAIPlayerController
 		{
 			// -2 is the AddUpcomingEvent default for "no spawner given" and maps to 100. The same
 			// rule appears for TRADER_REVENGE.
-			int num = ((info.AIPlayerIDSpawn != -2) ? info.AIPlayerIDSpawn : 100);
+			int aiPlayerIDSpawn = ((info.AIPlayerIDSpawn != -2) ? info.AIPlayerIDSpawn : 100);
 			if (itemAIEventByID != null && itemAIEventByID.AIEventTriggerInfo.IsTriggerDirectAttack)
 			{
-				AIEventManager.AddAIEventEnemyAttackDirect(num, 0, AIPlayer.OwnerID, info.ItemAIEventID, AIPlayerManager.GetAllAIPlayerIDs());
+				AIEventManager.AddAIEventEnemyAttackDirect(aiPlayerIDSpawn, 0, AIPlayer.OwnerID, info.ItemAIEventID, AIPlayerManager.GetAllAIPlayerIDs());
 			}
 			else if (itemAIEventByID == null || info.ItemAIEventID == -1)
 			{
-				AIEventManager.AddAIEventEnemyAttackPrepare(num, 0, AIPlayer.OwnerID, 27, AIPlayerManager.GetAllAIPlayerIDs());
+				AIEventManager.AddAIEventEnemyAttackPrepare(aiPlayerIDSpawn, 0, AIPlayer.OwnerID, 27, AIPlayerManager.GetAllAIPlayerIDs());
 			}
 			else
 			{
-				AIEventManager.AddAIEventEnemyAttackPrepare(num, 0, AIPlayer.OwnerID, info.ItemAIEventID, AIPlayerManager.GetAllAIPlayerIDs());
+				AIEventManager.AddAIEventEnemyAttackPrepare(aiPlayerIDSpawn, 0, AIPlayer.OwnerID, info.ItemAIEventID, AIPlayerManager.GetAllAIPlayerIDs());
 			}
 		}
 		else if (info.EventType == EVENT_TYPE.WANDERER)

@@ -8,9 +8,9 @@ public class AIMainManager : MonoBehaviour
 	/// </summary>
 	public static int GetNextAICONTROLLERID()
 	{
-		int num = AIMainManager.AI_CONTROLLER_ID++;
-		Log.Writeln(Log.INFO, "AIControllerID created: " + num);
-		return num;
+		int aiControllerID = AIMainManager.AI_CONTROLLER_ID++;
+		Log.Writeln(Log.INFO, "AIControllerID created: " + aiControllerID);
+		return aiControllerID;
 	}
 
 	public static void Init()

@@ -101,9 +101,9 @@ public class BCMFuelController
         // Adds to the level as it stands at the timestamp, not the last stored value, so burn up
         // to that moment is counted first. The result stays in 0..MaxCount, and a negative count
         // removes fuel.
-        float num = Mathf.Clamp(this.NTConsumeController.GetValueAtTimeStamp(timeStamp) + (float)count, 0f, (float)this.MaxCount);
-        this.NTConsumeController.ReInit(timeStamp, num);
-        return num;
+        float fuelLevel = Mathf.Clamp(this.NTConsumeController.GetValueAtTimeStamp(timeStamp) + (float)count, 0f, (float)this.MaxCount);
+        this.NTConsumeController.ReInit(timeStamp, fuelLevel);
+        return fuelLevel;
     }
 
     public void AddItemUnitClient(float value, long timeStamp)

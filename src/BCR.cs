@@ -167,12 +167,12 @@ public class BCR
 		ItemUnitResource requiredItemUnit = this.BCIB.GetRequiredItemUnit(slotIndex);
 		// Takes no more than the slot still needs; the leftover stays in itemUnitNpc through the
 		// ref.
-		int num = (itemUnitNpc.Count <= requiredItemUnit.Count) ? itemUnitNpc.Count : requiredItemUnit.Count;
-		itemUnitNpc.Count -= num;
+		int addedCount = (itemUnitNpc.Count <= requiredItemUnit.Count) ? itemUnitNpc.Count : requiredItemUnit.Count;
+		itemUnitNpc.Count -= addedCount;
 		NTS_BuildComponentBCIBAddItem nts_BuildComponentBCIBAddItem = new NTS_BuildComponentBCIBAddItem();
 		nts_BuildComponentBCIBAddItem.Type = 1;
 		nts_BuildComponentBCIBAddItem.NTIdentityID = this.buildComponent.NTIdentity.ID;
-		nts_BuildComponentBCIBAddItem.NTS_ItemUnit = NTS_ItemUnitResource.ConvertFrom(ItemUnitResource.NewItemUnitResource(itemContainerCollector.Item, num, null, itemUnitNpc.Status));
+		nts_BuildComponentBCIBAddItem.NTS_ItemUnit = NTS_ItemUnitResource.ConvertFrom(ItemUnitResource.NewItemUnitResource(itemContainerCollector.Item, addedCount, null, itemUnitNpc.Status));
 		nts_BuildComponentBCIBAddItem.SlotIndex = (byte)slotIndex;
 		// Applies the change locally first, then sends the same message to the clients.
 		this.AddItemFromNTS(nts_BuildComponentBCIBAddItem);

@@ -56,10 +56,10 @@ public class BCRAIPlayerDamageInfo
 	public List<BCRAIPlayerDamageInfo.AIPlayerDamageFactorInfo> GetAIPlayerDamageFactorInfos()
 	{
 		this.aiPlayerDamageFactorInfos.Clear();
-		float num = 0f;
+		float totalDamage = 0f;
 		foreach (BCRAIPlayerDamageInfo.AIPlayerDamageInfo aiplayerDamageInfo in this.AIPlayerDamageInfos)
 		{
-			num += aiplayerDamageInfo.Damage;
+			totalDamage += aiplayerDamageInfo.Damage;
 		}
 		foreach (BCRAIPlayerDamageInfo.AIPlayerDamageInfo aiplayerDamageInfo2 in this.AIPlayerDamageInfos)
 		{
@@ -67,7 +67,7 @@ public class BCRAIPlayerDamageInfo
 			{
 				AIPlayer = aiplayerDamageInfo2.AIPlayer,
 				Damage = aiplayerDamageInfo2.Damage,
-				Factor = ((num == 0f) ? 0f : (aiplayerDamageInfo2.Damage / num))
+				Factor = ((totalDamage == 0f) ? 0f : (aiplayerDamageInfo2.Damage / totalDamage))
 			};
 			this.aiPlayerDamageFactorInfos.Add(item);
 		}

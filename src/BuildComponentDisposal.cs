@@ -150,9 +150,9 @@ public class BuildComponentDisposal : BuildComponent
 
 	private void UpdateDisposalActive(long timeStamp)
 	{
-		bool flag = this.BCM.IsPowerValid() && this.BCM.BCMEffectTypeController.CheckIsFunctional();
-		this.OnSetDisposalActiveAction(flag, timeStamp);
-		this.BCM.TrySetIsInUseComponent(flag, timeStamp);
+		bool shouldBeActive = this.BCM.IsPowerValid() && this.BCM.BCMEffectTypeController.CheckIsFunctional();
+		this.OnSetDisposalActiveAction(shouldBeActive, timeStamp);
+		this.BCM.TrySetIsInUseComponent(shouldBeActive, timeStamp);
 	}
 
 	public virtual void OnSetDisposalActiveAction(bool isActive, long timeStamp)

@@ -1860,8 +1860,8 @@ public class BuildPowerManager : MonoBehaviour
     /// </summary>
     public VizualizerPowerConnector CreatePowerConnector(BuildComponentBase buildComponent, bool isWallSlot = false)
     {
-        GameObject obj = Instantiate(PrefabPowerConector, transform);
-        VizualizerPowerConnector vizualizerPowerConnector = obj.GetComponent<VizualizerPowerConnector>();
+        GameObject connectorObject = Instantiate(PrefabPowerConector, transform);
+        VizualizerPowerConnector vizualizerPowerConnector = connectorObject.GetComponent<VizualizerPowerConnector>();
         vizualizerPowerConnector.OwnerID = buildComponent.NTIdentity.OwnerID;
 
         if (buildComponent is BuildComponentLightningProtector)
@@ -1973,8 +1973,8 @@ public class BuildPowerManager : MonoBehaviour
     {
         if (buildComponent is BuildComponentPowerSwitch)
         {
-            GameObject obj = Instantiate(PrefabPowerConectorSwitch, transform);
-            VizualizerPowerConnector vizualizerPowerConnector = obj.GetComponent<VizualizerPowerConnector>();
+            GameObject connectorObject = Instantiate(PrefabPowerConectorSwitch, transform);
+            VizualizerPowerConnector vizualizerPowerConnector = connectorObject.GetComponent<VizualizerPowerConnector>();
             vizualizerPowerConnector.OwnerID = buildComponent.NTIdentity.OwnerID;
             vizualizerPowerConnector.transform.position = TF.GetTerrainBlockGlobalBottomMiddlePosition(buildComponent.TerrainBlock);
             vizualizerPowerConnector.MeshRenderer.sharedMaterial = AIPlayerManager.GetPowerMaterials(buildComponent.NTIdentity.OwnerID).MaterialPowerConnectorLightingProtectorH;
@@ -1984,8 +1984,8 @@ public class BuildPowerManager : MonoBehaviour
         }
         else if (buildComponent is BuildComponentPre && ((BuildComponentPre)buildComponent).IsPowerSwitch)
         {
-            GameObject obj = Instantiate(PrefabPowerConectorSwitch, transform);
-            VizualizerPowerConnector vizualizerPowerConnector = obj.GetComponent<VizualizerPowerConnector>();
+            GameObject connectorObject = Instantiate(PrefabPowerConectorSwitch, transform);
+            VizualizerPowerConnector vizualizerPowerConnector = connectorObject.GetComponent<VizualizerPowerConnector>();
             vizualizerPowerConnector.OwnerID = buildComponent.NTIdentity.OwnerID;
             vizualizerPowerConnector.transform.position = TF.GetTerrainBlockGlobalBottomMiddlePosition(buildComponent.TerrainBlock);
             vizualizerPowerConnector.MeshRenderer.sharedMaterial = AIPlayerManager.GetPowerMaterials(buildComponent.NTIdentity.OwnerID).MaterialPowerConnectorPre;

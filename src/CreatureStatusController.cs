@@ -946,8 +946,8 @@ public class CreatureStatusController : StatusController
 		PSIDecaySingleInfo pSIDecayInfoSingle = GetPSIDecayInfoSingle();
 		if (pSIDecayInfoSingle != null)
 		{
-			bool flag = pSIDecayInfoSingle.DecayRotType != ItemContainerManager.DECAY_ROT_TYPE.SPOIL;
-			if (flag != isDecomposing && NTSettings.IsServer())
+			bool isDecomposingNow = pSIDecayInfoSingle.DecayRotType != ItemContainerManager.DECAY_ROT_TYPE.SPOIL;
+			if (isDecomposingNow != isDecomposing && NTSettings.IsServer())
 			{
 				StatusManager.NTSEDecayUpdateServer(this, true);
 			}
@@ -1536,15 +1536,15 @@ public class CreatureStatusController : StatusController
 	/// </summary>
 	public int GetCountOfItemsInSM(ItemSM item)
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < SMs.Count; i++)
 		{
 			if (SMs[i].Item == item)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public SMBase GetSMBaseOfItemInSM(ItemSM item)

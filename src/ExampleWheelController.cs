@@ -31,10 +31,10 @@ public class ExampleWheelController : MonoBehaviour
 			m_Rigidbody.AddRelativeTorque(new Vector3(acceleration * 1f, 0f, 0f), ForceMode.Acceleration);
 		}
 		// An angular velocity of -25 around x gives 0.25, the clamp limit.
-		float num = (0f - m_Rigidbody.angularVelocity.x) / 100f;
+		float motionAmount = (0f - m_Rigidbody.angularVelocity.x) / 100f;
 		if ((bool)motionVectorRenderer)
 		{
-			motionVectorRenderer.material.SetFloat(Uniforms._MotionAmount, Mathf.Clamp(num, -0.25f, 0.25f));
+			motionVectorRenderer.material.SetFloat(Uniforms._MotionAmount, Mathf.Clamp(motionAmount, -0.25f, 0.25f));
 		}
 	}
 }

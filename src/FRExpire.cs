@@ -37,12 +37,12 @@ public class FRExpire : FRBase
 	/// </summary>
 	public override float GetTimeExpire()
 	{
-		long num = this.TimeStampExpire - NTTimeManager.NTTimeGame;
-		if (num < 0L)
+		long timeLeft = this.TimeStampExpire - NTTimeManager.NTTimeGame;
+		if (timeLeft < 0L)
 		{
-			num = 0L;
+			timeLeft = 0L;
 		}
-		return (float)num / (float)1000;
+		return (float)timeLeft / (float)1000;
 	}
 
 	public override bool IsToRemove()

@@ -1435,8 +1435,7 @@ public class FireManager : MonoBehaviour
         {
             return;
         }
-        bool flag = CombatManager.DamageItemContainerFromFire(itemContainer.ItemContainerStatusController, DAMAGE_ITEMCONTAINER_FIRE, DAMAGE_ITEMCONTAINER_IGNITE);
-        if (flag)
+        if (CombatManager.DamageItemContainerFromFire(itemContainer.ItemContainerStatusController, DAMAGE_ITEMCONTAINER_FIRE, DAMAGE_ITEMCONTAINER_IGNITE))
         {
             itemContainersDamaged.Add(itemContainer);
         }

@@ -274,9 +274,9 @@ public class ItemContainer : MonoBehaviour
 		BUILD_TRANSPARENT_MODE buildTransparentMode = TransparentLayerManager.GetBuildTransparentMode(TerrainBlock);
 		int caveTransparentLayer = TransparentLayerManager.CAVE_TRANSPARENT_LAYER;
 		// Visible when roofs show, or for an active block at or below the cave layer height.
-		bool flag = TransparentLayerManager.IsRoofVisible(buildTransparentMode) || (TerrainBlock.IsActive && caveTransparentLayer >= TerrainBlock.TerrainChunk3Y.TerrainChunkIndex.y);
-		ItemSlot.SetVisible(flag);
-		ItemSlot.UIIconItemCountPanelScript.IsVisible = flag;
+		bool isVisible = TransparentLayerManager.IsRoofVisible(buildTransparentMode) || (TerrainBlock.IsActive && caveTransparentLayer >= TerrainBlock.TerrainChunk3Y.TerrainChunkIndex.y);
+		ItemSlot.SetVisible(isVisible);
+		ItemSlot.UIIconItemCountPanelScript.IsVisible = isVisible;
 	}
 
 	public void LoadSpecialItem(object referencedObject)

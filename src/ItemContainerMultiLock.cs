@@ -73,15 +73,15 @@ public class ItemContainerMultiLock
 	/// </summary>
 	public int GetFullValue()
 	{
-		int num = 0;
+		int fullValue = 0;
 		using (List<Reference>.Enumerator enumerator = References.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				Reference current = enumerator.Current;
-				num += current.Value;
+				fullValue += current.Value;
 			}
-			return num;
+			return fullValue;
 		}
 	}
 }

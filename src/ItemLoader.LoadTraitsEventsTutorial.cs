@@ -12,8 +12,8 @@ public static partial class ItemLoader
 	/// </summary>
 	private static void LoadJsonTraits()
 	{
-		string text = ItemLoader.CreatePath("attributes/traits/traits.json");
-		ItemLoader.JsonNpcTraitInfoContainer o = ItemLoader.LoadT<ItemLoader.JsonNpcTraitInfoContainer>(text);
+		string path = ItemLoader.CreatePath("attributes/traits/traits.json");
+		ItemLoader.JsonNpcTraitInfoContainer o = ItemLoader.LoadT<ItemLoader.JsonNpcTraitInfoContainer>(path);
 		foreach (ItemLoader.JsonNpcTraitInfo jn in o.JsonNpcTraitInfos)
 		{
 			NpcTraitInfo npcTraitInfo = new NpcTraitInfo
@@ -134,8 +134,8 @@ public static partial class ItemLoader
 	/// </summary>
 	private static void LoadJsonTrusts()
 	{
-		string text = ItemLoader.CreatePath("attributes/trusts/trusts.json");
-		ItemLoader.JsonNpcTrustInfoMainContainer o = ItemLoader.LoadT<ItemLoader.JsonNpcTrustInfoMainContainer>(text);
+		string path = ItemLoader.CreatePath("attributes/trusts/trusts.json");
+		ItemLoader.JsonNpcTrustInfoMainContainer o = ItemLoader.LoadT<ItemLoader.JsonNpcTrustInfoMainContainer>(path);
 		foreach (ItemLoader.JsonNpcTrustInfoContainer jn in o.JsonNpcTrustInfoContainers)
 		{
 			NpcTrustInfoContainer npcTrustInfoContainer = ItemLoader.Convert(jn);
@@ -242,8 +242,8 @@ public static partial class ItemLoader
 	/// </summary>
 	private static void LoadJsonExpectations()
 	{
-		string text = ItemLoader.CreatePath("attributes/expectations/expectations.json");
-		ItemLoader.JsonNpcExpectationInfoContainer o = ItemLoader.LoadT<ItemLoader.JsonNpcExpectationInfoContainer>(text);
+		string path = ItemLoader.CreatePath("attributes/expectations/expectations.json");
+		ItemLoader.JsonNpcExpectationInfoContainer o = ItemLoader.LoadT<ItemLoader.JsonNpcExpectationInfoContainer>(path);
 		foreach (ItemLoader.JsonNpcExpectationInfo jn in o.JsonNpcExpectationInfos)
 		{
 			NpcExpectationInfo npcExpectationInfo = new NpcExpectationInfo
@@ -285,8 +285,8 @@ public static partial class ItemLoader
 
 	private static void LoadJsonAIRadioMessages()
 	{
-		string text = ItemLoader.CreatePath("ai/airadiomessages/airadiomessages.json");
-		ItemLoader.JsonAIRadioMessagesContainer o = ItemLoader.LoadT<ItemLoader.JsonAIRadioMessagesContainer>(text);
+		string path = ItemLoader.CreatePath("ai/airadiomessages/airadiomessages.json");
+		ItemLoader.JsonAIRadioMessagesContainer o = ItemLoader.LoadT<ItemLoader.JsonAIRadioMessagesContainer>(path);
 		foreach (ItemLoader.JsonAIRadioMessageInfo j in o.AIRadioMessageInfos)
 		{
 			AIRadioMessageInfo airadioMessageInfo = ItemLoader.Convert(j);
@@ -332,8 +332,8 @@ public static partial class ItemLoader
 	/// </summary>
 	private static void LoadJsonEVEvents()
 	{
-		string text = ItemLoader.CreatePath("environment/ev_events.json");
-		ItemLoader.JsonEVEventsContainer o = ItemLoader.LoadT<ItemLoader.JsonEVEventsContainer>(text);
+		string path = ItemLoader.CreatePath("environment/ev_events.json");
+		ItemLoader.JsonEVEventsContainer o = ItemLoader.LoadT<ItemLoader.JsonEVEventsContainer>(path);
 		foreach (ItemLoader.JsonEVEventWildFireInfo j in o.EVEventWildFireInfos)
 		{
 			EVEventWildFireInfo evEventWildFireInfo = ItemLoader.Convert(j);
@@ -499,8 +499,8 @@ public static partial class ItemLoader
 
 	private static void LoadJsonAIAchievements()
 	{
-		string text = ItemLoader.CreatePath("ai/aiachievements/aiachievements.json");
-		ItemLoader.JsonAchivementsContainer o = ItemLoader.LoadT<ItemLoader.JsonAchivementsContainer>(text);
+		string path = ItemLoader.CreatePath("ai/aiachievements/aiachievements.json");
+		ItemLoader.JsonAchivementsContainer o = ItemLoader.LoadT<ItemLoader.JsonAchivementsContainer>(path);
 		foreach (ItemLoader.JsonAchievementGoal j in o.AchievementGoals)
 		{
 			AchievementGoal achievementGoal = ItemLoader.Convert(j);
@@ -545,8 +545,8 @@ public static partial class ItemLoader
 
 	private static void LoadPictureInfos()
 	{
-		string text = ItemLoader.CreatePath("build/walldecorations/pictureinfos/pictureinfos.json");
-		ItemLoader.JsonPictureInfosContainer o = ItemLoader.LoadT<ItemLoader.JsonPictureInfosContainer>(text);
+		string path = ItemLoader.CreatePath("build/walldecorations/pictureinfos/pictureinfos.json");
+		ItemLoader.JsonPictureInfosContainer o = ItemLoader.LoadT<ItemLoader.JsonPictureInfosContainer>(path);
 		foreach (ItemLoader.JsonPictureInfo j in o.PictureInfos)
 		{
 			PictureInfo pictureInfo = ItemLoader.Convert(j);
@@ -582,8 +582,8 @@ public static partial class ItemLoader
 	/// </summary>
 	private static void LoadTutorial()
 	{
-		string text = ItemLoader.CreatePath("tutorial/tutorial.json");
-		ItemLoader.JsonTutorialContainer o = ItemLoader.LoadT<ItemLoader.JsonTutorialContainer>(text);
+		string path = ItemLoader.CreatePath("tutorial/tutorial.json");
+		ItemLoader.JsonTutorialContainer o = ItemLoader.LoadT<ItemLoader.JsonTutorialContainer>(path);
 		foreach (ItemLoader.JsonTutorialSection jsonTutorialSection in o.JsonTutorialSections)
 		{
 			TutorialManager.TutorialSection tutorialSection = new TutorialManager.TutorialSection

@@ -520,10 +520,10 @@ public struct JobSelectInfo
 	/// </summary>
 	public static string MSG_ACTIONPOINTS(float valueNeeded)
 	{
-		string text = "-" + valueNeeded.ToString("0.#");
+		string costText = "-" + valueNeeded.ToString("0.#");
 		return " (" + LanguageManager.GetEntryAndReplaceValues("colonist_job_command_invalid_actionpoints", new string[]
 		{
-			text
+			costText
 		}) + ")";
 	}
 
@@ -532,10 +532,10 @@ public struct JobSelectInfo
 	/// </summary>
 	public static string MSG_ACTIONPOINTS_NOTENOUGH(float valueHave, float valueNeeded)
 	{
-		string text = valueHave.ToString("0.#") + "/" + valueNeeded.ToString("0.#");
+		string pointsText = valueHave.ToString("0.#") + "/" + valueNeeded.ToString("0.#");
 		return " (" + LanguageManager.GetEntryAndReplaceValues("colonist_job_command_invalid_not_enough_actionpoints", new string[]
 		{
-			text
+			pointsText
 		}) + ")";
 	}
 
@@ -780,18 +780,18 @@ public struct JobSelectInfo
 	/// </summary>
 	public static string MSG_PLUS_PERCENTVALUE(int value, bool isColor = true)
 	{
-		string text = ((value <= 0) ? string.Empty : "+") + value + "%";
+		string percentText = ((value <= 0) ? string.Empty : "+") + value + "%";
 		if (isColor)
 		{
 			string str = UnityEngine.ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_KEY_TEXT);
 			return " <b><color=#" + str + ">" + LanguageManager.GetEntryAndReplaceValues("colonist_job_command_value", new string[]
 			{
-				text
+				percentText
 			}) + "</color></b>";
 		}
 		return " " + LanguageManager.GetEntryAndReplaceValues("colonist_job_command_value", new string[]
 		{
-			text
+			percentText
 		});
 	}
 
@@ -801,18 +801,18 @@ public struct JobSelectInfo
 	/// </summary>
 	public static string MSG_PLUS_PERCENTVALUE_RED(int value, bool isColor = true)
 	{
-		string text = ((value <= 0) ? string.Empty : "+") + value + "%";
+		string percentText = ((value <= 0) ? string.Empty : "+") + value + "%";
 		if (isColor)
 		{
 			string str = UnityEngine.ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_NEGATIVE);
 			return " <b><color=#" + str + ">" + LanguageManager.GetEntryAndReplaceValues("colonist_job_command_value", new string[]
 			{
-				text
+				percentText
 			}) + "</color></b>";
 		}
 		return " " + LanguageManager.GetEntryAndReplaceValues("colonist_job_command_value", new string[]
 		{
-			text
+			percentText
 		});
 	}
 

@@ -1205,17 +1205,17 @@ public static class MainCommandManager
 			{
 				int npcId = int.Parse(cmds[2]);
 				Npc scheduleNpc = NTIdentityManager.GetObjectAs<Npc>(npcId);
-				string text = "[";
+				string hourTypesText = "[";
 				foreach (StatusScheduleController.HOUR_TYPE hourType in scheduleNpc.NpcStatusController.StatusScheduleController.HourTypes)
 				{
-					text = text + (int)hourType + ",";
+					hourTypesText = hourTypesText + (int)hourType + ",";
 				}
 				// The last character is always the trailing comma, or the "[" when there are no
 				// hour types, and it is replaced with "]". Hours 3 and 5 give "[3,5]".
-				char[] chars = text.ToCharArray();
+				char[] chars = hourTypesText.ToCharArray();
 				chars[chars.Length - 1] = ']';
-				text = new string(chars);
-				Log.Writeln(Log.INFO, text);
+				hourTypesText = new string(chars);
+				Log.Writeln(Log.INFO, hourTypesText);
 			}
 			else if (cmds[1] == "r")
 			{

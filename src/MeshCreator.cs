@@ -44,7 +44,7 @@ public partial class MeshCreator : MonoBehaviour
         MeshCreator.CopyMeshToRead(meshToCopy);
         Quaternion identity = Quaternion.identity;
         Vector3 one = new Vector3(1f, 1f, 1);
-        int num = 0;
+        int vertexOffset = 0;
         for (int j = 0; j < positions.Count; j++)
         {
             for (int i = 0; i < MeshCreator.VerticesRead.Count; i++)
@@ -57,11 +57,11 @@ public partial class MeshCreator : MonoBehaviour
             {
                 // Each copy's indices are shifted by the number of vertices already written. For
                 // example, with a 24-vertex source, copy 2 uses indices 48..71.
-                MeshCreator.Indices.Add(MeshCreator.IndicesRead[i] + num);
+                MeshCreator.Indices.Add(MeshCreator.IndicesRead[i] + vertexOffset);
             }
             // The offset grows for every copy. Large totals can go past the mesh's default index
             // format, which is 16-bit in Unity.
-            num += MeshCreator.VerticesRead.Count;
+            vertexOffset += MeshCreator.VerticesRead.Count;
         }
         MeshCreator.CopyToMesh(meshTarget, 1);
         MeshCreator.ClearReadLists();
@@ -76,7 +76,7 @@ public partial class MeshCreator : MonoBehaviour
     {
         Quaternion identity = Quaternion.identity;
         Vector3 one = new Vector3(1f, 1f, 1);
-        int num = 0;
+        int vertexOffset = 0;
         for (int l = 0; l < meshesToCopy.Count; l++)
         {
             MeshCreator.CopyMeshToRead(meshesToCopy[l]);
@@ -90,9 +90,9 @@ public partial class MeshCreator : MonoBehaviour
                 }
                 for (int i = 0; i < MeshCreator.IndicesRead.Count; i++)
                 {
-                    MeshCreator.Indices.Add(MeshCreator.IndicesRead[i] + num);
+                    MeshCreator.Indices.Add(MeshCreator.IndicesRead[i] + vertexOffset);
                 }
-                num += MeshCreator.VerticesRead.Count;
+                vertexOffset += MeshCreator.VerticesRead.Count;
             }
             // The read buffers are cleared before the next source mesh is loaded into them.
             MeshCreator.ClearReadLists();

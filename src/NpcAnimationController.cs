@@ -591,11 +591,11 @@ public class NpcAnimationController : CreatureAnimationController
 	/// </summary>
 	public void CalculateHeadAngleXToTarget(Vector3 myPosition, Vector3 targetPosition)
 	{
-		Vector3 vector = myPosition - targetPosition;
-		Vector3 from = new Vector3(vector.x, 0f, vector.z);
-		float num = Vector3.Angle(vector, from) * ((!(vector.y > 0f)) ? 1 : (-1));
-		num = Mathf.Clamp(num, -50f, 50f);
-		RotateHeadXTo((0f - num) / 25f * 10f);
+		Vector3 targetToSelf = myPosition - targetPosition;
+		Vector3 from = new Vector3(targetToSelf.x, 0f, targetToSelf.z);
+		float elevationAngle = Vector3.Angle(targetToSelf, from) * ((!(targetToSelf.y > 0f)) ? 1 : (-1));
+		elevationAngle = Mathf.Clamp(elevationAngle, -50f, 50f);
+		RotateHeadXTo((0f - elevationAngle) / 25f * 10f);
 	}
 
 	public void MakeRecoilAction()

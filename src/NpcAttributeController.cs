@@ -174,23 +174,23 @@ public class NpcAttributeController : CreatureAttributeController
 			SaveNpcExpectationController = this.NpcExpectationController.Save(),
 			SaveNpcEntertainmentController = this.NpcEntertainmentController.Save()
 		};
-		int num = 0;
+		int index = 0;
 		foreach (KeyValuePair<NpcAttributeManager.SKILL_TYPE, NpcAttributeController.NpcSkill> keyValuePair in this.SkillValues)
 		{
-			saveNpcAttributeController.SaveNpcSkillValues[num++] = keyValuePair.Value.Save();
+			saveNpcAttributeController.SaveNpcSkillValues[index++] = keyValuePair.Value.Save();
 		}
-		num = 0;
+		index = 0;
 		foreach (NpcTraitInfo npcTraitInfo in base.NpcTraitInfos)
 		{
-			saveNpcAttributeController.SaveNpcTraits[num++] = new SaveNpcAttributeController.SaveNpcTrait
+			saveNpcAttributeController.SaveNpcTraits[index++] = new SaveNpcAttributeController.SaveNpcTrait
 			{
 				ID = npcTraitInfo.ID
 			};
 		}
-		num = 0;
+		index = 0;
 		foreach (NpcExpectationInfoContainer npcExpectationInfoContainer in base.NpcExpectationInfos)
 		{
-			saveNpcAttributeController.SaveNpcExpectations[num++] = npcExpectationInfoContainer.Save();
+			saveNpcAttributeController.SaveNpcExpectations[index++] = npcExpectationInfoContainer.Save();
 		}
 		return saveNpcAttributeController;
 	}
@@ -313,15 +313,15 @@ public class NpcAttributeController : CreatureAttributeController
 				NpcTraitInfo npcTraitInfo2 = enumerator.Current;
 				if (npcTraitInfo2.TraitType == NpcTraitManager.TRAIT_TYPE.SHORTSIGHTED)
 				{
-					bool flag = this.Npc.NpcLookController.IsHaveGlasses();
+					bool hasGlasses = this.Npc.NpcLookController.IsHaveGlasses();
 					for (int j = 0; j < npcTraitInfo2.NpcAttributeInfos.Count; j++)
 					{
 						NpcAttributeInfo info = npcTraitInfo2.NpcAttributeInfos[j];
-						if (j == 0 && !flag)
+						if (j == 0 && !hasGlasses)
 						{
 							NpcAttributeManager.AddNpcAttributeInfoWeapon(this.Npc, info, NTTimeManager.NTTimeGame);
 						}
-						if (j == 1 && flag)
+						if (j == 1 && hasGlasses)
 						{
 							NpcAttributeManager.AddNpcAttributeInfoWeapon(this.Npc, info, NTTimeManager.NTTimeGame);
 						}
@@ -498,15 +498,15 @@ public class NpcAttributeController : CreatureAttributeController
 
 		private int GetAllActiveAttributeSkillPoints()
 		{
-			int num = 0;
+			int activePoints = 0;
 			for (int i = 0; i < this.NpcSkillInfo.NpcSkillInfoAttributes.Count; i++)
 			{
 				if (this.Types.Contains(this.NpcSkillInfo.NpcSkillInfoAttributes[i].ID))
 				{
-					num += this.NpcSkillInfo.NpcSkillInfoAttributes[i].RequiredPoints;
+					activePoints += this.NpcSkillInfo.NpcSkillInfoAttributes[i].RequiredPoints;
 				}
 			}
-			return num;
+			return activePoints;
 		}
 
 		public bool IsSkillAtributeActive(byte type)

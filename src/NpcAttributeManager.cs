@@ -784,18 +784,18 @@ public class NpcAttributeManager : MonoBehaviour {
 			sprite = attmotIcons[attmr];
 			
 
-			string num;
+			string valueText;
 			if(attModSel == NpcAttributeManager.ATT_MOD.GLOBAL_DEFENCE) {
-				num = (value > 0 ? "+" : string.Empty) + value.ToString("0.");
+				valueText = (value > 0 ? "+" : string.Empty) + value.ToString("0.");
 			} else {
-				num = (value > 0 ? "+" : string.Empty) + (100*value).ToString("0.")  + "%";
+				valueText = (value > 0 ? "+" : string.Empty) + (100*value).ToString("0.")  + "%";
 				if(value <= MAX_MIN)
-				num = ("-max");
+				valueText = ("-max");
 			}
 			string hexCode = ColorUtility.ToHtmlStringRGBA(value >= 0 ? MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE : MainManager.Constants.COLOR_ATTRIBUTE_NEGATIVE);
-			num = "<b><color=#"+hexCode+">"+num+"</color></b>";
+			valueText = "<b><color=#"+hexCode+">"+valueText+"</color></b>";
 			string msg = LanguageManager.GetEntry(AttModKeys[(int)attModSel]+"_v0");
-			npcAttributeInfoStructs.Add(new NpcAttributeInfoStruct(){SpriteImage=sprite, AttModIcon=attmr,Num=num,Msg=msg, AttMod = attModSel});
+			npcAttributeInfoStructs.Add(new NpcAttributeInfoStruct(){SpriteImage=sprite, AttModIcon=attmr,Num=valueText,Msg=msg, AttMod = attModSel});
 		}
 		npcAttributeInfoStructs.Sort(delegate(NpcAttributeInfoStruct x, NpcAttributeInfoStruct y) {
 			return x.AttModIcon.CompareTo(y.AttModIcon);
@@ -838,80 +838,80 @@ public class NpcAttributeManager : MonoBehaviour {
 			if(value == 0)
 				continue;
 
-			string num;
+			string causeMsg;
 			if(npcAttributeInfos[i].AttrType == ATT_MOD.GLOBAL_DEFENCE) {
-				num = (value > 0 ? "+" : string.Empty) + value.ToString("0.");
+				causeMsg = (value > 0 ? "+" : string.Empty) + value.ToString("0.");
 			} else {
-				num = (value > 0 ? "+" : string.Empty) + (100*value).ToString("0.")  + "%";
+				causeMsg = (value > 0 ? "+" : string.Empty) + (100*value).ToString("0.")  + "%";
 				if(value <= MAX_MIN)
-					num = ("-max");
+					causeMsg = ("-max");
 			}
 
 			string hexCode = ColorUtility.ToHtmlStringRGBA(value > 0 ? MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE : MainManager.Constants.COLOR_ATTRIBUTE_NEGATIVE);
-			num = "<b><color=#"+hexCode+">"+num+"</color></b>";
+			causeMsg = "<b><color=#"+hexCode+">"+causeMsg+"</color></b>";
 
 			if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.SKILL) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_skill");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_skill");
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.SKILL_ATT) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_skill_att");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_skill_att");
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.WEAPON) {
 				if(!(creature is Npc)) {
-					num = num + " " + LanguageManager.GetEntry("attmod_cause_from_unknown");
+					causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_unknown");
 				} else {
 					ItemEquipment item = ((Npc)creature).NpcItemUseController.GetItemOfAttributeInfo(npcAttributeInfos[i]);
 
 					if(item == null) {
-						num = num + " " + LanguageManager.GetEntry("attmod_cause_from_unknown");
+						causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_unknown");
 					} else {
-						num = num + " " + LanguageManager.ReplaceValues(LanguageManager.GetEntry("attmod_cause_from_item"),new string[]{item.PSIItem.Title});
+						causeMsg = causeMsg + " " + LanguageManager.ReplaceValues(LanguageManager.GetEntry("attmod_cause_from_item"),new string[]{item.PSIItem.Title});
 					}
 				}
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.BED) {
 				if(!(creature is Npc) || ((Npc)creature).NpcStatusController.BedNpcSlotLinked == null || ((Npc)creature).NpcStatusController.BedNpcSlotLinked.BuildComponent == null) {
-					num = num + " " + LanguageManager.GetEntry("attmod_cause_from_unknown");
+					causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_unknown");
 				} else {
-					num = num + " " + LanguageManager.ReplaceValues(LanguageManager.GetEntry("attmod_cause_from_item"),new string[]{((Npc)creature).NpcStatusController.BedNpcSlotLinked.BuildComponent.ItemBuildComponent.PSIItem.Title});
+					causeMsg = causeMsg + " " + LanguageManager.ReplaceValues(LanguageManager.GetEntry("attmod_cause_from_item"),new string[]{((Npc)creature).NpcStatusController.BedNpcSlotLinked.BuildComponent.ItemBuildComponent.PSIItem.Title});
 
 				}
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.INJURIES) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_injuries");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_injuries");
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.STARVING) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_starving");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_starving");
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.SLEEP_DEPRIVATION) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_sleep_deprivation");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_sleep_deprivation");
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.IMMOBILIZED) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_immobilization");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_immobilization");
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.CAPTIVE) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_captive");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_captive");
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.DEATH) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_death");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_death");
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.TRAIT) {
 				NpcTraitInfo npcTraitInfo = NpcTraitManager.GetNpcTraitInfoByID(npcAttributeInfos[i].CauseType);
 				if(npcTraitInfo != null) {
-					num = num + " " + LanguageManager.GetEntryAndReplaceValues("attmod_cause_from_trait", new string[] {npcTraitInfo.Title});
+					causeMsg = causeMsg + " " + LanguageManager.GetEntryAndReplaceValues("attmod_cause_from_trait", new string[] {npcTraitInfo.Title});
 				} else {
-					num = num + " " + LanguageManager.GetEntryAndReplaceValues("attmod_cause_from_trait", new string[] {"unknown"});
+					causeMsg = causeMsg + " " + LanguageManager.GetEntryAndReplaceValues("attmod_cause_from_trait", new string[] {"unknown"});
 				}
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.SENILITY) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_senility");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_senility");
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.DISEASES) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_diseases");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_diseases");
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.POISONINGS) {
 				ItemSE item = ItemDataBase.GetItemSEByID(npcAttributeInfos[i].CauseType);
-				num = num + " " + LanguageManager.GetEntryAndReplaceValues("attmod_cause_from_poisonings",new string[] {item.Title});
+				causeMsg = causeMsg + " " + LanguageManager.GetEntryAndReplaceValues("attmod_cause_from_poisonings",new string[] {item.Title});
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.COMPONENT) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_component");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_component");
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.WEAPON_QUALITY_LEVEL) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_weaponqualitylevel");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_weaponqualitylevel");
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.ANIMAL_COMMAND) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_animalcommand");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_animalcommand");
 			} else if(npcAttributeInfos[i].AttrCause == ATT_MOD_CAUSE.TRUST_LEVEL) {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_trustlevel");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_trustlevel");
 			} else {
-				num = num + " " + LanguageManager.GetEntry("attmod_cause_from_unknown");
+				causeMsg = causeMsg + " " + LanguageManager.GetEntry("attmod_cause_from_unknown");
 			}
 
-			npcAttributeCauseInfoStructs.Add(new NpcAttributeCauseInfoStruct(){Msg = num});
+			npcAttributeCauseInfoStructs.Add(new NpcAttributeCauseInfoStruct(){Msg = causeMsg});
 		}
 
 		return npcAttributeCauseInfoStructs;

@@ -709,8 +709,8 @@ public class NpcItemUseController : MonoBehaviour
 
 		if (add)
 		{
-			var list = ItemQualityManager.CreateNpcAttributeInfosEquip(itemUnit);
-			foreach (var pNpcAttributeInfo in list)
+			var qualityAttributeInfos = ItemQualityManager.CreateNpcAttributeInfosEquip(itemUnit);
+			foreach (var pNpcAttributeInfo in qualityAttributeInfos)
 			{
 				NpcAttributeManager.AddNpcAttributeInfoWeapon(Npc, pNpcAttributeInfo, timeStamp);
 			}

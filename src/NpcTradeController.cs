@@ -175,13 +175,13 @@ public class NpcTradeController : MonoBehaviour
 
         //---barter
 
-        var list = AITradeManager.GetBarterActionsList(aiInfo.TradeKey, aiInfo.FixedBarterOptions, aiInfo.BarterOptionsCount, this.Npc.NTIdentity.ID, aiPlayerIDInteractor);
-        for (int i = 0; i < list.Count; i++)
+        var barterActions = AITradeManager.GetBarterActionsList(aiInfo.TradeKey, aiInfo.FixedBarterOptions, aiInfo.BarterOptionsCount, this.Npc.NTIdentity.ID, aiPlayerIDInteractor);
+        for (int i = 0; i < barterActions.Count; i++)
         {
             var barterOption = new NpcBarterOption()
 			{
-                ID = list[i].ID,
-                Count = TRandom.Range(list[i].CountRange, true)
+                ID = barterActions[i].ID,
+                Count = TRandom.Range(barterActions[i].CountRange, true)
             };
 
             this.NpcBarterOptions.Add(barterOption);

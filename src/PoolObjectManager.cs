@@ -53,10 +53,10 @@ public class PoolObjectManager : MonoBehaviour
 		/// </summary>
 		public void PreWarm()
 		{
-			int num = 0;
-			while (InActiveObjects.Count != 0 && num != 100)
+			int rounds = 0;
+			while (InActiveObjects.Count != 0 && rounds != 100)
 			{
-				num++;
+				rounds++;
 				PoolObject inActivePoolObjectFromObjectPool = MainManager.PoolObjectManager.GetInActivePoolObjectFromObjectPool(this);
 				inActivePoolObjectFromObjectPool.ActivateObject();
 			}

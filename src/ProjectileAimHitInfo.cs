@@ -40,12 +40,12 @@ public partial class ProjectileAimHitInfo
 			return null;
 		}
 		// The unnormalised offset from shooter to target; its length goes into Length.
-		Vector3 vector = statusControllerTarget.GetAimMiddlePosition() - statusControllerMain.GetAimMiddlePosition();
-		float magnitude = vector.magnitude;
+		Vector3 offset = statusControllerTarget.GetAimMiddlePosition() - statusControllerMain.GetAimMiddlePosition();
+		float magnitude = offset.magnitude;
 		return new ProjectileAimHitInfo
 		{
 			StartPosition = statusControllerMain.GetAimMiddlePosition(),
-			Direction = vector,
+			Direction = offset,
 			Length = magnitude,
 			StatusControllerTarget = statusControllerTarget
 		};

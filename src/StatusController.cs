@@ -289,9 +289,9 @@ public class StatusController : MonoBehaviour
 
     public static StatusController GetStatusControllerOfNTIdentityID(int ntIdentityID)
     {
-        var obj = NTIdentityManager.GetObjectAs<object>(ntIdentityID);
+        var referencedObject = NTIdentityManager.GetObjectAs<object>(ntIdentityID);
 
-        return GetStatusControllerOfObject(obj);
+        return GetStatusControllerOfObject(referencedObject);
     }
 
     /// <summary>

@@ -30,8 +30,7 @@ public class TAudioSource : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = this.CheckFinished();
-		this.IsInUse = !flag;
+		this.IsInUse = !this.CheckFinished();
 	}
 	private bool CheckFinished()
 	{

@@ -39,9 +39,9 @@ public static class TProbability
     /// </summary>
     public static object GetNonReveredProbabilityObject(float startModifier, bool isPrintResults = false)
     {
-        var list = Calculate(startModifier);
+        var probabilityInfos = Calculate(startModifier);
         TChance.Clear();
-        foreach (var l in list)
+        foreach (var l in probabilityInfos)
         {
             TChance.AddTProbability(l.ReferencedObject, l.Value);
         }
@@ -62,10 +62,10 @@ public static class TProbability
     /// </summary>
     public static object GetReveredProbabilityObject(float startModifier, Func<object, bool> func = null, bool isPrintResults = false)
     {
-        var list = Calculate(startModifier);
+        var probabilityInfos = Calculate(startModifier);
 
         TChance.Clear();
-        foreach (var l in list)
+        foreach (var l in probabilityInfos)
         {
             if (func != null && func.Invoke(l.ReferencedObject) == false) continue;
 

@@ -86,7 +86,7 @@ public class UIBCMFuelRodInfoPanelScript : MonoBehaviour
 	{
 		BuildComponentReactorComponent buildComponentReactorComponent = bcm.BuildComponent as BuildComponentReactorComponent;
 		// Remaining fuel in resource units, e.g. fraction 0.25 of 200 gives "50/200".
-		float num = bcm.GetCurrentConsumeValue01() * bcm.ItemDefault.PSIResourceSecond.Value;
+		float fuelRemaining = bcm.GetCurrentConsumeValue01() * bcm.ItemDefault.PSIResourceSecond.Value;
 		float value = bcm.ItemDefault.PSIResourceSecond.Value;
 		if (bcm.IsExploded())
 		{
@@ -113,7 +113,7 @@ public class UIBCMFuelRodInfoPanelScript : MonoBehaviour
 		else if (bcm.IsOverDone())
 		{
 			// An overdone rod still shows its fuel but no time left.
-			textFuelValue.text = num.ToString("0.#") + "/" + (int)value;
+			textFuelValue.text = fuelRemaining.ToString("0.#") + "/" + (int)value;
 			textTimeLeftValue.text = "-";
 			textTimeLeftChange.text = "-";
 			textIsActive.text = LanguageManager.GetEntry("ui_ingame_bcmfuelrodcontroller_title_done");
@@ -124,7 +124,7 @@ public class UIBCMFuelRodInfoPanelScript : MonoBehaviour
 		}
 		else
 		{
-			textFuelValue.text = num.ToString("0.#") + "/" + (int)value;
+			textFuelValue.text = fuelRemaining.ToString("0.#") + "/" + (int)value;
 			textTimeLeftValue.text = NTTimeManager.ConvertToCoolMappedValue(bcm.GetTimeLeft());
 			textTimeLeftChange.text = NTTimeManager.ConvertToCoolMappedValue(bcm.GetTimeLeftConvert());
 			textIsActive.text = LanguageManager.GetEntry("ui_ingame_bcmfuelrodcontroller_title_done");

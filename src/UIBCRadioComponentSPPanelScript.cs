@@ -60,13 +60,13 @@ public class UIBCRadioComponentSPPanelScript : MonoBehaviour
         }
         // Indexed by owner ID, so the controller for this radio's owner must already exist.
         AIRadioMessageManager.AIPlayerRadioMessageController aIPlayerRadioMessageController = AIRadioMessageManager.AIPlayerRadioMessageControllers[BuildComponentRadioComponent.NTIdentity.OwnerID];
-        int num = 0;
+        int slotIndex = 0;
         foreach (AIRadioMessageManager.AIPlayerRadioMessageInfo aIPlayerRadioMessageInfo in aIPlayerRadioMessageController.AIPlayerRadioMessageInfos)
         {
-            UIBCRadioComponentSPSlotPanelScript uIBCRadioComponentSPSlotPanelScript = (num < uiSlots.Count) ? uiSlots[num] : UITools.CreateAndLinkPanelPrefab(prefabSlot, parentSlot, uiSlots);
+            UIBCRadioComponentSPSlotPanelScript uIBCRadioComponentSPSlotPanelScript = (slotIndex < uiSlots.Count) ? uiSlots[slotIndex] : UITools.CreateAndLinkPanelPrefab(prefabSlot, parentSlot, uiSlots);
             uIBCRadioComponentSPSlotPanelScript.gameObject.SetActive(value: true);
             uIBCRadioComponentSPSlotPanelScript.ReInit(aIPlayerRadioMessageInfo, BuildComponentRadioComponent.NTIdentity.OwnerID);
-            num++;
+            slotIndex++;
         }
     }
 

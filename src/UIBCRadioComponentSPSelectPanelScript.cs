@@ -36,15 +36,15 @@ public class UIBCRadioComponentSPSelectPanelScript : MonoBehaviour
         {
             uiSlot.gameObject.SetActive(value: false);
         }
-        int num = 0;
+        int slotIndex = 0;
         foreach (KeyValuePair<string, AIRadioMessageInfo> aIRadioMessageInfo in AIRadioMessageManager.AIRadioMessageInfos)
         {
-            UIBCRadioComponentSPSelectSlotPanelScript uIBCRadioComponentSPSelectSlotPanelScript = (num < uiSlots.Count) ? uiSlots[num] : UITools.CreateAndLinkPanelPrefab(prefabSlot, parentSlot, uiSlots);
+            UIBCRadioComponentSPSelectSlotPanelScript uIBCRadioComponentSPSelectSlotPanelScript = (slotIndex < uiSlots.Count) ? uiSlots[slotIndex] : UITools.CreateAndLinkPanelPrefab(prefabSlot, parentSlot, uiSlots);
             uIBCRadioComponentSPSelectSlotPanelScript.gameObject.SetActive(value: true);
             // The already-existing check always uses the main owner's calls, whichever radio is
             // shown.
             uIBCRadioComponentSPSelectSlotPanelScript.ReInit(aIRadioMessageInfo.Value, AIRadioMessageManager.AIPlayerRadioMessageControllers[NTSettings.MAIN_OWNER_ID].IsMessageTypeAlreadyExisting(aIRadioMessageInfo.Value.MessageType), !AIRadioMessageManager.IsWFSA());
-            num++;
+            slotIndex++;
         }
     }
 

@@ -296,11 +296,11 @@ public class UIBuildComponentCraftJobEditPanelScript : MonoBehaviour
     public void InputFieldActionCount()
     {
         int count = buildComponentCraft.CraftInfo.CraftJobSetE.Count;
-        string text = inputFieldCount.text;
+        string countText = inputFieldCount.text;
         // Spaces are stripped so grouped input like "1 000" parses.
-        text = Regex.Replace(text, " ", string.Empty);
+        countText = Regex.Replace(countText, " ", string.Empty);
 
-        bool bb = int.TryParse(text, out count);
+        bool bb = int.TryParse(countText, out count);
 
         // Unparseable input, including "inf", restores the displayed value from the edit buffer
         // instead of changing it.

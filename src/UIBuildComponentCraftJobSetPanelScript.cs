@@ -392,12 +392,12 @@ public class UIBuildComponentCraftJobSetPanelScript : MonoBehaviour
     public void InputFieldActionCount()
     {
         int count = buildComponentCraft.CraftInfo.CraftJobSetT.Count;
-        string text = inputFieldCount.text;
+        string countText = inputFieldCount.text;
         // Spaces are removed so a value typed with spaces still parses.
-        text = Regex.Replace(text, @" ", string.Empty);
+        countText = Regex.Replace(countText, @" ", string.Empty);
 
         // On failure the field is reset from the stored count and nothing changes.
-        bool result = int.TryParse(text, out count);
+        bool result = int.TryParse(countText, out count);
 
         if (!result)
         {

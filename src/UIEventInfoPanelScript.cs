@@ -1253,7 +1253,7 @@ public class UIEventInfoPanelScript : MonoBehaviour
         string title = aiEvent.ItemAIEvent.AIEventEndEventInfo.Titles[index];
         string desc = aiEvent.ItemAIEvent.AIEventEndEventInfo.Descriptions[index];
         string hint = aiEvent.ItemAIEvent.AIEventEndEventInfo.Hints[index];
-        string list = aiEvent.ItemAIEvent.AIEventEndEventInfo.Lists[index];
+        string listText = aiEvent.ItemAIEvent.AIEventEndEventInfo.Lists[index];
 
         textTitle.text = title;
         textInfo0.text = desc;
@@ -1263,15 +1263,15 @@ public class UIEventInfoPanelScript : MonoBehaviour
 
         // Each newline-separated line of the list text becomes its own row. An empty list text
         // adds no rows and leaves the list in its previous state.
-        if (!string.IsNullOrEmpty(list))
+        if (!string.IsNullOrEmpty(listText))
         {
             rectTransformList0.gameObject.SetActive(true);
             SetAllInfoMsgPanelsAvtiveFalse();
 
             string[] msgArray = new string[0];
-            if (!string.IsNullOrEmpty(list))
+            if (!string.IsNullOrEmpty(listText))
             {
-                msgArray = list.Split('\n');
+                msgArray = listText.Split('\n');
             }
             List<string> res = new List<string>(msgArray);
 
@@ -1324,7 +1324,7 @@ public class UIEventInfoPanelScript : MonoBehaviour
         string title = aiEvent.ItemAIEvent.AIEventEndEventInfo.Titles[index];
         string desc = aiEvent.ItemAIEvent.AIEventEndEventInfo.Descriptions[index];
         string hint = aiEvent.ItemAIEvent.AIEventEndEventInfo.Hints[index];
-        string list = aiEvent.ItemAIEvent.AIEventEndEventInfo.Lists[index];
+        string listText = aiEvent.ItemAIEvent.AIEventEndEventInfo.Lists[index];
 
         textTitle.text = title;
         textInfo0.text = desc;
@@ -1412,15 +1412,15 @@ public class UIEventInfoPanelScript : MonoBehaviour
         }
 
         // Static lines from the state's list text are added after the generated progress rows.
-        if (!string.IsNullOrEmpty(list))
+        if (!string.IsNullOrEmpty(listText))
         {
             rectTransformList0.gameObject.SetActive(true);
             SetAllInfoMsgPanelsAvtiveFalse();
 
             string[] msgArray = new string[0];
-            if (!string.IsNullOrEmpty(list))
+            if (!string.IsNullOrEmpty(listText))
             {
-                msgArray = list.Split('\n');
+                msgArray = listText.Split('\n');
             }
             List<string> res = new List<string>(msgArray);
 

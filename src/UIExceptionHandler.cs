@@ -167,12 +167,12 @@ public class UIExceptionHandler : MonoBehaviour
         {
             return null;
         }
-        string text = paths[0];
+        string combinedPath = paths[0];
         for (int i = 1; i < paths.Length; i++)
         {
-            text = System.IO.Path.Combine(text, paths[i]);
+            combinedPath = System.IO.Path.Combine(combinedPath, paths[i]);
         }
-        return text;
+        return combinedPath;
     }
 
     public void SetNull()

@@ -48,8 +48,8 @@ public class UIIconMineralResourceInfoPanelScript : MonoBehaviour
 			lastCount = terrainMineralResourceSource.VisibleAmount;
 			// An asterisk marks a deposit where the visible amount differs from the total, e.g. 40
 			// visible of 100 gives "40*".
-			bool flag = terrainMineralResourceSource.TotalAmount == terrainMineralResourceSource.VisibleAmount;
-			textResourceTitle.text = terrainMineralResourceSource.ItemMineralResource.Title + "\n" + terrainMineralResourceSource.VisibleAmount + (flag ? string.Empty : "*");
+			bool isFullyVisible = terrainMineralResourceSource.TotalAmount == terrainMineralResourceSource.VisibleAmount;
+			textResourceTitle.text = terrainMineralResourceSource.ItemMineralResource.Title + "\n" + terrainMineralResourceSource.VisibleAmount + (isFullyVisible ? string.Empty : "*");
 			// The text rect must be measured before its width is read; the panel then gets that
 			// width plus xAdd.
 			LayoutRebuilder.ForceRebuildLayoutImmediate(rectTransformText);

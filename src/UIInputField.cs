@@ -50,9 +50,9 @@ public class UIInputField : MonoBehaviour
 	public int TryParseToInt(ref bool isValid, int min= int.MinValue, int max= int.MaxValue)
 	{
 		int value = 0;
-		var text = InputField.text;
-		text = Regex.Replace(text, " ", string.Empty);
-		isValid = int.TryParse(text, out value);
+		var inputText = InputField.text;
+		inputText = Regex.Replace(inputText, " ", string.Empty);
+		isValid = int.TryParse(inputText, out value);
 
 		value = Mathf.Clamp(value, min, max);
 

@@ -136,7 +136,7 @@ public class UINpcActionPanelScript : MonoBehaviour
 		else if (this.AnimalCurrent != null)
 		{
 			// Only pets get a job list, the edit button and the food and sleep panel.
-			bool flag = this.AnimalCurrent.AnimalStatusController.IsPet();
+			bool isPet = this.AnimalCurrent.AnimalStatusController.IsPet();
 			// Tabs 1, 3 and 5 are skills, needs and relationships, which animals do not have.
 			this.UISwitchButtonsPanel.SetButtonsActiveFalse(new int[]
 			{
@@ -145,7 +145,7 @@ public class UINpcActionPanelScript : MonoBehaviour
 				5
 			});
 			this.UINpcClothesPanelScript.goThis.SetActive(false);
-			this.UINpcActionJobSelectPanelScript.ReInit((!flag) ? null : this.AnimalCurrent);
+			this.UINpcActionJobSelectPanelScript.ReInit((!isPet) ? null : this.AnimalCurrent);
 			this.UICreatureGEOverviewPanelScript.ReInit(this.AnimalCurrent);
 			this.UINpcFaceSetPanelScript.ReInitFromCreature(this.AnimalCurrent, false);
 			this.InitNameAndSoOn();
@@ -161,9 +161,9 @@ public class UINpcActionPanelScript : MonoBehaviour
 				this.UISwitchButtonsPanel.SetButtonClickedAtIndexWithOutAction(0);
 				this.ActionGeneral();
 			}
-			this.uiButtonEdit.SetEnabled(flag);
+			this.uiButtonEdit.SetEnabled(isPet);
 			this.UINpcActionItemSideInfoPanelScript.SetEnabled(false);
-			this.UICreatureFoodSleepPanelScript.SetEnabled(flag);
+			this.UICreatureFoodSleepPanelScript.SetEnabled(isPet);
 			this.textID.text = "id: " + this.AnimalCurrent.NTIdentity.ID.ToString();
 		}
 		else if (this.NpcCurrent != null)

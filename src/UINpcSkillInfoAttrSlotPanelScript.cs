@@ -29,9 +29,9 @@ using TMPro;
 			this.npcSkillInfoAttribute = npcSkillInfoAttribute;
 			// Grid cells are 65 units apart, with y going downward from an offset of (9, -80). For
 			// example, position (2,1) gives (139, -145).
-			Vector2 vector = new Vector2(9 + (65 * npcSkillInfoAttribute.Position.x), -80 + (-65 * npcSkillInfoAttribute.Position.y));
+			Vector2 gridPosition = new Vector2(9 + (65 * npcSkillInfoAttribute.Position.x), -80 + (-65 * npcSkillInfoAttribute.Position.y));
 
-			this.rectTransform.anchoredPosition = vector;
+			this.rectTransform.anchoredPosition = gridPosition;
 
 			this.ReInit();
 		}

@@ -413,8 +413,7 @@ public class UIPrisonerInfoPanelScript : MonoBehaviour
     private static string ConvertToMoralStringNone()
     {
         string htmlStringColorNegative = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_NEGATIVE);
-        string text = "<color=#" + htmlStringColorNegative + ">" + "-" + "</color>";
-        return text;
+        return "<color=#" + htmlStringColorNegative + ">" + "-" + "</color>";
     }
 
     /// <summary>
@@ -453,8 +452,7 @@ public class UIPrisonerInfoPanelScript : MonoBehaviour
     private static string ConvertToChanceStringNone()
     {
         string htmlStringColorNegative = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_NEGATIVE);
-        string text = "<color=#" + htmlStringColorNegative + ">" + "-" + "</color>";
-        return text;
+        return "<color=#" + htmlStringColorNegative + ">" + "-" + "</color>";
     }
 
     /// <summary>

@@ -303,10 +303,10 @@ public class UITopNpcSectionMainPanelScript : MonoBehaviour
 	{
 		// The slot's position in uiSlots is the job section index, matching the order used in
 		// ReInit.
-		int num = UITopNpcSectionJobsPanelScript.uiSlots.IndexOf(u);
+		int jobSectionIndex = UITopNpcSectionJobsPanelScript.uiSlots.IndexOf(u);
 		if (Npc.NpcJobController.JobSelectionType == NpcJobManager.JOB_SELECTION_TYPE.BY_IS_ON)
 		{
-			Npc.NpcJobController.NTChangeJobSectionPriorityAtIndex(num, (value == 0) ? 1 : (-1));
+			Npc.NpcJobController.NTChangeJobSectionPriorityAtIndex(jobSectionIndex, (value == 0) ? 1 : (-1));
 			if (value == 0)
 			{
 				AudioKeys.Play("aui_ingame_com_jobup");
@@ -318,7 +318,7 @@ public class UITopNpcSectionMainPanelScript : MonoBehaviour
 		}
 		else if (Npc.NpcJobController.JobSelectionType == NpcJobManager.JOB_SELECTION_TYPE.BY_PRIORITY)
 		{
-			Npc.NpcJobController.NTChangeJobSectionPriorityAtIndex(num, (value == 0) ? 1 : (-1));
+			Npc.NpcJobController.NTChangeJobSectionPriorityAtIndex(jobSectionIndex, (value == 0) ? 1 : (-1));
 			if (value == 0)
 			{
 				AudioKeys.Play("aui_ingame_com_jobup");

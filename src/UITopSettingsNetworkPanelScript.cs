@@ -242,8 +242,8 @@ public class UITopSettingsNetworkPanelScript : MonoBehaviour
 	{
 		// The cast applies to the slider value before the multiply, so any fraction is dropped
 		// first. Example: 2.7 becomes 2 and then 40. Only multiples of 20 can be stored from here.
-		long num = (long)sliderTimeFactor.Slider.value * 20;
-		NTTimeManager.NTTIMEDIFF = num;
+		long timeDiff = (long)sliderTimeFactor.Slider.value * 20;
+		NTTimeManager.NTTIMEDIFF = timeDiff;
 		textTimeFactor.text = string.Empty + NTTimeManager.NTTIMEDIFF;
 	}
 

@@ -312,8 +312,8 @@ public class VisualisationManager : MonoBehaviour
     /// </summary>
     public VisualizerFlightPath GetVisualizerFlightPathArtillery()
     {
-        GameObject obj = Instantiate(prefabVisualizerFlightArtillery, this.transform);
-        VisualizerFlightPath visualizerFlightPath = obj.GetComponent<VisualizerFlightPath>();
+        GameObject visualizerObject = Instantiate(prefabVisualizerFlightArtillery, this.transform);
+        VisualizerFlightPath visualizerFlightPath = visualizerObject.GetComponent<VisualizerFlightPath>();
         visualizerFlightPath.Init();
         visualizerFlightPathsArtillery.Add(visualizerFlightPath);
         return visualizerFlightPath;
@@ -333,8 +333,8 @@ public class VisualisationManager : MonoBehaviour
     /// </summary>
     public VisualizerPathTarget GetVisualizerPathTarget()
     {
-        GameObject obj = Instantiate(prefabVisualizerPathTarget, this.transform);
-        VisualizerPathTarget visualizerPathTarget = obj.GetComponent<VisualizerPathTarget>();
+        GameObject visualizerObject = Instantiate(prefabVisualizerPathTarget, this.transform);
+        VisualizerPathTarget visualizerPathTarget = visualizerObject.GetComponent<VisualizerPathTarget>();
         visualizerPathTarget.gameObject.SetActive(true);
         visualizerPathTarget.Init(true);
         visualizerPathTargets.Add(visualizerPathTarget);
@@ -409,10 +409,10 @@ public class VisualisationManager : MonoBehaviour
             {
                 // New markers are only created when the pool is shorter than the point list; the
                 // pool never shrinks here.
-                GameObject obj = Instantiate(MainManager.VisualisationManager.prefabVisualizerAIMapPoint,
+                GameObject visualizerObject = Instantiate(MainManager.VisualisationManager.prefabVisualizerAIMapPoint,
                                              TF.GetTerrainBlockGlobalTopMiddlePosition(aiMapPoint.TerrainBlock),
                                              Quaternion.identity);
-                viz = obj.GetComponent<VisualizerAIMapPoint>();
+                viz = visualizerObject.GetComponent<VisualizerAIMapPoint>();
                 viz.transform.SetParent(this.transform);
                 aiMapPointVizualizers.Add(viz);
             }

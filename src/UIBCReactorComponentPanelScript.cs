@@ -617,7 +617,7 @@ public class UIBCReactorComponentPanelScript : MonoBehaviour
 			if(this.textTempCurrentReactor != null) {this.textTempCurrentReactor.text = TemperatureManager.GetMappedTemperatureString((int)reactorCore.TemperatureCurrent);}
 			// The minimum label is always shown as temperature 0, and the maximum comes from the
 			// core's TemperatureMax.
-			if(this.textTempMinReactor != null) {this.textTempMinReactor.text = TemperatureManager.GetMappedTemperatureString((int)0);}
+			if(this.textTempMinReactor != null) {this.textTempMinReactor.text = TemperatureManager.GetMappedTemperatureString(0);}
 			if(this.textTempMaxReactor != null) {this.textTempMaxReactor.text = TemperatureManager.GetMappedTemperatureString((int)reactorCore.TemperatureMax);}
 
 			
@@ -665,7 +665,7 @@ public class UIBCReactorComponentPanelScript : MonoBehaviour
 				this.rectTransformTempIndicatorConsole.anchoredPosition = new Vector2(reactorCore.GetValue01() * this.lengthTempPanelConsole, 0.0f);
 				
 				if(this.textTempCurrentConsole != null) {this.textTempCurrentConsole.text = TemperatureManager.GetMappedTemperatureString((int)reactorCore.TemperatureCurrent);}
-				if(this.textTempMinConsole != null) {this.textTempMinConsole.text = TemperatureManager.GetMappedTemperatureString((int)0);}
+				if(this.textTempMinConsole != null) {this.textTempMinConsole.text = TemperatureManager.GetMappedTemperatureString(0);}
 				if(this.textTempMaxConsole != null) {this.textTempMaxConsole.text = TemperatureManager.GetMappedTemperatureString((int)reactorCore.TemperatureMax);}
 
 				float powerProduction = (int)reactor.BCM.BCMPowerGeneratorController.GetCurrentProduceUnits();

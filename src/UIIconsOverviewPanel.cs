@@ -642,24 +642,24 @@ public class UIIconsOverviewPanel : MonoBehaviour
             // SyncTimerUDAlpha is shared, so every blinking icon pulses in step. With CurrentTime
             // from 0 to 1 the alpha runs from 0.45 to 1. The timer only advances further down this
             // method, so these images use the value from the previous frame.
-            a.a = 0.45f + 0.55f * (float)UIIconFuelRequiredPanelScript.SyncTimerUDAlpha.CurrentTime;
+            a.a = 0.45f + 0.55f * UIIconFuelRequiredPanelScript.SyncTimerUDAlpha.CurrentTime;
             u.ImageCallSign.color = a;
 
             // calc alpha (blink in for calling icon)
             var b = u.ImageBreakDown.color;
-            b.a = 0.45f + 0.55f * (float)UIIconFuelRequiredPanelScript.SyncTimerUDAlpha.CurrentTime;
+            b.a = 0.45f + 0.55f * UIIconFuelRequiredPanelScript.SyncTimerUDAlpha.CurrentTime;
             u.ImageBreakDown.color = b;
 
             //calc alpha (blink in for question mark icon)
             var c = u.ImageQuestionMark.color;
             // A question mark that is not blinking stays fully opaque. A blinking one runs from
             // 0.58 to 1.
-            c.a = (u.IsQuestionMarkBlinking) ? (0.58f + 0.42f * (float)UIIconFuelRequiredPanelScript.SyncTimerUDAlpha.CurrentTime) : (1f);
+            c.a = (u.IsQuestionMarkBlinking) ? (0.58f + 0.42f * UIIconFuelRequiredPanelScript.SyncTimerUDAlpha.CurrentTime) : (1f);
             u.ImageQuestionMark.color = c;
 
             //calc alpha (blink in for have quest icon)
             var d = u.ImageHaveQuest.color;
-            d.a = 0.58f + 0.42f * (float)UIIconFuelRequiredPanelScript.SyncTimerUDAlpha.CurrentTime;
+            d.a = 0.58f + 0.42f * UIIconFuelRequiredPanelScript.SyncTimerUDAlpha.CurrentTime;
             u.ImageHaveQuest.color = d;
 
 
@@ -757,7 +757,7 @@ public class UIIconsOverviewPanel : MonoBehaviour
 
             // calc alpha (blink in for calling icon)
             var a = u.ImageCallSign.color;
-            a.a = 0.45f + 0.55f * (float)UIIconFuelRequiredPanelScript.SyncTimerUDAlpha.CurrentTime;
+            a.a = 0.45f + 0.55f * UIIconFuelRequiredPanelScript.SyncTimerUDAlpha.CurrentTime;
             u.ImageCallSign.color = a;
         }
         // icons above terrain jobs (ommited if there is a pawn working on terrain job - e.g. cutting a tree)

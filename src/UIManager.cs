@@ -527,7 +527,7 @@ public partial class UIManager : MonoBehaviour
 		else
 		{
 			// Example at 3840 wide with size 2: width = 1/(3840/1920)*2 = 1.
-			sizeDeltaRect.x = 1 / ((float)Screen.width / (float)width) * size;
+			sizeDeltaRect.x = 1 / ((float)Screen.width / width) * size;
 			sizeDeltaRect.y = rectTransform.sizeDelta.y;
 		}
 

@@ -90,7 +90,7 @@ public class UIScienceSciencePanelScript : MonoBehaviour
 		{
 			BuildComponentScience currentBuildComponentScience = MainManager.MainPlayer.PlayerBuildComponentController.CurrentBuildComponentScience;
 			// The cast result is discarded; only the call itself runs here.
-			_ = (SciencePointProgressInfo)MainManager.ScienceManager.GetCurrentSciencePointProgressInfo(currentBuildComponentScience.ScienceType, currentBuildComponentScience.NTIdentity.OwnerID);
+			_ = MainManager.ScienceManager.GetCurrentSciencePointProgressInfo(currentBuildComponentScience.ScienceType, currentBuildComponentScience.NTIdentity.OwnerID);
 			imageScienceType.sprite = currentBuildComponentScience.ScienceType.SpriteValid;
 			((TMP_Text)textScienceType).text = currentBuildComponentScience.ScienceType.Title;
 			((Graphic)imageProgressBar).color = ((currentBuildComponentScience.NTIdentity.IsMainOwner() == true) ? MainManager.Constants.COLOR_SCIENCE_ON : MainManager.Constants.COLOR_SCIENCE_OFF);

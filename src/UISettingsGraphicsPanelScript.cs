@@ -493,7 +493,7 @@ public class UISettingsGraphicsPanelScript : MonoBehaviour
         int val = (int)SliderShadowPlane.Slider.value;
         Settings.SHADOW_DISTANCE =val;
         TextShadowPlane.text =""+(int)Settings.SHADOW_DISTANCE;
-        QualitySettings.shadowDistance = (float)Settings.SHADOW_DISTANCE;
+        QualitySettings.shadowDistance = Settings.SHADOW_DISTANCE;
 
         SaveAndLoadManager.SetSaveInitToDo();
         SetQualityCustom();

@@ -180,12 +180,12 @@ public class UIToolTipPanelScript : MonoBehaviour {
         float yRight = Mathf.Abs(rectTransformMsgRight.sizeDelta.y);
         // Height is the taller block plus padding, e.g. a 40 tall text with yOffSet 18 and -4 in
         // an alpha mode gives 54.
-        float y = (yLeft > yRight ? yLeft : yRight) + (yOffSet + (float)yOffSetAdd);
+        float y = (yLeft > yRight ? yLeft : yRight) + (yOffSet + yOffSetAdd);
         float xLeft = Mathf.Abs(rectTransformMsgLeft.sizeDelta.x);
         float xRight = Mathf.Abs(rectTransformMsgRight.sizeDelta.x);
         // Width is both blocks side by side plus padding, then raised to at least minSize. Width
         // is never capped here.
-        float x = xLeft + xRight + (xOffSet + (float)xOffSetAdd);
+        float x = xLeft + xRight + (xOffSet + xOffSetAdd);
 
         if (x < minSize)
             x = minSize;

@@ -450,8 +450,8 @@ public class UITopStatisticsWorldPanelScript : MonoBehaviour
         ui.ReInitLists(tssDictPlayerStatistics.Count - 1);
 
         //Title Update
-        ((TextMeshProUGUI)ui.uiTextTitle.Texts[1]).text = tssDictPlayerStatistics[0].Value1.ToString();
-        ((TextMeshProUGUI)ui.uiTextTitle.Texts[2]).text = tssDictPlayerStatistics[0].Value0.ToString();
+        ui.uiTextTitle.Texts[1].text = tssDictPlayerStatistics[0].Value1.ToString();
+        ui.uiTextTitle.Texts[2].text = tssDictPlayerStatistics[0].Value0.ToString();
 
         for (int i = 1; i < tssDictPlayerStatistics.Count; i++)
         {
@@ -489,8 +489,8 @@ public class UITopStatisticsWorldPanelScript : MonoBehaviour
         // remaining rows fill the slots.
         uiTextContainerAnimals.ReInitLists(tssDictAnimals.Count - 1);
 
-        ((TextMeshProUGUI)uiTextContainerAnimals.uiTextTitle.Texts[1]).text = tssDictAnimals[0].Value1.ToString();
-        ((TextMeshProUGUI)uiTextContainerAnimals.uiTextTitle.Texts[2]).text = tssDictAnimals[0].Value0.ToString();
+        uiTextContainerAnimals.uiTextTitle.Texts[1].text = tssDictAnimals[0].Value1.ToString();
+        uiTextContainerAnimals.uiTextTitle.Texts[2].text = tssDictAnimals[0].Value0.ToString();
 
         for (int i = 1; i < tssDictAnimals.Count; i++)
         {
@@ -580,8 +580,8 @@ public class UITopStatisticsWorldPanelScript : MonoBehaviour
         // Row 0 fills the title and the remaining rows fill the slots below it.
         uiTextContainerTrees.ReInitLists(tssDictTrees.Count - 1);
 
-        ((TextMeshProUGUI)uiTextContainerTrees.uiTextTitle.Texts[1]).text = tssDictTrees[0].Value1.ToString();
-        ((TextMeshProUGUI)uiTextContainerTrees.uiTextTitle.Texts[2]).text = tssDictTrees[0].Value0.ToString();
+        uiTextContainerTrees.uiTextTitle.Texts[1].text = tssDictTrees[0].Value1.ToString();
+        uiTextContainerTrees.uiTextTitle.Texts[2].text = tssDictTrees[0].Value0.ToString();
 
         for (int i = 1; i < tssDictTrees.Count; i++)
         {
@@ -593,8 +593,8 @@ public class UITopStatisticsWorldPanelScript : MonoBehaviour
 
         uiTextContainerPlants.ReInitLists(tssDictPlants.Count - 1);
 
-        ((TextMeshProUGUI)uiTextContainerPlants.uiTextTitle.Texts[1]).text = tssDictPlants[0].Value1.ToString();
-        ((TextMeshProUGUI)uiTextContainerPlants.uiTextTitle.Texts[2]).text = tssDictPlants[0].Value0.ToString();
+        uiTextContainerPlants.uiTextTitle.Texts[1].text = tssDictPlants[0].Value1.ToString();
+        uiTextContainerPlants.uiTextTitle.Texts[2].text = tssDictPlants[0].Value0.ToString();
 
         for (int i = 1; i < tssDictPlants.Count; i++)
         {
@@ -692,7 +692,7 @@ public class UITopStatisticsWorldPanelScript : MonoBehaviour
         {
             for (int i = 0; i < msgs.Length; i++)
             {
-                ((TextMeshProUGUI)uiTexts[index].Texts[i]).text = msgs[i];
+                uiTexts[index].Texts[i].text = msgs[i];
             }
         }
     }

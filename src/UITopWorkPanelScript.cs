@@ -355,10 +355,10 @@ public class UITopWorkPanelScript : MonoBehaviour
     {
         // The vertical line covers the header plus the visible rows. With 20 colonists and
         // overview off, it is 69 + 53 * 15 = 864.
-        SizeY = START_PANEL_HEIGHT + PANELHEIGHT * Mathf.Clamp((int)NpcManager.NpcsMainPlayer.Count, 0, MAX_COLONISTS);
+        SizeY = START_PANEL_HEIGHT + PANELHEIGHT * Mathf.Clamp(NpcManager.NpcsMainPlayer.Count, 0, MAX_COLONISTS);
         // The scroll content holds every row, not just the visible ones: 20 colonists give 53 * 20
         // = 1060.
-        RectTransformContentScrollRect.sizeDelta = new Vector2(RectTransformContentScrollRect.sizeDelta.x, PANELHEIGHT * (int)NpcManager.NpcsMainPlayer.Count);
+        RectTransformContentScrollRect.sizeDelta = new Vector2(RectTransformContentScrollRect.sizeDelta.x, PANELHEIGHT * NpcManager.NpcsMainPlayer.Count);
         rectLineVertical.sizeDelta = new Vector2(rectLineVertical.sizeDelta.x, SizeY);
         float localSizeY = SizeY - START_PANEL_HEIGHT;
         // Pads the scroll view to at least 600 units. With 5 rows, 265 + 335 = 600, and with 15

@@ -403,7 +403,7 @@ public class UIWeaponStatsPanelScript : MonoBehaviour
         foreach (var item in items)
         {
             // This cast is redundant, because GetListOfItems already returns ItemBuildComponent.
-            var itemBC = (ItemBuildComponent)item;
+            var itemBC = item;
             if(itemBC.PSIBuildModules.PSIMBuildPowerGeneratorInfo != null)
             {
                 if(itemBC.PSIBuildModules.PSIMBuildPowerGeneratorInfo.ProducingUnits != 0)
@@ -418,7 +418,7 @@ public class UIWeaponStatsPanelScript : MonoBehaviour
 
         foreach (var item in items)
         {
-            var itemBC = (ItemBuildComponent)item;
+            var itemBC = item;
             if (itemBC.PSIBuildModules.PSIMBuildPowerConsumerInfo != null)
             {
                 if (itemBC.PSIBuildModules.PSIMBuildPowerConsumerInfo.RequiredUnits != 0)
@@ -433,7 +433,7 @@ public class UIWeaponStatsPanelScript : MonoBehaviour
 
         foreach (var item in items)
         {
-            var itemBC = (ItemBuildComponent)item;
+            var itemBC = item;
             if (itemBC.PSIBuildModules.PSIMBuildPowerBatteryInfo != null)
             {
                 if (itemBC.PSIBuildModules.PSIMBuildPowerBatteryInfo.MaxUnits != 0)

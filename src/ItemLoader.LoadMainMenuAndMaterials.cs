@@ -174,7 +174,7 @@ public static partial class ItemLoader
     private static void LoadMainMenu()
     {
         string destination = CreatePath(LOC_MAINMENU);
-        JsonMainMenuContrainer jc = (JsonMainMenuContrainer)LoadT<JsonMainMenuContrainer>(destination);
+        JsonMainMenuContrainer jc = LoadT<JsonMainMenuContrainer>(destination);
 
 
         foreach (JsonMainMenuContrainer.JsonMainMenuScenarioColonists item in jc.MainMenuScenarioColonists)
@@ -336,7 +336,7 @@ public static partial class ItemLoader
     private static void LoadColonistNames()
     {
         string destination = CreatePath(LOC_COLONIST_NAMES);
-        JsonColonistNamesContrainer jc = (JsonColonistNamesContrainer)LoadT<JsonColonistNamesContrainer>(destination);
+        JsonColonistNamesContrainer jc = LoadT<JsonColonistNamesContrainer>(destination);
 
         NpcCreator.FIRST_NAMES_MALE = jc.FirstNamesMale;
         NpcCreator.FIRST_NAMES_FEMALE = jc.FirstNamesFemale;
@@ -359,7 +359,7 @@ public static partial class ItemLoader
     private static void LoadJobSections()
     {
         string destination = CreatePath(LOC_NPCJOB_SECTIONS);
-        JsonColonistJobsectionsContrainer jc = (JsonColonistJobsectionsContrainer)LoadT<JsonColonistJobsectionsContrainer>(destination);
+        JsonColonistJobsectionsContrainer jc = LoadT<JsonColonistJobsectionsContrainer>(destination);
 
         foreach (JsonColonistJobsectionsContrainer.JsonColonistJobsection item in jc.JsonColonistJobsections)
         {
@@ -413,7 +413,7 @@ public static partial class ItemLoader
     private static void LoadTerrainBlocks()
     {
         string destination = CreatePath(LOC_TERRAINBLOCKS);
-        JsonTerrainBlockContrainer jc = (JsonTerrainBlockContrainer)LoadT<JsonTerrainBlockContrainer>(destination);
+        JsonTerrainBlockContrainer jc = LoadT<JsonTerrainBlockContrainer>(destination);
 
         foreach (JsonTerrainBlock item in jc.JsonTerrainBlocks)
         {
@@ -463,7 +463,7 @@ public static partial class ItemLoader
     private static IEnumerator LoadMaterialIcons()
     {
         string destination = CreatePath(LOC_MATERIAL_ICONS);
-        JsonMaterialIconContrainer jc = (JsonMaterialIconContrainer)LoadT<JsonMaterialIconContrainer>(destination);
+        JsonMaterialIconContrainer jc = LoadT<JsonMaterialIconContrainer>(destination);
 
 
         foreach (JsonMaterialIconContrainer.JsonMaterialIcon item in jc.JsonMaterialIcons)
@@ -520,7 +520,7 @@ public static partial class ItemLoader
     private static IEnumerator LoadFloors()
     {
         string destination = CreatePath(LOC_FLOORS);
-        JsonFloorInfoContrainer jc = (JsonFloorInfoContrainer)LoadT<JsonFloorInfoContrainer>(destination);
+        JsonFloorInfoContrainer jc = LoadT<JsonFloorInfoContrainer>(destination);
 
         foreach (JsonFloorInfoContrainer.JsonFloorMaterialInfo0 item in jc.JsonFloorMaterialInfos0)
         {
@@ -560,7 +560,7 @@ public static partial class ItemLoader
     private static IEnumerator LoadWalls()
     {
         string destination = CreatePath(LOC_WALLS);
-        JsonWallInfoContrainer jc = (JsonWallInfoContrainer)LoadT<JsonWallInfoContrainer>(destination);
+        JsonWallInfoContrainer jc = LoadT<JsonWallInfoContrainer>(destination);
 
 
         //walls
@@ -653,7 +653,7 @@ public static partial class ItemLoader
     private static IEnumerator LoadFences()
     {
         string destination = CreatePath(LOC_FENCES_MATS);
-        JsonFenceMaterialInfoContainer jc = (JsonFenceMaterialInfoContainer)LoadT<JsonFenceMaterialInfoContainer>(destination);
+        JsonFenceMaterialInfoContainer jc = LoadT<JsonFenceMaterialInfoContainer>(destination);
 
         foreach (JsonFenceMaterialInfoContainer.JsonFenceMaterialInfo item in jc.JsonFenceMaterialInfos)
         {
@@ -670,7 +670,7 @@ public static partial class ItemLoader
     private static IEnumerator LoadBattlements()
     {
         string destination = CreatePath(LOC_BATTLEMENTS_MATS);
-        JsonBattlementMaterialInfoContainer jc = (JsonBattlementMaterialInfoContainer)LoadT<JsonBattlementMaterialInfoContainer>(destination);
+        JsonBattlementMaterialInfoContainer jc = LoadT<JsonBattlementMaterialInfoContainer>(destination);
 
         foreach (JsonBattlementMaterialInfoContainer.JsonBattlementMaterialInfo item in jc.JsonBattlementMaterialInfos)
         {
@@ -689,7 +689,7 @@ public static partial class ItemLoader
     public static void LoadBuildComponentsFencesFromManager()
     {
         string destination = CreatePath(LOC_BUILD_FENCES);
-        JsonItemsBuildComponentContrainer jc = (JsonItemsBuildComponentContrainer)LoadT<JsonItemsBuildComponentContrainer>(destination);
+        JsonItemsBuildComponentContrainer jc = LoadT<JsonItemsBuildComponentContrainer>(destination);
 
 
         // Shared counter across every material, colour and item kind, so generated IDs are

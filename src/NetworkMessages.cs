@@ -238,8 +238,8 @@ public class NTMS_SpeedInterruptUpdate : NTMessageBase
         ID = (Int32)reader.ReadPackedUInt32();
         // The cast truncates any value above 255, which Serialize never produces.
         Type = (byte)reader.ReadPackedUInt32();
-        TimeShown = (float)reader.ReadSingle();
-        TimeRemove = (float)reader.ReadSingle();
+        TimeShown = reader.ReadSingle();
+        TimeRemove = reader.ReadSingle();
         NTIdentityIDReferencedObject = (int)reader.ReadPackedUInt32();
         IsRemove = reader.ReadBoolean();
     }

@@ -1327,7 +1327,7 @@ public static class SaveFunctions
             // OTHER
             else
             {
-                BuildComponentPowerGenerator save = (BuildComponentPowerGenerator)buildComponentPowerGenerator;
+                BuildComponentPowerGenerator save = buildComponentPowerGenerator;
                 SaveBuildComponentPowerGenerator saveBuildComponentPowerGenerator = save.Save();
                 InitSaveBuildComponent(saveBuildComponentPowerGenerator, buildComponentPowerGenerator);
                 saveBuildComponentsPowerGenerator.Add(saveBuildComponentPowerGenerator);

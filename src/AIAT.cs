@@ -1578,7 +1578,7 @@ public static class AIAT
 					{
 						if (terrainBlockAtIndex.TerrainNavLevel == null)
 						{
-							BuildComponent buildComponent = (BuildComponent)MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(terrainBlockAtIndex);
+							BuildComponent buildComponent = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(terrainBlockAtIndex);
 							if (buildComponent != null)
 							{
 								if (AIAT.AIC_GENERAL_BCAttackCheckBuildComponentValid(buildComponent))
@@ -2287,7 +2287,7 @@ public static class AIAT
 		}
 		if (!isBreakThrough)
 		{
-			BuildComponent buildComponent = (BuildComponent)MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(terrainBlock);
+			BuildComponent buildComponent = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(terrainBlock);
 			return buildComponent == null;
 		}
 		return true;
@@ -3312,7 +3312,7 @@ public static class AIAT
 		{
 			if (terrainNavLevel.IsTPNL)
 			{
-				BuildComponent buildComponent = (BuildComponent)MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(TF.TerrainBlockTopBlock(terrainNavLevel.TerrainBlock));
+				BuildComponent buildComponent = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(TF.TerrainBlockTopBlock(terrainNavLevel.TerrainBlock));
 				if (buildComponent != null)
 				{
 					return buildComponent;
@@ -3333,7 +3333,7 @@ public static class AIAT
 		{
 			if (terrainNavLevel.IsTPNL)
 			{
-				BuildComponent buildComponent = (BuildComponent)MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(TF.TerrainBlockTopBlock(terrainNavLevel.TerrainBlock));
+				BuildComponent buildComponent = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(TF.TerrainBlockTopBlock(terrainNavLevel.TerrainBlock));
 				if (buildComponent != null)
 				{
 					// A door counts as closed when its transport bits share none with the caller's

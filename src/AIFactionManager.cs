@@ -365,13 +365,13 @@ public static class AIFactionManager
         else if (frc.FRC_TYPE == FRC_TYPE.TRADER_PRICES)
         {
             float influence = frc.GetInfluence();
-            if ((float)influence < 0)
+            if (influence < 0)
             {
-                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_trader_prices_negative", new string[] { "+" + Mathf.RoundToInt(-(float)influence * 100) + "%" });
+                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_trader_prices_negative", new string[] { "+" + Mathf.RoundToInt(-influence * 100) + "%" });
             }
             else
             {
-                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_trader_prices_positive", new string[] { Mathf.RoundToInt(-(float)influence * 100) + "%" });
+                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_trader_prices_positive", new string[] { Mathf.RoundToInt(-influence * 100) + "%" });
             }
         }
         else if (frc.FRC_TYPE == FRC_TYPE.RADIOCALL_PRICE)
@@ -379,37 +379,37 @@ public static class AIFactionManager
             // Negated so that a positive stored influence, meaning higher cost, goes to the
             // negative message.
             float influence = -frc.GetInfluence();
-            if ((float)influence < 0)
+            if (influence < 0)
             {
-                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_radiocall_prices_negative", new string[] { "+" + Mathf.RoundToInt(-(float)influence * 100) + "%" });
+                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_radiocall_prices_negative", new string[] { "+" + Mathf.RoundToInt(-influence * 100) + "%" });
             }
             else
             {
-                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_radiocall_prices_positive", new string[] { Mathf.RoundToInt(-(float)influence * 100) + "%" });
+                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_radiocall_prices_positive", new string[] { Mathf.RoundToInt(-influence * 100) + "%" });
             }
         }
         else if (frc.FRC_TYPE == FRC_TYPE.TRADER_START_CURRENCY)
         {
             float influence = frc.GetInfluence();
-            if ((float)influence < 0)
+            if (influence < 0)
             {
-                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_trader_start_currency_negative", new string[] { Mathf.RoundToInt((float)influence * 100) + "%" });
+                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_trader_start_currency_negative", new string[] { Mathf.RoundToInt(influence * 100) + "%" });
             }
             else
             {
-                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_trader_start_currency_positive", new string[] { "+" + Mathf.RoundToInt((float)influence * 100) + "%" });
+                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_trader_start_currency_positive", new string[] { "+" + Mathf.RoundToInt(influence * 100) + "%" });
             }
         }
         else if (frc.FRC_TYPE == FRC_TYPE.BARTER_PRICES)
         {
             float influence = frc.GetInfluence();
-            if ((float)influence < 0)
+            if (influence < 0)
             {
-                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_barter_prices_negative", new string[] { "+" + Mathf.RoundToInt(-(float)influence * 100) + "%" });
+                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_barter_prices_negative", new string[] { "+" + Mathf.RoundToInt(-influence * 100) + "%" });
             }
             else
             {
-                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_barter_prices_positive", new string[] { Mathf.RoundToInt(-(float)influence * 100) + "%" });
+                return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_barter_prices_positive", new string[] { Mathf.RoundToInt(-influence * 100) + "%" });
             }
         }
         else if (frc.FRC_TYPE == FRC_TYPE.COLONIST_REQUEST_TIME)
@@ -417,7 +417,7 @@ public static class AIFactionManager
             // Negated for the same reason as the radio-call case: stored positive means a longer
             // request time.
             float influence = -frc.GetInfluence();
-            if ((float)influence < 0)
+            if (influence < 0)
             {
                 return LanguageManager.GetEntryAndReplaceValues("aifaction_frc_barter_cr_negative", new string[] { (influence * 100).ToString("0.##") + "%" });
             }
@@ -1533,7 +1533,7 @@ public static class AIFactionManager
         {
             if (frc.FRC_TYPE == FRC_TYPE.TRADER_START_CURRENCY && frc.AIPlayerIDFrom == aiplayerIDYou)
             {
-                currency = (float)frc.GetInfluence();
+                currency = frc.GetInfluence();
             }
         }
         return (1f + currency);

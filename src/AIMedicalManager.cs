@@ -290,7 +290,7 @@ public static class AIMedicalManager
         // NTStateUpdateFromNTSDI.
         NTS_StateUpdateAIMedicalManagerDI nts = AIPlayerMedicalInfos[NTSettings.MAIN_OWNER_ID].CreateNTS_DI();
         // Always queued under key 0, so each update replaces or joins the one local settings slot.
-        MainManager.NetworkMainManager.NetworkStateUpdateManager.NTStateUpdateContollerAIMedicalManagerDI.AddStateUpdate((int)0, nts);
+        MainManager.NetworkMainManager.NetworkStateUpdateManager.NTStateUpdateContollerAIMedicalManagerDI.AddStateUpdate(0, nts);
 
         TryReInitBuildComponents(NTSettings.MAIN_OWNER_ID);
     }

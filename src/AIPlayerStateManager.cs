@@ -223,7 +223,7 @@ public static class AIPlayerStateManager
 		// The marker uses the sending player's materials, so each player's pings carry their own
 		// colours.
 		AIPlayer aiPlayer = AIPlayerManager.GetAIPlayer (nts.AIPlayerIDThis);		
-		VizualizerMPControl vizualizer = (VizualizerMPControl)Object.Instantiate (MainManager.VisualisationManager.PrefabVizualizerMPControl, MainManager.VisualisationManager.transform);
+		VizualizerMPControl vizualizer = Object.Instantiate (MainManager.VisualisationManager.PrefabVizualizerMPControl, MainManager.VisualisationManager.transform);
 		vizualizer.gameObject.SetActive (true);
 		vizualizer.transform.position = nts.Position;
 		PlayerInteractController.MPCONTROL_TYPE mpControlType = (PlayerInteractController.MPCONTROL_TYPE)nts.Type;

@@ -70,7 +70,7 @@ public class AIQuestController
     /// The first taker counts as the main one; throws when the list is empty.
     /// </summary>
     public int GetMainQuestTaker(){
-        return (int)QuestTakers[0];
+        return QuestTakers[0];
     }
 
     /// QuestItem

@@ -266,7 +266,7 @@ public static class AISF
             }
 
             float timeRotting = psiDecaySingleInfo.TimeRotting;
-            float currentValue = (float)itemContainer.GetCurrentDecayValue();
+            float currentValue = itemContainer.GetCurrentDecayValue();
 
             float rest = timeRotting - currentValue;
             if (rest < limitUnder)
@@ -958,7 +958,7 @@ public static class AISF
         {
             // Starts each probe at block height 47 and goes down to the first active block, so the
             // chunk holding the ground surface is found.
-            TerrainBlock terrainBlock = TF.GetTerrainBlockAtIndex(new Vector3Int((int)aIMapSection.PositionXZ.x, (int)47, (int)aIMapSection.PositionXZ.y));
+            TerrainBlock terrainBlock = TF.GetTerrainBlockAtIndex(new Vector3Int((int)aIMapSection.PositionXZ.x, 47, (int)aIMapSection.PositionXZ.y));
             TerrainBlock tbase = TF.GeOnlyActiveTerrainBlockInYMinus(terrainBlock);
             if (tbase != null)
             {

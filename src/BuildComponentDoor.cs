@@ -151,7 +151,7 @@ public class BuildComponentDoor : BuildComponent
 
 	public void SwitchTPNLMainPlayer(int ownerID, bool value)
 	{
-		this.SendNTTPNLClient((uint)(value ? (this.TPNL | 1u << ownerID) : (this.TPNL & ~(1u << ownerID))));
+		this.SendNTTPNLClient(value ? (this.TPNL | 1u << ownerID) : (this.TPNL & ~(1u << ownerID)));
 	}
 
 	public bool IsTPNLMainPlayer(int ownerID)
@@ -166,7 +166,7 @@ public class BuildComponentDoor : BuildComponent
 
 	public void SwitchTPNLMainPlayerPets(int ownerID, bool value)
 	{
-		this.SendNTTPNLClient((uint)(value ? (this.TPNL | 1u << 15 - ownerID) : (this.TPNL & ~(1u << 15 - ownerID))));
+		this.SendNTTPNLClient(value ? (this.TPNL | 1u << 15 - ownerID) : (this.TPNL & ~(1u << 15 - ownerID)));
 	}
 
 	public bool IsTPNLMainPlayerPets(int ownerID)

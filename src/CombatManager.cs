@@ -1595,9 +1595,9 @@ public static partial class CombatManager
             bool isShieldProtect = false;
             bool isBodyProtect = false;
 
-            if ((Creature)cControllerTarget.Creature is Npc)
+            if (cControllerTarget.Creature is Npc)
             {
-                Npc npcTarget = (Npc)(Creature)cControllerTarget.Creature;
+                Npc npcTarget = (Npc)cControllerTarget.Creature;
                 if (!npcTarget.NpcItemUseController.ItemUnitWeaponBlock.IsNull() && npcTarget.NpcItemUseController.ItemUnitWeaponBlock.Item is ItemWeaponBlock)
                 {
                     shieldType = ((ItemWeaponBlock)npcTarget.NpcItemUseController.ItemUnitWeaponBlock.Item).PSIWeaponShieldInfo.MaterialType;
@@ -1613,7 +1613,7 @@ public static partial class CombatManager
                     shieldType = "tmaterial_blood";
                 }
             }
-            else if ((Creature)cControllerTarget.Creature is Animal)
+            else if (cControllerTarget.Creature is Animal)
             {
                 shieldType = "tmaterial_blood";
             }
@@ -2920,7 +2920,7 @@ public static partial class CombatManager
         }
 
         tbThis = CaluclateRangeHuntingPositionMelee(statusControllerMain, statusControllerTarget, terrainBlockEndMain, HUNT_POSITION_SEARCH_MODE.ALL);
-        JobSelectInfo jsiMelee = CreatureJobCombatMelee.CreateJobSelectInfoForcedMelee((Creature)statusControllerMain.ReferencedObject, statusControllerTarget, tbThis, (int)(UnityEngine.Random.Range(int.MinValue, int.MaxValue)), type, jobType, trustActionType);
+        JobSelectInfo jsiMelee = CreatureJobCombatMelee.CreateJobSelectInfoForcedMelee((Creature)statusControllerMain.ReferencedObject, statusControllerTarget, tbThis, UnityEngine.Random.Range(int.MinValue, int.MaxValue), type, jobType, trustActionType);
         MainManager.NpcJobManager.NpcJobsSelectInfo.SelectNpcJob(jsiMelee);
 
         // The target is made to fight back unless it is dead, static, already in melee with a
@@ -2954,7 +2954,7 @@ public static partial class CombatManager
                     // again straight after, so other job selections are not affected.
                     JVF.IS_IGNORE_BREAKDOWN_SERVER = true;
                 }
-                JobSelectInfo jsiMelee2 = CreatureJobCombatMelee.CreateJobSelectInfoForcedMelee((Creature)statusControllerTarget.ReferencedObject, statusControllerMain, tbTarget, (int)(UnityEngine.Random.Range(int.MinValue, int.MaxValue)), CreatureJobCombatMelee.TYPE.COMBAT, CreatureJobCombatMelee.JOB_TYPE.NORMAL, AITameManager.TRUST_ACTION_TYPE.NULL);
+                JobSelectInfo jsiMelee2 = CreatureJobCombatMelee.CreateJobSelectInfoForcedMelee((Creature)statusControllerTarget.ReferencedObject, statusControllerMain, tbTarget, UnityEngine.Random.Range(int.MinValue, int.MaxValue), CreatureJobCombatMelee.TYPE.COMBAT, CreatureJobCombatMelee.JOB_TYPE.NORMAL, AITameManager.TRUST_ACTION_TYPE.NULL);
                 MainManager.NpcJobManager.NpcJobsSelectInfo.SelectNpcJob(jsiMelee2);
                 if (npcTarget.NpcStatusController.IsInBreakDown())
                 {
@@ -2963,7 +2963,7 @@ public static partial class CombatManager
             }
             else
             {
-                JobSelectInfo jsiMelee2 = CreatureJobCombatMelee.CreateJobSelectInfoForcedMelee((Creature)statusControllerTarget.ReferencedObject, statusControllerMain, tbTarget, (int)(UnityEngine.Random.Range(int.MinValue, int.MaxValue)), CreatureJobCombatMelee.TYPE.COMBAT, CreatureJobCombatMelee.JOB_TYPE.NORMAL, AITameManager.TRUST_ACTION_TYPE.NULL);
+                JobSelectInfo jsiMelee2 = CreatureJobCombatMelee.CreateJobSelectInfoForcedMelee((Creature)statusControllerTarget.ReferencedObject, statusControllerMain, tbTarget, UnityEngine.Random.Range(int.MinValue, int.MaxValue), CreatureJobCombatMelee.TYPE.COMBAT, CreatureJobCombatMelee.JOB_TYPE.NORMAL, AITameManager.TRUST_ACTION_TYPE.NULL);
                 MainManager.NpcJobManager.NpcJobsSelectInfo.SelectNpcJob(jsiMelee2);
             }
         }
@@ -3101,9 +3101,9 @@ public static partial class CombatManager
             bool isShieldProtect = false;
             bool isBodyProtect = false;
 
-            if ((Creature)cControllerTarget.Creature is Npc)
+            if (cControllerTarget.Creature is Npc)
             {
-                Npc npcTarget = (Npc)(Creature)cControllerTarget.Creature;
+                Npc npcTarget = (Npc)cControllerTarget.Creature;
                 if (!npcTarget.NpcItemUseController.ItemUnitWeaponBlock.IsNull() && npcTarget.NpcItemUseController.ItemUnitWeaponBlock.Item is ItemWeaponBlock)
                 {
                     shieldType = ((ItemWeaponBlock)npcTarget.NpcItemUseController.ItemUnitWeaponBlock.Item).PSIWeaponShieldInfo.MaterialType;
@@ -3119,7 +3119,7 @@ public static partial class CombatManager
                     shieldType = cControllerTarget.Creature.ItemCreature.PSICreatureStatusInfo.MaterialWhenBodyBlock;
                 }
             }
-            else if ((Creature)cControllerTarget.Creature is Animal)
+            else if (cControllerTarget.Creature is Animal)
             {
                 shieldType = cControllerTarget.Creature.ItemCreature.PSICreatureStatusInfo.MaterialWhenBodyBlock;
             }
@@ -3556,9 +3556,9 @@ public static partial class CombatManager
                 bool isShieldProtect = false;
                 bool isBodyProtect = false;
 
-                if ((Creature)cControllerTarget.Creature is Npc)
+                if (cControllerTarget.Creature is Npc)
                 {
-                    Npc npcTarget = (Npc)(Creature)cControllerTarget.Creature;
+                    Npc npcTarget = (Npc)cControllerTarget.Creature;
                     if (!npcTarget.NpcItemUseController.ItemUnitWeaponBlock.IsNull() && npcTarget.NpcItemUseController.ItemUnitWeaponBlock.Item is ItemWeaponBlock)
                     {
                         isShieldProtect = true;
@@ -3692,9 +3692,9 @@ public static partial class CombatManager
                     bool isShieldProtect = false;
                     bool isBodyProtect = false;
 
-                    if ((Creature)cControllerTarget.Creature is Npc)
+                    if (cControllerTarget.Creature is Npc)
                     {
-                        Npc npcTarget = (Npc)(Creature)cControllerTarget.Creature;
+                        Npc npcTarget = (Npc)cControllerTarget.Creature;
                         if (!npcTarget.NpcItemUseController.ItemUnitWeaponBlock.IsNull() && npcTarget.NpcItemUseController.ItemUnitWeaponBlock.Item is ItemWeaponBlock)
                         {
                             isShieldProtect = true;
@@ -4143,9 +4143,9 @@ public static partial class CombatManager
                     bool isShieldProtect = false;
                     bool isBodyProtect = false;
 
-                    if ((Creature)cControllerTarget.Creature is Npc)
+                    if (cControllerTarget.Creature is Npc)
                     {
-                        Npc npcTarget = (Npc)(Creature)cControllerTarget.Creature;
+                        Npc npcTarget = (Npc)cControllerTarget.Creature;
                         if (!npcTarget.NpcItemUseController.ItemUnitWeaponBlock.IsNull() && npcTarget.NpcItemUseController.ItemUnitWeaponBlock.Item is ItemWeaponBlock)
                         {
                             shieldType = ((ItemWeaponBlock)npcTarget.NpcItemUseController.ItemUnitWeaponBlock.Item).PSIWeaponShieldInfo.MaterialType;
@@ -4161,7 +4161,7 @@ public static partial class CombatManager
                             shieldType = cControllerTarget.Creature.ItemCreature.PSICreatureStatusInfo.MaterialWhenBodyBlock;
                         }
                     }
-                    else if ((Creature)cControllerTarget.Creature is Animal)
+                    else if (cControllerTarget.Creature is Animal)
                     {
                         shieldType = cControllerTarget.Creature.ItemCreature.PSICreatureStatusInfo.MaterialWhenBodyBlock;
                     }

@@ -2261,7 +2261,7 @@ public class CreatureJobConsume : CreatureJob
         {
             return jobSelectInfo.RetInvalidWithMsg(retMsg + JobSelectInfo.MSG_USED(feederSlot.TProgressLock.GetReferencedObject()), JVF.INVALID.UNKNOWN);
         }
-        if (TerrainPathManager.IsTerrainPathValidOnly(((Creature)creature).LinkedMoveController.GetCurrentTerrainBlock(), feederSlot.TerrainBlock, creature.LinkedMoveController.TPNL) == false)
+        if (TerrainPathManager.IsTerrainPathValidOnly(creature.LinkedMoveController.GetCurrentTerrainBlock(), feederSlot.TerrainBlock, creature.LinkedMoveController.TPNL) == false)
         {
             return jobSelectInfo.RetInvalidWithMsg(retMsg + JobSelectInfo.MSG_NOPATH, JVF.INVALID.UNKNOWN);
         }

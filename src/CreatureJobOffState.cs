@@ -249,7 +249,7 @@ public class CreatureJobOffState : CreatureJob
         {
             NTIdentityIDCreature = creature.NTIdentity.ID,
             TimeStamp = NTTimeManager.NTTimeGame,
-            SlotIndex = (int)creatureStatusController.BedNpcSlotCurrent.Index,
+            SlotIndex = creatureStatusController.BedNpcSlotCurrent.Index,
             Type = (byte)type,
             NTIdentityIDBuildComponent = creatureStatusController.BedNpcSlotCurrent.BuildComponent.NTIdentity.ID,
             RecheckPos = false

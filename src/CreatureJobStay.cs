@@ -670,7 +670,7 @@ public class CreatureJobStay : CreatureJob
                 return false;
             }
 
-            buildComponent = (BuildComponentBed)NTIdentityManager.GetObjectAs<BuildComponentBed>(nts.NTIdentityIDBuildComponent);
+            buildComponent = NTIdentityManager.GetObjectAs<BuildComponentBed>(nts.NTIdentityIDBuildComponent);
             if (buildComponent == null ||
                 buildComponent.BedSlots == null ||
                 nts.SlotIndex < 0 ||

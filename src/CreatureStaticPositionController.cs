@@ -942,7 +942,7 @@ public partial class CreatureStaticPositionController : MonoBehaviour
         {
             NTIdentityIDCreature = Animal.NTIdentity.ID,
             CommandType = (byte)commandType,
-            JobType = (byte)jobType,
+            JobType = jobType,
 
             TimeStamp = NTTimeManager.NTTimeGame,
             WaitTime = waitTime,

@@ -76,7 +76,7 @@ public class NpcAttributeSpeedSpanEvaluateController
 		{
 			// Example: a cache of 1.0 over 5000 and a rest of 2.0 over 5000 gives 1.5.
 			restValue = (ValueSafed * ((float)durationCache / durationComplete)) +
-                                   ((float)restValue * ((float)durationRest / durationComplete));
+                                   (restValue * ((float)durationRest / durationComplete));
 		}
         else
 		{

@@ -653,7 +653,7 @@ public static class NpcExpectationManager
 			int moodValue2 = MathFunctions.MapIntsBy(itemSMByID2.MoodValues[0], itemSMByID2.MoodValues[1], mappedWeight2);
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomSizeLarge, timeStamp, moodValue2);
 		}
-		float beautyRatio = referencedRoom.TotalRoomInfo.TotalBeatuyValue / (float)npc.NpcAttributeController.NpcExpectationController.GetWantRoomBeauty();
+		float beautyRatio = referencedRoom.TotalRoomInfo.TotalBeatuyValue / npc.NpcAttributeController.NpcExpectationController.GetWantRoomBeauty();
 		if (beautyRatio < NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y)
 		{
 			ItemSMTemporary itemSMByID3 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomBeautyLow);
@@ -866,7 +866,7 @@ public static class NpcExpectationManager
 			int moodValue = MathFunctions.MapIntsBy(itemSMByID.MoodValues[0], itemSMByID.MoodValues[1], mappedWeight);
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.COMMUNITYROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomSizeSmall, timeStamp, moodValue);
 		}
-		float beautyRatio = referencedRoom.TotalRoomInfo.TotalBeatuyValue / (float)npc.NpcAttributeController.NpcExpectationController.GetWantCommunityRoomBeauty();
+		float beautyRatio = referencedRoom.TotalRoomInfo.TotalBeatuyValue / npc.NpcAttributeController.NpcExpectationController.GetWantCommunityRoomBeauty();
 		if (beautyRatio < NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y)
 		{
 			ItemSMTemporary itemSMByID2 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomBeautyLow);
@@ -971,7 +971,7 @@ public static class NpcExpectationManager
 			int moodValue = MathFunctions.MapIntsBy(itemSMByID.MoodValues[0], itemSMByID.MoodValues[1], mappedWeight);
 			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.HOSPITALROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomSizeSmall, timeStamp, moodValue);
 		}
-		float beautyRatio = referencedRoom.TotalRoomInfo.TotalBeatuyValue / (float)npc.NpcAttributeController.NpcExpectationController.GetWantHospitalRoomBeauty();
+		float beautyRatio = referencedRoom.TotalRoomInfo.TotalBeatuyValue / npc.NpcAttributeController.NpcExpectationController.GetWantHospitalRoomBeauty();
 		if (beautyRatio < NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y)
 		{
 			ItemSMTemporary itemSMByID2 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomBeautyLow);

@@ -801,7 +801,7 @@ public static class NpcTraitManager
         {
             // Below zero the result is the shortfall over nRange, clamped, then negated, so it
             // lies in [-1, 0). Example: disc -5, nRange 10 gives -0.5; disc -30 gives -1.
-            return -Mathf.Clamp01(-(float)disc / nRange);
+            return -Mathf.Clamp01(-disc / nRange);
         }
         else
         {

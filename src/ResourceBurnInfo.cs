@@ -31,7 +31,7 @@ public class ResourceBurnInfo
         List<Item> itemResourceList = ItemDataBase.GetAllResourceItemListSL();
         // Index 0 of ITEM_RESOURCE_TYPE is skipped, so RecourceBurnItems only has entries for
         // values 1 and up; lookups by type 0 find no entry.
-        int resTypeCount = (int)Enum.GetValues(typeof(ItemFunctions.ITEM_RESOURCE_TYPE)).Length;
+        int resTypeCount = Enum.GetValues(typeof(ItemFunctions.ITEM_RESOURCE_TYPE)).Length;
         for (int i = 1; i < resTypeCount; i++)
         {
             ItemFunctions.ITEM_RESOURCE_TYPE itemResourceType = (ItemFunctions.ITEM_RESOURCE_TYPE)i;

@@ -61,7 +61,7 @@ public class SEPoisoning : SEBase {
         this.CurrentMaxRecoverTime = save.CurrentMaxRecoverTime;
 
         if (this.CurrentMaxRecoverTime == -1f) {
-            this.CurrentMaxRecoverTime = (float)((ItemSEPoisoning)Item).MaxRecoverTime;
+            this.CurrentMaxRecoverTime = ((ItemSEPoisoning)Item).MaxRecoverTime;
             TimeStampEnd = TimeStampStart + (long)(((ItemSEPoisoning)Item).MaxRecoverTime * RecoverTimeMultiplier * 1000 * Value);
         }
     }

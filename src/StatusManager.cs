@@ -2146,7 +2146,7 @@ public static class StatusManager
         MainManager.NetworkMainManager.NetworkStatusManager.SendSEBurningsAddServer(nts);
         CheckKillCreatureFromAttackServer(statusController, SE_ITEMID_BURNING, KILLTYPE.BURNING, NTTimeManager.NTTimeGame);
 
-        CheckFireIngnite(statusController, firePosition, (float)burnTime);
+        CheckFireIngnite(statusController, firePosition, burnTime);
     }
 
     public static void BurnStatusControllerTerrainTreeServer(TerrainTreeStatusController statusController, object damageDealer, float damageValue, Vector3 firePosition = default(Vector3), float ingniteValue = 0, float burnTime = 0)
@@ -2169,7 +2169,7 @@ public static class StatusManager
 
         NT_SEBurningsAdd(nts);
         MainManager.NetworkMainManager.NetworkStatusManager.SendSEBurningsAddServer(nts);
-        CheckFireIngnite(statusController, firePosition, (float)burnTime);
+        CheckFireIngnite(statusController, firePosition, burnTime);
     }
 
     public static void BurnStatusControllerTerrainPlantServer(TerrainPlantStatusController statusController, object damageDealer, float damageValue, Vector3 firePosition = default(Vector3), float ingniteValue = 0, float burnTime = 0)
@@ -2192,7 +2192,7 @@ public static class StatusManager
 
         NT_SEBurningsAdd(nts);
         MainManager.NetworkMainManager.NetworkStatusManager.SendSEBurningsAddServer(nts);
-        CheckFireIngnite(statusController, firePosition, (float)burnTime);
+        CheckFireIngnite(statusController, firePosition, burnTime);
     }
 
     public static void NT_SEBurningsAddClient(NTS_SEBurningsAdd nts)
@@ -2764,16 +2764,16 @@ public static class StatusManager
             // A peak below the mapped range gives 0, and then no withdrawal is added at all.
             if (peak == 0) { return; }
 
-            float chance = MathFunctions.MapVectorBy((Vector2)item.ItemSEPoisoningFollowSE.PeakProbability, peak);
+            float chance = MathFunctions.MapVectorBy(item.ItemSEPoisoningFollowSE.PeakProbability, peak);
             if (!TRandom.GetRandomCheck01(chance)) { return; }
 
-            float value = MathFunctions.MapVectorBy((Vector2)item.ItemSEPoisoningFollowSE.PeakValue, peak);
+            float value = MathFunctions.MapVectorBy(item.ItemSEPoisoningFollowSE.PeakValue, peak);
             NTSendAddSEPoisoningsServer(statusController, item.ItemSEPoisoningFollowSE.SEFollow, value);
         }
         else
         {
             float peak = MathFunctions.Map0To1(se.PeakValue, item.ItemSEPoisoningFollowSE.PeakRange);
-            float value = MathFunctions.MapVectorBy((Vector2)item.ItemSEPoisoningFollowSE.PeakValue, peak);
+            float value = MathFunctions.MapVectorBy(item.ItemSEPoisoningFollowSE.PeakValue, peak);
 
             SEPoisoning seFollow = (SEPoisoning)statusController.SEs[item.ItemSEPoisoningFollowSE.SEFollow];
             // The existing withdrawal keeps its value when the new one would be weaker.

@@ -101,9 +101,8 @@ public class BuildComponentPreFoundation : BuildComponentPreConstructionFloor
 	public override void ResetTransparency()
 	{
 		var buildTransparentMode = TransparentLayerManager.GetBuildTransparentMode(base.TerrainBlock);
-		var cAVE_TRANSPARENT_LAYER = TransparentLayerManager.CAVE_TRANSPARENT_LAYER;
 		// Underground blocks at or below the cave layer stay pickable even when roofs are hidden.
-		bool isPickableCaveBlock = (base.TerrainBlock.IsActive && cAVE_TRANSPARENT_LAYER >= base.TerrainBlock.TerrainChunk3Y.TerrainChunkIndex.y && !TransparentLayerManager.IsRoofVisible(buildTransparentMode));
+		bool isPickableCaveBlock = (base.TerrainBlock.IsActive && TransparentLayerManager.CAVE_TRANSPARENT_LAYER >= base.TerrainBlock.TerrainChunk3Y.TerrainChunkIndex.y && !TransparentLayerManager.IsRoofVisible(buildTransparentMode));
 		if (TransparentLayerManager.IsRoofVisible(buildTransparentMode) || isPickableCaveBlock)
 		{
 			Collider.gameObject.layer = Settings.LAYER_BUILDCOMPONENT_PRE;

@@ -66,10 +66,9 @@ public class POImpact : PoolObject
 			// Outside any terrain block the visibility is left as it was.
 			if (!(terrainBlockByGlobalPosition == null))
 			{
-				int cAVE_TRANSPARENT_LAYER = TransparentLayerManager.CAVE_TRANSPARENT_LAYER;
 				// Shown only while the transparent cave layer reaches the chunk row just below
 				// this block's chunk, e.g. layer 3 shows chunks with y up to 4.
-				bool isVisible = cAVE_TRANSPARENT_LAYER >= terrainBlockByGlobalPosition.TerrainChunk3Y.TerrainChunkIndex.y - 1;
+				bool isVisible = TransparentLayerManager.CAVE_TRANSPARENT_LAYER >= terrainBlockByGlobalPosition.TerrainChunk3Y.TerrainChunkIndex.y - 1;
 				TParticleSystem.SetVisible(isVisible);
 			}
 		}

@@ -356,13 +356,13 @@ public static class AIAT
 				return false;
 			}
 			ItemCreature itemCreature = animal.ItemCreature;
-			float roll = global::TRandom.Random01();
+			float roll = TRandom.Random01();
 			if (aicontrollerAnimalHerd.Type != AIControllerAnimalHerd.TYPE.NEST)
 			{
 				// The fight-back chance is the item's attack-back chance times the difficulty
 				// modifier, clamped to 0..1. For example, 0.4 times 1.5 gives 0.6. Otherwise the
 				// animal flees.
-				if (roll < global::UnityEngine.Mathf.Clamp01(itemCreature.PSICreatureCombatInfo.PSICreatureAIHitInfo.ChanceHCDefaultAttackBackGroup * AIDifficultyManager.DIFF_MODIFIER_ANIMAL_FIGHTBACK_PROBABILITY))
+				if (roll < UnityEngine.Mathf.Clamp01(itemCreature.PSICreatureCombatInfo.PSICreatureAIHitInfo.ChanceHCDefaultAttackBackGroup * AIDifficultyManager.DIFF_MODIFIER_ANIMAL_FIGHTBACK_PROBABILITY))
 				{
 					if (aicontrollerAnimalHerd.Type == AIControllerAnimalHerd.TYPE.DEFAULT)
 					{
@@ -2747,7 +2747,7 @@ public static class AIAT
 	public static bool AIC_PrepareSiege_SearchArtilleryTargetServer(AICAttackTargetsController aicT, AIPlayer aiPlayerTarget, AICItemsController.AICBuildComponentInfo aicBI)
 	{
 		AIAT.AIC_ObjectiveDestruction_RecheckTargets(aicT, aiPlayerTarget);
-		List<BuildComponent> randomListValueOfHashSet = global::TRandom.GetRandomListValueOfHashSet<BuildComponent>(aicT.BuildComponents);
+		List<BuildComponent> randomListValueOfHashSet = TRandom.GetRandomListValueOfHashSet<BuildComponent>(aicT.BuildComponents);
 		foreach (BuildComponent buildComponent in randomListValueOfHashSet)
 		{
 			if (!BMF.IsBCDestroyed(buildComponent))
@@ -3418,7 +3418,7 @@ public static class AIAT
 			return aimf_Info;
 		}
 		List<AIMapManager.AIMapSection> aimapSectionsBorder = AIMapManager.GetAIMapSectionsBorder();
-		global::TRandom.ShuffleListRandom<AIMapManager.AIMapSection>(aimapSectionsBorder);
+		TRandom.ShuffleListRandom<AIMapManager.AIMapSection>(aimapSectionsBorder);
 		aimf_Info = AIAT.AIC_AnimalNest_SearchAIMF_Info(aimapSectionsBorder, randomIterations, tpnl, 0, false);
 		if (aimf_Info != null)
 		{
@@ -3455,7 +3455,7 @@ public static class AIAT
 			return aimf_Info;
 		}
 		List<AIMapManager.AIMapSection> aimapSectionsBorder = AIMapManager.GetAIMapSectionsBorder();
-		global::TRandom.ShuffleListRandom<AIMapManager.AIMapSection>(aimapSectionsBorder);
+		TRandom.ShuffleListRandom<AIMapManager.AIMapSection>(aimapSectionsBorder);
 		aimf_Info = AIAT.AIC_AnimalNest_SearchAIMF_Info(aimapSectionsBorder, randomIterations, tpnl, 0, true);
 		if (aimf_Info != null)
 		{
@@ -3653,7 +3653,7 @@ public static class AIAT
 
 	public static bool AIC_AnimalNest_TryMakeMainActionAttack(Creature creature, AIPlayer aiPlayerTarget, float waitTime)
 	{
-		float roll = global::TRandom.Random01();
+		float roll = TRandom.Random01();
 		// Random01 never exceeds 1, so the containers-first branch is the one taken.
 		if (roll <= 1f)
 		{
@@ -3701,7 +3701,7 @@ public static class AIAT
 					AIAT.creaturesCheckAttackSection.Add(creature);
 				}
 			}
-			global::TRandom.ShuffleListRandom<Creature>(AIAT.creaturesCheckAttackSection);
+			TRandom.ShuffleListRandom<Creature>(AIAT.creaturesCheckAttackSection);
 			foreach (Creature creature in AIAT.creaturesCheckAttackSection)
 			{
 				AIAT.creaturesCheckAttackTotal.Add(creature);
@@ -3738,7 +3738,7 @@ public static class AIAT
 					AIAT.creaturesCheckAttackSection.Add(creature);
 				}
 			}
-			global::TRandom.ShuffleListRandom<Creature>(AIAT.creaturesCheckAttackSection);
+			TRandom.ShuffleListRandom<Creature>(AIAT.creaturesCheckAttackSection);
 			foreach (Creature creature in AIAT.creaturesCheckAttackSection)
 			{
 				AIAT.creaturesCheckAttackTotal.Add(creature);
@@ -4087,7 +4087,7 @@ public static class AIAT
 				AIAT.buildComponentsEntertainment0.Add(buildComponent);
 			}
 		}
-		global::TRandom.ShuffleListRandom<BuildComponent>(AIAT.buildComponentsEntertainment0);
+		TRandom.ShuffleListRandom<BuildComponent>(AIAT.buildComponentsEntertainment0);
 		return AIAT.SearchEntertainmentInBuildComponentList(npc, AIAT.buildComponentsEntertainment0, chance);
 	}
 
@@ -4106,7 +4106,7 @@ public static class AIAT
 				AIAT.buildComponentsEntertainment0.Add(buildComponent);
 			}
 		}
-		global::TRandom.ShuffleListRandom<BuildComponent>(AIAT.buildComponentsEntertainment0);
+		TRandom.ShuffleListRandom<BuildComponent>(AIAT.buildComponentsEntertainment0);
 		return AIAT.SearchEntertainmentInBuildComponentList(npc, AIAT.buildComponentsEntertainment0, chance);
 	}
 
@@ -4129,7 +4129,7 @@ public static class AIAT
 				AIAT.buildComponentsEntertainment0.Add(buildComponent);
 			}
 		}
-		global::TRandom.ShuffleListRandom<BuildComponent>(AIAT.buildComponentsEntertainment0);
+		TRandom.ShuffleListRandom<BuildComponent>(AIAT.buildComponentsEntertainment0);
 		return AIAT.SearchEntertainmentInBuildComponentList(npc, AIAT.buildComponentsEntertainment0, chance);
 	}
 
@@ -4172,7 +4172,7 @@ public static class AIAT
 				}
 			}
 		}
-		global::TRandom.ShuffleListRandom<BuildComponent>(AIAT.buildComponentsEntertainment0);
+		TRandom.ShuffleListRandom<BuildComponent>(AIAT.buildComponentsEntertainment0);
 		return AIAT.SearchEntertainmentInBuildComponentList(npc, AIAT.buildComponentsEntertainment0, chance);
 	}
 
@@ -4201,7 +4201,7 @@ public static class AIAT
 				// joining others. The second pass tries everything in order.
 				if (buildComponentEntertainment.TableSlotController.CheckIfInUseAnyone())
 				{
-					if (global::TRandom.GetRandomCheck01(chance))
+					if (TRandom.GetRandomCheck01(chance))
 					{
 						JobSelectInfo jobSelectInfo = NpcJobBuildComponentAction.CreateJobSelectInfoEntertainment(npc, buildComponentEntertainment, NpcJobBuildComponentAction.CHECK_TYPE.NORMAL, false);
 						if (!jobSelectInfo.IsInvalid())

@@ -350,7 +350,7 @@ public static class NTSpeedInterruptManager
 
         for (int i = 0; i < NTSpeedInterruptController.NTSpeedChangeInterruptEntrys.Count; i++)
         {
-            global::NTSpeedInterruptController.NTSpeedChangeInterruptEntry entry = NTSpeedInterruptController.NTSpeedChangeInterruptEntrys[i];
+            NTSpeedInterruptController.NTSpeedChangeInterruptEntry entry = NTSpeedInterruptController.NTSpeedChangeInterruptEntrys[i];
             entry.nTTimerCoolDownShown.Update();
             entry.nTTimerCoolDownRemove.Update();
 
@@ -413,7 +413,7 @@ public static class NTSpeedInterruptManager
             }
 
 
-            global::NTSpeedInterruptController.NTSpeedChangeInterruptEntry entry = NTSpeedInterruptController.IsEntryExisting(c);
+            NTSpeedInterruptController.NTSpeedChangeInterruptEntry entry = NTSpeedInterruptController.IsEntryExisting(c);
 
             // An entry is wanted while the core is heating and meltdown is under 30 seconds away;
             // cooling down or more time removes it.
@@ -438,7 +438,7 @@ public static class NTSpeedInterruptManager
 
 
     }
-    private static void SendAddEntry(BuildComponent b, float timeShown, float timeRemove, global::NTSpeedInterruptController.TYPE type)
+    private static void SendAddEntry(BuildComponent b, float timeShown, float timeRemove, NTSpeedInterruptController.TYPE type)
     {
         NTMS_SpeedInterruptUpdate nts = new NTMS_SpeedInterruptUpdate
         {

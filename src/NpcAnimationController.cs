@@ -149,7 +149,7 @@ public class NpcAnimationController : CreatureAnimationController
 		Npc = npc;
 		// A random cycle offset keeps NPCs sharing the same controller from playing idle loops in
 		// lockstep.
-		Animator.SetFloat(FLOAT_CYCLEOFFSET, global::UnityEngine.Random.Range(0f, 1f));
+		Animator.SetFloat(FLOAT_CYCLEOFFSET, UnityEngine.Random.Range(0f, 1f));
 	}
 
 	public void Load(SaveNpcAnimationController save)

@@ -62,7 +62,7 @@ public class NpcExpectationController
 	}
 	public void TryAddSMWithType(TYPE type, int expID, int smID, long timeStamp, int moodValue = int.MinValue)
 	{
-		int idSM = global::MoodManager.TryADDSMSelf(Npc.NpcStatusController, smID, timeStamp, SMBase.CAUSEOBJECTTYPE.EXPECTATION, expID, moodValue);
+		int idSM = MoodManager.TryADDSMSelf(Npc.NpcStatusController, smID, timeStamp, SMBase.CAUSEOBJECTTYPE.EXPECTATION, expID, moodValue);
 		// -1 means the mood was not added, and nothing is recorded in that case.
 		if (idSM != -1)
 		{
@@ -78,7 +78,7 @@ public class NpcExpectationController
 			{
 				// The entry is dropped even when the mood manager cannot remove the mood. Stepping
 				// back keeps the next entry from being skipped.
-				global::MoodManager.TryRemoveSMSelf(Npc.NpcStatusController, SMIDsSave[i].ID);
+				MoodManager.TryRemoveSMSelf(Npc.NpcStatusController, SMIDsSave[i].ID);
 				SMIDsSave.RemoveAt(i);
 				i--;
 			}

@@ -100,7 +100,7 @@ public class NpcTraitController
 	/// </summary>
 	public void TryAddSMWithType(TYPE type, int saveIDType, int smID, int traitID, long timeStamp, int moodValue = int.MinValue)
 	{
-		int idSM = global::MoodManager.TryADDSMSelf(Npc.NpcStatusController, smID, timeStamp, SMBase.CAUSEOBJECTTYPE.TRAIT, traitID, moodValue);
+		int idSM = MoodManager.TryADDSMSelf(Npc.NpcStatusController, smID, timeStamp, SMBase.CAUSEOBJECTTYPE.TRAIT, traitID, moodValue);
 		// -1 means the mood was not added, and nothing is recorded in that case.
 		if (idSM != -1)
 		{
@@ -114,7 +114,7 @@ public class NpcTraitController
 		{
 			if (SMIDsSave[i].Type == type && SMIDsSave[i].TraitID == saveIDType)
 			{
-				global::MoodManager.TryRemoveSMSelf(Npc.NpcStatusController, SMIDsSave[i].ID);
+				MoodManager.TryRemoveSMSelf(Npc.NpcStatusController, SMIDsSave[i].ID);
 				// Removes from the list even if the mood manager's removal fails. The i-- keeps
 				// the shifted entry from being skipped.
 				SMIDsSave.RemoveAt(i);

@@ -109,14 +109,14 @@ public class AIControllerAnimalDefend : AIControllerBase
 		this.AICAttackTargetsController.Load(save.AICAttackTargetsController);
 		for (int i = 0; i < save.NTIdentityIdsCreatures.Length; i++)
 		{
-			Creature objectAs = NTIdentityManager.GetObjectAs<Creature>(save.NTIdentityIdsCreatures[i]);
+			Creature creature = NTIdentityManager.GetObjectAs<Creature>(save.NTIdentityIdsCreatures[i]);
 			// Creatures whose ids no longer resolve are dropped, so after loading Creatures can be
 			// shorter than the saved id array.
-			if (!(objectAs == null))
+			if (!(creature == null))
 			{
-				this.Creatures.Add(objectAs);
-				objectAs.AIController = this;
-				objectAs.UpdateUI();
+				this.Creatures.Add(creature);
+				creature.AIController = this;
+				creature.UpdateUI();
 			}
 		}
 		this.AIEventIDDefend = save.AIEventIDDefend;

@@ -193,13 +193,13 @@ public class AIControllerNpcAttack : AIControllerBase
 		// shorter than the saved ID array.
 		for (int i = 0; i < save.NTIdentityIdsCreatures.Length; i++)
 		{
-			Npc objectAs = NTIdentityManager.GetObjectAs<Npc>(save.NTIdentityIdsCreatures[i]);
-			if (!(objectAs == null))
+			Npc npc = NTIdentityManager.GetObjectAs<Npc>(save.NTIdentityIdsCreatures[i]);
+			if (!(npc == null))
 			{
-				Npcs.Add(objectAs);
+				Npcs.Add(npc);
 				// This re-links each raider to this controller. GetController and IsNpcLeavingMap
 				// depend on that link.
-				objectAs.AIController = this;
+				npc.AIController = this;
 			}
 		}
 		AICCreatureStateController.Load(save.AICCreatureStateController);

@@ -56,18 +56,18 @@ public class AIControllerNpcPlayerGroup : AIControllerBase
 		// the saved one.
 		foreach (int id in save.NpcsA)
 		{
-			Npc objectAs = NTIdentityManager.GetObjectAs<Npc>(id);
-			if (objectAs != null)
+			Npc npcA = NTIdentityManager.GetObjectAs<Npc>(id);
+			if (npcA != null)
 			{
-				this.NpcsA.Add(objectAs);
+				this.NpcsA.Add(npcA);
 			}
 		}
 		foreach (int id2 in save.NpcsB)
 		{
-			Npc objectAs2 = NTIdentityManager.GetObjectAs<Npc>(id2);
-			if (objectAs2 != null)
+			Npc npcB = NTIdentityManager.GetObjectAs<Npc>(id2);
+			if (npcB != null)
 			{
-				this.NpcsB.Add(objectAs2);
+				this.NpcsB.Add(npcB);
 			}
 		}
 	}

@@ -44,15 +44,15 @@ public class BuildComponentPreLightningProtector : BuildComponentPre
 		// Both offsets start from the original position, so a pre-roof replaces a built roof's
 		// offset instead of adding to it.
 		Vector3 position = base.transform.position;
-		BuildComponentRoof entryAsType = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentRoof>(bottomBlock);
-		if (entryAsType != null)
+		BuildComponentRoof roof = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentRoof>(bottomBlock);
+		if (roof != null)
 		{
-			base.transform.position = position + new Vector3(0f, BuildRoofManager.GetOffSetOfRoofHeightType(entryAsType.BuildConstructionInfoSingle.RoofHeightType));
+			base.transform.position = position + new Vector3(0f, BuildRoofManager.GetOffSetOfRoofHeightType(roof.BuildConstructionInfoSingle.RoofHeightType));
 		}
-		BuildComponentPreRoof entryAsType2 = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentPreRoof>(bottomBlock);
-		if (entryAsType2 != null)
+		BuildComponentPreRoof preRoof = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentPreRoof>(bottomBlock);
+		if (preRoof != null)
 		{
-			base.transform.position = position + new Vector3(0f, BuildRoofManager.GetOffSetOfRoofHeightType(entryAsType2.BuildConstructionInfoSingle.RoofHeightType));
+			base.transform.position = position + new Vector3(0f, BuildRoofManager.GetOffSetOfRoofHeightType(preRoof.BuildConstructionInfoSingle.RoofHeightType));
 		}
 	}
 

@@ -29,10 +29,10 @@ public class BuildComponentPreOnWall : BuildComponentPre
 		}
 		// If the default search fails, this asks the component on the bottom block for a stand
 		// spot. Null when neither finds one.
-		BuildComponent entryAsType = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(TF.TerrainBlockBottomBlock(base.TerrainBlock));
-		if (entryAsType != null)
+		BuildComponent buildComponentBelow = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(TF.TerrainBlockBottomBlock(base.TerrainBlock));
+		if (buildComponentBelow != null)
 		{
-			return entryAsType.GetValidTerrainBlockForNpcBuild(terrainBlockStart, tpnl, ref endRotation, tfValidFunction, invalidTerrainNavLevels);
+			return buildComponentBelow.GetValidTerrainBlockForNpcBuild(terrainBlockStart, tpnl, ref endRotation, tfValidFunction, invalidTerrainNavLevels);
 		}
 		return null;
 	}

@@ -387,11 +387,11 @@ public static class BuildMoveManager
             BuildComponentBed beds = b as BuildComponentBed;
             for (int i = 0; i < nts.IDs0.Length; i++)
             {
-                Npc objectAs = NTIdentityManager.GetObjectAs<Npc>(nts.IDs0[i]);
-                if (objectAs != null)
+                Npc npc = NTIdentityManager.GetObjectAs<Npc>(nts.IDs0[i]);
+                if (npc != null)
                 {
                     // The slot index is kept, so NPCs return to the same bed slots.
-                    beds.LinkNpcMove(objectAs, i, timeStamp);
+                    beds.LinkNpcMove(npc, i, timeStamp);
                 }
             }
         }

@@ -145,8 +145,8 @@ public static class JVF
     CreatureStaticPositionController staticPositionControllerOfCreature = Creature.TryGetStaticPositionControllerOfCreature(creature);
     if (!staticPositionControllerOfCreature.PSICreatureStaticPositionInfo.IsCanBreakThroughConstructions)
     {
-      BuildComponent entryAsType = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(t);
-      if (entryAsType != null)
+      BuildComponent buildComponent = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(t);
+      if (buildComponent != null)
       {
         return false;
       }

@@ -609,10 +609,10 @@ public class AIControllerNpcAttack : AIControllerBase
 			}
 			if (state == JOB_STATE.PREPARE)
 			{
-				JobSelectInfo jobSelectInfo2 = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(npc, AICCreatureStateController.GetTerrainBlockTarget(npc), CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, 4, TRandom.Range(AINpcCreateManager.GetAINpcGroupAttackInfo(GetAIInfo().AINpcCreateAttackInfoKS).PrepareColonistWaitTime), 6, null);
-				if (!jobSelectInfo2.IsInvalid())
+				JobSelectInfo watchJob = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(npc, AICCreatureStateController.GetTerrainBlockTarget(npc), CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, 4, TRandom.Range(AINpcCreateManager.GetAINpcGroupAttackInfo(GetAIInfo().AINpcCreateAttackInfoKS).PrepareColonistWaitTime), 6, null);
+				if (!watchJob.IsInvalid())
 				{
-					MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo2.NTS);
+					MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)watchJob.NTS);
 					return;
 				}
 			}
@@ -636,27 +636,27 @@ public class AIControllerNpcAttack : AIControllerBase
 						// Ranged raiders try a ranged attack first and fall back to melee.
 						if (npc.CreatureCombatController.IsRangeAttack())
 						{
-							JobSelectInfo jobSelectInfo3 = NpcJobCombatRange.CreateJobSelectInfoAI(npc, npc.NpcMoveController.GetCurrentTerrainBlock(), buildComponentTarget.BuildComponentStatusController);
-							if (!jobSelectInfo3.IsInvalid())
+							JobSelectInfo rangeAttackJob = NpcJobCombatRange.CreateJobSelectInfoAI(npc, npc.NpcMoveController.GetCurrentTerrainBlock(), buildComponentTarget.BuildComponentStatusController);
+							if (!rangeAttackJob.IsInvalid())
 							{
-								MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobCombatRangeInit((NTS_NpcJobCombatRangeInit)jobSelectInfo3.NTS);
+								MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobCombatRangeInit((NTS_NpcJobCombatRangeInit)rangeAttackJob.NTS);
 								return;
 							}
 						}
-						JobSelectInfo jobSelectInfo4 = CreatureJobCombatMelee.CreateJobSelectInfoAI(npc, buildComponentTarget.BuildComponentStatusController);
-						if (!jobSelectInfo4.IsInvalid())
+						JobSelectInfo meleeAttackJob = CreatureJobCombatMelee.CreateJobSelectInfoAI(npc, buildComponentTarget.BuildComponentStatusController);
+						if (!meleeAttackJob.IsInvalid())
 						{
-							MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobCombatMeleeInit((NTS_CreatureJobCombatMeleeInit)jobSelectInfo4.NTS);
+							MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobCombatMeleeInit((NTS_CreatureJobCombatMeleeInit)meleeAttackJob.NTS);
 							return;
 						}
 						// When neither attack job is valid, the target is cleared so that a new
 						// one is picked on the next search.
 						AICCreatureStateController.SetBuildComponentTarget(npc, null);
 					}
-					JobSelectInfo jobSelectInfo5 = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(npc, AICCreatureStateController.GetTerrainBlockTarget(npc), CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, 4, 6f, 6, null);
-					if (!jobSelectInfo5.IsInvalid())
+					JobSelectInfo watchJob = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(npc, AICCreatureStateController.GetTerrainBlockTarget(npc), CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, 4, 6f, 6, null);
+					if (!watchJob.IsInvalid())
 					{
-						MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo5.NTS);
+						MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)watchJob.NTS);
 						return;
 					}
 				}
@@ -674,10 +674,10 @@ public class AIControllerNpcAttack : AIControllerBase
 					{
 						return;
 					}
-					JobSelectInfo jobSelectInfo6 = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(npc, AICCreatureStateController.GetTerrainBlockTarget(npc), CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, 4, 6f, 6, null);
-					if (!jobSelectInfo6.IsInvalid())
+					JobSelectInfo watchJob = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(npc, AICCreatureStateController.GetTerrainBlockTarget(npc), CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, 4, 6f, 6, null);
+					if (!watchJob.IsInvalid())
 					{
-						MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo6.NTS);
+						MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)watchJob.NTS);
 						return;
 					}
 				}
@@ -700,10 +700,10 @@ public class AIControllerNpcAttack : AIControllerBase
 					{
 						return;
 					}
-					JobSelectInfo jobSelectInfo7 = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(npc, AICCreatureStateController.GetTerrainBlockTarget(npc), CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, 4, 6f, 6, null);
-					if (!jobSelectInfo7.IsInvalid())
+					JobSelectInfo watchJob = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(npc, AICCreatureStateController.GetTerrainBlockTarget(npc), CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, 4, 6f, 6, null);
+					if (!watchJob.IsInvalid())
 					{
-						MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo7.NTS);
+						MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)watchJob.NTS);
 						return;
 					}
 				}
@@ -816,10 +816,10 @@ public class AIControllerNpcAttack : AIControllerBase
 		{
 			if (state == JOB_STATE.ATTACK)
 			{
-				JobSelectInfo jobSelectInfo2 = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(npc, AICCreatureStateController.GetTerrainBlockTarget(npc), CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, GetWatchType(), TRandom.Range(AINpcCreateManager.GetAINpcGroupAttackInfo(GetAIInfo().AINpcCreateAttackInfoKS).PrepareColonistWaitTime), 6, null);
-				if (!jobSelectInfo2.IsInvalid())
+				JobSelectInfo watchJob = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(npc, AICCreatureStateController.GetTerrainBlockTarget(npc), CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, GetWatchType(), TRandom.Range(AINpcCreateManager.GetAINpcGroupAttackInfo(GetAIInfo().AINpcCreateAttackInfoKS).PrepareColonistWaitTime), 6, null);
+				if (!watchJob.IsInvalid())
 				{
-					MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo2.NTS);
+					MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)watchJob.NTS);
 					return;
 				}
 			}

@@ -12,16 +12,16 @@ public static class AIIF
 			return ((deadCreature as Npc).AIController as AIControllerNpcPrisoner).AIPlayerPrisonerOwner.OwnerID;
 		}
 		AIPlayer aiplayer = AIPlayerManager.GetAIPlayer(ownerID);
-		AIPlayer aiplayer2 = AIPlayerManager.GetAIPlayer(ownerIDLastHit);
+		AIPlayer lastHitPlayer = AIPlayerManager.GetAIPlayer(ownerIDLastHit);
 		// Throws if ownerID has no AIPlayer; the owner is preferred over the last hitter when it
 		// is a player.
 		if (aiplayer.IsPlayer)
 		{
 			return aiplayer.OwnerID;
 		}
-		if (aiplayer2 != null && aiplayer2.IsPlayer)
+		if (lastHitPlayer != null && lastHitPlayer.IsPlayer)
 		{
-			return aiplayer2.OwnerID;
+			return lastHitPlayer.OwnerID;
 		}
 		// -1 means no player owns the weapon.
 		return -1;
@@ -46,23 +46,23 @@ public static class AIIF
 					TChance.AddTProbability(aiaanimalKillItemInfo, aiaanimalKillItemInfo.Probability);
 				}
 				TChance.Calculate();
-				AIAnimalKillItemInfo aiaanimalKillItemInfo2 = TChance.GetWithProbability() as AIAnimalKillItemInfo;
+				AIAnimalKillItemInfo rolledItemInfo = TChance.GetWithProbability() as AIAnimalKillItemInfo;
 				// An ItemID of -1 is a valid "drop nothing" result.
-				if (aiaanimalKillItemInfo2 == null || aiaanimalKillItemInfo2.ItemID == -1)
+				if (rolledItemInfo == null || rolledItemInfo.ItemID == -1)
 				{
 					return;
 				}
-				ItemResource itemByID = ItemDataBase.GetItemByID<ItemResource>(aiaanimalKillItemInfo2.ItemID);
+				ItemResource itemByID = ItemDataBase.GetItemByID<ItemResource>(rolledItemInfo.ItemID);
 				if (itemByID == null)
 				{
 					return;
 				}
 				// ItemCount must hold a minimum and a maximum; shorter lists drop nothing.
-				if (aiaanimalKillItemInfo2.ItemCount.Count < 2)
+				if (rolledItemInfo.ItemCount.Count < 2)
 				{
 					return;
 				}
-				ItemUnitResource itemUnitResource = ItemUnitResource.NewItemUnitResource(itemByID, TRandom.Range(aiaanimalKillItemInfo2.ItemCount[0], aiaanimalKillItemInfo2.ItemCount[1]), null, default(ItemUnitResource.StatusX));
+				ItemUnitResource itemUnitResource = ItemUnitResource.NewItemUnitResource(itemByID, TRandom.Range(rolledItemInfo.ItemCount[0], rolledItemInfo.ItemCount[1]), null, default(ItemUnitResource.StatusX));
 				// Zero-count rolls are dropped so no empty stack is spawned.
 				if (itemUnitResource.IsNullOrZero())
 				{

@@ -234,13 +234,13 @@ public static class AIRadioMessageManager
         }
         public void AddAIPlayerRadioMessageCoolDown(AIRadioMessageInfo aiInfo,long timeStamp)
         {
-            foreach(AIPlayerRadioMessageCoolDown ap2 in AIPlayerRadioMessageCoolDowns)
+            foreach(AIPlayerRadioMessageCoolDown existingCoolDown in AIPlayerRadioMessageCoolDowns)
             {
-                if(ap2.Key == aiInfo.KeyThis)
+                if(existingCoolDown.Key == aiInfo.KeyThis)
                 {
                     // An existing cooldown for this key is restarted instead of adding a second
                     // one, so each key has at most one cooldown entry per player.
-                    ap2.NTTimerCoolDown.ReInit((long)(aiInfo.AIEventCoolDownTime * 1000f));
+                    existingCoolDown.NTTimerCoolDown.ReInit((long)(aiInfo.AIEventCoolDownTime * 1000f));
                     return;
                 }
             }
@@ -588,7 +588,7 @@ public static class AIRadioMessageManager
             return MAKE_CALL_RETURN_TYPE.AIPLAYER_NOT_EXISTS;
         }
         AIPlayerRadioMessageController apk = AIPlayerRadioMessageControllers[aiPlayerID];
-        AIPlayerRadioMessageInfo apk2 = null;
+        AIPlayerRadioMessageInfo firstCall = null;
         bool checkForCurrency = false;
         // Calls are checked in list order; the first pending call the player can afford is
         // returned. NOT_ENOUGH_CURRENCY is reported only when no pending call is affordable.
@@ -601,12 +601,12 @@ public static class AIRadioMessageManager
                 checkForCurrency = true;
                 continue;
             }
-            apk2 = apkio;
+            firstCall = apkio;
             break;
         }
-        if(apk2 != null)
+        if(firstCall != null)
         {
-            jobID = apk2.ID;
+            jobID = firstCall.ID;
             return MAKE_CALL_RETURN_TYPE.VALID;
         }
         if(checkForCurrency)

@@ -105,11 +105,11 @@ public class BCMEffectTypeController
             return;
         }
         BCMEffectTypeController.BCMEffectTypeInfo bcmeffectTypeInfo = null;
-        foreach (BCMEffectTypeController.BCMEffectTypeInfo bcmeffectTypeInfo2 in this.BCMEffectTypeInfosRepair)
+        foreach (BCMEffectTypeController.BCMEffectTypeInfo repairEffectInfo in this.BCMEffectTypeInfosRepair)
         {
-            if (bcmeffectTypeInfo2.DamageEffect == psi.EffectType)
+            if (repairEffectInfo.DamageEffect == psi.EffectType)
             {
-                bcmeffectTypeInfo = bcmeffectTypeInfo2;
+                bcmeffectTypeInfo = repairEffectInfo;
                 break;
             }
         }

@@ -203,7 +203,7 @@ public class BuildComponentBase : MonoBehaviour
     public virtual TerrainBlock GetValidTerrainBlockForNpcBuild(TerrainBlock terrainBlockStart, uint tpnl, ref Vector3 endRotation, Func<TerrainBlock, bool> tfValidFunction, HashSet<TerrainNavLevel> invalidTerrainNavLevels)
     {
         TerrainBlock tb1 = null;
-        TerrainBlock tb2 = null;
+        TerrainBlock uncoveredBlock = null;
 
         // TDistanceSearch is shared static state, so it is cleared before each use and must not be
         // reused re-entrantly while this loop runs.
@@ -261,8 +261,8 @@ public class BuildComponentBase : MonoBehaviour
             {
                 // Nav levels already found unreachable are skipped without another path query,
                 // since one failure rules out the whole level.
-                TerrainNavLevel tnl2 = TerrainNavigationManager.GetHighestTerrainNavLevel(tb.TerrainNavLevel);
-                if (tnl2 != null && invalidTerrainNavLevels.Contains(tnl2))
+                TerrainNavLevel highestNavLevel = TerrainNavigationManager.GetHighestTerrainNavLevel(tb.TerrainNavLevel);
+                if (highestNavLevel != null && invalidTerrainNavLevels.Contains(highestNavLevel))
                 {
                     // We tried that before, NavLevel already invalid.
                     continue;
@@ -302,16 +302,16 @@ public class BuildComponentBase : MonoBehaviour
                 continue;
             }
 
-            tb2 = tb;
-            // endRotation is overwritten here, so it always matches the returned block, tb2 or the
+            uncoveredBlock = tb;
+            // endRotation is overwritten here, so it always matches the returned block, uncoveredBlock or the
             // tb1 fallback.
             endRotation = tbJob.EndRotation;
             break;
         }
 
-        if (tb2 != null)
+        if (uncoveredBlock != null)
         {
-            return tb2;
+            return uncoveredBlock;
         }
         else
         {
@@ -325,7 +325,7 @@ public class BuildComponentBase : MonoBehaviour
     public TerrainBlock GetValidTerrainBlockForNpcBuildBase(TerrainBlock terrainBlockStart, uint tpnl, ref Vector3 endRotation, HashSet<TerrainNavLevel> invalidTerrainNavLevels)
     {
         TerrainBlock tb1 = null;
-        TerrainBlock tb2 = null;
+        TerrainBlock uncoveredBlock = null;
 
         TDistanceSearch.Clear();
         for (int i = 0; i < TerrainBlockBuildResultInfo.TerrainBlockNpcJobActionsBuild.Count; i++)
@@ -365,8 +365,8 @@ public class BuildComponentBase : MonoBehaviour
 
             if (invalidTerrainNavLevels != null)
             {
-                TerrainNavLevel tnl2 = TerrainNavigationManager.GetHighestTerrainNavLevel(tb.TerrainNavLevel);
-                if (tnl2 != null && invalidTerrainNavLevels.Contains(tnl2))
+                TerrainNavLevel highestNavLevel = TerrainNavigationManager.GetHighestTerrainNavLevel(tb.TerrainNavLevel);
+                if (highestNavLevel != null && invalidTerrainNavLevels.Contains(highestNavLevel))
                 {
                     // We tried that before, NavLevel already invalid.
                     continue;
@@ -399,14 +399,14 @@ public class BuildComponentBase : MonoBehaviour
                 continue;
             }
 
-            tb2 = tb;
+            uncoveredBlock = tb;
             endRotation = tbJob.EndRotation;
             break;
         }
 
-        if (tb2 != null)
+        if (uncoveredBlock != null)
         {
-            return tb2;
+            return uncoveredBlock;
         }
         else
         {

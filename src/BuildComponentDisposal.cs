@@ -31,16 +31,16 @@ public class BuildComponentDisposal : BuildComponent
 	public void LoadBuildComponentDisposal(SaveBuildComponentDisposal save)
 	{
 		this.IsActive = save.IsActive;
-		foreach (SaveBuildComponentDisposal.SaveDisposalSlot save2 in save.DisposalSlots)
+		foreach (SaveBuildComponentDisposal.SaveDisposalSlot saveSlot in save.DisposalSlots)
 		{
 			BuildComponentDisposal.DisposalSlot disposalSlot = new BuildComponentDisposal.DisposalSlot();
-			disposalSlot.Load(this, save2);
+			disposalSlot.Load(this, saveSlot);
 			this.DisposalSlots.Add(disposalSlot);
 		}
-		foreach (SaveBuildComponentDisposal.SaveDisposalItemInfo save3 in save.DisposalItemInfos)
+		foreach (SaveBuildComponentDisposal.SaveDisposalItemInfo saveItemInfo in save.DisposalItemInfos)
 		{
 			BuildComponentDisposal.DisposalItemInfo disposalItemInfo = new BuildComponentDisposal.DisposalItemInfo();
-			disposalItemInfo.Load(save3);
+			disposalItemInfo.Load(saveItemInfo);
 			this.DisposalItemInfos.Add(disposalItemInfo);
 		}
 	}

@@ -528,14 +528,14 @@ public class BuildPreManager : MonoBehaviour
 
         // Only the indices listed in NTIdentityIdIndices are built; the identity ID for the i-th
         // listed index is read from or written to NTIdentityIdsClient at position i.
-        for (int index2 = 0; index2 < b.NTIdentityIdIndices.Length; index2++)
+        for (int i = 0; i < b.NTIdentityIdIndices.Length; i++)
         {
-            int index = b.NTIdentityIdIndices[index2];
+            int index = b.NTIdentityIdIndices[i];
 
             BuildConstructionInfoSingle x = b.BuildRoofInfosSingle[index];
 
 
-            BuildRoof(x, b.ItemBuildComponent, b.OwnerID, ref b.NTIdentityIdsClient[index2], b.IsInstantBuild, b.Priority, timeStamp);
+            BuildRoof(x, b.ItemBuildComponent, b.OwnerID, ref b.NTIdentityIdsClient[i], b.IsInstantBuild, b.Priority, timeStamp);
         }
 
         TerrainMeshChunkRecreator.ExecuteTerrainChunkRecreation();
@@ -544,14 +544,14 @@ public class BuildPreManager : MonoBehaviour
 
     public void BuildBuildComponentRoofClient(BuildRoofInfoTotal b, long timeStamp)
     {
-        for (int index2 = 0; index2 < b.NTIdentityIdIndices.Length; index2++)
+        for (int i = 0; i < b.NTIdentityIdIndices.Length; i++)
         {
-            int index = b.NTIdentityIdIndices[index2];
+            int index = b.NTIdentityIdIndices[i];
 
             BuildConstructionInfoSingle x = b.BuildRoofInfosSingle[index];
 
 
-            BuildRoof(x, b.ItemBuildComponent, b.OwnerID, ref b.NTIdentityIdsClient[index2], b.IsInstantBuild, b.Priority, timeStamp);
+            BuildRoof(x, b.ItemBuildComponent, b.OwnerID, ref b.NTIdentityIdsClient[i], b.IsInstantBuild, b.Priority, timeStamp);
         }
 
         TerrainMeshChunkRecreator.ExecuteTerrainChunkRecreation();
@@ -561,14 +561,14 @@ public class BuildPreManager : MonoBehaviour
 
     public void BuildBuildComponentFloorServer(BuildFloorInfoTotal b, long timeStamp)
     {
-        for (int index2 = 0; index2 < b.NTIdentityIdIndices.Length; index2++)
+        for (int i = 0; i < b.NTIdentityIdIndices.Length; i++)
         {
-            int index = b.NTIdentityIdIndices[index2];
+            int index = b.NTIdentityIdIndices[i];
 
             BuildConstructionInfoSingle x = b.BuildConstructionInfosSingle[index];
 
 
-            BuildFloor(x, b.ItemBuildComponent, b.OwnerID, ref b.NTIdentityIdsClient[index2], b.IsInstantBuild, b.Priority, timeStamp);
+            BuildFloor(x, b.ItemBuildComponent, b.OwnerID, ref b.NTIdentityIdsClient[i], b.IsInstantBuild, b.Priority, timeStamp);
         }
 
         TerrainMeshChunkRecreator.ExecuteTerrainChunkRecreation();
@@ -577,13 +577,13 @@ public class BuildPreManager : MonoBehaviour
 
     public void BuildBuildComponentFloorClient(BuildFloorInfoTotal b, long timeStamp)
     {
-        for (int index2 = 0; index2 < b.NTIdentityIdIndices.Length; index2++)
+        for (int i = 0; i < b.NTIdentityIdIndices.Length; i++)
         {
-            int index = b.NTIdentityIdIndices[index2];
+            int index = b.NTIdentityIdIndices[i];
 
             BuildConstructionInfoSingle x = b.BuildConstructionInfosSingle[index];
 
-            BuildFloor(x, b.ItemBuildComponent, b.OwnerID, ref b.NTIdentityIdsClient[index2], b.IsInstantBuild, b.Priority, timeStamp);
+            BuildFloor(x, b.ItemBuildComponent, b.OwnerID, ref b.NTIdentityIdsClient[i], b.IsInstantBuild, b.Priority, timeStamp);
         }
 
         TerrainMeshChunkRecreator.ExecuteTerrainChunkRecreation();

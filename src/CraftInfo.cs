@@ -200,7 +200,7 @@ public class CraftInfo
 		foreach (int itemIdsToUpgrade in itemBuildComponentCraft.PSIBuildCraftInfo.ItemIdsToUpgrade)
 		{
 			ItemResource itemByID2 = ItemDataBase.GetItemByID<ItemResource>(itemIdsToUpgrade);
-			CraftItem craftItem2 = new CraftItem
+			CraftItem upgradeItem = new CraftItem
 			{
 				CraftType = BuildComponentCraft.CRAFT_TYPE.UPGRADE,
 				ProgressTime = itemByID2.PSIUpgrade.ProgressTimes[0],
@@ -210,14 +210,14 @@ public class CraftInfo
 			// An upgrade consumes two units of the same item.
 			for (int i = 0; i < 2; i++)
 			{
-				craftItem2.ItemUnitsCraft.Add(ItemUnitResource.NewItemUnitResource(itemByID2, 1));
+				upgradeItem.ItemUnitsCraft.Add(ItemUnitResource.NewItemUnitResource(itemByID2, 1));
 			}
-			CraftItemsUpgrade.Add(craftItem2);
+			CraftItemsUpgrade.Add(upgradeItem);
 		}
 		foreach (int itemIdsToDismantle in itemBuildComponentCraft.PSIBuildCraftInfo.ItemIdsToDismantle)
 		{
 			ItemResource itemByID3 = ItemDataBase.GetItemByID<ItemResource>(itemIdsToDismantle);
-			CraftItem craftItem3 = new CraftItem
+			CraftItem dismantleItem = new CraftItem
 			{
 				CraftType = ((itemByID3 is ItemButcher) ? BuildComponentCraft.CRAFT_TYPE.BUTCHER : BuildComponentCraft.CRAFT_TYPE.DISMANTLE),
 				ProgressTime = itemByID3.PSIDismantle.ProgressTime,
@@ -225,12 +225,12 @@ public class CraftInfo
 				ItemUnit = ItemUnitResource.NewItemUnitResource(itemByID3, itemByID3.PSIDismantle.ItemCount)
 			};
 			// Dismantling consumes the item itself. ItemUnitsDismantle holds what it yields.
-			craftItem3.ItemUnitsCraft.Add(ItemUnitResource.NewItemUnitResource(itemByID3, itemByID3.PSIDismantle.ItemCount));
+			dismantleItem.ItemUnitsCraft.Add(ItemUnitResource.NewItemUnitResource(itemByID3, itemByID3.PSIDismantle.ItemCount));
 			foreach (PSIItemUnit spawnedUnit in itemByID3.PSIDismantle.PropertyStructItemUnitsSpawned)
 			{
-				craftItem3.ItemUnitsDismantle.Add(ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(spawnedUnit.IDItem), spawnedUnit.Count));
+				dismantleItem.ItemUnitsDismantle.Add(ItemUnitResource.NewItemUnitResource(ItemDataBase.GetItemByID<ItemResource>(spawnedUnit.IDItem), spawnedUnit.Count));
 			}
-			CraftItemsDismantle.Add(craftItem3);
+			CraftItemsDismantle.Add(dismantleItem);
 			if (!(itemByID3 is ItemButcher))
 			{
 				continue;
@@ -240,14 +240,14 @@ public class CraftInfo
 			List<Item> butcherItemListSL = ItemDataBase.GetButcherItemListSL(((ItemButcher)itemByID3).PSIButcher.ButcherType);
 			foreach (Item butcherItem in butcherItemListSL)
 			{
-				craftItem3.ItemInfos.Add(new CraftItemInfo
+				dismantleItem.ItemInfos.Add(new CraftItemInfo
 				{
 					ItemID = butcherItem.PSIItem.ID,
 					Type = 0
 				});
 				if (butcherItem is ItemColonist)
 				{
-					craftItem3.ItemInfos.Add(new CraftItemInfo
+					dismantleItem.ItemInfos.Add(new CraftItemInfo
 					{
 						ItemID = butcherItem.PSIItem.ID,
 						Type = 1
@@ -751,21 +751,21 @@ public class CraftInfo
 		}
 		else if (craftType == BuildComponentCraft.CRAFT_TYPE.COOK)
 		{
-			foreach (CraftItem craftItem2 in CraftItemsCraft)
+			foreach (CraftItem craftItem in CraftItemsCraft)
 			{
-				if (craftItem2.ItemUnit.Item.PSIItem.ID == id)
+				if (craftItem.ItemUnit.Item.PSIItem.ID == id)
 				{
-					return craftItem2;
+					return craftItem;
 				}
 			}
 		}
 		else if (craftType == BuildComponentCraft.CRAFT_TYPE.ANIMALFEED)
 		{
-			foreach (CraftItem craftItem3 in CraftItemsCraft)
+			foreach (CraftItem craftItem in CraftItemsCraft)
 			{
-				if (craftItem3.ItemUnit.Item.PSIItem.ID == id)
+				if (craftItem.ItemUnit.Item.PSIItem.ID == id)
 				{
-					return craftItem3;
+					return craftItem;
 				}
 			}
 		}
@@ -781,11 +781,11 @@ public class CraftInfo
 		}
 		else if (craftType == BuildComponentCraft.CRAFT_TYPE.BUTCHER)
 		{
-			foreach (CraftItem craftItemsDismantle2 in CraftItemsDismantle)
+			foreach (CraftItem craftItem in CraftItemsDismantle)
 			{
-				if (craftItemsDismantle2.ItemUnit.Item.PSIItem.ID == id)
+				if (craftItem.ItemUnit.Item.PSIItem.ID == id)
 				{
-					return craftItemsDismantle2;
+					return craftItem;
 				}
 			}
 		}

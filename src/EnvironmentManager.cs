@@ -284,11 +284,11 @@ public class EnvironmentManager : MonoBehaviour
             }
 
             // add the chunk(s) !
-            List<Vector3Int> indices2 = TryGetEnvironmentChunks(v.TerrainChunk3Y.TerrainChunkIndex, v.TerrainBlockIndex);
+            List<Vector3Int> ownChunkIndices = TryGetEnvironmentChunks(v.TerrainChunk3Y.TerrainChunkIndex, v.TerrainBlockIndex);
 
             // The fire's own layer and its border neighbours are queued so the red channel reaches
             // every texture that samples this pixel.
-            foreach (var iii in indices2)
+            foreach (var iii in ownChunkIndices)
             {
                 EnvironmentChunk environmentChunk = EF.TryGetEnvironmentChunkElseCreate(iii);
 
@@ -547,7 +547,7 @@ public class EnvironmentManager : MonoBehaviour
 
         public static void ApplyEnvironmentChunkTexture(EnvironmentChunk environmentChunk)
         {
-            int index2 = environmentChunk.TerrainChunkIndex.y;
+            int layerIndex = environmentChunk.TerrainChunkIndex.y;
             // Start one block before the chunk so the texture carries a one-block border. For
             // chunk x index 2 the offset is 32, so i runs 31..48, which is 18 columns.
             int xx = environmentChunk.TerrainBlockOffset.x - 1;
@@ -558,7 +558,7 @@ public class EnvironmentManager : MonoBehaviour
             int xxPlusChunk = xx + 16 + 2;
             int yyPlusChunk = yy + 16 + 2;
 
-            EnvironmentLayer environmentLayer = EnvironmentLayers[index2];
+            EnvironmentLayer environmentLayer = EnvironmentLayers[layerIndex];
 
             int ii = 0;
             // Rows run along z and columns along x, filling colorsToApply row by row. This matches
@@ -631,14 +631,14 @@ public class EnvironmentManager : MonoBehaviour
 
         private static bool CheckIfEnvironmentChunkSingleIsStillActive(EnvironmentChunk environmentChunk)
         {
-            int index2 = environmentChunk.TerrainChunkIndex.y;
+            int layerIndex = environmentChunk.TerrainChunkIndex.y;
             int xx = environmentChunk.TerrainBlockOffset.x - 1;
             int yy = environmentChunk.TerrainBlockOffset.z - 1;
 
             int xxPlusChunk = xx + 16 + 2;
             int yyPlusChunk = yy + 16 + 2;
 
-            EnvironmentLayer environmentLayer = EnvironmentLayers[index2];
+            EnvironmentLayer environmentLayer = EnvironmentLayers[layerIndex];
 
             for (int j = yy; j < yyPlusChunk; j++)
             {
@@ -922,12 +922,12 @@ public class EnvironmentManager : MonoBehaviour
                 BuildWallManager.MaterialTSet materialTSet = BuildWallManager.GetWallMaterialBurned(itemBuildComponent);
 
                 Material material = SetUpMaterial(materialTSet.MatN);
-                Material material2 = SetUpMaterial(materialTSet.MatT);
+                Material materialT = SetUpMaterial(materialTSet.MatT);
 
                 EBCMs.Add(itemBuildComponent, new EnvironmentBuildComponentMaterialInfo()
                 {
                     MaterialN = material,
-                    MaterialT = material2,
+                    MaterialT = materialT,
                     ItemBuildComponent = itemBuildComponent
                 });
             }
@@ -939,12 +939,12 @@ public class EnvironmentManager : MonoBehaviour
                 BuildWallManager.MaterialTSet materialTS = BuildWallManager.GetWallMaterialBurned(itemBuildComponent);
 
                 Material material = SetUpMaterial(materialTS.MatN);
-                Material material2 = SetUpMaterial(materialTS.MatT);
+                Material materialT = SetUpMaterial(materialTS.MatT);
 
                 EBCMs.Add(itemBuildComponent, new EnvironmentBuildComponentMaterialInfo()
                 {
                     MaterialN = material,
-                    MaterialT = material2,
+                    MaterialT = materialT,
                     ItemBuildComponent = itemBuildComponent
                 });
             }
@@ -956,12 +956,12 @@ public class EnvironmentManager : MonoBehaviour
                 BuildWallManager.MaterialTSet materialTS = BuildWallManager.GetWallMaterialBurned(itemBuildComponent);
 
                 Material material = SetUpMaterial(materialTS.MatN);
-                Material material2 = SetUpMaterial(materialTS.MatT);
+                Material materialT = SetUpMaterial(materialTS.MatT);
 
                 EBCMs.Add(itemBuildComponent, new EnvironmentBuildComponentMaterialInfo()
                 {
                     MaterialN = material,
-                    MaterialT = material2,
+                    MaterialT = materialT,
                     ItemBuildComponent = itemBuildComponent
                 });
             }
@@ -973,12 +973,12 @@ public class EnvironmentManager : MonoBehaviour
                 BuildWallManager.MaterialTSet materialTS = BuildWallManager.GetWallMaterialBurned(itemBuildComponent);
 
                 Material material = SetUpMaterial(materialTS.MatN);
-                Material material2 = SetUpMaterial(materialTS.MatT);
+                Material materialT = SetUpMaterial(materialTS.MatT);
 
                 EBCMs.Add(itemBuildComponent, new EnvironmentBuildComponentMaterialInfo()
                 {
                     MaterialN = material,
-                    MaterialT = material2,
+                    MaterialT = materialT,
                     ItemBuildComponent = itemBuildComponent
                 });
             }
@@ -990,12 +990,12 @@ public class EnvironmentManager : MonoBehaviour
                 BuildWallManager.MaterialRoofSet materialR = BuildWallManager.GetRoofMaterialBurned(itemBuildComponent);
 
                 Material material = SetUpMaterial(materialR.MatBase);
-                Material material2 = SetUpMaterial(materialR.MatRoof);
+                Material materialT = SetUpMaterial(materialR.MatRoof);
 
                 EBCMs.Add(itemBuildComponent, new EnvironmentBuildComponentMaterialInfo()
                 {
                     MaterialN = material,
-                    MaterialT = material2,
+                    MaterialT = materialT,
                     ItemBuildComponent = itemBuildComponent
                 });
             }
@@ -1007,12 +1007,12 @@ public class EnvironmentManager : MonoBehaviour
                 BuildWallManager.MaterialTSet materialTSet = BuildWallManager.GetStairMaterialBurned(itemBuildComponent as ItemBuildComponentStair);
 
                 Material material = SetUpMaterial(materialTSet.MatN);
-                Material material2 = SetUpMaterial(materialTSet.MatT);
+                Material materialT = SetUpMaterial(materialTSet.MatT);
 
                 EBCMs.Add(itemBuildComponent, new EnvironmentBuildComponentMaterialInfo()
                 {
                     MaterialN = material,
-                    MaterialT = material2,
+                    MaterialT = materialT,
                     ItemBuildComponent = itemBuildComponent
                 });
             }
@@ -1024,12 +1024,12 @@ public class EnvironmentManager : MonoBehaviour
                 BuildWallManager.MaterialTSet materialTSet = BuildWallManager.GetStairMaterialBurned(itemBuildComponent as ItemBuildComponentStair);
 
                 Material material = SetUpMaterial(materialTSet.MatN);
-                Material material2 = SetUpMaterial(materialTSet.MatT);
+                Material materialT = SetUpMaterial(materialTSet.MatT);
 
                 EBCMs.Add(itemBuildComponent, new EnvironmentBuildComponentMaterialInfo()
                 {
                     MaterialN = material,
-                    MaterialT = material2,
+                    MaterialT = materialT,
                     ItemBuildComponent = itemBuildComponent
                 });
             }
@@ -1041,12 +1041,12 @@ public class EnvironmentManager : MonoBehaviour
                 BuildWallManager.MaterialTSet materialTSet = BuildWallManager.GetStairMaterialBurned(itemBuildComponent as ItemBuildComponentStair);
 
                 Material material = SetUpMaterial(materialTSet.MatN);
-                Material material2 = SetUpMaterial(materialTSet.MatT);
+                Material materialT = SetUpMaterial(materialTSet.MatT);
 
                 EBCMs.Add(itemBuildComponent, new EnvironmentBuildComponentMaterialInfo()
                 {
                     MaterialN = material,
-                    MaterialT = material2,
+                    MaterialT = materialT,
                     ItemBuildComponent = itemBuildComponent
                 });
             }
@@ -1123,12 +1123,12 @@ public class EnvironmentManager : MonoBehaviour
             {
                 ItemBuildComponent itemBuildComponent = v.Key;
                 Material material = SetUpMaterial(v.Value.MaterialBurned);
-                Material material2 = SetUpMaterial(v.Value.MaterialBurned2);
+                Material materialT = SetUpMaterial(v.Value.MaterialBurned2);
 
                 EBCMs.Add(itemBuildComponent, new EnvironmentBuildComponentMaterialInfo()
                 {
                     MaterialN = material,
-                    MaterialT = material2,
+                    MaterialT = materialT,
                     ItemBuildComponent = itemBuildComponent
                 });
             }
@@ -1145,13 +1145,13 @@ public class EnvironmentManager : MonoBehaviour
                 return null;
             }
 
-            Material material2 = new Material(material);
-            material2.SetTexture("_TerrainTex", Texture2DUpdate);
-            material2.SetVector("_WorldOffset", new Vector4(TerrainBlockOffset.x, TerrainBlockOffset.y, TerrainBlockOffset.z, 0f));
+            Material materialCopy = new Material(material);
+            materialCopy.SetTexture("_TerrainTex", Texture2DUpdate);
+            materialCopy.SetVector("_WorldOffset", new Vector4(TerrainBlockOffset.x, TerrainBlockOffset.y, TerrainBlockOffset.z, 0f));
             // Unlike grass, blocks and prepared plants, these copies also get the world size.
-            material2.SetVector("_WorldSize", new Vector4(MainManager.TerrainManager.TerrainBlocksSize.x, MainManager.TerrainManager.TerrainBlocksSize.y, MainManager.TerrainManager.TerrainBlocksSize.z, 0f));
+            materialCopy.SetVector("_WorldSize", new Vector4(MainManager.TerrainManager.TerrainBlocksSize.x, MainManager.TerrainManager.TerrainBlocksSize.y, MainManager.TerrainManager.TerrainBlocksSize.z, 0f));
 
-            return material2;
+            return materialCopy;
         }
 
         /// <summary>

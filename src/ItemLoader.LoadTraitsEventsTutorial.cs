@@ -44,13 +44,13 @@ public static partial class ItemLoader
 			{
 				npcTraitInfo.DisabledJobSections.Add(NpcJobManager.GetNpcJobSectionByKey(key));
 			}
-			foreach (string key2 in jn.DisabledSkills)
+			foreach (string skillKey in jn.DisabledSkills)
 			{
-				npcTraitInfo.DisabledSkills.Add(NpcAttributeManager.GetSkillTypeByKey(key2));
+				npcTraitInfo.DisabledSkills.Add(NpcAttributeManager.GetSkillTypeByKey(skillKey));
 			}
-			foreach (string key3 in jn.SupportJobSection)
+			foreach (string sectionKey in jn.SupportJobSection)
 			{
-				npcTraitInfo.BoostJobSections.Add(NpcJobManager.GetNpcJobSectionByKey(key3));
+				npcTraitInfo.BoostJobSections.Add(NpcJobManager.GetNpcJobSectionByKey(sectionKey));
 			}
 			// Trait modifiers are tagged with cause TRAIT and this trait's ID. The ID must already
 			// be set, which the initializer above does.
@@ -116,15 +116,15 @@ public static partial class ItemLoader
 		}
 		// The plain conflict list and the RS list are registered through different manager calls.
 		// A pair must go in the list that matches how it is meant to be checked.
-		foreach (ItemLoader.JsonNpcTraitConflictInfo jn2 in o.JsonNpcTraitConflictInfos)
+		foreach (ItemLoader.JsonNpcTraitConflictInfo conflictInfo in o.JsonNpcTraitConflictInfos)
 		{
-			NpcTraitManager.LoadTraitConflictInfo(jn2.Key0, jn2.Key1);
-			Log.Writeln("TraitConflict Loaded " + jn2.Key0 + " | " + jn2.Key1);
+			NpcTraitManager.LoadTraitConflictInfo(conflictInfo.Key0, conflictInfo.Key1);
+			Log.Writeln("TraitConflict Loaded " + conflictInfo.Key0 + " | " + conflictInfo.Key1);
 		}
-		foreach (ItemLoader.JsonNpcTraitConflictInfo jn3 in o.JsonNpcTraitConflictInfosRS)
+		foreach (ItemLoader.JsonNpcTraitConflictInfo conflictInfo in o.JsonNpcTraitConflictInfosRS)
 		{
-			NpcTraitManager.LoadTraitConflictInfoRS(jn3.Key0, jn3.Key1);
-			Log.Writeln("TraitConflictRS Loaded " + jn3.Key0 + " | " + jn3.Key1);
+			NpcTraitManager.LoadTraitConflictInfoRS(conflictInfo.Key0, conflictInfo.Key1);
+			Log.Writeln("TraitConflictRS Loaded " + conflictInfo.Key0 + " | " + conflictInfo.Key1);
 		}
 	}
 

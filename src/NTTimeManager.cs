@@ -155,12 +155,12 @@ public static class NTTimeManager
         int dd = (int)((GetDay() + DATE_DAY_MULTIPLIER) % YEARS_IN_DAYS);
         int yy = (int)(GetYear() + DATE_YEAR_MULTIPLIER);
         string tt = GetHour().ToString("D2") + ":" + GetMinute().ToString("D2");
-        string dd2 = dd.ToString("D2") + "-" + yy.ToString("D2");
-        TimeAndDateString = tt + " " + dd2;
+        string dateText = dd.ToString("D2") + "-" + yy.ToString("D2");
+        TimeAndDateString = tt + " " + dateText;
         if(MainManager.UIManager != null)
         {
             MainManager.UIManager.UIGeneralInfoPanelScript.TextTime.text = tt;
-            MainManager.UIManager.UIGeneralInfoPanelScript.TextDate.text = dd2;
+            MainManager.UIManager.UIGeneralInfoPanelScript.TextDate.text = dateText;
         }
     }
 
@@ -1059,21 +1059,21 @@ public static class NTTimeManager
 
         // From STOP the game time stays frozen until the switch, so the current value is already
         // the value at the switch moment.
-        long timeStamp2 = NTTimeGame;
+        long gameTimeStamp = NTTimeGame;
 
         if (CurrentSpeedMode == SPEEDMODE.STOP)
         {
-            timeStamp2 = NTTimeGame;
+            gameTimeStamp = NTTimeGame;
         }
         else if (CurrentSpeedMode == SPEEDMODE.FAST)
         {
             // Predicts where the game time will be after NTTIMEDIFF of fast-forward, so clients
             // resume from the value the host will reach.
-            timeStamp2 = NTTimeGame + NTTIMEDIFF * (int)Settings.SPEED_MODIFIER_FF;
+            gameTimeStamp = NTTimeGame + NTTIMEDIFF * (int)Settings.SPEED_MODIFIER_FF;
         }
 
         NTMS_SyncTime ntMsg = new NTMS_SyncTime();
-        ntMsg.NTTimeStampGameSync = timeStamp2;
+        ntMsg.NTTimeStampGameSync = gameTimeStamp;
         ntMsg.NTTimeStampGeneralSync = timeStamp;
         ntMsg.SpeedMode = SPEEDMODE.PLAY;
         ntMsg.SequenzID = NTSequenzedControllerNTTime.CreateSequenzID();
@@ -1083,20 +1083,20 @@ public static class NTTimeManager
     {
         long timeStamp = GetNTTimeStamp() + NTTIMEDIFF;
 
-        long timeStamp2 = NTTimeGame;
+        long gameTimeStamp = NTTimeGame;
 
         if (CurrentSpeedMode == SPEEDMODE.STOP)
         {
-            timeStamp2 = NTTimeGame;
+            gameTimeStamp = NTTimeGame;
         }
         else if (CurrentSpeedMode == SPEEDMODE.PLAY)
         {
             // From PLAY the game time advances one-to-one during the NTTIMEDIFF wait.
-            timeStamp2 = NTTimeGame + NTTIMEDIFF;
+            gameTimeStamp = NTTimeGame + NTTIMEDIFF;
         }
 
         NTMS_SyncTime ntMsg = new NTMS_SyncTime();
-        ntMsg.NTTimeStampGameSync = timeStamp2;
+        ntMsg.NTTimeStampGameSync = gameTimeStamp;
         ntMsg.NTTimeStampGeneralSync = timeStamp;
         ntMsg.SpeedMode = SPEEDMODE.FAST;
         ntMsg.SequenzID = NTSequenzedControllerNTTime.CreateSequenzID();
@@ -1256,17 +1256,17 @@ public static class NTTimeManager
         NetworkMainServer.NTClientPool.NTClients[msgInfo.ID].SpeedModeWanted = ntMsg.SpeedMode;
 
         //2. SendID and all and others to set the owners wantspeedmode for a client
-        NTMS_SyncTimeRegistered ntMsg2 = new NTMS_SyncTimeRegistered();
-        ntMsg2.SequenzID = NTSequenzedControllerNTTime.CreateSequenzID();
-        ntMsg2.OwnerID = msgInfo.ID;
-        ntMsg2.SpeedMode = ntMsg.SpeedMode;
+        NTMS_SyncTimeRegistered registeredMsg = new NTMS_SyncTimeRegistered();
+        registeredMsg.SequenzID = NTSequenzedControllerNTTime.CreateSequenzID();
+        registeredMsg.OwnerID = msgInfo.ID;
+        registeredMsg.SpeedMode = ntMsg.SpeedMode;
 
         if(ntMsg.SpeedMode == SPEEDMODE.STOP)
         {
             test = true;
         }
 
-        NetworkMsgManager.SendMsgToAllClients(ntMsg2);
+        NetworkMsgManager.SendMsgToAllClients(registeredMsg);
 
         //2. Recheck if all clients are done
         RecheckAfterGetServer();
@@ -1540,9 +1540,9 @@ public static class NTTimeManager
     }
     public static void OnNTMC_SyncTimeAlways(NTMC_SyncTimeAlways ntMsg, NTMsgInfo msgInfo)
     {
-        NTMS_SyncTimeAlways ntMsg2 = new NTMS_SyncTimeAlways();
-        ntMsg2.NetworkTimeStampAlways = NTTimeAlways;
-        ntMsg2.CommandID = 1;
+        NTMS_SyncTimeAlways replyMsg = new NTMS_SyncTimeAlways();
+        replyMsg.NetworkTimeStampAlways = NTTimeAlways;
+        replyMsg.CommandID = 1;
         MainManager.NetworkMainManager.NetworkMainServer.NTClientPool.NTClients[msgInfo.ID].NTSyncTimerCount++;
         // After NT_SYNCTIME_ITERATIONS round trips the exchange stops and the client is marked as
         // time-synced; until then each reply triggers another round trip.
@@ -1553,7 +1553,7 @@ public static class NTTimeManager
         }
         else
         {
-            NetworkMsgManager.SendMsgToClient(msgInfo.NetworkConnection, ntMsg2);
+            NetworkMsgManager.SendMsgToClient(msgInfo.NetworkConnection, replyMsg);
         }
     }
     public static bool CheckAllClientsTimersSynced()

@@ -30,11 +30,11 @@ public class NpcInteractController : CreatureInteractController
     {
         base.LoadBase(save);
 
-        foreach (SaveAIDialogController save2 in save.SaveAIDialogControllers)
+        foreach (SaveAIDialogController saveDialogController in save.SaveAIDialogControllers)
         {
             AIDialogController aiDialogController = new AIDialogController();
-            aiDialogController.Load(Npc, save2);
-            AIDialogControllers.Add(save2.AIPlayerIDTarget, aiDialogController);
+            aiDialogController.Load(Npc, saveDialogController);
+            AIDialogControllers.Add(saveDialogController.AIPlayerIDTarget, aiDialogController);
         }
 
         this.NpcRememberController.Load(save.SaveNpcRememberController);
@@ -63,9 +63,9 @@ public class NpcInteractController : CreatureInteractController
         save.InteractType = InteractType;
         save.IsKeepIconAfterEvent = IsKeepIconAfterEvent;
 
-        foreach (KeyValuePair<int, AIDialogController> pair2 in AIDialogControllers)
+        foreach (KeyValuePair<int, AIDialogController> pair in AIDialogControllers)
         {
-            save.SaveAIDialogControllers.Add(pair2.Value.Save());
+            save.SaveAIDialogControllers.Add(pair.Value.Save());
         }
 
         // The base class fields are written into the same save object after this class's own
@@ -91,9 +91,9 @@ public class NpcInteractController : CreatureInteractController
 
     public void UpdateNpcInteractController()
     {
-        foreach (KeyValuePair<int, AIDialogController> pair2 in AIDialogControllers)
+        foreach (KeyValuePair<int, AIDialogController> pair in AIDialogControllers)
         {
-            pair2.Value.Update();
+            pair.Value.Update();
         }
     }
 
@@ -116,10 +116,10 @@ public class NpcInteractController : CreatureInteractController
     /// </summary>
     public void LinkAIEventInteraction(AIEventInteraction aiEvent)
     {
-        foreach (KeyValuePair<int, AIDialogController> pair2 in AIDialogControllers)
+        foreach (KeyValuePair<int, AIDialogController> pair in AIDialogControllers)
         {
-            pair2.Value.EventID = aiEvent.EventID;
-            pair2.Value.Reset();
+            pair.Value.EventID = aiEvent.EventID;
+            pair.Value.Reset();
         }
     }
 

@@ -345,23 +345,23 @@ public class NpcJobEquip : CreatureJob {
 		}
 		
 		string msgCommand = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_unequip_command"), new string[]{npcIC.NpcItemUseController.ItemUnitBodyArmor.GetMsgStringQualityNoCount(true)});
-		string msgCommand2 = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_unequip_command"), new string[]{npcIC.NpcItemUseController.ItemUnitBodyArmor.GetMsgStringQualityNoCount(false)});
+		string msgCommandUncolored = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_unequip_command"), new string[]{npcIC.NpcItemUseController.ItemUnitBodyArmor.GetMsgStringQualityNoCount(false)});
 
 		if(JVF.CheckOwner(npc, itemContainer, ref JVF.DEAD_INVALID) == false)  {
-			return jsi.RetInvalidWithMsg(msgCommand2 + JobSelectInfo.MSG_NOMAIN);
+			return jsi.RetInvalidWithMsg(msgCommandUncolored + JobSelectInfo.MSG_NOMAIN);
 		}
 		if(NpcTraitManager.CheckTraitPacifist(npc)) {
-			return jsi.RetInvalidWithMsg(msgCommand2 + JobSelectInfo.MSG_SET(NpcTraitManager.GetNamePacifist()));
+			return jsi.RetInvalidWithMsg(msgCommandUncolored + JobSelectInfo.MSG_SET(NpcTraitManager.GetNamePacifist()));
 		}
 		if(itemContainer.IsNotTransportableForbidden()) {
-			return jsi.RetInvalidWithMsg(msgCommand2 + JobSelectInfo.MSG_FORBIDDEN);
+			return jsi.RetInvalidWithMsg(msgCommandUncolored + JobSelectInfo.MSG_FORBIDDEN);
 		}
 		if(itemContainer.IsLocked()) {
-			return jsi.RetInvalidWithMsg(msgCommand2 + JobSelectInfo.MSG_USED(itemContainer.GetLockedObject()));
+			return jsi.RetInvalidWithMsg(msgCommandUncolored + JobSelectInfo.MSG_USED(itemContainer.GetLockedObject()));
 		}				
 		bool isPathPossibleTPNL = TerrainPathManager.IsTerrainPathValidOnly(npc.NpcMoveController, itemContainer.TerrainBlock);
 		if(isPathPossibleTPNL == false) {
-			return jsi.RetInvalidWithMsg(msgCommand2 + JobSelectInfo.MSG_NOPATH);
+			return jsi.RetInvalidWithMsg(msgCommandUncolored + JobSelectInfo.MSG_NOPATH);
 		}
 
 		jsi.NTS = NpcJobEquip.CreateNTS(npc, new ItemContainerCollector(itemContainer), NpcJobEquip.TYPE.UNEQUIP_BODYARMOR, NpcJobEquip.JOB_TYPE.NORMAL);
@@ -419,10 +419,10 @@ public class NpcJobEquip : CreatureJob {
 		}
 		
 		ItemContainerCollector icc = new ItemContainerCollector(itemContainer, maxEquipCount, false);
-		string msgCommand2 = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_equip_command"), new string[]{icc.GetMsgStr()});
+		string msgCommandCollected = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_equip_command"), new string[]{icc.GetMsgStr()});
 		
 		jsi.NTS = NpcJobEquip.CreateNTS(npc, icc, NpcJobEquip.TYPE.EQUIP_THROW, NpcJobEquip.JOB_TYPE.NORMAL, false, isIgnoreBreakDown);
-		return jsi.RetValidWithMsg(msgCommand2);
+		return jsi.RetValidWithMsg(msgCommandCollected);
 	}
 	
 	private static JobSelectInfo CreateJobSelectInfoEquipment(Npc npc, ItemContainer itemContainer, bool isIgnoreBreakDown = false) {
@@ -440,28 +440,28 @@ public class NpcJobEquip : CreatureJob {
 			return jsi.RetNull();
 		}
 		string msgCommand =  LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_equip_command"), new string[]{itemContainer.ItemSlot.ItemUnit.GetMsgStringQualityNoCount(true)});
-		string msgCommand2 = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_equip_command"), new string[]{itemContainer.ItemSlot.ItemUnit.GetMsgStringQualityNoCount(false)});
+		string msgCommandUncolored = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_equip_command"), new string[]{itemContainer.ItemSlot.ItemUnit.GetMsgStringQualityNoCount(false)});
 
 		//Examine query chain
 		//Query: owner
 		if(JVF.CheckOwner(npc, itemContainer, ref JVF.DEAD_INVALID) == false)  {
-			return jsi.RetInvalidWithMsg(msgCommand2 + JobSelectInfo.MSG_NOMAIN);
+			return jsi.RetInvalidWithMsg(msgCommandUncolored + JobSelectInfo.MSG_NOMAIN);
 		}
 		//Query: pacifist
 		if(NpcTraitManager.CheckTraitPacifist(npc)) {
-			return jsi.RetInvalidWithMsg(msgCommand2 + JobSelectInfo.MSG_SET(NpcTraitManager.GetNamePacifist()));
+			return jsi.RetInvalidWithMsg(msgCommandUncolored + JobSelectInfo.MSG_SET(NpcTraitManager.GetNamePacifist()));
 		}
 		if(itemContainer.IsNotTransportableForbidden()) {
-			return jsi.RetInvalidWithMsg(msgCommand2 + JobSelectInfo.MSG_FORBIDDEN);
+			return jsi.RetInvalidWithMsg(msgCommandUncolored + JobSelectInfo.MSG_FORBIDDEN);
 		}
 		if(itemContainer.IsLocked()) {
-			return jsi.RetInvalidWithMsg(msgCommand2 + JobSelectInfo.MSG_USED(itemContainer.GetLockedObject()));
+			return jsi.RetInvalidWithMsg(msgCommandUncolored + JobSelectInfo.MSG_USED(itemContainer.GetLockedObject()));
 		}
 		
 		//Query 4 path
 		bool isPathPossibleTPNL = TerrainPathManager.IsTerrainPathValidOnly(npc.NpcMoveController, itemContainer.TerrainBlock);
 		if(isPathPossibleTPNL == false) {
-			return jsi.RetInvalidWithMsg(msgCommand2 + JobSelectInfo.MSG_NOPATH);
+			return jsi.RetInvalidWithMsg(msgCommandUncolored + JobSelectInfo.MSG_NOPATH);
 		}
 
 
@@ -521,10 +521,10 @@ public class NpcJobEquip : CreatureJob {
 		}
 		
 		ItemContainerCollector icc = new ItemContainerCollector(itemContainer, maxEquipCount, false);
-		string msgCommand2 = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_equip_command"), new string[]{icc.GetMsgStr()});
+		string msgCommandCollected = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_equip_command"), new string[]{icc.GetMsgStr()});
 		
 		jsi.NTS = NpcJobEquip.CreateNTS(npc, icc, NpcJobEquip.TYPE.EQUIP_AMMO, NpcJobEquip.JOB_TYPE.NORMAL, false, isIgnoreBreakDown);
-		return jsi.RetValidWithMsg(msgCommand2);
+		return jsi.RetValidWithMsg(msgCommandCollected);
 	}
 	
 	public static JobSelectInfo CreateJobSelectInfoSearchAmmoQuestMarked(Npc npc, int aiPlayerIDSearch, bool isIgnoreForbid = false) {

@@ -22,20 +22,20 @@ public static class AIAT
 		public int Compare(BuildComponentFeeder x, BuildComponentFeeder y)
 		{
 			float trustValue = 0.0f;
-			float trustValue2 = 0.0f;
+			float trustValueY = 0.0f;
 			if (x.BCM.IsPowerValid())
 			{
 				trustValue = x.ItemBuildComponentFeeder.PSIBuildComponentFeeder.TrustValue;
 			}
 			if (y.BCM.IsPowerValid())
 			{
-				trustValue2 = y.ItemBuildComponentFeeder.PSIBuildComponentFeeder.TrustValue;
+				trustValueY = y.ItemBuildComponentFeeder.PSIBuildComponentFeeder.TrustValue;
 			}
-			if (trustValue > trustValue2)
+			if (trustValue > trustValueY)
 			{
 				return -1;
 			}
-			if (trustValue2 > trustValue)
+			if (trustValueY > trustValue)
 			{
 				return 1;
 			}
@@ -43,30 +43,30 @@ public static class AIAT
 			// ranks equally on food. This assumes GetFoodUnitsLeftWithOtherSlots returns a fresh
 			// value, so clamping it leaves the feeder unchanged.
 			ItemUnitResource foodUnitsLeftWithOtherSlots = x.GetFoodUnitsLeftWithOtherSlots();
-			ItemUnitResource foodUnitsLeftWithOtherSlots2 = y.GetFoodUnitsLeftWithOtherSlots();
+			ItemUnitResource foodUnitsLeftWithOtherSlotsY = y.GetFoodUnitsLeftWithOtherSlots();
 			if (foodUnitsLeftWithOtherSlots.Count > this.MaxSearchCount)
 			{
 				foodUnitsLeftWithOtherSlots.Count = this.MaxSearchCount;
 			}
-			if (foodUnitsLeftWithOtherSlots2.Count > this.MaxSearchCount)
+			if (foodUnitsLeftWithOtherSlotsY.Count > this.MaxSearchCount)
 			{
-				foodUnitsLeftWithOtherSlots2.Count = this.MaxSearchCount;
+				foodUnitsLeftWithOtherSlotsY.Count = this.MaxSearchCount;
 			}
-			if (foodUnitsLeftWithOtherSlots.Count > foodUnitsLeftWithOtherSlots2.Count)
+			if (foodUnitsLeftWithOtherSlots.Count > foodUnitsLeftWithOtherSlotsY.Count)
 			{
 				return -1;
 			}
-			if (foodUnitsLeftWithOtherSlots2.Count > foodUnitsLeftWithOtherSlots.Count)
+			if (foodUnitsLeftWithOtherSlotsY.Count > foodUnitsLeftWithOtherSlots.Count)
 			{
 				return 1;
 			}
 			float distanceCheckSearch = x.DistanceCheckSearch;
-			float distanceCheckSearch2 = y.DistanceCheckSearch;
-			if (distanceCheckSearch < distanceCheckSearch2)
+			float distanceCheckSearchY = y.DistanceCheckSearch;
+			if (distanceCheckSearch < distanceCheckSearchY)
 			{
 				return -1;
 			}
-			if (distanceCheckSearch2 < distanceCheckSearch)
+			if (distanceCheckSearchY < distanceCheckSearch)
 			{
 				return 1;
 			}
@@ -1205,13 +1205,13 @@ public static class AIAT
 			{
 				return false;
 			}
-			foreach (Npc npc2 in sortedNpcs)
+			foreach (Npc npc in sortedNpcs)
 			{
 				// Targets still recovering from immobilization are not jumped on.
-				if (!npc2.NpcStatusController.IsAfterImmobilized())
+				if (!npc.NpcStatusController.IsAfterImmobilized())
 				{
 					// Jump searches cover up to 25 candidate landing blocks.
-					if (AIAT.TrySearchJumpToBlockAttackServer(creature, npc2.NpcStatusController, waitTime, 25, false))
+					if (AIAT.TrySearchJumpToBlockAttackServer(creature, npc.NpcStatusController, waitTime, 25, false))
 					{
 						return true;
 					}
@@ -1219,17 +1219,17 @@ public static class AIAT
 			}
 			return false;
 		}
-		foreach (Npc npc3 in sortedNpcs)
+		foreach (Npc npc in sortedNpcs)
 		{
-			if ((!isExecute) ? AIAT.TrySearchMeleeAttackDirectJobServer(creature, npc3.NpcStatusController) : AIAT.TrySearchMeleeAttackDirectJobExecuteServer(creature, npc3.NpcStatusController))
+			if ((!isExecute) ? AIAT.TrySearchMeleeAttackDirectJobServer(creature, npc.NpcStatusController) : AIAT.TrySearchMeleeAttackDirectJobExecuteServer(creature, npc.NpcStatusController))
 			{
 				return true;
 			}
 		}
 		// The door pass runs only after direct attacks on every NPC have failed.
-		foreach (Npc npc4 in sortedNpcs)
+		foreach (Npc npc in sortedNpcs)
 		{
-			BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(moveController.GetCurrentTerrainBlock(), npc4.NpcMoveController.GetCurrentTerrainBlock());
+			BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(moveController.GetCurrentTerrainBlock(), npc.NpcMoveController.GetCurrentTerrainBlock());
 			if (!(buildComponent == null))
 			{
 				if (AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController))
@@ -1265,11 +1265,11 @@ public static class AIAT
 			{
 				return false;
 			}
-			foreach (Npc npc2 in sortedNpcs)
+			foreach (Npc npc in sortedNpcs)
 			{
-				if (!npc2.NpcStatusController.IsAfterImmobilized())
+				if (!npc.NpcStatusController.IsAfterImmobilized())
 				{
-					if (AIAT.TrySearchJumpToBlockAttackServer(creature, npc2.NpcStatusController, waitTime, 25, false))
+					if (AIAT.TrySearchJumpToBlockAttackServer(creature, npc.NpcStatusController, waitTime, 25, false))
 					{
 						return true;
 					}
@@ -1277,21 +1277,21 @@ public static class AIAT
 			}
 			return false;
 		}
-		foreach (Npc npc3 in sortedNpcs)
+		foreach (Npc npc in sortedNpcs)
 		{
-			if (!npc3.NpcStatusController.IsAfterImmobilized())
+			if (!npc.NpcStatusController.IsAfterImmobilized())
 			{
-				if (AIAT.TrySearchMeleeAttackDirectJobServer(creature, npc3.NpcStatusController))
+				if (AIAT.TrySearchMeleeAttackDirectJobServer(creature, npc.NpcStatusController))
 				{
 					return true;
 				}
 			}
 		}
-		foreach (Npc npc4 in sortedNpcs)
+		foreach (Npc npc in sortedNpcs)
 		{
-			if (!npc4.NpcStatusController.IsAfterImmobilized())
+			if (!npc.NpcStatusController.IsAfterImmobilized())
 			{
-				BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(moveController.GetCurrentTerrainBlock(), npc4.NpcMoveController.GetCurrentTerrainBlock());
+				BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(moveController.GetCurrentTerrainBlock(), npc.NpcMoveController.GetCurrentTerrainBlock());
 				if (!(buildComponent == null))
 				{
 					if (AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController))
@@ -1332,10 +1332,10 @@ public static class AIAT
 			CreatureJobOffState creatureJobOffState = creature.LinkedCreatureJobController.CurrentJob as CreatureJobOffState;
 			if (creatureJobOffState.Type == CreatureJobOffState.TYPE.IMMOBILIZED)
 			{
-				JobSelectInfo jobSelectInfo2 = CreatureJobGoToTerrainBlock.CreateJobSelectInfoInCage(creature, jobType, time, endRotation);
-				if (!jobSelectInfo2.IsInvalid())
+				JobSelectInfo jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoInCage(creature, jobType, time, endRotation);
+				if (!jobSelectInfo.IsInvalid())
 				{
-					MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo2.NTS, false);
+					MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo.NTS, false);
 					return true;
 				}
 			}
@@ -1489,17 +1489,17 @@ public static class AIAT
 				}
 			}
 		}
-		foreach (BuildComponent buildComponent2 in buildComponents)
+		foreach (BuildComponent buildComponent in buildComponents)
 		{
-			if (!BMF.IsBCDestroyed(buildComponent2))
+			if (!BMF.IsBCDestroyed(buildComponent))
 			{
 				// The door found here is not used later in this loop.
-				BuildComponent buildComponent3 = AIAT.AIC_TryGetDoorOnWay(moveController.GetCurrentTerrainBlock(), buildComponent2.GetRandomTerrainBlockForNpcActionAttack());
-				if (AIAT.TrySearchRangeAttackDirectJobServer(creature, null, buildComponent2.BuildComponentStatusController))
+				BuildComponent door = AIAT.AIC_TryGetDoorOnWay(moveController.GetCurrentTerrainBlock(), buildComponent.GetRandomTerrainBlockForNpcActionAttack());
+				if (AIAT.TrySearchRangeAttackDirectJobServer(creature, null, buildComponent.BuildComponentStatusController))
 				{
 					return true;
 				}
-				if (AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent2.BuildComponentStatusController))
+				if (AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController))
 				{
 					return true;
 				}
@@ -1643,15 +1643,15 @@ public static class AIAT
 			return false;
 		}
 		AIAT.statusControllerTargetsFound.Clear();
-		foreach (Npc npc2 in npcs)
+		foreach (Npc member in npcs)
 		{
-			if (!(npc == npc2))
+			if (!(npc == member))
 			{
-				if (npc2.LinkedCreatureCombatController.StatusControllerTarget != null)
+				if (member.LinkedCreatureCombatController.StatusControllerTarget != null)
 				{
-					if (!AIAT.statusControllerTargetsFound.Contains(npc2.LinkedCreatureCombatController.StatusControllerTarget))
+					if (!AIAT.statusControllerTargetsFound.Contains(member.LinkedCreatureCombatController.StatusControllerTarget))
 					{
-						AIAT.statusControllerTargetsFound.Add(npc2.LinkedCreatureCombatController.StatusControllerTarget);
+						AIAT.statusControllerTargetsFound.Add(member.LinkedCreatureCombatController.StatusControllerTarget);
 					}
 				}
 			}
@@ -1834,21 +1834,21 @@ public static class AIAT
 		}
 		if (AIAT.TryGetJumpProbablitlityCombat(creature))
 		{
-			foreach (StatusController statusController2 in sortedDamageDealers)
+			foreach (StatusController statusController in sortedDamageDealers)
 			{
-				if (!(statusController2 == null))
+				if (!(statusController == null))
 				{
-					if (!statusController2.IsDestroyed)
+					if (!statusController.IsDestroyed)
 					{
-						if (!statusController2.IsDead())
+						if (!statusController.IsDead())
 						{
-							if (!statusController2.IsBlockedAll())
+							if (!statusController.IsBlockedAll())
 							{
-								if (!statusController2.IsImmobilized())
+								if (!statusController.IsImmobilized())
 								{
-									if (!statusController2.IsAfterImmobilized())
+									if (!statusController.IsAfterImmobilized())
 									{
-										if (AIAT.TrySearchJumpToBlockAttackServer(creature, statusController2, waitTime, 25, false))
+										if (AIAT.TrySearchJumpToBlockAttackServer(creature, statusController, waitTime, 25, false))
 										{
 											return true;
 										}
@@ -1865,21 +1865,21 @@ public static class AIAT
 		{
 			return false;
 		}
-		foreach (StatusController statusController3 in sortedDamageDealers)
+		foreach (StatusController statusController in sortedDamageDealers)
 		{
-			if (!(statusController3 == null))
+			if (!(statusController == null))
 			{
-				if (!statusController3.IsDestroyed)
+				if (!statusController.IsDestroyed)
 				{
-					if (!statusController3.IsDead())
+					if (!statusController.IsDead())
 					{
-						if (!statusController3.IsBlockedAll())
+						if (!statusController.IsBlockedAll())
 						{
-							if (!statusController3.IsImmobilized())
+							if (!statusController.IsImmobilized())
 							{
-								if (!statusController3.IsAfterImmobilized())
+								if (!statusController.IsAfterImmobilized())
 								{
-									BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(moveController.GetCurrentTerrainBlock(), statusController3.GetTerrainBlockOfStatusController());
+									BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(moveController.GetCurrentTerrainBlock(), statusController.GetTerrainBlockOfStatusController());
 									if (!(buildComponent == null))
 									{
 										if (AIAT.TrySearchMeleeAttackDirectJobServer(creature, buildComponent.BuildComponentStatusController))
@@ -1894,21 +1894,21 @@ public static class AIAT
 				}
 			}
 		}
-		foreach (StatusController statusController4 in sortedDamageDealers)
+		foreach (StatusController statusController in sortedDamageDealers)
 		{
-			if (!(statusController4 == null))
+			if (!(statusController == null))
 			{
-				if (!statusController4.IsDestroyed)
+				if (!statusController.IsDestroyed)
 				{
-					if (!statusController4.IsDead())
+					if (!statusController.IsDead())
 					{
-						if (!statusController4.IsBlockedAll())
+						if (!statusController.IsBlockedAll())
 						{
-							if (!statusController4.IsImmobilized())
+							if (!statusController.IsImmobilized())
 							{
-								if (!statusController4.IsAfterImmobilized())
+								if (!statusController.IsAfterImmobilized())
 								{
-									if (AIAT.AIC_AnimalNest_GetBuildComponentToAttackFromDefend(creature, statusController4.GetTerrainBlockOfStatusController(), AIPlayerManager.GetAllAIPlayerIDs()))
+									if (AIAT.AIC_AnimalNest_GetBuildComponentToAttackFromDefend(creature, statusController.GetTerrainBlockOfStatusController(), AIPlayerManager.GetAllAIPlayerIDs()))
 									{
 										return true;
 									}
@@ -1928,20 +1928,20 @@ public static class AIAT
 		{
 			while (enumerator.MoveNext())
 			{
-				StatusController statusController5 = enumerator.Current;
-				if (!(statusController5 == null))
+				StatusController viewedTarget = enumerator.Current;
+				if (!(viewedTarget == null))
 				{
-					if (!statusController5.IsDestroyed)
+					if (!viewedTarget.IsDestroyed)
 					{
-						if (!statusController5.IsDead())
+						if (!viewedTarget.IsDead())
 						{
-							if (!statusController5.IsBlockedAll())
+							if (!viewedTarget.IsBlockedAll())
 							{
-								if (!statusController5.IsImmobilized())
+								if (!viewedTarget.IsImmobilized())
 								{
-									if (!statusController5.IsAfterImmobilized())
+									if (!viewedTarget.IsAfterImmobilized())
 									{
-										if (AIAT.AIC_AnimalNest_GetBuildComponentToAttackFromDefend(creature, statusController5.GetTerrainBlockOfStatusController(), AIPlayerManager.GetAllAIPlayerIDs()))
+										if (AIAT.AIC_AnimalNest_GetBuildComponentToAttackFromDefend(creature, viewedTarget.GetTerrainBlockOfStatusController(), AIPlayerManager.GetAllAIPlayerIDs()))
 										{
 											return true;
 										}
@@ -1988,21 +1988,21 @@ public static class AIAT
 				}
 			}
 		}
-		foreach (StatusController statusController2 in sortedDamageDealers)
+		foreach (StatusController statusController in sortedDamageDealers)
 		{
-			if (!(statusController2 == null))
+			if (!(statusController == null))
 			{
-				if (!statusController2.IsDestroyed)
+				if (!statusController.IsDestroyed)
 				{
-					if (!statusController2.IsDead())
+					if (!statusController.IsDead())
 					{
-						if (!statusController2.IsBlockedAll())
+						if (!statusController.IsBlockedAll())
 						{
-							if (!statusController2.IsImmobilized())
+							if (!statusController.IsImmobilized())
 							{
-								if (!statusController2.IsAfterImmobilized())
+								if (!statusController.IsAfterImmobilized())
 								{
-									if (AIAT.TrySearchJumpToBlockAttackServer(creature, statusController2, waitTime, 25, false))
+									if (AIAT.TrySearchJumpToBlockAttackServer(creature, statusController, waitTime, 25, false))
 									{
 										return true;
 									}
@@ -2013,29 +2013,29 @@ public static class AIAT
 				}
 			}
 		}
-		foreach (StatusController statusController3 in sortedDamageDealers)
+		foreach (StatusController statusController in sortedDamageDealers)
 		{
-			if (!(statusController3 == null))
+			if (!(statusController == null))
 			{
-				if (!statusController3.IsDestroyed)
+				if (!statusController.IsDestroyed)
 				{
-					if (!statusController3.IsDead())
+					if (!statusController.IsDead())
 					{
-						if (!statusController3.IsBlockedAll())
+						if (!statusController.IsBlockedAll())
 						{
-							if (!statusController3.IsImmobilized())
+							if (!statusController.IsImmobilized())
 							{
-								if (!statusController3.IsAfterImmobilized())
+								if (!statusController.IsAfterImmobilized())
 								{
 									// Inner loops retry the same dealer once per nearby structure.
 									// The structures gate how many attempts are made but are never
 									// targeted themselves.
-									List<BuildComponent> buildComponentsToDefend = AIAT.AIC_GENERAL_GetBuildComponentToDefend(creature, statusController3.GetTerrainBlockOfStatusController(), AIPlayerManager.GetAllAIPlayerIDs());
+									List<BuildComponent> buildComponentsToDefend = AIAT.AIC_GENERAL_GetBuildComponentToDefend(creature, statusController.GetTerrainBlockOfStatusController(), AIPlayerManager.GetAllAIPlayerIDs());
 									using (List<BuildComponent>.Enumerator enumerator = buildComponentsToDefend.GetEnumerator())
 									{
 										while (enumerator.MoveNext())
 										{
-											if (AIAT.TrySearchRangeAttackDirectJobServer(creature, null, statusController3))
+											if (AIAT.TrySearchRangeAttackDirectJobServer(creature, null, statusController))
 											{
 												return true;
 											}
@@ -2043,7 +2043,7 @@ public static class AIAT
 									}
 									foreach (BuildComponent buildComponent in buildComponentsToDefend)
 									{
-										if (AIAT.TrySearchJumpToBlockAttackServer(creature, statusController3, waitTime, 25, false))
+										if (AIAT.TrySearchJumpToBlockAttackServer(creature, statusController, waitTime, 25, false))
 										{
 											return true;
 										}
@@ -2067,15 +2067,15 @@ public static class AIAT
 		TerrainBlock terrainBlock = aiController.TryGetTerrainBlockAroundNest();
 		// The watch point prefers the nest surroundings, then the alpha's block, then anywhere in
 		// range.
-		TerrainBlock terrainBlock2 = (aiController.CreatureAlpha != null) ? Creature.TryGetMoveControllerOfCreature(aiController.CreatureAlpha).GetCurrentTerrainBlock() : null;
+		TerrainBlock alphaBlock = (aiController.CreatureAlpha != null) ? Creature.TryGetMoveControllerOfCreature(aiController.CreatureAlpha).GetCurrentTerrainBlock() : null;
 		JobSelectInfo jobSelectInfo;
 		if (terrainBlock != null)
 		{
 			jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoAnimalFrom(creature, terrainBlock, CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, AIAnimalManager.GetAnimationGoingAroundOfAnimal(creature), TRandom.Range(aiController.GetAIInfoAny().WaitTimeJobDefend), aiController.RANGE_BETAS, null);
 		}
-		else if (terrainBlock2 != null)
+		else if (alphaBlock != null)
 		{
-			jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoAnimalFrom(creature, terrainBlock2, CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, AIAnimalManager.GetAnimationGoingAroundOfAnimal(creature), TRandom.Range(aiController.GetAIInfoAny().WaitTimeJobDefend), aiController.RANGE_BETAS, null);
+			jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoAnimalFrom(creature, alphaBlock, CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, AIAnimalManager.GetAnimationGoingAroundOfAnimal(creature), TRandom.Range(aiController.GetAIInfoAny().WaitTimeJobDefend), aiController.RANGE_BETAS, null);
 		}
 		else
 		{
@@ -2125,10 +2125,10 @@ public static class AIAT
 			{
 				for (int m = 0; m < range * 2 + 1; m++)
 				{
-					TerrainBlock terrainBlockAtIndex2 = TF.GetTerrainBlockAtIndex(terrainBlock.TerrainBlockIndex + new Vector3Int(l - range, 0, m - range));
-					if (AIAT.CheckTerrainBlockValidForJump(terrainBlockAtIndex2, isBreakThroughConstructions, false))
+					TerrainBlock terrainBlockAtIndex = TF.GetTerrainBlockAtIndex(terrainBlock.TerrainBlockIndex + new Vector3Int(l - range, 0, m - range));
+					if (AIAT.CheckTerrainBlockValidForJump(terrainBlockAtIndex, isBreakThroughConstructions, false))
 					{
-						AIAT.terrainBlockAIC_SPM_Search.Add(terrainBlockAtIndex2);
+						AIAT.terrainBlockAIC_SPM_Search.Add(terrainBlockAtIndex);
 					}
 				}
 			}
@@ -2150,10 +2150,10 @@ public static class AIAT
 		List<TerrainNavLevel> terrainNavLevelsInRadius = AIPathManager.GetTerrainNavLevelsInRadius(terrainBlock, uint.MaxValue, range, int.MaxValue);
 		foreach (TerrainNavLevel terrainNavLevel in terrainNavLevelsInRadius)
 		{
-			TerrainBlock terrainBlock2 = terrainNavLevel.TerrainBlock;
-			if (AIAT.CheckTerrainBlockValidForJump(terrainBlock2, isBreakThroughConstructions, false))
+			TerrainBlock navLevelBlock = terrainNavLevel.TerrainBlock;
+			if (AIAT.CheckTerrainBlockValidForJump(navLevelBlock, isBreakThroughConstructions, false))
 			{
-				AIAT.terrainBlockAIC_SPM_Search.Add(terrainBlock2);
+				AIAT.terrainBlockAIC_SPM_Search.Add(navLevelBlock);
 			}
 		}
 		return AIAT.terrainBlockAIC_SPM_Search;
@@ -2309,9 +2309,9 @@ public static class AIAT
 		bool isPathEndUsed = AIPathManager.IsTerrainPathEndUsed(terrainBlock);
 		bool isNavRingFull = true;
 		List<TerrainBlock> terrainBlocksInYRadiusBorder = TF.GetTerrainBlocksInYRadiusBorder(terrainBlock, 1);
-		foreach (TerrainBlock terrainBlock2 in terrainBlocksInYRadiusBorder)
+		foreach (TerrainBlock borderBlock in terrainBlocksInYRadiusBorder)
 		{
-			if (terrainBlock2.TerrainNavLevel == null)
+			if (borderBlock.TerrainNavLevel == null)
 			{
 				isNavRingFull = false;
 				break;
@@ -2363,10 +2363,10 @@ public static class AIAT
 			return terrainBlock;
 		}
 		Log.Writeln(Log.WARN, "Block Not Valid AnyMore - Search New!");
-		TerrainBlock terrainBlock2 = AIAT.AIC_GENERAL_SPM_SearchTerrainBlockAroundTerrainBlock(terrainBlock, creature, 5, 5, 25, false);
-		if (terrainBlock2 != null)
+		TerrainBlock foundBlock = AIAT.AIC_GENERAL_SPM_SearchTerrainBlockAroundTerrainBlock(terrainBlock, creature, 5, 5, 25, false);
+		if (foundBlock != null)
 		{
-			return terrainBlock2;
+			return foundBlock;
 		}
 		MoveController moveController = Creature.TryGetMoveControllerOfCreature(creature);
 		if (moveController == null)
@@ -2405,9 +2405,9 @@ public static class AIAT
 		TDistanceSearch.SearchSL(creature.transform.position, 200f, TDistanceSearch.MODE.SEARCH_3D, false);
 		foreach (TDistanceMember tdistanceMember in TDistanceSearch.TDistanceMembers)
 		{
-			BuildComponentFeeder buildComponentFeeder2 = (BuildComponentFeeder)tdistanceMember.ReferencedObject;
-			buildComponentFeeder2.DistanceCheckSearch = tdistanceMember.SqrDistance;
-			AIAT.buildComponentFeedersSearch.Add(buildComponentFeeder2);
+			BuildComponentFeeder buildComponentFeeder = (BuildComponentFeeder)tdistanceMember.ReferencedObject;
+			buildComponentFeeder.DistanceCheckSearch = tdistanceMember.SqrDistance;
+			AIAT.buildComponentFeedersSearch.Add(buildComponentFeeder);
 		}
 		// The cap is the animal's per-feed consumption. Feeders holding more than one meal do not
 		// outrank nearer ones because of surplus.
@@ -2415,13 +2415,13 @@ public static class AIAT
 		AIAT.buildComponentFeedersSearch.Sort(feederComparer);
 		// Feeders stocked with the animal's preferred feed are tried first. The second pass tries
 		// the remaining feeders in the same sorted order, and direct food items come last.
-		foreach (BuildComponentFeeder buildComponentFeeder3 in AIAT.buildComponentFeedersSearch)
+		foreach (BuildComponentFeeder buildComponentFeeder in AIAT.buildComponentFeedersSearch)
 		{
-			if (buildComponentFeeder3.IsOfItem(itemAnimal.PSIAnimalFoodInfo.ItemIDAnimalFeed))
+			if (buildComponentFeeder.IsOfItem(itemAnimal.PSIAnimalFoodInfo.ItemIDAnimalFeed))
 			{
 				if (creature.IsStatic())
 				{
-					JobSelectInfo jobSelectInfo = CreatureJobConsume.SearchCreatureJobFeederStaticAI(creature, buildComponentFeeder3);
+					JobSelectInfo jobSelectInfo = CreatureJobConsume.SearchCreatureJobFeederStaticAI(creature, buildComponentFeeder);
 					if (!jobSelectInfo.IsInvalid())
 					{
 						CreatureStaticPositionController creatureStaticPositionController = Creature.TryGetStaticPositionControllerOfCreature(creature);
@@ -2429,42 +2429,42 @@ public static class AIAT
 						// A static creature does not path. It jumps straight to the feeder slot
 						// using the consume job's slot, units and end rotation, with a 10 second
 						// wait.
-						creatureStaticPositionController.NTJumpToPositionConsumeServer(buildComponentFeeder3, nts_CreatureJobConsumeInit.UnitsInUse, nts_CreatureJobConsumeInit.SlotIndex, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts_CreatureJobConsumeInit.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), CreatureStaticPositionController.TYPE.ANIMAL_FEEDER, CreatureJobConsume.TYPE.ANIMAL_FOOD_FEEDER, 10f, nts_CreatureJobConsumeInit.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation);
+						creatureStaticPositionController.NTJumpToPositionConsumeServer(buildComponentFeeder, nts_CreatureJobConsumeInit.UnitsInUse, nts_CreatureJobConsumeInit.SlotIndex, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts_CreatureJobConsumeInit.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), CreatureStaticPositionController.TYPE.ANIMAL_FEEDER, CreatureJobConsume.TYPE.ANIMAL_FOOD_FEEDER, 10f, nts_CreatureJobConsumeInit.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation);
 						return true;
 					}
 				}
 				else
 				{
-					JobSelectInfo jobSelectInfo2 = CreatureJobConsume.SearchCreatureJobFeederAI(creature, buildComponentFeeder3);
-					if (!jobSelectInfo2.IsInvalid())
+					JobSelectInfo jobSelectInfo = CreatureJobConsume.SearchCreatureJobFeederAI(creature, buildComponentFeeder);
+					if (!jobSelectInfo.IsInvalid())
 					{
-						MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobConsumeInit((NTS_CreatureJobConsumeInit)jobSelectInfo2.NTS, false);
+						MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobConsumeInit((NTS_CreatureJobConsumeInit)jobSelectInfo.NTS, false);
 						return true;
 					}
 				}
 			}
 		}
-		foreach (BuildComponentFeeder buildComponentFeeder4 in AIAT.buildComponentFeedersSearch)
+		foreach (BuildComponentFeeder buildComponentFeeder in AIAT.buildComponentFeedersSearch)
 		{
-			if (!buildComponentFeeder4.IsOfItem(itemAnimal.PSIAnimalFoodInfo.ItemIDAnimalFeed))
+			if (!buildComponentFeeder.IsOfItem(itemAnimal.PSIAnimalFoodInfo.ItemIDAnimalFeed))
 			{
 				if (creature.IsStatic())
 				{
-					JobSelectInfo jobSelectInfo3 = CreatureJobConsume.SearchCreatureJobFeederStaticAI(creature, buildComponentFeeder4);
-					if (!jobSelectInfo3.IsInvalid())
+					JobSelectInfo jobSelectInfo = CreatureJobConsume.SearchCreatureJobFeederStaticAI(creature, buildComponentFeeder);
+					if (!jobSelectInfo.IsInvalid())
 					{
-						CreatureStaticPositionController creatureStaticPositionController2 = Creature.TryGetStaticPositionControllerOfCreature(creature);
-						NTS_CreatureJobConsumeInit nts_CreatureJobConsumeInit2 = (NTS_CreatureJobConsumeInit)jobSelectInfo3.NTS;
-						creatureStaticPositionController2.NTJumpToPositionConsumeServer(buildComponentFeeder4, nts_CreatureJobConsumeInit2.UnitsInUse, nts_CreatureJobConsumeInit2.SlotIndex, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts_CreatureJobConsumeInit2.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), CreatureStaticPositionController.TYPE.ANIMAL_FEEDER, CreatureJobConsume.TYPE.ANIMAL_FOOD_FEEDER, 10f, nts_CreatureJobConsumeInit2.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation);
+						CreatureStaticPositionController creatureStaticPositionController = Creature.TryGetStaticPositionControllerOfCreature(creature);
+						NTS_CreatureJobConsumeInit nts_CreatureJobConsumeInit = (NTS_CreatureJobConsumeInit)jobSelectInfo.NTS;
+						creatureStaticPositionController.NTJumpToPositionConsumeServer(buildComponentFeeder, nts_CreatureJobConsumeInit.UnitsInUse, nts_CreatureJobConsumeInit.SlotIndex, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts_CreatureJobConsumeInit.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), CreatureStaticPositionController.TYPE.ANIMAL_FEEDER, CreatureJobConsume.TYPE.ANIMAL_FOOD_FEEDER, 10f, nts_CreatureJobConsumeInit.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation);
 						return true;
 					}
 				}
 				else
 				{
-					JobSelectInfo jobSelectInfo4 = CreatureJobConsume.SearchCreatureJobFeederAI(creature, buildComponentFeeder4);
-					if (!jobSelectInfo4.IsInvalid())
+					JobSelectInfo jobSelectInfo = CreatureJobConsume.SearchCreatureJobFeederAI(creature, buildComponentFeeder);
+					if (!jobSelectInfo.IsInvalid())
 					{
-						MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobConsumeInit((NTS_CreatureJobConsumeInit)jobSelectInfo4.NTS, false);
+						MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobConsumeInit((NTS_CreatureJobConsumeInit)jobSelectInfo.NTS, false);
 						return true;
 					}
 				}
@@ -2475,23 +2475,23 @@ public static class AIAT
 		{
 			if (creature.IsStatic())
 			{
-				JobSelectInfo jobSelectInfo5 = CreatureJobConsume.SearchNpcJobServerAnimalFoodDirectStatic(creature, itemFoodDirect, true, animal.NTIdentity.OwnerID);
-				if (!jobSelectInfo5.IsInvalid())
+				JobSelectInfo jobSelectInfo = CreatureJobConsume.SearchNpcJobServerAnimalFoodDirectStatic(creature, itemFoodDirect, true, animal.NTIdentity.OwnerID);
+				if (!jobSelectInfo.IsInvalid())
 				{
-					CreatureStaticPositionController creatureStaticPositionController3 = Creature.TryGetStaticPositionControllerOfCreature(creature);
-					NTS_CreatureJobConsumeInit nts_CreatureJobConsumeInit3 = (NTS_CreatureJobConsumeInit)jobSelectInfo5.NTS;
+					CreatureStaticPositionController creatureStaticPositionController = Creature.TryGetStaticPositionControllerOfCreature(creature);
+					NTS_CreatureJobConsumeInit nts_CreatureJobConsumeInit = (NTS_CreatureJobConsumeInit)jobSelectInfo.NTS;
 					// For direct food, the jump target container is taken from the first collector
 					// ID of the consume init.
-					creatureStaticPositionController3.NTJumpToPositionConsumeServer(NTIdentityManager.GetObjectAs<ItemContainer>(nts_CreatureJobConsumeInit3.NTS_ItemContainerCollector.NTIdentidyIDs[0]), nts_CreatureJobConsumeInit3.UnitsInUse, nts_CreatureJobConsumeInit3.SlotIndex, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts_CreatureJobConsumeInit3.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), CreatureStaticPositionController.TYPE.ANIMAL_FEED_DIRECT, CreatureJobConsume.TYPE.ANIMAL_FOOD_DIRECT, 10f, nts_CreatureJobConsumeInit3.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation);
+					creatureStaticPositionController.NTJumpToPositionConsumeServer(NTIdentityManager.GetObjectAs<ItemContainer>(nts_CreatureJobConsumeInit.NTS_ItemContainerCollector.NTIdentidyIDs[0]), nts_CreatureJobConsumeInit.UnitsInUse, nts_CreatureJobConsumeInit.SlotIndex, NTS_PathNavigatorInit.ConvertToTerrainBlockTarget(nts_CreatureJobConsumeInit.NTS_NpcJobNpcInit.NTS_PathNavigatorInit), CreatureStaticPositionController.TYPE.ANIMAL_FEED_DIRECT, CreatureJobConsume.TYPE.ANIMAL_FOOD_DIRECT, 10f, nts_CreatureJobConsumeInit.NTS_NpcJobNpcInit.NTS_PathNavigatorInit.EndRotation);
 					return true;
 				}
 			}
 			else
 			{
-				JobSelectInfo jobSelectInfo6 = CreatureJobConsume.SearchNpcJobServerAnimalFoodDirect(animal, itemFoodDirect, true, animal.NTIdentity.OwnerID);
-				if (!jobSelectInfo6.IsInvalid())
+				JobSelectInfo jobSelectInfo = CreatureJobConsume.SearchNpcJobServerAnimalFoodDirect(animal, itemFoodDirect, true, animal.NTIdentity.OwnerID);
+				if (!jobSelectInfo.IsInvalid())
 				{
-					MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobConsumeInit((NTS_CreatureJobConsumeInit)jobSelectInfo6.NTS, false);
+					MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobConsumeInit((NTS_CreatureJobConsumeInit)jobSelectInfo.NTS, false);
 					return true;
 				}
 			}
@@ -2600,34 +2600,34 @@ public static class AIAT
 			BedNpcSlot bedNpcSlotLinked = npcOwner.LinkedCreatureStatusController.BedNpcSlotLinked;
 			if (bedNpcSlotLinked != null && bedNpcSlotLinked.BuildComponent != null)
 			{
-				TerrainBlock validTerrainBlockForNpcJobActionDo2 = bedNpcSlotLinked.BuildComponent.GetValidTerrainBlockForNpcJobActionDo(creature.LinkedMoveController);
-				TerrainBlock firstTerrainBlockWithValidFunction2 = AIPathManager.GetFirstTerrainBlockWithValidFunction(validTerrainBlockForNpcJobActionDo2, 0u, 5, new Func<TerrainBlock, int, bool>(AIAT.VF_CheckTerrainBlockPetOwnerBed), creature.NTIdentity.OwnerID, false);
-				if (firstTerrainBlockWithValidFunction2 != null)
+				TerrainBlock validTerrainBlockForNpcJobActionDo = bedNpcSlotLinked.BuildComponent.GetValidTerrainBlockForNpcJobActionDo(creature.LinkedMoveController);
+				TerrainBlock firstTerrainBlockWithValidFunction = AIPathManager.GetFirstTerrainBlockWithValidFunction(validTerrainBlockForNpcJobActionDo, 0u, 5, new Func<TerrainBlock, int, bool>(AIAT.VF_CheckTerrainBlockPetOwnerBed), creature.NTIdentity.OwnerID, false);
+				if (firstTerrainBlockWithValidFunction != null)
 				{
-					JobSelectInfo jobSelectInfo2 = CreatureJobStay.CreateJobSelectInfoAIDefaultHere(creature, firstTerrainBlockWithValidFunction2);
-					if (!jobSelectInfo2.IsInvalid())
+					JobSelectInfo jobSelectInfo = CreatureJobStay.CreateJobSelectInfoAIDefaultHere(creature, firstTerrainBlockWithValidFunction);
+					if (!jobSelectInfo.IsInvalid())
 					{
-						MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobStayInit((NTS_CreatureJobStayInit)jobSelectInfo2.NTS);
+						MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobStayInit((NTS_CreatureJobStayInit)jobSelectInfo.NTS);
 						return true;
 					}
 				}
 			}
 		}
 		TerrainBlock terrainBlock = Creature.TryGetMoveControllerOfCreature(creature).GetCurrentTerrainBlock();
-		TerrainBlock firstTerrainBlockWithValidFunction3 = AIPathManager.GetFirstTerrainBlockWithValidFunction(terrainBlock, creature.LinkedMoveController.TPNL, 6, new Func<TerrainBlock, int, bool>(AIAT.VF_CheckTerrainBlockPetOwnerBed), creature.NTIdentity.OwnerID, false);
-		if (firstTerrainBlockWithValidFunction3 != null)
+		TerrainBlock spotNearPet = AIPathManager.GetFirstTerrainBlockWithValidFunction(terrainBlock, creature.LinkedMoveController.TPNL, 6, new Func<TerrainBlock, int, bool>(AIAT.VF_CheckTerrainBlockPetOwnerBed), creature.NTIdentity.OwnerID, false);
+		if (spotNearPet != null)
 		{
-			JobSelectInfo jobSelectInfo3 = CreatureJobStay.CreateJobSelectInfoAIDefaultHere(creature, firstTerrainBlockWithValidFunction3);
-			if (!jobSelectInfo3.IsInvalid())
+			JobSelectInfo jobSelectInfo = CreatureJobStay.CreateJobSelectInfoAIDefaultHere(creature, spotNearPet);
+			if (!jobSelectInfo.IsInvalid())
 			{
-				MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobStayInit((NTS_CreatureJobStayInit)jobSelectInfo3.NTS);
+				MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobStayInit((NTS_CreatureJobStayInit)jobSelectInfo.NTS);
 				return true;
 			}
 		}
-		JobSelectInfo jobSelectInfo4 = CreatureJobStay.CreateJobSelectInfoAIDefault(creature, Creature.TryGetMoveControllerOfCreature(creature).GetCurrentTerrainBlock(), 6, null);
-		if (!jobSelectInfo4.IsInvalid())
+		JobSelectInfo plainStayJob = CreatureJobStay.CreateJobSelectInfoAIDefault(creature, Creature.TryGetMoveControllerOfCreature(creature).GetCurrentTerrainBlock(), 6, null);
+		if (!plainStayJob.IsInvalid())
 		{
-			MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobStayInit((NTS_CreatureJobStayInit)jobSelectInfo4.NTS);
+			MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobStayInit((NTS_CreatureJobStayInit)plainStayJob.NTS);
 			return true;
 		}
 		return false;
@@ -2673,10 +2673,10 @@ public static class AIAT
 		}
 		if (creatureStatusController.StatusWantController.IsWantSleep())
 		{
-			JobSelectInfo jobSelectInfo2 = CreatureJobStay.CreateJobSelectInfoAIDefault(creature, Creature.TryGetMoveControllerOfCreature(creature).GetCurrentTerrainBlock(), 6, null);
-			if (!jobSelectInfo2.IsInvalid())
+			JobSelectInfo jobSelectInfo = CreatureJobStay.CreateJobSelectInfoAIDefault(creature, Creature.TryGetMoveControllerOfCreature(creature).GetCurrentTerrainBlock(), 6, null);
+			if (!jobSelectInfo.IsInvalid())
 			{
-				MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobStayInit((NTS_CreatureJobStayInit)jobSelectInfo2.NTS);
+				MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobStayInit((NTS_CreatureJobStayInit)jobSelectInfo.NTS);
 				return true;
 			}
 		}
@@ -2701,10 +2701,10 @@ public static class AIAT
 		}
 		if (creatureStatusController.StatusWantController.IsWantSleep())
 		{
-			JobSelectInfo jobSelectInfo2 = CreatureJobStay.CreateJobSelectInfoAIDefault(creature, Creature.TryGetMoveControllerOfCreature(creature).GetCurrentTerrainBlock(), 0, null);
-			if (!jobSelectInfo2.IsInvalid())
+			JobSelectInfo jobSelectInfo = CreatureJobStay.CreateJobSelectInfoAIDefault(creature, Creature.TryGetMoveControllerOfCreature(creature).GetCurrentTerrainBlock(), 0, null);
+			if (!jobSelectInfo.IsInvalid())
 			{
-				MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobStayInit((NTS_CreatureJobStayInit)jobSelectInfo2.NTS);
+				MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobStayInit((NTS_CreatureJobStayInit)jobSelectInfo.NTS);
 				return true;
 			}
 		}
@@ -2791,12 +2791,12 @@ public static class AIAT
 		// it off.
 		bool is_INSTANT_BUILD = DebugSettings.IS_INSTANT_BUILD;
 		DebugSettings.IS_INSTANT_BUILD = false;
-		foreach (TerrainBlock terrainBlock2 in terrainBlocksInYRadius)
+		foreach (TerrainBlock layerBlock in terrainBlocksInYRadius)
 		{
-			AIAT.aicBuildFurnitureInfoTotal.RecalculateTerrainBlockArea(terrainBlock2, terrainBlock2);
+			AIAT.aicBuildFurnitureInfoTotal.RecalculateTerrainBlockArea(layerBlock, layerBlock);
 			AIAT.aicBuildFurnitureInfoTotal.RecalculateBuildModeInfosSingle();
 			BuildingManager.CheckBuildFurnitureBlocksValid(AIAT.aicBuildFurnitureInfoTotal, true);
-			Log.Writeln(terrainBlock2.TerrainBlockIndex + " ");
+			Log.Writeln(layerBlock.TerrainBlockIndex + " ");
 			Log.Writeln("aicBuildFurnitureInfoTotal.IsAnyValid() " + AIAT.aicBuildFurnitureInfoTotal.IsAnyValid());
 			// Only the first valid layer within a vertical radius of 4 of the top block gets a
 			// blueprint.
@@ -2882,15 +2882,15 @@ public static class AIAT
 	private static bool AIC_PrepareSiege_ScanFreeSpots(TerrainBlock terrainBlock, List<Vector3Int> points)
 	{
 		List<TerrainBlock> terrainBlocksInYRadius = TF.GetTerrainBlocksInYRadius(terrainBlock, 4);
-		foreach (TerrainBlock terrainBlock2 in terrainBlocksInYRadius)
+		foreach (TerrainBlock layerBlock in terrainBlocksInYRadius)
 		{
 			bool isLayerFree = true;
-			using (List<Vector3Int>.Enumerator enumerator2 = points.GetEnumerator())
+			using (List<Vector3Int>.Enumerator enumerator = points.GetEnumerator())
 			{
-				while (enumerator2.MoveNext())
+				while (enumerator.MoveNext())
 				{
-					Vector3Int b = enumerator2.Current;
-					TerrainBlock terrainBlockAtIndex = TF.GetTerrainBlockAtIndex(terrainBlock2.TerrainBlockIndex + b);
+					Vector3Int b = enumerator.Current;
+					TerrainBlock terrainBlockAtIndex = TF.GetTerrainBlockAtIndex(layerBlock.TerrainBlockIndex + b);
 					if (!terrainBlockAtIndex.IsActive)
 					{
 						isLayerFree = false;
@@ -3039,9 +3039,9 @@ public static class AIAT
 				return true;
 			}
 		}
-		BuildComponent buildComponent2 = AIAT.AIC_ObjectiveDestruction_TrySearchBuildComponentMelee(buildComponents, npc.NpcMoveController.GetCurrentTerrainBlock(), 15, npc.NpcMoveController.TPNL);
-		aicC.SetBuildComponentTarget(npc, buildComponent2);
-		return buildComponent2 != null;
+		BuildComponent meleeTarget = AIAT.AIC_ObjectiveDestruction_TrySearchBuildComponentMelee(buildComponents, npc.NpcMoveController.GetCurrentTerrainBlock(), 15, npc.NpcMoveController.TPNL);
+		aicC.SetBuildComponentTarget(npc, meleeTarget);
+		return meleeTarget != null;
 	}
 
 	/// <summary>
@@ -3190,8 +3190,8 @@ public static class AIAT
 			{
 				break;
 			}
-			TerrainBlock terrainBlock2 = AIAT.AIC_GetValidTerrainBlockForNpcJobActionAttack(buildComponents[i], terrainBlock, tpnl, ref endRotation);
-			if (terrainBlock2 != null)
+			TerrainBlock actionBlock = AIAT.AIC_GetValidTerrainBlockForNpcJobActionAttack(buildComponents[i], terrainBlock, tpnl, ref endRotation);
+			if (actionBlock != null)
 			{
 				return buildComponents[i];
 			}
@@ -3202,15 +3202,15 @@ public static class AIAT
 			{
 				break;
 			}
-			TerrainBlock terrainBlock3 = AIAT.AIC_GetValidTerrainBlockForNpcJobActionAttack(buildComponents[j], terrainBlock, uint.MaxValue, ref endRotation);
-			if (terrainBlock3 != null)
+			TerrainBlock actionBlock = AIAT.AIC_GetValidTerrainBlockForNpcJobActionAttack(buildComponents[j], terrainBlock, uint.MaxValue, ref endRotation);
+			if (actionBlock != null)
 			{
-				BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(terrainBlock, terrainBlock3);
+				BuildComponent buildComponent = AIAT.AIC_TryGetDoorOnWay(terrainBlock, actionBlock);
 				if (buildComponent != null)
 				{
 					Log.Writeln("DOOR FOUND");
-					TerrainBlock terrainBlock4 = AIAT.AIC_GetValidTerrainBlockForNpcJobActionAttack(buildComponent, terrainBlock, tpnl, ref endRotation);
-					if (terrainBlock4 != null)
+					TerrainBlock doorActionBlock = AIAT.AIC_GetValidTerrainBlockForNpcJobActionAttack(buildComponent, terrainBlock, tpnl, ref endRotation);
+					if (doorActionBlock != null)
 					{
 						return buildComponent;
 					}
@@ -3242,16 +3242,16 @@ public static class AIAT
 		// On success this returns without clearing the distance search. Later users here call
 		// Clear before adding.
 		List<TDistanceMember> sortedMembers = TDistanceSearch.SearchSL(TF.GetTerrainBlockGlobalPosition(t), TDistanceSearch.MODE.SEARCH_3D, false);
-		using (List<TDistanceMember>.Enumerator enumerator2 = sortedMembers.GetEnumerator())
+		using (List<TDistanceMember>.Enumerator enumerator = sortedMembers.GetEnumerator())
 		{
-			while (enumerator2.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				TDistanceMember tdistanceMember = enumerator2.Current;
-				TerrainBlocKNpcJobAction terrainBlocKNpcJobAction2 = (TerrainBlocKNpcJobAction)tdistanceMember.ReferencedObject;
-				if (TerrainPathManager.IsTerrainPathValidOnly(t, terrainBlocKNpcJobAction2.TerrainBlock, tpnl))
+				TDistanceMember tdistanceMember = enumerator.Current;
+				TerrainBlocKNpcJobAction terrainBlocKNpcJobAction = (TerrainBlocKNpcJobAction)tdistanceMember.ReferencedObject;
+				if (TerrainPathManager.IsTerrainPathValidOnly(t, terrainBlocKNpcJobAction.TerrainBlock, tpnl))
 				{
-					endRotation = terrainBlocKNpcJobAction2.EndRotation;
-					return terrainBlocKNpcJobAction2.TerrainBlock;
+					endRotation = terrainBlocKNpcJobAction.EndRotation;
+					return terrainBlocKNpcJobAction.TerrainBlock;
 				}
 			}
 		}
@@ -3360,8 +3360,8 @@ public static class AIAT
 		{
 			return;
 		}
-		Creature creature2 = statusControllerDamageDealer.ReferencedObject as Creature;
-		if (creature2 == null)
+		Creature attacker = statusControllerDamageDealer.ReferencedObject as Creature;
+		if (attacker == null)
 		{
 			return;
 		}
@@ -3482,12 +3482,12 @@ public static class AIAT
 		// Found sites are tried in free-area order, and each needs a nearest border map point to
 		// produce a result.
 		AIAT.AIC_AnimalNest_SortTerrainBlockByFreeArea(AIAT.aicTerrainBlocksBuildComponentPlaceFound, tpnl, range);
-		foreach (TerrainBlock terrainBlock2 in AIAT.aicTerrainBlocksBuildComponentPlaceFound)
+		foreach (TerrainBlock site in AIAT.aicTerrainBlocksBuildComponentPlaceFound)
 		{
-			TerrainBlock terrainBlock3 = AIMF.TryGetNearestAIMapPointBorderTerrainBlock(terrainBlock2, tpnl);
-			if (terrainBlock3 != null)
+			TerrainBlock borderBlock = AIMF.TryGetNearestAIMapPointBorderTerrainBlock(site, tpnl);
+			if (borderBlock != null)
 			{
-				return AIMF.CreateAIMF_Info(null, null, terrainBlock3, terrainBlock2);
+				return AIMF.CreateAIMF_Info(null, null, borderBlock, site);
 			}
 		}
 		return null;
@@ -3591,8 +3591,8 @@ public static class AIAT
 		AIAT.AIC_AnimalNest_SortTerrainBlockByFreeArea(AIAT.aicTerrainBlocksSearchBuildComponentPlaceInAIMapSection, tpnl, range);
 		foreach (TerrainBlock terrainBlock in AIAT.aicTerrainBlocksSearchBuildComponentPlaceInAIMapSection)
 		{
-			TerrainBlock terrainBlock2 = TF.TerrainBlockTopBlock(terrainBlock);
-			if (!(terrainBlock2 == null))
+			TerrainBlock topBlock = TF.TerrainBlockTopBlock(terrainBlock);
+			if (!(topBlock == null))
 			{
 				if (!AIPathManager.IsTerrainPathEndUsed(terrainBlock))
 				{
@@ -3600,7 +3600,7 @@ public static class AIAT
 					{
 						return terrainBlock;
 					}
-					AIAT.aicBuildFurnitureInfoTotal.RecalculateTerrainBlockArea(terrainBlock2, terrainBlock2);
+					AIAT.aicBuildFurnitureInfoTotal.RecalculateTerrainBlockArea(topBlock, topBlock);
 					AIAT.aicBuildFurnitureInfoTotal.RecalculateBuildModeInfosSingle();
 					BuildingManager.CheckBuildFurnitureBlocksValid(AIAT.aicBuildFurnitureInfoTotal, false);
 					if (AIAT.aicBuildFurnitureInfoTotal.IsAnyValid())
@@ -3615,13 +3615,13 @@ public static class AIAT
 
 	public static void AIC_AnimalNest_TryAddNestBluePrints(AIControllerAnimalQuest aiController, ItemBuildComponent itemBuildComponent, TerrainBlock terrainBlock, BuildComponentBase.ROATATION_TYPE rotationType, long timeStamp)
 	{
-		TerrainBlock terrainBlock2 = TF.TerrainBlockTopBlock(terrainBlock);
+		TerrainBlock topBlock = TF.TerrainBlockTopBlock(terrainBlock);
 		AIAT.aicBuildFurnitureInfoTotal.OwnerID = aiController.AIPlayerThis.OwnerID;
 		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = itemBuildComponent;
 		AIAT.aicBuildFurnitureInfoTotal.RotationType = rotationType;
 		bool is_INSTANT_BUILD = DebugSettings.IS_INSTANT_BUILD;
 		DebugSettings.IS_INSTANT_BUILD = false;
-		AIAT.aicBuildFurnitureInfoTotal.RecalculateTerrainBlockArea(terrainBlock2, terrainBlock2);
+		AIAT.aicBuildFurnitureInfoTotal.RecalculateTerrainBlockArea(topBlock, topBlock);
 		AIAT.aicBuildFurnitureInfoTotal.RecalculateBuildModeInfosSingle();
 		BuildingManager.CheckBuildFurnitureBlocksValid(AIAT.aicBuildFurnitureInfoTotal, false);
 		if (AIAT.aicBuildFurnitureInfoTotal.IsAnyValid())
@@ -3634,13 +3634,13 @@ public static class AIAT
 
 	public static void AIC_AnimalNest_TryAddNestBluePrints(AIControllerAnimalNest aiController, ItemBuildComponent itemBuildComponent, TerrainBlock terrainBlock, BuildComponentBase.ROATATION_TYPE rotationType, long timeStamp)
 	{
-		TerrainBlock terrainBlock2 = TF.TerrainBlockTopBlock(terrainBlock);
+		TerrainBlock topBlock = TF.TerrainBlockTopBlock(terrainBlock);
 		AIAT.aicBuildFurnitureInfoTotal.OwnerID = aiController.AIPlayerThis.OwnerID;
 		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = itemBuildComponent;
 		AIAT.aicBuildFurnitureInfoTotal.RotationType = rotationType;
 		bool is_INSTANT_BUILD = DebugSettings.IS_INSTANT_BUILD;
 		DebugSettings.IS_INSTANT_BUILD = false;
-		AIAT.aicBuildFurnitureInfoTotal.RecalculateTerrainBlockArea(terrainBlock2, terrainBlock2);
+		AIAT.aicBuildFurnitureInfoTotal.RecalculateTerrainBlockArea(topBlock, topBlock);
 		AIAT.aicBuildFurnitureInfoTotal.RecalculateBuildModeInfosSingle();
 		BuildingManager.CheckBuildFurnitureBlocksValid(AIAT.aicBuildFurnitureInfoTotal, false);
 		if (AIAT.aicBuildFurnitureInfoTotal.IsAnyValid())
@@ -3963,10 +3963,10 @@ public static class AIAT
 		}
 		else
 		{
-			JobSelectInfo jobSelectInfo2 = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(creature, CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, AIAnimalManager.GetAnimationGoingAroundCombatOfAnimal(creature), CreatureJobGoToTerrainBlock.GET_RANDOM_ATTACK_NOTHING_TIME(), 6, null);
-			if (!jobSelectInfo2.IsInvalid())
+			JobSelectInfo jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoNpc(creature, CreatureJobGoToTerrainBlock.COMMAND_TYPE.WATCH, AIAnimalManager.GetAnimationGoingAroundCombatOfAnimal(creature), CreatureJobGoToTerrainBlock.GET_RANDOM_ATTACK_NOTHING_TIME(), 6, null);
+			if (!jobSelectInfo.IsInvalid())
 			{
-				MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo2.NTS, false);
+				MainManager.NetworkMainManager.NetworkNpcJobManager.SendJobGoToTerrainBlock((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo.NTS, false);
 				return true;
 			}
 		}
@@ -4014,7 +4014,7 @@ public static class AIAT
 
 	public static BuildComponent AIC_AnimalHerdNest_TryAddNestInstant(AIControllerAnimalQuest aiController, ItemBuildComponent itemBuildComponent, TerrainBlock terrainBlock, BuildComponentBase.ROATATION_TYPE rotationType, long timeStamp)
 	{
-		TerrainBlock terrainBlock2 = TF.TerrainBlockTopBlock(terrainBlock);
+		TerrainBlock topBlock = TF.TerrainBlockTopBlock(terrainBlock);
 		AIAT.aicBuildFurnitureInfoTotal.OwnerID = aiController.AIPlayerThis.OwnerID;
 		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = itemBuildComponent;
 		AIAT.aicBuildFurnitureInfoTotal.RotationType = rotationType;
@@ -4022,7 +4022,7 @@ public static class AIAT
 		// This variant forces instant build on, so the nest is built at once. The flag is restored
 		// to its previous value afterwards.
 		DebugSettings.IS_INSTANT_BUILD = true;
-		AIAT.aicBuildFurnitureInfoTotal.RecalculateTerrainBlockArea(terrainBlock2, terrainBlock2);
+		AIAT.aicBuildFurnitureInfoTotal.RecalculateTerrainBlockArea(topBlock, topBlock);
 		AIAT.aicBuildFurnitureInfoTotal.RecalculateBuildModeInfosSingle();
 		BuildingManager.CheckBuildFurnitureBlocksValid(AIAT.aicBuildFurnitureInfoTotal, false);
 		BuildComponent result = null;
@@ -4037,13 +4037,13 @@ public static class AIAT
 
 	public static BuildComponent AIC_AnimalHerdNest_TryAddNestInstant(AIControllerAnimalHerd aiController, ItemBuildComponent itemBuildComponent, TerrainBlock terrainBlock, BuildComponentBase.ROATATION_TYPE rotationType, long timeStamp, bool isNewGame)
 	{
-		TerrainBlock terrainBlock2 = TF.TerrainBlockTopBlock(terrainBlock);
+		TerrainBlock topBlock = TF.TerrainBlockTopBlock(terrainBlock);
 		AIAT.aicBuildFurnitureInfoTotal.OwnerID = aiController.AIPlayerThis.OwnerID;
 		AIAT.aicBuildFurnitureInfoTotal.ItemBuildComponent = itemBuildComponent;
 		AIAT.aicBuildFurnitureInfoTotal.RotationType = rotationType;
 		bool is_INSTANT_BUILD = DebugSettings.IS_INSTANT_BUILD;
 		DebugSettings.IS_INSTANT_BUILD = true;
-		AIAT.aicBuildFurnitureInfoTotal.RecalculateTerrainBlockArea(terrainBlock2, terrainBlock2);
+		AIAT.aicBuildFurnitureInfoTotal.RecalculateTerrainBlockArea(topBlock, topBlock);
 		AIAT.aicBuildFurnitureInfoTotal.RecalculateBuildModeInfosSingle();
 		BuildingManager.CheckBuildFurnitureBlocksValid(AIAT.aicBuildFurnitureInfoTotal, false);
 		BuildComponent result = null;
@@ -4067,11 +4067,11 @@ public static class AIAT
 		AIAT.buildComponentsEntertainment0.Clear();
 		BuildComponentNoticeBoard buildComponentNoticeBoard = null;
 		// The first notice board owned by the player defines the community room.
-		foreach (BuildComponentNoticeBoard buildComponentNoticeBoard2 in MainManager.BuildingManager.BuildComponentsNoticeBoard)
+		foreach (BuildComponentNoticeBoard noticeBoard in MainManager.BuildingManager.BuildComponentsNoticeBoard)
 		{
-			if (buildComponentNoticeBoard2.NTIdentity.OwnerID == aiPlayerID)
+			if (noticeBoard.NTIdentity.OwnerID == aiPlayerID)
 			{
-				buildComponentNoticeBoard = buildComponentNoticeBoard2;
+				buildComponentNoticeBoard = noticeBoard;
 				break;
 			}
 		}
@@ -4223,21 +4223,21 @@ public static class AIAT
 				}
 			}
 		}
-		foreach (BuildComponent buildComponent2 in buildComponentsCheck)
+		foreach (BuildComponent buildComponent in buildComponentsCheck)
 		{
-			BuildComponentEntertainment buildComponentEntertainment2 = buildComponent2 as BuildComponentEntertainment;
-			JobSelectInfo jobSelectInfo2 = NpcJobBuildComponentAction.CreateJobSelectInfoEntertainment(npc, buildComponentEntertainment2, NpcJobBuildComponentAction.CHECK_TYPE.NORMAL, false);
-			if (!jobSelectInfo2.IsInvalid())
+			BuildComponentEntertainment buildComponentEntertainment = buildComponent as BuildComponentEntertainment;
+			JobSelectInfo jobSelectInfo = NpcJobBuildComponentAction.CreateJobSelectInfoEntertainment(npc, buildComponentEntertainment, NpcJobBuildComponentAction.CHECK_TYPE.NORMAL, false);
+			if (!jobSelectInfo.IsInvalid())
 			{
-				MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobBuildComponentAction((NTS_NpcJobBuildComponentActionInit)jobSelectInfo2.NTS, false);
+				MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobBuildComponentAction((NTS_NpcJobBuildComponentActionInit)jobSelectInfo.NTS, false);
 				return true;
 			}
-			if (jobSelectInfo2.InvalidType == JVF.INVALID.TOO_DIRTY)
+			if (jobSelectInfo.InvalidType == JVF.INVALID.TOO_DIRTY)
 			{
-				jobSelectInfo2 = NpcJobBuildComponentAction.CreateJobSelectInfoCleanBuildComponent(npc, buildComponentEntertainment2);
-				if (!jobSelectInfo2.IsInvalid())
+				jobSelectInfo = NpcJobBuildComponentAction.CreateJobSelectInfoCleanBuildComponent(npc, buildComponentEntertainment);
+				if (!jobSelectInfo.IsInvalid())
 				{
-					MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobBuildComponentAction((NTS_NpcJobBuildComponentActionInit)jobSelectInfo2.NTS, false);
+					MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobBuildComponentAction((NTS_NpcJobBuildComponentActionInit)jobSelectInfo.NTS, false);
 					return true;
 				}
 			}

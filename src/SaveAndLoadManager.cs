@@ -157,9 +157,9 @@ public static class SaveAndLoadManager {
                 }
             }
             //Delete folder manual
-            var di2 = new DirectoryInfo(Application.dataPath + LOC_SAVE_FILES_OLD);
-            var fileInfos2 = di2.GetFiles("*.*");
-            if (fileInfos2.Length == 0)
+            var oldDir = new DirectoryInfo(Application.dataPath + LOC_SAVE_FILES_OLD);
+            var remainingFiles = oldDir.GetFiles("*.*");
+            if (remainingFiles.Length == 0)
                 try {
                     Directory.Delete(Application.dataPath + LOC_SAVE_FILES_OLD);
                 } catch {
@@ -181,9 +181,9 @@ public static class SaveAndLoadManager {
             }
 
             //Delete folder manual
-            var di2 = new DirectoryInfo(Application.dataPath + LOC_SAVE_PATTERNS_OLD);
-            var fileInfos2 = di2.GetFiles("*.*");
-            if (fileInfos2.Length == 0)
+            var oldDir = new DirectoryInfo(Application.dataPath + LOC_SAVE_PATTERNS_OLD);
+            var remainingFiles = oldDir.GetFiles("*.*");
+            if (remainingFiles.Length == 0)
                 try {
                     Directory.Delete(Application.dataPath + LOC_SAVE_PATTERNS_OLD);
                 } catch {

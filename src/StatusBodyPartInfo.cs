@@ -148,10 +148,10 @@ public class StatusBodyPartInfo
 
         TChance.Calculate();
         // Returns null if nothing was added or the picked entry is not a body part.
-        StatusBodyPart sbp2 = TChance.GetWithProbability() as StatusBodyPart;
+        StatusBodyPart pickedPart = TChance.GetWithProbability() as StatusBodyPart;
         TChance.Clear();
 
-        return sbp2;
+        return pickedPart;
     }
 
     /// <summary>

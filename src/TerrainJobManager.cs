@@ -203,13 +203,13 @@ public static class TerrainJobManager
     /// </summary>
     public static void ResetColorsTerrainJobMineCaveColors() // need a separate colorblocklist per aiplayer
     {
-        foreach (KeyValuePair<int, AIPlayer> entry2 in AIPlayerManager.AIPlayers)
+        foreach (KeyValuePair<int, AIPlayer> playerEntry in AIPlayerManager.AIPlayers)
         {
             terrainBlocksToCheck.Clear();
 
             foreach (KeyValuePair<int, TerrainJobMineBlock> entry in TerrainJobsMineBlock)
             {
-                if (entry.Value.NTIdentity.OwnerID != entry2.Value.OwnerID)
+                if (entry.Value.NTIdentity.OwnerID != playerEntry.Value.OwnerID)
                 {
                     continue;
                 }
@@ -219,19 +219,19 @@ public static class TerrainJobManager
                     terrainBlocksToCheck.Add(terrainBlock);
                 }
             }
-            MainManager.TerrainManager.TerrainBlockVisManager.ResetAllColorsOnTerrainBlocks(terrainBlocksToCheck, entry2.Value.AIPlayerMaterialContainer.MCs.ColorTerrainJobMineBlock, TerrainMineManager.TYPE.MINE);
+            MainManager.TerrainManager.TerrainBlockVisManager.ResetAllColorsOnTerrainBlocks(terrainBlocksToCheck, playerEntry.Value.AIPlayerMaterialContainer.MCs.ColorTerrainJobMineBlock, TerrainMineManager.TYPE.MINE);
         }
     }
 
     public static void ResetColorsTerrainJobDestroyBCColors() // need a separate colorblocklist per aiplayer
     {
-        foreach (KeyValuePair<int, AIPlayer> entry2 in AIPlayerManager.AIPlayers)
+        foreach (KeyValuePair<int, AIPlayer> playerEntry in AIPlayerManager.AIPlayers)
         {
             terrainBlocksToCheck.Clear();
 
             foreach (KeyValuePair<int, TerrainJobDestroyBuildComponent> entry in TerrainJobsDestroyBuildComponent)
             {
-                if (entry.Value.NTIdentity.OwnerID != entry2.Value.OwnerID)
+                if (entry.Value.NTIdentity.OwnerID != playerEntry.Value.OwnerID)
                 {
                     continue;
                 }
@@ -241,7 +241,7 @@ public static class TerrainJobManager
                 if (entry.Value.BuildComponent is BuildComponentPowerCable)
                 {
                     BuildComponentPowerCable b = (BuildComponentPowerCable)entry.Value.BuildComponent;
-                    MainManager.TerrainManager.TerrainBlockVisManager.ResetAllColorsOnPowerCable(b.BuildPowerCableInfoSingle.TerrainBlock, b.BuildPowerCableInfoSingle.DirectionType, entry2.Value.AIPlayerMaterialContainer.MCs.ColorTerrainJobDestroyBC);
+                    MainManager.TerrainManager.TerrainBlockVisManager.ResetAllColorsOnPowerCable(b.BuildPowerCableInfoSingle.TerrainBlock, b.BuildPowerCableInfoSingle.DirectionType, playerEntry.Value.AIPlayerMaterialContainer.MCs.ColorTerrainJobDestroyBC);
                     continue;
                 }
                               
@@ -251,7 +251,7 @@ public static class TerrainJobManager
                 }
             }
 
-            MainManager.TerrainManager.TerrainBlockVisManager.ResetAllColorsOnTerrainBlocks(terrainBlocksToCheck, entry2.Value.AIPlayerMaterialContainer.MCs.ColorTerrainJobDestroyBC, TerrainMineManager.TYPE.DESTROYBC);
+            MainManager.TerrainManager.TerrainBlockVisManager.ResetAllColorsOnTerrainBlocks(terrainBlocksToCheck, playerEntry.Value.AIPlayerMaterialContainer.MCs.ColorTerrainJobDestroyBC, TerrainMineManager.TYPE.DESTROYBC);
         }
     }
 
@@ -754,8 +754,8 @@ public static class TerrainJobManager
                     continue;
                 }
                 
-                List<TerrainBlock> tbs2 = TF.CreateTerrainBlocksMineCave(start);
-                foreach (TerrainBlock t in tbs2)
+                List<TerrainBlock> caveBlocks = TF.CreateTerrainBlocksMineCave(start);
+                foreach (TerrainBlock t in caveBlocks)
                 {
                     terrainBlocksDestroyInstant0.Add(t);
                 }
@@ -796,7 +796,7 @@ public static class TerrainJobManager
             TF.IsTerrainBlockValidMineCave(tStart, ref isMineCaveValid);
 
             bool isTerrainRockMineValid = false;
-            TerrainBlock tStart2 = TerrainRockManager.IsTerrainRockMineValid(tStart, ref isTerrainRockMineValid);
+            TerrainBlock rockBlock = TerrainRockManager.IsTerrainRockMineValid(tStart, ref isTerrainRockMineValid);
 
             // The per-owner cap is tested before any other check, so once it is reached every
             // later entry reports MAX_COUNT, even if its block is missing or invalid.
@@ -842,7 +842,7 @@ public static class TerrainJobManager
             }
             else
             {
-                terrainJobMineBlock.AddTerrainBlocks(new List<TerrainBlock> { tStart2 }, true);
+                terrainJobMineBlock.AddTerrainBlocks(new List<TerrainBlock> { rockBlock }, true);
             }     
             
             // The key is the indicator block's ID, which is why the already-exists check and
@@ -899,7 +899,7 @@ public static class TerrainJobManager
             TF.IsTerrainBlockValidMineCave(tStart, ref isMineCaveValid);
 
             bool isTerrainRockMineValid = false;
-            TerrainBlock tStart2 = TerrainRockManager.IsTerrainRockMineValid(tStart, ref isTerrainRockMineValid);
+            TerrainBlock rockBlock = TerrainRockManager.IsTerrainRockMineValid(tStart, ref isTerrainRockMineValid);
 
             TerrainJobMineBlock terrainJobMineBlock = new TerrainJobMineBlock();
             terrainJobMineBlock.NTIdentity = NTIdentityManager.CreateNTIdentity(nts.NTIdentityIDsJobs[i], terrainJobMineBlock, nts.OwnerID);
@@ -912,7 +912,7 @@ public static class TerrainJobManager
             }
             else
             {
-                terrainJobMineBlock.AddTerrainBlocks(new List<TerrainBlock> { tStart2 }, true);
+                terrainJobMineBlock.AddTerrainBlocks(new List<TerrainBlock> { rockBlock }, true);
             }
             
             terrainJobMineBlock.NTRefID = nts.NTIdentityIDsBlocks[i];

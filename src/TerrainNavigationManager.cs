@@ -138,10 +138,10 @@ public static class TerrainNavigationManager
             return;
         }
 
-        TerrainNavLevel terrainNavLevelRight2 = GetWalkableTerrainBlockAtIndex(TF.TerrainBlockRightBlock(terrainBlock));
-        TerrainNavLevel terrainNavLevelLeft2 = GetWalkableTerrainBlockAtIndex(TF.TerrainBlockLeftBlock(terrainBlock));
-        TerrainNavLevel terrainNavLevelFront2 = GetWalkableTerrainBlockAtIndex(TF.TerrainBlockFrontBlock(terrainBlock));
-        TerrainNavLevel terrainNavLevelBack2 = GetWalkableTerrainBlockAtIndex(TF.TerrainBlockBackBlock(terrainBlock));
+        TerrainNavLevel terrainNavLevelRightSameY = GetWalkableTerrainBlockAtIndex(TF.TerrainBlockRightBlock(terrainBlock));
+        TerrainNavLevel terrainNavLevelLeftSameY = GetWalkableTerrainBlockAtIndex(TF.TerrainBlockLeftBlock(terrainBlock));
+        TerrainNavLevel terrainNavLevelFrontSameY = GetWalkableTerrainBlockAtIndex(TF.TerrainBlockFrontBlock(terrainBlock));
+        TerrainNavLevel terrainNavLevelBackSameY = GetWalkableTerrainBlockAtIndex(TF.TerrainBlockBackBlock(terrainBlock));
 
         TerrainNavLevel terrainNavLevelRightFront = GetWalkableTerrainBlockAtIndex(TF.TerrainBlockRightFrontBlock(terrainBlock));
         TerrainNavLevel terrainNavLevelRightBack = GetWalkableTerrainBlockAtIndex(TF.TerrainBlockRightBackBlock(terrainBlock));
@@ -149,22 +149,22 @@ public static class TerrainNavigationManager
         TerrainNavLevel terrainNavLevelLeftBack = GetWalkableTerrainBlockAtIndex(TF.TerrainBlockLeftBackBlock(terrainBlock));
 
         //Diagonals
-        if (terrainNavLevelRightFront != null && terrainNavLevelRight2 != null && terrainNavLevelFront2 != null && !terrainNavLevelRightFront.IsTPNL && !terrainNavLevelRight2.IsTPNL && !terrainNavLevelFront2.IsTPNL)
+        if (terrainNavLevelRightFront != null && terrainNavLevelRightSameY != null && terrainNavLevelFrontSameY != null && !terrainNavLevelRightFront.IsTPNL && !terrainNavLevelRightSameY.IsTPNL && !terrainNavLevelFrontSameY.IsTPNL)
         {
             terrainBlock.TerrainNavLevel.TerrainNavLevelLinks.Add(terrainNavLevelRightFront);
         }
 
-        if (terrainNavLevelRightBack != null && terrainNavLevelRight2 != null && terrainNavLevelBack2 != null && !terrainNavLevelRightBack.IsTPNL && !terrainNavLevelRight2.IsTPNL && !terrainNavLevelBack2.IsTPNL)
+        if (terrainNavLevelRightBack != null && terrainNavLevelRightSameY != null && terrainNavLevelBackSameY != null && !terrainNavLevelRightBack.IsTPNL && !terrainNavLevelRightSameY.IsTPNL && !terrainNavLevelBackSameY.IsTPNL)
         {
             terrainBlock.TerrainNavLevel.TerrainNavLevelLinks.Add(terrainNavLevelRightBack);
         }
 
-        if (terrainNavLevelLeftFront != null && terrainNavLevelLeft2 != null && terrainNavLevelFront2 != null && !terrainNavLevelLeftFront.IsTPNL && !terrainNavLevelLeft2.IsTPNL && !terrainNavLevelFront2.IsTPNL)
+        if (terrainNavLevelLeftFront != null && terrainNavLevelLeftSameY != null && terrainNavLevelFrontSameY != null && !terrainNavLevelLeftFront.IsTPNL && !terrainNavLevelLeftSameY.IsTPNL && !terrainNavLevelFrontSameY.IsTPNL)
         {
             terrainBlock.TerrainNavLevel.TerrainNavLevelLinks.Add(terrainNavLevelLeftFront);
         }
 
-        if (terrainNavLevelLeftBack != null && terrainNavLevelLeft2 != null && terrainNavLevelBack2 != null && !terrainNavLevelLeftBack.IsTPNL && !terrainNavLevelLeft2.IsTPNL && !terrainNavLevelBack2.IsTPNL)
+        if (terrainNavLevelLeftBack != null && terrainNavLevelLeftSameY != null && terrainNavLevelBackSameY != null && !terrainNavLevelLeftBack.IsTPNL && !terrainNavLevelLeftSameY.IsTPNL && !terrainNavLevelBackSameY.IsTPNL)
         {
             terrainBlock.TerrainNavLevel.TerrainNavLevelLinks.Add(terrainNavLevelLeftBack);
         }

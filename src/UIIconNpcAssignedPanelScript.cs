@@ -108,10 +108,10 @@ public partial class UIIconNpcAssignedPanelScript : MonoBehaviour
 			}
 			TextName.text = NpcBedSlot.ReferencedNpc.CreatureControlInfo.FirstName;
 			AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(NpcBedSlot.BuildComponent.NTIdentity.OwnerID);
-			AIPlayer aIPlayer2 = AIPlayerManager.GetAIPlayer(NpcBedSlot.ReferencedNpc.NTIdentity.OwnerID);
+			AIPlayer sleeperOwner = AIPlayerManager.GetAIPlayer(NpcBedSlot.ReferencedNpc.NTIdentity.OwnerID);
 			// Each colour is the owner's name-panel colour lightened by 0.05 per channel;
 			// ImageHealth follows the sleeper's owner and imageInfo follows the bed's owner.
-			ImageHealth.color = aIPlayer2.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
+			ImageHealth.color = sleeperOwner.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
 			imageInfo.color = aIPlayer.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
 			LinkedPosition = NpcBedSlot.TransformSleepPosition.position;
 			// The layout must be rebuilt before sizeDelta is read, otherwise the width from the
@@ -173,11 +173,11 @@ public partial class UIIconNpcAssignedPanelScript : MonoBehaviour
 						npc2 = bedNpcSlot.ReferencedNpc;
 						imageFade.enabled = true;
 						imageFade2.enabled = true;
-						aIPlayer2 = AIPlayerManager.GetAIPlayer(npc.NTIdentity.OwnerID);
-						AIPlayer aIPlayer3 = AIPlayerManager.GetAIPlayer(npc2.NTIdentity.OwnerID);
-						ImageHealth.color = aIPlayer2.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
-						imageFade.color = aIPlayer3.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
-						imageFade2.color = aIPlayer3.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
+						sleeperOwner = AIPlayerManager.GetAIPlayer(npc.NTIdentity.OwnerID);
+						AIPlayer secondSleeperOwner = AIPlayerManager.GetAIPlayer(npc2.NTIdentity.OwnerID);
+						ImageHealth.color = sleeperOwner.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
+						imageFade.color = secondSleeperOwner.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
+						imageFade2.color = secondSleeperOwner.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
 					}
 					else
 					{
@@ -185,11 +185,11 @@ public partial class UIIconNpcAssignedPanelScript : MonoBehaviour
 						npc2 = NpcBedSlot.ReferencedNpc;
 						imageFade.enabled = true;
 						imageFade2.enabled = true;
-						aIPlayer2 = AIPlayerManager.GetAIPlayer(npc.NTIdentity.OwnerID);
-						AIPlayer aIPlayer4 = AIPlayerManager.GetAIPlayer(npc2.NTIdentity.OwnerID);
-						ImageHealth.color = aIPlayer2.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
-						imageFade.color = aIPlayer4.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
-						imageFade2.color = aIPlayer4.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
+						sleeperOwner = AIPlayerManager.GetAIPlayer(npc.NTIdentity.OwnerID);
+						AIPlayer secondSleeperOwner = AIPlayerManager.GetAIPlayer(npc2.NTIdentity.OwnerID);
+						ImageHealth.color = sleeperOwner.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
+						imageFade.color = secondSleeperOwner.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
+						imageFade2.color = secondSleeperOwner.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
 					}
 					// The fade image is sized to the second name alone, before the text is set to
 					// the combined "A & B".
@@ -264,9 +264,9 @@ public partial class UIIconNpcAssignedPanelScript : MonoBehaviour
 		{
 			TextName.text = NpcBedSlot.ReferencedNpc.CreatureControlInfo.FirstName;
 			AIPlayer aIPlayer = AIPlayerManager.GetAIPlayer(NpcBedSlot.BuildComponent.NTIdentity.OwnerID);
-			AIPlayer aIPlayer2 = AIPlayerManager.GetAIPlayer(NpcBedSlot.ReferencedNpc.NpcPrisonerController.GetAIPlayerOwnerPrisonerID());
+			AIPlayer prisonerOwner = AIPlayerManager.GetAIPlayer(NpcBedSlot.ReferencedNpc.NpcPrisonerController.GetAIPlayerOwnerPrisonerID());
 			ImageHealth.color = aIPlayer.AIPlayerMaterialContainer.MCs.ColorNamePanelsPrisoner + new Color(0.05f, 0.05f, 0.05f);
-			imageInfo.color = aIPlayer2.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
+			imageInfo.color = prisonerOwner.AIPlayerMaterialContainer.MCs.ColorNamePanels + new Color(0.05f, 0.05f, 0.05f);
 			LinkedPosition = NpcBedSlot.TransformSleepPosition.position;
 			LayoutRebuilder.ForceRebuildLayoutImmediate(TextName.rectTransform);
 			if (TextName.rectTransform.sizeDelta.x > xMinSizeNamePanel)
@@ -363,11 +363,11 @@ public partial class UIIconNpcAssignedPanelScript : MonoBehaviour
 					continue;
 				}
 				RoomFurnitureInfo roomFurnitureInfo = null;
-				foreach (RoomFurnitureInfo roomFurnitureInfo2 in roomInfo.roomFurnitureInfos)
+				foreach (RoomFurnitureInfo existingFurnitureInfo in roomInfo.roomFurnitureInfos)
 				{
-					if (roomFurnitureInfo2.furnitureType == npcExpectationInfo.FurnitureType)
+					if (existingFurnitureInfo.furnitureType == npcExpectationInfo.FurnitureType)
 					{
-						roomFurnitureInfo = roomFurnitureInfo2;
+						roomFurnitureInfo = existingFurnitureInfo;
 					}
 				}
 				if (roomFurnitureInfo == null)

@@ -2359,9 +2359,9 @@ public static class AIAnimalManager {
                 AIAnimalManager.NTSendAIAnimalHerdUpdateModeServer(nts);
             }
             idsSleepWakeUp.Clear();
-            int iMax2 = AIAnimalManager.MAX_ANIMALS_GROUPS_PER_SLEEP_UPDATE_COMMAND;
-            TryUpdateSleepAndWakeUp(AIHerdControllerPrioriySlotHigh, false, ref iMax2);
-            TryUpdateSleepAndWakeUp(AIHerdControllerPrioriySlotLow, false, ref iMax2);
+            int wakeUpMax = AIAnimalManager.MAX_ANIMALS_GROUPS_PER_SLEEP_UPDATE_COMMAND;
+            TryUpdateSleepAndWakeUp(AIHerdControllerPrioriySlotHigh, false, ref wakeUpMax);
+            TryUpdateSleepAndWakeUp(AIHerdControllerPrioriySlotLow, false, ref wakeUpMax);
             if (idsSleepWakeUp.Count != 0) {
                 Log.Writeln("WakeUpUpdate Done! " + idsSleepWakeUp.Count);
                 NTS_AIAnimalHerdUpdateSleepMode nts = NTS_AIAnimalHerdUpdateSleepMode.Convert(idsSleepWakeUp, 1, TRandom.GetRandomSeedNetwork(), NTTimeManager.NTTimeGame);

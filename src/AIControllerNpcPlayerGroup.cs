@@ -62,9 +62,9 @@ public class AIControllerNpcPlayerGroup : AIControllerBase
 				this.NpcsA.Add(npcA);
 			}
 		}
-		foreach (int id2 in save.NpcsB)
+		foreach (int id in save.NpcsB)
 		{
-			Npc npcB = NTIdentityManager.GetObjectAs<Npc>(id2);
+			Npc npcB = NTIdentityManager.GetObjectAs<Npc>(id);
 			if (npcB != null)
 			{
 				this.NpcsB.Add(npcB);
@@ -85,11 +85,11 @@ public class AIControllerNpcPlayerGroup : AIControllerBase
 				saveAIControllerNpcPlayerGroup.NpcsA.Add(npc.NTIdentity.ID);
 			}
 		}
-		foreach (Npc npc2 in this.NpcsB)
+		foreach (Npc npc in this.NpcsB)
 		{
-			if (npc2 != null)
+			if (npc != null)
 			{
-				saveAIControllerNpcPlayerGroup.NpcsB.Add(npc2.NTIdentity.ID);
+				saveAIControllerNpcPlayerGroup.NpcsB.Add(npc.NTIdentity.ID);
 			}
 		}
 		this.Save(saveAIControllerNpcPlayerGroup);
@@ -181,11 +181,11 @@ public class AIControllerNpcPlayerGroup : AIControllerBase
 			{
 				return;
 			}
-			foreach (Npc creatureAttack2 in this.NpcsB)
+			foreach (Npc creatureAttack in this.NpcsB)
 			{
 				if (this.NpcsA.Count != 0)
 				{
-					AIControllerNpcPlayerGroup.TryAttackColonistRange(creatureAttack2, this.NpcsA[0]);
+					AIControllerNpcPlayerGroup.TryAttackColonistRange(creatureAttack, this.NpcsA[0]);
 				}
 			}
 			if (this.NpcsA.Count != 0 && this.NpcsB.Count != 0)
@@ -296,9 +296,9 @@ public class AIControllerNpcPlayerGroup : AIControllerBase
 				return true;
 			}
 		}
-		foreach (Npc npc2 in this.NpcsB)
+		foreach (Npc npc in this.NpcsB)
 		{
-			if (npc2 != null && npc2.NTIdentity.OwnerID == aiPlayerID)
+			if (npc != null && npc.NTIdentity.OwnerID == aiPlayerID)
 			{
 				return true;
 			}

@@ -251,17 +251,17 @@ public class AIETAIPlayerController
 		}
 		else if (info.EventType == EVENT_TYPE.TRADER)
 		{
-			AIRadioMessageManager.AIPlayerRadioMessageInfo radioMessageByType2 = AIRadioMessageManager.GetRadioMessageByType(AIRadioMessageManager.MESSAGE_TYPE.TRADING_CARAVAN, AIPlayer.OwnerID);
-			if (radioMessageByType2 != null)
+			AIRadioMessageManager.AIPlayerRadioMessageInfo radioMessageByType = AIRadioMessageManager.GetRadioMessageByType(AIRadioMessageManager.MESSAGE_TYPE.TRADING_CARAVAN, AIPlayer.OwnerID);
+			if (radioMessageByType != null)
 			{
-				AIEventTriggerTradersManager.TraderSpawnInfo traderSpawnInfoRadioCall = AIEventTriggerTradersManager.GetTraderSpawnInfoRadioCall(radioMessageByType2);
-				AIEventManager.TrySpawnAIEventWandererServer(traderSpawnInfoRadioCall.AIPlayerID, AIPlayer.OwnerID, traderSpawnInfoRadioCall.AIEventID, radioMessageByType2.AIRadioMessageInfo);
+				AIEventTriggerTradersManager.TraderSpawnInfo traderSpawnInfoRadioCall = AIEventTriggerTradersManager.GetTraderSpawnInfoRadioCall(radioMessageByType);
+				AIEventManager.TrySpawnAIEventWandererServer(traderSpawnInfoRadioCall.AIPlayerID, AIPlayer.OwnerID, traderSpawnInfoRadioCall.AIEventID, radioMessageByType.AIRadioMessageInfo);
 				return EXECUTE_RETURN.VALID;
 			}
-			List<Npc> allAliveNpcsOfOwner2 = NpcManager.GetAllAliveNpcsOfOwner(AIPlayer.OwnerID);
+			List<Npc> allAliveNpcsOfOwner = NpcManager.GetAllAliveNpcsOfOwner(AIPlayer.OwnerID);
 			// Without a radio call, traders need at least 4 living colonists. TOO_LESS_COLONISTS
 			// makes the next try use the shorter retry delay.
-			if (allAliveNpcsOfOwner2.Count < 4)
+			if (allAliveNpcsOfOwner.Count < 4)
 			{
 				return EXECUTE_RETURN.TOO_LESS_COLONISTS;
 			}
@@ -285,8 +285,8 @@ public class AIETAIPlayerController
 		{
 		case EVENT_TYPE.COLONIST_REQUEST:
 		{
-			float time2 = AIEventTriggerColonistRequestManager.CalculateColonistRequestTime(AIPlayer);
-			AddUpcomingEvent(EVENT_TYPE.COLONIST_REQUEST, NTTimeManager.NTTimeGame, time2, -1, 100);
+			float time = AIEventTriggerColonistRequestManager.CalculateColonistRequestTime(AIPlayer);
+			AddUpcomingEvent(EVENT_TYPE.COLONIST_REQUEST, NTTimeManager.NTTimeGame, time, -1, 100);
 			break;
 		}
 		case EVENT_TYPE.ENEMY_ATTACK:
@@ -298,8 +298,8 @@ public class AIETAIPlayerController
 		}
 		case EVENT_TYPE.WANDERER:
 		{
-			AIETEventScheduleController.AIETEventScheduleInfo nextAIETEventScheduleInfo2 = AIETEventScheduleController.GetNextAIETEventScheduleInfo(EVENT_TYPE.WANDERER, AIPlayer);
-			AddUpcomingEvent(nextAIETEventScheduleInfo2.EventType, NTTimeManager.NTTimeGame, TRandom.Range(AIDifficultyManager.SPAWNRATE_DEFAULTEVENT) * AIDifficultyManager.DIFF_MODIFIER_ET_SPAWNRATE_DEFAULTEVENT, nextAIETEventScheduleInfo2.ItemAIEvent.ID, 100);
+			AIETEventScheduleController.AIETEventScheduleInfo nextAIETEventScheduleInfo = AIETEventScheduleController.GetNextAIETEventScheduleInfo(EVENT_TYPE.WANDERER, AIPlayer);
+			AddUpcomingEvent(nextAIETEventScheduleInfo.EventType, NTTimeManager.NTTimeGame, TRandom.Range(AIDifficultyManager.SPAWNRATE_DEFAULTEVENT) * AIDifficultyManager.DIFF_MODIFIER_ET_SPAWNRATE_DEFAULTEVENT, nextAIETEventScheduleInfo.ItemAIEvent.ID, 100);
 			break;
 		}
 		case EVENT_TYPE.TRADER:

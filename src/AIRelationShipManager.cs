@@ -496,23 +496,23 @@ public static partial class AIRelationShipManager {
     {
         foreach (Npc npc in NpcManager.Npcs)
         {
-            foreach (Npc npc2 in NpcManager.Npcs)
+            foreach (Npc otherNpc in NpcManager.Npcs)
             {
-                if (npc != npc2)
+                if (npc != otherNpc)
                 {
-                    AddNpcReleationShipInfo(npc, npc2, NTTimeManager.NTTimeGame);
+                    AddNpcReleationShipInfo(npc, otherNpc, NTTimeManager.NTTimeGame);
                     // The nested block repeats the add and meet calls, which do nothing the second
-                    // time. The inner npc != npc2 is always true here.
-                    if (npc.NTIdentity.GetAIPlayer().IsPlayer && npc2.NTIdentity.GetAIPlayer().IsPlayer)
+                    // time. The inner npc != otherNpc is always true here.
+                    if (npc.NTIdentity.GetAIPlayer().IsPlayer && otherNpc.NTIdentity.GetAIPlayer().IsPlayer)
                     {
-                        TryMeetNpc(npc, npc2);
-                        if (npc != npc2)
+                        TryMeetNpc(npc, otherNpc);
+                        if (npc != otherNpc)
                         {
-                            AddNpcReleationShipInfo(npc, npc2, NTTimeManager.NTTimeGame);
-                            TryMeetNpc(npc, npc2);
-                            if (npc.NTIdentity.OwnerID == npc2.NTIdentity.OwnerID)
+                            AddNpcReleationShipInfo(npc, otherNpc, NTTimeManager.NTTimeGame);
+                            TryMeetNpc(npc, otherNpc);
+                            if (npc.NTIdentity.OwnerID == otherNpc.NTIdentity.OwnerID)
                             {
-                                AddSRSpecialEffect(npc, npc2, ID_AIPLAYER_SAME);
+                                AddSRSpecialEffect(npc, otherNpc, ID_AIPLAYER_SAME);
                             }
                         }
                     }
@@ -671,8 +671,8 @@ public static partial class AIRelationShipManager {
     private static bool ResetTimersAfterConversation(Npc npc0, Npc npc1)
     {
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
@@ -683,7 +683,7 @@ public static partial class AIRelationShipManager {
         // Both directions share one random cooldown, so the pair stays in sync.
         long conversationTime = (long)(TRandom.Range(CONV_TIMER_OTHER) * 1000f);
         npcReleationShipInfo.NTTimerConversation.ReInit(NTTimeManager.NTTimeGame, conversationTime);
-        npcReleationShipInfo2.NTTimerConversation.ReInit(NTTimeManager.NTTimeGame, conversationTime);
+        reverseReleationShipInfo.NTTimerConversation.ReInit(NTTimeManager.NTTimeGame, conversationTime);
         return true;
     }
 
@@ -829,27 +829,27 @@ public static partial class AIRelationShipManager {
         foreach (KeyValuePair<Npc, NpcRelationShipInfo> npcRelationShipInfo in npc.NpcRelationShipController.NpcRelationShipInfos)
         {
             NpcRelationShipInfo value = npcRelationShipInfo.Value;
-            Npc npc2 = value.Npc;
-            // The breakdown and blocked checks test npc, not npc2. Only npc2 is checked for being
+            Npc otherNpc = value.Npc;
+            // The breakdown and blocked checks test npc, not otherNpc. Only otherNpc is checked for being
             // alive and in combat.
-            if (!npc2.NpcStatusController.IsAlive() || npc.NpcStatusController.IsInBreakDown() || npc.NpcStatusController.IsBlockedAll() || npc2.CreatureCombatController.IsInCombatState)
+            if (!otherNpc.NpcStatusController.IsAlive() || npc.NpcStatusController.IsInBreakDown() || npc.NpcStatusController.IsBlockedAll() || otherNpc.CreatureCombatController.IsInCombatState)
             {
                 continue;
             }
 
             if (isPrisoners)
             {
-                if (!npc2.NpcPrisonerController.IsNpcImprisoned())
+                if (!otherNpc.NpcPrisonerController.IsNpcImprisoned())
                 {
                     continue;
                 }
             }
-            else if (!npc2.NTIdentity.GetAIPlayer().IsPlayer)
+            else if (!otherNpc.NTIdentity.GetAIPlayer().IsPlayer)
             {
                 continue;
             }
 
-            if (npc2 == npc)
+            if (otherNpc == npc)
             {
                 continue;
             }
@@ -868,12 +868,12 @@ public static partial class AIRelationShipManager {
 
                 if (isPrisoners)
                 {
-                    if (!IsInPrisonJob(npc2))
+                    if (!IsInPrisonJob(otherNpc))
                     {
                         continue;
                     }
                 }
-                else if (!IsInWorkingJob(npc2))
+                else if (!IsInWorkingJob(otherNpc))
                 {
                     continue;
                 }
@@ -881,12 +881,12 @@ public static partial class AIRelationShipManager {
 
             // Hostility excludes the target unless this is a prisoner search or the target is
             // imprisoned.
-            if (AIF.IsAIControllerHostileToAIPlayerID(npc, npc2) && !isPrisoners && !npc2.NpcPrisonerController.IsNpcImprisoned())
+            if (AIF.IsAIControllerHostileToAIPlayerID(npc, otherNpc) && !isPrisoners && !otherNpc.NpcPrisonerController.IsNpcImprisoned())
             {
                 continue;
             }
 
-            float distanceSqr = Vector3.SqrMagnitude(npc2.transform.position - npc.transform.position);
+            float distanceSqr = Vector3.SqrMagnitude(otherNpc.transform.position - npc.transform.position);
             if (isPrisoners)
             {
                 if (distanceSqr >= rangeSqr)
@@ -896,7 +896,7 @@ public static partial class AIRelationShipManager {
 
                 // Prisoner talks also need visibility, for example across cell walls. Colonist
                 // talks use distance only.
-                bool isVisible = CombatManager.IsStatusControllerVisible(npc.NpcStatusController, npc2.NpcStatusController);
+                bool isVisible = CombatManager.IsStatusControllerVisible(npc.NpcStatusController, otherNpc.NpcStatusController);
                 if (!isVisible)
                 {
                     continue;
@@ -920,20 +920,20 @@ public static partial class AIRelationShipManager {
     private static bool CaluclateConversation(Npc npc0, Npc npc1, bool isPrisoners)
     {
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
 
 
-        bool conversationType = GetConversationType(npcReleationShipInfo, npcReleationShipInfo2);
+        bool conversationType = GetConversationType(npcReleationShipInfo, reverseReleationShipInfo);
         if (conversationType)
         {
             bool isSentGood = SendTalkToBoth(npc0, npc1, ID_CONVERSATION_GOOD_DEFAULT);
             if (isSentGood)
             {
-                CaluclateCompliment(npcReleationShipInfo, npcReleationShipInfo2);
+                CaluclateCompliment(npcReleationShipInfo, reverseReleationShipInfo);
                 return true;
             }
         }
@@ -942,7 +942,7 @@ public static partial class AIRelationShipManager {
             bool isSentBad = SendTalkToBoth(npc0, npc1, ID_CONVERSATION_BAD_DEFAULT);
             if (isSentBad)
             {
-                CaluclateInsult(npcReleationShipInfo, npcReleationShipInfo2, isPrisoners);
+                CaluclateInsult(npcReleationShipInfo, reverseReleationShipInfo, isPrisoners);
                 return true;
             }
         }
@@ -953,8 +953,8 @@ public static partial class AIRelationShipManager {
     private static bool SendTalkToBoth(Npc npc0, Npc npc1, int itemID)
     {
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
@@ -967,18 +967,18 @@ public static partial class AIRelationShipManager {
 
         // Either side having reached the item's stack limit blocks the whole exchange. This keeps
         // both directions symmetric.
-        if (npcReleationShipInfo.Npc.NpcRelationShipController.GetCountOfItemsInSR(npcReleationShipInfo2.Npc, itemSRByID) >= itemSRByID.MaxStackCount)
+        if (npcReleationShipInfo.Npc.NpcRelationShipController.GetCountOfItemsInSR(reverseReleationShipInfo.Npc, itemSRByID) >= itemSRByID.MaxStackCount)
         {
             return false;
         }
 
-        if (npcReleationShipInfo2.Npc.NpcRelationShipController.GetCountOfItemsInSR(npcReleationShipInfo.Npc, itemSRByID) >= itemSRByID.MaxStackCount)
+        if (reverseReleationShipInfo.Npc.NpcRelationShipController.GetCountOfItemsInSR(npcReleationShipInfo.Npc, itemSRByID) >= itemSRByID.MaxStackCount)
         {
             return false;
         }
 
         NTSendAddSRExpireServer(npc0, npcReleationShipInfo, itemID);
-        NTSendAddSRExpireServer(npc1, npcReleationShipInfo2, itemID);
+        NTSendAddSRExpireServer(npc1, reverseReleationShipInfo, itemID);
         return true;
     }
 
@@ -1072,12 +1072,12 @@ public static partial class AIRelationShipManager {
             result.ConversationInsultFightProbabilityValue += npcTraitInfo.NpcTraitRelationShipInfo.ConversationInsultFightProbabilityValue;
         }
 
-        foreach (NpcTraitInfo npcTraitInfo2 in npc1.NpcAttributeController.NpcTraitInfos)
+        foreach (NpcTraitInfo npcTraitInfo in npc1.NpcAttributeController.NpcTraitInfos)
         {
-            result.ConversationGoodProbabilityValue += npcTraitInfo2.NpcTraitRelationShipInfo.ConversationGoodProbabilityValue;
-            result.ConversationComplimentProbabilityValue += npcTraitInfo2.NpcTraitRelationShipInfo.ConversationComplimentProbabilityValue;
-            result.ConversationInsultProbabilityValue += npcTraitInfo2.NpcTraitRelationShipInfo.ConversationInsultProbabilityValue;
-            result.ConversationInsultFightProbabilityValue += npcTraitInfo2.NpcTraitRelationShipInfo.ConversationInsultFightProbabilityValue;
+            result.ConversationGoodProbabilityValue += npcTraitInfo.NpcTraitRelationShipInfo.ConversationGoodProbabilityValue;
+            result.ConversationComplimentProbabilityValue += npcTraitInfo.NpcTraitRelationShipInfo.ConversationComplimentProbabilityValue;
+            result.ConversationInsultProbabilityValue += npcTraitInfo.NpcTraitRelationShipInfo.ConversationInsultProbabilityValue;
+            result.ConversationInsultFightProbabilityValue += npcTraitInfo.NpcTraitRelationShipInfo.ConversationInsultFightProbabilityValue;
         }
 
         return result;
@@ -1280,15 +1280,15 @@ public static partial class AIRelationShipManager {
     {
         foreach (Npc npc in NpcManager.Npcs)
         {
-            foreach (Npc npc2 in NpcManager.Npcs)
+            foreach (Npc otherNpc in NpcManager.Npcs)
             {
-                if (npc != npc2)
+                if (npc != otherNpc)
                 {
-                    AddNpcReleationShipInfo(npc, npc2, NTTimeManager.NTTimeGame);
-                    TryMeetNpc(npc, npc2);
-                    if (npc.NTIdentity.OwnerID == npc2.NTIdentity.OwnerID)
+                    AddNpcReleationShipInfo(npc, otherNpc, NTTimeManager.NTTimeGame);
+                    TryMeetNpc(npc, otherNpc);
+                    if (npc.NTIdentity.OwnerID == otherNpc.NTIdentity.OwnerID)
                     {
-                        AddSRSpecialEffect(npc, npc2, ID_AIPLAYER_SAME);
+                        AddSRSpecialEffect(npc, otherNpc, ID_AIPLAYER_SAME);
                     }
                 }
             }
@@ -1317,19 +1317,19 @@ public static partial class AIRelationShipManager {
 
     public static void AddNpcRelations(Npc npc, long timeStamp)
     {
-        foreach (Npc npc2 in NpcManager.Npcs)
+        foreach (Npc otherNpc in NpcManager.Npcs)
         {
-            if (npc != npc2)
+            if (npc != otherNpc)
             {
-                AddNpcReleationShipInfo(npc, npc2, timeStamp);
-                AddNpcReleationShipInfo(npc2, npc, timeStamp);
+                AddNpcReleationShipInfo(npc, otherNpc, timeStamp);
+                AddNpcReleationShipInfo(otherNpc, npc, timeStamp);
                 // Relations are created in both directions. Hostility is applied using the current
                 // diplomacy.
-                AIPlayerManager.DIPLOMACY_TYPE diplomacyTypeWIthoutCheck = AIPlayerManager.GetDiplomacyTypeWIthoutCheck(npc.NTIdentity.GetAIPlayer(), npc2.NTIdentity.GetAIPlayer());
+                AIPlayerManager.DIPLOMACY_TYPE diplomacyTypeWIthoutCheck = AIPlayerManager.GetDiplomacyTypeWIthoutCheck(npc.NTIdentity.GetAIPlayer(), otherNpc.NTIdentity.GetAIPlayer());
                 if (diplomacyTypeWIthoutCheck == AIPlayerManager.DIPLOMACY_TYPE.HOSTILE)
                 {
-                    AddSRSpecialEffect(npc, npc2, ID_AIPLAYER_HOSTILE);
-                    AddSRSpecialEffect(npc2, npc, ID_AIPLAYER_HOSTILE);
+                    AddSRSpecialEffect(npc, otherNpc, ID_AIPLAYER_HOSTILE);
+                    AddSRSpecialEffect(otherNpc, npc, ID_AIPLAYER_HOSTILE);
                 }
             }
         }
@@ -1337,23 +1337,23 @@ public static partial class AIRelationShipManager {
 
     public static void RemoveNpcRelations(Npc npc)
     {
-        foreach (Npc npc2 in NpcManager.Npcs)
+        foreach (Npc otherNpc in NpcManager.Npcs)
         {
-            if (npc != npc2)
+            if (npc != otherNpc)
             {
-                RemoveNpcRelationShipInfo(npc, npc2);
-                RemoveNpcRelationShipInfo(npc2, npc);
+                RemoveNpcRelationShipInfo(npc, otherNpc);
+                RemoveNpcRelationShipInfo(otherNpc, npc);
             }
         }
     }
 
     private static void RemoveAllCaptiveEffects(Npc npc)
     {
-        foreach (Npc npc2 in NpcManager.Npcs)
+        foreach (Npc otherNpc in NpcManager.Npcs)
         {
-            if (!(npc == npc2))
+            if (!(npc == otherNpc))
             {
-                RemoveSRSpecialEffect(npc, npc2, ID_CAPTIVE);
+                RemoveSRSpecialEffect(npc, otherNpc, ID_CAPTIVE);
             }
         }
     }
@@ -1460,22 +1460,22 @@ public static partial class AIRelationShipManager {
             }
         }
 
-        foreach (Npc npc2 in aiController.Npcs)
+        foreach (Npc otherNpc in aiController.Npcs)
         {
-            if (npc == npc2)
+            if (npc == otherNpc)
             {
                 continue;
             }
 
-            TryMeetNpc(npc, npc2);
-            TryMeetNpc(npc2, npc);
-            AddSRSpecialEffect(npc, npc2, ID_AIPLAYER_SAME);
-            AddSRSpecialEffect(npc2, npc, ID_AIPLAYER_SAME);
+            TryMeetNpc(npc, otherNpc);
+            TryMeetNpc(otherNpc, npc);
+            AddSRSpecialEffect(npc, otherNpc, ID_AIPLAYER_SAME);
+            AddSRSpecialEffect(otherNpc, npc, ID_AIPLAYER_SAME);
             // A captive NPC dislikes free members of its new group. Free members do not get the
             // reverse effect.
-            if (npc.NpcStatusController.IsCaptive() && !npc2.NpcStatusController.IsCaptive())
+            if (npc.NpcStatusController.IsCaptive() && !otherNpc.NpcStatusController.IsCaptive())
             {
-                npc.NpcRelationShipController.AddSRSpecial(CreateSRSpecial(ID_CAPTIVE), npc2);
+                npc.NpcRelationShipController.AddSRSpecial(CreateSRSpecial(ID_CAPTIVE), otherNpc);
             }
         }
 
@@ -1566,40 +1566,40 @@ public static partial class AIRelationShipManager {
 
             for (int j = 0; j < list.Count; j++)
             {
-                Npc npc2 = list[j];
-                if (npc2.NpcStatusController.IsCaptive())
+                Npc otherNpc = list[j];
+                if (otherNpc.NpcStatusController.IsCaptive())
                 {
                     continue;
                 }
 
-                bool isAgeDifferenceValid = CheckAgeDifferenceValid(npc, npc2, timeStamp);
+                bool isAgeDifferenceValid = CheckAgeDifferenceValid(npc, otherNpc, timeStamp);
                 // The age probability is rolled for every candidate pair, including same-gender
                 // pairs and self-pairs. This consumes random draws.
-                bool isAgeProbabilityValid = CheckAgeProbabilityValid(npc, npc2, timeStamp);
+                bool isAgeProbabilityValid = CheckAgeProbabilityValid(npc, otherNpc, timeStamp);
                 if (!isAgeDifferenceValid)
                 {
-                    Log.Writeln("AgeDiffInvalid: " + npc.NpcStatusController.StatusAgeController.GetAge(timeStamp) + " | " + npc2.NpcStatusController.StatusAgeController.GetAge(timeStamp));
+                    Log.Writeln("AgeDiffInvalid: " + npc.NpcStatusController.StatusAgeController.GetAge(timeStamp) + " | " + otherNpc.NpcStatusController.StatusAgeController.GetAge(timeStamp));
                 }
 
                 if (!isAgeProbabilityValid)
                 {
-                    Log.Writeln("AgeProbInvalid: " + npc.NpcStatusController.StatusAgeController.GetAge(timeStamp) + " | " + npc2.NpcStatusController.StatusAgeController.GetAge(timeStamp));
+                    Log.Writeln("AgeProbInvalid: " + npc.NpcStatusController.StatusAgeController.GetAge(timeStamp) + " | " + otherNpc.NpcStatusController.StatusAgeController.GetAge(timeStamp));
                 }
 
                 // A couple requires two distinct, non-captive NPCs of different gender who pass
                 // both the age rule and the age probability roll.
-                if (npc != npc2 && npc.CreatureControlInfo.Gender != npc2.CreatureControlInfo.Gender && isAgeDifferenceValid && isAgeProbabilityValid)
+                if (npc != otherNpc && npc.CreatureControlInfo.Gender != otherNpc.CreatureControlInfo.Gender && isAgeDifferenceValid && isAgeProbabilityValid)
                 {
                     npcCouplesFound.Add(new NpcCouple
                     {
                         Npc0 = npc,
-                        Npc1 = npc2
+                        Npc1 = otherNpc
                     });
 
                     // The paired NPCs are removed from the list. The scan then restarts (i = -1
                     // becomes 0 after increment), because the indices have shifted.
                     list.Remove(npc);
-                    list.Remove(npc2);
+                    list.Remove(otherNpc);
                     i = -1;
                     break;
                 }
@@ -1636,9 +1636,9 @@ public static partial class AIRelationShipManager {
     {
         foreach (NpcTraitInfo npcTraitInfo in npc0.NpcAttributeController.NpcTraitInfos)
         {
-            foreach (NpcTraitInfo npcTraitInfo2 in npc1.NpcAttributeController.NpcTraitInfos)
+            foreach (NpcTraitInfo otherTraitInfo in npc1.NpcAttributeController.NpcTraitInfos)
             {
-                if (npcTraitInfo == npcTraitInfo2)
+                if (npcTraitInfo == otherTraitInfo)
                 {
                     if (npcTraitInfo.NpcTraitRelationShipInfo.IsShareInteresstInfluence)
                     {
@@ -1656,9 +1656,9 @@ public static partial class AIRelationShipManager {
                         npc0.NpcRelationShipController.AddSRSpecial(CreateSRSpecial(itemID2, npcTraitInfo.ID, 0, rsValue2), npc1);
                     }
                 }
-                else if (NpcTraitManager.IsNpcTraitInfoInConflictWithRS(npcTraitInfo, npcTraitInfo2))
+                else if (NpcTraitManager.IsNpcTraitInfoInConflictWithRS(npcTraitInfo, otherTraitInfo))
                 {
-                    npc0.NpcRelationShipController.AddSRSpecial(CreateSRSpecial(ID_TRAIT_CONFLICT, npcTraitInfo.ID, npcTraitInfo2.ID), npc1);
+                    npc0.NpcRelationShipController.AddSRSpecial(CreateSRSpecial(ID_TRAIT_CONFLICT, npcTraitInfo.ID, otherTraitInfo.ID), npc1);
                 }
             }
         }
@@ -1925,16 +1925,16 @@ public static partial class AIRelationShipManager {
     public static void TryMakeBuyAction(Npc npc, Npc npcAssigner, AIControllerNpcGroup aiController, long timeStamp)
     {
         NTAddSRExpireSelf(npc, npcAssigner, ID_CAPTIVE_AFTER_GOOD, timeStamp);
-        foreach (Npc npc2 in aiController.Npcs)
+        foreach (Npc otherNpc in aiController.Npcs)
         {
-            if (npc == npc2)
+            if (npc == otherNpc)
             {
                 continue;
             }
 
-            NpcRelationShipInfo npcReleationShipInfo = npc.NpcRelationShipController.GetNpcReleationShipInfo(npc2);
-            RemoveSRExpireSelfByItemID(npc, npc2, ID_CAPTIVE, timeStamp);
-            NTAddSRExpireSelf(npc, npc2, ID_CAPTIVE_AFTER_BAD, timeStamp);
+            NpcRelationShipInfo npcReleationShipInfo = npc.NpcRelationShipController.GetNpcReleationShipInfo(otherNpc);
+            RemoveSRExpireSelfByItemID(npc, otherNpc, ID_CAPTIVE, timeStamp);
+            NTAddSRExpireSelf(npc, otherNpc, ID_CAPTIVE_AFTER_BAD, timeStamp);
         }
     }
 
@@ -1965,24 +1965,24 @@ public static partial class AIRelationShipManager {
             return;
         }
 
-        foreach (Npc npc2 in NpcManager.Npcs)
+        foreach (Npc otherNpc in NpcManager.Npcs)
         {
-            if (!npc2.NTIdentity.GetAIPlayer().IsPlayer)
+            if (!otherNpc.NTIdentity.GetAIPlayer().IsPlayer)
             {
                 continue;
             }
 
-            if (npc == npc2)
+            if (npc == otherNpc)
             {
                 continue;
             }
 
-            TryMeetNpc(npc, npc2);
-            TryMeetNpc(npc2, npc);
-            if (npc.NTIdentity.OwnerID == npc2.NTIdentity.OwnerID)
+            TryMeetNpc(npc, otherNpc);
+            TryMeetNpc(otherNpc, npc);
+            if (npc.NTIdentity.OwnerID == otherNpc.NTIdentity.OwnerID)
             {
-                AddSRSpecialEffect(npc, npc2, ID_AIPLAYER_SAME);
-                AddSRSpecialEffect(npc2, npc, ID_AIPLAYER_SAME);
+                AddSRSpecialEffect(npc, otherNpc, ID_AIPLAYER_SAME);
+                AddSRSpecialEffect(otherNpc, npc, ID_AIPLAYER_SAME);
             }
         }
     }
@@ -2066,28 +2066,28 @@ public static partial class AIRelationShipManager {
         }
 
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
 
-        float midValue = GetMidValue(npcReleationShipInfo, npcReleationShipInfo2);
+        float midValue = GetMidValue(npcReleationShipInfo, reverseReleationShipInfo);
         // Earlier bed-share effects are cleared first, so exactly one sign applies afterwards. A
         // mid value of exactly 0 counts as positive.
         npcReleationShipInfo.RemoveSRByItemID(ID_BED_SHARE_POSITIVE);
         npcReleationShipInfo.RemoveSRByItemID(ID_BED_SHARE_NEGATIVE);
-        npcReleationShipInfo2.RemoveSRByItemID(ID_BED_SHARE_POSITIVE);
-        npcReleationShipInfo2.RemoveSRByItemID(ID_BED_SHARE_NEGATIVE);
+        reverseReleationShipInfo.RemoveSRByItemID(ID_BED_SHARE_POSITIVE);
+        reverseReleationShipInfo.RemoveSRByItemID(ID_BED_SHARE_NEGATIVE);
         if (midValue < 0f)
         {
-            NTAddSRExpireSelf(npcReleationShipInfo2.Npc, npcReleationShipInfo.Npc, ID_BED_SHARE_NEGATIVE, timeStamp);
-            NTAddSRExpireSelf(npcReleationShipInfo.Npc, npcReleationShipInfo2.Npc, ID_BED_SHARE_NEGATIVE, timeStamp);
+            NTAddSRExpireSelf(reverseReleationShipInfo.Npc, npcReleationShipInfo.Npc, ID_BED_SHARE_NEGATIVE, timeStamp);
+            NTAddSRExpireSelf(npcReleationShipInfo.Npc, reverseReleationShipInfo.Npc, ID_BED_SHARE_NEGATIVE, timeStamp);
         }
         else
         {
-            NTAddSRExpireSelf(npcReleationShipInfo2.Npc, npcReleationShipInfo.Npc, ID_BED_SHARE_POSITIVE, timeStamp);
-            NTAddSRExpireSelf(npcReleationShipInfo.Npc, npcReleationShipInfo2.Npc, ID_BED_SHARE_POSITIVE, timeStamp);
+            NTAddSRExpireSelf(reverseReleationShipInfo.Npc, npcReleationShipInfo.Npc, ID_BED_SHARE_POSITIVE, timeStamp);
+            NTAddSRExpireSelf(npcReleationShipInfo.Npc, reverseReleationShipInfo.Npc, ID_BED_SHARE_POSITIVE, timeStamp);
         }
 
         return true;
@@ -2218,8 +2218,8 @@ public static partial class AIRelationShipManager {
         }
 
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
@@ -2249,8 +2249,8 @@ public static partial class AIRelationShipManager {
         }
 
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
@@ -2306,8 +2306,8 @@ public static partial class AIRelationShipManager {
         }
 
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
@@ -2327,7 +2327,7 @@ public static partial class AIRelationShipManager {
             return false;
         }
 
-        float relationShipBreakUpFinalProbability = GetRelationShipBreakUpFinalProbability(npcReleationShipInfo, npcReleationShipInfo2, NTTimeManager.NTTimeGame);
+        float relationShipBreakUpFinalProbability = GetRelationShipBreakUpFinalProbability(npcReleationShipInfo, reverseReleationShipInfo, NTTimeManager.NTTimeGame);
         if (!isJVF && relationShipBreakUpFinalProbability <= 0f)
         {
             return false;
@@ -2336,7 +2336,7 @@ public static partial class AIRelationShipManager {
         // The automatic breakup path requires the mid value to be at or below 0, which is
         // RS_BREAKUP_MINVALUE_REQUEST. When isJVF is true, the timer, probability and value checks
         // are all skipped.
-        if (!isJVF && GetMidValue(npcReleationShipInfo, npcReleationShipInfo2) > RS_BREAKUP_MINVALUE_REQUEST)
+        if (!isJVF && GetMidValue(npcReleationShipInfo, reverseReleationShipInfo) > RS_BREAKUP_MINVALUE_REQUEST)
         {
             return false;
         }
@@ -2360,13 +2360,13 @@ public static partial class AIRelationShipManager {
     public static float GetRelationShipBreakUpChance(Npc npc0, Npc npc1)
     {
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return 0f;
         }
 
-        return GetRelationShipBreakUpFinalProbability(npcReleationShipInfo, npcReleationShipInfo2, NTTimeManager.NTTimeGame);
+        return GetRelationShipBreakUpFinalProbability(npcReleationShipInfo, reverseReleationShipInfo, NTTimeManager.NTTimeGame);
     }
 
     /// <summary>
@@ -2395,8 +2395,8 @@ public static partial class AIRelationShipManager {
         }
 
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
@@ -2424,8 +2424,8 @@ public static partial class AIRelationShipManager {
         }
 
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
@@ -2463,8 +2463,8 @@ public static partial class AIRelationShipManager {
         }
 
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
@@ -2486,13 +2486,13 @@ public static partial class AIRelationShipManager {
             return false;
         }
 
-        float relationShipMarriageFinalProbability = GetRelationShipMarriageFinalProbability(npcReleationShipInfo, npcReleationShipInfo2, NTTimeManager.NTTimeGame);
+        float relationShipMarriageFinalProbability = GetRelationShipMarriageFinalProbability(npcReleationShipInfo, reverseReleationShipInfo, NTTimeManager.NTTimeGame);
         if (!isJVF && relationShipMarriageFinalProbability <= 0f)
         {
             return false;
         }
 
-        if (!isJVF && GetMidValue(npcReleationShipInfo, npcReleationShipInfo2) < RS_MARRIAGE_MINVALUE_REQUEST)
+        if (!isJVF && GetMidValue(npcReleationShipInfo, reverseReleationShipInfo) < RS_MARRIAGE_MINVALUE_REQUEST)
         {
             return false;
         }
@@ -2516,13 +2516,13 @@ public static partial class AIRelationShipManager {
     public static float GetRelationShipMarriageChance(Npc npc0, Npc npc1)
     {
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return 0f;
         }
 
-        return GetRelationShipMarriageFinalProbability(npcReleationShipInfo, npcReleationShipInfo2, NTTimeManager.NTTimeGame);
+        return GetRelationShipMarriageFinalProbability(npcReleationShipInfo, reverseReleationShipInfo, NTTimeManager.NTTimeGame);
     }
 
     public static bool IsInRelationShipMarriage(Npc npc0, Npc npc1)
@@ -2556,8 +2556,8 @@ public static partial class AIRelationShipManager {
         }
 
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null || npc0.NpcRelationShipController.NpcRelationShipPartnerController.IsInLoveReleationShip() || npc1.NpcRelationShipController.NpcRelationShipPartnerController.IsInLoveReleationShip())
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null || npc0.NpcRelationShipController.NpcRelationShipPartnerController.IsInLoveReleationShip() || npc1.NpcRelationShipController.NpcRelationShipPartnerController.IsInLoveReleationShip())
         {
             return false;
         }
@@ -2583,14 +2583,14 @@ public static partial class AIRelationShipManager {
         }
 
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
 
         npc0.NpcRelationShipController.NpcRelationShipPartnerController.SetLoveReleationShipInfo(npcReleationShipInfo, timeStamp);
-        npc1.NpcRelationShipController.NpcRelationShipPartnerController.SetLoveReleationShipInfo(npcReleationShipInfo2, timeStamp);
+        npc1.NpcRelationShipController.NpcRelationShipPartnerController.SetLoveReleationShipInfo(reverseReleationShipInfo, timeStamp);
         AddSRSpecialEffect(npc0, npc1, ID_RSPARTNER_PARTNER);
         AddSRSpecialEffect(npc1, npc0, ID_RSPARTNER_PARTNER);
         MoodManager.TryADDSMSelf(npc0.NpcStatusController, 537, timeStamp);
@@ -2647,19 +2647,19 @@ public static partial class AIRelationShipManager {
         }
 
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
 
-        float relationShipPartnerFinalProbability = GetRelationShipPartnerFinalProbability(npcReleationShipInfo, npcReleationShipInfo2, NTTimeManager.NTTimeGame);
+        float relationShipPartnerFinalProbability = GetRelationShipPartnerFinalProbability(npcReleationShipInfo, reverseReleationShipInfo, NTTimeManager.NTTimeGame);
         if (!isJVF && relationShipPartnerFinalProbability <= 0f)
         {
             return false;
         }
 
-        if (!isJVF && GetMidValue(npcReleationShipInfo, npcReleationShipInfo2) < RS_PARTNER_MINVALUE_REQUEST)
+        if (!isJVF && GetMidValue(npcReleationShipInfo, reverseReleationShipInfo) < RS_PARTNER_MINVALUE_REQUEST)
         {
             return false;
         }
@@ -2701,13 +2701,13 @@ public static partial class AIRelationShipManager {
     public static float GetRelationShipPartnerChance(Npc npc0, Npc npc1)
     {
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return 0f;
         }
 
-        return GetRelationShipPartnerFinalProbability(npcReleationShipInfo, npcReleationShipInfo2, NTTimeManager.NTTimeGame);
+        return GetRelationShipPartnerFinalProbability(npcReleationShipInfo, reverseReleationShipInfo, NTTimeManager.NTTimeGame);
     }
 
     public static bool IsInRelationShipPartner(Npc npc0, Npc npc1)
@@ -2787,13 +2787,13 @@ public static partial class AIRelationShipManager {
     private static float GetMidValue(Npc npc0, Npc npc1)
     {
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return 0f;
         }
 
-        return GetMidValue(npcReleationShipInfo, npcReleationShipInfo2);
+        return GetMidValue(npcReleationShipInfo, reverseReleationShipInfo);
     }
 
     /// <summary>
@@ -2945,40 +2945,40 @@ public static partial class AIRelationShipManager {
             }
         }
 
-        foreach (Npc npc2 in NpcManager.Npcs)
+        foreach (Npc npc in NpcManager.Npcs)
         {
-            if (!npc2.NTIdentity.GetAIPlayer().IsPlayer && !npc2.NpcPrisonerController.IsNpcImprisoned())
+            if (!npc.NTIdentity.GetAIPlayer().IsPlayer && !npc.NpcPrisonerController.IsNpcImprisoned())
             {
                 continue;
             }
 
-            if (!npc2.NpcRelationShipController.NpcRelationShipPartnerController.NTTimerPartnerShipAsk.IsFinished())
+            if (!npc.NpcRelationShipController.NpcRelationShipPartnerController.NTTimerPartnerShipAsk.IsFinished())
             {
                 continue;
             }
 
-            if (!npc2.NpcRelationShipController.NpcRelationShipPartnerController.NTTimerPartnerShipAskAgain.IsFinished())
+            if (!npc.NpcRelationShipController.NpcRelationShipPartnerController.NTTimerPartnerShipAskAgain.IsFinished())
             {
                 continue;
             }
 
             // The same throttle applies to partner and marriage asks: it is rearmed first and then
             // filtered.
-            npc2.NpcRelationShipController.NpcRelationShipPartnerController.NTTimerPartnerShipAskAgain.ReInit(NTTimeManager.NTTimeGame, (long)(TRandom.Range(RS_PARTNER_TIMER_ASK_AGAIN) * 1000f));
-            if (!IsJobAskRelationShipValid(npc2))
+            npc.NpcRelationShipController.NpcRelationShipPartnerController.NTTimerPartnerShipAskAgain.ReInit(NTTimeManager.NTTimeGame, (long)(TRandom.Range(RS_PARTNER_TIMER_ASK_AGAIN) * 1000f));
+            if (!IsJobAskRelationShipValid(npc))
             {
                 continue;
             }
 
-            if (npc2.NpcInteractController.IsLocked())
+            if (npc.NpcInteractController.IsLocked())
             {
                 continue;
             }
 
-            if (npc2.NpcRelationShipController.NpcRelationShipPartnerController.IsInLoveReleationShip())
+            if (npc.NpcRelationShipController.NpcRelationShipPartnerController.IsInLoveReleationShip())
             {
-                NpcRelationShipInfo partnerInfo = npc2.NpcRelationShipController.NpcRelationShipPartnerController.NpcRelationShipInfoPartner;
-                if (!IsReleationShipMarriageAllowed(npc2, partnerInfo.Npc, isJVF: false))
+                NpcRelationShipInfo partnerInfo = npc.NpcRelationShipController.NpcRelationShipPartnerController.NpcRelationShipInfoPartner;
+                if (!IsReleationShipMarriageAllowed(npc, partnerInfo.Npc, isJVF: false))
                 {
                     continue;
                 }
@@ -2993,25 +2993,25 @@ public static partial class AIRelationShipManager {
                     continue;
                 }
 
-                if (Vector3.SqrMagnitude(npc2.transform.position - partnerInfo.Npc.transform.position) > rangeSqr)
+                if (Vector3.SqrMagnitude(npc.transform.position - partnerInfo.Npc.transform.position) > rangeSqr)
                 {
                     continue;
                 }
 
-                JobSelectInfo jobSelectInfo2 = CreatureJobInteract.CreateJobSelectInfoRelationShipMarriage(npc2, partnerInfo.Npc.NpcStatusController);
-                if (!jobSelectInfo2.IsInvalid())
+                JobSelectInfo jobSelectInfo = CreatureJobInteract.CreateJobSelectInfoRelationShipMarriage(npc, partnerInfo.Npc.NpcStatusController);
+                if (!jobSelectInfo.IsInvalid())
                 {
-                    MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo2.NTS);
+                    MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo.NTS);
                 }
 
                 // An NPC already in a relationship only ever tries marriage, never a new partner.
                 continue;
             }
 
-            npcRelationShipInfosSorted = GetNpcWithHighestValue(npc2);
+            npcRelationShipInfosSorted = GetNpcWithHighestValue(npc);
             foreach (NpcRelationShipInfo item in npcRelationShipInfosSorted)
             {
-                if (!IsReleationShipPartnerAllowed(npc2, item.Npc, isJVF: false))
+                if (!IsReleationShipPartnerAllowed(npc, item.Npc, isJVF: false))
                 {
                     continue;
                 }
@@ -3026,15 +3026,15 @@ public static partial class AIRelationShipManager {
                     continue;
                 }
 
-                if (Vector3.SqrMagnitude(npc2.transform.position - item.Npc.transform.position) > rangeSqr)
+                if (Vector3.SqrMagnitude(npc.transform.position - item.Npc.transform.position) > rangeSqr)
                 {
                     continue;
                 }
 
-                JobSelectInfo jobSelectInfo3 = CreatureJobInteract.CreateJobSelectInfoRelationShipPartner(npc2, item.Npc.NpcStatusController);
-                if (!jobSelectInfo3.IsInvalid())
+                JobSelectInfo jobSelectInfo = CreatureJobInteract.CreateJobSelectInfoRelationShipPartner(npc, item.Npc.NpcStatusController);
+                if (!jobSelectInfo.IsInvalid())
                 {
-                    MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo3.NTS);
+                    MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo.NTS);
                 }
             }
         }
@@ -3073,9 +3073,9 @@ public static partial class AIRelationShipManager {
     private static List<NpcRelationShipInfo> GetNpcWithHighestValue(Npc npc0)
     {
         npcRelationShipInfosSorted.Clear();
-        foreach (KeyValuePair<Npc, NpcRelationShipInfo> npcRelationShipInfo2 in npc0.NpcRelationShipController.NpcRelationShipInfos)
+        foreach (KeyValuePair<Npc, NpcRelationShipInfo> npcRelationShipInfo in npc0.NpcRelationShipController.NpcRelationShipInfos)
         {
-            npcRelationShipInfosSorted.Add(npcRelationShipInfo2.Value);
+            npcRelationShipInfosSorted.Add(npcRelationShipInfo.Value);
         }
 
         // The sort is ascending, so the lowest values come first. Each allowed candidate in range
@@ -3092,13 +3092,13 @@ public static partial class AIRelationShipManager {
         }
 
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
 
-        float relationShipPartnerFinalProbability = GetRelationShipPartnerFinalProbability(npcReleationShipInfo, npcReleationShipInfo2, timeStamp);
+        float relationShipPartnerFinalProbability = GetRelationShipPartnerFinalProbability(npcReleationShipInfo, reverseReleationShipInfo, timeStamp);
         bool randomCheck = TRandom.GetRandomCheck01(relationShipPartnerFinalProbability);
         if (randomCheck)
         {
@@ -3118,13 +3118,13 @@ public static partial class AIRelationShipManager {
         }
 
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
 
-        float relationShipMarriageFinalProbability = GetRelationShipMarriageFinalProbability(npcReleationShipInfo, npcReleationShipInfo2, timeStamp);
+        float relationShipMarriageFinalProbability = GetRelationShipMarriageFinalProbability(npcReleationShipInfo, reverseReleationShipInfo, timeStamp);
         bool randomCheck = TRandom.GetRandomCheck01(relationShipMarriageFinalProbability);
         if (randomCheck)
         {
@@ -3144,13 +3144,13 @@ public static partial class AIRelationShipManager {
         }
 
         NpcRelationShipInfo npcReleationShipInfo = npc0.NpcRelationShipController.GetNpcReleationShipInfo(npc1);
-        NpcRelationShipInfo npcReleationShipInfo2 = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
-        if (npcReleationShipInfo == null || npcReleationShipInfo2 == null)
+        NpcRelationShipInfo reverseReleationShipInfo = npc1.NpcRelationShipController.GetNpcReleationShipInfo(npc0);
+        if (npcReleationShipInfo == null || reverseReleationShipInfo == null)
         {
             return false;
         }
 
-        float relationShipBreakUpFinalProbability = GetRelationShipBreakUpFinalProbability(npcReleationShipInfo, npcReleationShipInfo2, timeStamp);
+        float relationShipBreakUpFinalProbability = GetRelationShipBreakUpFinalProbability(npcReleationShipInfo, reverseReleationShipInfo, timeStamp);
         bool randomCheck = TRandom.GetRandomCheck01(relationShipBreakUpFinalProbability);
         if (randomCheck)
         {

@@ -61,13 +61,13 @@ public class BCRAIPlayerDamageInfo
 		{
 			totalDamage += aiplayerDamageInfo.Damage;
 		}
-		foreach (BCRAIPlayerDamageInfo.AIPlayerDamageInfo aiplayerDamageInfo2 in this.AIPlayerDamageInfos)
+		foreach (BCRAIPlayerDamageInfo.AIPlayerDamageInfo aiplayerDamageInfo in this.AIPlayerDamageInfos)
 		{
 			BCRAIPlayerDamageInfo.AIPlayerDamageFactorInfo item = new BCRAIPlayerDamageInfo.AIPlayerDamageFactorInfo
 			{
-				AIPlayer = aiplayerDamageInfo2.AIPlayer,
-				Damage = aiplayerDamageInfo2.Damage,
-				Factor = ((totalDamage == 0f) ? 0f : (aiplayerDamageInfo2.Damage / totalDamage))
+				AIPlayer = aiplayerDamageInfo.AIPlayer,
+				Damage = aiplayerDamageInfo.Damage,
+				Factor = ((totalDamage == 0f) ? 0f : (aiplayerDamageInfo.Damage / totalDamage))
 			};
 			this.aiPlayerDamageFactorInfos.Add(item);
 		}

@@ -226,7 +226,7 @@ public class BuildComponentDoor : BuildComponent
 
 	public void NTTPNLServer(uint tpnl)
 	{
-		uint tpnl2 = this.TPNL;
+		uint previousTpnl = this.TPNL;
 		NTS_BuildComponentDoorTPNL nts_BuildComponentDoorTPNL = new NTS_BuildComponentDoorTPNL
 		{
 			NTIdentityIDBuildComponent = this.NTIdentity.ID,
@@ -234,7 +234,7 @@ public class BuildComponentDoor : BuildComponent
 		};
 		this.NTTPNL(nts_BuildComponentDoorTPNL);
 		MainManager.NetworkMainManager.NetworkBuildComponentManager.SendBuildComponentDoorTPNLServer(nts_BuildComponentDoorTPNL);
-		NpcJobManager.CheckPathsTPNLValidServer(tpnl2, this.TPNL);
+		NpcJobManager.CheckPathsTPNLValidServer(previousTpnl, this.TPNL);
 	}
 
 	public void NTTPNLClient(NTS_BuildComponentDoorTPNL nts)

@@ -71,11 +71,11 @@ public class BuildStructure
     void ReInitRoomUI()
     {
         int count = 0;
-        int count2 = 0;
+        int tileCount = 0;
         foreach (var item in Rooms)
         {
             count++;
-            count2 += item.Value.RoomZoneTiles.Count;
+            tileCount += item.Value.RoomZoneTiles.Count;
         }
     }
 
@@ -909,15 +909,15 @@ public class BuildStructure
                 if (roomZoneTileCurrent == null)
                     continue;
 
-                RoomZoneTile roomZoneTile1 = TryAddRoomZoneTile(TF.TerrainBlockFrontBlock(roomZoneTileCurrent.TerrainBlock), MainManager.BuildingManager.BuildRoomManager.GOParent.transform);
-                RoomZoneTile roomZoneTile2 = TryAddRoomZoneTile(TF.TerrainBlockRightBlock(roomZoneTileCurrent.TerrainBlock), MainManager.BuildingManager.BuildRoomManager.GOParent.transform);
-                RoomZoneTile roomZoneTile3 = TryAddRoomZoneTile(TF.TerrainBlockBackBlock(roomZoneTileCurrent.TerrainBlock), MainManager.BuildingManager.BuildRoomManager.GOParent.transform);
-                RoomZoneTile roomZoneTile4 = TryAddRoomZoneTile(TF.TerrainBlockLeftBlock(roomZoneTileCurrent.TerrainBlock), MainManager.BuildingManager.BuildRoomManager.GOParent.transform);
+                RoomZoneTile roomZoneTileFront = TryAddRoomZoneTile(TF.TerrainBlockFrontBlock(roomZoneTileCurrent.TerrainBlock), MainManager.BuildingManager.BuildRoomManager.GOParent.transform);
+                RoomZoneTile roomZoneTileRight = TryAddRoomZoneTile(TF.TerrainBlockRightBlock(roomZoneTileCurrent.TerrainBlock), MainManager.BuildingManager.BuildRoomManager.GOParent.transform);
+                RoomZoneTile roomZoneTileBack = TryAddRoomZoneTile(TF.TerrainBlockBackBlock(roomZoneTileCurrent.TerrainBlock), MainManager.BuildingManager.BuildRoomManager.GOParent.transform);
+                RoomZoneTile roomZoneTileLeft = TryAddRoomZoneTile(TF.TerrainBlockLeftBlock(roomZoneTileCurrent.TerrainBlock), MainManager.BuildingManager.BuildRoomManager.GOParent.transform);
 
-                AddNewRoomZoneTilesCheck(roomZoneTile1);
-                AddNewRoomZoneTilesCheck(roomZoneTile2);
-                AddNewRoomZoneTilesCheck(roomZoneTile3);
-                AddNewRoomZoneTilesCheck(roomZoneTile4);
+                AddNewRoomZoneTilesCheck(roomZoneTileFront);
+                AddNewRoomZoneTilesCheck(roomZoneTileRight);
+                AddNewRoomZoneTilesCheck(roomZoneTileBack);
+                AddNewRoomZoneTilesCheck(roomZoneTileLeft);
 
                 if (i + 1 == nextIndex)
                 {
@@ -1310,15 +1310,15 @@ public class BuildStructure
                 if (roomZoneTileCurrent == null)
                     continue;
 
-                RoomZoneTile roomZoneTile1 = GetRoomZoneTileOfDict(TF.TerrainBlockFrontBlock(roomZoneTileCurrent.TerrainBlock));
-                RoomZoneTile roomZoneTile2 = GetRoomZoneTileOfDict(TF.TerrainBlockRightBlock(roomZoneTileCurrent.TerrainBlock));
-                RoomZoneTile roomZoneTile3 = GetRoomZoneTileOfDict(TF.TerrainBlockBackBlock(roomZoneTileCurrent.TerrainBlock));
-                RoomZoneTile roomZoneTile4 = GetRoomZoneTileOfDict(TF.TerrainBlockLeftBlock(roomZoneTileCurrent.TerrainBlock));
+                RoomZoneTile roomZoneTileFront = GetRoomZoneTileOfDict(TF.TerrainBlockFrontBlock(roomZoneTileCurrent.TerrainBlock));
+                RoomZoneTile roomZoneTileRight = GetRoomZoneTileOfDict(TF.TerrainBlockRightBlock(roomZoneTileCurrent.TerrainBlock));
+                RoomZoneTile roomZoneTileBack = GetRoomZoneTileOfDict(TF.TerrainBlockBackBlock(roomZoneTileCurrent.TerrainBlock));
+                RoomZoneTile roomZoneTileLeft = GetRoomZoneTileOfDict(TF.TerrainBlockLeftBlock(roomZoneTileCurrent.TerrainBlock));
 
-                RemoveRoomZoneTilesCheck(roomZoneTile1);
-                RemoveRoomZoneTilesCheck(roomZoneTile2);
-                RemoveRoomZoneTilesCheck(roomZoneTile3);
-                RemoveRoomZoneTilesCheck(roomZoneTile4);
+                RemoveRoomZoneTilesCheck(roomZoneTileFront);
+                RemoveRoomZoneTilesCheck(roomZoneTileRight);
+                RemoveRoomZoneTilesCheck(roomZoneTileBack);
+                RemoveRoomZoneTilesCheck(roomZoneTileLeft);
 
                 if (i + 1 == nextIndex)
                 {

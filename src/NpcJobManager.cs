@@ -738,11 +738,11 @@ public class NpcJobManager : MonoBehaviour
 		{
 			for (int priority = 6; priority > 0; priority--)
 			{
-				foreach (NpcJobSection npcJobSection2 in npc.NpcJobController.NpcJobSections)
+				foreach (NpcJobSection npcJobSection in npc.NpcJobController.NpcJobSections)
 				{
-					if (npcJobSection2.Priority == priority)
+					if (npcJobSection.Priority == priority)
 					{
-						npcJobSectionsLook.Add(npcJobSection2.Type);
+						npcJobSectionsLook.Add(npcJobSection.Type);
 					}
 				}
 			}
@@ -782,11 +782,11 @@ public class NpcJobManager : MonoBehaviour
 		}
 		else if (npc.NpcJobController.JobSelectionType == JOB_SELECTION_TYPE.BY_PRIORITY)
 		{
-			foreach (NpcJobSection npcJobSection2 in npc.NpcJobController.NpcJobSections)
+			foreach (NpcJobSection npcJobSection in npc.NpcJobController.NpcJobSections)
 			{
-				if (npcJobSection2.Priority != 0 && npcJobSection2.Type == NPCJOB_SECTION.DOCTOR)
+				if (npcJobSection.Priority != 0 && npcJobSection.Type == NPCJOB_SECTION.DOCTOR)
 				{
-					npcJobSectionsLook.Add(npcJobSection2.Type);
+					npcJobSectionsLook.Add(npcJobSection.Type);
 				}
 			}
 		}
@@ -963,19 +963,19 @@ public class NpcJobManager : MonoBehaviour
 		}
 		// The second pass rescales the raw levels set above. Sections with no skill stay at 0,
 		// because 0 is below 5.
-		foreach (NpcJobSection npcJobSection2 in npc.NpcJobController.NpcJobSections)
+		foreach (NpcJobSection npcJobSection in npc.NpcJobController.NpcJobSections)
 		{
-			if (npcJobSection2.SkillRelationValue < 5f)
+			if (npcJobSection.SkillRelationValue < 5f)
 			{
-				npcJobSection2.SkillRelationValue = 0f;
+				npcJobSection.SkillRelationValue = 0f;
 			}
-			else if (npcJobSection2.SkillRelationValue < 15f)
+			else if (npcJobSection.SkillRelationValue < 15f)
 			{
-				npcJobSection2.SkillRelationValue = (npcJobSection2.SkillRelationValue - 5f) / 10f;
+				npcJobSection.SkillRelationValue = (npcJobSection.SkillRelationValue - 5f) / 10f;
 			}
 			else
 			{
-				npcJobSection2.SkillRelationValue = 1f;
+				npcJobSection.SkillRelationValue = 1f;
 			}
 		}
 	}
@@ -1679,14 +1679,14 @@ public class NpcJobManager : MonoBehaviour
 			}
 			if (jobSelectInfo.InvalidType == JVF.INVALID.IS_BLOCKED_BY_TREE)
 			{
-				JobSelectInfo jobSelectInfo2 = NpcJobBuildComponentAction.CreateJobSelectInfoCutTree(npc, fireBlockPriority.TerrainBlock);
-				if (!jobSelectInfo2.IsInvalid())
+				JobSelectInfo cutTreeJobSelectInfo = NpcJobBuildComponentAction.CreateJobSelectInfoCutTree(npc, fireBlockPriority.TerrainBlock);
+				if (!cutTreeJobSelectInfo.IsInvalid())
 				{
 					if (npc.IS_DEBUG_JOBSECTIONS)
 					{
 						Log.Writeln("Builder found | action");
 					}
-					MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobBuildComponentAction((NTS_NpcJobBuildComponentActionInit)jobSelectInfo2.NTS, false);
+					MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobBuildComponentAction((NTS_NpcJobBuildComponentActionInit)cutTreeJobSelectInfo.NTS, false);
 					return true;
 				}
 			}
@@ -2166,10 +2166,10 @@ public class NpcJobManager : MonoBehaviour
 			}
 			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance)
 			{
-				TerrainZonePlants terrainZonePlants2 = (TerrainZonePlants)priorityMember.ReferencedObject;
-				if (terrainZonePlants2.IsPriorizeSeeding)
+				TerrainZonePlants terrainZonePlants = (TerrainZonePlants)priorityMember.ReferencedObject;
+				if (terrainZonePlants.IsPriorizeSeeding)
 				{
-					jobSelectInfo = NpcJobTerrainPlantHarvest.SearchNpcJob(npc, terrainZonePlants2);
+					jobSelectInfo = NpcJobTerrainPlantHarvest.SearchNpcJob(npc, terrainZonePlants);
 					if (!jobSelectInfo.IsInvalid())
 					{
 						if (npc.IS_DEBUG_JOBSECTIONS)
@@ -2181,7 +2181,7 @@ public class NpcJobManager : MonoBehaviour
 						return true;
 					}
 				}
-				jobSelectInfo = NpcJobTerrainPlantPrepare.SearchNpcJob(npc, terrainZonePlants2);
+				jobSelectInfo = NpcJobTerrainPlantPrepare.SearchNpcJob(npc, terrainZonePlants);
 				if (!jobSelectInfo.IsInvalid())
 				{
 					if (npc.IS_DEBUG_JOBSECTIONS)
@@ -2194,7 +2194,7 @@ public class NpcJobManager : MonoBehaviour
 				}
 				if (jobSelectInfo.InvalidType == JVF.INVALID.TOO_DIRTY)
 				{
-					jobSelectInfo = NpcJobTerrainPlantPrepare.SerchNpcJobCleanGround(npc, terrainZonePlants2);
+					jobSelectInfo = NpcJobTerrainPlantPrepare.SerchNpcJobCleanGround(npc, terrainZonePlants);
 					if (!jobSelectInfo.IsInvalid())
 					{
 						NpcJobsSelectInfo.SelectJobNpc(npc, jobSelectInfo);
@@ -2353,14 +2353,14 @@ public class NpcJobManager : MonoBehaviour
 		{
 			TPrioritySearch.Add(buildComponentsFeeder, buildComponentsFeeder.BCM.BCMPriorityController.Priority, buildComponentsFeeder.transform.position);
 		}
-		foreach (BuildComponentAnimalCage buildComponentsAnimalCage2 in MainManager.BuildingManager.BuildComponentsAnimalCage)
+		foreach (BuildComponentAnimalCage buildComponentsAnimalCage in MainManager.BuildingManager.BuildComponentsAnimalCage)
 		{
-			TPrioritySearch.Add(buildComponentsAnimalCage2, buildComponentsAnimalCage2.BCM.BCMPriorityController.Priority, buildComponentsAnimalCage2.transform.position);
+			TPrioritySearch.Add(buildComponentsAnimalCage, buildComponentsAnimalCage.BCM.BCMPriorityController.Priority, buildComponentsAnimalCage.transform.position);
 		}
 		for (int priority = 9; priority >= 0; priority--)
 		{
-			List<TPriorityMember> tPriorityMembersListByDistance2 = TPrioritySearch.GetTPriorityMembersListByDistance(priority, npc.transform.position);
-			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance2)
+			List<TPriorityMember> tPriorityMembersListByDistance = TPrioritySearch.GetTPriorityMembersListByDistance(priority, npc.transform.position);
+			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance)
 			{
 				if (priorityMember.ReferencedObject is BuildComponentCraft)
 				{
@@ -2410,34 +2410,34 @@ public class NpcJobManager : MonoBehaviour
 					{
 						continue;
 					}
-					BuildComponentAnimalCage buildComponentAnimalCage2 = (BuildComponentAnimalCage)priorityMember.ReferencedObject;
-					JobSelectInfo jobSelectInfo2 = CreatureJobConsume.CreateJobSelectInfoAnimalFoodTame(npc, buildComponentAnimalCage2, false);
-					if (!jobSelectInfo2.IsInvalid())
+					BuildComponentAnimalCage buildComponentAnimalCage = (BuildComponentAnimalCage)priorityMember.ReferencedObject;
+					JobSelectInfo jobSelectInfo = CreatureJobConsume.CreateJobSelectInfoAnimalFoodTame(npc, buildComponentAnimalCage, false);
+					if (!jobSelectInfo.IsInvalid())
 					{
 						Log.Writeln("AnimalAnimalCage found - tame");
-						NpcJobsSelectInfo.SelectJobNpc(npc, jobSelectInfo2);
+						NpcJobsSelectInfo.SelectJobNpc(npc, jobSelectInfo);
 						result = true;
 					}
 					if (result)
 					{
 						break;
 					}
-					jobSelectInfo2 = NpcJobTransportFuelToBuildComponent.CreateJobSelectInfoAnimalCage(npc, buildComponentAnimalCage2, true);
-					if (!jobSelectInfo2.IsInvalid())
+					jobSelectInfo = NpcJobTransportFuelToBuildComponent.CreateJobSelectInfoAnimalCage(npc, buildComponentAnimalCage, true);
+					if (!jobSelectInfo.IsInvalid())
 					{
 						Log.Writeln("AnimalAnimalCage found - refill");
-						NpcJobsSelectInfo.SelectJobNpc(npc, jobSelectInfo2);
+						NpcJobsSelectInfo.SelectJobNpc(npc, jobSelectInfo);
 						result = true;
 					}
 					if (result)
 					{
 						break;
 					}
-					jobSelectInfo2 = NpcJobTransportItemFromBuildComponent.CreateJobSelectInfoAnimalCage(npc, buildComponentAnimalCage2);
-					if (!jobSelectInfo2.IsInvalid())
+					jobSelectInfo = NpcJobTransportItemFromBuildComponent.CreateJobSelectInfoAnimalCage(npc, buildComponentAnimalCage);
+					if (!jobSelectInfo.IsInvalid())
 					{
 						Log.Writeln("AnimalAnimalCage found - Transport from");
-						NpcJobsSelectInfo.SelectJobNpc(npc, jobSelectInfo2);
+						NpcJobsSelectInfo.SelectJobNpc(npc, jobSelectInfo);
 						result = true;
 					}
 					if (result)
@@ -2550,8 +2550,8 @@ public class NpcJobManager : MonoBehaviour
 			}
 			foreach (TPriorityMember priorityMember in tPriorityMembersListByDistance)
 			{
-				BuildComponentCraft buildComponentCraft2 = (BuildComponentCraft)priorityMember.ReferencedObject;
-				if (buildComponentCraft2.GetCraftType() == BuildComponentCraft.CRAFT_TYPE.BUTCHER && SearchJobCraftSpecific(npc, buildComponentCraft2, priority))
+				BuildComponentCraft buildComponentCraft = (BuildComponentCraft)priorityMember.ReferencedObject;
+				if (buildComponentCraft.GetCraftType() == BuildComponentCraft.CRAFT_TYPE.BUTCHER && SearchJobCraftSpecific(npc, buildComponentCraft, priority))
 				{
 					jobFound = true;
 				}
@@ -2701,38 +2701,38 @@ public class NpcJobManager : MonoBehaviour
 			{
 			case NPCJOB_SUB_SECTION.DOCTOR_MEDICATE:
 			{
-				JobSelectInfo jobSelectInfo2 = NpcJobMedicate.CreateJobSelectInfoSelfServer(npc);
-				if (jobSelectInfo2.IsValid)
+				JobSelectInfo jobSelectInfo = NpcJobMedicate.CreateJobSelectInfoSelfServer(npc);
+				if (jobSelectInfo.IsValid)
 				{
 					if (npc.IS_DEBUG_JOBSECTIONS)
 					{
 						Log.Writeln("Doctor found");
 					}
-					MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobMedicateInit((NTS_NpcJobMedicateInit)jobSelectInfo2.NTS);
+					MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobMedicateInit((NTS_NpcJobMedicateInit)jobSelectInfo.NTS);
 					return true;
 				}
-				jobSelectInfo2 = NpcJobMedicate.CreateJobSelectInfoOtherServer(npc);
-				if (jobSelectInfo2.IsValid)
+				jobSelectInfo = NpcJobMedicate.CreateJobSelectInfoOtherServer(npc);
+				if (jobSelectInfo.IsValid)
 				{
 					if (npc.IS_DEBUG_JOBSECTIONS)
 					{
 						Log.Writeln("Doctor found");
 					}
-					MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobMedicateInit((NTS_NpcJobMedicateInit)jobSelectInfo2.NTS);
+					MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobMedicateInit((NTS_NpcJobMedicateInit)jobSelectInfo.NTS);
 					return true;
 				}
 				break;
 			}
 			case NPCJOB_SUB_SECTION.DOCTOR_TRANSPORT:
 			{
-				JobSelectInfo jobSelectInfo3 = NpcJobTransportItemToBuildComponent.CreateJobSelectInfoBedServer(npc);
-				if (jobSelectInfo3.IsValid)
+				JobSelectInfo jobSelectInfo = NpcJobTransportItemToBuildComponent.CreateJobSelectInfoBedServer(npc);
+				if (jobSelectInfo.IsValid)
 				{
 					if (npc.IS_DEBUG_JOBSECTIONS)
 					{
 						Log.Writeln("Doctor found");
 					}
-					MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobTransportItemToBuildComponent((NTS_NpcJobTransportItemToBuildComponentInit)jobSelectInfo3.NTS, false);
+					MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobTransportItemToBuildComponent((NTS_NpcJobTransportItemToBuildComponentInit)jobSelectInfo.NTS, false);
 					return true;
 				}
 				break;
@@ -2793,16 +2793,16 @@ public class NpcJobManager : MonoBehaviour
 					{
 						continue;
 					}
-					JobSelectInfo jobSelectInfo4 = NpcJobCombatRange.CreateJobSelectInfoHuntExecutePrisoner(npc, prisoner.NpcStatusController);
-					if (!jobSelectInfo4.IsInvalid())
+					JobSelectInfo jobSelectInfo = NpcJobCombatRange.CreateJobSelectInfoHuntExecutePrisoner(npc, prisoner.NpcStatusController);
+					if (!jobSelectInfo.IsInvalid())
 					{
-						MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobCombatRangeInit((NTS_NpcJobCombatRangeInit)jobSelectInfo4.NTS);
+						MainManager.NetworkMainManager.NetworkNpcJobManager.SendNpcJobCombatRangeInit((NTS_NpcJobCombatRangeInit)jobSelectInfo.NTS);
 						return true;
 					}
-					jobSelectInfo4 = CreatureJobCombatMelee.CreateJobSelectInfoHuntExecutePrisoner(npc, prisoner.NpcStatusController);
-					if (!jobSelectInfo4.IsInvalid())
+					jobSelectInfo = CreatureJobCombatMelee.CreateJobSelectInfoHuntExecutePrisoner(npc, prisoner.NpcStatusController);
+					if (!jobSelectInfo.IsInvalid())
 					{
-						MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobCombatMeleeInit((NTS_CreatureJobCombatMeleeInit)jobSelectInfo4.NTS, false);
+						MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobCombatMeleeInit((NTS_CreatureJobCombatMeleeInit)jobSelectInfo.NTS, false);
 						return true;
 					}
 				}
@@ -2810,27 +2810,27 @@ public class NpcJobManager : MonoBehaviour
 			}
 			case NPCJOB_SUB_SECTION.PRISONGUARD_INTERACTION:
 			{
-				List<Npc> allNpcsPrisonerOfAIPlayer2 = AIPrisonManager.GetAllNpcsPrisonerOfAIPlayer(npc.NTIdentity.OwnerID);
+				List<Npc> allNpcsPrisonerOfAIPlayer = AIPrisonManager.GetAllNpcsPrisonerOfAIPlayer(npc.NTIdentity.OwnerID);
 				// Prisoners whose interaction timer started earliest are handled first.
-				allNpcsPrisonerOfAIPlayer2.Sort((Npc x, Npc y) => x.NpcPrisonerController.NTTimerExpireNextInteraction.StartTimeStamp.CompareTo(y.NpcPrisonerController.NTTimerExpireNextInteraction.StartTimeStamp));
-				foreach (Npc prisoner in allNpcsPrisonerOfAIPlayer2)
+				allNpcsPrisonerOfAIPlayer.Sort((Npc x, Npc y) => x.NpcPrisonerController.NTTimerExpireNextInteraction.StartTimeStamp.CompareTo(y.NpcPrisonerController.NTTimerExpireNextInteraction.StartTimeStamp));
+				foreach (Npc prisoner in allNpcsPrisonerOfAIPlayer)
 				{
 					if (prisoner.NpcPrisonerController.InteractType == AIPrisonManager.INTERACT_TYPE.LETFREE)
 					{
-						JobSelectInfo jobSelectInfo3 = CreatureJobInteract.CreateJobSelectInfoPrisoner(npc, prisoner.NpcStatusController, CreatureJobInteract.SUB_TYPE.PRISONER_LETFREE);
-						if (!jobSelectInfo3.IsInvalid())
+						JobSelectInfo jobSelectInfo = CreatureJobInteract.CreateJobSelectInfoPrisoner(npc, prisoner.NpcStatusController, CreatureJobInteract.SUB_TYPE.PRISONER_LETFREE);
+						if (!jobSelectInfo.IsInvalid())
 						{
-							MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo3.NTS, false);
+							MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo.NTS, false);
 							return true;
 						}
 						continue;
 					}
 					if (prisoner.NpcPrisonerController.InteractType == AIPrisonManager.INTERACT_TYPE.JOIN)
 					{
-						JobSelectInfo jobSelectInfo2 = CreatureJobInteract.CreateJobSelectInfoPrisoner(npc, prisoner.NpcStatusController, CreatureJobInteract.SUB_TYPE.PRISONER_JOIN);
-						if (!jobSelectInfo2.IsInvalid())
+						JobSelectInfo jobSelectInfo = CreatureJobInteract.CreateJobSelectInfoPrisoner(npc, prisoner.NpcStatusController, CreatureJobInteract.SUB_TYPE.PRISONER_JOIN);
+						if (!jobSelectInfo.IsInvalid())
 						{
-							MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo2.NTS, false);
+							MainManager.NetworkMainManager.NetworkNpcJobManager.SendCreatureJobInteractInit((NTS_CreatureJobInteractInit)jobSelectInfo.NTS, false);
 							return true;
 						}
 						continue;
@@ -3474,24 +3474,24 @@ public class NpcJobManager : MonoBehaviour
 		}
 		if (n.NpcInvalidStructs.Count != 0)
 		{
-			foreach (KeyValuePair<Creature, NpcJobFinishController.CreeatureJobFinishStruct> npcInvalidStruct2 in n.NpcInvalidStructs)
+			foreach (KeyValuePair<Creature, NpcJobFinishController.CreeatureJobFinishStruct> npcInvalidStruct in n.NpcInvalidStructs)
 			{
-				Creature creature2 = npcInvalidStruct2.Value.Creature;
-				CreatureJobController creatureJobController2 = Creature.TryGetCreatureJobController(creature2);
-				creatureJobController2.LastJobFinishReason = npcInvalidStruct2.Value.JobFinishReason;
-				JobSelectInfo jobSelectInfo2 = CreatureJobGoToTerrainBlock.CreateJobSelectInfoForced(creature2, CreatureJobGoToTerrainBlock.WAITTIME_DONOTHING);
-				ntsCraetureJobs.Add((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo2.NTS);
+				Creature creature = npcInvalidStruct.Value.Creature;
+				CreatureJobController creatureJobController = Creature.TryGetCreatureJobController(creature);
+				creatureJobController.LastJobFinishReason = npcInvalidStruct.Value.JobFinishReason;
+				JobSelectInfo jobSelectInfo = CreatureJobGoToTerrainBlock.CreateJobSelectInfoForced(creature, CreatureJobGoToTerrainBlock.WAITTIME_DONOTHING);
+				ntsCraetureJobs.Add((NTS_CreatureJobGoToTerrainBlockInit)jobSelectInfo.NTS);
 			}
 		}
 		if (n.NpcNewPathStructs.Count != 0)
 		{
 			foreach (KeyValuePair<Creature, NpcJobFinishController.CreeatureJobFinishStruct> npcNewPathStruct in n.NpcNewPathStructs)
 			{
-				Creature creature3 = npcNewPathStruct.Value.Creature;
-				CreatureJobController creatureJobController3 = Creature.TryGetCreatureJobController(creature3);
+				Creature creature = npcNewPathStruct.Value.Creature;
+				CreatureJobController creatureJobController = Creature.TryGetCreatureJobController(creature);
 				// The new path keeps the targets already reached by the current job.
-				NTS_PathNavigatorInit nTS_PathNavigatorInit = Creature.TryGetMoveControllerOfCreature(creature3).CreatePathNTS(creatureJobController3.CurrentJob.TerrainPathNavigator, ((CreatureJob)creatureJobController3.CurrentJob).GetReachedTargets(), creatureJobController3.CurrentJob);
-				ntsPaths.Add(NTS_CreatureJobNpcInit.ConvertFrom(creature3, nTS_PathNavigatorInit));
+				NTS_PathNavigatorInit nTS_PathNavigatorInit = Creature.TryGetMoveControllerOfCreature(creature).CreatePathNTS(creatureJobController.CurrentJob.TerrainPathNavigator, ((CreatureJob)creatureJobController.CurrentJob).GetReachedTargets(), creatureJobController.CurrentJob);
+				ntsPaths.Add(NTS_CreatureJobNpcInit.ConvertFrom(creature, nTS_PathNavigatorInit));
 			}
 		}
 		NTS_CreatureJobBreakUpAndPathInit nTS_CreatureJobBreakUpAndPathInit = NTS_CreatureJobBreakUpAndPathInit.Convert(ntsCraetureJobs, ntsPaths);
@@ -3648,10 +3648,10 @@ public class NpcJobManager : MonoBehaviour
 			{
 				continue;
 			}
-			Npc npc2 = npc.NpcInteractController.TProgressLockInteract.GetReferencedObject() as Npc;
-			if (!(npc2 == null))
+			Npc interactionPartner = npc.NpcInteractController.TProgressLockInteract.GetReferencedObject() as Npc;
+			if (!(interactionPartner == null))
 			{
-				FinishJobServer(npc2, JobBase.JOB_FINISHREASON_INTERACTION_INVALID);
+				FinishJobServer(interactionPartner, JobBase.JOB_FINISHREASON_INTERACTION_INVALID);
 			}
 		}
 		foreach (Animal animal in aiController.Animals)
@@ -3660,10 +3660,10 @@ public class NpcJobManager : MonoBehaviour
 			{
 				continue;
 			}
-			Npc npc3 = animal.AnimalInteractController.TProgressLockInteract.GetReferencedObject() as Npc;
-			if (!(npc3 == null))
+			Npc interactionPartner = animal.AnimalInteractController.TProgressLockInteract.GetReferencedObject() as Npc;
+			if (!(interactionPartner == null))
 			{
-				FinishJobServer(npc3, JobBase.JOB_FINISHREASON_INTERACTION_INVALID);
+				FinishJobServer(interactionPartner, JobBase.JOB_FINISHREASON_INTERACTION_INVALID);
 			}
 		}
 	}
@@ -3708,29 +3708,29 @@ public class NpcJobManager : MonoBehaviour
 				}
 				if ((oldtpnl & aIPlayer.Value.GetTPNLPlayerPet()) != 0 && (newtpnl & aIPlayer.Value.GetTPNLPlayerPet()) == 0)
 				{
-					foreach (Animal animal2 in NpcManager.Animals)
+					foreach (Animal animal in NpcManager.Animals)
 					{
-						CheckCreatureTPNLPathValid(NpcJobFinishControllerServer, animal2, aIPlayer.Value.OwnerID);
+						CheckCreatureTPNLPathValid(NpcJobFinishControllerServer, animal, aIPlayer.Value.OwnerID);
 					}
 				}
 				continue;
 			}
 			// For other AI players, each NPC's own mask is checked, and animals use the player
 			// mask.
-			foreach (Npc npc2 in NpcManager.Npcs)
+			foreach (Npc npc in NpcManager.Npcs)
 			{
-				if ((oldtpnl & npc2.NpcMoveController.TPNL) != 0 && (newtpnl & npc2.NpcMoveController.TPNL) == 0)
+				if ((oldtpnl & npc.NpcMoveController.TPNL) != 0 && (newtpnl & npc.NpcMoveController.TPNL) == 0)
 				{
-					CheckCreatureTPNLPathValid(NpcJobFinishControllerServer, npc2, aIPlayer.Value.OwnerID);
+					CheckCreatureTPNLPathValid(NpcJobFinishControllerServer, npc, aIPlayer.Value.OwnerID);
 				}
 			}
 			if ((oldtpnl & aIPlayer.Value.GetTPNL()) == 0 || (newtpnl & aIPlayer.Value.GetTPNL()) != 0)
 			{
 				continue;
 			}
-			foreach (Animal animal3 in NpcManager.Animals)
+			foreach (Animal animal in NpcManager.Animals)
 			{
-				CheckCreatureTPNLPathValid(NpcJobFinishControllerServer, animal3, aIPlayer.Value.OwnerID);
+				CheckCreatureTPNLPathValid(NpcJobFinishControllerServer, animal, aIPlayer.Value.OwnerID);
 			}
 		}
 		ExecuteNpcJobFinishController(NpcJobFinishControllerServer);
@@ -3862,10 +3862,10 @@ public class NpcJobManager : MonoBehaviour
 		{
 			if (animal.AnimalJobController.CurrentJob != null)
 			{
-				JobFinishReason jobFinishReason2 = animal.AnimalJobController.CurrentJob.CheckIfJobAlreadyValidServer();
-				if (jobFinishReason2 != null)
+				JobFinishReason jobFinishReason = animal.AnimalJobController.CurrentJob.CheckIfJobAlreadyValidServer();
+				if (jobFinishReason != null)
 				{
-					n.TryAddInvalid(animal, jobFinishReason2);
+					n.TryAddInvalid(animal, jobFinishReason);
 				}
 			}
 		}

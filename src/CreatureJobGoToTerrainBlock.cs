@@ -358,11 +358,11 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
         {
             if (CommandType == COMMAND_TYPE.NORMAL)
             {
-                JOBTYPE_NPC jobType1 = (JOBTYPE_NPC)JobType;
-                JOBTYPE_ANIMAL jobType2 = (JOBTYPE_ANIMAL)JobType;
+                JOBTYPE_NPC npcJobType = (JOBTYPE_NPC)JobType;
+                JOBTYPE_ANIMAL animalJobType = (JOBTYPE_ANIMAL)JobType;
                 if (CurrentNpc != null)
                 {
-                    if (jobType1 == JOBTYPE_NPC.DEFAULT)
+                    if (npcJobType == JOBTYPE_NPC.DEFAULT)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -373,7 +373,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                             return LanguageManager.GetEntry("colonist_doing_nothing") + " (" + NTTimeManager.ConvertToCoolMappedValue(ntTimerCD.GetTimeLeftFloat()) + ")";
                         }
                     }
-                    else if (jobType1 == JOBTYPE_NPC.BREAKDOWN_ANGRY)
+                    else if (npcJobType == JOBTYPE_NPC.BREAKDOWN_ANGRY)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -384,7 +384,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                             return LanguageManager.GetEntry("colonist_doing_breakdown_nothing01") + " (" + NTTimeManager.ConvertToCoolMappedValue(ntTimerCD.GetTimeLeftFloat()) + ")";
                         }
                     }
-                    else if (jobType1 == JOBTYPE_NPC.GOING_TO_COLONY)
+                    else if (npcJobType == JOBTYPE_NPC.GOING_TO_COLONY)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -395,7 +395,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                             return LanguageManager.GetEntry("colonist_doing_nothing") + " (" + NTTimeManager.ConvertToCoolMappedValue(ntTimerCD.GetTimeLeftFloat()) + ")";
                         }
                     }
-                    else if (jobType1 == JOBTYPE_NPC.LEAVING_AREA)
+                    else if (npcJobType == JOBTYPE_NPC.LEAVING_AREA)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -407,7 +407,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                         }
                     }
                     // Prisoner
-                    else if (jobType1 == JOBTYPE_NPC.PRISONER)
+                    else if (npcJobType == JOBTYPE_NPC.PRISONER)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -421,7 +421,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                 }
                 else if (CurrentAnimal != null)
                 {
-                    if (jobType2 == JOBTYPE_ANIMAL.LEAVING_AREA)
+                    if (animalJobType == JOBTYPE_ANIMAL.LEAVING_AREA)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -432,7 +432,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                             return LanguageManager.GetEntry("colonist_doing_leaving_map00");
                         }
                     }
-                    else if (jobType2 == JOBTYPE_ANIMAL.UNHATCH)
+                    else if (animalJobType == JOBTYPE_ANIMAL.UNHATCH)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -443,7 +443,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                             return LanguageManager.GetEntry("colonist_doing_leaving_map00");
                         }
                     }
-                    else if (jobType2 == JOBTYPE_ANIMAL.CAGE)
+                    else if (animalJobType == JOBTYPE_ANIMAL.CAGE)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -454,7 +454,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                             return LanguageManager.GetEntry("animal_doing_cage_default00") + " (" + NTTimeManager.ConvertToCoolMappedValue(ntTimerCD.GetTimeLeftFloat()) + ") ";
                         }
                     }
-                    else if (jobType2 == JOBTYPE_ANIMAL.HIDIND_FROM_FIRE_UNDERGROUND)
+                    else if (animalJobType == JOBTYPE_ANIMAL.HIDIND_FROM_FIRE_UNDERGROUND)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -466,7 +466,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                         }
                     }
                     // CAGE TAME
-                    else if (jobType2 == JOBTYPE_ANIMAL.CAGE_TAME)
+                    else if (animalJobType == JOBTYPE_ANIMAL.CAGE_TAME)
                     {
                         ItemResource itemResource = AITameManager.TryGetItemResourceOfAnimalCage(CurrentAnimal);
 
@@ -479,7 +479,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                             return LanguageManager.ReplaceValuesJob(LanguageManager.GetEntry("animal_doing_cage_tame_default00"), new string[] { itemResource == null ? Settings.UNKNOWN : itemResource.PSIItem.Title });
                         }
                     }
-                    else if (jobType2 == JOBTYPE_ANIMAL.GOING_TO_COLONY)
+                    else if (animalJobType == JOBTYPE_ANIMAL.GOING_TO_COLONY)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -490,7 +490,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                             return LanguageManager.GetEntry("colonist_doing_nothing") + " (" + NTTimeManager.ConvertToCoolMappedValue(ntTimerCD.GetTimeLeftFloat()) + ")";
                         }
                     }
-                    else if (jobType2 == JOBTYPE_ANIMAL.CAGE_LURE)
+                    else if (animalJobType == JOBTYPE_ANIMAL.CAGE_LURE)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -557,11 +557,11 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
             }
             else if (CommandType == COMMAND_TYPE.WATCH)
             {
-                JOBTYPE_NPC jobType1 = (JOBTYPE_NPC)JobType;
-                JOBTYPE_ANIMAL jobType2 = (JOBTYPE_ANIMAL)JobType;
+                JOBTYPE_NPC npcJobType = (JOBTYPE_NPC)JobType;
+                JOBTYPE_ANIMAL animalJobType = (JOBTYPE_ANIMAL)JobType;
                 if (CurrentNpc != null)
                 {
-                    if (jobType1 == JOBTYPE_NPC.DEFAULT)
+                    if (npcJobType == JOBTYPE_NPC.DEFAULT)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -572,7 +572,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                             return LanguageManager.GetEntry("colonist_doing_combatwatch01");
                         }
                     }
-                    else if (jobType1 == JOBTYPE_NPC.PREPARING)
+                    else if (npcJobType == JOBTYPE_NPC.PREPARING)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -583,7 +583,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                             return LanguageManager.GetEntry("colonist_doing_attack_prepare01") + " (" + NTTimeManager.ConvertToCoolMappedValue(ntTimerCD.GetTimeLeftFloat()) + ")";
                         }
                     }
-                    else if (jobType1 == JOBTYPE_NPC.ATTACKING)
+                    else if (npcJobType == JOBTYPE_NPC.ATTACKING)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -594,7 +594,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                             return LanguageManager.GetEntry("colonist_doing_attack_attack01") + " (" + NTTimeManager.ConvertToCoolMappedValue(ntTimerCD.GetTimeLeftFloat()) + ")";
                         }
                     }
-                    else if (jobType1 == JOBTYPE_NPC.LEAVING_AREA)
+                    else if (npcJobType == JOBTYPE_NPC.LEAVING_AREA)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -610,7 +610,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                 else if (CurrentAnimal != null)
                 {
                     ItemAnimal itemAnimal = (ItemAnimal)CurrentAnimal.ItemCreature;
-                    if (jobType2 == JOBTYPE_ANIMAL.LEAVING_AREA)
+                    if (animalJobType == JOBTYPE_ANIMAL.LEAVING_AREA)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -621,7 +621,7 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
                             return LanguageManager.GetEntry("colonist_doing_leaving_map00");
                         }
                     }
-                    else if (jobType2 == JOBTYPE_ANIMAL.HIDIND_FROM_FIRE_UNDERGROUND)
+                    else if (animalJobType == JOBTYPE_ANIMAL.HIDIND_FROM_FIRE_UNDERGROUND)
                     {
                         if (ProgressState == PROGESSSTATE.GOINGTO_TERRAINBLOCK)
                         {
@@ -1415,20 +1415,20 @@ public class CreatureJobGoToTerrainBlock : CreatureJob
         int range = aiController.RANGE_BETAS.y;
         if (tb != null)
         {
-            TerrainBlock tb2 = AIAT.AIC_GENERAL_SPM_SearchTerrainBlockAroundTerrainBlock(tb, creature, range, range, 25, false);
-            if (tb2 != null)
+            TerrainBlock tbJump = AIAT.AIC_GENERAL_SPM_SearchTerrainBlockAroundTerrainBlock(tb, creature, range, range, 25, false);
+            if (tbJump != null)
             {
-                animal.CreatureStaticPositionController.NTJumpToPositionServer(tb2, waitTime);
+                animal.CreatureStaticPositionController.NTJumpToPositionServer(tbJump, waitTime);
                 return true;
             }
         }
-        TerrainBlock tb3 = aiController.TryGetTerrainBlockDirectNest();
-        if (tb3 != null)
+        TerrainBlock tbNest = aiController.TryGetTerrainBlockDirectNest();
+        if (tbNest != null)
         {
-            TerrainBlock tb4 = AIAT.AIC_GENERAL_SPM_SearchTerrainBlockAroundTerrainBlock(tb3, creature, range, range, 25, false);
-            if (tb4 != null)
+            TerrainBlock tbJump = AIAT.AIC_GENERAL_SPM_SearchTerrainBlockAroundTerrainBlock(tbNest, creature, range, range, 25, false);
+            if (tbJump != null)
             {
-                animal.CreatureStaticPositionController.NTJumpToPositionServer(tb4, waitTime);
+                animal.CreatureStaticPositionController.NTJumpToPositionServer(tbJump, waitTime);
                 return true;
             }
         }

@@ -941,7 +941,7 @@ public class ItemContainerManager : MonoBehaviour {
 		//TryTake the items
 		neededItemContainers.Clear();
 
-		int count2 = 0;
+		int countToTake = 0;
 		foreach (ItemContainer itemContainer in sortedItemConatinersForType) {
 			// Piles whose whole count is reserved by multi-locks are skipped. Only the first pile
 			// with free units is used.
@@ -949,13 +949,13 @@ public class ItemContainerManager : MonoBehaviour {
 			neededItemContainers.Add(itemContainer);
 			// Takes the smaller of the free units and the requested count. For example, 3 free
 			// units and a request of 5 give 3.
-			count2 = Mathf.Min(itemContainer.GetCountMultiLock(), count);
+			countToTake = Mathf.Min(itemContainer.GetCountMultiLock(), count);
 			break;
 		}
 		// Null when every candidate pile had no free units.
-		if (count2 == 0) return null;
+		if (countToTake == 0) return null;
 
-		ItemContainerCollector itemContainerCollector = new ItemContainerCollector(neededItemContainers, count2);
+		ItemContainerCollector itemContainerCollector = new ItemContainerCollector(neededItemContainers, countToTake);
 		return itemContainerCollector;
 	}
 

@@ -825,12 +825,12 @@ public struct JobSelectInfo
 		if (isColor)
 		{
 			string str = UnityEngine.ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_KEY_TEXT);
-			string str2 = "<b><color=#" + str + ">";
-			string str3 = "</color></b>";
+			string openTag = "<b><color=#" + str + ">";
+			string closeTag = "</color></b>";
 			return " (" + LanguageManager.GetEntryAndReplaceValues("colonist_job_command_trust_value", new string[]
 			{
-				str2 + value0.ToString("0.#") + str3,
-				str2 + value1.ToString("0.#") + str3
+				openTag + value0.ToString("0.#") + closeTag,
+				openTag + value1.ToString("0.#") + closeTag
 			}) + ")";
 		}
 		return " (" + LanguageManager.GetEntryAndReplaceValues("colonist_job_command_trust_value", new string[]
@@ -845,12 +845,12 @@ public struct JobSelectInfo
 		if (isColor)
 		{
 			string str = UnityEngine.ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_NEGATIVE);
-			string str2 = "<b><color=#" + str + ">";
-			string str3 = "</color></b>";
+			string openTag = "<b><color=#" + str + ">";
+			string closeTag = "</color></b>";
 			return " (" + LanguageManager.GetEntryAndReplaceValues("colonist_job_command_trust_value", new string[]
 			{
-				str2 + value0.ToString("0.#") + str3,
-				str2 + value1.ToString("0.#") + str3
+				openTag + value0.ToString("0.#") + closeTag,
+				openTag + value1.ToString("0.#") + closeTag
 			}) + ")";
 		}
 		return " (" + LanguageManager.GetEntryAndReplaceValues("colonist_job_command_trust_value", new string[]

@@ -559,7 +559,7 @@ public class NpcAnimationController : CreatureAnimationController
 		// before the tilt is added. It moves at 0.15 per call, so it takes about 7 calls to take
 		// over fully.
 		Vector3 eulerAngles = Quaternion.Lerp(transformHead.localRotation, Quaternion.identity, headOverTakeCurrent).eulerAngles;
-		Vector3 eulerAngles2 = transformBody.localRotation.eulerAngles;
+		Vector3 bodyEulerAngles = transformBody.localRotation.eulerAngles;
 		eulerAngles.x += headRotationXCurrent;
 		Vector3 localPosition = transformHead.localPosition;
 		// The head moves forward with its tilt. The full 10 degrees shifts it MAX_HEAD_X_SHIFT units.
@@ -569,9 +569,9 @@ public class NpcAnimationController : CreatureAnimationController
 		eulerAngles.y += rotationRecoilCurrent * MAX_RECOIL_Y_HEAD;
 		// The body yaw is assigned, not added, so the animated body yaw is dropped here. For
 		// example, full recoil while aiming gives 1 * 1.5 + 3.9 = 5.4 degrees.
-		eulerAngles2.y = rotationRecoilCurrent * MAX_RECAIL_Y_BODY + aimRotationYCurrent;
+		bodyEulerAngles.y = rotationRecoilCurrent * MAX_RECAIL_Y_BODY + aimRotationYCurrent;
 		transformHead.localRotation = Quaternion.Euler(eulerAngles);
-		transformBody.localRotation = Quaternion.Euler(eulerAngles2);
+		transformBody.localRotation = Quaternion.Euler(bodyEulerAngles);
 		transformHead.localPosition = localPosition;
 		// Once the current value reaches the wanted value, the wanted value goes back to 0. A
 		// single MakeRecoilAction therefore gives one pulse of 0 to 1 and back to 0, moving 0.3

@@ -441,17 +441,17 @@ public class NpcJobBuildClearItems : CreatureJob {
     /// valid job wins.
     /// </summary>
     public static JobSelectInfo SearchJobFeedPrisonerServer(Npc npc) {
-        foreach (Npc npc2 in NpcManager.Npcs) {
-            if (!npc2.NpcPrisonerController.IsNpcImprisonedBy(npc.NTIdentity.OwnerID)) continue;
-            if (!npc2.NpcPrisonerController.IsToFeed) continue;
-            if (npc2.NpcPrisonerController.FoodTimeSlot0.IsEnabled && npc2.NpcPrisonerController.FoodTimeSlot0.IsToExecute) {
-                JobSelectInfo ret = CreateJobSelectInfoFeedPrisoner(npc, npc2, 0);
+        foreach (Npc prisoner in NpcManager.Npcs) {
+            if (!prisoner.NpcPrisonerController.IsNpcImprisonedBy(npc.NTIdentity.OwnerID)) continue;
+            if (!prisoner.NpcPrisonerController.IsToFeed) continue;
+            if (prisoner.NpcPrisonerController.FoodTimeSlot0.IsEnabled && prisoner.NpcPrisonerController.FoodTimeSlot0.IsToExecute) {
+                JobSelectInfo ret = CreateJobSelectInfoFeedPrisoner(npc, prisoner, 0);
                 // Both Null and valid results are returned here; only invalid ones move the search
                 // on.
                 if (!ret.IsInvalid()) return ret;
             }
-            if (npc2.NpcPrisonerController.FoodTimeSlot1.IsEnabled && npc2.NpcPrisonerController.FoodTimeSlot1.IsToExecute) {
-                JobSelectInfo ret = CreateJobSelectInfoFeedPrisoner(npc, npc2, 1);
+            if (prisoner.NpcPrisonerController.FoodTimeSlot1.IsEnabled && prisoner.NpcPrisonerController.FoodTimeSlot1.IsToExecute) {
+                JobSelectInfo ret = CreateJobSelectInfoFeedPrisoner(npc, prisoner, 1);
                 if (!ret.IsInvalid()) return ret;
             }
         }

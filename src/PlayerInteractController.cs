@@ -479,10 +479,10 @@ public class PlayerInteractController : MonoBehaviour {
             roomZoneTiles.Add(rzt);
             roomZoneTilesCheck.Add(rzt);
         }
-        foreach(Room room2 in room.MultiLinkedRoomsFloor) {
-            if(roomsFound.Contains(room2) == false) {
-                roomsFound.Add(room2);
-                AddRoomZoneTiles(room2);
+        foreach(Room linkedRoom in room.MultiLinkedRoomsFloor) {
+            if(roomsFound.Contains(linkedRoom) == false) {
+                roomsFound.Add(linkedRoom);
+                AddRoomZoneTiles(linkedRoom);
             }
         }
     }

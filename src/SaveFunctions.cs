@@ -238,7 +238,7 @@ public static class SaveFunctions
             * MainManager.TerrainManager.TerrainBlocksSize.z];
         // This second array holds the active flags and uses the same indexing as the type array,
         // so both line up entry for entry.
-        byte[] saveTerrainBlockInfo2 = new byte[MainManager.TerrainManager.TerrainBlocksSize.x 
+        byte[] saveTerrainBlockInfoActive = new byte[MainManager.TerrainManager.TerrainBlocksSize.x 
             * MainManager.TerrainManager.TerrainBlocksSize.y 
             * MainManager.TerrainManager.TerrainBlocksSize.z];
 
@@ -258,14 +258,14 @@ public static class SaveFunctions
                         + z * MainManager.TerrainManager.TerrainBlocksSize.x * MainManager.TerrainManager.TerrainBlocksSize.y] = (byte)tb.TerrainBlockTypeInfo.ID;
 
                     // An active block is stored as 1 and an inactive block as 0.
-                    saveTerrainBlockInfo2[x + y * MainManager.TerrainManager.TerrainBlocksSize.x 
+                    saveTerrainBlockInfoActive[x + y * MainManager.TerrainManager.TerrainBlocksSize.x 
                         + z * MainManager.TerrainManager.TerrainBlocksSize.x * MainManager.TerrainManager.TerrainBlocksSize.y] = tb.IsActive ? (byte)1 : (byte)0;
                 }
             }
         }
 
         saveTileManager.TerrainBlockInfos = saveTerrainBlockInfo;
-        saveTileManager.TerrainBlockInfosActive = saveTerrainBlockInfo2;
+        saveTileManager.TerrainBlockInfosActive = saveTerrainBlockInfoActive;
 
         List<SaveTerrainPlant> saveTerrainPlants = new List<SaveTerrainPlant>();
         List<SaveTerrainRock> saveTerrainRocks = new List<SaveTerrainRock>();

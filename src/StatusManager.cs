@@ -2034,11 +2034,11 @@ public static class StatusManager
 
     public static void NT_AddLightingStrikeServer(CreatureStatusController statusController, ItemAIEvent.AIEventLightningStrikeInfoX psi)
     {
-        NTS_SEBurningAddWT nts1 = CreateSEBurningServer(statusController, SE_ITEMID_BURNING, SE_ITEMID_BURNING, psi.CreatureLightingBurningDamage);
+        NTS_SEBurningAddWT ntsBurning = CreateSEBurningServer(statusController, SE_ITEMID_BURNING, SE_ITEMID_BURNING, psi.CreatureLightingBurningDamage);
 
-        NTS_SEBurningAddWT nts2 = CreateSEBurningServer(statusController, SE_ITEMID_LIGHTINGSTRIKE, SE_ITEMID_LIGHTINGSTRIKE, psi.CreatureLightingStrikeDamage);
+        NTS_SEBurningAddWT ntsStrike = CreateSEBurningServer(statusController, SE_ITEMID_LIGHTINGSTRIKE, SE_ITEMID_LIGHTINGSTRIKE, psi.CreatureLightingStrikeDamage);
 
-        NTS_SEBurningAddWT[] ntsArray = new NTS_SEBurningAddWT[] { nts1, nts2 };
+        NTS_SEBurningAddWT[] ntsArray = new NTS_SEBurningAddWT[] { ntsBurning, ntsStrike };
         NTS_SEBurningsAdd nts = new NTS_SEBurningsAdd();
         nts.TimeStamp = NTTimeManager.NTTimeGame;
         nts.NTS_SEBurningAdd = ntsArray;
@@ -2709,13 +2709,13 @@ public static class StatusManager
         if (!statusController.SEs.ContainsKey(curISE.ItemSEPoisoningFollowSE.SEFollow)) { return; } // Stand with drawal does not exist
 
         se.HasWithdrawal = true;
-        SEPoisoning se2 = (SEPoisoning)statusController.SEs[curISE.ItemSEPoisoningFollowSE.SEFollow];
+        SEPoisoning seFollow = (SEPoisoning)statusController.SEs[curISE.ItemSEPoisoningFollowSE.SEFollow];
 
 
         // A follow SE that is already standing is left as it is. This keeps repeated doses from
         // spawning more effects.
-        if (se2.IsStand) { return; } // Is already standing with drawal - no need to update yet - we have standing with drawal to mitigate spawning more effects
-        se2.SetStand(timeStamp, true);
+        if (seFollow.IsStand) { return; } // Is already standing with drawal - no need to update yet - we have standing with drawal to mitigate spawning more effects
+        seFollow.SetStand(timeStamp, true);
     }
     #endregion
 

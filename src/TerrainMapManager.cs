@@ -1404,18 +1404,18 @@ public partial class TerrainMapManager : MonoBehaviour
     private int GetEdgeSmoothHeight(float notHeight)                             // move up
     {
         int returnValue = 1000;
-        int returnValue2 = (int)notHeight;
+        int smoothHeight = (int)notHeight;
 
         foreach (KeyValuePair<int, int> entry in edgeSmoothChecks)
         {
             if (entry.Key < returnValue && entry.Key > (int)notHeight)
             {
                 returnValue = entry.Key;
-                returnValue2 = entry.Key;
+                smoothHeight = entry.Key;
             }
         }
 
-        return returnValue2;
+        return smoothHeight;
     }
 
     /// <summary>

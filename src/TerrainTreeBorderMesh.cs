@@ -38,8 +38,8 @@ public partial class TerrainTreeBorderMesh : MonoBehaviour {
 			Vector3 position = new Vector3(y-2, y == 1 ? 0 : -1.8f, z-8);
 			Quaternion rotation = Quaternion.Euler(0, UnityEngine.Random.Range(-180, 180), 0);
 			float scale = UnityEngine.Random.Range(0.7f, 0.9f);
-			Vector3 scale2 = new Vector3(scale, scale, scale);
-			FakeTrees.Add(new FakeTree(){Index = 1, Position = position, Rotation = rotation, Scale = scale2});
+			Vector3 scaleVector = new Vector3(scale, scale, scale);
+			FakeTrees.Add(new FakeTree(){Index = 1, Position = position, Rotation = rotation, Scale = scaleVector});
 			break;
 		  }
 		}

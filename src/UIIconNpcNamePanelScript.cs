@@ -415,8 +415,8 @@ public class UIIconNpcNamePanelScript : MonoBehaviour
 					}
 					else if (AIPrisonManager.IsNpcCaptiveOf(LinkedNpc, NTSettings.MAIN_OWNER_ID))
 					{
-						int aIPlayerOwnerOfAIController2 = AIPrisonManager.GetAIPlayerOwnerOfAIController(LinkedNpc);
-						ImageQuestionMark.color = AIPlayerManager.GetGeneralMaterials(aIPlayerOwnerOfAIController2).MCs.ColorIconsPrisoner;
+						int aIPlayerOwnerOfAIController = AIPrisonManager.GetAIPlayerOwnerOfAIController(LinkedNpc);
+						ImageQuestionMark.color = AIPlayerManager.GetGeneralMaterials(aIPlayerOwnerOfAIController).MCs.ColorIconsPrisoner;
 					}
 					else
 					{

@@ -173,12 +173,12 @@ public class UITopSciencePanelScript : MonoBehaviour
 		{
 			uiSciencePanelButton.Value.SetSelected(false);
 		}
-		foreach (KeyValuePair<string, UIMainSelectButtonPanelScript> uiSciencePanelButton2 in uiSciencePanelButtons)
+		foreach (KeyValuePair<string, UIMainSelectButtonPanelScript> uiSciencePanelButton in uiSciencePanelButtons)
 		{
-			if (uiSciencePanelButton2.Value == u)
+			if (uiSciencePanelButton.Value == u)
 			{
-				uiSciencePanelButton2.Value.SetSelected(true);
-				uiSciencePanels[uiSciencePanelButton2.Key].gameObject.SetActive(true);
+				uiSciencePanelButton.Value.SetSelected(true);
+				uiSciencePanels[uiSciencePanelButton.Key].gameObject.SetActive(true);
 				break;
 			}
 		}

@@ -123,19 +123,19 @@ public static class AICPF
 				npc.NpcStatusController.StatusScheduleController.HourTypes[j] = (StatusScheduleController.HOUR_TYPE)AICPF.AICP_NpcScheduleCP.HourTypes[j];
 			}
 			npc.UpdateSchedules();
-			NTS_StateUpdateNpcSchedule ntstate2 = default(NTS_StateUpdateNpcSchedule);
-			ntstate2.NpcID = npc.NTIdentity.ID;
+			NTS_StateUpdateNpcSchedule scheduleState = default(NTS_StateUpdateNpcSchedule);
+			scheduleState.NpcID = npc.NTIdentity.ID;
 			// The network schedule holds 24 entries, one per hour; more than 24 local hour types
 			// would overflow it.
-			ntstate2.HourTypes = new byte[24];
+			scheduleState.HourTypes = new byte[24];
 			for (int k = 0; k < npc.NpcStatusController.StatusScheduleController.HourTypes.Count; k++)
 			{
-				ntstate2.HourTypes[k] = (byte)npc.NpcStatusController.StatusScheduleController.HourTypes[k];
+				scheduleState.HourTypes[k] = (byte)npc.NpcStatusController.StatusScheduleController.HourTypes[k];
 			}
 			// Applied locally from the same message that is queued, so host and clients take
 			// identical values.
-			npc.NpcStatusController.NT_ChangeStatusScheduleControllerFromNTS(ntstate2);
-			MainManager.NetworkMainManager.NetworkStateUpdateManager.NTStateUpdateContollerNpcSchedule.AddStateUpdate(npc.NTIdentity.ID, ntstate2);
+			npc.NpcStatusController.NT_ChangeStatusScheduleControllerFromNTS(scheduleState);
+			MainManager.NetworkMainManager.NetworkStateUpdateManager.NTStateUpdateContollerNpcSchedule.AddStateUpdate(npc.NTIdentity.ID, scheduleState);
 		}
 	}
 
@@ -191,15 +191,15 @@ public static class AICPF
 				}
 			}
 			npc.UpdateSchedules();
-			NTS_StateUpdateNpcSchedule ntstate2 = default(NTS_StateUpdateNpcSchedule);
-			ntstate2.NpcID = npc.NTIdentity.ID;
-			ntstate2.HourTypes = new byte[24];
+			NTS_StateUpdateNpcSchedule scheduleState = default(NTS_StateUpdateNpcSchedule);
+			scheduleState.NpcID = npc.NTIdentity.ID;
+			scheduleState.HourTypes = new byte[24];
 			for (int l = 0; l < npc.NpcStatusController.StatusScheduleController.HourTypes.Count; l++)
 			{
-				ntstate2.HourTypes[l] = (byte)npc.NpcStatusController.StatusScheduleController.HourTypes[l];
+				scheduleState.HourTypes[l] = (byte)npc.NpcStatusController.StatusScheduleController.HourTypes[l];
 			}
-			npc.NpcStatusController.NT_ChangeStatusScheduleControllerFromNTS(ntstate2);
-			MainManager.NetworkMainManager.NetworkStateUpdateManager.NTStateUpdateContollerNpcSchedule.AddStateUpdate(npc.NTIdentity.ID, ntstate2);
+			npc.NpcStatusController.NT_ChangeStatusScheduleControllerFromNTS(scheduleState);
+			MainManager.NetworkMainManager.NetworkStateUpdateManager.NTStateUpdateContollerNpcSchedule.AddStateUpdate(npc.NTIdentity.ID, scheduleState);
 		}
 	}
 }

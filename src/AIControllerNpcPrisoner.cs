@@ -265,13 +265,13 @@ public class AIControllerNpcPrisoner : AIControllerBase
 		}
 		// The shuffle spreads attacks instead of everyone picking the same first opponent.
 		TRandom.ShuffleListRandom<Npc>(list);
-		foreach (Npc npc2 in list)
+		foreach (Npc opponent in list)
 		{
-			if (npc2 == null || npc2 == npc)
+			if (opponent == null || opponent == npc)
 			{
 				continue;
 			}
-			if (AIAT.TrySearchMeleeAttackDirectJobServer(npc, npc2.NpcStatusController))
+			if (AIAT.TrySearchMeleeAttackDirectJobServer(npc, opponent.NpcStatusController))
 			{
 				return true;
 			}

@@ -167,8 +167,8 @@ public class AIEventAnimalNest : AIEvent
             {
                 // A rage trigger also escalates, with item 39, but only while mobile creatures
                 // remain; otherwise it counts as SUCCESSES_WA.
-                int count2 = this.AIController.GetNotImmobilizedCreaturesAll().Count;
-                if (count2 != 0)
+                int count = this.AIController.GetNotImmobilizedCreaturesAll().Count;
+                if (count != 0)
                 {
                     AIEventManager.AddAIEventAnimalNestAttackFinal(AIController.GetAIPlayerDefaultTarget(), AIController, 39);
                     return REMOVE_REASON.ENDED;

@@ -1415,9 +1415,9 @@ public static class AINpcManager
             range = 0;
         }
 
-        TerrainBlock tTarget2 = null;
+        TerrainBlock tNearTarget = null;
 
-        AIPathManager.SearchNewTargetTerrainPath(tTarget, ref tTarget2, tpnl, range);
+        AIPathManager.SearchNewTargetTerrainPath(tTarget, ref tNearTarget, tpnl, range);
 
         //CreateAINIJob
         CreatureJobGoToTerrainBlock.CreateJobSelectInfoInstantWay(animal, tTarget, 

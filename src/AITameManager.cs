@@ -2074,9 +2074,9 @@ public static class AITameManager
                 float fullTrustValueBefore = animal.AnimalStatusController.StatusTameController.GetFullTrustValue(ai.OwnerID);
                 float fullTrustValue = fullTrustValueBefore + trustValue;
 
-                Vector2 vec3 = GetPetActionPointsRange(npc, animal);
+                Vector2 actionPointsRange = GetPetActionPointsRange(npc, animal);
 
-                float actionValue = TRandom.Range(vec3);
+                float actionValue = TRandom.Range(actionPointsRange);
 
                 float fullActionPointsBefore = animal.AnimalStatusController.StatusTameController.GetFullActionPoints(ai.OwnerID);
                 float fullActionPoints = fullActionPointsBefore + actionValue;

@@ -40,10 +40,10 @@ public static class BuildMoveManager
             }
             else if (b is BuildComponentScience)
             {
-                Npc npc2 = (b as BuildComponentScience).ProgressLockInNpcProgress.GetReferencedObject() as Npc;
-                if (npc2 != null)
+                Npc npcLockedInScienceJob = (b as BuildComponentScience).ProgressLockInNpcProgress.GetReferencedObject() as Npc;
+                if (npcLockedInScienceJob != null)
                 {
-                    NpcJobManager.FinishJobServer(npc2, JobBase.JOB_FINISHREASON_BLOCKED_BY_MOVE);
+                    NpcJobManager.FinishJobServer(npcLockedInScienceJob, JobBase.JOB_FINISHREASON_BLOCKED_BY_MOVE);
                 }
             }
         }

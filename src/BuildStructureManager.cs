@@ -2351,12 +2351,12 @@ public static class BuildStructureManager
         BuildComponentBase bR = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentBase>(TF.TerrainBlockRightBlock(terrainBlock));
         BuildComponentBase bB = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentBase>(TF.TerrainBlockBackBlock(terrainBlock));
         BuildComponentBase bL = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentBase>(TF.TerrainBlockLeftBlock(terrainBlock));
-        bool idf1 = bF != null && (bF.GetType() == typeof(BuildComponentWall) || bF.GetType() == typeof(BuildComponentWindowFrame) || bF.GetType() == typeof(BuildComponentPreWall) || bF.GetType() == typeof(BuildComponentPreWindowFrame));
-        bool idf2 = bR != null && (bR.GetType() == typeof(BuildComponentWall) || bR.GetType() == typeof(BuildComponentWindowFrame) || bR.GetType() == typeof(BuildComponentPreWall) || bR.GetType() == typeof(BuildComponentPreWindowFrame));
-        bool idf3 = bB != null && (bB.GetType() == typeof(BuildComponentWall) || bB.GetType() == typeof(BuildComponentWindowFrame) || bB.GetType() == typeof(BuildComponentPreWall) || bB.GetType() == typeof(BuildComponentPreWindowFrame));
-        bool idf4 = bL != null && (bL.GetType() == typeof(BuildComponentWall) || bL.GetType() == typeof(BuildComponentWindowFrame) || bL.GetType() == typeof(BuildComponentPreWall) || bL.GetType() == typeof(BuildComponentPreWindowFrame));
+        bool hasWallFront = bF != null && (bF.GetType() == typeof(BuildComponentWall) || bF.GetType() == typeof(BuildComponentWindowFrame) || bF.GetType() == typeof(BuildComponentPreWall) || bF.GetType() == typeof(BuildComponentPreWindowFrame));
+        bool hasWallRight = bR != null && (bR.GetType() == typeof(BuildComponentWall) || bR.GetType() == typeof(BuildComponentWindowFrame) || bR.GetType() == typeof(BuildComponentPreWall) || bR.GetType() == typeof(BuildComponentPreWindowFrame));
+        bool hasWallBack = bB != null && (bB.GetType() == typeof(BuildComponentWall) || bB.GetType() == typeof(BuildComponentWindowFrame) || bB.GetType() == typeof(BuildComponentPreWall) || bB.GetType() == typeof(BuildComponentPreWindowFrame));
+        bool hasWallLeft = bL != null && (bL.GetType() == typeof(BuildComponentWall) || bL.GetType() == typeof(BuildComponentWindowFrame) || bL.GetType() == typeof(BuildComponentPreWall) || bL.GetType() == typeof(BuildComponentPreWindowFrame));
 
-        return idf1 || idf2 || idf3 || idf4;
+        return hasWallFront || hasWallRight || hasWallBack || hasWallLeft;
     }
 
     private static void CheckDestroyOnWallPre(TerrainBlock terrainBlock)
@@ -2440,12 +2440,12 @@ public static class BuildStructureManager
         BuildComponent bR = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(TF.TerrainBlockRightBlock(terrainBlock));
         BuildComponent bB = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(TF.TerrainBlockBackBlock(terrainBlock));
         BuildComponent bL = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponent>(TF.TerrainBlockLeftBlock(terrainBlock));
-        bool idf1 = bF != null && (bF.GetType() == typeof(BuildComponentWall) || bF.GetType() == typeof(BuildComponentWindowFrame));
-        bool idf2 = bR != null && (bR.GetType() == typeof(BuildComponentWall) || bR.GetType() == typeof(BuildComponentWindowFrame));
-        bool idf3 = bB != null && (bB.GetType() == typeof(BuildComponentWall) || bB.GetType() == typeof(BuildComponentWindowFrame));
-        bool idf4 = bL != null && (bL.GetType() == typeof(BuildComponentWall) || bL.GetType() == typeof(BuildComponentWindowFrame));
+        bool hasWallFront = bF != null && (bF.GetType() == typeof(BuildComponentWall) || bF.GetType() == typeof(BuildComponentWindowFrame));
+        bool hasWallRight = bR != null && (bR.GetType() == typeof(BuildComponentWall) || bR.GetType() == typeof(BuildComponentWindowFrame));
+        bool hasWallBack = bB != null && (bB.GetType() == typeof(BuildComponentWall) || bB.GetType() == typeof(BuildComponentWindowFrame));
+        bool hasWallLeft = bL != null && (bL.GetType() == typeof(BuildComponentWall) || bL.GetType() == typeof(BuildComponentWindowFrame));
 
-        return idf1 || idf2 || idf3 || idf4;
+        return hasWallFront || hasWallRight || hasWallBack || hasWallLeft;
     }
 
 

@@ -312,9 +312,9 @@ public class CreatureJobInteract : CreatureJob {
 		}
 
     if (nts.IsBackToTable) {
-      CreatureJobInteract creatureJobInteract2 = creature.LinkedCreatureJobController.CurrentJob as CreatureJobInteract;
-			creatureJobInteract2.ReInitBackTableInteraction(creature, nts);
-			return creatureJobInteract2;
+      CreatureJobInteract currentJob = creature.LinkedCreatureJobController.CurrentJob as CreatureJobInteract;
+			currentJob.ReInitBackTableInteraction(creature, nts);
+			return currentJob;
 		}
 		// The old job is finished first, with the finish reason carried in the packet, so its
 		// cleanup runs before the new job takes its locks.

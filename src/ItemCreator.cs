@@ -926,7 +926,7 @@ public class ItemCreator : MonoBehaviour
         int searchRangeY = 10;
 
         int searchRangeAll = 20;
-        int searchRangeAll2 = 30;
+        int searchRangeCube = 30;
 
         //Search in navlevels nearby
         TerrainBlock bottomBlock = TF.GetWalkableTerrainBlockInYMinus(terrainBlock);
@@ -956,7 +956,7 @@ public class ItemCreator : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < searchRangeAll2; i++)
+        for (int i = 0; i < searchRangeCube; i++)
         {
             List<Vector3Int> terrainBlockIndices = TF.GetTerrainBlockIndicesInCubicRadiusBorder(terrainBlock.TerrainBlockIndex, i);
             foreach (Vector3Int v in terrainBlockIndices)

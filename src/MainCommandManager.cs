@@ -413,8 +413,8 @@ public static class MainCommandManager
 				}
 				else
 				{
-					int id2 = int.Parse(cmds[2]);
-					Log.Writeln("Tree Cut Value: " + AIEventTriggerManager.TryGetreeCutValue(id2));
+					int id = int.Parse(cmds[2]);
+					Log.Writeln("Tree Cut Value: " + AIEventTriggerManager.TryGetreeCutValue(id));
 				}
 			}
 		}
@@ -481,8 +481,8 @@ public static class MainCommandManager
 		{
 		case 5:
 		{
-			int id2 = int.Parse(cmds[2]);
-			AIEventManager.TrySpawnAIEventColonistRequestServer(100, id2, 5);
+			int targetId = int.Parse(cmds[2]);
+			AIEventManager.TrySpawnAIEventColonistRequestServer(100, targetId, 5);
 			break;
 		}
 		case 66:
@@ -518,17 +518,17 @@ public static class MainCommandManager
 		case 41:
 		{
 			int ai_ID6 = int.Parse(cmds[2]);
-			int id4 = int.Parse(cmds[3]);
+			int equipmentPoints = int.Parse(cmds[3]);
 			int area = int.Parse(cmds[4]);
-			AIEventManager.TrySpawnAIEventEnemyAttackPrepareFromCommand(ai_ID6, id4, area, eventId, AIPlayerManager.GetAllAIPlayerIDs());
+			AIEventManager.TrySpawnAIEventEnemyAttackPrepareFromCommand(ai_ID6, equipmentPoints, area, eventId, AIPlayerManager.GetAllAIPlayerIDs());
 			break;
 		}
 		case 40:
 		{
 			int ai_ID5 = int.Parse(cmds[2]);
-			int cnt3 = int.Parse(cmds[3]);
+			int equipmentPoints = int.Parse(cmds[3]);
 			int area = int.Parse(cmds[4]);
-			AIEventManager.TrySpawnAIEventEnemyAttackDirectFromCommand(ai_ID5, cnt3, area, eventId, AIPlayerManager.GetAllAIPlayerIDs());
+			AIEventManager.TrySpawnAIEventEnemyAttackDirectFromCommand(ai_ID5, equipmentPoints, area, eventId, AIPlayerManager.GetAllAIPlayerIDs());
 			break;
 		}
 		case 4:
@@ -584,15 +584,15 @@ public static class MainCommandManager
 		case 52:
 		{
 			int ai_ID4 = int.Parse(cmds[2]);
-			int cnt2 = int.Parse(cmds[3]);
-			AIEventManager.TryAddAIEventAnimalDefendFromCommand(ai_ID4, cnt2);
+			int equipmentPoints = int.Parse(cmds[3]);
+			AIEventManager.TryAddAIEventAnimalDefendFromCommand(ai_ID4, equipmentPoints);
 			break;
 		}
 		case 56:
 		{
 			int ai_ID3 = int.Parse(cmds[2]);
-			int area2 = int.Parse(cmds[3]);
-			AIEventManager.TryAddAIEventAnimalAttack(ai_ID3, area2);
+			int equipmentPoints = int.Parse(cmds[3]);
+			AIEventManager.TryAddAIEventAnimalAttack(ai_ID3, equipmentPoints);
 			break;
 		}
 		case 63:
@@ -818,34 +818,34 @@ public static class MainCommandManager
 			}
 			if (cmds.Length == 2 && cmds[1] == "marriage")
 			{
-				List<Npc> allAliveNpcsOfOwner2 = NpcManager.GetAllAliveNpcsOfOwner(0);
-				if (allAliveNpcsOfOwner2.Count >= 2)
+				List<Npc> allAliveNpcsOfOwner = NpcManager.GetAllAliveNpcsOfOwner(0);
+				if (allAliveNpcsOfOwner.Count >= 2)
 				{
-					AIRelationShipManager.NTSetReleationShipMarriageServer(allAliveNpcsOfOwner2[0], allAliveNpcsOfOwner2[1]);
+					AIRelationShipManager.NTSetReleationShipMarriageServer(allAliveNpcsOfOwner[0], allAliveNpcsOfOwner[1]);
 				}
 			}
 			if (cmds.Length == 2 && cmds[1] == "breakup")
 			{
-				List<Npc> allAliveNpcsOfOwner3 = NpcManager.GetAllAliveNpcsOfOwner(0);
-				if (allAliveNpcsOfOwner3.Count >= 2)
+				List<Npc> allAliveNpcsOfOwner = NpcManager.GetAllAliveNpcsOfOwner(0);
+				if (allAliveNpcsOfOwner.Count >= 2)
 				{
-					AIRelationShipManager.NTSetReleationShipBreakUpServer(allAliveNpcsOfOwner3[0], allAliveNpcsOfOwner3[1]);
+					AIRelationShipManager.NTSetReleationShipBreakUpServer(allAliveNpcsOfOwner[0], allAliveNpcsOfOwner[1]);
 				}
 			}
 			if (cmds.Length == 2 && cmds[1] == "fight")
 			{
-				List<Npc> allAliveNpcsOfOwner4 = NpcManager.GetAllAliveNpcsOfOwner(0);
-				if (allAliveNpcsOfOwner4.Count >= 2)
+				List<Npc> allAliveNpcsOfOwner = NpcManager.GetAllAliveNpcsOfOwner(0);
+				if (allAliveNpcsOfOwner.Count >= 2)
 				{
-					AIRelationShipManager.CreateRSFight(allAliveNpcsOfOwner4[0], allAliveNpcsOfOwner4[1]);
+					AIRelationShipManager.CreateRSFight(allAliveNpcsOfOwner[0], allAliveNpcsOfOwner[1]);
 				}
 			}
 			if (cmds.Length == 3 && cmds[1] == "love" && cmds[2] == "neutral")
 			{
-				List<Npc> allAliveNpcsOfOwner5 = NpcManager.GetAllAliveNpcsOfOwner(0);
-				Npc npcA = allAliveNpcsOfOwner5[0];
-				List<Npc> allAliveNpcsOfOwner6 = NpcManager.GetAllAliveNpcsOfOwner(100);
-				Npc npcB = allAliveNpcsOfOwner6[0];
+				List<Npc> allAliveNpcsOfOwner = NpcManager.GetAllAliveNpcsOfOwner(0);
+				Npc npcA = allAliveNpcsOfOwner[0];
+				List<Npc> allAliveNpcsOfAIOwner = NpcManager.GetAllAliveNpcsOfOwner(100);
+				Npc npcB = allAliveNpcsOfAIOwner[0];
 				AIRelationShipManager.NTSetReleationShipPartnerServer(npcA, npcB);
 			}
 			return true;
@@ -1007,10 +1007,10 @@ public static class MainCommandManager
 			}
 			else
 			{
-				int weatherId2 = int.Parse(cmds[1]);
-				if (WeatherManager.WeatherChangeController.SetWeatherFromCommand(weatherId2))
+				int weatherId = int.Parse(cmds[1]);
+				if (WeatherManager.WeatherChangeController.SetWeatherFromCommand(weatherId))
 				{
-					Log.Writeln(Log.PLCMD, "Weather settet to: ID: " + weatherId2 + " | " + WeatherManager.ItemsWeather[weatherId2].Title);
+					Log.Writeln(Log.PLCMD, "Weather settet to: ID: " + weatherId + " | " + WeatherManager.ItemsWeather[weatherId].Title);
 					return true;
 				}
 			}
@@ -1263,9 +1263,9 @@ public static class MainCommandManager
 			}
 			else if (cmds[1] == "id")
 			{
-				foreach (Npc npc2 in NpcManager.Npcs)
+				foreach (Npc npc in NpcManager.Npcs)
 				{
-					Log.Writeln(Log.INFO, npc2.CreatureControlInfo.GetFullName() + " [id: " + npc2.NTIdentity.ID + "] [oid:" + npc2.NTIdentity.OwnerID + "]");
+					Log.Writeln(Log.INFO, npc.CreatureControlInfo.GetFullName() + " [id: " + npc.NTIdentity.ID + "] [oid:" + npc.NTIdentity.OwnerID + "]");
 				}
 			}
 			else
@@ -1273,8 +1273,8 @@ public static class MainCommandManager
 				int x = int.Parse(cmds[2]);
 				int y = int.Parse(cmds[3]);
 				int z = int.Parse(cmds[4]);
-				TerrainBlock terrainBlockAtIndex2 = TF.GetTerrainBlockAtIndex(new Vector3Int(x, y, z));
-				if (terrainBlockAtIndex2 == null)
+				TerrainBlock terrainBlockAtIndex = TF.GetTerrainBlockAtIndex(new Vector3Int(x, y, z));
+				if (terrainBlockAtIndex == null)
 				{
 					return false;
 				}

@@ -273,9 +273,9 @@ public class NpcAttributeController : CreatureAttributeController
 			}
 		}
 		this.RecheckNpcAttributeInfosSpecial();
-		foreach (NpcExpectationInfoContainer npcExpectationInfoContainer2 in base.NpcExpectationInfos)
+		foreach (NpcExpectationInfoContainer npcExpectationInfoContainer in base.NpcExpectationInfos)
 		{
-			npcExpectationInfoContainer2.npcTraitInfos = base.NpcTraitInfos;
+			npcExpectationInfoContainer.npcTraitInfos = base.NpcTraitInfos;
 		}
 		NpcAttributeManager.IntiFinishNpc(this.Npc);
 		NpcExpectationManager.RecheckExpectationsAfterLoad(this.Npc, NTTimeManager.NTTimeGame);
@@ -310,13 +310,13 @@ public class NpcAttributeController : CreatureAttributeController
 		{
 			while (enumerator.MoveNext())
 			{
-				NpcTraitInfo npcTraitInfo2 = enumerator.Current;
-				if (npcTraitInfo2.TraitType == NpcTraitManager.TRAIT_TYPE.SHORTSIGHTED)
+				NpcTraitInfo npcTraitInfo = enumerator.Current;
+				if (npcTraitInfo.TraitType == NpcTraitManager.TRAIT_TYPE.SHORTSIGHTED)
 				{
 					bool hasGlasses = this.Npc.NpcLookController.IsHaveGlasses();
-					for (int j = 0; j < npcTraitInfo2.NpcAttributeInfos.Count; j++)
+					for (int j = 0; j < npcTraitInfo.NpcAttributeInfos.Count; j++)
 					{
-						NpcAttributeInfo info = npcTraitInfo2.NpcAttributeInfos[j];
+						NpcAttributeInfo info = npcTraitInfo.NpcAttributeInfos[j];
 						if (j == 0 && !hasGlasses)
 						{
 							NpcAttributeManager.AddNpcAttributeInfoWeapon(this.Npc, info, NTTimeManager.NTTimeGame);
@@ -470,9 +470,9 @@ public class NpcAttributeController : CreatureAttributeController
 		{
 			int skillLevelFromValue = NpcAttributeManager.GetSkillLevelFromValue(this.Value);
 			this.Value = value;
-			int skillLevelFromValue2 = NpcAttributeManager.GetSkillLevelFromValue(this.Value);
-			level = skillLevelFromValue2;
-			return skillLevelFromValue != skillLevelFromValue2;
+			int newSkillLevel = NpcAttributeManager.GetSkillLevelFromValue(this.Value);
+			level = newSkillLevel;
+			return skillLevelFromValue != newSkillLevel;
 		}
 
 		public void SetNewValueClient(int value)

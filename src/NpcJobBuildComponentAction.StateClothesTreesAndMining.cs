@@ -479,14 +479,14 @@ public partial class NpcJobBuildComponentAction : CreatureJob {
 		}
 		string title = terrainTree.ItemTerrainTree.PSIItem.Title;
 		TerrainJobCutTree terrainJobCutTree = TerrainJobManager.CheckIfTerrainJobsCutTreeAlreadyExists(terrainTree);
-		string title2 = terrainTree.ItemTerrainTree.PSIItem.Title;
+		string treeTitle = terrainTree.ItemTerrainTree.PSIItem.Title;
 		string msg = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_cut_tree_command"), new string[]
 		{
-			title2
+			treeTitle
 		});
 		string invalidMsg = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_cut_tree_command"), new string[]
 		{
-			title2
+			treeTitle
 		});
 		// A tree standing on a fire block may be cut without a mark and regardless of who owns the
 		// mark, which lets colonists clear trees near a fire.

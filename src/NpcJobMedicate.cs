@@ -688,8 +688,8 @@ public class NpcJobMedicate : CreatureJob
             if (!result.IsInvalid()) return result;
 
             List<Npc> allIPrisonerOfAIPlayerNpcs = AIPrisonManager.GetAllNpcsPrisonerOfAIPlayer(npc.NTIdentity.OwnerID);
-            JobSelectInfo result2 = SearchNpcsMedicate(npc, allIPrisonerOfAIPlayerNpcs, npc.transform.position, float.MaxValue);
-            if (!result2.IsInvalid()) return result2;
+            JobSelectInfo prisonerResult = SearchNpcsMedicate(npc, allIPrisonerOfAIPlayerNpcs, npc.transform.position, float.MaxValue);
+            if (!prisonerResult.IsInvalid()) return prisonerResult;
 
             return JobSelectInfo.Null();
         }
@@ -707,8 +707,8 @@ public class NpcJobMedicate : CreatureJob
                 if (!result.IsInvalid()) return result;
 
                 List<Npc> allIPrisonerOfAIPlayerNpcs = AIPrisonManager.GetAllNpcsPrisonerOfAIPlayer(npc.NTIdentity.OwnerID);
-                JobSelectInfo result2 = SearchNpcsMedicate(npc, allIPrisonerOfAIPlayerNpcs, medicalBoard.transform.position, AIMedicalManager.GetAIDiplomacyInfoSearchRange(npc.NTIdentity.OwnerID, AIPlayerManager.DIPLOMACY_TYPE.MAINPLAYER));
-                if (!result2.IsInvalid()) return result2;
+                JobSelectInfo prisonerResult = SearchNpcsMedicate(npc, allIPrisonerOfAIPlayerNpcs, medicalBoard.transform.position, AIMedicalManager.GetAIDiplomacyInfoSearchRange(npc.NTIdentity.OwnerID, AIPlayerManager.DIPLOMACY_TYPE.MAINPLAYER));
+                if (!prisonerResult.IsInvalid()) return prisonerResult;
             }
 
             bool containsMilitaryMedicate02 = AIMedicalManager.IsDiplomacyTypeMedicateJobAllowed(npc.NTIdentity.OwnerID, AIPlayerManager.DIPLOMACY_TYPE.ALLIED);

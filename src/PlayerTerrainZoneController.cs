@@ -82,11 +82,11 @@ public class PlayerTerrainZoneController : UnityEngine.MonoBehaviour {
                 }
             }
             if (Mode == MODE.CREATE_TERRAINZONE_PLANTS) {
-                TerrainZonePlantSlot tzSlot2 = MainManager.TerrainZoneManager.GetTerrainZonePlantSlotOnTerrainBlock(this.Player.PressPlaneController.TerrainBlockStart);
+                TerrainZonePlantSlot tzSlot = MainManager.TerrainZoneManager.GetTerrainZonePlantSlotOnTerrainBlock(this.Player.PressPlaneController.TerrainBlockStart);
                 // Plant slots are not type-checked here, so any zone from this lookup counts as
                 // extendable.
-                TerrainZonePlants tz2 = (tzSlot2 == null) ? null : tzSlot2.TerrainZonePlants;
-                this.BuildTerrainZoneInfoTotal.NTIdentityIDTerrainZone = ((!(tz2 == null)) ? tz2.NTIdentity.ID : -1);
+                TerrainZonePlants tz = (tzSlot == null) ? null : tzSlot.TerrainZonePlants;
+                this.BuildTerrainZoneInfoTotal.NTIdentityIDTerrainZone = ((!(tz == null)) ? tz.NTIdentity.ID : -1);
                 if (MainInputManager.IS_X_PRESSED) {
                     ModeChangeManager.SetCursor(MainManager.ModeChangeManager.CursorInfoTerrainZonePlantRemove);
                     this.BuildTerrainZoneInfoTotal.ReInit(CREATE_MODE.REMOVE);
@@ -99,12 +99,12 @@ public class PlayerTerrainZoneController : UnityEngine.MonoBehaviour {
                 }
             }
             if (Mode == MODE.CREATE_TERRAINZONE_TRADE) {
-                TerrainZoneItemSlot tzSlot3 = MainManager.TerrainZoneManager.GetTerrainZoneItemSlotOnTerrainBlock(this.Player.PressPlaneController.TerrainBlockStart);
-                TerrainZoneItems tz3 = (tzSlot3 == null) ? null : tzSlot3.TerrainZoneItem;
-                if (tz3 != null && tz3.Type != TerrainZone.TYPE.TRADE) {
-                    tz3 = null;
+                TerrainZoneItemSlot tzSlot = MainManager.TerrainZoneManager.GetTerrainZoneItemSlotOnTerrainBlock(this.Player.PressPlaneController.TerrainBlockStart);
+                TerrainZoneItems tz = (tzSlot == null) ? null : tzSlot.TerrainZoneItem;
+                if (tz != null && tz.Type != TerrainZone.TYPE.TRADE) {
+                    tz = null;
                 }
-                this.BuildTerrainZoneInfoTotal.NTIdentityIDTerrainZone = ((!(tz3 == null)) ? tz3.NTIdentity.ID : -1);
+                this.BuildTerrainZoneInfoTotal.NTIdentityIDTerrainZone = ((!(tz == null)) ? tz.NTIdentity.ID : -1);
                 if (MainInputManager.IS_X_PRESSED) {
                     ModeChangeManager.SetCursor(MainManager.ModeChangeManager.CursorInfoTerrainZoneTradeRemove);
                     this.BuildTerrainZoneInfoTotal.ReInit(CREATE_MODE.REMOVE);

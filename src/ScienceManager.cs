@@ -574,8 +574,8 @@ public class ScienceManager : MonoBehaviour
 
             if (nts.OwnerID == NTSettings.MAIN_OWNER_ID)
             {
-                string senceListText4 = LanguageManager.ReplaceColors(LanguageManager.GetEntry("ui_ingame_logmsg_technology_failed"), true, MainManager.Constants.COLOR_LM_RED);
-                LogInfo.AddMsg(senceListText4);
+                string failedMessage = LanguageManager.ReplaceColors(LanguageManager.GetEntry("ui_ingame_logmsg_technology_failed"), true, MainManager.Constants.COLOR_LM_RED);
+                LogInfo.AddMsg(failedMessage);
             }
 
             ReInitUI(nts.OwnerID);

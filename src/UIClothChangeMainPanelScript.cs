@@ -298,9 +298,9 @@ public class UIClothChangeMainPanelScript : MonoBehaviour {
 			return false;
 		}
 
-		bool changed0 = false;
-		bool changed1 = false;
-		bool changed2 = false;
+		bool changedR = false;
+		bool changedG = false;
+		bool changedB = false;
 
 		// The loop is bounded by ColorKeys.Count, not ColorsCount. Keys past index 2 are visited
 		// but change nothing. Channels with no key at all are neither checked nor reset.
@@ -325,7 +325,7 @@ public class UIClothChangeMainPanelScript : MonoBehaviour {
 			if (i == 0) {
 				bool isFine = ContainsColor (npcColorSet.Colors, c.WantColorR.WantValue);
 				if (!isFine) {
-					changed0 = true;
+					changedR = true;
 					// A colour not in the palette is replaced by the item's preferred start
 					// colour, or by entry 0 when no valid preference exists. This indexing expects
 					// the palette to hold at least one colour.
@@ -335,20 +335,20 @@ public class UIClothChangeMainPanelScript : MonoBehaviour {
 			if (i == 1) {
 				bool isFine = ContainsColor (npcColorSet.Colors, c.WantColorG.WantValue);
 				if (!isFine) {
-					changed1 = true;
+					changedG = true;
 					c.WantColorG.WantValue = npcColorSet.Colors[GetPreferedIndex(ic, npcColorSet, i)];
 				}
 			}
 			if (i == 2) {
 				bool isFine = ContainsColor (npcColorSet.Colors, c.WantColorB.WantValue);
 				if (!isFine) {
-					changed2 = true;
+					changedB = true;
 					c.WantColorB.WantValue = npcColorSet.Colors[GetPreferedIndex(ic, npcColorSet, i)];
 				}
 			}
 		}
 
-		bool confirmChange = changed0 || changed1 || changed2;
+		bool confirmChange = changedR || changedG || changedB;
 		return confirmChange;
 	}
 
@@ -749,9 +749,9 @@ public class UIClothChangeMainPanelScript : MonoBehaviour {
 			return false;
 		}
 
-		bool changed0 = false;
-		bool changed1 = false;
-		bool changed2 = false;
+		bool changedR = false;
+		bool changedG = false;
+		bool changedB = false;
 
 		for (int i = 0; i < ic.PSIClothesGeneral.ColorKeys.Count; i++) {
 			//check count
@@ -762,27 +762,27 @@ public class UIClothChangeMainPanelScript : MonoBehaviour {
 			if (i == 0) {
 				bool isFine = ContainsColor (npcColorSet.Colors, colorR);
 				if (!isFine) {
-					changed0 = true;
+					changedR = true;
 					colorR = npcColorSet.Colors[GetPreferedIndex(ic, npcColorSet, i)];
 				}
 			}
 			if (i == 1) {
 				bool isFine = ContainsColor (npcColorSet.Colors, colorG);
 				if (!isFine) {
-					changed1 = true;
+					changedG = true;
 					colorG = npcColorSet.Colors[GetPreferedIndex(ic, npcColorSet, i)];
 				}
 			}
 			if (i == 2) {
 				bool isFine = ContainsColor (npcColorSet.Colors, colorB);
 				if (!isFine) {
-					changed2 = true;
+					changedB = true;
 					colorB = npcColorSet.Colors[GetPreferedIndex(ic, npcColorSet, i)];
 				}
 			}
 		}
 
-		bool confirmChange = changed0 || changed1 || changed2;
+		bool confirmChange = changedR || changedG || changedB;
 		return confirmChange;
 	}
 

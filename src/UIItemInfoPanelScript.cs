@@ -204,14 +204,14 @@ public class UIItemInfoPanelScript : MonoBehaviour
     {
         SetAllInfoMsgPanelsAvtiveFalse();
 
-        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-        uiItemInfoMsgSlotPanelScript0.ReInit(null, 
+        UIItemInfoMsgSlotPanelScript medicineLevelLine = GetUIInfoMsgSlot();
+        medicineLevelLine.ReInit(null, 
             LanguageManager.ReplaceValues(
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_medicinelevel"),
                 new string[] { item.PSIMedicine.MedicineLevel.ToString() }));
 
-        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-        uiItemInfoMsgSlotPanelScript1.ReInit(null, 
+        UIItemInfoMsgSlotPanelScript medicineValueLine = GetUIInfoMsgSlot();
+        medicineValueLine.ReInit(null, 
             LanguageManager.ReplaceValues(
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_medicinevalue"),
                 new string[] { item.PSIMedicine.MedicineValue.ToString("0.#") }));
@@ -220,8 +220,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
         if (item.PSIMedicine.RadiationRemoveFactor != 0)
         {
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_KEY_TEXT);
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript2.ReInit(null,
+            UIItemInfoMsgSlotPanelScript radiationReduceLine = GetUIInfoMsgSlot();
+            radiationReduceLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_radiationreduce"),
                     new string[] { "<color=#" + hexColor + ">" + (-100 * item.PSIMedicine.RadiationRemoveFactor).ToString("0.#") + "%</color>" }));
@@ -256,15 +256,15 @@ public class UIItemInfoPanelScript : MonoBehaviour
             if (itemSubstance.PSIConsume.SEPoisoningInfos.Count > 0)
             {
                 // Hit Attribute Value
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript0.ReInit(null, 
+                UIItemInfoMsgSlotPanelScript consumeValueLine = GetUIInfoMsgSlot();
+                consumeValueLine.ReInit(null, 
                     LanguageManager.ReplaceValues(
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_consumevalue"), 
                         new string[] { (itemSubstance.PSIConsume.SEPoisoningInfos[0].Value * 100).ToString("0.#") }));
 
                 // Consumption Attribute CHARISM
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                UIItemInfoMsgSlotPanelScript consumptionLine = GetUIInfoMsgSlot();
+                consumptionLine.ReInit(null,
                     LanguageManager.ReplaceColors(
                         LanguageManager.ReplaceValues(
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_consumption"),
@@ -276,8 +276,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
         // Normal Food, Water
         else
         {
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript consumeValueLine = GetUIInfoMsgSlot();
+            consumeValueLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_consumevalue"),
                     new string[] { (item.PSIConsume.ConsumeValue / 100f).ToString("0.#") }));
@@ -303,22 +303,22 @@ public class UIItemInfoPanelScript : MonoBehaviour
         SetAllInfoMsgPanelsAvtiveFalse();
 
         //-- BC
-        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-        uiItemInfoMsgSlotPanelScript0.ReInit(null,
+        UIItemInfoMsgSlotPanelScript explosionDamageLine = GetUIInfoMsgSlot();
+        explosionDamageLine.ReInit(null,
             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosiondamage") + " " +
             item.PSIExplosion.ExplosionDamage.y.ToString("0.#") + " - " +
             item.PSIExplosion.ExplosionDamage.x.ToString("0.#"));
 
-        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-        uiItemInfoMsgSlotPanelScript1.ReInit(null,
+        UIItemInfoMsgSlotPanelScript explosionRadiusLine = GetUIInfoMsgSlot();
+        explosionRadiusLine.ReInit(null,
             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosionradius") + " " +
             item.PSIExplosion.ExplosionRange.ToString("0.#"));
 
         //-- BC FIRE
         if (item.PSIExplosion.FireDamage.y != 0)
         {
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript2.ReInit(null,
+            UIItemInfoMsgSlotPanelScript fireDamageLine = GetUIInfoMsgSlot();
+            fireDamageLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedamage") + " " +
                 item.PSIExplosion.FireDamage.y.ToString("0.#") + " - " +
                 item.PSIExplosion.FireDamage.x.ToString("0.#"));
@@ -327,8 +327,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
         //-- BC FIRE AREA
         if (item.PSIExplosion.FireRange != 0)
         {
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript3.ReInit(null,
+            UIItemInfoMsgSlotPanelScript fireRadiusLine = GetUIInfoMsgSlot();
+            fireRadiusLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_fireradius") + " " +
                 item.PSIExplosion.FireRange.ToString("0.#"));
         }
@@ -338,18 +338,18 @@ public class UIItemInfoPanelScript : MonoBehaviour
         {
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_TEXT_KWH_GENERATE);
 
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0x = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0x.ReInit(null,
+            UIItemInfoMsgSlotPanelScript radiationRadiusLine = GetUIInfoMsgSlot();
+            radiationRadiusLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_radiationradius") + 
                     " <color=#" + hexColor + ">" + item.AmmoPSIRadiationExplosion.Range.y.ToString("0.#") + "</color>");
 
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1x = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript1x.ReInit(null,
+            UIItemInfoMsgSlotPanelScript radiationDamageLine = GetUIInfoMsgSlot();
+            radiationDamageLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_radiationdamage") + 
                     " <color=#" + hexColor + ">" + item.AmmoPSIRadiationExplosion.Itensity.ToString("0.#") + "Sv</color>");
 
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2x = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript2x.ReInit(null,
+            UIItemInfoMsgSlotPanelScript radiationTimeLine = GetUIInfoMsgSlot();
+            radiationTimeLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_radiationtime") + 
                     " <color=#" + hexColor + ">" + NTTimeManager.ConvertToCoolMappedValue(item.AmmoPSIRadiationSource.Time) + "</color>");
         }
@@ -411,16 +411,16 @@ public class UIItemInfoPanelScript : MonoBehaviour
         {
             //-- BC
             ItemWeaponRangeThrow itemWeaponRangeThrow = (ItemWeaponRangeThrow)item;
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript shootRangeLine = GetUIInfoMsgSlot();
+            shootRangeLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_shootrange") + " " +
                 itemWeaponRangeThrow.PSICombatInfoRange.RangeMax.ToString("0.#"));
 
             //-- BC
             if (itemWeaponRangeThrow.PSIExplosion.ExplosionDamage.y != 0)
             {
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                UIItemInfoMsgSlotPanelScript explosionDamageLine = GetUIInfoMsgSlot();
+                explosionDamageLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosiondamage") + " " +
                     itemWeaponRangeThrow.PSIExplosion.ExplosionDamage.y.ToString("0.#") + " - " +
                     itemWeaponRangeThrow.PSIExplosion.ExplosionDamage.x.ToString("0.#"));
@@ -429,8 +429,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
             //-- BC
             if (itemWeaponRangeThrow.PSIExplosion.ExplosionRange != 0)
             {
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript2.ReInit(null,
+                UIItemInfoMsgSlotPanelScript explosionRadiusLine = GetUIInfoMsgSlot();
+                explosionRadiusLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosionradius") + " " +
                     itemWeaponRangeThrow.PSIExplosion.ExplosionRange.ToString("0.#"));
             }
@@ -438,8 +438,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
             //-- BC
             if (itemWeaponRangeThrow.PSIExplosion.FireDamage.y != 0)
             {
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScriptf1 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScriptf1.ReInit(null,
+                UIItemInfoMsgSlotPanelScript fireDamageLine = GetUIInfoMsgSlot();
+                fireDamageLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedamage") + " " +
                     itemWeaponRangeThrow.PSIExplosion.FireDamage.y.ToString("0.#") + " - " +
                     itemWeaponRangeThrow.PSIExplosion.FireDamage.x.ToString("0.#"));
@@ -448,16 +448,16 @@ public class UIItemInfoPanelScript : MonoBehaviour
             //-- BC
             if (itemWeaponRangeThrow.PSIExplosion.FireRange != 0)
             {
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScriptf2 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScriptf2.ReInit(null,
+                UIItemInfoMsgSlotPanelScript fireRadiusLine = GetUIInfoMsgSlot();
+                fireRadiusLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_fireradius") + " " +
                     itemWeaponRangeThrow.PSIExplosion.FireRange.ToString("0.#"));
             }
 
             if (itemWeaponRangeThrow.PSIExplosion.FireBurnTime != 0)
             {
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScriptf3 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScriptf3.ReInit(null,
+                UIItemInfoMsgSlotPanelScript burnTimeLine = GetUIInfoMsgSlot();
+                burnTimeLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_burntime") + " " +
                     NTTimeManager.ConvertToCoolMappedValue(itemWeaponRangeThrow.PSIExplosion.FireBurnTime));
             }
@@ -471,14 +471,14 @@ public class UIItemInfoPanelScript : MonoBehaviour
             if (this.ITEMUNIT.IsNull())
             {
                 //-- BC
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                UIItemInfoMsgSlotPanelScript meleeDamageLine = GetUIInfoMsgSlot();
+                meleeDamageLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamage") + " " +
                     itemWeaponMelee.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
 
                 //-- BC
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                UIItemInfoMsgSlotPanelScript meleeForceLine = GetUIInfoMsgSlot();
+                meleeForceLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleeforce") + " " +
                     itemWeaponMelee.PSICombatInfoMelee.WeaponMeleeForce.ToString("0.#"));
             }
@@ -488,21 +488,21 @@ public class UIItemInfoPanelScript : MonoBehaviour
                 if (this.ITEMUNIT.Status.Quality == 0)
                 {
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript qualityLine = GetUIInfoMsgSlot();
+                    qualityLine.ReInit(null,
                         LanguageManager.ReplaceValues(
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_quality"),
                             new string[] { ItemQualityManager.CreateQualityLevelStringColoredWith0Grey(this.ITEMUNIT.Status.Quality) }));
 
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript meleeDamageLine = GetUIInfoMsgSlot();
+                    meleeDamageLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamage") + " " +
                         itemWeaponMelee.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
 
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript2.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript meleeForceLine = GetUIInfoMsgSlot();
+                    meleeForceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleeforce") + " " +
                         itemWeaponMelee.PSICombatInfoMelee.WeaponMeleeForce.ToString("0.#"));
                 }
@@ -519,22 +519,22 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE);
 
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript qualityLine = GetUIInfoMsgSlot();
+                    qualityLine.ReInit(null,
                         LanguageManager.ReplaceValues(
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_quality"),
                             new string[] { this.ITEMUNIT.Status.Quality == 0 ? "0" :
                     ItemQualityManager.CreateQualityLevelStringColored(this.ITEMUNIT.Status.Quality) }));
 
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript meleeDamageLine = GetUIInfoMsgSlot();
+                    meleeDamageLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamage") + " " +
                             damageValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + (100 * damageBQLeveled).ToString("0.##") + "%)</b></color>");
 
                     // BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript2.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript meleeForceLine = GetUIInfoMsgSlot();
+                    meleeForceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleeforce") + " " +
                             forceValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + (100 * forceBQLeveled).ToString("0.##") + "%)</b></color>");
                 }
@@ -549,34 +549,34 @@ public class UIItemInfoPanelScript : MonoBehaviour
             if (this.ITEMUNIT.IsNull())
             {
                 // BC DEFENCE
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                UIItemInfoMsgSlotPanelScript meleeDefenceLine = GetUIInfoMsgSlot();
+                meleeDefenceLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedefence") + " " +
                     itemWeaponBlock.PSICombatInfoDefence.WeaponMeleeShieldDefence.ToString("0.#"));
 
                 // BC DEFENCE
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                UIItemInfoMsgSlotPanelScript rangeDefenceLine = GetUIInfoMsgSlot();
+                rangeDefenceLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
                     itemWeaponBlock.PSICombatInfoDefence.WeaponRangeShieldDefence.ToString("0.#"));
 
                 // BC DAMAGE REDUCTION
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript2.ReInit(null,
+                UIItemInfoMsgSlotPanelScript meleeDamageReductionLine = GetUIInfoMsgSlot();
+                meleeDamageReductionLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamagereduction") + " " +
                     itemWeaponBlock.PSICombatInfoDefence.WeaponMeleeShieldDamageReduction.ToString("0.#"));
 
                 // BC DAMAGE REDUCTION
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript3.ReInit(null,
+                UIItemInfoMsgSlotPanelScript rangeDamageReductionLine = GetUIInfoMsgSlot();
+                rangeDamageReductionLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
                     itemWeaponBlock.PSICombatInfoDefence.WeaponRangeShieldDamageReduction.ToString("0.#"));
 
                 // BC REGEN ETC.
                 if (itemWeaponBlock.PSICombatInfoDefence.WeaponExplosionShieldDefence != 0)
                 {
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript4 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript4.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript explosionDefenceLine = GetUIInfoMsgSlot();
+                    explosionDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosiondefence") + " " +
                         itemWeaponBlock.PSICombatInfoDefence.WeaponExplosionShieldDefence.ToString("0.#"));
                 }
@@ -584,8 +584,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
                 // BC REGEN ETC.
                 if (itemWeaponBlock.PSICombatInfoDefence.WeaponFireShieldDefence != 0)
                 {
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript5 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript5.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript fireDefenceLine = GetUIInfoMsgSlot();
+                    fireDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedefence") + " " +
                         itemWeaponBlock.PSICombatInfoDefence.WeaponFireShieldDefence.ToString("0.#"));
                 }
@@ -593,8 +593,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
                 // BC REGEN ETC.
                 if (itemWeaponBlock.PSICombatInfoDefence.WeaponPoisoningShieldDefence != 0)
                 {
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript6 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript6.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript poisoningDefenceLine = GetUIInfoMsgSlot();
+                    poisoningDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_poisoningdefence") + " " +
                         itemWeaponBlock.PSICombatInfoDefence.WeaponPoisoningShieldDefence.ToString("0.#"));
                 }
@@ -605,41 +605,41 @@ public class UIItemInfoPanelScript : MonoBehaviour
                 if (this.ITEMUNIT.Status.Quality == 0)
                 {
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript qualityLine = GetUIInfoMsgSlot();
+                    qualityLine.ReInit(null,
                         LanguageManager.ReplaceValues(
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_quality"),
                             new string[] { ItemQualityManager.CreateQualityLevelStringColoredWith0Grey(this.ITEMUNIT.Status.Quality) }));
 
                     // BC DEFENCE
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript meleeDefenceLine = GetUIInfoMsgSlot();
+                    meleeDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedefence") + " " +
                         itemWeaponBlock.PSICombatInfoDefence.WeaponMeleeShieldDefence.ToString("0.#"));
 
                     // BC DEFENCE
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript2.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript rangeDefenceLine = GetUIInfoMsgSlot();
+                    rangeDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
                         itemWeaponBlock.PSICombatInfoDefence.WeaponRangeShieldDefence.ToString("0.#"));
 
                     // BC DAMAGE REDUCTION
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript3.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript meleeDamageReductionLine = GetUIInfoMsgSlot();
+                    meleeDamageReductionLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamagereduction") + " " +
                         itemWeaponBlock.PSICombatInfoDefence.WeaponMeleeShieldDamageReduction.ToString("0.#"));
 
                     // BC DAMAGE REDUCTION
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript4 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript4.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript rangeDamageReductionLine = GetUIInfoMsgSlot();
+                    rangeDamageReductionLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
                         itemWeaponBlock.PSICombatInfoDefence.WeaponRangeShieldDamageReduction.ToString("0.#"));
 
                     // BC REGEN ETC.
                     if (itemWeaponBlock.PSICombatInfoDefence.WeaponExplosionShieldDefence != 0)
                     {
-                        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript5 = GetUIInfoMsgSlot();
-                        uiItemInfoMsgSlotPanelScript5.ReInit(null,
+                        UIItemInfoMsgSlotPanelScript explosionDefenceLine = GetUIInfoMsgSlot();
+                        explosionDefenceLine.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosiondefence") + " " +
                             itemWeaponBlock.PSICombatInfoDefence.WeaponExplosionShieldDefence.ToString("0.#"));
                     }
@@ -647,8 +647,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     // BC REGEN ETC.
                     if (itemWeaponBlock.PSICombatInfoDefence.WeaponFireShieldDefence != 0)
                     {
-                        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript6 = GetUIInfoMsgSlot();
-                        uiItemInfoMsgSlotPanelScript6.ReInit(null,
+                        UIItemInfoMsgSlotPanelScript fireDefenceLine = GetUIInfoMsgSlot();
+                        fireDefenceLine.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedefence") + " " +
                             itemWeaponBlock.PSICombatInfoDefence.WeaponFireShieldDefence.ToString("0.#"));
                     }
@@ -656,8 +656,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     // BC REGEN ETC.
                     if (itemWeaponBlock.PSICombatInfoDefence.WeaponPoisoningShieldDefence != 0)
                     {
-                        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript7 = GetUIInfoMsgSlot();
-                        uiItemInfoMsgSlotPanelScript7.ReInit(null,
+                        UIItemInfoMsgSlotPanelScript poisoningDefenceLine = GetUIInfoMsgSlot();
+                        poisoningDefenceLine.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_poisoningdefence") + " " +
                             itemWeaponBlock.PSICombatInfoDefence.WeaponPoisoningShieldDefence.ToString("0.#"));
                     }
@@ -685,42 +685,42 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE);
 
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript qualityLine = GetUIInfoMsgSlot();
+                    qualityLine.ReInit(null,
                         LanguageManager.ReplaceValues(
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_quality"),
                             new string[] { this.ITEMUNIT.Status.Quality == 0 ? "0" :
                     ItemQualityManager.CreateQualityLevelStringColored(this.ITEMUNIT.Status.Quality) }));
 
                     // BC DEFENCE
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript meleeDefenceLine = GetUIInfoMsgSlot();
+                    meleeDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedefence") + " " +
                             defenceMeleeValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + defenceMeleeBQLeveled.ToString("0.#") + ")</b></color>");
 
                     // BC DEFENCE
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript2.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript rangeDefenceLine = GetUIInfoMsgSlot();
+                    rangeDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
                             defenceRangeValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + defenceRangeBQLeveled.ToString("0.#") + ")</b></color>");
 
                     // BC DAMAGE REDUCTION
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript3.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript meleeDamageReductionLine = GetUIInfoMsgSlot();
+                    meleeDamageReductionLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamagereduction") + " " +
                             damageReductionMeleeValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + damageReductionMeleeBQLeveled.ToString("0.#") + ")</b></color>");
 
                     // BC DAMAGE REDUCTION
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript4 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript4.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript rangeDamageReductionLine = GetUIInfoMsgSlot();
+                    rangeDamageReductionLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
                             damageReductionRangeValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + damageReductionRangeBQLeveled.ToString("0.#") + ")</b></color>");
 
                     // BC REGEN ETC.
                     if (defenceExplosionValue != 0)
                     {
-                        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript5 = GetUIInfoMsgSlot();
-                        uiItemInfoMsgSlotPanelScript5.ReInit(null,
+                        UIItemInfoMsgSlotPanelScript explosionDefenceLine = GetUIInfoMsgSlot();
+                        explosionDefenceLine.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosiondefence") + " " +
                                 defenceExplosionValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + defenceExplosionBQLeveled.ToString("0.#") + ")</b></color>");
                     }
@@ -728,8 +728,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     // BC REGEN ETC.
                     if (defenceFireValue != 0)
                     {
-                        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript6 = GetUIInfoMsgSlot();
-                        uiItemInfoMsgSlotPanelScript6.ReInit(null,
+                        UIItemInfoMsgSlotPanelScript fireDefenceLine = GetUIInfoMsgSlot();
+                        fireDefenceLine.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedefence") + " " +
                                 defenceFireValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + defenceFireBQLeveled.ToString("0.#") + ")</b></color>");
                     }
@@ -737,8 +737,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     // BC REGEN ETC.
                     if (defencePoisoningValue != 0)
                     {
-                        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript7 = GetUIInfoMsgSlot();
-                        uiItemInfoMsgSlotPanelScript7.ReInit(null,
+                        UIItemInfoMsgSlotPanelScript poisoningDefenceLine = GetUIInfoMsgSlot();
+                        poisoningDefenceLine.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_poisoningdefence") + " " +
                                 defencePoisoningValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + defencePoisoningBQLeveled.ToString("0.#") + ")</b></color>");
                     }
@@ -755,34 +755,34 @@ public class UIItemInfoPanelScript : MonoBehaviour
             if (this.ITEMUNIT.IsNull())
             {
                 // BC DEFENCE
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                UIItemInfoMsgSlotPanelScript meleeDefenceLine = GetUIInfoMsgSlot();
+                meleeDefenceLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedefence") + " " +
                     itemBodyArmor.PSICombatInfoDefence.WeaponMeleeDefence.ToString("0.#"));
 
                 // BC DEFENCE
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                UIItemInfoMsgSlotPanelScript rangeDefenceLine = GetUIInfoMsgSlot();
+                rangeDefenceLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
                     itemBodyArmor.PSICombatInfoDefence.WeaponRangeDefence.ToString("0.#"));
 
                 // BC DAMAGE REDUCTION
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript2.ReInit(null,
+                UIItemInfoMsgSlotPanelScript meleeDamageReductionLine = GetUIInfoMsgSlot();
+                meleeDamageReductionLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamagereduction") + " " +
                     itemBodyArmor.PSICombatInfoDefence.WeaponMeleeDamageReduction.ToString("0.#"));
 
                 // BC DAMAGE REDUCTION
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript3.ReInit(null,
+                UIItemInfoMsgSlotPanelScript rangeDamageReductionLine = GetUIInfoMsgSlot();
+                rangeDamageReductionLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
                     itemBodyArmor.PSICombatInfoDefence.WeaponRangeDamageReduction.ToString("0.#"));
 
                 // BC REGEN ETC.
                 if (itemBodyArmor.PSICombatInfoDefence.WeaponExplosionDefence != 0)
                 {
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript4 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript4.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript explosionDefenceLine = GetUIInfoMsgSlot();
+                    explosionDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosiondefence") + " " +
                         itemBodyArmor.PSICombatInfoDefence.WeaponExplosionDefence.ToString("0.#"));
                 }
@@ -790,16 +790,16 @@ public class UIItemInfoPanelScript : MonoBehaviour
                 // BC REGEN ETC.
                 if (itemBodyArmor.PSICombatInfoDefence.WeaponFireDefence != 0)
                 {
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript5 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript5.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript fireDefenceLine = GetUIInfoMsgSlot();
+                    fireDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedefence") + " " +
                         itemBodyArmor.PSICombatInfoDefence.WeaponFireDefence.ToString("0.#"));
                 }
                 // BC REGEN ETC.
                 if (itemBodyArmor.PSICombatInfoDefence.WeaponPoisoningDefence != 0)
                 {
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript6 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript6.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript poisoningDefenceLine = GetUIInfoMsgSlot();
+                    poisoningDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_poisoningdefence") + " " +
                         itemBodyArmor.PSICombatInfoDefence.WeaponPoisoningDefence.ToString("0.#"));
                 }
@@ -810,41 +810,41 @@ public class UIItemInfoPanelScript : MonoBehaviour
                 if (this.ITEMUNIT.Status.Quality == 0)
                 {
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript qualityLine = GetUIInfoMsgSlot();
+                    qualityLine.ReInit(null,
                         LanguageManager.ReplaceValues(
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_quality"),
                             new string[] { ItemQualityManager.CreateQualityLevelStringColoredWith0Grey(this.ITEMUNIT.Status.Quality) }));
 
                     // BC DEFENCE
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript meleeDefenceLine = GetUIInfoMsgSlot();
+                    meleeDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedefence") + " " +
                         itemBodyArmor.PSICombatInfoDefence.WeaponMeleeDefence.ToString("0.#"));
 
                     // BC DEFENCE
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript2.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript rangeDefenceLine = GetUIInfoMsgSlot();
+                    rangeDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
                         itemBodyArmor.PSICombatInfoDefence.WeaponRangeDefence.ToString("0.#"));
 
                     // BC DAMAGE REDUCTION
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript3.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript meleeDamageReductionLine = GetUIInfoMsgSlot();
+                    meleeDamageReductionLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamagereduction") + " " +
                         itemBodyArmor.PSICombatInfoDefence.WeaponMeleeDamageReduction.ToString("0.#"));
 
                     // BC DAMAGE REDUCTION
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript4 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript4.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript rangeDamageReductionLine = GetUIInfoMsgSlot();
+                    rangeDamageReductionLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
                         itemBodyArmor.PSICombatInfoDefence.WeaponRangeDamageReduction.ToString("0.#"));
 
                     // BC REGEN ETC.
                     if (itemBodyArmor.PSICombatInfoDefence.WeaponExplosionDefence != 0)
                     {
-                        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript5 = GetUIInfoMsgSlot();
-                        uiItemInfoMsgSlotPanelScript5.ReInit(null,
+                        UIItemInfoMsgSlotPanelScript explosionDefenceLine = GetUIInfoMsgSlot();
+                        explosionDefenceLine.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosiondefence") + " " +
                             itemBodyArmor.PSICombatInfoDefence.WeaponExplosionDefence.ToString("0.#"));
                     }
@@ -852,16 +852,16 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     // BC REGEN ETC.
                     if (itemBodyArmor.PSICombatInfoDefence.WeaponFireDefence != 0)
                     {
-                        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript6 = GetUIInfoMsgSlot();
-                        uiItemInfoMsgSlotPanelScript6.ReInit(null,
+                        UIItemInfoMsgSlotPanelScript fireDefenceLine = GetUIInfoMsgSlot();
+                        fireDefenceLine.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedefence") + " " +
                             itemBodyArmor.PSICombatInfoDefence.WeaponFireDefence.ToString("0.#"));
                     }
                     // BC REGEN ETC.
                     if (itemBodyArmor.PSICombatInfoDefence.WeaponPoisoningDefence != 0)
                     {
-                        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript7 = GetUIInfoMsgSlot();
-                        uiItemInfoMsgSlotPanelScript7.ReInit(null,
+                        UIItemInfoMsgSlotPanelScript poisoningDefenceLine = GetUIInfoMsgSlot();
+                        poisoningDefenceLine.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_poisoningdefence") + " " +
                             itemBodyArmor.PSICombatInfoDefence.WeaponPoisoningDefence.ToString("0.#"));
                     }
@@ -889,42 +889,42 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE);
 
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript qualityLine = GetUIInfoMsgSlot();
+                    qualityLine.ReInit(null,
                         LanguageManager.ReplaceValues(
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_quality"),
                             new string[] { this.ITEMUNIT.Status.Quality == 0 ? "0" :
                     ItemQualityManager.CreateQualityLevelStringColored(this.ITEMUNIT.Status.Quality) }));
 
                     // BC DEFENCE
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript meleeDefenceLine = GetUIInfoMsgSlot();
+                    meleeDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedefence") + " " + defenceMeleeValue.ToString("0.#") +
                             " <color=#" + hexColor + "><b>(+" + defenceMeleeBQLeveled.ToString("0.#") + ")</b></color>");
 
                     // BC DEFENCE
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript2.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript rangeDefenceLine = GetUIInfoMsgSlot();
+                    rangeDefenceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
                             defenceRangeValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + defenceRangeBQLeveled.ToString("0.#") + ")</b></color>");
 
                     // BC DAMAGE REDUCTION
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript3.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript meleeDamageReductionLine = GetUIInfoMsgSlot();
+                    meleeDamageReductionLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_meleedamagereduction") + " " +
                             damageReductionMeleeValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + damageReductionMeleeBQLeveled.ToString("0.#") + ")</b></color>");
 
                     // BC DAMAGE REDUCTION
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript4 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript4.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript rangeDamageReductionLine = GetUIInfoMsgSlot();
+                    rangeDamageReductionLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
                             damageReductionRangeValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + damageReductionRangeBQLeveled.ToString("0.#") + ")</b></color>");
 
                     // BC REGEN ETC.
                     if (defenceExplosionValue != 0)
                     {
-                        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript5 = GetUIInfoMsgSlot();
-                        uiItemInfoMsgSlotPanelScript5.ReInit(null,
+                        UIItemInfoMsgSlotPanelScript explosionDefenceLine = GetUIInfoMsgSlot();
+                        explosionDefenceLine.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_explosiondefence") + " " +
                                 defenceExplosionValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + defenceExplosionBQLeveled.ToString("0.#") + ")</b></color>");
                     }
@@ -932,8 +932,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     // BC REGEN ETC.
                     if (defenceFireValue != 0)
                     {
-                        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript6 = GetUIInfoMsgSlot();
-                        uiItemInfoMsgSlotPanelScript6.ReInit(null,
+                        UIItemInfoMsgSlotPanelScript fireDefenceLine = GetUIInfoMsgSlot();
+                        fireDefenceLine.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedefence") + " " +
                                 defenceFireValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + defenceFireBQLeveled.ToString("0.#") + ")</b></color>");
                     }
@@ -941,8 +941,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     // BC REGEN ETC.
                     if (defencePoisoningValue != 0)
                     {
-                        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript7 = GetUIInfoMsgSlot();
-                        uiItemInfoMsgSlotPanelScript7.ReInit(null,
+                        UIItemInfoMsgSlotPanelScript poisoningDefenceLine = GetUIInfoMsgSlot();
+                        poisoningDefenceLine.ReInit(null,
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_poisoningdefence") + " " +
                                 defencePoisoningValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + defencePoisoningBQLeveled.ToString("0.#") + ")</b></color>");
                     }
@@ -954,13 +954,13 @@ public class UIItemInfoPanelScript : MonoBehaviour
         {
             ItemWeaponRangeFlamethrower itemFlamethrower = (ItemWeaponRangeFlamethrower)item;
             //-- BC
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript fireDamageLine = GetUIInfoMsgSlot();
+            fireDamageLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firedamage") + " " +
                 itemFlamethrower.PSICombatInfoFlame.FireDamage.ToString("0.#"));
 
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript1.ReInit(null,
+            UIItemInfoMsgSlotPanelScript shootRangeLine = GetUIInfoMsgSlot();
+            shootRangeLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_shootrange") + " " +
                 itemFlamethrower.PSICombatInfoRange.RangeMax.ToString("0.#"));
         }
@@ -973,20 +973,20 @@ public class UIItemInfoPanelScript : MonoBehaviour
             if (this.ITEMUNIT.IsNull())
             {
                 //-- BC
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                UIItemInfoMsgSlotPanelScript rangeDamageLine = GetUIInfoMsgSlot();
+                rangeDamageLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamage") + " " +
                     itemWeaponRange.PSICombatInfoRange.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
 
                 //-- BC
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                UIItemInfoMsgSlotPanelScript rangeForceLine = GetUIInfoMsgSlot();
+                rangeForceLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangeforce") + " " +
                     itemWeaponRange.PSICombatInfoRange.WeaponRangeForce.ToString("0.#"));
 
                 //-- BC
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript2.ReInit(null,
+                UIItemInfoMsgSlotPanelScript shootRangeLine = GetUIInfoMsgSlot();
+                shootRangeLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_shootrange") + " " +
                     itemWeaponRange.PSICombatInfoRange.RangeMax.ToString("0.#"));
             }
@@ -996,28 +996,28 @@ public class UIItemInfoPanelScript : MonoBehaviour
                 if (this.ITEMUNIT.Status.Quality == 0)
                 {
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript qualityLine = GetUIInfoMsgSlot();
+                    qualityLine.ReInit(null,
                         LanguageManager.ReplaceValues(
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_quality"),
                             new string[] { ItemQualityManager.CreateQualityLevelStringColoredWith0Grey(this.ITEMUNIT.Status.Quality) }));
 
 
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript rangeDamageLine = GetUIInfoMsgSlot();
+                    rangeDamageLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamage") + " " +
                         itemWeaponRange.PSICombatInfoRange.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
 
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript2.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript rangeForceLine = GetUIInfoMsgSlot();
+                    rangeForceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangeforce") + " " +
                         itemWeaponRange.PSICombatInfoRange.WeaponRangeForce.ToString("0.#"));
 
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript3.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript shootRangeLine = GetUIInfoMsgSlot();
+                    shootRangeLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_shootrange") + " " +
                         itemWeaponRange.PSICombatInfoRange.RangeMax.ToString("0.#"));
                 }
@@ -1035,8 +1035,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
                     string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE);
 
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript qualityLine = GetUIInfoMsgSlot();
+                    qualityLine.ReInit(null,
                         LanguageManager.ReplaceValues(
                             LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_quality"),
                             new string[] { this.ITEMUNIT.Status.Quality == 0 ? "0" :
@@ -1044,20 +1044,20 @@ public class UIItemInfoPanelScript : MonoBehaviour
 
 
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript rangeDamageLine = GetUIInfoMsgSlot();
+                    rangeDamageLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamage") + " " +
                             rangeddamageValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + (100 * rangedDamageBQLeveled).ToString("0.##") + "%)</b></color>");
 
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript2.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript rangeForceLine = GetUIInfoMsgSlot();
+                    rangeForceLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangeforce") + " " +
                             rangedforceValue.ToString("0.#") + " <color=#" + hexColor + "><b>(+" + (100 * rangedForceBQLeveled).ToString("0.##") + "%)</b></color>");
 
                     //-- BC
-                    UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript3 = GetUIInfoMsgSlot();
-                    uiItemInfoMsgSlotPanelScript3.ReInit(null,
+                    UIItemInfoMsgSlotPanelScript shootRangeLine = GetUIInfoMsgSlot();
+                    shootRangeLine.ReInit(null,
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_shootrange") + " " +
                         itemWeaponRange.PSICombatInfoRange.RangeMax.ToString("0.#"));
                 }
@@ -1154,8 +1154,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_TEXT_KWH_GENERATE);
 
             // BC TRUST
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript fuelRotLine = GetUIInfoMsgSlot();
+            fuelRotLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_fuelrot"),
                     new string[] { "<color=#" + hexColor + ">" + (int)item.PSIResourceSecond.Value + "</color>" }));
@@ -1170,8 +1170,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
         if (priceInfo != null)
         {
             // PRICE
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript priceValueLine = GetUIInfoMsgSlot();
+            priceValueLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_pricevalue"),
                     new string[] { priceInfo.Price.ToString("0.00") + AITradeManager.CURRENCY_SIGN() }));
@@ -1181,9 +1181,9 @@ public class UIItemInfoPanelScript : MonoBehaviour
     private void ReInitBurnValue(ItemResource item)
     {
         //-- BURN
-        UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
+        UIItemInfoMsgSlotPanelScript burnValueLine = GetUIInfoMsgSlot();
         // The burn value line is always added, even when the value is 0.
-        uiItemInfoMsgSlotPanelScript0.ReInit(null,
+        burnValueLine.ReInit(null,
             LanguageManager.ReplaceValues(
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_burnvalue"),
                 new string[] { item.PSIFireBurnInfo.BurnValue.ToString("0.##") }));
@@ -1258,15 +1258,15 @@ public class UIItemInfoPanelScript : MonoBehaviour
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_TEXT_KWH_GENERATE);
 
             // BC TRUST
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript trustValueLine = GetUIInfoMsgSlot();
+            trustValueLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_trustvalue"),
                     new string[] { "<color=#" + hexColor + ">+" + (100 * itemFeeder.PSIBuildComponentFeeder.TrustValue).ToString("0.##") + "%</color>" }));
 
             // BC ACTION POINTS
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript1.ReInit(null,
+            UIItemInfoMsgSlotPanelScript actionPointsLine = GetUIInfoMsgSlot();
+            actionPointsLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_actionpoints"),
                     new string[] { "<color=#" + hexColor + ">+" + (100 * itemFeeder.PSIBuildComponentFeeder.ActionPoints).ToString("0.##") + "%</color>" }));
@@ -1281,14 +1281,14 @@ public class UIItemInfoPanelScript : MonoBehaviour
             if (itemNoticeBoard.PSIBuildGeneral.PrefabBuildComponent.GetComponent<BuildComponentNoticeBoard>().DefineType == BuildComponentNoticeBoard.DEFINE_TYPE.COMMUNITY_ROOM)
             {
                 // BC TRUST
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript0.ReInit(null, LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_communityroom"));
+                UIItemInfoMsgSlotPanelScript communityRoomLine = GetUIInfoMsgSlot();
+                communityRoomLine.ReInit(null, LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_communityroom"));
             }
             else if (itemNoticeBoard.PSIBuildGeneral.PrefabBuildComponent.GetComponent<BuildComponentNoticeBoard>().DefineType == BuildComponentNoticeBoard.DEFINE_TYPE.HOSPITAL_ROOM)
             {
                 // BC TRUST
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript0.ReInit(null, LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_hospitalroom"));
+                UIItemInfoMsgSlotPanelScript hospitalRoomLine = GetUIInfoMsgSlot();
+                hospitalRoomLine.ReInit(null, LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_hospitalroom"));
             }
         }
 
@@ -1300,8 +1300,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
             ItemBuildComponentInteraction itemInteraction = (ItemBuildComponentInteraction)item;
             if (itemInteraction.PSIBuildInteractionInfo.PriceInfluence != 0)
             {
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                UIItemInfoMsgSlotPanelScript discountLine = GetUIInfoMsgSlot();
+                discountLine.ReInit(null,
                     LanguageManager.ReplaceValues(
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_discount"),
                         new string[] { "<color=#" + hexColor + ">" + (100 * itemInteraction.PSIBuildInteractionInfo.PriceInfluence).ToString("0.##") + "%</color>" }));
@@ -1314,18 +1314,18 @@ public class UIItemInfoPanelScript : MonoBehaviour
             ItemBuildComponentBattlement itemBattlement = (ItemBuildComponentBattlement)item;
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_TEXT_KWH_GENERATE);
 
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript rangeDefenceLine = GetUIInfoMsgSlot();
+            rangeDefenceLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
                 itemBattlement.PSIBuildComponentCoverInfo.DefenceValueRange.ToString("0.#"));
 
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript1.ReInit(null,
+            UIItemInfoMsgSlotPanelScript rangeDamageReductionLine = GetUIInfoMsgSlot();
+            rangeDamageReductionLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
                 itemBattlement.PSIBuildComponentCoverInfo.DamageReduction.ToString("0.#"));
 
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript2.ReInit(null,
+            UIItemInfoMsgSlotPanelScript blockChanceLine = GetUIInfoMsgSlot();
+            blockChanceLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_chance_of_block") + " " +
                 (itemBattlement.PSIBuildComponentCoverInfo.MinBlockProbability * 100).ToString("0.#") + " - " +
                 (itemBattlement.PSIBuildComponentCoverInfo.MaxBlockProbability * 100).ToString("0.#") + "%");
@@ -1337,18 +1337,18 @@ public class UIItemInfoPanelScript : MonoBehaviour
             ItemBuildComponentFence itemFence = (ItemBuildComponentFence)item;
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_TEXT_KWH_GENERATE);
 
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript rangeDefenceLine = GetUIInfoMsgSlot();
+            rangeDefenceLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedefence") + " " +
                 itemFence.PSIBuildComponentCoverInfo.DefenceValueRange.ToString("0.#"));
 
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript1.ReInit(null,
+            UIItemInfoMsgSlotPanelScript rangeDamageReductionLine = GetUIInfoMsgSlot();
+            rangeDamageReductionLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamagereduction") + " " +
                 itemFence.PSIBuildComponentCoverInfo.DamageReduction.ToString("0.#"));
 
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript2.ReInit(null,
+            UIItemInfoMsgSlotPanelScript blockChanceLine = GetUIInfoMsgSlot();
+            blockChanceLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_chance_of_block") + " " +
                 (itemFence.PSIBuildComponentCoverInfo.MinBlockProbability * 100).ToString("0.#") + " - " +
                 (itemFence.PSIBuildComponentCoverInfo.MaxBlockProbability * 100).ToString("0.#") + "%");
@@ -1358,11 +1358,11 @@ public class UIItemInfoPanelScript : MonoBehaviour
         if (item is ItemBuildComponentBed)
         {
             ItemBuildComponentBed itemBed = (ItemBuildComponentBed)item;
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScriptbc0 = GetUIInfoMsgSlot();
+            UIItemInfoMsgSlotPanelScript healingFactorLine = GetUIInfoMsgSlot();
             // A plus sign is only added for positive values. For example, 0.15 shows "+15%", and 0
             // shows "0%".
             float healingFactor = 100 * itemBed.PSIBuildBedInfo.HealingFactor;
-            uiItemInfoMsgSlotPanelScriptbc0.ReInit(null,
+            healingFactorLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_healingfactor"),
                     new string[] { (healingFactor > 0 ? "+" : string.Empty) + healingFactor.ToString("0.#") + "%" }));
@@ -1375,15 +1375,15 @@ public class UIItemInfoPanelScript : MonoBehaviour
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_TEXT_KWH_GENERATE);
 
             // BC TOXIC SLOTS
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript toxicWasteSlotsLine = GetUIInfoMsgSlot();
+            toxicWasteSlotsLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_toxicwasteslots"),
                     new string[] { "<color=#" + hexColor + ">" + itemDisposal.PSIBuildComponentDisposal.SlotCount + "</color>" }));
 
             // BC TOXIC SPEED
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript1.ReInit(null,
+            UIItemInfoMsgSlotPanelScript decaySpeedLine = GetUIInfoMsgSlot();
+            decaySpeedLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_decayspeed"),
                     new string[] { "<color=#" + hexColor + ">+" + (100 * itemDisposal.PSIBuildComponentDisposal.DecayMultiplier).ToString("0.#") + "%</color>" }));
@@ -1396,8 +1396,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
             ItemBuildComponentResourceScanner itemResourceScanner = (ItemBuildComponentResourceScanner)item;
 
             // BC
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript scanRadiusLine = GetUIInfoMsgSlot();
+            scanRadiusLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_scanradius"),
                     new string[] { itemResourceScanner.PSIBuildComponentResourceScanner.MaxRadius.ToString() }));
@@ -1408,12 +1408,12 @@ public class UIItemInfoPanelScript : MonoBehaviour
         for (int i = 0; item.PSIBuildModules.PSIBuildFuelInfos != null && i < item.PSIBuildModules.PSIBuildFuelInfos.Count; i++)
         {
             // BC MODULE FUEL
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
+            UIItemInfoMsgSlotPanelScript needsFuelLine = GetUIInfoMsgSlot();
 
             Item itemFuel = ItemDataBase.GetItemByID(item.PSIBuildModules.PSIBuildFuelInfos[i].ItemID);
             if (itemFuel != null)
             {
-                uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                needsFuelLine.ReInit(null,
                     LanguageManager.ReplaceValues(
                         LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_needs_fuel"),
                         new string[] { itemFuel.PSIItem.Title }));
@@ -1426,8 +1426,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_TEXT_KWH_GENERATE);
 
             // BC POWER GENERATOR
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript powerGeneratorLine = GetUIInfoMsgSlot();
+            powerGeneratorLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_power_generator"),
                     new string[] { "<color=#" + hexColor + ">+" + (int)item.PSIBuildModules.PSIMBuildPowerGeneratorInfo.ProducingUnits + " kWh</color>" }));
@@ -1439,8 +1439,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_TEXT_KWH_STORE);
 
             // BC POWER BATTERY
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript powerBatteryLine = GetUIInfoMsgSlot();
+            powerBatteryLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_power_battery"),
                     new string[] { "<color=#" + hexColor + ">" + (int)item.PSIBuildModules.PSIMBuildPowerBatteryInfo.MaxUnits + " kWh</color>" }));
@@ -1452,8 +1452,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_TEXT_KWH_CONSUME);
 
             // BC POWER CONSUMER
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript powerConsumerLine = GetUIInfoMsgSlot();
+            powerConsumerLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_power_consumer"),
                     new string[] { "<color=#" + hexColor + ">-" + (int)item.PSIBuildModules.PSIMBuildPowerConsumerInfo.RequiredUnits + " kWh</color>" }));
@@ -1464,8 +1464,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
         if (item.PSIBuildWeatherInfo.IsActive)
         {
             // BC MODULE WEATHER
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null, LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_weatherimpact"));
+            UIItemInfoMsgSlotPanelScript weatherImpactLine = GetUIInfoMsgSlot();
+            weatherImpactLine.ReInit(null, LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_weatherimpact"));
         }
 
 
@@ -1477,15 +1477,15 @@ public class UIItemInfoPanelScript : MonoBehaviour
             string hexColor = ColorUtility.ToHtmlStringRGBA(MainManager.Constants.COLOR_ATTRIBUTE_POSITIVE);
 
             // BC SPRINKLER RANGE
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript sprinklerRangeLine = GetUIInfoMsgSlot();
+            sprinklerRangeLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_sprinklerrange"),
                     new string[] { "<color=#" + hexColor + ">" + itemSprinkler.PSIBuildComponentSprinkler.SprinklePlantRange.ToString("0.#") + "</color>" }));
 
             // BC SPRINKLER IMPACT
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript1.ReInit(null,
+            UIItemInfoMsgSlotPanelScript sprinklerImpactLine = GetUIInfoMsgSlot();
+            sprinklerImpactLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_sprinklerimpact"),
                     new string[] { "<color=#" + hexColor + ">+" + (100 * itemSprinkler.PSIBuildComponentSprinkler.PlantGrowSpeedEstimated).ToString("0.#") + "%/d</color>" }));
@@ -1497,20 +1497,20 @@ public class UIItemInfoPanelScript : MonoBehaviour
             ItemBuildComponentTurret itemTurret = (ItemBuildComponentTurret)item;
 
             // BC
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript rangeDamageLine = GetUIInfoMsgSlot();
+            rangeDamageLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangedamage") + " " +
                 itemTurret.PSICombatInfoRange.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
 
             // BC
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript1.ReInit(null,
+            UIItemInfoMsgSlotPanelScript rangeForceLine = GetUIInfoMsgSlot();
+            rangeForceLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_rangeforce") + " " +
                 itemTurret.PSICombatInfoRange.WeaponRangeForce.ToString("0.#"));
 
             // BC
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript2 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript2.ReInit(null,
+            UIItemInfoMsgSlotPanelScript shootRangeLine = GetUIInfoMsgSlot();
+            shootRangeLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_shootrange") + " " +
                 itemTurret.PSICombatInfoRange.RangeMax.ToString("0.#"));
         }
@@ -1523,8 +1523,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
             // BC DEFENCE
             if (itemFence.PSIBuildAttackReactInfo.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage != 0)
             {
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript0.ReInit(null,
+                UIItemInfoMsgSlotPanelScript fenceDefenceDamageLine = GetUIInfoMsgSlot();
+                fenceDefenceDamageLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_fence_defencedamage") + " " +
                     itemFence.PSIBuildAttackReactInfo.PSICombatInfoMelee.PSICombatSEinjuryInfo.Damage.ToString("0.#"));
             }
@@ -1532,8 +1532,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
             // BC DEFENCE
             if (itemFence.PSIBuildAttackReactInfo.PSICombatInfoMelee.WeaponMeleeForce != 0)
             {
-                UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-                uiItemInfoMsgSlotPanelScript1.ReInit(null,
+                UIItemInfoMsgSlotPanelScript fenceDefenceForceLine = GetUIInfoMsgSlot();
+                fenceDefenceForceLine.ReInit(null,
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_fence_defenceforce") + " " +
                     (itemFence.PSIBuildAttackReactInfo.PSICombatInfoMelee.WeaponMeleeForce).ToString("0.#"));
             }
@@ -1546,13 +1546,13 @@ public class UIItemInfoPanelScript : MonoBehaviour
             ItemBuildComponentLightningProtector itemLightningProtector = (ItemBuildComponentLightningProtector)item;
 
             // BC
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null, LanguageManager.GetEntry("ui_ingame_item_info_title_lightningprotector_range") +
+            UIItemInfoMsgSlotPanelScript lightningProtectorRangeLine = GetUIInfoMsgSlot();
+            lightningProtectorRangeLine.ReInit(null, LanguageManager.GetEntry("ui_ingame_item_info_title_lightningprotector_range") +
                 " " + itemLightningProtector.PSIBuildComponentLightingProtector.ProtectionRange.ToString("0.#"));
 
             // BC
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript1.ReInit(null, LanguageManager.GetEntry("ui_ingame_item_info_title_lightningprotector_height") +
+            UIItemInfoMsgSlotPanelScript lightningProtectorHeightLine = GetUIInfoMsgSlot();
+            lightningProtectorHeightLine.ReInit(null, LanguageManager.GetEntry("ui_ingame_item_info_title_lightningprotector_height") +
                 " " + itemLightningProtector.PSIBuildComponentLightingProtector.ProtectionHeight.ToString("0.#"));
         }
 
@@ -1563,8 +1563,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
             ItemBuildComponentEntertainment itemEntertainment = (ItemBuildComponentEntertainment)item;
 
             // BC
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript entertainmentValueLine = GetUIInfoMsgSlot();
+            entertainmentValueLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_entertainmentevalue"),
                     new string[] { (itemEntertainment.PSIBuildEntertainmentInfo.EntertainmentValue > 0 ? "+" : string.Empty) + itemEntertainment.PSIBuildEntertainmentInfo.EntertainmentValue.ToString("0.#")}));
@@ -1576,14 +1576,14 @@ public class UIItemInfoPanelScript : MonoBehaviour
             ItemBuildComponentArtillery itemArtillery = (ItemBuildComponentArtillery)item;
 
             // BC RELOAD TIME
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript0 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript0.ReInit(null,
+            UIItemInfoMsgSlotPanelScript reloadTimeLine = GetUIInfoMsgSlot();
+            reloadTimeLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_reloadtime") + " " +
                 itemArtillery.PSIWeaponArtilleryInfo.ReloadingTime.ToString("0.#"));
 
             // BC AIM TIME
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript1.ReInit(null,
+            UIItemInfoMsgSlotPanelScript fireTimeLine = GetUIInfoMsgSlot();
+            fireTimeLine.ReInit(null,
                 LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_firetime") + " " + 
                 itemArtillery.PSIWeaponArtilleryInfo.AimingTime.ToString("0.#"));
         }
@@ -1599,8 +1599,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
         if (item.PSIBuildRoomInfo.DemoralizeFactor > 0)
         {
             // BC DEMORALIZE
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript1.ReInit(null,
+            UIItemInfoMsgSlotPanelScript demoralizeFactorLine = GetUIInfoMsgSlot();
+            demoralizeFactorLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_demoralizefactor"),
                     new string[] { "+" + item.PSIBuildRoomInfo.DemoralizeFactor.ToString("0.#") }));
@@ -1608,8 +1608,8 @@ public class UIItemInfoPanelScript : MonoBehaviour
         // BEAUTY FACTOR
         {
             // BC BEAUTY
-            UIItemInfoMsgSlotPanelScript uiItemInfoMsgSlotPanelScript1 = GetUIInfoMsgSlot();
-            uiItemInfoMsgSlotPanelScript1.ReInit(null,
+            UIItemInfoMsgSlotPanelScript beautyFactorLine = GetUIInfoMsgSlot();
+            beautyFactorLine.ReInit(null,
                 LanguageManager.ReplaceValues(
                     LanguageManager.GetEntry("ui_ingame_item_info_title_bc_msg_beautyfactor"),
                     new string[] { (item.PSIBuildRoomInfo.BeautyFactor > 0 ? "+" : string.Empty) + 

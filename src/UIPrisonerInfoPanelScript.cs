@@ -371,17 +371,17 @@ public class UIPrisonerInfoPanelScript : MonoBehaviour
         decimal chanceBreakWillSingleTraitChanceInfluence = AIPrisonManager.GetTraitsAsPrisonerInfluence(Npc);
         decimal chanceBreakWillSingleCharismaChanceInfluence = AIPrisonManager.GetCharismChanceInfluence(Npc);
         decimal chanceBreakWillSingleTotal = AIPrisonManager.CalculateChanceBreakWillSingle(Npc, true);
-        string moraleChanceString2 = (chanceBreakWillSingleMoraleChance * 100).ToString("0.0") + "%";
+        string breakWillMoraleChanceString = (chanceBreakWillSingleMoraleChance * 100).ToString("0.0") + "%";
         // The colours are inverted compared with the join section. High morale (50 or more) works
         // against breaking the will, so it is shown in the negative colour. Low morale is shown in
         // the positive colour.
         if (Npc.NpcPrisonerController.CurrentMorale >= 50f)
         {
-            moraleChanceString2 = "<color=#" + htmlStringColorNegative + ">" + moraleChanceString2 + "</color>";
+            breakWillMoraleChanceString = "<color=#" + htmlStringColorNegative + ">" + breakWillMoraleChanceString + "</color>";
         }
         else
         {
-            moraleChanceString2 = "<color=#" + htmlStringColorPositive + ">" + moraleChanceString2 + "</color>";
+            breakWillMoraleChanceString = "<color=#" + htmlStringColorPositive + ">" + breakWillMoraleChanceString + "</color>";
         }
 
         if (Npc.NpcPrisonerController.IsWillBroken())
@@ -396,7 +396,7 @@ public class UIPrisonerInfoPanelScript : MonoBehaviour
         }
         else
         {
-            textValueChanceBreakWillMorale.text = moraleChanceString2;
+            textValueChanceBreakWillMorale.text = breakWillMoraleChanceString;
             textValueChanceBreakWillDaysImprisoned.text = ConvertToChanceString(chanceBreakWillSingleDaysImprisonedChance, true, true);
             textValueChanceBreakWillInmates.text = ConvertToChanceString(chanceBreakWillSingleInmatesChanceInfluence, true, true);
             textValueChanceBreakWillClosedRoom.text = ConvertToChanceString(chanceBreakWillSingleClosedRoomChanceInfluence, true, true);

@@ -252,14 +252,14 @@ public class UITopSettingsDebugPanelScript : MonoBehaviour
         DebugSettings.IS_SHOW_CAVEBLOCK_TOPS = !DebugSettings.IS_SHOW_CAVEBLOCK_TOPS;
         TerrainBlock tb;
         TerrainBlock[,,] tbsClone = MainManager.TerrainManager.TerrainBlocks;
-        int tbsCloneSize1 = tbsClone.GetLength(0);
-        int tbsCloneSize2 = tbsClone.GetLength(1);
-        int tbsCloneSize3 = tbsClone.GetLength(2);
-        for (int x = 0; x < tbsCloneSize1; x++)
+        int tbsCloneSizeX = tbsClone.GetLength(0);
+        int tbsCloneSizeY = tbsClone.GetLength(1);
+        int tbsCloneSizeZ = tbsClone.GetLength(2);
+        for (int x = 0; x < tbsCloneSizeX; x++)
         {
-            for (int y = 0; y < tbsCloneSize2; y++)
+            for (int y = 0; y < tbsCloneSizeY; y++)
             {
-                for (int z = 0; z < tbsCloneSize3; z++)
+                for (int z = 0; z < tbsCloneSizeZ; z++)
                 {
                     tb = tbsClone[x, y, z];
                     // Block visibility must be recalculated before the chunks below rebuild their
@@ -271,14 +271,14 @@ public class UITopSettingsDebugPanelScript : MonoBehaviour
 
         TerrainChunk3Y tc;
         TerrainChunk3Y[,,] tcs = MainManager.TerrainManager.TerrainChunks3Y;
-        int tcsSize1 = tcs.GetLength(0);
-        int tcsSize2 = tcs.GetLength(1);
-        int tcsSize3 = tcs.GetLength(2);
-        for (int x = 0; x < tcsSize1; x++)
+        int tcsSizeX = tcs.GetLength(0);
+        int tcsSizeY = tcs.GetLength(1);
+        int tcsSizeZ = tcs.GetLength(2);
+        for (int x = 0; x < tcsSizeX; x++)
         {
-            for (int y = 0; y < tcsSize2; y++)
+            for (int y = 0; y < tcsSizeY; y++)
             {
-                for (int z = 0; z < tcsSize3; z++)
+                for (int z = 0; z < tcsSizeZ; z++)
                 {
                     tc = tcs[x, y, z];
                     // The cave plane's shared material follows the new flag: the lit cave material

@@ -460,10 +460,10 @@ public class AIControllerAnimalHerd : AIControllerBase
         }
         else
         {
-            Creature creatureTarget2 = NTIdentityManager.GetObjectAs<Creature>(AICAnimalPredatorController.CreatureTargetID);
+            Creature creatureTarget = NTIdentityManager.GetObjectAs<Creature>(AICAnimalPredatorController.CreatureTargetID);
             // The hunt ends when the target is gone, the hunt time has run out, or no member can
             // move any more.
-            if (creatureTarget2 == null || AICAnimalPredatorController.NTTimerInMode.IsFinished() || GetNotImmobilizedCreatures().Count == 0)
+            if (creatureTarget == null || AICAnimalPredatorController.NTTimerInMode.IsFinished() || GetNotImmobilizedCreatures().Count == 0)
             {
                 ResetAICPredatorController();
             }

@@ -29,8 +29,8 @@ public static class AIEventTriggerTradersManager
 			float result = TRandom.Range(SPAWNRATE_TRADEREVENT_RETRY);
 			return result;
 		}
-		float result2 = TRandom.Range(SPAWNRATE_TRADEREVENT);
-		return result2;
+		float traderTime = TRandom.Range(SPAWNRATE_TRADEREVENT);
+		return traderTime;
 	}
 
 	/// <summary>
@@ -39,8 +39,8 @@ public static class AIEventTriggerTradersManager
 	public static TraderSpawnInfo GetTraderSpawnInfo(AIPlayer aiPlayer)
 	{
 		int totalDiplomacyValueAIPlayerFrom = AIFactionManager.GetAIFactionControllerByAIPlayerID(105).AIFactionRelationController.GetTotalDiplomacyValueAIPlayerFrom(aiPlayer.OwnerID);
-		int totalDiplomacyValueAIPlayerFrom2 = AIFactionManager.GetAIFactionControllerByAIPlayerID(106).AIFactionRelationController.GetTotalDiplomacyValueAIPlayerFrom(aiPlayer.OwnerID);
-		float probability = GetProbability(totalDiplomacyValueAIPlayerFrom, totalDiplomacyValueAIPlayerFrom2);
+		int totalDiplomacyValueFromPlayer106 = AIFactionManager.GetAIFactionControllerByAIPlayerID(106).AIFactionRelationController.GetTotalDiplomacyValueAIPlayerFrom(aiPlayer.OwnerID);
+		float probability = GetProbability(totalDiplomacyValueAIPlayerFrom, totalDiplomacyValueFromPlayer106);
 		if (TRandom.GetRandomCheck01(probability))
 		{
 			return new TraderSpawnInfo

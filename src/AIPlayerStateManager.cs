@@ -251,8 +251,8 @@ public static class AIPlayerStateManager
 		vizualizer.SetVisible (true);
 		vizualizer.FaceToCamera ();
 		vizualizer.IsStatic = true;
-		AIPlayerStateManager.AIMPControlVizualizer visualizer2 = new AIMPControlVizualizer { VizualizerMPControl = vizualizer, AIPlayerID = nts.AIPlayerIDThis };
-		return visualizer2;
+		AIPlayerStateManager.AIMPControlVizualizer aiMPControlVizualizer = new AIMPControlVizualizer { VizualizerMPControl = vizualizer, AIPlayerID = nts.AIPlayerIDThis };
+		return aiMPControlVizualizer;
 	}
 
 	static int GetAIMPControlVizualizerMainOwner ()

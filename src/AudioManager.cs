@@ -210,26 +210,26 @@ public partial class AudioManager : MonoBehaviour
 				enumerator.Current.Clear();
 			}
 		}
-		using (List<TAudioSource>.Enumerator enumerator2 = AudioManager.tAudioSourcesR.GetEnumerator())
+		using (List<TAudioSource>.Enumerator enumerator = AudioManager.tAudioSourcesR.GetEnumerator())
 		{
-			while (enumerator2.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				enumerator2.Current.Clear();
+				enumerator.Current.Clear();
 			}
 		}
-		using (List<TAudioSource>.Enumerator enumerator3 = AudioManager.tAudioSourcesS.GetEnumerator())
+		using (List<TAudioSource>.Enumerator enumerator = AudioManager.tAudioSourcesS.GetEnumerator())
 		{
-			while (enumerator3.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				enumerator3.Current.Clear();
+				enumerator.Current.Clear();
 			}
 		}
 		AudioManager.tAudioSourcesR.Clear();
-		using (List<TSas>.Enumerator enumerator4 = AudioManager.tSass.GetEnumerator())
+		using (List<TSas>.Enumerator enumerator = AudioManager.tSass.GetEnumerator())
 		{
-			while (enumerator4.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				enumerator4.Current.Clear();
+				enumerator.Current.Clear();
 			}
 		}
 		AudioManager.tAudioSpacers.Clear();
@@ -266,58 +266,58 @@ public partial class AudioManager : MonoBehaviour
 				}
 			}
 		}
-		using (List<TAudioSource>.Enumerator enumerator2 = AudioManager.tAudioSourcesR.GetEnumerator())
+		using (List<TAudioSource>.Enumerator enumerator = AudioManager.tAudioSourcesR.GetEnumerator())
 		{
-			while (enumerator2.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				TAudioSource current2 = enumerator2.Current;
+				TAudioSource current = enumerator.Current;
 				// Registered and static sources that were stopped on purpose are skipped, so
 				// unpausing does not restart them.
-				if (!current2.IsFinished() && current2.IsReactingToSpeed && !current2.IsStopped)
+				if (!current.IsFinished() && current.IsReactingToSpeed && !current.IsStopped)
 				{
 					if (speed == 0f)
 					{
-						current2.Pause();
+						current.Pause();
 					}
 					else
 					{
-						current2.Play();
+						current.Play();
 					}
 				}
 			}
 		}
-		using (List<TAudioSource>.Enumerator enumerator3 = AudioManager.tAudioSourcesS.GetEnumerator())
+		using (List<TAudioSource>.Enumerator enumerator = AudioManager.tAudioSourcesS.GetEnumerator())
 		{
-			while (enumerator3.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				TAudioSource current3 = enumerator3.Current;
-				if (!current3.IsFinished() && current3.IsReactingToSpeed && !current3.IsStopped)
+				TAudioSource current = enumerator.Current;
+				if (!current.IsFinished() && current.IsReactingToSpeed && !current.IsStopped)
 				{
 					if (speed == 0f)
 					{
-						current3.Pause();
+						current.Pause();
 					}
 					else
 					{
-						current3.Play();
+						current.Play();
 					}
 				}
 			}
 		}
 		// Ambient sources are paused and resumed without checks, since they loop for the whole
 		// session.
-		using (List<TSas>.Enumerator enumerator4 = AudioManager.tSass.GetEnumerator())
+		using (List<TSas>.Enumerator enumerator = AudioManager.tSass.GetEnumerator())
 		{
-			while (enumerator4.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				TSas current4 = enumerator4.Current;
+				TSas current = enumerator.Current;
 				if (speed == 0f)
 				{
-					current4.TAudioSource.Pause();
+					current.TAudioSource.Pause();
 				}
 				else
 				{
-					current4.TAudioSource.Play();
+					current.TAudioSource.Play();
 				}
 			}
 		}

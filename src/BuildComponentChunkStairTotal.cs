@@ -33,25 +33,25 @@ public class BuildComponentChunkStairTotal : BuildComponentChunkTotal
                 yield return null;
             }
         }
-        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkStair> kvp2 in this.BuildComponentChunksStairT)
+        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkStair> kvp in this.BuildComponentChunksStairT)
         {
-            TerrainMeshCreator.CreateBuildComponentStairMeshes(kvp2.Value, meshT);
+            TerrainMeshCreator.CreateBuildComponentStairMeshes(kvp.Value, meshT);
             if (BuildMeshManager.LoadCheck())
             {
                 yield return null;
             }
         }
-        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp3 in this.BuildComponentChunksPreStair)
+        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp in this.BuildComponentChunksPreStair)
         {
-            TerrainMeshCreator.CreateBuildComponentStairPreMeshes(kvp3.Value, mesh);
+            TerrainMeshCreator.CreateBuildComponentStairPreMeshes(kvp.Value, mesh);
             if (BuildMeshManager.LoadCheck())
             {
                 yield return null;
             }
         }
-        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp4 in this.BuildComponentChunksPreStairT)
+        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp in this.BuildComponentChunksPreStairT)
         {
-            TerrainMeshCreator.CreateBuildComponentStairPreMeshes(kvp4.Value, meshT);
+            TerrainMeshCreator.CreateBuildComponentStairPreMeshes(kvp.Value, meshT);
             if (BuildMeshManager.LoadCheck())
             {
                 yield return null;
@@ -75,9 +75,9 @@ public class BuildComponentChunkStairTotal : BuildComponentChunkTotal
                 yield return null;
             }
         }
-        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp2 in this.BuildComponentChunksPreStairT)
+        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp in this.BuildComponentChunksPreStairT)
         {
-            TerrainMeshCreator.CreateBuildComponentStairPreMeshes(kvp2.Value, meshT);
+            TerrainMeshCreator.CreateBuildComponentStairPreMeshes(kvp.Value, meshT);
             if (BuildMeshManager.LoadCheck())
             {
                 yield return null;
@@ -242,18 +242,18 @@ public class BuildComponentChunkStairTotal : BuildComponentChunkTotal
             // touches sharedMaterial.
             this.SetMeshRendererEnabled(null, null, kvp.Value.MeshRenderer, TransparentLayerManager.GetBuildTransparentMode(kvp.Key), false);
         }
-        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkStair> kvp2 in this.BuildComponentChunksStairT)
+        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkStair> kvp in this.BuildComponentChunksStairT)
         {
-            this.SetMeshRendererEnabled(kvp2.Value.MaterialN, kvp2.Value.MaterialT, kvp2.Value.MeshRenderer, TransparentLayerManager.GetBuildTransparentMode(kvp2.Key), true);
+            this.SetMeshRendererEnabled(kvp.Value.MaterialN, kvp.Value.MaterialT, kvp.Value.MeshRenderer, TransparentLayerManager.GetBuildTransparentMode(kvp.Key), true);
         }
-        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp3 in this.BuildComponentChunksPreStair)
+        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp in this.BuildComponentChunksPreStair)
         {
-            this.SetMeshRendererEnabled(null, null, kvp3.Value.MeshRenderer, TransparentLayerManager.GetBuildTransparentMode(kvp3.Key), false);
+            this.SetMeshRendererEnabled(null, null, kvp.Value.MeshRenderer, TransparentLayerManager.GetBuildTransparentMode(kvp.Key), false);
         }
-        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp4 in this.BuildComponentChunksPreStairT)
+        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp in this.BuildComponentChunksPreStairT)
         {
-            this.SetMeshRendererEnabled(kvp4.Value.MaterialN, kvp4.Value.MaterialT, kvp4.Value.MeshRenderer,
-                TransparentLayerManager.GetBuildTransparentMode(kvp4.Key), true);
+            this.SetMeshRendererEnabled(kvp.Value.MaterialN, kvp.Value.MaterialT, kvp.Value.MeshRenderer,
+                TransparentLayerManager.GetBuildTransparentMode(kvp.Key), true);
         }
     }
 
@@ -289,17 +289,17 @@ public class BuildComponentChunkStairTotal : BuildComponentChunkTotal
         {
             kvp.Value.DestroyAll();
         }
-        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkStair> kvp2 in this.BuildComponentChunksStairT)
+        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkStair> kvp in this.BuildComponentChunksStairT)
         {
-            kvp2.Value.DestroyAll();
+            kvp.Value.DestroyAll();
         }
-        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp3 in this.BuildComponentChunksPreStair)
+        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp in this.BuildComponentChunksPreStair)
         {
-            kvp3.Value.DestroyAll();
+            kvp.Value.DestroyAll();
         }
-        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp4 in this.BuildComponentChunksPreStairT)
+        foreach (KeyValuePair<TerrainChunk3Y, BuildComponentChunkPreStair> kvp in this.BuildComponentChunksPreStairT)
         {
-            kvp4.Value.DestroyAll();
+            kvp.Value.DestroyAll();
         }
         this.BuildComponentChunksStair.Clear();
         this.BuildComponentChunksStairT.Clear();

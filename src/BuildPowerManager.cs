@@ -666,9 +666,9 @@ public class BuildPowerManager : MonoBehaviour
             Log.Writeln(Log.INFO, "- ID: " + b.ID + " OID: " + b.OwnerID + " G: " + b.BCMPowerGeneratorControllers.Count + " C: " + b.BCMPowerConsumerControllers.Count + " B: " + b.BCMPowerBatteryControllers.Count + " ~: " + b.TerrainBlockPowerCableDatas.Count);
             Log.Writeln(Log.INFO, " - Connections: " + b.LinkedConnectorBuildPowerSystems.Count + " Con?: " + b.IsConnector + " MP?: " + b.IsMPConnector);
             string links = string.Empty;
-            foreach(BuildPowerSystem links2 in b.LinkedConnectorBuildPowerSystems)
+            foreach(BuildPowerSystem linkedSystem in b.LinkedConnectorBuildPowerSystems)
             {
-                links += links2.ID + ", ";
+                links += linkedSystem.ID + ", ";
             }
             Log.Writeln(Log.INFO, " - links: " + links);
         }
@@ -779,9 +779,9 @@ public class BuildPowerManager : MonoBehaviour
             string fKeyBottom = BMF.GetPCKey(TF.TerrainBlockBottomBlock(TF.TerrainBlockFrontBlock(t)), BuildingManager.DIRECTION_TYPE.BACK);
 
             // Bottom Pos -> Top
-            string fKeyBottom2 = BMF.GetPCKey(TF.TerrainBlockBottomBlock(t), BuildingManager.DIRECTION_TYPE.TOP);
+            string fKeyBottomTop = BMF.GetPCKey(TF.TerrainBlockBottomBlock(t), BuildingManager.DIRECTION_TYPE.TOP);
 
-            if (CheckIfAnyPowerCableExists(fKeyBottom) || CheckIfAnyPowerCableExists(fKeyBottom2))
+            if (CheckIfAnyPowerCableExists(fKeyBottom) || CheckIfAnyPowerCableExists(fKeyBottomTop))
             {
                 return false;
             }
@@ -814,9 +814,9 @@ public class BuildPowerManager : MonoBehaviour
             string fKeyBottom = BMF.GetPCKey(TF.TerrainBlockBottomBlock(TF.TerrainBlockRightBlock(t)), BuildingManager.DIRECTION_TYPE.LEFT);
 
             // Bottom Pos -> Top
-            string fKeyBottom2 = BMF.GetPCKey(TF.TerrainBlockBottomBlock(t), BuildingManager.DIRECTION_TYPE.TOP);
+            string fKeyBottomTop = BMF.GetPCKey(TF.TerrainBlockBottomBlock(t), BuildingManager.DIRECTION_TYPE.TOP);
 
-            if (CheckIfAnyPowerCableExists(fKeyBottom) || CheckIfAnyPowerCableExists(fKeyBottom2))
+            if (CheckIfAnyPowerCableExists(fKeyBottom) || CheckIfAnyPowerCableExists(fKeyBottomTop))
             {
                 return false;
             }
@@ -849,9 +849,9 @@ public class BuildPowerManager : MonoBehaviour
             string fKeyBottom = BMF.GetPCKey(TF.TerrainBlockBottomBlock(TF.TerrainBlockBackBlock(t)), BuildingManager.DIRECTION_TYPE.FRONT);
 
             // Bottom Pos -> Top
-            string fKeyBottom2 = BMF.GetPCKey(TF.TerrainBlockBottomBlock(t), BuildingManager.DIRECTION_TYPE.TOP);
+            string fKeyBottomTop = BMF.GetPCKey(TF.TerrainBlockBottomBlock(t), BuildingManager.DIRECTION_TYPE.TOP);
 
-            if (CheckIfAnyPowerCableExists(fKeyBottom) || CheckIfAnyPowerCableExists(fKeyBottom2))
+            if (CheckIfAnyPowerCableExists(fKeyBottom) || CheckIfAnyPowerCableExists(fKeyBottomTop))
             {
                 return false;
             }
@@ -884,9 +884,9 @@ public class BuildPowerManager : MonoBehaviour
             string fKeyBottom = BMF.GetPCKey(TF.TerrainBlockBottomBlock(TF.TerrainBlockLeftBlock(t)), BuildingManager.DIRECTION_TYPE.RIGHT);
 
             // Bottom Pos -> Top
-            string fKeyBottom2 = BMF.GetPCKey(TF.TerrainBlockBottomBlock(t), BuildingManager.DIRECTION_TYPE.TOP);
+            string fKeyBottomTop = BMF.GetPCKey(TF.TerrainBlockBottomBlock(t), BuildingManager.DIRECTION_TYPE.TOP);
 
-            if (CheckIfAnyPowerCableExists(fKeyBottom) || CheckIfAnyPowerCableExists(fKeyBottom2))
+            if (CheckIfAnyPowerCableExists(fKeyBottom) || CheckIfAnyPowerCableExists(fKeyBottomTop))
             {
                 return false;
             }

@@ -1130,12 +1130,12 @@ public static partial class CombatManager
         defenceFire = Mathf.Clamp01(1f - defenceFire);
         defencePoisoning = Mathf.Clamp01(1f - defencePoisoning);
 
-        CombatController cController2 = CombatController.TryGetCombatControllerOfObject(damageDealer);
+        CombatController cControllerDamageDealer = CombatController.TryGetCombatControllerOfObject(damageDealer);
         float factorFireDamage = 1f;
 
-        if (cController2 != null)
+        if (cControllerDamageDealer != null)
         {
-            factorFireDamage = CombatManager.GetFinalCombatFireDamageModifier(cController2);
+            factorFireDamage = CombatManager.GetFinalCombatFireDamageModifier(cControllerDamageDealer);
         }
 
         //directly next to the center of explosion
@@ -2176,8 +2176,8 @@ public static partial class CombatManager
         // because those targets may only be hit through their cover.
         if (isAimingBattlement)
         {
-            int layerMask2 = MainManager.Constants.LAYERMASK_COMBAT_COVER.value | MainManager.Constants.LAYERMASK_COMBAT.value;
-            layerMask = (LayerMask)layerMask2;
+            int coverAndCombatMask = MainManager.Constants.LAYERMASK_COMBAT_COVER.value | MainManager.Constants.LAYERMASK_COMBAT.value;
+            layerMask = (LayerMask)coverAndCombatMask;
         }
 
         StartColliderIgnore(collidersToIgnore);
@@ -2954,8 +2954,8 @@ public static partial class CombatManager
                     // again straight after, so other job selections are not affected.
                     JVF.IS_IGNORE_BREAKDOWN_SERVER = true;
                 }
-                JobSelectInfo jsiMelee2 = CreatureJobCombatMelee.CreateJobSelectInfoForcedMelee((Creature)statusControllerTarget.ReferencedObject, statusControllerMain, tbTarget, UnityEngine.Random.Range(int.MinValue, int.MaxValue), CreatureJobCombatMelee.TYPE.COMBAT, CreatureJobCombatMelee.JOB_TYPE.NORMAL, AITameManager.TRUST_ACTION_TYPE.NULL);
-                MainManager.NpcJobManager.NpcJobsSelectInfo.SelectNpcJob(jsiMelee2);
+                JobSelectInfo jsiCounterMelee = CreatureJobCombatMelee.CreateJobSelectInfoForcedMelee((Creature)statusControllerTarget.ReferencedObject, statusControllerMain, tbTarget, UnityEngine.Random.Range(int.MinValue, int.MaxValue), CreatureJobCombatMelee.TYPE.COMBAT, CreatureJobCombatMelee.JOB_TYPE.NORMAL, AITameManager.TRUST_ACTION_TYPE.NULL);
+                MainManager.NpcJobManager.NpcJobsSelectInfo.SelectNpcJob(jsiCounterMelee);
                 if (npcTarget.NpcStatusController.IsInBreakDown())
                 {
                     JVF.IS_IGNORE_BREAKDOWN_SERVER = false;
@@ -2963,8 +2963,8 @@ public static partial class CombatManager
             }
             else
             {
-                JobSelectInfo jsiMelee2 = CreatureJobCombatMelee.CreateJobSelectInfoForcedMelee((Creature)statusControllerTarget.ReferencedObject, statusControllerMain, tbTarget, UnityEngine.Random.Range(int.MinValue, int.MaxValue), CreatureJobCombatMelee.TYPE.COMBAT, CreatureJobCombatMelee.JOB_TYPE.NORMAL, AITameManager.TRUST_ACTION_TYPE.NULL);
-                MainManager.NpcJobManager.NpcJobsSelectInfo.SelectNpcJob(jsiMelee2);
+                JobSelectInfo jsiCounterMelee = CreatureJobCombatMelee.CreateJobSelectInfoForcedMelee((Creature)statusControllerTarget.ReferencedObject, statusControllerMain, tbTarget, UnityEngine.Random.Range(int.MinValue, int.MaxValue), CreatureJobCombatMelee.TYPE.COMBAT, CreatureJobCombatMelee.JOB_TYPE.NORMAL, AITameManager.TRUST_ACTION_TYPE.NULL);
+                MainManager.NpcJobManager.NpcJobsSelectInfo.SelectNpcJob(jsiCounterMelee);
             }
         }
     }
@@ -3026,9 +3026,9 @@ public static partial class CombatManager
             statusControllersAOE.Add(aniInRange.AnimalStatusController);
         }
 
-        foreach (StatusController sc2 in statusControllersAOE)
+        foreach (StatusController statusControllerInAOE in statusControllersAOE)
         {
-            TryAttackMeleeFromCreature(statusControllerMain, sc2, combatInfo, combatMeleeController);
+            TryAttackMeleeFromCreature(statusControllerMain, statusControllerInAOE, combatInfo, combatMeleeController);
         }
     }
 
@@ -3059,13 +3059,13 @@ public static partial class CombatManager
 
             if (combatInfo.IsAOE)
             {
-                Vector3 direction2 = cControllerTarget.transform.position - cControllerMain.transform.position;
-                direction2.y = 0;
+                Vector3 flatDirection = cControllerTarget.transform.position - cControllerMain.transform.position;
+                flatDirection.y = 0;
                 // If the attacker stands on the target's spot, the direction is taken as coming
                 // from in front of the target.
-                if (direction2 == Vector3.zero)
+                if (flatDirection == Vector3.zero)
                 {
-                    direction2 = -cControllerTarget.transform.forward;
+                    flatDirection = -cControllerTarget.transform.forward;
                 }
                 hitForces = CaluclateMeeleForceToDefence(GetFinalCombatMeleeForceValue(cControllerMain),
                                                                   GetFinalCombatMeleeDefenceValueAll(cControllerTarget),
@@ -4110,7 +4110,7 @@ public static partial class CombatManager
                 {
                     return false;
                 }
-                CombatController cController2 = CombatController.TryGetCombatControllerOfObject(damageDealer);
+                CombatController cControllerDamageDealer = CombatController.TryGetCombatControllerOfObject(damageDealer);
                 CreatureCombatController cControllerTarget = Creature.TryGetCombatControllerOfCreature(sc.ReferencedObject);
                 float damageReduction = 0f;
 
@@ -4120,7 +4120,7 @@ public static partial class CombatManager
                 if (cControllerTarget != null)
                 {
                     bool isShield = false;
-                    Vector2 hittProbab = CaluclateRangeForceToDefence(GetFinalCombatRangeForceValue(cController2),
+                    Vector2 hittProbab = CaluclateRangeForceToDefence(GetFinalCombatRangeForceValue(cControllerDamageDealer),
                                                                       GetFinalCombatRangeDefenceValueAll(cControllerTarget),
                                                                       GetFinalCombatRangeDefenceValueShield(cControllerTarget),
                                                                       direction,
@@ -4547,8 +4547,8 @@ public static partial class CombatManager
 
         if (isAimingBattlement)
         {
-            int layerMask2 = MainManager.Constants.LAYERMASK_COMBAT_COVER.value | MainManager.Constants.LAYERMASK_COMBAT.value;
-            layerMask = (LayerMask)layerMask2;
+            int coverAndCombatMask = MainManager.Constants.LAYERMASK_COMBAT_COVER.value | MainManager.Constants.LAYERMASK_COMBAT.value;
+            layerMask = (LayerMask)coverAndCombatMask;
         }
 
         Plane plane = new Plane(planeNormal.normalized, planePoint);

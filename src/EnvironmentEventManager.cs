@@ -337,17 +337,17 @@ public class EnvironmentEventManager : MonoBehaviour
                             return true;
                         }
 
-                        EVEventVolcano.VolcanoChunkSpawnController controller2 = evEvent.VolcanoChunkSpawnControllers[evControllerID];
-                        EVEventVolcanoInfo.VolcanoChunkSpawnInfo info2 = evEvent.EVInfo.VolcanoChunkSpawnInfos[evControllerID];
+                        EVEventVolcano.VolcanoChunkSpawnController rockChunkSpawnController = evEvent.VolcanoChunkSpawnControllers[evControllerID];
+                        EVEventVolcanoInfo.VolcanoChunkSpawnInfo rockChunkSpawnInfo = evEvent.EVInfo.VolcanoChunkSpawnInfos[evControllerID];
 
                         // With no rock entries configured, the break skips both the rock and the
                         // explosion.
-                        if (info2.VolcanoRockSpawnInfos.Count == 0) {  break; }
+                        if (rockChunkSpawnInfo.VolcanoRockSpawnInfos.Count == 0) {  break; }
 
                         // TChance is shared state, so it is cleared and rebuilt before each
                         // weighted pick.
                         TChance.Clear();
-                        foreach (EVEventVolcanoInfo.VolcanoRockSpawnInfo item in info2.VolcanoRockSpawnInfos)
+                        foreach (EVEventVolcanoInfo.VolcanoRockSpawnInfo item in rockChunkSpawnInfo.VolcanoRockSpawnInfos)
                         {
                             TChance.AddTProbability(item, item.Probability);
                         }
@@ -386,7 +386,7 @@ public class EnvironmentEventManager : MonoBehaviour
                             }
                         }
 
-                        CombatManager.TryAddCombatExplosionServer(hit.point, hit.collider, null, 1f, info2.PSIExplosion, default);
+                        CombatManager.TryAddCombatExplosionServer(hit.point, hit.collider, null, 1f, rockChunkSpawnInfo.PSIExplosion, default);
                         break;
                 }
             }

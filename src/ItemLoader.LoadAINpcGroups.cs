@@ -171,9 +171,9 @@ public static partial class ItemLoader
         }
 
         // Same key mapping as the allowed list, applied to the excluded FRC types.
-        foreach (string key2 in j.FRCsNotAllowed)
+        foreach (string key in j.FRCsNotAllowed)
         {
-            aifactionInfoFR.FRCsNotAllowed.Add(AIFactionManager.GetFCRTypeByKey(key2));
+            aifactionInfoFR.FRCsNotAllowed.Add(AIFactionManager.GetFCRTypeByKey(key));
         }
 
         return aifactionInfoFR;

@@ -615,31 +615,31 @@ public partial class MoveController : MonoBehaviour
 		}
 		RemoveAllDoorCheckLinks();
 		BuildComponentDoor buildComponentDoor = null;
-		BuildComponentDoor buildComponentDoor2 = null;
-		BuildComponentDoor buildComponentDoor3 = null;
+		BuildComponentDoor buildComponentDoorCurrent = null;
+		BuildComponentDoor buildComponentDoorNext = null;
 		if (terrainBlockLastDoor != null)
 		{
 			buildComponentDoor = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentDoor>(TF.TerrainBlockTopBlock(terrainBlockLastDoor));
 		}
 		if (TerrainBlockCurrent != null)
 		{
-			buildComponentDoor2 = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentDoor>(TF.TerrainBlockTopBlock(TerrainBlockCurrent));
+			buildComponentDoorCurrent = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentDoor>(TF.TerrainBlockTopBlock(TerrainBlockCurrent));
 		}
 		if (terrainBlockNextDoor != null)
 		{
-			buildComponentDoor3 = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentDoor>(TF.TerrainBlockTopBlock(terrainBlockNextDoor));
+			buildComponentDoorNext = MainManager.TerrainBlockInfoDataBase.GetEntryAsType<BuildComponentDoor>(TF.TerrainBlockTopBlock(terrainBlockNextDoor));
 		}
 		if (buildComponentDoor != null && !DoorCheckLinks.Contains(buildComponentDoor))
 		{
 			buildComponentDoor.AddBlockThing(Creature, 1f);
 			DoorCheckLinks.Add(buildComponentDoor);
 		}
-		if (buildComponentDoor2 != null && !DoorCheckLinks.Contains(buildComponentDoor2))
+		if (buildComponentDoorCurrent != null && !DoorCheckLinks.Contains(buildComponentDoorCurrent))
 		{
-			buildComponentDoor2.AddBlockThing(Creature, 1f);
-			DoorCheckLinks.Add(buildComponentDoor2);
+			buildComponentDoorCurrent.AddBlockThing(Creature, 1f);
+			DoorCheckLinks.Add(buildComponentDoorCurrent);
 		}
-		if (buildComponentDoor3 != null && !DoorCheckLinks.Contains(buildComponentDoor3) && TerrainBlockCurrent != null)
+		if (buildComponentDoorNext != null && !DoorCheckLinks.Contains(buildComponentDoorNext) && TerrainBlockCurrent != null)
 		{
 			// Estimated distance to the next door: half the block path distance plus the offset
 			// from the current block center.
@@ -648,8 +648,8 @@ public partial class MoveController : MonoBehaviour
 			// faster walkers open doors earlier.
 			if (DIST_DOOR_OPEN_FACTOR * creatureAttributeController.NpcAttributeSpeedModuleRunSpeed.NpcAttributeSpeedSpanController.GetLastRunSpeedEntry() > distToNextDoor)
 			{
-				buildComponentDoor3.AddBlockThing(Creature, 1f);
-				DoorCheckLinks.Add(buildComponentDoor3);
+				buildComponentDoorNext.AddBlockThing(Creature, 1f);
+				DoorCheckLinks.Add(buildComponentDoorNext);
 			}
 		}
 	}

@@ -117,9 +117,9 @@ public static class NpcExpectationManager
 		{
 			return x.EXPINDEX.CompareTo(y.EXPINDEX);
 		});
-		foreach (NpcExpectationInfoContainer current2 in NpcExpectationManager.sortedExpectationInfosMet)
+		foreach (NpcExpectationInfoContainer current in NpcExpectationManager.sortedExpectationInfosMet)
 		{
-			NpcExpectationManager.sortedExpectationInfosNotMet.Add(current2);
+			NpcExpectationManager.sortedExpectationInfosNotMet.Add(current);
 		}
 		return NpcExpectationManager.sortedExpectationInfosNotMet;
 	}
@@ -413,17 +413,17 @@ public static class NpcExpectationManager
 			return false;
 		}
 		TChance.Calculate();
-		NpcExpectationInfo.NpcExpectationKeyProbabilityInfoX npcExpectationKeyProbabilityInfoX2 = (NpcExpectationInfo.NpcExpectationKeyProbabilityInfoX)TChance.GetWithProbability();
-		BuildingManager.FURNITURE_TYPE buildFurnitureTypeByKey2 = BuildingManager.GetBuildFurnitureTypeByKey(npcExpectationKeyProbabilityInfoX2.Key);
+		NpcExpectationInfo.NpcExpectationKeyProbabilityInfoX drawnKeyProbabilityInfo = (NpcExpectationInfo.NpcExpectationKeyProbabilityInfoX)TChance.GetWithProbability();
+		BuildingManager.FURNITURE_TYPE drawnFurnitureType = BuildingManager.GetBuildFurnitureTypeByKey(drawnKeyProbabilityInfo.Key);
 		TChance.Clear();
-		List<Item> itemsBuildComponentWithFurnitureTypeSL = ItemDataBase.GetItemsBuildComponentWithFurnitureTypeSL(buildFurnitureTypeByKey2);
+		List<Item> itemsBuildComponentWithFurnitureTypeSL = ItemDataBase.GetItemsBuildComponentWithFurnitureTypeSL(drawnFurnitureType);
 		if (itemsBuildComponentWithFurnitureTypeSL.Count == 0)
 		{
 			return false;
 		}
 		// The upper bound is exclusive, so adding 1 makes CountRange.y reachable. For example, a
 		// range of (1,3) gives 1, 2 or 3.
-		int constructionsCount = TRandom.Range(npcExpectationKeyProbabilityInfoX2.CountRange.x, npcExpectationKeyProbabilityInfoX2.CountRange.y + 1);
+		int constructionsCount = TRandom.Range(drawnKeyProbabilityInfo.CountRange.x, drawnKeyProbabilityInfo.CountRange.y + 1);
 		if (constructionsCount < 1)
 		{
 			return false;
@@ -431,7 +431,7 @@ public static class NpcExpectationManager
 		NpcExpectationInfoContainer n = new NpcExpectationInfoContainer
 		{
 			NpcExpectationInfo = npcExpectationInfo,
-			FurnitureType = buildFurnitureTypeByKey2,
+			FurnitureType = drawnFurnitureType,
 			ConstructionsCount = constructionsCount,
 			ConstructionItemID = TRandom.GetRandomValueOfList<Item>(itemsBuildComponentWithFurnitureTypeSL).PSIItem.ID
 		};
@@ -648,25 +648,25 @@ public static class NpcExpectationManager
 		}
 		else if (sizeRatio > NpcExpectationManager.ROOMSIZE_MAX_BORDER.x)
 		{
-			ItemSMTemporary itemSMByID2 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomSizeLarge);
-			float mappedWeight2 = MathFunctions.Map0To1(sizeRatio, NpcExpectationManager.ROOMSIZE_MAX_BORDER.x, NpcExpectationManager.ROOMSIZE_MAX_BORDER.y);
-			int moodValue2 = MathFunctions.MapIntsBy(itemSMByID2.MoodValues[0], itemSMByID2.MoodValues[1], mappedWeight2);
-			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomSizeLarge, timeStamp, moodValue2);
+			ItemSMTemporary itemSMByID = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomSizeLarge);
+			float mappedWeight = MathFunctions.Map0To1(sizeRatio, NpcExpectationManager.ROOMSIZE_MAX_BORDER.x, NpcExpectationManager.ROOMSIZE_MAX_BORDER.y);
+			int moodValue = MathFunctions.MapIntsBy(itemSMByID.MoodValues[0], itemSMByID.MoodValues[1], mappedWeight);
+			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomSizeLarge, timeStamp, moodValue);
 		}
 		float beautyRatio = referencedRoom.TotalRoomInfo.TotalBeatuyValue / npc.NpcAttributeController.NpcExpectationController.GetWantRoomBeauty();
 		if (beautyRatio < NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y)
 		{
-			ItemSMTemporary itemSMByID3 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomBeautyLow);
-			float mappedWeight3 = 1f - MathFunctions.Map0To1(beautyRatio, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y);
-			int moodValue3 = MathFunctions.MapIntsBy(itemSMByID3.MoodValues[0], itemSMByID3.MoodValues[1], mappedWeight3);
-			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomBeautyLow, timeStamp, moodValue3);
+			ItemSMTemporary itemSMByID = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomBeautyLow);
+			float mappedWeight = 1f - MathFunctions.Map0To1(beautyRatio, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y);
+			int moodValue = MathFunctions.MapIntsBy(itemSMByID.MoodValues[0], itemSMByID.MoodValues[1], mappedWeight);
+			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomBeautyLow, timeStamp, moodValue);
 		}
 		else if (beautyRatio > NpcExpectationManager.ROOMBEAUTY_MAX_BORDER.x)
 		{
-			ItemSMTemporary itemSMByID4 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomBeautyHigh);
-			float mappedWeight4 = MathFunctions.Map0To1(beautyRatio, NpcExpectationManager.ROOMBEAUTY_MAX_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MAX_BORDER.y);
-			int moodValue4 = MathFunctions.MapIntsBy(itemSMByID4.MoodValues[0], itemSMByID4.MoodValues[1], mappedWeight4);
-			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomBeautyHigh, timeStamp, moodValue4);
+			ItemSMTemporary itemSMByID = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomBeautyHigh);
+			float mappedWeight = MathFunctions.Map0To1(beautyRatio, NpcExpectationManager.ROOMBEAUTY_MAX_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MAX_BORDER.y);
+			int moodValue = MathFunctions.MapIntsBy(itemSMByID.MoodValues[0], itemSMByID.MoodValues[1], mappedWeight);
+			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.ROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationRoomInfo.SMIDRoomBeautyHigh, timeStamp, moodValue);
 		}
 		if (referencedRoom.TotalRoomInfo.LinkedRooms != null)
 		{
@@ -869,20 +869,20 @@ public static class NpcExpectationManager
 		float beautyRatio = referencedRoom.TotalRoomInfo.TotalBeatuyValue / npc.NpcAttributeController.NpcExpectationController.GetWantCommunityRoomBeauty();
 		if (beautyRatio < NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y)
 		{
-			ItemSMTemporary itemSMByID2 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomBeautyLow);
-			float mappedWeight2 = 1f - MathFunctions.Map0To1(beautyRatio, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y);
-			int moodValue2 = MathFunctions.MapIntsBy(itemSMByID2.MoodValues[0], itemSMByID2.MoodValues[1], mappedWeight2);
-			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.COMMUNITYROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomBeautyLow, timeStamp, moodValue2);
+			ItemSMTemporary itemSMByID = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomBeautyLow);
+			float mappedWeight = 1f - MathFunctions.Map0To1(beautyRatio, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y);
+			int moodValue = MathFunctions.MapIntsBy(itemSMByID.MoodValues[0], itemSMByID.MoodValues[1], mappedWeight);
+			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.COMMUNITYROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomBeautyLow, timeStamp, moodValue);
 		}
 		// With zero living settlers the wanted value is 0, and this division would produce
 		// infinity or NaN.
 		float entertainmentRatio = Room.RoomTotalInfo.GetTotalEntertainmentValueAIPlayer(referencedRoom.TotalRoomInfo, npc.NTIdentity.OwnerID) / entertainmentValueWanted;
 		if (entertainmentRatio < NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y)
 		{
-			ItemSMTemporary itemSMByID3 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomEntertainmentLow);
-			float mappedWeight3 = 1f - MathFunctions.Map0To1(entertainmentRatio, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.x, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y);
-			int moodValue3 = MathFunctions.MapIntsBy(itemSMByID3.MoodValues[0], itemSMByID3.MoodValues[1], mappedWeight3);
-			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.COMMUNITYROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomEntertainmentLow, timeStamp, moodValue3);
+			ItemSMTemporary itemSMByID = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomEntertainmentLow);
+			float mappedWeight = 1f - MathFunctions.Map0To1(entertainmentRatio, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.x, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y);
+			int moodValue = MathFunctions.MapIntsBy(itemSMByID.MoodValues[0], itemSMByID.MoodValues[1], mappedWeight);
+			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.COMMUNITYROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationCommunityRoomInfo.SMIDRoomEntertainmentLow, timeStamp, moodValue);
 		}
 	}
 
@@ -974,19 +974,19 @@ public static class NpcExpectationManager
 		float beautyRatio = referencedRoom.TotalRoomInfo.TotalBeatuyValue / npc.NpcAttributeController.NpcExpectationController.GetWantHospitalRoomBeauty();
 		if (beautyRatio < NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y)
 		{
-			ItemSMTemporary itemSMByID2 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomBeautyLow);
-			float mappedWeight2 = 1f - MathFunctions.Map0To1(beautyRatio, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y);
-			int moodValue2 = MathFunctions.MapIntsBy(itemSMByID2.MoodValues[0], itemSMByID2.MoodValues[1], mappedWeight2);
-			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.HOSPITALROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomBeautyLow, timeStamp, moodValue2);
+			ItemSMTemporary itemSMByID = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomBeautyLow);
+			float mappedWeight = 1f - MathFunctions.Map0To1(beautyRatio, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.x, NpcExpectationManager.ROOMBEAUTY_MIN_BORDER.y);
+			int moodValue = MathFunctions.MapIntsBy(itemSMByID.MoodValues[0], itemSMByID.MoodValues[1], mappedWeight);
+			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.HOSPITALROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomBeautyLow, timeStamp, moodValue);
 		}
 		// With few enough settlers that the wanted beds truncate to 0, this divides by zero.
 		float bedsRatio = (float)currentBeds / (float)wantedbeds;
 		if (bedsRatio < NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y)
 		{
-			ItemSMTemporary itemSMByID3 = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomBedsLow);
-			float mappedWeight3 = 1f - MathFunctions.Map0To1(bedsRatio, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.x, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y);
-			int moodValue3 = MathFunctions.MapIntsBy(itemSMByID3.MoodValues[0], itemSMByID3.MoodValues[1], mappedWeight3);
-			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.HOSPITALROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomBedsLow, timeStamp, moodValue3);
+			ItemSMTemporary itemSMByID = ItemDataBase.GetItemSMByID<ItemSMTemporary>(n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomBedsLow);
+			float mappedWeight = 1f - MathFunctions.Map0To1(bedsRatio, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.x, NpcExpectationManager.ROOMENTERTAINMENT_MIN_BORDER.y);
+			int moodValue = MathFunctions.MapIntsBy(itemSMByID.MoodValues[0], itemSMByID.MoodValues[1], mappedWeight);
+			npc.NpcAttributeController.NpcExpectationController.TryAddSMWithType(NpcExpectationController.TYPE.HOSPITALROOMINFO, n.EXPID, n.NpcExpectationInfo.NpcExpectationHospitalRoomInfo.SMIDRoomBedsLow, timeStamp, moodValue);
 		}
 	}
 

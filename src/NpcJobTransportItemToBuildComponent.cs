@@ -1018,18 +1018,18 @@ public class NpcJobTransportItemToBuildComponent : CreatureJob
             return jobSelectInfo.RetValidWithMsg(msgTemp);
         }
 
-        string msgTemp2 = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_transport_item_to_construction_disposal"), new string[] { itemContainer.ItemSlot.ItemUnit.GetMsgStringWithOutCount() });
+        string msgDisposal = LanguageManager.ReplaceValues(LanguageManager.GetEntry("colonist_job_transport_item_to_construction_disposal"), new string[] { itemContainer.ItemSlot.ItemUnit.GetMsgStringWithOutCount() });
         if (isBCFull)
         {
-            return jobSelectInfo.RetInvalidWithMsg(msgTemp2 + MSG_BC_FULL, INVALID.UNKNOWN);
+            return jobSelectInfo.RetInvalidWithMsg(msgDisposal + MSG_BC_FULL, INVALID.UNKNOWN);
         }
         else if (checkIfBCItemContainerinvalid)
         {
-            return jobSelectInfo.RetInvalidWithMsg(msgTemp2 + MSG_BC_INVALID, INVALID.UNKNOWN);
+            return jobSelectInfo.RetInvalidWithMsg(msgDisposal + MSG_BC_INVALID, INVALID.UNKNOWN);
         }
         else if (checkIfBCinvalid)
         {
-            return jobSelectInfo.RetInvalidWithMsg(msgTemp2 + MSG_BC_LOCKED, INVALID.UNKNOWN);
+            return jobSelectInfo.RetInvalidWithMsg(msgDisposal + MSG_BC_LOCKED, INVALID.UNKNOWN);
         }
         return JobSelectInfo.Null();
     }

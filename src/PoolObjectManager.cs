@@ -168,84 +168,84 @@ public class PoolObjectManager : MonoBehaviour
 			{
 				// Arrow pools may hold objects that are not plain projectiles; only those that are
 				// get saved.
-				foreach (PoolObject activeObject2 in allObjectPool.ActiveObjects)
+				foreach (PoolObject activeObject in allObjectPool.ActiveObjects)
 				{
-					if (activeObject2 is PoolObjectProjectile)
+					if (activeObject is PoolObjectProjectile)
 					{
-						SavePOProjectile savePOProjectile2 = ((PoolObjectProjectile)activeObject2).Save();
-						savePOProjectile2.Key = ((EffectProjectileArrow)allObjectPool.ReferencedObject).Key;
-						savePoolObjectManager.SavePOProjectilesArrow.Add(savePOProjectile2);
+						SavePOProjectile savePOProjectile = ((PoolObjectProjectile)activeObject).Save();
+						savePOProjectile.Key = ((EffectProjectileArrow)allObjectPool.ReferencedObject).Key;
+						savePoolObjectManager.SavePOProjectilesArrow.Add(savePOProjectile);
 					}
 				}
 			}
 			if (allObjectPool.ReferencedObject is EffectProjectileStay)
 			{
-				foreach (POProjectileStay activeObject3 in allObjectPool.ActiveObjects)
+				foreach (POProjectileStay activeObject in allObjectPool.ActiveObjects)
 				{
-					SavePOProjectileStay savePOProjectileStay = activeObject3.Save();
+					SavePOProjectileStay savePOProjectileStay = activeObject.Save();
 					savePOProjectileStay.Key = ((EffectProjectileStay)allObjectPool.ReferencedObject).Key;
 					savePoolObjectManager.SavePOProjectilesStay.Add(savePOProjectileStay);
 				}
 			}
 			if (allObjectPool.ReferencedObject is EffectProjectileRocket)
 			{
-				foreach (PORocket activeObject4 in allObjectPool.ActiveObjects)
+				foreach (PORocket activeObject in allObjectPool.ActiveObjects)
 				{
-					SavePORocket savePORocket = activeObject4.Save();
+					SavePORocket savePORocket = activeObject.Save();
 					savePORocket.Key = ((EffectProjectileRocket)allObjectPool.ReferencedObject).Key;
 					savePoolObjectManager.SavePORockets.Add(savePORocket);
 				}
 			}
 			if (allObjectPool.ReferencedObject is EffectProjectileArtilleryProjectile)
 			{
-				foreach (PoolObjectProjectileCurve activeObject5 in allObjectPool.ActiveObjects)
+				foreach (PoolObjectProjectileCurve activeObject in allObjectPool.ActiveObjects)
 				{
-					SavePOArtilleryProjectile savePOArtilleryProjectile = activeObject5.Save();
+					SavePOArtilleryProjectile savePOArtilleryProjectile = activeObject.Save();
 					savePOArtilleryProjectile.Key = ((EffectProjectileArtilleryProjectile)allObjectPool.ReferencedObject).Key;
 					savePoolObjectManager.SavePOArtilleryProjectiles.Add(savePOArtilleryProjectile);
 				}
 			}
 			if (allObjectPool.ReferencedObject is EffectProjectileFlame)
 			{
-				foreach (POFlame activeObject6 in allObjectPool.ActiveObjects)
+				foreach (POFlame activeObject in allObjectPool.ActiveObjects)
 				{
-					SavePOFlame savePOFlame = activeObject6.Save();
+					SavePOFlame savePOFlame = activeObject.Save();
 					savePOFlame.Key = ((EffectProjectileFlame)allObjectPool.ReferencedObject).Key;
 					savePoolObjectManager.SavePOFlames.Add(savePOFlame);
 				}
 			}
 			if (allObjectPool.ReferencedObject is EffectProjectileFire)
 			{
-				foreach (POFire activeObject7 in allObjectPool.ActiveObjects)
+				foreach (POFire activeObject in allObjectPool.ActiveObjects)
 				{
-					SavePOFire savePOFire = activeObject7.Save();
+					SavePOFire savePOFire = activeObject.Save();
 					savePOFire.Key = ((EffectProjectileFire)allObjectPool.ReferencedObject).Key;
 					savePoolObjectManager.SavePOFires.Add(savePOFire);
 				}
 			}
 			if (allObjectPool.ReferencedObject is EffectProjectileTreeBurning)
 			{
-				foreach (POTreeBurning activeObject8 in allObjectPool.ActiveObjects)
+				foreach (POTreeBurning activeObject in allObjectPool.ActiveObjects)
 				{
-					SavePOTreeBurning savePOTreeBurning = activeObject8.Save();
+					SavePOTreeBurning savePOTreeBurning = activeObject.Save();
 					savePOTreeBurning.Key = ((EffectProjectileTreeBurning)allObjectPool.ReferencedObject).Key;
 					savePoolObjectManager.SavePOTreeBurnings.Add(savePOTreeBurning);
 				}
 			}
 			if (allObjectPool.ReferencedObject is EffectProjectileShell)
 			{
-				foreach (PoolObjectShell activeObject9 in allObjectPool.ActiveObjects)
+				foreach (PoolObjectShell activeObject in allObjectPool.ActiveObjects)
 				{
-					SavePOShell savePOShell = activeObject9.Save();
+					SavePOShell savePOShell = activeObject.Save();
 					savePOShell.Key = ((EffectProjectileShell)allObjectPool.ReferencedObject).Key;
 					savePoolObjectManager.SavePOShells.Add(savePOShell);
 				}
 			}
 			if (allObjectPool.ReferencedObject is EffectExplosion)
 			{
-				foreach (POExplosion activeObject10 in allObjectPool.ActiveObjects)
+				foreach (POExplosion activeObject in allObjectPool.ActiveObjects)
 				{
-					SavePOExplosion savePOExplosion = activeObject10.Save();
+					SavePOExplosion savePOExplosion = activeObject.Save();
 					// Explosions are keyed by ID rather than Key, matching
 					// GetPoolObjectExplosionFromLoad.
 					savePOExplosion.Key = ((EffectExplosion)allObjectPool.ReferencedObject).ID;
@@ -254,9 +254,9 @@ public class PoolObjectManager : MonoBehaviour
 			}
 			if (allObjectPool.ReferencedObject is EffectProjectileVolcanoChunk)
 			{
-				foreach (POVolcanoChunk activeObject11 in allObjectPool.ActiveObjects)
+				foreach (POVolcanoChunk activeObject in allObjectPool.ActiveObjects)
 				{
-					SavePOVolcanoChunk savePOVolcanoChunk = activeObject11.Save();
+					SavePOVolcanoChunk savePOVolcanoChunk = activeObject.Save();
 					savePOVolcanoChunk.Key = ((EffectProjectileVolcanoChunk)allObjectPool.ReferencedObject).Key;
 					savePoolObjectManager.SavePOVolcanoChunks.Add(savePOVolcanoChunk);
 				}
@@ -322,10 +322,10 @@ public class PoolObjectManager : MonoBehaviour
 		}
 		// Either branch above has just put one object into InActiveObjects, so index 0 exists
 		// here.
-		PoolObject poolObject2 = objectPool.InActiveObjects[0];
+		PoolObject activatedObject = objectPool.InActiveObjects[0];
 		objectPool.InActiveObjects.RemoveAt(0);
-		objectPool.ActiveObjects.Add(poolObject2);
-		return poolObject2;
+		objectPool.ActiveObjects.Add(activatedObject);
+		return activatedObject;
 	}
 
 	/// <summary>

@@ -35,14 +35,14 @@ public class ScienceFieldProgressInfosTotal
         {
             foreach (ItemSF r in pair.Value.ItemSF.RequiredScienceFields)
             {
-                foreach (KeyValuePair<int, ScienceFieldProgressInfo> pair2 in ScienceFieldProgressInfosDict)
+                foreach (KeyValuePair<int, ScienceFieldProgressInfo> candidatePair in ScienceFieldProgressInfosDict)
                 {
                     // Fields are matched by reference, so a required field that is not in
                     // ScienceFieldsDict is silently left out.
-                    if (pair2.Value.ItemSF == r)
+                    if (candidatePair.Value.ItemSF == r)
                     {
-                        pair2.Value.LeadScienceFieldProgressInfos.Add(pair.Value);
-                        pair.Value.RequiredScienceFieldProgressInfos.Add(pair2.Value);
+                        candidatePair.Value.LeadScienceFieldProgressInfos.Add(pair.Value);
+                        pair.Value.RequiredScienceFieldProgressInfos.Add(candidatePair.Value);
                     }
                 }
             }

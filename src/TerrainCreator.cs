@@ -501,8 +501,8 @@ public class TerrainCreator : MonoBehaviour
                     TerrainBlock terrainBlock = MainManager.TerrainManager.TerrainBlocks[xxxx, terrainHeight, zzzz];
                     TerrainBlock topBlock = TF.TerrainBlockTopBlock(terrainBlock);
                     topBlock.ReInit(TerrainBlockManager.GetTerrainBlockTypeInfoRock());
-                    TerrainBlock topBlock2 = TF.TerrainBlockTopBlock(topBlock);
-                    topBlock2.ReInit(TerrainBlockManager.GetTerrainBlockTypeInfoRock());
+                    TerrainBlock blockAboveTop = TF.TerrainBlockTopBlock(topBlock);
+                    blockAboveTop.ReInit(TerrainBlockManager.GetTerrainBlockTypeInfoRock());
                 }
             }
         }

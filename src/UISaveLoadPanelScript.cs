@@ -431,17 +431,17 @@ public class UISaveLoadPanelScript : MonoBehaviour
         {
             uiDropDownMenusPlayerSelect[i].gameObject.SetActive(true);
 
-            int mappedOwnerID2 = NTSettings.LoadOwnerIDMapperController.LoadNetworkOwnerMappers[i].MappedOwnerID;
-            NTClient client = MainManager.NetworkMainManager.NetworkMainServer.NTClientPool.GetClientByID(mappedOwnerID2);
+            int mappedOwnerID = NTSettings.LoadOwnerIDMapperController.LoadNetworkOwnerMappers[i].MappedOwnerID;
+            NTClient client = MainManager.NetworkMainManager.NetworkMainServer.NTClientPool.GetClientByID(mappedOwnerID);
 
             int o = 0;
             int index = 0;
             List<string> options = new List<string>();
-            foreach (KeyValuePair<int, NTClient> client2 in MainManager.NetworkMainManager.NetworkMainServer.NTClientPool.NTClients)
+            foreach (KeyValuePair<int, NTClient> clientEntry in MainManager.NetworkMainManager.NetworkMainServer.NTClientPool.NTClients)
             {
-                options.Add("[" + client2.Value.ID + "] " + client2.Value.Name);
+                options.Add("[" + clientEntry.Value.ID + "] " + clientEntry.Value.Name);
 
-                if (client == client2.Value)
+                if (client == clientEntry.Value)
                 {
                     index = o;
                 }

@@ -246,12 +246,12 @@ public class UIWeaponStatsPanelScript : MonoBehaviour
         }
 
         //NonScience
-        var slot1 = UITools.CreateAndLinkPanelPrefab(prefabScienceSlot, parentScienceSlots, uiScienceSlots);
-        slot1.gameObject.SetActive(true);
+        var basicSummarySlot = UITools.CreateAndLinkPanelPrefab(prefabScienceSlot, parentScienceSlots, uiScienceSlots);
+        basicSummarySlot.gameObject.SetActive(true);
         // The summary row has no item, and its last argument is the era's total research time
         // divided by 1440. For example, 4320 becomes 3, which matches the per-era research days
         // described for this screen.
-        slot1.ReInit(null, colorScienceBasic, true, GetFullScienceLengthOf(itemsSF, "basic") / 1440);
+        basicSummarySlot.ReInit(null, colorScienceBasic, true, GetFullScienceLengthOf(itemsSF, "basic") / 1440);
 
         foreach (var item in itemsSF)
         {
@@ -264,9 +264,9 @@ public class UIWeaponStatsPanelScript : MonoBehaviour
         }
 
         //NonScience
-        var slot2 = UITools.CreateAndLinkPanelPrefab(prefabScienceSlot, parentScienceSlots, uiScienceSlots);
-        slot2.gameObject.SetActive(true);
-        slot2.ReInit(null, colorScienceBasic, true, GetFullScienceLengthOf(itemsSF, "modern") / 1440);
+        var modernSummarySlot = UITools.CreateAndLinkPanelPrefab(prefabScienceSlot, parentScienceSlots, uiScienceSlots);
+        modernSummarySlot.gameObject.SetActive(true);
+        modernSummarySlot.ReInit(null, colorScienceBasic, true, GetFullScienceLengthOf(itemsSF, "modern") / 1440);
 
         foreach (var item in itemsSF)
         {
@@ -279,9 +279,9 @@ public class UIWeaponStatsPanelScript : MonoBehaviour
         }
 
         //NonScience
-        var slot3 = UITools.CreateAndLinkPanelPrefab(prefabScienceSlot, parentScienceSlots, uiScienceSlots);
-        slot3.gameObject.SetActive(true);
-        slot3.ReInit(null, colorScienceBasic, true, GetFullScienceLengthOf(itemsSF, "computer") / 1440);
+        var computerSummarySlot = UITools.CreateAndLinkPanelPrefab(prefabScienceSlot, parentScienceSlots, uiScienceSlots);
+        computerSummarySlot.gameObject.SetActive(true);
+        computerSummarySlot.ReInit(null, colorScienceBasic, true, GetFullScienceLengthOf(itemsSF, "computer") / 1440);
 
         foreach (var item in itemsSF)
         {
@@ -294,9 +294,9 @@ public class UIWeaponStatsPanelScript : MonoBehaviour
         }
 
         //NonScience
-        var slot4 = UITools.CreateAndLinkPanelPrefab(prefabScienceSlot, parentScienceSlots, uiScienceSlots);
-        slot4.gameObject.SetActive(true);
-        slot4.ReInit(null, colorScienceBasic, true, GetFullScienceLengthOf(itemsSF, "nuclear") / 1440);
+        var nuclearSummarySlot = UITools.CreateAndLinkPanelPrefab(prefabScienceSlot, parentScienceSlots, uiScienceSlots);
+        nuclearSummarySlot.gameObject.SetActive(true);
+        nuclearSummarySlot.ReInit(null, colorScienceBasic, true, GetFullScienceLengthOf(itemsSF, "nuclear") / 1440);
 
         // Catch-all for fields outside the four named eras. These rows get no summary.
         foreach (var item in itemsSF)

@@ -38,21 +38,21 @@ public static class AIEventTriggerTradersManager
 	/// </summary>
 	public static TraderSpawnInfo GetTraderSpawnInfo(AIPlayer aiPlayer)
 	{
-		int totalDiplomacyValueAIPlayerFrom = AIFactionManager.GetAIFactionControllerByAIPlayerID(105).AIFactionRelationController.GetTotalDiplomacyValueAIPlayerFrom(aiPlayer.OwnerID);
-		int totalDiplomacyValueFromPlayer106 = AIFactionManager.GetAIFactionControllerByAIPlayerID(106).AIFactionRelationController.GetTotalDiplomacyValueAIPlayerFrom(aiPlayer.OwnerID);
-		float probability = GetProbability(totalDiplomacyValueAIPlayerFrom, totalDiplomacyValueFromPlayer106);
+		int diplomacyValueGeneralTraders = AIFactionManager.GetAIFactionControllerByAIPlayerID(NTSettings.OWNER_ID_TRADERS_GENERAL).AIFactionRelationController.GetTotalDiplomacyValueAIPlayerFrom(aiPlayer.OwnerID);
+		int diplomacyValueColonistTraders = AIFactionManager.GetAIFactionControllerByAIPlayerID(NTSettings.OWNER_ID_TRADERS_COLONISTS).AIFactionRelationController.GetTotalDiplomacyValueAIPlayerFrom(aiPlayer.OwnerID);
+		float probability = GetProbability(diplomacyValueGeneralTraders, diplomacyValueColonistTraders);
 		if (TRandom.GetRandomCheck01(probability))
 		{
 			return new TraderSpawnInfo
 			{
-				AIEventID = 44,
-				AIPlayerID = 105
+				AIEventID = AIEventManager.EVENTID_TRADERSDEFAULT,
+				AIPlayerID = NTSettings.OWNER_ID_TRADERS_GENERAL
 			};
 		}
 		return new TraderSpawnInfo
 		{
-			AIEventID = 65,
-			AIPlayerID = 106
+			AIEventID = AIEventManager.EVENTID_TRADERSCOLONISTS,
+			AIPlayerID = NTSettings.OWNER_ID_TRADERS_COLONISTS
 		};
 	}
 
@@ -82,18 +82,18 @@ public static class AIEventTriggerTradersManager
 	public static TraderSpawnInfo GetTraderSpawnInfoRadioCall(AIRadioMessageManager.AIPlayerRadioMessageInfo aiRM)
 	{
 		AIFactionController aIFactionController = aiRM.GetAIFactionController();
-		if (aIFactionController.AIPlayer.OwnerID == 105)
+		if (aIFactionController.AIPlayer.OwnerID == NTSettings.OWNER_ID_TRADERS_GENERAL)
 		{
 			return new TraderSpawnInfo
 			{
-				AIEventID = 44,
-				AIPlayerID = 105
+				AIEventID = AIEventManager.EVENTID_TRADERSDEFAULT,
+				AIPlayerID = NTSettings.OWNER_ID_TRADERS_GENERAL
 			};
 		}
 		return new TraderSpawnInfo
 		{
-			AIEventID = 65,
-			AIPlayerID = 106
+			AIEventID = AIEventManager.EVENTID_TRADERSCOLONISTS,
+			AIPlayerID = NTSettings.OWNER_ID_TRADERS_COLONISTS
 		};
 	}
 

@@ -45,8 +45,7 @@ public class UINetworkDirectPanelScript : MonoBehaviour
         CurrentAvatarSprite = MainManager.Constants.SPRITE_AVATAR_DEFAULT;
 
         uiInputFieldIP.InputField.text = NTSettings.NT_IP;
-        // The port field is filled with the host text rather than a port number.
-        uiInputFieldPort.InputField.text = "localhost";
+        uiInputFieldPort.InputField.text = MainManager.NetworkMainManager.networkPort.ToString();
         uiInputFieldName.InputField.text = NTSettings.NT_NAME_DIRECT;
 
         uiRadioButtonsPlayerCount.Init(ActionUIRadioButtonsPlayerCount);

@@ -105,6 +105,18 @@ public class CoopTests
 		return server.NTClients.Values.FirstOrDefault(c => c != server.MainNTClient);
 	}
 
+	// J10: the Direct tab's port field shows the port the game hosts on, so confirming it as it stands keeps that port.
+	[Fact]
+	public void J10_DirectPortFieldShowsTheGamesPort()
+	{
+		UINetworkDirectPanelScript direct = MainManager.UIManager.UIMainPanelScript.UINetworkPanelScript.UINetworkDirectPanelScript;
+		UIInputField field = (UIInputField)typeof(UINetworkDirectPanelScript).GetField("uiInputFieldPort", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(direct);
+		int port = MainManager.NetworkMainManager.networkPort;
+		Assert.Equal(port.ToString(), field.InputField.text);
+		direct.InputFieldActionPort();
+		Assert.Equal(port, MainManager.NetworkMainManager.networkPort);
+	}
+
 	// J10: the client connects to the direct host's port and clicks Ready on the network ready panel;
 	// the host registers it under its typed name and sees it READY_NETWORK.
 	[Fact]

@@ -163,16 +163,16 @@ public class UIWeaponStatsSlotPanelScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Bleed damage per shot is bleedingTime times bleedingSpeed. For example, 10 * 6 = 60. The
-    /// result is scaled by dividing by bleedingTime and multiplying by 60. A bleedingTime of 0
-    /// yields NaN, which V formats rather than showing "-".
+    /// Bleed damage per shot is bleedingTime times bleedingSpeed. For example, 10 * 6 = 60. As in
+    /// CaluclateDPM, the burst's bleed damage is divided by the cycle time. A zero cycle time gives
+    /// infinity or NaN, not "-".
     /// </summary>
     string CalculateBPM(float time, float timeBurst, int additionalBursts, float bleedingTime, float bleedingSpeed, int bulletsPerShot)
     {
         float time1 = time + timeBurst * additionalBursts;
         float damageOfShot = bleedingTime * bleedingSpeed;
         float damageOfBurst = damageOfShot * bulletsPerShot + (damageOfShot * bulletsPerShot) * additionalBursts;
-        float DPM = damageOfBurst / bleedingTime  * 60;
+        float DPM = damageOfBurst / time1;
         return V(DPM);
     }
 

@@ -143,4 +143,15 @@ public class TurretTests
 			MainManager.ModeChangeManager.SetModeNull();
 		}
 	}
+
+	// J29's weapon-stats panel: a weapon's bleed rate is its bleed damage over the time one swing takes, as its damage rate is.
+	[Fact]
+	public void J29_WeaponStatsBleedRateFollowsTheSwingTime()
+	{
+		List<UIWeaponStatsSlotPanelScript> slots = Part<List<UIWeaponStatsSlotPanelScript>>(MainManager.UIManager.UIWeaponStatsPanelScript, "uiSlots");
+		UIWeaponStatsSlotPanelScript slot = slots.First(s => s.Item is ItemWeaponMelee m && m.PSICombatInfoMelee.PSICombatSEinjuryInfo.BleedingTime > 0);
+		var melee = ((ItemWeaponMelee)slot.Item).PSICombatInfoMelee;
+		float bleed = melee.PSICombatSEinjuryInfo.BleedingTime * melee.PSICombatSEinjuryInfo.BleedingDamagePerMinute;
+		Assert.Equal((bleed / melee.WeaponMeleeSpeed).ToString("0.##"), slot.textBPM.text);
+	}
 }

@@ -1023,6 +1023,7 @@ public class FireManager : MonoBehaviour
         nts.FireBlockID = NTIdentityManager.GetTerrainBlockNTID(terrainBlock);
 
         NTFireBlockExtinguish(nts);
+        NetworkTerrainVegetationManager.SendFireBlockExtinguishServer(nts);
     }
 
     public static void NTFireBlockExtinguishClient(NTS_FireBlockExtinguish nts)

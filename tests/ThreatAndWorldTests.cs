@@ -2,7 +2,7 @@
 // J30: an AI event (a colonist's breakdown) enters the event list, its slot opens the info panel, OKAY closes it.
 // J34: a wild herd spawns on the map (the console's `aievent 75`) with its event listed.
 // J36: over game time the day turns to night and the top bar's temperature follows the weather's day curve;
-// a lightning strike sets a tree on fire and a colonist ordered from the job list puts it out.
+// a lightning strike sets a tree on fire and a colonist ordered from the job list puts it out; the host sends a put-out fire to the co-op clients.
 // J37: the game-over event (and with it the new colonist) comes only when no colonist of the player lives.
 using System.Linq;
 using UnityEngine;
@@ -188,6 +188,42 @@ public class ThreatAndWorldTests
 			MainManager.ModeChangeManager.SetModeNull();
 		}
 		Assert.DoesNotContain(FireManager.FireBlocks.Values, f => f.IsOnFire());
+	}
+
+	// a co-op client's connection on the host: it keeps what the host sends it
+	class ClientConnection : UnityEngine.Networking.NetworkConnection
+	{
+		public readonly System.Collections.Generic.List<UnityEngine.Networking.MessageBase> Sent = new System.Collections.Generic.List<UnityEngine.Networking.MessageBase>();
+		public override bool SendByChannel(short msgType, UnityEngine.Networking.MessageBase msg, int channelId) { Sent.Add(msg); return true; }
+	}
+
+	[Fact]
+	public void AColonistsExtinguishOnTheHostIsSentToTheCoopClients()
+	{
+		WorldFixture.RunFramesUntil(() => !NTSettings.IS_LOADING_GAME_SERVER, 500);
+		TerrainTree tree = WorldFixture.PlotWith<TerrainTree>(p => p.Things<TerrainTree>().Any(t => !t.IsBurned())).Things<TerrainTree>().First(t => !t.IsBurned());
+		AIEventManager.SpawnLightingStrikeOnObjectServer(tree);
+		WorldFixture.RunFrames(2);
+		FireBlock fire = FireManager.GetFireBlockAtIndex(tree.TerrainBlock);
+		Assert.True(fire.IsOnFire());
+
+		NTClientPool server = MainManager.NetworkMainManager.NetworkMainServer.NTClientPool;
+		ClientConnection client = new ClientConnection();
+		int id = server.NTClients.Keys.Max() + 1;
+		server.NTClients.Add(id, new NTClient(client, 0, id, "client", false, NTClient.STATUS.CONNECTED));
+		try
+		{
+			// what a colonist's finished extinguish job calls on the host
+			FireManager.NTFireBlockExtinguishServer(fire.TerrainBlock);
+		}
+		finally
+		{
+			server.NTClients.Remove(id);
+			foreach (FireBlock burning in FireManager.FireBlocks.Values.Where(f => f.IsOnFire()).ToList()) { FireManager.NTFireBlockExtinguishServer(burning.TerrainBlock); }
+			WorldFixture.RunFrames(2);
+		}
+		Assert.False(fire.IsOnFire());
+		Assert.Contains(client.Sent, m => m is NTMS_FireBlockExtinguish sent && sent.NTS_FireBlockExtinguish.FireBlockID == NTIdentityManager.GetTerrainBlockNTID(tree.TerrainBlock));
 	}
 
 	[Fact]

@@ -288,8 +288,9 @@ public class BuildComponentChunkRoof
     public List<BuildComponentRoof> BuildComponentsRoof = new List<BuildComponentRoof>();
 
     /// <summary>
-    /// Clears the list before destroying the objects. Destroys mesh and sharedMesh as well as the
-    /// game object, because the Mesh assets are not destroyed along with the game object.
+    /// Clears the list before destroying the objects. Destroys sharedMesh, then mesh (read first,
+    /// mesh would copy the shared one and leave it alive), as well as the game object, because the
+    /// Mesh assets are not destroyed along with the game object.
     /// </summary>
     public void DestroyAll()
     {
@@ -297,14 +298,14 @@ public class BuildComponentChunkRoof
 
         if (MeshFilterRoof != null)
         {
-            UnityEngine.Object.DestroyImmediate(MeshFilterRoof.mesh);
             UnityEngine.Object.DestroyImmediate(MeshFilterRoof.sharedMesh);
+            UnityEngine.Object.DestroyImmediate(MeshFilterRoof.mesh);
             UnityEngine.Object.DestroyImmediate(MeshFilterRoof.gameObject);
         }
         if (MeshFilterBase != null)
         {
-            UnityEngine.Object.DestroyImmediate(MeshFilterBase.mesh);
             UnityEngine.Object.DestroyImmediate(MeshFilterBase.sharedMesh);
+            UnityEngine.Object.DestroyImmediate(MeshFilterBase.mesh);
             UnityEngine.Object.DestroyImmediate(MeshFilterBase.gameObject);
         }
     }
@@ -327,14 +328,14 @@ public class BuildComponentChunkPreRoof {
 
         if (MeshFilterRoof != null)
         {
-            UnityEngine.Object.DestroyImmediate(MeshFilterRoof.mesh);
             UnityEngine.Object.DestroyImmediate(MeshFilterRoof.sharedMesh);
+            UnityEngine.Object.DestroyImmediate(MeshFilterRoof.mesh);
             UnityEngine.Object.DestroyImmediate(MeshFilterRoof.gameObject);
         }
         if (MeshFilterBase != null)
         {
-            UnityEngine.Object.DestroyImmediate(MeshFilterBase.mesh);
             UnityEngine.Object.DestroyImmediate(MeshFilterBase.sharedMesh);
+            UnityEngine.Object.DestroyImmediate(MeshFilterBase.mesh);
             UnityEngine.Object.DestroyImmediate(MeshFilterBase.gameObject);
         }
     }

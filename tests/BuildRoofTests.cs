@@ -178,6 +178,19 @@ public class BuildRoofTests
 	}
 
 	[Fact]
+	public void J16_RoofChunksTornDownFreeTheMeshesMadeAtTheirSetup()
+	{
+		// a roof and a pre roof chunk as their setup makes them: a shared mesh on each filter, then torn down
+		MeshFilter Filter(string name) { MeshFilter f = new GameObject(name).AddComponent<MeshFilter>(); f.sharedMesh = new Mesh(); return f; }
+		BuildComponentChunkRoof chunk = new BuildComponentChunkRoof { MeshFilterRoof = Filter("RoofMesh"), MeshFilterBase = Filter("RoofBaseMesh") };
+		BuildComponentChunkPreRoof chunkPre = new BuildComponentChunkPreRoof { MeshFilterRoof = Filter("RoofMeshPre"), MeshFilterBase = Filter("RoofBaseMeshPre") };
+		Mesh[] meshes = { chunk.MeshFilterRoof.sharedMesh, chunk.MeshFilterBase.sharedMesh, chunkPre.MeshFilterRoof.sharedMesh, chunkPre.MeshFilterBase.sharedMesh };
+		chunk.DestroyAll();
+		chunkPre.DestroyAll();
+		Assert.All(meshes, m => Assert.True(m == null));
+	}
+
+	[Fact]
 	public void J17_DoorPlacedUnderAWallsDoorFrameIsBuiltOnceTheFrameStands()
 	{
 		HashSet<BuildComponentPre> found = new HashSet<BuildComponentPre>(Blueprints);

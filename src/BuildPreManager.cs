@@ -71,9 +71,9 @@ public class BuildPreManager : MonoBehaviour
     /// </summary>
     /// <param name="key"></param>
     /// <returns></returns>
-    public BuildComponentPreBattlement GetBuildComponentPreBattlementAtTerrainBlock(TerrainBlock terrainBlock, BuildingManager.DIRECTION_TYPE directionType)
+    public BuildComponentPreBattlement GetBuildComponentPreBattlementAtTerrainBlock(TerrainBlock terrainBlock, BuildComponentBase.ROATATION_TYPE rotationType)
     {
-        string key = BMF.GetPCKey(terrainBlock, directionType);
+        string key = BMF.GetBattlementsKey(terrainBlock, rotationType);
         return GetBuildComponentPreBattlementAtTerrainBlock(key);
     }
 

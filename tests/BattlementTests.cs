@@ -101,6 +101,9 @@ public class BattlementTests
 		List<BuildComponentPre> pres = Blueprints.FindAll(b => !found.Contains(b) && b is BuildComponentPreBattlement);
 		Assert.Equal(3, pres.Count);
 		Assert.Contains(pres, b => b.TerrainBlock == At(floor, 0, 4, -1));
+		// a planned battlement is found by its block and rotation
+		BuildComponentPre planned = pres.Find(b => b.TerrainBlock == At(floor, 0, 4, -1));
+		Assert.Same(planned, MainManager.BuildingManager.BuildPreManager.GetBuildComponentPreBattlementAtTerrainBlock(planned.TerrainBlock, planned.RotationType));
 		CloseMenu();
 		Assert.True(BuildBattlementsManager.TerrainBlockBattlementDatas.Count == battlements);
 

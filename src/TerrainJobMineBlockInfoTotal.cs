@@ -136,9 +136,9 @@ public class TerrainJobMineBlockInfoTotal {
         int jobsDelta = (!MainInputManager.IS_X_PRESSED) ? 1 : -1;
         jobsDelta *= this.GetNewJobsCount();
         int jobsTotal = TerrainJobManager.GetTerrainJobsMineBlockCount(NTSettings.MAIN_OWNER_ID) + jobsDelta;
-        // When the total is unchanged only the title is refreshed; the warning line is not
-        // rebuilt, so it is absent from the message list.
-        if (this.lastJobsCount == jobsTotal && !isAlwaysCreating) {
+        // When the total is unchanged and not above the warning threshold only the title is
+        // refreshed; above it the warning line is added again to the cleared list.
+        if (this.lastJobsCount == jobsTotal && !isAlwaysCreating && (float)jobsTotal <= (float)Settings.MAX_JOBS_MINEBLOCKS * Settings.MAX_JOBS_SHOW_MODIFIER) {
             MainManager.UIManager.UIContructionInfoPanelScript.ReInitTitle(LanguageManager.GetEntry("ui_main_action_terrainjobs_mineblocks_button_title"), UIManager.POSITION_CONSTRUCTION_INFO_ZONES, this.infoMsgMsgsFound);
             return;
         }

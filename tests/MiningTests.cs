@@ -98,6 +98,31 @@ public class MiningTests
 	}
 
 	[Fact]
+	public void J22_JobLimitWarningStaysWhileTheHoveredTotalIsUnchanged()
+	{
+		// a boulder's block under the mine tool, the warning threshold at 0: every frame refreshes the panel with the same total
+		TerrainBlock rock = TF.TerrainBlockTopBlock(WorldFixture.PlotWith<TerrainRock>(p => p.Things<TerrainRock>().Count > 0).Things<TerrainRock>()[0].TerrainBlock);
+		float modifier = Settings.MAX_JOBS_SHOW_MODIFIER;
+		Settings.MAX_JOBS_SHOW_MODIFIER = 0f;
+		try
+		{
+			MainManager.UIManager.UIMainActionMenusPanelScript.ButtonActionSetTerrainJobMenu();
+			MainManager.UIManager.UIMainActionMenusPanelScript.UITerrainJobMenuPanelScript.ButtonActionModeMineBlocks();
+			Input.SetMousePosition(new Vector3(0f, 1E+6f, 0f));
+			Player.PressPlaneController.TerrainBlockStart = rock;
+			Player.PressPlaneController.TerrainBlockEnd = rock;
+			WorldFixture.RunFrames(3);
+			Assert.Contains("Too many jobs (", MainManager.UIManager.UIContructionInfoPanelScript.textHints.text);
+		}
+		finally
+		{
+			Settings.MAX_JOBS_SHOW_MODIFIER = modifier;
+			MainManager.ModeChangeManager.SetModeNull();
+		}
+		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
+	}
+
+	[Fact]
 	public void J22_PointerOnABoulder_PicksItsBlockAndTheDragOrdersItMined()
 	{
 		// the boulders on the test's plot, nearest first: the mouse over each in turn until the mine tool's pointer picks one

@@ -94,9 +94,10 @@ public class BuildTerrainZoneInfoTotal
         // extending.
         int lastDirCount = (MainInputManager.IS_X_PRESSED ? -1 : 1) * GetNewJobsCount(); 
         int newJobCount = terrainZone.TerrainBlockZoneAreaDict.Count + lastDirCount;
-        // The panel is rebuilt without the max-count warning when the count is unchanged, unless
-        // the caller forces a full rebuild with isAlwaysCreating.
-        if (lastJobsCount == newJobCount && isAlwaysCreating == false)
+        // When the count is unchanged and not above the warning threshold, only the title is
+        // refreshed, unless the caller forces a full rebuild with isAlwaysCreating; above it the
+        // max-count warning is added again to the cleared list.
+        if (lastJobsCount == newJobCount && isAlwaysCreating == false && newJobCount <= Settings.MAX_ZONETILES_ITEMS * Settings.MAX_JOBS_SHOW_MODIFIER)
         {
             MainManager.UIManager.UIContructionInfoPanelScript.ReInitTitle(GetMsgByType(), UIManager.POSITION_CONSTRUCTION_INFO_ZONES, infoMsgMsgsFound);
             return;

@@ -280,6 +280,18 @@ public class ZoneAndOrderTests
 		Assert.Equal(zones, MainManager.TerrainZoneManager.TerrainZonesItems.Count);
 		int extended = stockpile.TerrainBlockZoneAreaDict.Count;
 		Assert.True(extended > created);
+		// the warning threshold at 0: the max-count warning stays when the panel is refreshed again with the same count
+		float modifier = Settings.MAX_JOBS_SHOW_MODIFIER;
+		Settings.MAX_JOBS_SHOW_MODIFIER = 0f;
+		try
+		{
+			BuildTerrainZoneInfoTotal info = Player.PlayerZoneController.BuildTerrainZoneInfoTotal;
+			info.NTIdentityIDTerrainZone = stockpile.NTIdentity.ID;
+			info.CreateInfoMsg(false);
+			info.CreateInfoMsg(false);
+			Assert.Contains("Too many zone tiles (", MainManager.UIManager.UIContructionInfoPanelScript.textHints.text);
+		}
+		finally { Settings.MAX_JOBS_SHOW_MODIFIER = modifier; }
 
 		// X held: the drag takes blocks off it
 		Input.SetButton("X", true);

@@ -1,6 +1,7 @@
 // J29: combat mode per colonist and per squad (save, rename, Ctrl+1, clear); a colonist's attack order on a raider.
 // J30: a raid on the colony: announced (time stops when the setting asks), listed, its info panel, go to location,
 // then the raid itself with its raider walking in.
+// J30: a lightning strike drawn with the animals' hit weight strikes an animal.
 // J32: the diplomacy panel lists the factions; a faction's slot opens its info.
 using System.Collections.Generic;
 using System.Linq;
@@ -194,6 +195,32 @@ public class ThreatTests
 		Assert.Empty(saved.Creatures);
 		menu.ButtonActionClose();
 		WorldFixture.RunFrames(2);
+	}
+
+	// A strike drawn with the animals' hit weight alone (the NPCs' zero) looks for its target among the animals: a wild herd
+	// brought by the console's `aievent 75`.
+	[Fact]
+	public void J30_LightningDrawnWithTheAnimalWeightStrikesAnAnimal()
+	{
+		AIDifficultyManager.LIGHTINGSTRIKE_HIT_PROBABILITY was = AIDifficultyManager.DIFF_MODIFIER__LIGHTINGSTRIKE_HIT_PROBABILITY;
+		int animals = NpcManager.Animals.Count;
+		try
+		{
+			Console("aievent 75 0 0");
+			WorldFixture.RunFrames(5);
+			Assert.True(NpcManager.Animals.Count > animals);
+			AIDifficultyManager.DIFF_MODIFIER__LIGHTINGSTRIKE_HIT_PROBABILITY = new AIDifficultyManager.LIGHTINGSTRIKE_HIT_PROBABILITY() { VALUE_ANIMAL = 1f };
+			AIETLightingstrikeController lightning = new AIETLightingstrikeController();
+			typeof(AIETLightingstrikeController).GetMethod("MakeLightingStrikeAction", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lightning, null);
+			List<Creature> tried = Part<List<Creature>>(lightning, "creaturesToCheck");
+			Assert.NotEmpty(tried);
+			Assert.All(tried, c => Assert.IsAssignableFrom<Animal>(c));
+		}
+		finally
+		{
+			AIDifficultyManager.DIFF_MODIFIER__LIGHTINGSTRIKE_HIT_PROBABILITY = was;
+			WorldFixture.KillHerd(animals, null);
+		}
 	}
 
 	[Fact]

@@ -63,7 +63,7 @@ public class UITopDiplomacyPanelScript : MonoBehaviour
     public void ReInit()
     {
         foreach (UITopDiplomacyFactionSlotPanelScript u in uiFactionSlotsPlayer)
-            u.gameObject.SetActive(true);
+            u.gameObject.SetActive(false);
 
         aiFactionControllersSorted.Clear();
         foreach (KeyValuePair<string, AIFactionController> kvp in AIFactionManager.AIFactionControllers)
@@ -81,7 +81,7 @@ public class UITopDiplomacyPanelScript : MonoBehaviour
         foreach (AIFactionController f in aiFactionControllersSorted)
         {
             // AIPLAYER, FACTION and GENERAL factions each get slots under their own parent. Unused
-            // pooled slots stay active from the loop above.
+            // pooled slots stay hidden from the loop above.
             if (f.AIPlayer.AIPlayerFactionInfo.FactionType == AIFactionManager.FACTION_TYPE.AIPLAYER)
             {
                 UITopDiplomacyFactionSlotPanelScript uit = uiFactionSlotsPlayer.Count > count ? uiFactionSlotsPlayer[count] :  UITools.CreateAndLinkPanelPrefab(prefabFactionSlot, parentFactionSlotsPlayer, uiFactionSlotsPlayer);
@@ -145,7 +145,7 @@ public class UITopDiplomacyPanelScript : MonoBehaviour
     private UITopDiplomacyFactionSlotPanelScript GetUITopDiplomacyFactionSlotPanelScriptByID(int id)
     {
         foreach (UITopDiplomacyFactionSlotPanelScript u in uiFactionSlotsPlayer)
-            if (u.AIFactionController.AIPlayer.OwnerID == id)
+            if (u.gameObject.activeSelf && u.AIFactionController.AIPlayer.OwnerID == id)
                 return u;
         return null;
     }

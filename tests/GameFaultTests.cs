@@ -1,5 +1,6 @@
 // Faults in the game's code that the job runs showed, each through the path the program joins.
-// J32: the diplomacy panel lists the Traders and Raiders (type "faction") under the factions' own parent; a slot opens its info.
+// J32: the diplomacy panel lists the Traders and Raiders (type "faction") under the factions' own parent; a slot opens its info;
+// a slot left over when fewer factions are listed is hidden.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -40,6 +41,35 @@ public class GameFaultTests
 		}
 		finally
 		{
+			top.ButtonActionDiplomacyPanel();
+			WorldFixture.RunFrames(2);
+		}
+	}
+
+	// A faction that no longer has its AI player (as after a game without it) is left out at the next ReInit: the pooled
+	// slot left over is hidden, not shown with a faction from before.
+	[Fact]
+	public void J32_DiplomacyPanelHidesTheSlotLeftOverWhenFewerFactionsAreListed()
+	{
+		UITopMainPanelScript top = MainManager.UIManager.UITopMainPanelScript;
+		UITopDiplomacyPanelScript panel = top.UITopDiplomacyPanelScript;
+		top.ButtonActionDiplomacyPanel();
+		WorldFixture.RunFrames(2);
+		AIFactionController raiders = AIFactionManager.GetAIFactionControllerByAIPlayerID(103);
+		AIPlayer player = raiders.AIPlayer;
+		try
+		{
+			List<UITopDiplomacyFactionSlotPanelScript> slots = Part<List<UITopDiplomacyFactionSlotPanelScript>>(panel, "uiFactionSlotsPlayer");
+			int shown = slots.Count(u => u.gameObject.activeSelf);
+			raiders.AIPlayer = null;
+			panel.ReInit();
+			Assert.Equal(shown - 1, slots.Count(u => u.gameObject.activeSelf));
+			Assert.DoesNotContain(slots, u => u.gameObject.activeSelf && u.AIFactionController == raiders);
+		}
+		finally
+		{
+			raiders.AIPlayer = player;
+			panel.ReInit();
 			top.ButtonActionDiplomacyPanel();
 			WorldFixture.RunFrames(2);
 		}

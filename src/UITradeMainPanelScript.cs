@@ -198,9 +198,6 @@ public class UITradeMainPanelScript : MonoBehaviour
 				{
 					foreach (UITradeMainPanelScript.AITradeItemGroup group in this.aiTradeItemGroups)
 					{
-						// The inner loop does not stop on a match, so an entry can be added to
-						// more than one group of the same item and then appear more than once in
-						// the sorted list.
 						if (group.Item == tradeItem.Item && group.CountTrader == 0 && tradeItem.CountYou == 0)
 						{
 							group.AIPlayerTradeItems.Add(tradeItem);
@@ -236,6 +233,7 @@ public class UITradeMainPanelScript : MonoBehaviour
 									group.CountYou = tradeItem.CountYou;
 								}
 								isGrouped = true;
+								break;
 							}
 						}
 					}

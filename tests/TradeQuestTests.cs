@@ -203,6 +203,28 @@ public class TradeQuestTests
 		}
 	}
 
+	// Your wood (quality 2) beside the trader's wood (quality 1) and a wood row neither side holds: the sorted list holds each
+	// row once, though your row matches both wood groups.
+	[Fact]
+	public void J31_SortedTradeListHoldsYourRowOnceWhenItMatchesTwoGroups()
+	{
+		UITradeMainPanelScript trade = MainManager.UIManager.UITradeMainPanelScript;
+		AIPlayerTradeController was = trade.AIPlayerTradeControllerCurrent;
+		ItemResource wood = (ItemResource)ItemDataBase.dataBase[1000];
+		AIPlayerTradeController rows = new AIPlayerTradeController();
+		rows.AIPlayerTradeItems.Add(new AIPlayerTradeItem { Item = wood, Quality = 0 });
+		rows.AIPlayerTradeItems.Add(new AIPlayerTradeItem { Item = wood, Quality = 1, CountTrader = 5 });
+		rows.AIPlayerTradeItems.Add(new AIPlayerTradeItem { Item = wood, Quality = 2, CountYou = 3 });
+		try
+		{
+			trade.AIPlayerTradeControllerCurrent = rows;
+			typeof(UITradeMainPanelScript).GetMethod("SortAITradeItemList", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(trade, null);
+			Assert.Equal(3, rows.AIPlayerTradeItemsSorted.Count);
+			Assert.Single(rows.AIPlayerTradeItemsSorted, i => i.Quality == 2);
+		}
+		finally { trade.AIPlayerTradeControllerCurrent = was; }
+	}
+
 	[Fact]
 	public void J33_VisitorsQuestAcceptedFromQuestPanelShowsTasksAndIsCancelled()
 	{

@@ -983,11 +983,13 @@ public class UITradeMainPanelScript : MonoBehaviour
 	{
 		this.imageBackTarget.color = MainManager.Constants.COLOR_PANEL_DEFAULT_40;
 		this.uiNpcFaceTarget.ReInitFromCreature(null, false);
+		this.textNpcTarget.text = AIPlayerManager.GetAIPlayer(this.AIPlayerIDTarget).Title;
 		this.textNpcTargetDiplomacy.text = "[" + AIPlayerManager.GetMsgDiplomacyType(AIPlayerManager.GetDiplomacyType(this.AIPlayerIDThis, this.AIPlayerIDTarget)) + "]";
 		this.textNpcTargetDiplomacy.color = AIPlayerManager.GetColorDiplomacyType(AIPlayerManager.GetDiplomacyType(this.AIPlayerIDThis, this.AIPlayerIDTarget));
 		this.textNpcTargetCharism.text = string.Empty;
 		this.imageBackInteractor.color = MainManager.Constants.COLOR_PANEL_DEFAULT_40;
 		this.uiNpcFaceInteractor.ReInitFromCreature(null, false);
+		this.textNpcInteractor.text = AIPlayerManager.GetAIPlayer(this.AIPlayerIDThis).Title;
 		this.textNpcInteractorDiplomacy.text = "[" + AIPlayerManager.GetMsgDiplomacyType(AIPlayerManager.GetDiplomacyType(this.AIPlayerIDThis, this.AIPlayerIDThis)) + "]";
 		this.textNpcInteractorDiplomacy.color = AIPlayerManager.GetColorDiplomacyType(AIPlayerManager.GetDiplomacyType(this.AIPlayerIDThis, this.AIPlayerIDThis));
 		this.textNpcInteractorCharism.text = string.Empty;

@@ -3,6 +3,7 @@
 // colony cannot pay is refused, a paid one moves the items.
 // J33: the same visitor's quest offer accepted from the quest panel, its slot in the event list opens it again; its give-wood task
 // done in a stockpile, Complete takes the wood and lays the coin reward.
+// J11: the colony's own offers opened to cancel name the colony each is made to.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -223,6 +224,30 @@ public class TradeQuestTests
 			Assert.Single(rows.AIPlayerTradeItemsSorted, i => i.Quality == 2);
 		}
 		finally { trade.AIPlayerTradeControllerCurrent = was; }
+	}
+
+	// J11: the colony's own offers opened to cancel one after the other (to the Raiders, 103, then to the Traders, 105): each
+	// names the colony it is made to, not the one the trade panel showed before.
+	[Fact]
+	public void J11_OwnOffersOpenedToCancelNameTheColonyEachIsMadeTo()
+	{
+		UITradeMainPanelScript trade = MainManager.UIManager.UITradeMainPanelScript;
+		int you = NTSettings.MAIN_OWNER_ID;
+		try
+		{
+			foreach (int id in new[] { 103, 105 })
+			{
+				AIPlayerMPTradeInfo offer = new AIPlayerMPTradeInfo { AIPlayerOffer = AIPlayerManager.GetAIPlayer(you), AIPlayerReceive = AIPlayerManager.GetAIPlayer(id), CurrencyFactor = 1f };
+				trade.ReInitAIPlayerCancelOffer(offer, UITradeMainPanelScript.MODE.AIPLAYER_CANCEL_OFFER);
+				Assert.Equal(AIPlayerManager.GetAIPlayer(id).Title, trade.textNpcTarget.text);
+				Assert.Equal(AIPlayerManager.GetAIPlayer(you).Title, trade.textNpcInteractor.text);
+			}
+		}
+		finally
+		{
+			trade.ButtonActionClose();
+			WorldFixture.RunFrames(2);
+		}
 	}
 
 	[Fact]

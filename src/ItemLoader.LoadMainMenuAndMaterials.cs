@@ -389,8 +389,8 @@ public static partial class ItemLoader
         }
         foreach (JsonColonistJobsectionsContrainer.JsonColonistJobSubSection item in jc.JsonColonistJobSubSectionsPrisonGuard)
         {
-            // Prison-guard sub-types are resolved with the doctor key lookup, so their Type keys
-            // must be valid doctor sub-section keys.
+            // Prison-guard sub-types are resolved with the doctor key lookup, which parses any
+            // sub-section name (prison-guard ones too); an unknown key falls back to DOCTOR_MEDICATE.
             NpcJobManager.LoadNpcJobSubSectionPrisonGuard(new NpcJobManager.NpcJobSubSection
             {
                 Title = LanguageManager.GetEntry(item.Title),

@@ -518,8 +518,8 @@ public partial class NpcJobBuildComponentAction : CreatureJob
 		foreach (BuildComponentSpaceProgram buildComponentSpaceProgram in MainManager.BuildingManager.BuildComponentsSpaceProgram)
 		{
 			JobSelectInfo jobSelectInfo = NpcJobBuildComponentAction.CreateJobSelectInfoSpaceProgramBuild(npc, buildComponentSpaceProgram, NpcJobBuildComponentAction.CHECK_TYPE.NORMAL);
-			// Both a valid result and a RetNull result count as not invalid, so a hidden result
-			// can also end the scan early. Callers must check the returned info itself.
+			// A RetNull result counts as invalid too (IsInvalid), so the scan goes on to the
+			// next program.
 			if (!jobSelectInfo.IsInvalid())
 			{
 				return jobSelectInfo;

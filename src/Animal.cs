@@ -129,8 +129,7 @@ public class Animal : Creature
     /// </summary>
     public override void UpdateCreatureClient()
     {
-        // This calls the base server update, not a client one.
-        base.UpdateCreatureServer();
+        base.UpdateCreatureClient();
         this.AnimalMoveController.UpdateNpcMoveController();
         this.AnimalAttributeController.UpdateAttributeController();
         this.AnimalLookController.UpdateAnimalLookController();

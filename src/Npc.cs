@@ -364,9 +364,7 @@ public class Npc : Creature
         {
             return;
         }
-        // The client path calls the server base update here; only the Npc-level controllers differ
-        // between the two paths.
-        base.UpdateCreatureServer();
+        base.UpdateCreatureClient();
 
         NpcMoveController.UpdateNpcMoveController();
         NpcAttributeController.UpdateAttributeController();

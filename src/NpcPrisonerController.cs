@@ -217,7 +217,7 @@ public class NpcPrisonerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Meal slots and their hour tables are not restored here, so they keep the values Init set.
+    /// Meal slots are loaded over the hour tables Init set.
     /// </summary>
     public void Load(SaveNpcPrisonerController save)
     {
@@ -244,6 +244,8 @@ public class NpcPrisonerController : MonoBehaviour
         this.MealLevelAllowed1 = save.MealLevelAllowed1;
         this.MealLevelAllowed2 = save.MealLevelAllowed2;
         this.FoodFocus = save.FoodFocus;
+        this.FoodTimeSlot0.Load(save.FoodTimeSlot0);
+        this.FoodTimeSlot1.Load(save.FoodTimeSlot1);
         this.IsToMedicate = save.IsToMedicate;
         this.IsToFeed = save.IsToFeed;
         this.InteractType = save.InteractType;
@@ -278,6 +280,8 @@ public class NpcPrisonerController : MonoBehaviour
         save.MealLevelAllowed1 = MealLevelAllowed1;
         save.MealLevelAllowed2 = MealLevelAllowed2;
         save.FoodFocus = FoodFocus;
+        save.FoodTimeSlot0 = FoodTimeSlot0.Save();
+        save.FoodTimeSlot1 = FoodTimeSlot1.Save();
         save.IsToMedicate = IsToMedicate;
         save.IsToFeed = IsToFeed;
         save.InteractType = InteractType;

@@ -7,9 +7,7 @@ using System.Collections.Generic;
 [Serializable]
 public class SaveNpcPrisonerController
 {
-	/// <summary>
-	/// This nested class has no [Serializable] attribute, unlike the other nested records here.
-	/// </summary>
+	[Serializable]
 	public class SaveFoodTimeSlot
 	{
 		public bool IsToExecute;
@@ -75,6 +73,10 @@ public class SaveNpcPrisonerController
 	public bool IsToFeed = true;
 
 	public byte FoodFocus;
+
+	public SaveFoodTimeSlot FoodTimeSlot0 = new SaveFoodTimeSlot();
+
+	public SaveFoodTimeSlot FoodTimeSlot1 = new SaveFoodTimeSlot();
 
 	public AIPrisonManager.INTERACT_TYPE InteractType;
 

@@ -112,4 +112,28 @@ public class PrisonAndEndTests
 		}
 		Assert.Equal(UIManager.UIMODE.GAME, MainManager.UIManager.UIMode);
 	}
+
+	// the prisoner's meal times and meal slots as his panel sets them, through the save's JSON and loaded back
+	[Fact]
+	public void J35_PrisonerMealTimesAndSlotsAreSavedAndLoaded()
+	{
+		GameObject holder = new GameObject("prisoner");
+		try
+		{
+			NpcPrisonerController prisoner = holder.AddComponent<NpcPrisonerController>();
+			prisoner.Init(null);
+			prisoner.FoodTimeSlot0.SetFoodTimeIndex(11);
+			prisoner.FoodTimeSlot1.IsEnabled = false;
+			string json = JsonUtility.ToJson(prisoner.Save());
+			NpcPrisonerController loaded = holder.AddComponent<NpcPrisonerController>();
+			loaded.Init(null);
+			loaded.Load(JsonUtility.FromJson<SaveNpcPrisonerController>(json));
+			Assert.Equal(11, loaded.FoodTimeSlot0.GetFoodTimeIndex());
+			Assert.False(loaded.FoodTimeSlot1.IsEnabled);
+		}
+		finally
+		{
+			Object.DestroyImmediate(holder);
+		}
+	}
 }
